@@ -14,10 +14,13 @@ using UserInterface.Controls;
 using UserInterface.Controls.GenericAlert;
 using UserInterface.Controls.GuildWar;
 using Event = Ixtarex.Engine.UI.Flash.Events.Event;
-using ResourceManager = UserInterface.Common.ResourceManager;
 using Ixtarex.Aspects;
 using System;
 using Ixtarex.Engine;
+using System.Threading;
+using UserInterface.Bridges.Leaderboards;
+using UserInterface.Managers;
+using UserInterface.Common;
 
 namespace UserInterface.Menus.GuildWar {
 	/// <summary>
@@ -69,7 +72,7 @@ namespace UserInterface.Menus.GuildWar {
 		{
 
 			// LeaderBoardCallback only hides the loader, so this request changes nothing shown.
-			UserInterfaceManager.Instance.Game.RequestMapAllClan(LeaderBoardCallback);
+			new LeaderboardsBridge().GetGuildwarClanLeaderboardRequest(CancellationToken.None, LeaderBoardCallback, true);
 		}
 
 		protected override void RegisterFocusedListeners()
@@ -96,11 +99,11 @@ namespace UserInterface.Menus.GuildWar {
 
 	            if (CurrentTab == GuildWarTabs.LeaderBoard)
 	            {
-		            UserInterfaceManager.Instance.Game.RequestMapClanWarLeaderboardAroundMe(LeaderBoardCallback);
+		            new LeaderboardsBridge().GetGuildwarClanLeaderboardRequest(CancellationToken.None, LeaderBoardCallback, true, true);
 	            }
 	            else if (CurrentTab == GuildWarTabs.Rewards)
 	            {
-		            UserInterfaceManager.Instance.Game.RequestMapClanWarRewards(RewardsCallback);
+		            new LeaderboardsBridge().GetGuildwarClanLeaderboardRequest(CancellationToken.None, RewardsCallback, true);
 	            }
 
 	            lastTab = (int)CurrentTab;
@@ -125,25 +128,25 @@ namespace UserInterface.Menus.GuildWar {
 		            title = "GUILD_LEADERBOARD";
 		            actionDescription = "GUILD_TROPHY";
 	            }
-	            tf_title.Text = Translation.Get(title);
-	            tf_rewardDesc.Text = Translation.Get(actionDescription);
+	            tf_title.Text = LocalizationManager.GetString(title);
+	            tf_rewardDesc.Text = LocalizationManager.GetString(actionDescription);
 	            LoadLeagueIcon(GuildwarLeaderboard.image);
             }
             if (guildComponent != null)
             {
-	            tf_guildName.Text = guildComponent.LocalClanData.Name;
+	            tf_guildName.Text = guildComponent.Clan.Name;
 	            // The banner bitmap arrives through the callback, which may run after this method
 	            // returns.
-	            var clanBanner = new CustomGameClanBanner(guildComponent.LocalClanData.Banner,
-		            banner => { mc_banner.SetBitmapData(banner); });
+	            var clanBanner = new CustomGameClanBanner(guildComponent.Clan.AvatarUrl,
+		            banner => { mc_banner.BitmapData = banner; });
 
             }
 
             // Guild Rankings
             if (CurrentRank > 0)
-		            tf_guildRank.Text = String.Format(Translation.Get("SEO_GUILD_RANKING_DATE"), CurrentRank);
+		            tf_guildRank.Text = String.Format(LocalizationManager.GetString("SEO_GUILD_RANKING_DATE"), CurrentRank);
             else
-	            tf_guildRank.Text = Translation.Get("GUILD_RANKING_NOT_RANKED");
+	            tf_guildRank.Text = LocalizationManager.GetString("GUILD_RANKING_NOT_RANKED");
 		}
 
 		private void LeaderBoardCallback(LeaderboardVO obj)
@@ -164,15 +167,15 @@ namespace UserInterface.Menus.GuildWar {
 		/// </summary>
 		private async void LoadLeagueIcon(string image) {
 
-			if (isDisposed) { return; }
+			if (IsDisposed) { return; }
 			ControllerHelper.ShowLoader();
-			mc_leaderboardBannerHolder.DeleteChildren();
+			mc_leaderboardBannerHolder.RemoveAllChildren(true);
 			var webImage = await AccountProfilePictures.LoadRegionalImageAsync(GuildwarLeaderboard.image);
-			if (webImage == null) { throw new Error("Unable to load league image " + GuildwarLeaderboard.image); }
+			if (webImage == null) { throw new Exception("Unable to load league image " + GuildwarLeaderboard.image); }
 			var bitmap = webImage.CreateBitmap();
 			mc_leaderboardBannerHolder.AddChild(bitmap);
 			// Scaled after being added; 1.5 applies to both axes.
-			bitmap.scaleX = bitmap.scaleY = 1.5f;
+			bitmap.ScaleX = bitmap.ScaleY = 1.5f;
 			ControllerHelper.ShowLoader(false);
 		}
 
@@ -181,14 +184,14 @@ namespace UserInterface.Menus.GuildWar {
 			if (vo != null)
 			{
 				// Only ranks above 0 are shown; 0 shows as not ranked.
-				if (vo.rank > 0)
-					tf_guildRank.Text = Translation.Get("GUILD_RANKING") + " " + vo.rank;
+				if (vo.Rank > 0)
+					tf_guildRank.Text = LocalizationManager.GetString("GUILD_RANKING") + " " + vo.Rank;
 				else
-					tf_guildRank.Text = Translation.Get("GUILD_RANKING_NOT_RANKED");
+					tf_guildRank.Text = LocalizationManager.GetString("GUILD_RANKING_NOT_RANKED");
 			}
 			else
 			{
-				tf_guildRank.Text = Translation.Get("GUILD_RANKING_NOT_RANKED");
+				tf_guildRank.Text = LocalizationManager.GetString("GUILD_RANKING_NOT_RANKED");
 			}
 		}
 
@@ -202,18 +205,18 @@ namespace UserInterface.Menus.GuildWar {
 			var mc = (ListViewItem)e.DisplayItem;
 			var vo = (RankVO)e.Data;
 			// Int32.Parse throws FormatException for a non-integer score.
-			var data = new GuildRewardVO {rank = vo.rank, guildId = "", score = Int32.Parse(vo.score)};
+			var data = new GuildRewardVO {rank = vo.Rank, guildId = "", score = vo.Score};
 			var item = (RewardsListItem)mc;
 			item.Data = (data);
-			item.IsSelected = (CurrentTab == GuildWarTabs.Rewards && item.Data.guildId == data.guildId);
+			item.Selected = (CurrentTab == GuildWarTabs.Rewards && item.Data.guildId == data.guildId);
 		}
 
 		private void RankingsItemDataHandler(object sender, ListViewItemEventArgs e) {
 			var mc = (ListViewItem)e.DisplayItem;
 			var vo = ((RankVO)e.Data);
 			var data = new GuildRankingVO();
-			data.rank = vo.rank;
-			data.guildId = ((RankVO)vo).key;
+			data.rank = vo.Rank;
+			data.guildId = ((RankVO)vo).Id;
 			// Reads positions 1, 3 and 4 of vo.data as score, battles remaining and crown count.
 			// Score and crowns must parse as integers; battles remaining is kept as text.
 			data.score = Int32.Parse(((JValue)vo.data[1]).Value.ToString());
@@ -221,7 +224,7 @@ namespace UserInterface.Menus.GuildWar {
 			data.crownCount = Int32.Parse(((JValue)vo.data[4]).Value.ToString());
 			var item = (GuildRankingsListItem)mc;
 			item.Data = (data);
-			item.IsSelected = (CurrentTab == GuildWarTabs.LeaderBoard && item.Data.guildId == data.guildId);
+			item.Selected = (CurrentTab == GuildWarTabs.LeaderBoard && item.Data.guildId == data.guildId);
 		}
 
 		private void FindMeButtonTouchEndHandler(object sender, TouchEventArgs touchEvent)
@@ -257,9 +260,7 @@ namespace UserInterface.Menus.GuildWar {
 
 		private void ShowKickedPopup()
 		{
-			var popUp = new GenericAlertController(GenericAlertData.Create("GENERIC_ALERT_TITLE", "GUILD_CLANWAR_KICK_PLAYER_DESCRIPTION", "GUILD_TABS_MAIN_BUTTON_TEXT"));
-			popUp.OnClosed += KickedFromGuildPopUpCloseHandler;
-			Stage.AddChild(popUp);
+			GenericAlert.DisplayAlert(this, new GenericAlert.PopUpParams { Title = "GENERIC_ALERT_TITLE", Message = "GUILD_CLANWAR_KICK_PLAYER_DESCRIPTION", Buttons = new[] { "GUILD_TABS_MAIN_BUTTON_TEXT" } }, KickedFromGuildPopUpCloseHandler);
 		}
 		/// <summary>
 		/// If a Guild menu is already in the list, the stack is left alone. Otherwise the current
@@ -267,14 +268,14 @@ namespace UserInterface.Menus.GuildWar {
 		/// </summary>
 		private void KickedFromGuildPopUpCloseHandler(object sender, PopUpAnswer args)
 		{
-			foreach (var menu in UserInterfaceManager.Instance.CurrentMenuList)
+			foreach (var menu in RootManager.Instance.MenuStack.Menus)
 			{
-				if (menu.menu_id == MenuId.Guild)
+				if (menu is Guild.Guild)
 				{
 					return;
 				}
 			}
-			MenuManager.GetInstance().Replace("Guild", null);
+			RootManager.Instance.MenuStack.Switch(typeof(Guild.Guild), null);
 		}
 
         #region FAST ACCESS

@@ -156,6 +156,13 @@ namespace Ixtarex.Engine.UI.Flash.Display {
         /// <summary>
         /// Releases the native data and nulls the field, so later calls do nothing.
         /// </summary>
+        /// <summary>
+        /// A new bitmap showing this data.
+        /// </summary>
+        public Bitmap CreateBitmap() {
+            return new Bitmap(this);
+        }
+
         public void Dispose() {
             if (this.nativeData != null) {
                 this.nativeData.Dispose();

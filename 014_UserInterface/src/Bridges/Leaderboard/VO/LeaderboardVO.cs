@@ -21,6 +21,11 @@ namespace UserInterface.Bridges.Leaderboard.VO
 
         public RankVO Rank;
 
+        /// <summary>
+        /// The path of the leaderboard's (its league's) picture.
+        /// </summary>
+        public string image;
+
         private List<RankVO> _ranks;
 
         private bool _displayScore;

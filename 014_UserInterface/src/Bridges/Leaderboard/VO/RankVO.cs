@@ -49,10 +49,20 @@ namespace UserInterface.Bridges.Leaderboard.VO
 
         public string Id
         {
+            get
+            {
+                return _id;
+            }
             set
             {
+                _id = value;
             }
         }
+
+        /// <summary>
+        /// The entry's other values as the leaderboard sends them, by position.
+        /// </summary>
+        public Newtonsoft.Json.Linq.JArray data { get; set; }
 
         public int Index
         {
