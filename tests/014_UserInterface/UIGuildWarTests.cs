@@ -129,6 +129,44 @@ namespace UserInterface.Tests
             }
         }
 
+        /// <summary>
+        /// The war map, shown while the guild's war runs, puts a node an opponent of the war (the game
+        /// definition's guild war manager's) with the opponent's name and level, and clears the opponents'
+        /// resignations.
+        /// </summary>
+        [Fact]
+        public void TheWarMapShowsANodeAnOpponentOfTheRunningWar()
+        {
+            GameObject menus = new UIStartTests(fixture).LoadMenuLevel();
+            GuildwarManager war = GuildwarManager.Instance;
+            try
+            {
+                fixture.RunFrames(2);
+                DateTime now = GameApplication.Instance.ServerTime;
+                war.Matchup = new MatchupInfo { MatchupStartDate = now.AddHours(-1), MatchupEndDate = now.AddHours(1) };
+                war.ListData.Add(new PlayerProfileComponent.GuildwarOpponent { Name = "Heron", Level = 12, Resign = true });
+                war.ListData.Add(new PlayerProfileComponent.GuildwarOpponent { Name = "Crane", Level = 7 });
+                var map = (ContainerBase)Library.CreateInstance("UserInterface.Menus.GuildWar.Controls.GuildwarMap", null);
+                RootManager.Instance.MenuStack.Top.AddChild(map);
+
+                map.Show();
+
+                var nodes = (Sprite)map.GetChildByName("mc_nodesHolder");
+                Assert.Equal(EGuildWarStatus.WAR, war.GetWarStatus(now));
+                Assert.Equal(2, nodes.NumChildren);
+                Assert.Equal("Heron", ((TextBase)((Sprite)nodes.GetChildAt(0)).GetChildByName("tf_playerName")).Text);
+                Assert.Equal("7", ((TextBase)((Sprite)nodes.GetChildAt(1)).GetChildByName("tf_playerLevel")).Text);
+                Assert.False(war.ListData[0].Resign);
+            }
+            finally
+            {
+                war.Matchup = null;
+                war.ListData.Clear();
+                menus.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
         static void Set(object target, string property, object value)
         {
             target.GetType().GetProperty(property).SetValue(target, value);

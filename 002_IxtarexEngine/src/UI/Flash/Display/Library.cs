@@ -30,16 +30,9 @@ namespace Ixtarex.Engine.UI.Flash.Display
                 }
             }
 
-            // A class made with no argument: by its parameterless constructor, else by one whose parameters all
-            // have defaults, taking them.
-            ConstructorInfo defaulted = type.GetConstructor(Type.EmptyTypes) == null
-                ? type.GetConstructors().FirstOrDefault(c => c.GetParameters().Length > 0 && c.GetParameters().All(p => p.IsOptional))
-                : null;
             DisplayObject instance = type.GetConstructor(new[] { typeof(MovieClipDefinition) }) != null
                 ? (DisplayObject)Activator.CreateInstance(type, definition)
-                : defaulted != null
-                    ? (DisplayObject)defaulted.Invoke(defaulted.GetParameters().Select(p => p.DefaultValue).ToArray())
-                    : (DisplayObject)Activator.CreateInstance(type);
+                : Make(type);
             instance.ClassType = new ClassType(type);
             FillSlots(instance, new List<Type> { type });
             FlashEngine.Instance.OnObjectCreated(instance);
@@ -74,10 +67,10 @@ namespace Ixtarex.Engine.UI.Flash.Display
                     if (prefix <= 0 || !char.IsLower(field.Name[0]) || !field.Name.Substring(0, prefix).All(char.IsLetter) || field.GetValue(instance) != null)
                         continue;
                     Type slotType = field.FieldType;
-                    if (!typeof(DisplayObject).IsAssignableFrom(slotType) || slotType.IsAbstract || slotType.GetConstructor(Type.EmptyTypes) == null || making.Contains(slotType))
+                    if (!typeof(DisplayObject).IsAssignableFrom(slotType) || slotType.IsAbstract || ArgumentFree(slotType) == null || making.Contains(slotType))
                         continue;
 
-                    var child = (DisplayObject)Activator.CreateInstance(slotType);
+                    var child = Make(slotType);
                     child.ClassType = new ClassType(slotType);
                     child.Name = field.Name;
                     (child as DisplayObjectContainer)?.IsBlankSymbol = true;
@@ -97,15 +90,36 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// </summary>
         internal static DisplayObject AddBlankMember(DisplayObjectContainer container, Type type, string name)
         {
-            if (type.IsAbstract || type.GetConstructor(Type.EmptyTypes) == null)
+            if (type.IsAbstract || ArgumentFree(type) == null)
                 return null;
-            var member = (DisplayObject)Activator.CreateInstance(type);
+            var member = Make(type);
             member.ClassType = new ClassType(type);
             member.Name = name;
             FillSlots(member);
             container.AddChild(member);
             FlashEngine.Instance.OnObjectCreated(member);
             return member;
+        }
+
+        /// <summary>
+        /// The constructor a class is made by with no argument: its parameterless one, else one whose
+        /// parameters all have defaults; null when it has neither.
+        /// </summary>
+        private static ConstructorInfo ArgumentFree(Type type)
+        {
+            return type.GetConstructor(Type.EmptyTypes)
+                ?? type.GetConstructors().FirstOrDefault(c => c.GetParameters().All(p => p.IsOptional));
+        }
+
+        /// <summary>
+        /// A new instance of the class by its argument-free constructor, its parameters' defaults given.
+        /// </summary>
+        private static DisplayObject Make(Type type)
+        {
+            ConstructorInfo constructor = ArgumentFree(type);
+            if (constructor == null)
+                return (DisplayObject)Activator.CreateInstance(type);
+            return (DisplayObject)constructor.Invoke(constructor.GetParameters().Select(p => p.DefaultValue).ToArray());
         }
 
         private static Type FindType(string className)

@@ -63,8 +63,8 @@ namespace UserInterface.Menus.GuildWar.Controls
 		}
 
 		/// <summary>
-		/// One node an opponent of the war, in the manager's order, showing its name, level, health, tier and
-		/// fight; the nodes past the opponents are dropped.
+		/// One node an opponent of the war, in the manager's order, showing its name, level, health and tier; the
+		/// nodes past the opponents are dropped.
 		/// </summary>
 		private void RefreshDisplay()
 		{
@@ -88,7 +88,6 @@ namespace UserInterface.Menus.GuildWar.Controls
 				list_nodes[i].OpponentLevel = opponents[i].Level;
 				list_nodes[i].OpponentHealth = opponents[i].Health;
 				list_nodes[i].OpponentTier = opponents[i].Tier;
-				list_nodes[i].OpponentStatus = opponents[i].AttackState;
 			}
 		}
 
