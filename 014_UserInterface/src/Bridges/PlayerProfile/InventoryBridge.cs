@@ -26,15 +26,16 @@ namespace UserInterface.Bridges.PlayerProfile
 
         int _championSelectedID;
         /// <summary>
-        /// This property is write-only. The selected ID can be pushed in from outside but not read
-        /// back through it.
+        /// The unique id of the hero the champion screens show (a portrait tapped selects its hero).
         /// </summary>
         public int SelectedChampionID
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return _championSelectedID; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-
+                _championSelectedID = value;
             }
         }
 
@@ -88,6 +89,35 @@ namespace UserInterface.Bridges.PlayerProfile
             champion.ValidSkills = skills;
         }
 
+        /// <summary>
+        /// The skills of the profile's hero of that unique id, as the skills table gives its hero
+        /// (FillChampionSkillVO); none for a hero the profile doesn't own.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public List<SkillVO> GetFullSkills(int uniqueID)
+        {
+            ChampionVO champion = GetChampions().Find(vo => vo.UniqueID == uniqueID);
+            FillChampionSkillVO(champion);
+            return champion?.ValidSkills ?? new List<SkillVO>();
+        }
+
+        /// <summary>
+        /// The battle rating of the profile's hero of that unique id: its health, attack and defense
+        /// before combat (FillChampionStats) added up; 0 for a hero the profile doesn't own.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public int GetBattleRating(int uniqueID)
+        {
+            ChampionVO champion = GetChampions().Find(vo => vo.UniqueID == uniqueID);
+            if (champion == null)
+            {
+                return 0;
+            }
+            FillChampionStats(champion);
+            Stats.MainStats stats = champion.PreCombatStats;
+            return stats == null ? 0 : (int)System.Math.Round(stats.Health + stats.Attack + stats.Defense);
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void OverrideChampionSkills(ChampionVO champion, List<SkillData> skills)
         {
@@ -100,6 +130,21 @@ namespace UserInterface.Bridges.PlayerProfile
         public List<ChampionVO> GetChampions()
         {
             return PlayerProfile.Heroes.ConvertAll(hero => new ChampionVO(hero) { Root = Root });
+        }
+
+        /// <summary>
+        /// The view objects of the heroes the profile owns in the filter's order: by unique id,
+        /// highest first when the filter sorts descending; in the profile's order with no filter.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public List<ChampionVO> GetChampionCollection(ChampionFilter filter)
+        {
+            List<ChampionVO> champions = GetChampions();
+            if (filter != null)
+            {
+                champions.Sort((a, b) => filter.SortDescending ? b.UniqueID.CompareTo(a.UniqueID) : a.UniqueID.CompareTo(b.UniqueID));
+            }
+            return champions;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -499,7 +544,31 @@ namespace UserInterface.Bridges.PlayerProfile
         /// </summary>
         public RewardVO BuildRewardVO(LevelRewardData reward)
         {
-            return new RewardVO { Id = reward.Id, Amount = reward.Amount };
+            return new RewardVO { Id = reward.Id, Amount = reward.Amount, anchor = reward };
+        }
+
+        /// <summary>
+        /// The rewards the last opened consumable (a chest) lets the player choose from.
+        /// </summary>
+        private readonly List<RewardVO> selectableConsumableRewards = new List<RewardVO>();
+
+        /// <summary>
+        /// A consumable of that count was opened: what it lets choose from are the rewards of the
+        /// player's pending reward choices.
+        /// </summary>
+        public void ConsumableUpdated(LevelRewardData consumable, int count)
+        {
+            selectableConsumableRewards.Clear();
+            if (Root.Profile?.PendingRewardChoices == null)
+                return;
+            foreach (PendingRewardChoice choice in Root.Profile.PendingRewardChoices)
+                foreach (LevelRewardData reward in choice.RewardsToChoose ?? new List<LevelRewardData>())
+                    selectableConsumableRewards.Add(BuildRewardVO(reward));
+        }
+
+        public List<RewardVO> SelectableConsumableRewards()
+        {
+            return new List<RewardVO>(selectableConsumableRewards);
         }
 
         #endregion
