@@ -67,10 +67,10 @@ namespace Ixtarex.Engine.UI.Flash.Display
                     if (prefix <= 0 || !char.IsLower(field.Name[0]) || !field.Name.Substring(0, prefix).All(char.IsLetter) || field.GetValue(instance) != null)
                         continue;
                     Type slotType = field.FieldType;
-                    if (!typeof(DisplayObject).IsAssignableFrom(slotType) || slotType.IsAbstract || ArgumentFree(slotType) == null || making.Contains(slotType))
+                    if (!typeof(DisplayObject).IsAssignableFrom(slotType) || slotType.IsAbstract || slotType.GetConstructor(Type.EmptyTypes) == null || making.Contains(slotType))
                         continue;
 
-                    var child = Make(slotType);
+                    var child = (DisplayObject)Activator.CreateInstance(slotType);
                     child.ClassType = new ClassType(slotType);
                     child.Name = field.Name;
                     (child as DisplayObjectContainer)?.IsBlankSymbol = true;
@@ -90,9 +90,9 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// </summary>
         internal static DisplayObject AddBlankMember(DisplayObjectContainer container, Type type, string name)
         {
-            if (type.IsAbstract || ArgumentFree(type) == null)
+            if (type.IsAbstract || type.GetConstructor(Type.EmptyTypes) == null)
                 return null;
-            var member = Make(type);
+            var member = (DisplayObject)Activator.CreateInstance(type);
             member.ClassType = new ClassType(type);
             member.Name = name;
             FillSlots(member);

@@ -63,7 +63,7 @@ namespace UserInterface.Menus.GuildWar.Controls
 		}
 
 		/// <summary>
-		/// One node an opponent of the war, in the manager's order, showing its name, level, health and tier; the
+		/// One node an opponent of the war, in the manager's order, showing its name, level and tier; the
 		/// nodes past the opponents are dropped.
 		/// </summary>
 		private void RefreshDisplay()
@@ -86,7 +86,6 @@ namespace UserInterface.Menus.GuildWar.Controls
 			{
 				list_nodes[i].OpponentName = opponents[i].Name;
 				list_nodes[i].OpponentLevel = opponents[i].Level;
-				list_nodes[i].OpponentHealth = opponents[i].Health;
 				list_nodes[i].OpponentTier = opponents[i].Tier;
 			}
 		}
