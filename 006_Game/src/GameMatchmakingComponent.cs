@@ -215,7 +215,8 @@ namespace Game
             Instance = this;
             // Either failed check below returns early, leaving the server connection handlers
             // unsubscribed and the distribution table unbuilt.
-            gameClientComponent = GameObject.GetComponent<GameClientComponent>();
+            // The game's client, on the game's definition.
+            gameClientComponent = GameApplication.Instance?.GameDefinition?.GetComponent<GameClientComponent>(true);
             if (gameClientComponent == null)
             {
                 Log.Error("GameMatchmakingComponent is missing a reference for GameClientComponent");
@@ -237,6 +238,8 @@ namespace Game
             // unlinked when the connection closes.
             Server.ConnectionAdded += Server_ConnectionAdded;
             Server.ConnectionClosed += Server_ConnectionClosed;
+            // The server's own game client plays through it too.
+            gameClientComponent.GameMatchmaking = this;
         }
 
         private void Server_ConnectionAdded(object sender, Connection e)
@@ -261,6 +264,8 @@ namespace Game
         {
             if (Instance == this)
                 Instance = null;
+            if (gameClientComponent != null && gameClientComponent.GameMatchmaking == this)
+                gameClientComponent.GameMatchmaking = null;
             // Server may already be gone at teardown, so unsubscribing is guarded.
             if (Server != null)
             {
