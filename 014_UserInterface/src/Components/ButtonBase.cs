@@ -100,6 +100,11 @@ namespace UserInterface.Components
         /// </summary>
         public TouchEventHandler Tapped { get; set; }
 
+        /// <summary>
+        /// The movie's text field the button's label is shown in.
+        /// </summary>
+        public Textfield label { get; set; }
+
         private string audioClipID;
         public string SfxTouchEnd
         {
@@ -279,6 +284,15 @@ namespace UserInterface.Components
             {
                 mouseEnabled = value;
             }
+        }
+
+        /// <summary>
+        /// A locked button takes no touches and shows its disabled state (SetEnabled false).
+        /// </summary>
+        public bool IsLocked
+        {
+            get { return !mouseEnabled; }
+            set { SetEnabled(!value); }
         }
 
         public override string LabelID

@@ -76,6 +76,21 @@ namespace UserInterface.Components
             }
         }
 
+        /// <summary>
+        /// Whether the pop-up's context layer (the blocker behind it) comes and goes with it; without
+        /// it, it shows none.
+        /// </summary>
+        public bool AutomaticAddRemoveContextLayer
+        {
+            set
+            {
+                if (mc_blocker != null)
+                {
+                    mc_blocker.Visible = value;
+                }
+            }
+        }
+
         public string SFXShow
         {
             set
@@ -109,6 +124,19 @@ namespace UserInterface.Components
             mc = new Sprite(symbol);
             mc.IsBlankSymbol = true;
             AddChild(mc);
+        }
+
+        /// <summary>
+        /// A pop-up menu of the root that is itself the symbol of that name (its own clip is
+        /// <see cref="mc"/>, blank without its movie), over a blocker of that alpha.
+        /// </summary>
+        public PopUpMenu(Managers.RootManager root, string symbol, float blockerAlpha) : this()
+        {
+            Root = root;
+            Name = symbol;
+            IsBlankSymbol = true;
+            mc = this;
+            _BlockerAlpha = blockerAlpha;
         }
 
         #endregion

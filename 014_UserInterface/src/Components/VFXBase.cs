@@ -75,6 +75,27 @@ namespace UserInterface.Components
                     this.VFX.Stop();
             }
         }
+        /// <summary>
+        /// What runs once the effect has played (Play).
+        /// </summary>
+        private global::System.Action _completedAction;
+
+        public void SetCompletedAction(global::System.Action completedAction)
+        {
+            _completedAction = completedAction;
+        }
+
+        /// <summary>
+        /// Plays the effect; without one loaded, it has played at once.
+        /// </summary>
+        public void Play()
+        {
+            if (this.VFX != null)
+                Animating = true;
+            else
+                _completedAction?.Invoke();
+        }
+
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public VFXBase() { }
         /// <summary>
@@ -95,6 +116,14 @@ namespace UserInterface.Components
         public void LoadVFX() { }
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void ReleaseVFX() { }
+        /// <summary>
+        /// Plays that effect file in this holder, at the position, from its start.
+        /// </summary>
+        public void PlayVFX(string filename, float posX = 0f, float posY = 0f)
+        {
+            VFX effect = VFXManager.PlayAsync(filename, 100f, posX, posY, 0f, 0f).Result;
+            AddChild(effect);
+        }
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         void global::Ixtarex.Aspects.IFastAccess.SetFastValue(int token, int level, object value) { }
     }

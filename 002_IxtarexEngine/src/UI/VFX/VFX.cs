@@ -34,6 +34,32 @@ namespace Ixtarex.Engine.UI.VFX
             }
             GameObject = EffectObject;
             AnimatorComponent = (Ixtarex.Engine.EmbeddedAnimatorComponent)EffectObject.FindComponent(c => c is Ixtarex.Engine.EmbeddedAnimatorComponent);
+            if (AnimatorComponent != null)
+            {
+                AnimatorComponent.EventHandlers += (sender, e) =>
+                {
+                    if (e.Name == Ixtarex.Engine.AnimatorEventArgs.ClipEnd && popupFinished != null)
+                    {
+                        popupFinished(this, System.EventArgs.Empty);
+                    }
+                };
+            }
+        }
+
+        /// <summary>
+        /// Raised when the effect's animation has played to its end (a pop-up effect is then done).
+        /// </summary>
+        public event System.EventHandler popupFinished;
+
+        /// <summary>
+        /// Destroys the effect's object, once.
+        /// </summary>
+        public void SafeDispose()
+        {
+            if (!EffectObject.Destroyed)
+            {
+                EffectObject.Destroy();
+            }
         }
 
         public bool Loop
@@ -114,6 +140,21 @@ namespace Ixtarex.Engine.UI.VFX
             Visible = true;
         }
 
+        public void Hide()
+        {
+            Visible = false;
+        }
+
+        /// <summary>
+        /// Whether the effect plays: started and not stopped since.
+        /// </summary>
+        private bool started;
+
+        public bool IsStarted()
+        {
+            return started;
+        }
+
         /// <summary>
         /// Plays the effect from its start.
         /// </summary>
@@ -121,6 +162,7 @@ namespace Ixtarex.Engine.UI.VFX
         {
             EffectObject.Enabled = true;
             Time = 0f;
+            started = true;
         }
 
         /// <summary>
@@ -129,6 +171,7 @@ namespace Ixtarex.Engine.UI.VFX
         public void Stop()
         {
             EffectObject.Enabled = false;
+            started = false;
         }
 
         /// <summary>

@@ -79,6 +79,10 @@ namespace Ixtarex.Engine.UI.Flash.Display
         public Sprite()
         {
             Graphics = new Graphics(this);
+            // A class whose members the loader keeps in step with its symbol (UI_VarSyncPrimitive) has its
+            // symbol's children set before its own constructor's body runs, which may use them.
+            if (GetType().GetCustomAttributes(true).Any(attribute => attribute.GetType().Name == "UI_VarSyncPrimitiveAttribute"))
+                Library.FillSlots(this);
         }
 
         /// <summary>
@@ -92,12 +96,41 @@ namespace Ixtarex.Engine.UI.Flash.Display
         }
 
         /// <summary>
+        /// The listeners a part of a screen adds while the screen has the focus, and takes off when
+        /// it loses it (a plain sprite has none of its own).
+        /// </summary>
+        public virtual void RegisterFocusedListeners()
+        {
+        }
+
+        public virtual void UnregisterFocusedListeners()
+        {
+        }
+
+        /// <summary>
         /// Sets up the children the symbol's timeline holds (each empty mc_*, tf_* ... field gets
         /// its blank child), as the library does for an instance it creates.
         /// </summary>
         protected void InitSymbols()
         {
             Library.FillSlots(this);
+        }
+
+        /// <summary>
+        /// A copy of the sprite: a new one of its class, named, placed and looking as it does
+        /// (scale, alpha, visibility), not yet on any parent.
+        /// </summary>
+        public Sprite Clone()
+        {
+            Sprite copy = (Sprite)System.Activator.CreateInstance(GetType());
+            copy.Name = Name;
+            copy.X = X;
+            copy.Y = Y;
+            copy.ScaleX = ScaleX;
+            copy.ScaleY = ScaleY;
+            copy.Alpha = Alpha;
+            copy.Visible = Visible;
+            return copy;
         }
 
         /// <summary>

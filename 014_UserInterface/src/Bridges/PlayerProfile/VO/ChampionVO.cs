@@ -82,6 +82,7 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         private bool                            _isChampion;
         private bool                            _isInUse;
         private bool                            _hasLeaderSkill;
+        private bool                            _lockedForTutorial;
         private int                             _xpForLevel;
         private int                             _xpForPreviousLevel;
         private int                             _maxStar;
@@ -99,10 +100,10 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         public RootManager                      Root                        { set { Set("root", ref _root,  value); } }
 
         public Dictionary<int, SkillVO>         Skills                      { set { Set("skills", ref _skills,  value); } }
-        public List<SkillVO>                    ValidSkills                 { set { Set("validSkills", ref _validSkills,  value); } }
+        public List<SkillVO>                    ValidSkills                 { get { return _validSkills; } set { Set("validSkills", ref _validSkills,  value); } }
         public int                              BattleRating                { set { Set("battleRating", ref _battleRating,  value); } }
-        public MainStats                        BaseStats                   { set { Set("baseStats", ref _baseStats,  value); } }
-        public MainStats                        PreCombatStats              { set { Set("preCombatStats", ref _preCombatStats,  value); } }
+        public MainStats                        BaseStats                   { get { return _baseStats; } set { Set("baseStats", ref _baseStats,  value); } }
+        public MainStats                        PreCombatStats              { get { return _preCombatStats; } set { Set("preCombatStats", ref _preCombatStats,  value); } }
         public MainStats                        MOBAStartBaseStats          { set { Set("MOBAStartBaseStats", ref _MOBAStartBaseStats,  value); } }
         public MainStats                        MOBAStartBonusStats         { set { Set("MOBAStartBonusStats", ref _MOBAStartBonusStats,  value); } }
         public MainStats                        MOBAFinalBaseStats          { set { Set("MOBAFinalBaseStats", ref _MOBAFinalBaseStats,  value); } }
@@ -130,6 +131,10 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         public ChampionData                     championData                { get { HeroDef def = _root?.Profile.Heroes.Find(hero => hero.UniqueID == _uniqueID); return def == null ? null : new ChampionData { def = def };} }
         public class ChampionData { public HeroDef def; }
         /// <summary>
+        /// The hero's row of the champions table (its name, element...): null for a hero the table doesn't hold.
+        /// </summary>
+        public HeroData                         Data                        { get { return GameDatabase.Instance?.GetHeroDefinition(_heroID); } }
+        /// <summary>
         /// The champion's name in the current language, by its name's text key.
         /// </summary>
         public string                           ChampionName                { get { return LocalizationManager.GetString(_trueNameStrId); } }
@@ -140,12 +145,12 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         /// <summary>
         /// DisplayStar, DisplayMaxLevel and DisplayLevel are recomputed from this on read.
         /// </summary>
-        public int                              Star                        { set { Set("star", ref _star,  value); } }
+        public int                              Star                        { get { return _star; } set { Set("star", ref _star,  value); } }
         /// <summary>
         /// Raw level; DisplayLevel and LevelPercent read this value.
         /// </summary>
         public int                              Level                       { get { return _level; } set { Set("trueLevel", ref _level,  value); } }
-        public int                              XP                          { set { Set("experience", ref _experience,  value); } }
+        public int                              XP                          { get { return _experience; } set { Set("experience", ref _experience,  value); } }
         public DateTime                         Obtained                    { set { Set("obtained", ref _obtained,  value); } }
         public bool                             IsLocked                    { set { Set("lockedFlag", ref _lockedFlag,  value); } }
         public DateTime                         CoopNextPossibleUse         { set { Set("coopNextPossibleUse", ref _coopNextPossibleUse,  value); } }
@@ -154,9 +159,9 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         public bool                             IsArenaDefenseMember        { set { Set("arenaDefense", ref _arenaDefense,  value); } }
         public bool                             IsGuildwarDefenseMember     { set { Set("guildwarDefense", ref _guildwarDefense,  value); } }
 
-        public string                           Family                      { set { Set("family", ref _family,  value); } }
+        public string                           Family                      { get { return _family; } set { Set("family", ref _family,  value); } }
         public string                           Group                       { set { Set("group", ref _group,  value); } }
-        public Game.CharacterComponent.CharClass Type                       { set { Set("Type", ref _type,  value); } }
+        public Game.CharacterComponent.CharClass Type                       { get { return _type; } set { Set("Type", ref _type,  value); } }
         public Game.Element                     Element                     { get { return _element; } set { Set("element", ref _element,  value); } }
         public Universe                         Universe                    { set { Set("universe", ref _universe,  value); } }
         public bool                             Awakened                    { set { Set("awakened", ref _awakened,  value); } }
@@ -190,7 +195,11 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         public bool                             IsFriendLending             { set { Set("isFriendLending", ref _isFriendLending,  value); } }
         public bool                             IsChampion                  { set { Set("isChampion", ref _isChampion,  value); } }
         public bool                             IsInUse                     { set { Set("isInUse", ref _isInUse,  value); } }
-        public bool                             HasLeaderSkill              { set { Set("hasLeaderSkill", ref _hasLeaderSkill,  value); } }
+        public bool                             HasLeaderSkill              { get { return _hasLeaderSkill; } set { Set("hasLeaderSkill", ref _hasLeaderSkill,  value); } }
+        /// <summary>
+        /// Whether the tutorial holds the champion back from teams it doesn't build itself.
+        /// </summary>
+        public bool                             LockedForTutorial           { get { return _lockedForTutorial; } set { Set("lockedForTutorial", ref _lockedForTutorial,  value); } }
         /// <summary>
         /// Reads Root, so Root must be set before any level value is read, or this throws
         /// NullReferenceException. Example: user level 5 with a factor of 6 gives 30.
@@ -235,7 +244,7 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         public StarType                         StarType                    { get { return StarType.Star;} }
 
         public string                           NameStrId                   { set { Set("nameStrId", ref _trueNameStrId,  value); } }
-        public string                           LeaderSkillDescStrId        { set { Set("leaderSkillDescStrId", ref _leaderSkillDescStrId,  value); } }
+        public string                           LeaderSkillDescStrId        { get { return _leaderSkillDescStrId; } set { Set("leaderSkillDescStrId", ref _leaderSkillDescStrId,  value); } }
         public string                           SkillUpgradeDescription     { get { return _skillUpgradeDescription; } set { Set("skillUpgradeDescription", ref _skillUpgradeDescription,  value); } }
         public string                           TypeStrId                   { set { Set("TypeStrId", ref _TypeStrId,  value); } }
         public string                           UniverseBackgroundPath      { set { Set("universeBackgroundPath", ref _universeBackgroundPath,  value); } }
@@ -247,14 +256,53 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         public bool                             Isdead                      { set { Set("dead", ref _dead,  value); } }
         public bool                             IsFreeMobaChampion          { set { Set("isFreeMobaChampion", ref _isFreeChampionForMoba,  value); } }
 
-        public List<SkillVO>                    SkillOverride               { set { Set("skillOverride", ref _skillOverride,  value); } }
+        public List<SkillVO>                    SkillOverride               { get { return _skillOverride; } set { Set("skillOverride", ref _skillOverride,  value); } }
+
+        /// <summary>
+        /// The hero's last level at its star, as the meta's experience table gives it.
+        /// </summary>
+        public int                              LevelMax                    { get { return Ixtarex.Engine.GameApplication.Instance.GameDefinition.GetComponent<MetaComponent>(true)?.GetHeroMaxLevel(_star) ?? 0; } }
+
+        /// <summary>
+        /// The experience a hero of its star has gathered on reaching that level: what each level
+        /// before it needs, by the meta's experience table. The additional stats of a power-up
+        /// previewed (PowerUpStat rows) bring no experience of their own.
+        /// </summary>
+        public int XpWhenLevelReached(int level, object[] additionalStats = null)
+        {
+            MetaComponent meta = Ixtarex.Engine.GameApplication.Instance.GameDefinition.GetComponent<MetaComponent>(true);
+            int xp = 0;
+            for (int i = 0; meta != null && i < level; i++)
+                xp += meta.GetHeroXpToNextLevel(_star, i);
+            return xp;
+        }
+
+        /// <summary>
+        /// Orders champions by their unique id.
+        /// </summary>
+        public static int CompareById(ChampionVO a, ChampionVO b)
+        {
+            return a.UniqueID.CompareTo(b.UniqueID);
+        }
+
+        /// <summary>
+        /// The ids of the skill tree's nodes the champion took (0 for a node not taken); null
+        /// while it has none.
+        /// </summary>
+        public int[]                            SkillTreeNodeIDs            { get; set; }
+
+        /// <summary>
+        /// The champion's stat values by kind, as the last power-up request worked them out.
+        /// </summary>
+        public Dictionary<Game.Stats.Type, float> Stats                    { get; } = new Dictionary<Game.Stats.Type, float>();
 
         public ChampionVO()
         {
         }
 
         /// <summary>
-        /// The view object of a hero the profile owns: its unique id, hero id, level, star and the gear it wears.
+        /// The view object of a hero the profile owns: its unique id, hero id, level, star, experience, its
+        /// name (its champions-table row's) and the gear it wears.
         /// </summary>
         public ChampionVO(HeroDef hero)
         {
@@ -262,6 +310,8 @@ namespace UserInterface.Bridges.PlayerProfile.VO
             HeroID = hero.HeroID;
             Level = hero.Level;
             Star = hero.Star;
+            XP = hero.XP;
+            NameStrId = Data?.Name;
             GearUniqueIDs = hero.Gear == null ? new List<int>() : new List<GearInstance>(hero.Gear).ConvertAll(gear => gear.UniqueID);
         }
     }
