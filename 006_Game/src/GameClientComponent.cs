@@ -385,27 +385,12 @@ namespace Game
 
         GameMatchmakingComponent gameMatchmaking;
 
-        /// <summary>
-        /// The matchmaking a match server hands on (none before): the client hears its match found
-        /// and its lobby's states.
-        /// </summary>
         public GameMatchmakingComponent GameMatchmaking
         {
-            get { return gameMatchmaking; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                if (gameMatchmaking != null)
-                {
-                    gameMatchmaking.matchingResultReceived -= GameMatchmaking_matchingResultReceived;
-                    gameMatchmaking.LobbyStateChanged -= GameMatchmaking_LobbyStateChanged;
-                }
                 gameMatchmaking = value;
-                if (gameMatchmaking != null)
-                {
-                    gameMatchmaking.matchingResultReceived += GameMatchmaking_matchingResultReceived;
-                    gameMatchmaking.LobbyStateChanged += GameMatchmaking_LobbyStateChanged;
-                }
             }
 		}
 
@@ -429,7 +414,11 @@ namespace Game
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		override public void OnStart()
 		{
+			// The matchmaking beside the client, unless the server handed one on.
+			gameMatchmaking = gameMatchmaking ?? GameObject.GetComponent<GameMatchmakingComponent>();
 			World.AppResumed += World_EnterForeground;
+			gameMatchmaking.matchingResultReceived += GameMatchmaking_matchingResultReceived;
+			gameMatchmaking.LobbyStateChanged += GameMatchmaking_LobbyStateChanged;
 			// The game's client starts with the game, before the player's login has a session.
 			Authentication?.Session?.Federation.DatacenterChanged += Federation_DatacenterChanged;
 			if (InboxComponent.Instance != null)
@@ -557,7 +546,10 @@ namespace Game
 			// These removals must mirror the subscriptions made when the component starts.
 			// Removing a handler that was never added leaves a C# event unchanged.
 			World.AppResumed -= World_EnterForeground;
-			GameMatchmaking = null;
+			// gameMatchmaking is dereferenced without a check, so OnStop needs GameMatchmaking to
+			// have been set.
+			gameMatchmaking.matchingResultReceived -= GameMatchmaking_matchingResultReceived;
+			gameMatchmaking.LobbyStateChanged -= GameMatchmaking_LobbyStateChanged;
 			Authentication?.Session?.Federation.DatacenterChanged -= Federation_DatacenterChanged;
 			if (InboxComponent.Instance != null)
 			{

@@ -215,8 +215,7 @@ namespace Game
             Instance = this;
             // Either failed check below returns early, leaving the server connection handlers
             // unsubscribed and the distribution table unbuilt.
-            // The game's client, on the game's definition.
-            gameClientComponent = GameApplication.Instance?.GameDefinition?.GetComponent<GameClientComponent>(true);
+            gameClientComponent = GameObject.GetComponent<GameClientComponent>();
             if (gameClientComponent == null)
             {
                 Log.Error("GameMatchmakingComponent is missing a reference for GameClientComponent");
@@ -238,8 +237,6 @@ namespace Game
             // unlinked when the connection closes.
             Server.ConnectionAdded += Server_ConnectionAdded;
             Server.ConnectionClosed += Server_ConnectionClosed;
-            // The server's own game client plays through it too.
-            gameClientComponent.GameMatchmaking = this;
         }
 
         private void Server_ConnectionAdded(object sender, Connection e)
@@ -264,8 +261,6 @@ namespace Game
         {
             if (Instance == this)
                 Instance = null;
-            if (gameClientComponent != null && gameClientComponent.GameMatchmaking == this)
-                gameClientComponent.GameMatchmaking = null;
             // Server may already be gone at teardown, so unsubscribing is guarded.
             if (Server != null)
             {

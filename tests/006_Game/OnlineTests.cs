@@ -211,9 +211,8 @@ namespace Game.Tests
         [Fact]
         public void TheGamesMatchmakingSaysItIsOutOfADedicatedServerOnlyInAProgramNotStartedAsOne()
         {
-            // The matchmaking the match server's level ships, started in a program run with -Server, then without.
-            GameJoin.ServerMatch(fixture, "MatchServer.level", out World world, out GameObject level);
-            var matchmaking = level.Find("Network").GetComponent<GameMatchmakingComponent>();
+            // The matchmaking Game.template ships, started in a program run with -Server, then without.
+            var matchmaking = GameJoin.Game(fixture).GetComponent<GameMatchmakingComponent>();
             var args = fixture.App.Args;
             bool server = args.Server;
             const string said = "should only be activated in a dedicated server";
@@ -227,7 +226,6 @@ namespace Game.Tests
             finally
             {
                 args.Server = server;
-                GameJoin.EndServerMatch(fixture, world, level);
             }
         }
 
@@ -425,12 +423,10 @@ namespace Game.Tests
             var invites = new List<Ixtarex.OnlinePlatform.Messaging.MessageData>();
             theirs.MessageReceived += (sender, messages) => invites.AddRange(messages);
             var mate = Online.Add(fixture, "Mate", theirs);
-            // The game's client, as Game.template ships it, and a matchmaking handed to it as a match server's is (in its
-            // own process); a room type of the test's own, so the rooms other tests left at the matchmaker are not joined.
+            // The game's client and matchmaking, as Game.template ships them; a room type of the test's own, so the
+            // rooms other tests left at the matchmaker are not joined.
             var client = GameJoin.Game(fixture).GetComponent<GameClientComponent>();
-            var matchmaking = new GameMatchmakingComponent { ServerType = "match", Automatcher = "team" };
-            var lobbyHost = Online.Add(fixture, "Matchmaking", matchmaking);
-            client.GameMatchmaking = matchmaking;
+            var matchmaking = GameJoin.Game(fixture).GetComponent<GameMatchmakingComponent>();
             string shippedType = matchmaking.ServerType;
             var serverType = matchmaking.ServerType = "group-" + Guid.NewGuid().ToString("N");
             bool created = false;
@@ -469,17 +465,15 @@ namespace Game.Tests
             client.GroupPlayTeamAutomatchFound -= onFound;
             matchmaking.ServerType = shippedType;
             mate.Destroy();
-            client.GameMatchmaking = null;
-            lobbyHost.Destroy();
             Assert.Equal(2, Online.Run(fixture, Online.Session(fixture).GetService<Ixtarex.OnlinePlatform.MatchmakerService>().GetRooms(serverType)).Single().MemberCount);
         }
 
         [Fact]
         public void AFriendsGroupInviteAcceptedJoinsItsTeamRoomAnswersTheHostOnceAndTheGroupIsQueued()
         {
-            // A named player (a player with no name declines invites), on the menu, with the game's client and inbox as
-            // Game.template ships them and a matchmaking handed to the client as a match server's is (in its own
-            // process); a room type of the test's own, so the rooms other tests left at the matchmaker are not joined.
+            // A named player (a player with no name declines invites), on the menu, with the game's client, matchmaking
+            // and inbox as Game.template ships them; a room type of the test's own, so the rooms other tests left at
+            // the matchmaker are not joined.
             var profile = PlayerProfileComponent.Instance;
             string name = profile.PlayerName;
             profile.PlayerName = "Vela";
@@ -490,9 +484,7 @@ namespace Game.Tests
             theirs.MessageReceived += (sender, messages) => answers.AddRange(messages);
             var host = Online.Add(fixture, "Host", theirs);
             var client = GameJoin.Game(fixture).GetComponent<GameClientComponent>();
-            var matchmaking = new GameMatchmakingComponent { ServerType = "match", Automatcher = "team" };
-            var lobbyHost = Online.Add(fixture, "Matchmaking", matchmaking);
-            client.GameMatchmaking = matchmaking;
+            var matchmaking = GameJoin.Game(fixture).GetComponent<GameMatchmakingComponent>();
             string shippedType = matchmaking.ServerType;
             var serverType = matchmaking.ServerType = "group-" + Guid.NewGuid().ToString("N");
             bool received = false;
@@ -552,8 +544,6 @@ namespace Game.Tests
                 matchmaking.ServerType = shippedType;
                 host.Destroy();
                 menu.Destroy();
-                client.GameMatchmaking = null;
-                lobbyHost.Destroy();
             }
         }
 

@@ -139,35 +139,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheMatchmakingStartsOnTheMatchServersLevelWithItsLevelsAndHandsItselfToTheGamesClient()
-        {
-            // The client's definition holds none; a -Server run's match level holds it.
-            Assert.Null(GameJoin.Game(fixture).GetComponent<GameMatchmakingComponent>());
-            var args = fixture.App.Args;
-            bool wasServer = args.Server;
-            World server = null;
-            GameObject level = null;
-            try
-            {
-                args.Server = true;
-                var logged = global::Tests.Logs.LogFacadeTests.Capture("GameMatchmakingComponent", () =>
-                {
-                    GameJoin.ServerMatch(fixture, "MatchServer.level", out server, out level);
-                    fixture.RunFrames(2);
-                });
-
-                Assert.Empty(logged);
-                Assert.Same(level.Find("Network").GetComponent<GameMatchmakingComponent>(), GameJoin.Game(fixture).GetComponent<GameClientComponent>().GameMatchmaking);
-            }
-            finally
-            {
-                args.Server = wasServer;
-                if (level != null)
-                    GameJoin.EndServerMatch(fixture, server, level);
-            }
-        }
-
-        [Fact]
         public void TheBlackMarketReadsItsCostsFromTheShippedTable()
         {
             BlackMarketComponent market = GameJoin.Game(fixture).GetComponent<BlackMarketComponent>();

@@ -175,9 +175,6 @@ namespace Game.Util
 
 		void Application_WorldAdded(object sender, Ixtarex.Util.ItemEventArgs<World> e)
 		{
-			// A world with no login of its own (a match server's) is not the application's.
-			if (e.Item.Authentication == null)
-				return;
 			GameApplication.Instance.WorldAdded -= Application_WorldAdded;
 			authentication = e.Item.Authentication;
 			authentication.OpenSessionSucceded += Authentication_OpenSessionSucceded;
