@@ -39,6 +39,12 @@ namespace Ixtarex.Engine
 		}
 
 		/// <summary>
+		/// How the health bars show the health just lost (a display mode of the UI's bars; 0, the
+		/// default, shows it as a strip that withers).
+		/// </summary>
+		public static int ChippedDisplayMode { get; set; }
+
+		/// <summary>
 		/// The profile level given to the social and clan components when the loaded profile is
 		/// not the local player's.
 		/// </summary>

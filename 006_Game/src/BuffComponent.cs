@@ -408,6 +408,49 @@ namespace Game
         }
 
         /// <summary>
+        /// The buffs the character has of that kind, one entry a buff.
+        /// </summary>
+        public List<BuffData> GetBuffs(BuffType type)
+        {
+            return Buffs.Keys.Where(b => (b.Type & type) != 0).ToList();
+        }
+
+        /// <summary>
+        /// Whether the character has a buff of that kind.
+        /// </summary>
+        public bool HasBuff(BuffType type)
+        {
+            return Buffs.Keys.Any(b => (b.Type & type) != 0);
+        }
+
+        /// <summary>
+        /// How many instances of the buffs of that kind the character has (its stacks).
+        /// </summary>
+        public int StackCountOf(BuffType type)
+        {
+            return Buffs.Where(entry => (entry.Key.Type & type) != 0).Sum(entry => entry.Value.Count);
+        }
+
+        /// <summary>
+        /// Gives the character the game's first buff of that kind, for its default time.
+        /// </summary>
+        public void ApplyBuff(BuffType type, GameObject affecter)
+        {
+            BuffData buff = GameApplication.Instance.GameDefinition.GetComponent<GameDatabase>(true)?.Buffs.Find(b => (b.Type & type) != 0);
+            if (buff != null)
+                BroadcastAddBuffToInstance(buff.Id, null, affecter);
+        }
+
+        /// <summary>
+        /// Removes every instance of the buffs of that kind the character has.
+        /// </summary>
+        public void RemoveBuff(BuffType type)
+        {
+            foreach (var buff in GetBuffs(type))
+                BroadcastRemoveBuffToInstance(buff.Id);
+        }
+
+        /// <summary>
         /// Removes every instance of the debuffs the character has.
         /// </summary>
         public void RemoveDebuffs()

@@ -145,6 +145,17 @@ namespace Game
 			}
 		}
 
+		private BuffFlags flags;
+
+		/// <summary>
+		/// What the buff does besides its stats (the table's Flags column): Disable for crowd control.
+		/// </summary>
+		public BuffFlags Flags
+		{
+			get { return flags; }
+			set { this.flags = value; }
+		}
+
 		/// <summary>
 		/// True for the debuff kinds: Debuff, PassiveDebuff and LegendaryDebuff.
 		/// </summary>

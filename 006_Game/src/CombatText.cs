@@ -9,6 +9,19 @@ namespace Game
     /// Requesting Client Entity class for passing data to UI
     /// CombatTextItem to show Damage/Healing number.
     /// </summary>
+    /// <summary>
+    /// What a combat text stands for besides its kind.
+    /// </summary>
+    [System.Flags]
+    public enum CombatTextFlags
+    {
+        None = 0,
+        /// <summary>
+        /// An amount a buff gives over time: shown on its own, not merged with its kind's hits.
+        /// </summary>
+        BuffBased = 1 << 0,
+    }
+
     public class CombatText {
 
         int stackNum;
@@ -40,9 +53,54 @@ namespace Game
 
         public CharacterRole SourceCharacterRole { get { return this.role; } set { this.role = value; } }
 
-        ElementalRelation elementalRelation;
+        ElementalRelation? elementalRelation;
 
-        public ElementalRelation ElementalRelation { get { return this.elementalRelation; } set { this.elementalRelation = value; } }
+        public ElementalRelation? ElementalRelation { get { return this.elementalRelation; } set { this.elementalRelation = value; } }
+
+        /// <summary>
+        /// The role of the character the text is shown over (none until given).
+        /// </summary>
+        public CharacterRole? TargetRole { get; set; }
+
+        /// <summary>
+        /// What the text stands for besides its kind: BuffBased for an amount a buff gives over time.
+        /// </summary>
+        public CombatTextFlags Flags { get; set; }
+
+        /// <summary>
+        /// The amount the text shows, as a range: both bounds -1 when it shows no amount.
+        /// </summary>
+        public AmountRange Amount { get; set; }
+
+        /// <summary>
+        /// The lowest and highest amount of the hits a text stands for.
+        /// </summary>
+        public struct AmountRange
+        {
+            public float Min;
+            public float Max;
+
+            public AmountRange(float min, float max)
+            {
+                Min = min;
+                Max = max;
+            }
+        }
+
+        /// <summary>
+        /// A text with no amount.
+        /// </summary>
+        public CombatText() : this(-1, -1)
+        {
+        }
+
+        /// <summary>
+        /// A text of the amounts from min to max (equal for a single hit).
+        /// </summary>
+        public CombatText(float min, float max)
+        {
+            Amount = new AmountRange(min, max);
+        }
 
         public Ixtarex.Engine.Vector2 Direction { set; private get; }
 

@@ -68,6 +68,25 @@ namespace Game
 		}
 
 		/// <summary>
+		/// The kinds of text the table has an animation for.
+		/// </summary>
+		public List<CombatTextType> CombatTextTypes
+		{
+			get
+			{
+				var types = new List<CombatTextType>();
+				if (CombatTextAnimationDict != null)
+				{
+					foreach (List<CombatTextAnimationData> entries in CombatTextAnimationDict.Values)
+					{
+						types.AddRange(entries.ConvertAll(x => x.CombatTextType).FindAll(type => !types.Contains(type)));
+					}
+				}
+				return types;
+			}
+		}
+
+		/// <summary>
 		/// Explicit interface implementation. It can only be called through an IFastAccess
 		/// reference, not on the component type itself.
 		/// </summary>
@@ -127,6 +146,8 @@ namespace Game
 					SourceCharacter = row["SourceCharacter"].Value.ToValue<CharacterRole>(),
 					FontColor = uint.Parse(row["FontColor"], System.Globalization.NumberStyles.HexNumber),
 					Duration = row["Duration"],
+					Message = row["Message"],
+					AutoFilterMinMaxAmount = row["AutoFilterMinMaxAmount"],
 				});
 			}
 			CombatTextAnimationDict = combatTextAnimationDict;
@@ -178,6 +199,17 @@ namespace Game
 		public uint FontColor { get { return _fontColor.GetValueOrDefault(); } [MethodImpl(MethodImplOptions.NoInlining)] set { _fontColor = value; } }
 
 		public string TextColor { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+
+		/// <summary>
+		/// What a text of this kind shows when it has no amount (the table's Message column; empty for none).
+		/// </summary>
+		public string Message { get; set; }
+
+		/// <summary>
+		/// Whether the texts of this kind are shown each on its own (the table's column); when not, the
+		/// texts of the kind an update brings are merged into one of their range of amounts.
+		/// </summary>
+		public bool AutoFilterMinMaxAmount { get; set; }
 		public float Duration { get { return duration; } [MethodImpl(MethodImplOptions.NoInlining)] set { duration = value; } }
 
 		public float StartX { [MethodImpl(MethodImplOptions.NoInlining)] set { } }

@@ -116,7 +116,28 @@ namespace Game
         PassiveBuff = 1 << 2,
         PassiveDebuff = 1 << 3,
         LegendaryBuff = 1 << 4,
-        LegendaryDebuff = 1 << 5
+        LegendaryDebuff = 1 << 5,
+        /// <summary>
+        /// The kinds the health bar shows apart: a heal over time, the withered part of the bar,
+        /// the invulnerable and invincible states, health that does not regenerate, immunity to
+        /// crowd control.
+        /// </summary>
+        Healing = 1 << 6,
+        Withered = 1 << 7,
+        Invulnerable = 1 << 8,
+        Invincible = 1 << 9,
+        NoRegeneration = 1 << 10,
+        ImmuneControl = 1 << 11
+    }
+
+    /// <summary>
+    /// What a buff does besides its stats: Disable for crowd control (the character can't act).
+    /// </summary>
+    [Flags]
+    public enum BuffFlags
+    {
+        None = 0,
+        Disable = 1 << 0
     }
 
     public enum BuildingType

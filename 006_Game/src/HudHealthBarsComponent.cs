@@ -508,7 +508,7 @@ namespace Game
             if (updateInfo.CombatTexts == null)
                 updateInfo.CombatTexts = new List<CombatText>();
             // The hit's amount goes on the bar as its combat text.
-            updateInfo.CombatTexts.Add(new CombatText { Type = e.IsCriticalHit ? CombatTextType.CriticalDamage : CombatTextType.Damage, Text = e.Amount.ToString(System.Globalization.CultureInfo.InvariantCulture), ElementalRelation = e.ElementalRelation });
+            updateInfo.CombatTexts.Add(new CombatText(e.Amount, e.Amount) { Type = e.IsCriticalHit ? CombatTextType.CriticalDamage : CombatTextType.Damage, ElementalRelation = e.ElementalRelation, TargetRole = updateInfo.CharacterRole });
 
             updateInfo.regenHeal = healthcomponent.GetRegenAmount();
             // The over-time damage and regen amounts are refreshed on every hit so the bar can
@@ -527,7 +527,7 @@ namespace Game
             updateInfo.NeedUpdate = true;
             if (updateInfo.CombatTexts == null)
                 updateInfo.CombatTexts = new List<CombatText>();
-            updateInfo.CombatTexts.Add(new CombatText { Type = CombatTextType.Heal, Text = e.Amount.ToString(System.Globalization.CultureInfo.InvariantCulture) });
+            updateInfo.CombatTexts.Add(new CombatText(e.Amount, e.Amount) { Type = CombatTextType.Heal, ElementalRelation = ElementalRelation.Neutral, TargetRole = updateInfo.CharacterRole });
 
             updateInfo.regenHeal = healthcomponent.GetRegenAmount();
             updateInfo.dotDamage = healthcomponent.GetODamageAmount();

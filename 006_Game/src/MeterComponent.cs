@@ -105,7 +105,14 @@ namespace Game
 			CowboyLeft,
 			CowboyRight,
 			CowboyExtra,
-			SniperCamping
+			SniperCamping,
+			/// <summary>
+			/// The HUD's meters: the special-power meter every character starts showing, and the
+			/// punch and kick combos.
+			/// </summary>
+			SP,
+			Punch,
+			Kick
 		}
 
 		/// <summary>
@@ -124,6 +131,29 @@ namespace Game
 		/// What is the internal name of this meter? Set this before calling Start
 		/// </summary>
 		public string MeterName { get; set; }
+
+		/// <summary>
+		/// The type of skill the meter is on.
+		/// </summary>
+		public MeterType Type { get; set; }
+
+		private MeterType? priority;
+
+		/// <summary>
+		/// Which meter the HUD shows when a character has several: the one of the lowest priority, given
+		/// as a meter type's place among the types (the meter's own type when none is set).
+		/// </summary>
+		public MeterType Priority
+		{
+			get { return priority ?? Type; }
+			set { priority = value; }
+		}
+
+		/// <summary>
+		/// How full a hyperdrive meter is, from 0 to 1; -1 for a meter of another type.
+		/// </summary>
+		[TemplateIgnore(true)]
+		public float HyperFillPercent { get { return Type == MeterType.SNKHyperdrive ? MeterFillPercent : -1f; } }
 
 		/// <summary>
 		/// What is the maximum value that can be in this meter at a time?

@@ -365,7 +365,7 @@ namespace Game.Tests
             healing.GetType().GetField("Amount").SetValue(healing, 10f);
             GameJoin.Call(health, "Heal", healing, false);
             fixture.RunFrames(1);
-            Assert.Equal(new[] { (CombatTextType.Damage, "30"), (CombatTextType.Heal, "10") }, info.UpdateInfo.CombatTexts.Select(text => (text.Type, text.Text)));
+            Assert.Equal(new[] { (CombatTextType.Damage, 30f), (CombatTextType.Heal, 10f) }, info.UpdateInfo.CombatTexts.Select(text => (text.Type, text.Amount.Max)));
         }
 
         [Fact]

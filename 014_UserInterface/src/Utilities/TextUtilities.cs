@@ -25,6 +25,14 @@ namespace UserInterface.Utilities
 			"°",
 			"≈"
 		};
+
+		/// <summary>
+		/// An amount as a combat text shows it: a whole number (rounded), without separators.
+		/// </summary>
+		public static string FormattedForCombatText(this float amount)
+		{
+			return ((long)System.Math.Round(amount, System.MidpointRounding.AwayFromZero)).ToString(System.Globalization.CultureInfo.InvariantCulture);
+		}
 	
 	}
 }

@@ -527,10 +527,14 @@ namespace UserInterface.Menus.HUD
 			}
 			_healthBarsByGO[e.Owner] = healthBar;
 			mc_healthBarsHolder.AddChild(healthBar);
+			// The bar shows its owner's buffs.
+			healthBar.BuffComponent = e.Owner.GetComponent<BuffComponent>(true);
+			healthBar.RefreshBuffsData();
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void RemoveHealthBar(HUDHealthBar healthBar)
 		{
+			healthBar.BuffComponent = null;
 			mc_healthBarsHolder.RemoveChild(healthBar);
 			_healthBarsPool.Add(healthBar);
 		}
@@ -544,7 +548,13 @@ namespace UserInterface.Menus.HUD
 			}
 			// The bar shows the owner's health as a share of its maximum.
 			HealthComponent health = e.UpdateInfo.HealthCmp;
+			// Over it, the shield it has and the damage it endures, as shares of its maximum; the bar is
+			// the player's side's or a foe's.
+			healthBar.CharacterType = e.UpdateInfo.CharacterRole == CharacterRole.Enemy ? HudHealthBarsComponent.HealthBarType.Enemy : HudHealthBarsComponent.HealthBarType.Player;
+			healthBar.PercentOfShield = e.UpdateInfo.ShieldAmount / health.Max;
+			healthBar.EnduredDmgPercent = e.UpdateInfo.DamageEnduredAmount / health.Max;
 			healthBar.Percent = health.Amount / health.Max;
+			healthBar.RefreshBar();
 			// The hits and heals since the last update go on the bar as combat texts, once each.
 			healthBar.CharacterRole = e.UpdateInfo.CharacterRole;
 			if (e.UpdateInfo.CombatTexts != null && e.UpdateInfo.CombatTexts.Count > 0)

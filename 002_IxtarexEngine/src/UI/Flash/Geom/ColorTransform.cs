@@ -40,6 +40,17 @@ namespace Ixtarex.Engine.UI.Flash.Geom
         }
 
         /// <summary>
+        /// The green multiplier.
+        /// </summary>
+        public float GreenMultiplier
+        {
+            set
+            {
+                g.X = value;
+            }
+        }
+
+        /// <summary>
         /// The multipliers of red, green, blue and alpha, then their offsets, as a movie stores them.
         /// </summary>
         public ColorTransform(float[] data)

@@ -120,6 +120,8 @@ namespace UserInterface.Menus.HUD.Controls
       set
       {
         this._combatTextAnimationComponent = value;
+        // The kinds of text the merge goes over: those the table animates.
+        this._damageTypes = value != null ? value.CombatTextTypes : new List<CombatTextType>();
       }
     }
 
@@ -187,6 +189,7 @@ namespace UserInterface.Menus.HUD.Controls
           if (this._witheredRatio > 0.001f && value < float.Epsilon) // Healing to full
           {
             this.KillTweens();
+            BuffComponent.RemoveBuff(BuffType.Withered);
           }
           this._witheredRatio = value;
           // The withered ratio also becomes the chipped value, so a later ChippedPercent is
@@ -241,6 +244,20 @@ namespace UserInterface.Menus.HUD.Controls
           if (this._withedPercent > 0.001f && value < float.Epsilon)
           {
             this.KillTweens();
+            if ((ChippedDisplayMode)Config.ChippedDisplayMode == ChippedDisplayMode.Flash)
+            {
+              HUDHealthBarBuff healBuff = this.BuffList.Find(
+               delegate(HUDHealthBarBuff b)
+               {
+                 return b.BuffData.Type == BuffType.Healing;
+               }
+              );
+
+              if (healBuff != null)
+              {
+                healBuff.HideBuff();
+              }
+            }
           }
 
           this._withedPercent = value;
@@ -318,7 +335,8 @@ namespace UserInterface.Menus.HUD.Controls
         }
 
         this.mc_element.Element = value;
-              }
+        this.mc_barBackground.Img = value == Element.Neutral ? this.mc_barBackgroundNoElement.Img : GlobalAssets.hudHealthBar_texChar;
+      }
     }
 
     public bool HealthBarVisible
@@ -332,6 +350,8 @@ namespace UserInterface.Menus.HUD.Controls
           this.Visible = value;
           this.ClearChippedTween();
           // Clear
+          this.BuffComponent.RemoveBuff(BuffType.Invulnerable);
+          this.BuffComponent.RemoveBuff(BuffType.Withered);
           this.BuffComponent.RemoveDebuffs();
         }
       }
@@ -483,7 +503,25 @@ namespace UserInterface.Menus.HUD.Controls
 
     public Sprite BarHolder { get { return this.mc_barHolder; } }
 
-    public virtual BuffComponent BuffComponent { set; get; }
+    public virtual BuffComponent BuffComponent
+    {
+      set
+      {
+        // The bar follows the buffs of its character: its slots are shown again as one comes or goes.
+        if (this._buffComponent != null)
+        {
+          this._buffComponent.OnBuffAdded -= this.OnBuffAddedHandler;
+          this._buffComponent.OnBuffRemoved -= this.OnBuffRemovedHandler;
+        }
+        this._buffComponent = value;
+        if (value != null)
+        {
+          value.OnBuffAdded += this.OnBuffAddedHandler;
+          value.OnBuffRemoved += this.OnBuffRemovedHandler;
+        }
+      }
+      get { return this._buffComponent; }
+    }
 
     public bool IsLowEndDevice { set { this._isLowEndDevice = value; } }
 
@@ -505,6 +543,28 @@ namespace UserInterface.Menus.HUD.Controls
       this._combatTextPool = combatTextPool;
       this._activeCombatTexts = new List<HUDCombatText>();
       InitSymbols();
+      // The buff slots the symbol's holders place, two a holder.
+      this.BuffList = this.BuffSlots(this.mc_buffsHolder);
+      this.DebuffList = this.BuffSlots(this.mc_debuffsHolder);
+      this.LegendaryBuffList = this.BuffSlots(this.mc_legendaryBuffsHolder);
+    }
+
+    /// <summary>
+    /// The two buff slots a holder of the symbol places (each its own symbol), hidden.
+    /// </summary>
+    private List<HUDHealthBarBuff> BuffSlots(Sprite holder)
+    {
+      List<HUDHealthBarBuff> slots = new List<HUDHealthBarBuff>();
+      for (int i = 0; i < 2; i++)
+      {
+        HUDHealthBarBuff slot = new HUDHealthBarBuff();
+        slot.Name = "mc_buff" + i;
+        slot.InvokeAwake();
+        slot.Visible = false;
+        holder.AddChild(slot);
+        slots.Add(slot);
+      }
+      return slots;
     }
 
     public HUDHealthBar(List<HUDCombatText> combatTextPool, CombatTextAnimationComponent combatTextAnimationComponent)
@@ -529,7 +589,7 @@ namespace UserInterface.Menus.HUD.Controls
     public void Clear()
     {
       // Clear combat text
-      this.mc_combatTextsHolder.RemoveAllChildren();
+      this.mc_combatTextsHolder.RemoveAndReturnAll(UserInterface.Utilities.SpriteCollectionExtension.RemoveMethod.ResetTransform);
       this._activeCombatTexts.Clear();
       this.Visible = false;
       if (this.CanInstanciateMeterVfx)
@@ -673,6 +733,64 @@ namespace UserInterface.Menus.HUD.Controls
       toAdd.AddRange(combatTexts);
 
       // -1 is used as CombatText.Amount.Min or Max to set all (For DamageType.Heal it's the max value, this should be changed if we want to use -1)
+      this._damageTypes.FindAll(
+        delegate(CombatTextType type) { return !this._combatTextAnimationComponent.GetUpdateCTDataByType(type).AutoFilterMinMaxAmount; })
+      .ForEach(
+        delegate(CombatTextType type)
+        {
+          List<CombatText> combatText = toAdd.FindAll(
+            delegate(CombatText c)
+            {
+              return c.Type == type;
+            }
+          );
+          if (combatText.Count > 0)
+          {
+            if (combatText.Any(c => !c.ElementalRelation.HasValue))
+            {
+              throw new InvalidOperationException("For each DamageType there must be an ElementalRelation");
+            }
+            if (combatText.Any(c => !c.TargetRole.HasValue))
+            {
+              throw new InvalidOperationException("For each DamageType there must be an TargetRole");
+            }
+
+
+            // Enumerable.Min and Max throw InvalidOperationException on an empty sequence. That
+            // happens when every text of this type carries the BuffBased flag.
+            float minAmount = combatText.FindAll(c => !c.Flags.HasFlag(CombatTextFlags.BuffBased))
+                .Select(c => c.Amount.Min)
+                .Min();
+
+            float maxAmount = combatText.FindAll(c => !c.Flags.HasFlag(CombatTextFlags.BuffBased))
+                .Select(c => c.Amount.Max)
+                .Max();
+
+            // The relation and roles come from the first text of the type. Those of the other
+            // merged texts are dropped.
+            ElementalRelation elementalRelation = combatText[0].ElementalRelation.GetValueOrDefault();
+            CharacterRole sourceRole = combatText[0].SourceCharacterRole;
+            CharacterRole targetRole = combatText[0].TargetRole.GetValueOrDefault();
+
+            toAdd.RemoveAll(
+              delegate(CombatText c)
+              {
+                return c.Type == type && !c.Flags.HasFlag(CombatTextFlags.BuffBased);
+              }
+            );
+            // The merged text keeps the amount only when every hit agreed; otherwise both bounds
+            // become -1. Hits of 120 and 340 give (-1, -1), which is shown as the type's message.
+            // A single hit of 120 gives (120, 120).
+            CombatText newText = new CombatText(minAmount == maxAmount ? minAmount : -1, maxAmount == minAmount ? maxAmount : -1);
+            newText.ElementalRelation = elementalRelation;
+            newText.Type = type;
+            newText.SourceCharacterRole = sourceRole;
+            newText.TargetRole = targetRole;
+            toAdd.Add(newText);
+          }
+        }
+      );
+
       toAdd.ForEach(
         delegate(CombatText combatText)
         {
@@ -715,7 +833,30 @@ namespace UserInterface.Menus.HUD.Controls
             // Equal bounds show one number, and two real bounds show a range such as "120 - 340".
             // Bounds of -1 show the type's message or the formatted max. A KO text with -1 bounds
             // keeps whatever text the pooled object already held.
-            c.CombatText = combatText.Text;
+            if (combatText.Amount.Min != -1 && combatText.Amount.Min == combatText.Amount.Max)
+            {
+              // set amount
+              c.CombatText = combatText.Amount.Max.FormattedForCombatText();
+            }
+            else if (combatText.Amount.Min != -1 && combatText.Amount.Max != -1)
+            {
+              c.CombatText = combatText.Amount.Min.FormattedForCombatText() + " - " + combatText.Amount.Max.FormattedForCombatText();
+            }
+            else
+            {
+              if (combatText.Type != CombatTextType.KO)
+              {
+                CombatTextAnimationData animData = (CombatTextAnimationData)this._combatTextAnimationComponent.GetUpdateCTDataByType(combatText.Type);
+                // set message
+                c.CombatText = !string.IsNullOrEmpty(animData.Message) ? animData.Message :
+                  combatText.Amount.Max.FormattedForCombatText();
+              }
+            }
+            // A text of its own (a miss, a skill's word) is shown as it is.
+            if (combatText.Text != null)
+            {
+              c.CombatText = combatText.Text;
+            }
 
             CharacterRole targetCharacter = this._characterRole;
             CharacterRole sourceCharacter = combatText.SourceCharacterRole;
@@ -724,7 +865,7 @@ namespace UserInterface.Menus.HUD.Controls
             // the shared Y distance as it is. With the default debug direction of 0, the shared X
             // distance becomes 0, so texts move on Y only.
             Vector2 direction = new Vector2(this._debugDirection, 1);
-            c.Animate(combatText.Type, targetCharacter, sourceCharacter, combatText.ElementalRelation, direction, showArrowIcon);
+            c.Animate(combatText.Type, targetCharacter, sourceCharacter, combatText.ElementalRelation.GetValueOrDefault(), direction, showArrowIcon);
             c.TextColor = this._combatTextAnimationComponent.GetUpdateCTDataByType(combatText.Type).FontColor;
             c.CombatTextAnimationComplete += this.CombatTextAnimationCompleteHandler;
             c.IsBitmapFont = combatText.Type != CombatTextType.KO && combatText.Type != CombatTextType.ImmuneToControl && combatText.Type != CombatTextType.Detach;
@@ -788,7 +929,7 @@ namespace UserInterface.Menus.HUD.Controls
       Vector2 sizeOfChippedFillOveray = new Vector2(this.mc_barChippedFillOveray.Width, this.mc_barChippedFillOveray.Height);
 
       // Apply the percents to the battlefield values of height/width
-      bool isWithered = this._witheredRatio > 0;
+      bool isWithered = this.BuffComponent.HasBuff(BuffType.Withered) || this.BuffComponent.HasBuff(BuffType.NoRegeneration);
       // Withered or NoRegeneration draws the main fill at the withered ratio. With a 200 px bar,
       // 0.6 health and 0.4 withered, the fill is 80 px instead of 120.
       float mainWidth = this.FullScalableWidth * (isWithered ? this._witheredRatio : this._percent);
@@ -821,7 +962,98 @@ namespace UserInterface.Menus.HUD.Controls
       this.mc_barFill.Y = positionOfFill.Y;
 
       // Withered
+      if ((ChippedDisplayMode)Config.ChippedDisplayMode != ChippedDisplayMode.Flash)
+      {
+        this.mc_barChippedFillOveray.Visible = false;
+
+        // The withered strip covers the gap between the chipped and main widths, and it starts at
+        // mainWidth. With chipped 0.9 of 200 px and a main fill of 80 px, the strip is 100 px.
+        float withedFillWidth = chippedWidth - mainWidth;
+        this.mc_barChippedFill.Graphics.BeginFill(0xFFFFFF);
+        this.mc_barChippedFill.Graphics.DrawRect(0.0f, 0.0f, isWithered ? withedFillWidth : 0.0f, sizeOfChippedFill.Y);
+        this.mc_barChippedFill.Graphics.EndFill();
+        this.mc_barChippedFill.X = mainWidth;
+        // Endured
+        // Apply opacity mask to fill
+        this.mc_barEndured.Graphics.BeginFill(0xFFFFFF);
+        this.mc_barEndured.Graphics.DrawRect(0.0f, 0.0f, this._isEnduredDmgChanged ? enduredWidth - mainWidth : 0.0f, sizeOfEndured.Y);
+        this.mc_barEndured.Graphics.EndFill();
+        // The endured overlay starts at the current-health edge when it reaches past it.
+        this.mc_barEndured.X = enduredWidth > mainWidth ? this.FullScalableWidth * this._percent : 0.0f;
+        // The assignment both sets and tests visibility. The overlay shows, at 0 with a
+        // half-transparent black background, only when neither an endured nor a shield change is
+        // pending.
+        if (this.mc_barEndured.Visible = !this._isEnduredDmgChanged && !this._isShieldChanged)
+        {
+          this.mc_barEndured.X = 0.0f;
+          this.mc_barEndured.ColorizeToColor = 0x000000;
+          this.mc_barEndured.Alpha = 0.5f;
+        }
+        // Shield
+        this.mc_barShield.Graphics.BeginFill(0xFFFFFF);
+        this.mc_barShield.Graphics.DrawRect(0.0f, 0.0f, this._isShieldChanged ? this.FullScalableWidth * this._percentOfShield : 0.0f, sizeOfShield.Y);
+        this.mc_barShield.Graphics.EndFill();
+        this.mc_barShield.X = 0.0f;
+        if (this.mc_barShield.Visible = !this._isEnduredDmgChanged && !this._isShieldChanged)
+        {
+          this.mc_barShield.X = 0.0f;
+          this.mc_barShield.ColorizeToColor = 0x000000;
+          this.mc_barShield.Alpha = 0.5f;
+        }
+      }
+      else
+      {
+        // To add a white flash effect we alter the chipped bar fill overay
+        // Could be done with a filter, but it would be WAY more performance heavy
+        this.mc_barChippedFill.Graphics.BeginFill(0xFFFFFF);
+        this.mc_barChippedFill.Graphics.DrawRect(0.0f, 0.0f, chippedWidth, sizeOfChippedFill.Y);
+        this.mc_barChippedFill.Graphics.EndFill();
+        this.mc_barChippedFill.X = 0;
+        this.mc_barChippedFillOveray.X = this.mc_barFill.Width;
+        // Only when needed we set it visible
+        this.mc_barChippedFillOveray.Visible = isWithered;
+        // We use the alpha value to fade between max and min alpha
+        this.mc_barChippedFillOveray.Graphics.BeginFill(0xFFFFFF);
+        this.mc_barChippedFillOveray.Graphics.DrawRect(0.0f, 0.0f, chippedWidth - mainWidth, sizeOfChippedFillOveray.Y);
+        this.mc_barChippedFillOveray.Graphics.EndFill();
+        // Endured
+        this.mc_barEndured.Visible = false;
+        this.mc_barEndured.Graphics.BeginFill(0xFFFFFF);
+        this.mc_barEndured.Graphics.DrawRect(0.0f, 0.0f, enduredWidth, sizeOfEndured.Y);
+        this.mc_barEndured.Graphics.EndFill();
+        this.mc_barEndured.X = 0.0f;
+        this.mc_barEndured.Y = 0.0f;
+
+        // Shield
+        this.mc_barShield.Visible = false;
+        this.mc_barShield.Graphics.BeginFill(0xFFFFFF);
+        this.mc_barShield.Graphics.DrawRect(0.0f, 0.0f, this.FullScalableWidth * this._percentOfShield, sizeOfShield.Y);
+        this.mc_barShield.Graphics.EndFill();
+        this.mc_barShield.X = 0.0f;
+        this.mc_barShield.Y = 0.0f;
+      }
+
       // Check for NoRegeneration
+      bool gotNoRegeneration = this.BuffComponent.HasBuff(BuffType.NoRegeneration);
+      if (gotNoRegeneration)
+      {
+        // The chipped fill is hidden only when withered, health is 0 and the chipped part covers
+        // the full bar.
+        this.mc_barChippedFill.Alpha = (isWithered && this._percent <= 0 && this._withedPercent >= 1.0f) ? 0 : 100;
+        this.mc_barFill.ColorizeToColor = 0xFFFFFF;
+        this.mc_barFill.ColorTransform = this.mc_barFill.ColorTransform with { GreenMultiplier = 1 };
+
+        this.mc_barChippedFillOveray.ColorTransform = this.mc_barChippedFillOveray.ColorTransform with { GreenMultiplier = 1 };
+      }
+      else
+      {
+        this.mc_barChippedFill.Alpha = 100;
+        this.mc_barFill.ColorizeToColor = 0xFFFFFF;
+        this.mc_barFill.ColorTransform = this.mc_barFill.ColorTransform with { GreenMultiplier = 1 };
+
+        this.mc_barChippedFillOveray.ColorTransform = this.mc_barChippedFillOveray.ColorTransform with { GreenMultiplier = 1 };
+      }
+
       // The chipped fill always ends up at the main-fill edge, overriding the 0 set in Flash mode.
       this.mc_barChippedFill.X = mainWidth;
     }
@@ -846,6 +1078,28 @@ namespace UserInterface.Menus.HUD.Controls
 
       // Death needs zero health and no endured damage. It also needs a chipped part (Flash mode)
       // or a withered part (other modes) still left to catch up.
+      if (needPlayDeadFx && this._endured <= 0 &&
+          (((ChippedDisplayMode)Config.ChippedDisplayMode == ChippedDisplayMode.Flash)
+            ? this._withedPercent > 0
+            : this._witheredRatio > 0))
+      {
+        TweenLiteOptions tweenOption = new TweenLiteOptions();
+        // The delay is at least the threshold, and with a running tween it scales with that
+        // tween's progress. Progress 0.5 gives 0.5 × 600 × 0.02 = 6; without a tween the delay is
+        // 0.02.
+        tweenOption.Delay(Math.Max(_chipDisplayThreshold, (tween != null ? tween.Value : 0f) * HUDCombatText.AnimationDuration * HUDHealthBar._chipDisplayThreshold));
+
+        // Health and the endured and shield flags are checked again when the delay ends, since
+        // they may have changed in the meantime.
+        TweenLite.To(this, 0, tweenOption.OnComplete((p1, p2) =>
+        {
+          // if health is still 0, play die fx
+          if (!this._isShieldChanged && !this._isEnduredDmgChanged && this._percent <= 0)
+          {
+            this.BuffComponent.ApplyBuff(BuffType.Withered, null);
+          }
+        }));
+      }
     }
 
     private void HideBuffItems()
@@ -853,11 +1107,37 @@ namespace UserInterface.Menus.HUD.Controls
       this.BuffList.ForEach(b => b.Visible = false);
       this.DebuffList.ForEach(b => b.Visible = false);
       this.LegendaryBuffList.ForEach(b => b.Visible = false);
+      this.DebuffList.LastOrDefault(
+          x => (x.BuffData?.Type == BuffType.Invincible
+          || x.BuffData?.Type == BuffType.Invulnerable
+          || x.BuffData?.Type == BuffType.ImmuneControl
+          || x.BuffData?.Type == BuffType.Healing) && x.Visible
+        )?.HideBuff();   // Clear Hud buff at battle start
+      this.BuffList.LastOrDefault(
+         x => (x.BuffData?.Type == BuffType.Invincible
+         || x.BuffData?.Type == BuffType.Invulnerable
+         || x.BuffData?.Type == BuffType.ImmuneControl
+         || x.BuffData?.Type == BuffType.Healing) && x.Visible
+       )?.HideBuff();   // Clear Hud buff at battle start
+      this.LegendaryBuffList.LastOrDefault(
+         x => (x.BuffData?.Type == BuffType.Invincible
+         || x.BuffData?.Type == BuffType.Invulnerable
+         || x.BuffData?.Type == BuffType.ImmuneControl
+         || x.BuffData?.Type == BuffType.Healing) && x.Visible
+       )?.HideBuff();   // Clear Hud buff at battle start
 
     }
 
     private void OnBuffAddedHandler(object sender, BuffComponent.BuffEventArgs e)
     {
+      if (e.Buff.Type == BuffType.Healing || e.Buff.Type == BuffType.Invulnerable || e.Buff.Type == BuffType.Withered)
+      {
+        this.RefreshBuffsDisplay();
+      }
+      else if (e.Buff.Type == BuffType.Invincible)
+      {
+        this.InvulnerableList = this.BuffComponent.GetBuffs(BuffType.Invincible);
+      }
       this.RefreshBuffsData();
     }
 
@@ -875,6 +1155,10 @@ namespace UserInterface.Menus.HUD.Controls
     {
       #region sub-routines
       // a local function
+      Func<BuffData, bool> matchBuffType = delegate (BuffData buffData)
+      {
+        return buffData.Type != BuffType.Healing && buffData.Type != BuffType.Withered;
+      };
       #endregion sub-routines
 
       this.HideBuffItems();
@@ -885,6 +1169,7 @@ namespace UserInterface.Menus.HUD.Controls
       this.CCDebuffIconPath = null;
       // Disable-flagged buffs other than Healing are crowd control. They share one icon in the
       // last debuff slot instead of taking their own slots.
+      this.CCList = this.BuffComponent.GetBuffs().FindAll(b => (b.Flags & BuffFlags.Disable) != 0 && b.Type != BuffType.Healing);
       this.HasGotCC = this.CCList.Count > 0;
 
       if (this.CCList != null)
@@ -895,6 +1180,15 @@ namespace UserInterface.Menus.HUD.Controls
           int ccIx = _ccNames.IndexOf(cc.Id);
           // This is the remaining fraction of the CC, and the one closest to ending wins. Duration
           // 4 with Time 3 gives 0.25.
+          BuffInstance ccInstance = this.BuffComponent.Buffs[cc].Last();
+          float iconPercentage = 1f * ccInstance.RemainingTime.GetValueOrDefault() / ccInstance.Duration.GetValueOrDefault();
+          if (iconPercentage < this.PercentOfRemainedCCDebuff)
+          {
+            this.PercentOfRemainedCCDebuff = iconPercentage;
+            // The icon number is the position in _ccNames plus one, so an Id not in that list
+            // gives cc_icon_0.
+            this.CCDebuffIconPath = "cc_icon_" + (ccIx + 1);
+          }
         }
       }
 
@@ -908,21 +1202,32 @@ namespace UserInterface.Menus.HUD.Controls
       foreach (var buffData in buffs)
       {
         // skip ccControl buff
+        if ((buffData.Flags.HasFlag(BuffFlags.Disable))) continue;
 
         HUDHealthBarBuff buffDisplayController;
 
-        // display correct buff icon for display
-        buffDisplayController = buffData.IsDebuff ? this.DebuffList[debufControllerIx] : this.BuffList[buffControllerIx];
-
-        if (buffData.IsDebuff)
+        if (buffData.Type == BuffType.Invincible)
         {
-          // Slot indices stop at 1, so each list shows at most two entries and further buffs
-          // reuse slot 1.
-          debufControllerIx = Math.Min(1, debufControllerIx + 1);
+          // Invincible always goes to the first legendary slot.
+          buffDisplayController = this.LegendaryBuffList[0];
         }
         else
         {
-          buffControllerIx = Math.Min(1, buffControllerIx + 1);
+          // display correct buff icon for display
+          buffDisplayController = buffData.IsDebuff ? this.DebuffList[debufControllerIx] : this.BuffList[buffControllerIx];
+
+          if (buffData.IsDebuff)
+          {
+            // Slot indices stop at 1, so each list shows at most two entries and further buffs
+            // reuse slot 1.
+            debufControllerIx = Math.Min(1, debufControllerIx + 1);
+          }
+          else if ((buffData.Type == BuffType.Healing || buffData.Type == BuffType.Withered) == false)
+          {
+            // Healing and Withered do not advance the buff index, so the next buff takes the same
+            // slot.
+            buffControllerIx = Math.Min(1, buffControllerIx + 1);
+          }
         }
 
         // cancel animation
@@ -931,11 +1236,61 @@ namespace UserInterface.Menus.HUD.Controls
         // show buff
         buffDisplayController.InitializeBuff(buffData);
         buffDisplayController.Visible = true;
+
+        //                   * if the last current buff display is not recycle and showed.
+
+        //                   * if it is not healing, moves it to left
+
+        if (
+             matchBuffType(buffData)
+             &&
+             (
+              ((buffDisplayController.BuffData.Type == BuffType.Invincible || buffDisplayController.BuffData.Type == BuffType.Healing || buffDisplayController.BuffData.Type == BuffType.Invulnerable || buffDisplayController.BuffData.Type == BuffType.Withered) && buffDisplayController.Visible)
+              )
+           )
+        {
+          // A controller holding one of the special types takes the position of the buff chosen
+          // for removal. That buff is removed first.
+          HUDHealthBarBuff recycleDisplayCon = this.GetBestBuffToRemove(buffDisplayController.BuffData.Type);
+
+          if (
+                (recycleDisplayCon != null && recycleDisplayCon.Visible == true)
+                && recycleDisplayCon != buffDisplayController
+           )
+          {
+            recycleDisplayCon.RemoveBuff();
+
+            buffDisplayController.X = recycleDisplayCon.X;
+            buffDisplayController.Y = recycleDisplayCon.Y;
+          }
+        }
       }
+    }
+
+    /// <summary>
+    /// The shown slot whose buff gives way to a buff of that kind: invincibility and invulnerability
+    /// make a heal over time or a withering pointless to show (the last such slot); none for other kinds.
+    /// </summary>
+    private HUDHealthBarBuff GetBestBuffToRemove(BuffType type)
+    {
+      if (type != BuffType.Invincible && type != BuffType.Invulnerable)
+      {
+        return null;
+      }
+      return this.BuffList.Concat(this.LegendaryBuffList).LastOrDefault(b => b.Visible && (b.BuffData?.Type == BuffType.Healing || b.BuffData?.Type == BuffType.Withered));
     }
 
     private void RefreshBuffsDisplay()
     {
+      int stackCount = this.BuffComponent.StackCountOf(BuffType.Withered);
+      // A stack count appears on the last legendary slot only when Withered is stacked more than
+      // once.
+      if (stackCount > 1)
+      {
+        this.LegendaryBuffList.LastOrDefault(x => x.BuffData?.Type == BuffType.Withered).Visible = true;
+        (this.LegendaryBuffList.Last() as HUDHealthBarBuff).Text = stackCount.ToString();
+        this.LegendaryBuffList.Last().Visible = (stackCount > 1);
+      }
     }
 
     public void UpdateBuffProgress()
@@ -1009,6 +1364,7 @@ namespace UserInterface.Menus.HUD.Controls
     public void UpdateMeters(HashSet<MeterComponent> metersToUpdate)
     {
       // Meter selection restarts from SP on every call.
+      this.MeterType = MeterComponent.MeterType.SP;
       this.IsMeterSNK = false;
       bool hasVfxChanged = false, hasChanged = false;
       // if there are different meters, we display the one with correct type
@@ -1019,16 +1375,36 @@ namespace UserInterface.Menus.HUD.Controls
 
         // A meter of another type takes over only when its Priority is below the current type
         // value; otherwise it is skipped. Meters of the current type always update the display.
+        if (meter.Type != this._meterType)
+        {
+          // we use the highest priority meter
+          if (meter.Priority < this._meterType)
+          {
+            hasChanged = true;
+
+            this.MeterType = meter.Type;
+          }
+          else
+          {
+            //. we shouldn't altering the meters by checking meter.Type == this.meterType
+            //. otherwise, the meter would be unpredictable
+            continue;
+          }
+        }
+
         // This counts as a change when the meter is not yet visible.
         hasChanged |= (metersToUpdate.Count > 0 && this._meterVisible != true);
         this.MeterVisible = true; // just as long as we change it even way, it will invoke update display property
         // Once any meter never expires, the SNK flag stays set for the rest of this call.
+        this.IsMeterSNK = this._isMeterSNK || (meter.TimeToDeplete == Time.Zero); // in SNK, at least one meter doesn't decay
 
         // there are two fills of the sp vfx
         // the full one needs to be displayed first
         // then, when it's used, the used one would displayed
 
         // just in case the vfx is shared. don't use ||==
+        hasVfxChanged = hasVfxChanged || this._snkHyperdrivePercent != meter.HyperFillPercent;
+        this.SNKHyperdrivePercent = meter.HyperFillPercent;
 
         hasVfxChanged = hasVfxChanged || this._snkMeterPercent != meter.MeterFillPercent;
         this.SNKMeterPercent = meter.MeterFillPercent;
@@ -1038,10 +1414,28 @@ namespace UserInterface.Menus.HUD.Controls
 
       if ((hasChanged || hasVfxChanged) && this.CanInstanciateMeterVfx)
       {
+        bool isPlayerController = (this._characterType & HudHealthBarsComponent.HealthBarType.Player) != 0;
 
         Angle angle = Angle.FromDegrees(0);
         float scale = 1.0f,
               x = 0, y = 0;
+
+        if (this._meterType == MeterComponent.MeterType.SP)
+        {
+          y = -this.Stage.StageHeight / 3.0f;
+        }
+        else if (this._meterType == MeterComponent.MeterType.Punch)
+        {
+          scale = 200.0f;
+          x = isPlayerController ? 0.5f : -0.5f;
+          y = -85.0f;
+        }
+        else if (this._meterType == MeterComponent.MeterType.Kick)
+        {
+          scale = 200.0f;
+          x = isPlayerController ? 0.5f : -0.5f;
+          y = -25.0f;
+        }
 
         // since some bug in sparked engine which doesn't let us use meter vfx in instanced mode properly
         // we have to clear the vfx no matter whether we clear the sp meter component in character audio part
@@ -1050,6 +1444,113 @@ namespace UserInterface.Menus.HUD.Controls
         this.ClearVfx(HUDHealthBar.VFX_METERFILLED);
 
         // then we would destroy the animtor of vfx.
+
+        if (this._meterType == MeterComponent.MeterType.SP)
+        {
+          // get easily accessible vfx from sp meter, hide em
+          VFXBase hyperdriveVfx = null;
+          if (this.VfxsByName.ContainsKey(VFX_HYPERDRIVE))
+          {
+            hyperdriveVfx = this.VfxsByName[VFX_HYPERDRIVE];
+            hyperdriveVfx.Animating = false;
+          }
+
+          VFXBase meterFilledVfx = null;
+          if (this.VfxsByName.ContainsKey(VFX_METERFILLED))
+          {
+            meterFilledVfx = this.VfxsByName[VFX_METERFILLED];
+            meterFilledVfx.Animating = false;
+          }
+
+          VFXBase meterUsedVfx = null;
+          if (this.VfxsByName.ContainsKey(VFX_METERUSED))
+          {
+            meterUsedVfx = this.VfxsByName[VFX_METERUSED];
+            meterUsedVfx.Animating = false;
+          }
+
+          // Hyperdrive shows when its percent is 0 or more and no fill is banked. Otherwise a
+          // banked fill shows the filled vfx, and an empty meter shows the used vfx.
+          bool isHyperdriveExisted = this._snkHyperdrivePercent >= 0.0f;
+          bool isMeterUsed = (this._snkMeterFills == 0);
+          bool isMeterFilled = (this._snkMeterFills > 0);
+
+          // when the animation finished, vfx would hide automatically in VFX.cs
+          if (this.mc_snkMeterHolder != null &&
+            isHyperdriveExisted && hyperdriveVfx != null && isMeterUsed) // hyperdrive
+          {
+            // display hyperdrive vfx (~25s)
+            // . set position
+            this.mc_snkMeterHolder.ScaleX = isPlayerController ? 1.0f : -1.0f;
+            this.mc_snkMeterHolder.ScaleY = 1.0f;
+            this.mc_snkMeterHolder.Alpha = 0.5f;
+            // . display state
+            this.mc_snkMeterHolder.Visible = true;
+            // . reset line time to 0
+            hyperdriveVfx.Animating = false;
+            hyperdriveVfx.Animating = true;
+            hyperdriveVfx.Visible = true;
+          }
+          else
+          if (isMeterFilled && meterFilledVfx != null && (meterFilledVfx.Visible = !hyperdriveVfx.Visible)) // normal SP. only one would displayed at the same time
+          {
+            // display sp vfx (~6s)
+            //. set position
+            this.mc_snkMeterHolder.ScaleX = isPlayerController ? 1.0f : -1.0f;
+            this.mc_snkMeterHolder.ScaleY = 1.0f;
+            this.mc_snkMeterHolder.Alpha = 1;
+            // . display state
+            this.mc_snkMeterHolder.Visible = true;
+            // . reset line time to 0
+            meterFilledVfx.Animating = false;
+            meterFilledVfx.Animating = true;
+            meterFilledVfx.Visible = true;
+          }
+          else
+          if (this.mc_snkMeterHolder != null && isMeterUsed && meterUsedVfx != null && (meterUsedVfx.Visible = !meterFilledVfx.Visible))
+          {
+            // display sp vfx (~6s)
+            //. set position
+            this.mc_snkMeterHolder.ScaleX = isPlayerController ? 1.0f : -1.0f;
+            this.mc_snkMeterHolder.ScaleY = 1.0f;
+            this.mc_snkMeterHolder.Alpha = 1;
+            // . display state
+            this.mc_snkMeterHolder.Visible = true;
+            // . reset line time to 0
+            meterUsedVfx.Animating = false;
+            meterUsedVfx.Animating = true;
+            meterUsedVfx.Visible = true;
+          }
+        }
+        else
+        if (this._meterType == MeterComponent.MeterType.Punch || this._meterType == MeterComponent.MeterType.Kick) // combo fx for sniper
+        {
+          //. set position
+          this.mc_sniperMeterHolder.X = x;
+          this.mc_sniperMeterHolder.Y = y;
+          this.mc_sniperMeterHolder.ScaleX = this.mc_sniperMeterHolder.ScaleY = scale == 0.0f ? 200.0f : scale; // HACK!!! for some reason it's as small as a dot
+          this.mc_sniperMeterHolder.RotationZ = angle.Degrees;
+          this.mc_sniperMeterHolder.Alpha = 0.7f;
+          this.mc_sniperMeterHolder.Visible = true;
+        }
+        else
+        {
+          if (metersToUpdate.Count > 0)
+          {
+            // display empty ap vfx ~3d
+            //. set position
+            this.mc_cowboyMeterHolder.X = x;
+            this.mc_cowboyMeterHolder.Y = y;
+            this.mc_cowboyMeterHolder.ScaleX = this.mc_cowboyMeterHolder.ScaleY = scale < 1.0f ? 62.0f : scale; // HACK!!! for some reason it's as small as a dot
+            this.mc_cowboyMeterHolder.Alpha = 0.7f;
+            this.mc_cowboyMeterHolder.Visible = true;
+            // This lookup has no ContainsKey guard, so the indexer throws KeyNotFoundException if
+            // the path is not registered.
+            VFXBase characterVfx = this.VfxsByName["3d/VFX/character/shot/shot_ap.bdae"];
+            characterVfx.Animating = false;
+            characterVfx.Animating = true;
+          }
+        }
       }
     }
 
@@ -1098,6 +1599,17 @@ namespace UserInterface.Menus.HUD.Controls
     private void SpawnCombatText(object sender = null)
     {
       float dmg = Rand.Shared.Next(1, 69000);
+      this.AddCombatText(
+        new List<CombatText>
+        {
+          new CombatText(dmg, dmg)
+          {
+            Type = Rand.Shared.Next(2) == 0
+            ? CombatTextType.CriticalDamage
+            : Rand.Shared.GetItems(new[] { CombatTextType.Damage, CombatTextType.CriticalDamage, CombatTextType.Heal }, 1)[0],
+            ElementalRelation = (ElementalRelation)Rand.Shared.Next((int)ElementalRelation.Neutral, (int)ElementalRelation.Weakness + 1),
+          }
+        });
     }
     #endregion
 

@@ -38,8 +38,21 @@ namespace UserInterface.Menus.HUD.Controls
 
         public BuffData BuffData
         {
+            get { return this._buffData; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set { this._buffData = value; }
+        }
+
+        /// <summary>
+        /// The count shown over the icon (a buff's stacks).
+        /// </summary>
+        public string Text
+        {
+            set
+            {
+                this.tf_stack.Text = value;
+                this.mc_stack.Visible = !string.IsNullOrEmpty(value);
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -54,6 +67,23 @@ namespace UserInterface.Menus.HUD.Controls
         {
             this.BuffData = buffData;
             this.IconPath = buffData.Icon;
+        }
+
+        /// <summary>
+        /// Hides the slot; it keeps its buff.
+        /// </summary>
+        public void HideBuff()
+        {
+            this.Visible = false;
+        }
+
+        /// <summary>
+        /// The slot gives its buff up and hides.
+        /// </summary>
+        public void RemoveBuff()
+        {
+            this._buffData = null;
+            this.HideBuff();
         }
 
         /// <summary>
