@@ -5,6 +5,7 @@ using Game;
 using Ixtarex.Engine;
 using Ixtarex;
 using Ixtarex.Engine.UI.Flash;
+using CharacterState = Game.MorphemeMessage;
 
 namespace UserInterface.Bridges.Animation
 {
@@ -211,8 +212,17 @@ namespace UserInterface.Bridges.Animation
                 // remove the wrong hero gameobject
                 if (_animatorComponent != null)
                 {
-                    // The hero is removed from the scene directly.
-                    _animatorComponent.GameObject.Destroy();
+                    // A hero with a controller is destroyed through ForceDestroying; one without
+                    // is removed from the scene directly.
+                    CharacterController characterController = _animatorComponent.GameObject.GetComponent<CharacterController>();
+                    if (characterController != null)
+                    {
+                        characterController.ForceDestroying();
+                    }
+                    else
+                    {
+                        _animatorComponent.GameObject.Destroy();
+                    }
                     _animatorComponent = null;
                 }
 
@@ -285,7 +295,42 @@ namespace UserInterface.Bridges.Animation
                                 skinID,
                                 skinLevel);
                             // The spawned component is used without a null check.
-                            // Spawned as Controllee and then switched to ControlleeCinematic.
+                            var controller = _animatorComponent.GameObject.GetComponent<CharacterController>();
+                            if (controller != null)
+                            {
+                                ((CharacterController3D)controller).stateChanged += (sndr, args) =>
+                                {
+                                    // Leaving Idle for any state except PlayRandomGacha makes the
+                                    // room's foreground object its active effect. Returning to
+                                    // Idle or PlayRandomGacha removes the active effect and drops
+                                    // its entry. The lambda captures this iteration's room.
+                                    if (!args.CurrentState.Equals(CharacterState.Idle) &&
+                                        "PlayRandomGacha".Equals(args.CurrentState.ToString()) == false)
+                                    {
+                                        if (((m_activeVFXBackgroundPerRoom != null) && m_activeVFXBackgroundPerRoom.ContainsKey(room) == true) &&
+                                            ((m_vfxPoolPerRoom != null) && m_vfxPoolPerRoom.ContainsKey(room) == true) &&
+                                            (m_vfxPoolPerRoom[room].ContainsKey("VFXForeground") == true))
+                                        {
+                                            m_activeVFXBackgroundPerRoom[room] = m_vfxPoolPerRoom[room]["VFXForeground"];
+                                        }
+                                    }
+                                    else
+                                    {
+                                        if ((m_activeVFXBackgroundPerRoom != null) && m_activeVFXBackgroundPerRoom.ContainsKey(room))
+                                        {
+                                            GameObject obj = m_activeVFXBackgroundPerRoom[room];
+                                            if (obj != null)
+                                            {
+                                                obj.Destroy();
+                                            }
+                                            m_activeVFXBackgroundPerRoom.Remove(room);
+                                        }
+                                    }
+                                };
+                            }
+                            // Spawned as Controllee and then switched to ControlleeCinematic. The
+                            // state handler above is attached first, so any state change caused by
+                            // this switch or by the message reaches it.
                             _animatorComponent.Role = CharacterRole.ControlleeCinematic;
                             if (messageToSend.HasValue == true)
                             {
@@ -375,6 +420,35 @@ namespace UserInterface.Bridges.Animation
                                 false,
                                 skinID,
                                 skinLevel);
+                            var controller = _animatorComponent.GameObject.GetComponent<CharacterController>();
+                            if (controller != null)
+                            {
+                                ((CharacterController3D)controller).stateChanged += (sndr, args) =>
+                                    {
+                                        if (!args.CurrentState.Equals(CharacterState.Idle) &&
+                                            "PlayRandomGacha".Equals(args.CurrentState.ToString()) == false)
+                                        {
+                                            if (((m_activeVFXBackgroundPerRoom != null) && m_activeVFXBackgroundPerRoom.ContainsKey(room) == true) &&
+                                                ((m_vfxPoolPerRoom != null) && m_vfxPoolPerRoom.ContainsKey(room) == true) &&
+                                                (m_vfxPoolPerRoom[room].ContainsKey("VFXForeground") == true))
+                                            {
+                                                m_activeVFXBackgroundPerRoom[room] = m_vfxPoolPerRoom[room]["VFXForeground"];
+                                            }
+                                        }
+                                        else
+                                        {
+                                            if ((m_activeVFXBackgroundPerRoom != null) && m_activeVFXBackgroundPerRoom.ContainsKey(room))
+                                            {
+                                                GameObject obj = m_activeVFXBackgroundPerRoom[room];
+                                                if (obj != null)
+                                                {
+                                                    obj.Destroy();
+                                                }
+                                                m_activeVFXBackgroundPerRoom.Remove(room);
+                                            }
+                                        }
+                                    };
+                            }
                             _animatorComponent.Role = CharacterRole.ControlleeCinematic;
                             if (messageToSend.HasValue == true)
                             {
@@ -420,7 +494,15 @@ namespace UserInterface.Bridges.Animation
         {
             if (_animatorComponent != null && _animatorComponent.Position == positionIndex)
             {
-                _animatorComponent.GameObject.Destroy();
+                var characterController = _animatorComponent.GameObject.GetComponent<CharacterController>();
+                if (characterController == null)
+                {
+                    _animatorComponent.GameObject.Destroy();
+                }
+                else
+                {
+                    characterController.DestroyingMe();
+                }
                 _animatorComponent = null;
             }
         }
@@ -472,7 +554,15 @@ namespace UserInterface.Bridges.Animation
                 // its own.
                 if (_animatorComponent != null)
                 {
-                    _animatorComponent.GameObject.Destroy();
+                    var characterController = _animatorComponent.GameObject.GetComponent<CharacterController>();
+                    if (characterController != null)
+                    {
+                        characterController.ForceDestroying();
+                    }
+                    else
+                    {
+                        _animatorComponent.GameObject.Destroy();
+                    }
                     _animatorComponent = null;
                 }
 
@@ -487,6 +577,67 @@ namespace UserInterface.Bridges.Animation
 
                 // hero only scene
                 _animatorComponent = await spawners[0].SpawnCharacterAsync(_currentHeroId, _currentCharacterRole,true, _currentOutfitId, _currentOutfitLevel);
+                // Cast to CharacterController3D without a null check, unlike in the spawn methods.
+                CharacterController controller = _animatorComponent.GameObject.GetComponent<CharacterController>();
+                ((CharacterController3D)controller).stateChanged += (sender, args) =>
+                {
+                    // Idle or PlayRandomGacha removes the active effect and hides the foreground
+                    // object. Any other state makes the foreground object active and shows it.
+                    if ((args.CurrentState.Equals(CharacterState.Idle)) ||
+                        ("PlayRandomGacha".Equals(args.CurrentState.ToString()) == true))
+                    {
+                        if (((m_activeVFXBackgroundPerRoom != null) && (m_activeVFXBackgroundPerRoom.ContainsKey(room) == true)) &&
+                            ((m_vfxPoolPerRoom != null) && (m_vfxPoolPerRoom.ContainsKey(room) == true)))
+                        {
+                            GameObject val;
+                            if (m_activeVFXBackgroundPerRoom.TryGetValue(room, out val) == true)
+                            {
+                                if (val != null)
+                                {
+                                    val.Destroy();
+                                }
+                                m_activeVFXBackgroundPerRoom.Remove(room);
+                            }
+                        }
+                        if ((m_vfxPoolPerRoom != null) && (m_vfxPoolPerRoom.ContainsKey(room) == true))
+                        {
+                            Dictionary<string, GameObject> value;
+                            GameObject value2;
+                            if ((m_vfxPoolPerRoom.TryGetValue(room, out value) == true) &&
+                                (value.TryGetValue("VFXForeground", out value2) == true))
+                            {
+                                if (value2 != null)
+                                {
+                                    value2.Enabled = false;
+                                }
+                            }
+                        }
+                    }
+                    else 
+                    {
+                        if ((m_activeVFXBackgroundPerRoom != null) && (m_activeVFXBackgroundPerRoom.ContainsKey(room) == true))
+                        {
+                            if ((m_vfxPoolPerRoom != null) && (m_vfxPoolPerRoom.ContainsKey(room) == true) &&
+                                (m_vfxPoolPerRoom[room].ContainsKey("VFXForeground") == true))
+                            {
+                                m_activeVFXBackgroundPerRoom[room] = m_vfxPoolPerRoom[room]["VFXForeground"];
+                            }
+                        }
+                        if ((m_vfxPoolPerRoom != null) && (m_vfxPoolPerRoom.ContainsKey(room) == true))
+                        {
+                            Dictionary<string, GameObject> value3;
+                            GameObject value4;
+                            if ((m_vfxPoolPerRoom.TryGetValue(room, out value3) == true) &&
+                                (value3.TryGetValue("VFXForeground", out value4) == true))
+                            {
+                                if (value4 != null)
+                                {
+                                    value4.Enabled = true;
+                                }
+                            }
+                        }
+                    }
+                };
                 spawners[0].Flip();
                 spawners[0].SpawnPosition = 0;
                 // After every event, even an ignored one, the room's foreground object is hidden.
