@@ -40,7 +40,11 @@ namespace UserInterface.Bridges.Gacha
 
 		public void StartChampionShardsSummon(GachaVO vo, Action<GachaUserInterfaceRequestResponse> callback)
 		{
-			this._gachaComponent.BuyShardChampion(this.PlayerProfile, vo.Id, callback);
+			StartChampionShardsSummonRequest request = new StartChampionShardsSummonRequest();
+			request.GachaID = vo.Id;
+			request.CostIndex.Add(0);
+			request.TargetChampionUID = vo.Id;
+			this._gachaComponent.BuyShardChampion(this.PlayerProfile, request.TargetChampionUID, callback);
 		}
 
 		public void ResetVisibleGachaList()
