@@ -152,7 +152,12 @@ namespace UserInterface.Managers
     /// </summary>
     public enum NotificationType
     {
-        DUNGEON
+        DUNGEON,
+        /// <summary>
+        /// The inbox's unread mails, and the hub's base menu (all counters together).
+        /// </summary>
+        UNREAD_MAIL,
+        BASE
     }
 
     /// <summary>
@@ -186,6 +191,36 @@ namespace UserInterface.Managers
         {
             counters[type] = MissionManager.Instance.CountUnexposed(LevelType.DUNGEON);
             callback?.Invoke(counters[type]);
+        }
+
+        /// <summary>
+        /// The counter of that kind is counted again after a thing of it changed (its id; "ALL" for
+        /// every one): the inbox's unread mails. The callback hears the count.
+        /// </summary>
+        public void SyncNotificationCounter(NotificationType type, string id, System.Action<int> callback = null)
+        {
+            int count = 0;
+            foreach (InboxMessage.Category category in (InboxMessage.Category[])System.Enum.GetValues(typeof(InboxMessage.Category)))
+            {
+                List<InboxMessage> messages = InboxComponent.Instance?.GetCategory(category);
+                count += messages == null ? 0 : messages.FindAll(message => !message.IsRead).Count;
+            }
+            counters[type] = count;
+            callback?.Invoke(count);
+        }
+
+        /// <summary>
+        /// The count a category of counters shows: BASE, the hub's base menu, all of them together;
+        /// another kind, its own counter.
+        /// </summary>
+        public int GetNotificationCategory(NotificationType category)
+        {
+            if (category != NotificationType.BASE)
+                return GetCounter(category);
+            int count = 0;
+            foreach (KeyValuePair<NotificationType, int> counter in counters)
+                count += counter.Key == NotificationType.BASE ? 0 : counter.Value;
+            return count;
         }
     }
 }

@@ -7,7 +7,7 @@ using UserInterface.Bridges.Mission;
 using UserInterface.Bridges.PlayerProfile;
 using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Controls;
-using Ixtarex.Engine.Notifications;
+using UserInterface.Managers;
 
 namespace UserInterface.Bridges.Inbox
 {
@@ -80,6 +80,8 @@ namespace UserInterface.Bridges.Inbox
 			if (!message.IsRead)
 			{
 				message.IsRead = true;
+				NotificationsManager.Instance.SyncNotificationCounter(NotificationType.UNREAD_MAIL, message.Id);
+				NotificationsManager.Instance.GetNotificationCategory(NotificationType.BASE);
 				messageVO.IsRead = true;
 			}
 		}
@@ -150,7 +152,12 @@ namespace UserInterface.Bridges.Inbox
 							}
 						}
 					}
+					if (toggleCategoryIndex == 0 || (int)category == toggleCategoryIndex)
+					{
+						NotificationsManager.Instance.SyncNotificationCounter(NotificationType.UNREAD_MAIL, "ALL");
+					}
 				}
+				NotificationsManager.Instance.GetNotificationCategory(NotificationType.BASE);
 			}
 		}
 

@@ -26,6 +26,7 @@ namespace UserInterface.Menus.Redeem
             base.Init();
 
             UseDefaultAnimation = true;
+            AutomaticAddRemoveContextLayer = false;
 
             if (ConfigurationModifiers.IrisEndpoints != null)
             {

@@ -84,6 +84,8 @@ namespace UserInterface.Menus.Inventory.Controls
             tf_title.SetText(LocalizationManager.GetString("UI_CHAMPION_INFO_WINDOW_LORE_LABEL"));
 
 
+            // The title uses the "Hulk" multi-style.
+            tf_title.TextRef.SetMultiStyle("Hulk");
         }
 
 
