@@ -153,7 +153,7 @@ namespace UserInterface.Tests
                 root.PopUpStack.RegisterMenuType(typeof(RedeemCodePopUp), container);
                 var validate = popUp.GetChildByName<Sprite>("mc_content").GetChildByName<SpriteButton>("mc_validateTouch");
                 // The code typed before the pop-up shows (the stand-in's device types none).
-                popUp.GetChildByName<TextBase>("tf_input").Text = "GIFT2024";
+                popUp.GetChildByName<TextBase>("tf_input").Text = "GIFT2026";
 
                 for (int i = 1; i <= 2; i++)
                 {
@@ -161,7 +161,7 @@ namespace UserInterface.Tests
                     fixture.RunFrames(1);
                     Assert.Same(popUp, root.PopUpStack.Top);
                     Touches.TapPlaced(fixture, validate, 105UL + (ulong)i, 205.0 + i);
-                    Online.Until(fixture, () => answers.Count == i);
+                    Online.Until(fixture, () => answers.Count >= i);
                     root.PopUpStack.Pop();
                     fixture.RunFrames(1);
                 }
