@@ -8,7 +8,12 @@ namespace UserInterface.Components
     /// </summary>
     public class SpriteButton : Sprite
     {
-        public event TouchEventHandler ClickHandler;
+        /// <summary>
+        /// The accessor removes before adding, as the lists' events do, so a handler is never
+        /// registered twice.
+        /// </summary>
+        private TouchEventHandler clickHandler;
+        public event TouchEventHandler ClickHandler { add { clickHandler -= value; clickHandler += value; } remove { clickHandler -= value; } }
 
         public float TouchResponseRadius { get; set; }
 
@@ -17,7 +22,7 @@ namespace UserInterface.Components
             TouchEnd += (sender, touchEvent) =>
             {
                 if (TouchResponseRadius > 0)
-                    ClickHandler?.Invoke(this, touchEvent);
+                    clickHandler?.Invoke(this, touchEvent);
             };
         }
     }
