@@ -329,6 +329,15 @@ namespace Game
         }
 
         /// <summary>
+        /// The arena's defence team as the profile keeps it; an empty team with no leader when none
+        /// was saved.
+        /// </summary>
+        public Loadout GetDefenseLoadout()
+        {
+            return LoadoutInfos?.GetValueOrDefault(ArenaDefenseLoadoutParamName) ?? new Loadout { TeamIds = new List<int>(), LeaderTraitIdx = -1 };
+        }
+
+        /// <summary>
         /// Keeps the team (the heroes' unique ids) as the loadout of that game mode, to be saved
         /// with the profile, and calls back once it is kept.
         /// </summary>
@@ -1065,6 +1074,15 @@ namespace Game
         {
             int amount;
             return currencies != null && currencies.TryGetValue(id, out amount) ? amount : 0;
+        }
+
+        /// <summary>
+        /// The player's energy of that id, as last updated (0 for an energy the player never had).
+        /// </summary>
+        public int GetEnergyAmount(string id)
+        {
+            EnergyData energy;
+            return energies != null && energies.TryGetValue(id, out energy) ? energy.LastUpdatedAmount : 0;
         }
 
         [Aspects.NoFastBranchingAttribute]

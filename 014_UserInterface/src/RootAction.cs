@@ -69,11 +69,19 @@ namespace UserInterface
         {
             // The in-match HUD and the loading screen stand in a container of their own, made as
             // their symbols would be.
-            foreach (System.Type menuType in new[] { typeof(UserInterface.Menus.HUD.HUD), typeof(UserInterface.Loading.LoadingScreen) })
+            foreach (System.Type menuType in new[] { typeof(UserInterface.Menus.HUD.HUD), typeof(UserInterface.Loading.LoadingScreen), typeof(UserInterface.Menus.ActionResult.Victory) })
             {
                 Sprite container = new Sprite();
                 container.AddChild(Library.CreateInstance(menuType.FullName, null));
                 MenuStack.RegisterMenuType(menuType, container);
+            }
+
+            // The fight's report, a pop-up of the result screen, and a mission's dialog over the HUD.
+            foreach (System.Type popUpType in new[] { typeof(UserInterface.Menus.ActionResult.StatReport), typeof(UserInterface.Menus.SOLO.Controls.Dialog) })
+            {
+                Sprite container = new Sprite();
+                container.AddChild(Library.CreateInstance(popUpType.FullName, null));
+                PopUpStack.RegisterMenuType(popUpType, container);
             }
         }
 

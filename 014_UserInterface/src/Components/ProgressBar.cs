@@ -55,6 +55,7 @@ namespace UserInterface.Components
 
         public float Percent
         {
+            get { return _percent; }
             set
             {
                 // The converted value is stored and compared. Two inputs that convert to the same
@@ -71,11 +72,90 @@ namespace UserInterface.Components
         }
 
         /// <summary>
+        /// The bar's end text (its label) stands at its start instead.
+        /// </summary>
+        public void SetEndTextReverse()
+        {
+            if (tf_label != null)
+            {
+                tf_label.Align = Ixtarex.Engine.UI.Flash.Text.TextFormatAlign.LEFT;
+            }
+        }
+
+        /// <summary>
         /// Shows value as its part of total (a bar full at total).
         /// </summary>
         public void SetModifiedTotal(float value, float total)
         {
             Percent = value / total;
+        }
+
+        /// <summary>
+        /// The value the bar shows, as its part of MaxProgress (a Percent of 100 at MaxProgress).
+        /// </summary>
+        public float Progress
+        {
+            get { return _progress; }
+            set
+            {
+                _progress = value;
+                Percent = value / MaxProgress * 100f;
+            }
+        }
+
+        private float _progress;
+
+        /// <summary>
+        /// The value at which the bar is full.
+        /// </summary>
+        public float MaxProgress { get; set; } = 1f;
+
+        /// <summary>
+        /// The tween that runs Progress toward a value, while one runs (TweenToValue).
+        /// </summary>
+        public Ixtarex.Engine.UI.Animation.Tween.ITween tween_progress;
+
+        /// <summary>
+        /// How long, in seconds, TweenToValue takes.
+        /// </summary>
+        public const float PROGRESS_TWEEN_DURATION = 1f;
+
+        /// <summary>
+        /// Runs Progress from where it is to the value, with the options' delay and completion.
+        /// </summary>
+        public Ixtarex.Engine.UI.Animation.Tween.ITween TweenToValue(float value, UserInterface.Utilities.TweenLiteOptions options)
+        {
+            float from = _progress;
+            UserInterface.Utilities.TweenLite tween = UserInterface.Utilities.TweenLite.To(this, PROGRESS_TWEEN_DURATION, options);
+            tween.OnUpdate = (t, param) => Progress = from + (value - from) * tween.Ratio;
+            tween_progress = tween;
+            return tween;
+        }
+
+        /// <summary>
+        /// The bar's limits (the values it shows empty and full) and the value it shows between
+        /// them: MaxProgress and Progress from min.
+        /// </summary>
+        public void SetLimitsAndValue(float min, float max, float value)
+        {
+            MaxProgress = max - min;
+            Progress = value - min;
+        }
+
+        /// <summary>
+        /// The bar goes back to the start of that level (its limits counting levels).
+        /// </summary>
+        public void RevertLevelTo(int level)
+        {
+            Progress = level;
+        }
+
+        /// <summary>
+        /// The mask fits the bar's value again.
+        /// </summary>
+        public void ResetMasking()
+        {
+            RefreshMask();
         }
 
         public bool UseMask
@@ -137,6 +217,13 @@ namespace UserInterface.Components
         #endregion
 
         #region Constructors
+
+        /// <summary>
+        /// A bar the movie placed, with no art paths of its own.
+        /// </summary>
+        public ProgressBar() : this("", "", 0f)
+        {
+        }
 
         /// <summary>
         /// The empty background path skips background loading.

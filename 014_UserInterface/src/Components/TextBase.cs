@@ -252,6 +252,14 @@ namespace UserInterface.Components
 		public Textfield label { get; set; }
 
 		/// <summary>
+		/// The text field the text shows in: the movie's (label), else this one.
+		/// </summary>
+		public Textfield TextRef
+		{
+			get { return label ?? this; }
+		}
+
+		/// <summary>
 		/// True while the touches' focus is on this field.
 		/// </summary>
 		public bool Focused
@@ -266,6 +274,14 @@ namespace UserInterface.Components
 		public void SetText(string text)
 		{
 			Text = text;
+		}
+
+		/// <summary>
+		/// The field shows in the symbol's member that holds its text.
+		/// </summary>
+		public void SetFast(Ixtarex.Engine.UI.Flash.Display.DisplayObjectContainer holder)
+		{
+			holder.AddChild(this);
 		}
 
 		/// <summary>
@@ -364,6 +380,47 @@ namespace UserInterface.Components
 
 		public TextBase()
 		{
+		}
+
+		/// <summary>
+		/// The pattern that delimits a text's tagged parts in its metadata.
+		/// </summary>
+		public const string METADATA_DELIMITOR_PATTERN = "{}";
+
+		/// <summary>
+		/// A text with the styles (tags) it shows in, in order, and its colour (0: the styles' own).
+		/// </summary>
+		public class TextBaseMetadata
+		{
+			public string text;
+			public string delimitorPattern;
+			public uint color;
+			public readonly List<string> tags = new List<string>();
+
+			public void AddTag(string tag)
+			{
+				tags.Add(tag);
+			}
+		}
+
+		/// <summary>
+		/// The field shows the metadata's text, one layer a style (Refresh shows them), in its colour.
+		/// </summary>
+		public TextBaseMetadata Metadata
+		{
+			set
+			{
+				List<string> texts = new List<string>();
+				foreach (string tag in value.tags)
+				{
+					texts.Add(value.text);
+					texts.Add(tag);
+				}
+				Texts = texts.ToArray();
+				Text = value.text;
+				if (value.color != 0)
+					TextColor = value.color;
+			}
 		}
 
 		/// A textfield written in the named font

@@ -25,10 +25,10 @@ namespace Ixtarex.Engine.UI.Controls
 		/// <summary>
 		/// Setting the count always raises ItemCountSet, even when the value does not change.
 		/// </summary>
-		public int ItemCount { [MethodImpl(MethodImplOptions.NoInlining)] set { itemCount = value; Log.Debug("ItemCount = " + value); DisplayList(); OnItemCountSet(); } }
+		public int ItemCount { get { return itemCount; } [MethodImpl(MethodImplOptions.NoInlining)] set { itemCount = value; Log.Debug("ItemCount = " + value); DisplayList(); OnItemCountSet(); } }
 
 		private int maxSelectableItems = 1;
-		public int MaxSelectableItems { [MethodImpl(MethodImplOptions.NoInlining)] set { maxSelectableItems = value; } }
+		public int MaxSelectableItems { get { return maxSelectableItems; } [MethodImpl(MethodImplOptions.NoInlining)] set { maxSelectableItems = value; } }
 		/// <summary>
 		/// Kept in selection order, so index 0 is the oldest selection, which DeselectOldest relies
 		/// on.
@@ -79,12 +79,17 @@ namespace Ixtarex.Engine.UI.Controls
 		public event ItemTapDelegate ItemTouchEnd { [MethodImpl(MethodImplOptions.NoInlining)] add { itemTouchEnd -= value; itemTouchEnd += value; } [MethodImpl(MethodImplOptions.NoInlining)] remove { itemTouchEnd -= value; } }
 
 		private Type _itemType = typeof(Type);
+		private object dataProvider;
 		/// <summary>
-		/// The items' data, one entry an item (an array or a list); RefreshList shows one item an entry.
+		/// The items' data, one entry an item (an array or a list); a collection set here is shown
+		/// at once, one item an entry (RefreshList), by a list that knows how to make its items.
 		/// </summary>
-		public object DataProvider { get; set; }
+		public object DataProvider { get { return dataProvider; } set { dataProvider = value; if (value is System.Collections.ICollection && (ItemType != null || CreateItemFunction != null)) { RefreshList(); } } }
 
-		public Type ItemType { get { return _itemType; } [MethodImpl(MethodImplOptions.NoInlining)] protected set{_itemType = value;} }
+		/// <summary>
+		/// The type of the items the list makes (its item renderer).
+		/// </summary>
+		public Type ItemType { get { return _itemType; } [MethodImpl(MethodImplOptions.NoInlining)] set{_itemType = value;} }
 		protected Sprite holder;
 
 		#region Fast Access
@@ -134,7 +139,7 @@ namespace Ixtarex.Engine.UI.Controls
 		{
 			if (itemTouchEnd != null) {
 				// The sender must have an int field named "Index", which is read by reflection.
-				itemTouchEnd(this, (int)Reflection.GetFieldValue(sender, "Index"));
+				itemTouchEnd(this, ItemArgs(sender));
 			}
 		}
 
@@ -143,7 +148,7 @@ namespace Ixtarex.Engine.UI.Controls
 		{
 			Log.Debug("OnItemTap ListView");
 			if (itemTap != null) {
-				itemTap(this, (int)Reflection.GetFieldValue(sender, "Index"));
+				itemTap(this, ItemArgs(sender));
 			}
 		}
 
@@ -151,8 +156,17 @@ namespace Ixtarex.Engine.UI.Controls
 		protected void OnItemHold(object sender, TouchEventArgs touchEvent)
 		{
 			if (itemHold != null) {
-				itemHold(this, (int)Reflection.GetFieldValue(sender, "Index"));
+				itemHold(this, ItemArgs(sender));
 			}
+		}
+
+		/// <summary>
+		/// The item a touch was on, at its index (its int field "Index", read by reflection), with
+		/// the data it shows.
+		/// </summary>
+		private ListViewItemEventArgs ItemArgs(object item)
+		{
+			return new ListViewItemEventArgs(item as DisplayObject, (int)Reflection.GetFieldValue(item, "Index"), (item as FdkItemRenderer)?.Data);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -26,15 +26,16 @@ namespace UserInterface.Bridges.PlayerProfile
 
         int _championSelectedID;
         /// <summary>
-        /// This property is write-only. The selected ID can be pushed in from outside but not read
-        /// back through it.
+        /// The unique id of the hero the champion screens show (a portrait tapped selects its hero).
         /// </summary>
         public int SelectedChampionID
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return _championSelectedID; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-
+                _championSelectedID = value;
             }
         }
 
@@ -88,6 +89,35 @@ namespace UserInterface.Bridges.PlayerProfile
             champion.ValidSkills = skills;
         }
 
+        /// <summary>
+        /// The skills of the profile's hero of that unique id, as the skills table gives its hero
+        /// (FillChampionSkillVO); none for a hero the profile doesn't own.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public List<SkillVO> GetFullSkills(int uniqueID)
+        {
+            ChampionVO champion = GetChampions().Find(vo => vo.UniqueID == uniqueID);
+            FillChampionSkillVO(champion);
+            return champion?.ValidSkills ?? new List<SkillVO>();
+        }
+
+        /// <summary>
+        /// The battle rating of the profile's hero of that unique id: its health, attack and defense
+        /// before combat (FillChampionStats) added up; 0 for a hero the profile doesn't own.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public int GetBattleRating(int uniqueID)
+        {
+            ChampionVO champion = GetChampions().Find(vo => vo.UniqueID == uniqueID);
+            if (champion == null)
+            {
+                return 0;
+            }
+            FillChampionStats(champion);
+            Stats.MainStats stats = champion.PreCombatStats;
+            return stats == null ? 0 : (int)System.Math.Round(stats.Health + stats.Attack + stats.Defense);
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void OverrideChampionSkills(ChampionVO champion, List<SkillData> skills)
         {
@@ -100,6 +130,21 @@ namespace UserInterface.Bridges.PlayerProfile
         public List<ChampionVO> GetChampions()
         {
             return PlayerProfile.Heroes.ConvertAll(hero => new ChampionVO(hero) { Root = Root });
+        }
+
+        /// <summary>
+        /// The view objects of the heroes the profile owns in the filter's order: by unique id,
+        /// highest first when the filter sorts descending; in the profile's order with no filter.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public List<ChampionVO> GetChampionCollection(ChampionFilter filter)
+        {
+            List<ChampionVO> champions = GetChampions();
+            if (filter != null)
+            {
+                champions.Sort((a, b) => filter.SortDescending ? b.UniqueID.CompareTo(a.UniqueID) : a.UniqueID.CompareTo(b.UniqueID));
+            }
+            return champions;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -153,6 +198,74 @@ namespace UserInterface.Bridges.PlayerProfile
             PlayerProfile.PowerUpHero(targetUniqueID, materialUniqueIDs, callback);
         }
         #endregion
+
+        /// <summary>
+        /// What a power-up of the champion costs, by the game's tables: the gold its star and level
+        /// ask (PowerUpCost).
+        /// </summary>
+        public List<CurrencyCostVO> GetPowerUpParams(ChampionVO champion)
+        {
+            MetaComponent meta = Ixtarex.Engine.GameApplication.Instance.GameDefinition.GetComponent<MetaComponent>(true);
+            return new List<CurrencyCostVO> { new CurrencyCostVO { Type = Game.Currencies.Soft, Amount = champion == null || meta == null ? -1 : meta.GetHeroPowerUpCost(champion.Star, champion.Level) } };
+        }
+
+        /// <summary>
+        /// What evolving the champion to its next star costs, by the game's tables (EvolutionCosts);
+        /// none where they give no evolution from its star.
+        /// </summary>
+        public List<CurrencyCostVO> GetEvolveParams(ChampionVO champion)
+        {
+            MetaComponent meta = Ixtarex.Engine.GameApplication.Instance.GameDefinition.GetComponent<MetaComponent>(true);
+            EvolutionCostData cost = champion == null || meta == null ? null : meta.GetEvolutionCost(champion.Star);
+            return cost == null ? new List<CurrencyCostVO>() : new List<CurrencyCostVO> { new CurrencyCostVO { Type = cost.CurrencyId, Amount = cost.CurrencyQty } };
+        }
+
+        /// <summary>
+        /// The stats a power-up of the champion with those materials starts from: its stats before
+        /// combat, as the tables give them (the champion's Stats), one row each, into the list
+        /// (a new one when none is given), which the callback gets.
+        /// </summary>
+        public void GetChampionStatsAfterUpgrade(ChampionVO champion, List<int> materialUniqueIDs, List<UserInterface.Menus.PowerUp.PowerUpStat> stats, Action<List<UserInterface.Menus.PowerUp.PowerUpStat>> callback)
+        {
+            stats = stats ?? new List<UserInterface.Menus.PowerUp.PowerUpStat>();
+            FillChampionStats(champion);
+            Game.Stats.MainStats preCombat = champion.championData?.def.PreCombatStats;
+            foreach (Game.Stats.Type type in new[] { Game.Stats.Type.Health, Game.Stats.Type.Attack, Game.Stats.Type.Defense, Game.Stats.Type.AttackSpeed, Game.Stats.Type.CritRate, Game.Stats.Type.CritDamage })
+            {
+                float value = preCombat == null ? 0f : preCombat[type];
+                champion.Stats[type] = value;
+                stats.Add(new UserInterface.Menus.PowerUp.PowerUpStat { Champion = champion, Stat = new UserInterface.Menus.PowerUp.Stat { type = type, eported_Value = (int)value } });
+            }
+            callback?.Invoke(stats);
+        }
+
+        /// <summary>
+        /// The skills a power-up's answer levelled up, as the skill VOs of its hero at their places.
+        /// </summary>
+        public List<SkillVO> GetSkillUpgrades(PowerUpUserInterfaceRequestResponse response)
+        {
+            if (response.SkillUps == null || response.HeroDef == null)
+                return null;
+            ChampionVO champion = new ChampionVO(response.HeroDef) { Root = Root };
+            FillChampionSkillVO(champion, response.HeroDef);
+            return response.SkillUps.FindAll(position => (int)position < champion.ValidSkills.Count).ConvertAll(position => champion.ValidSkills[(int)position]);
+        }
+
+        /// <summary>
+        /// Whether the champions shown are older than the profile's (a power-up changed them).
+        /// </summary>
+        public bool IsDirty { get; set; }
+
+        /// <summary>
+        /// The heroes of those unique ids leave every team of the profile (its loadouts).
+        /// </summary>
+        public void RemoveChampionsFromLoadouts(int[] uniqueIDs)
+        {
+            if (PlayerProfile.LoadoutInfos == null)
+                return;
+            foreach (PlayerProfileComponent.Loadout loadout in PlayerProfile.LoadoutInfos.Values)
+                loadout.TeamIds?.RemoveAll(id => Array.IndexOf(uniqueIDs, id) >= 0);
+        }
 
         #region Evolve
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -499,7 +612,31 @@ namespace UserInterface.Bridges.PlayerProfile
         /// </summary>
         public RewardVO BuildRewardVO(LevelRewardData reward)
         {
-            return new RewardVO { Id = reward.Id, Amount = reward.Amount };
+            return new RewardVO { Id = reward.Id, Amount = reward.Amount, anchor = reward };
+        }
+
+        /// <summary>
+        /// The rewards the last opened consumable (a chest) lets the player choose from.
+        /// </summary>
+        private readonly List<RewardVO> selectableConsumableRewards = new List<RewardVO>();
+
+        /// <summary>
+        /// A consumable of that count was opened: what it lets choose from are the rewards of the
+        /// player's pending reward choices.
+        /// </summary>
+        public void ConsumableUpdated(LevelRewardData consumable, int count)
+        {
+            selectableConsumableRewards.Clear();
+            if (Root.Profile?.PendingRewardChoices == null)
+                return;
+            foreach (PendingRewardChoice choice in Root.Profile.PendingRewardChoices)
+                foreach (LevelRewardData reward in choice.RewardsToChoose ?? new List<LevelRewardData>())
+                    selectableConsumableRewards.Add(BuildRewardVO(reward));
+        }
+
+        public List<RewardVO> SelectableConsumableRewards()
+        {
+            return new List<RewardVO>(selectableConsumableRewards);
         }
 
         #endregion

@@ -25,10 +25,20 @@ namespace UserInterface.Controls.ChampionPortraitItem
         /// </summary>
         public ChampionVO ChampionVO
         {
+            get
+            {
+                return _championVO;
+            }
             set
             {
+                _championVO = value;
             }
         }
+
+        /// <summary>
+        /// The champion the tile shows.
+        /// </summary>
+        private ChampionVO _championVO;
         public int UniqueID
         {
             set
@@ -77,6 +87,11 @@ namespace UserInterface.Controls.ChampionPortraitItem
             {
             }
         }
+        /// <summary>
+        /// The tile's place in a selection (1 for the first), shown on its badge: 0 for a team's
+        /// leader, -1 when it is not selected.
+        /// </summary>
+        public int SelectedNum { get; set; }
         public bool IsMainSelected
         {
             set

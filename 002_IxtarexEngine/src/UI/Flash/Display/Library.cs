@@ -32,8 +32,11 @@ namespace Ixtarex.Engine.UI.Flash.Display
 
             DisplayObject instance = type.GetConstructor(new[] { typeof(MovieClipDefinition) }) != null
                 ? (DisplayObject)Activator.CreateInstance(type, definition)
-                : (DisplayObject)Activator.CreateInstance(type);
+                : Make(type);
             instance.ClassType = new ClassType(type);
+            // Without its movie, the symbol is a blank one: a member its timeline would hold is made when asked for.
+            if (definition == null)
+                (instance as DisplayObjectContainer)?.IsBlankSymbol = true;
             FillSlots(instance, new List<Type> { type });
             FlashEngine.Instance.OnObjectCreated(instance);
             return instance;
@@ -99,6 +102,27 @@ namespace Ixtarex.Engine.UI.Flash.Display
             container.AddChild(member);
             FlashEngine.Instance.OnObjectCreated(member);
             return member;
+        }
+
+        /// <summary>
+        /// The constructor a class is made by with no argument: its parameterless one, else one whose
+        /// parameters all have defaults; null when it has neither.
+        /// </summary>
+        private static ConstructorInfo ArgumentFree(Type type)
+        {
+            return type.GetConstructor(Type.EmptyTypes)
+                ?? type.GetConstructors().FirstOrDefault(c => c.GetParameters().All(p => p.IsOptional));
+        }
+
+        /// <summary>
+        /// A new instance of the class by its argument-free constructor, its parameters' defaults given.
+        /// </summary>
+        private static DisplayObject Make(Type type)
+        {
+            ConstructorInfo constructor = ArgumentFree(type);
+            if (constructor == null)
+                return (DisplayObject)Activator.CreateInstance(type);
+            return (DisplayObject)constructor.Invoke(constructor.GetParameters().Select(p => p.DefaultValue).ToArray());
         }
 
         private static Type FindType(string className)
