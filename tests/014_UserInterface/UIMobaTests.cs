@@ -111,6 +111,9 @@ namespace UserInterface.Tests
                 Assert.Same(answer, ProcedureManager.Request);
                 Assert.NotNull(answer.Data.AcceptListener);
                 Assert.NotNull(answer.DeclineListener);
+                // The invitation's window (the client configuration's 10 s) runs out while the test holds its state.
+                var windowEnd = DateTime.UtcNow.AddSeconds(11);
+                Online.Until(fixture, () => DateTime.UtcNow > windowEnd);
             }
             finally
             {
