@@ -13,39 +13,40 @@ using Ixtarex.Logs;
 using System.Linq;
 using System.Text;
 using System.Reflection;
+using SpendingCurrency = Game.TimeLimitedEventCurrencyEvent.EventCurrency;
+using Mathf = Ixtarex.Engine.Math;
 
 namespace Game{
 	public partial class PlayerProfileComponent : MainProfileComponent, ISynchronizable, ICrmStandardDataProvider, IRequestResponseHandler, IFastAccess {	
 		[Remote(RemoteAttribute.Permission.Self, RemoteAttribute.Permission.Server)]
 		public void SetSpendingEventDisplayedServer (string id, int index, bool isRecurring) {
-			SpendingEventDataState ev = GetSpendingEvent(id);
-			GameTimeLimitedEvent evt = GetEvent(id);
+			ClaimableEvent ev = SpendingEventInfo.GetClaimableEvent(id) as ClaimableEvent;
 			System.DateTime now = GameApplication.Instance.ServerTime;
 
-			if (ev == null || evt == null) {
+			if (ev == null) {
 				Log.Error("Spending event doesn't exist anymore");
 				// error id does not exist anymore
 				return;
 			}
 
-			if (now < evt.StartDate || now > evt.EndDate) {
+			if (now < ev.StartTime || now > ev.EndTime) {
 				// error - event not available anymore
 				// log the error & still display
 				Log.Error($"Event {ev.Id} is not available anymore");
-				ev.SetDisplayed();
+				ev.Displayed = true;
 				return;
 			}
-			if (index != ev.DisplayedCount) {
+			if (index != ev.Displayed.Count) {
 				// error - different display level to increase wrt actual display level
 				// log the error & still display
 				Log.Error("index != ev.Displayed.Count()");
-				ev.SetDisplayed();
+				ev.Displayed = true;
 				return;
 			}
 
-			if (index == ev.Milestones.Count - 1) {
+			if (index == ev.Rewards.Count - 1) {
 				// event is ending, mark it as displayed for the final time
-				ev.SetDisplayed();
+				ev.Displayed = true;
 			} else if (isRecurring){
 				ev.MarkDisplayedForNextInterval();
 			}
@@ -62,35 +63,44 @@ namespace Game{
 
 		[Debug("SpendingEvent")]
 		public static void DebugGetSpendingEventInfo(){
-			PlayerProfileComponent.Instance.SpendingEventStates?.ForEach(state => state.DebugLog());
+			SpendingEventInfo.Instance.DebugLog();;
 		}
 
 		[Remote(RemoteAttribute.Permission.Self, RemoteAttribute.Permission.Server)]
 		public void DebugReachNextMilestoneRequest(string currency, int quantity) {
-			UpdateSpentCurrencies(currency, quantity);
+			SpendingEventInfo.SetDisplayTrigger(SpendingEventTrigger.SpendExcessCurrencies(currency, quantity));
 		}
 
 		[Debug("SpendingEvent")]
-		public static void DebugSpendingEventReachNextMilestone(int currency, int quantity){
-			List<SpendingEventDataState> currencyInfo = PlayerProfileComponent.Instance.SpendingEventStates ?? new List<SpendingEventDataState>();
+		public static void DebugSpendingEventReachNextMilestone(){
+			Ixtarex.Collections.TypedObjectView<SpendingCurrency> currencyInfo = SpendingEventInfo.Instance.CurrenciesById;
 
 			string[] currencyNames = new string[currencyInfo.Count()];
 
 			int index = 0;
 			foreach(var c in currencyInfo){
-				Ixtarex.Log.Info($"{index} - {c.CurrencyId}");
+				Ixtarex.Log.Info($"{index} - {c.Id}");
 
-				currencyNames[index] = c.CurrencyId;
+				currencyNames[index] = c.Id;
 				index++;
 			}
 
+			Wait.WaitWrapper wait = Wait.Input ("Choose The Quantity", ("Currency","0"), ("Quantity","1")
+				);
+			wait.YieldUntilDone();
+
+			if (!wait.Success) {
+				//	ERROR
+				return;
+			}
+
 			PlayerProfileComponent playerProfileComponent = PlayerProfileComponent.Instance;
-			playerProfileComponent.DebugReachNextMilestoneRequest (currencyNames[currency], quantity);
+			playerProfileComponent.DebugReachNextMilestoneRequest (currencyNames[int.Parse(wait.Data["Currency"])], int.Parse(wait.Data["Quantity"]));
 		}
 
 		[Remote(RemoteAttribute.Permission.Self, RemoteAttribute.Permission.Server)]
 		public void DebugSpendingEventResetRequest(){
-			PlayerProfileComponent.Instance.SpendingEventStates?.ForEach(state => state.Reset());
+			PlayerProfileComponent.Instance.SpendingEventInfo.ResetTrigger ();
 		}
 
 		[Debug("SpendingEvent")]
@@ -100,7 +110,7 @@ namespace Game{
 		}
 
 		[Debug("SpendingEvent")]
-		public static void DebugClaimSpendingEventMilestoneRewards(string choice){
+		public static void DebugClaimSpendingEventMilestoneRewards(){
 			PlayerProfileComponent playerProfileComponent = PlayerProfileComponent.Instance;
 			ClaimableType claimableType =  ClaimableType.None;
 			string eventId;
@@ -109,40 +119,38 @@ namespace Game{
 
 			//	Choose The Reward Type
 			{
-				GameTimeLimitedEvent eventData = playerProfileComponent.RunningGameEvents.LastOrDefault(e => e is TimeLimitedSpendingEvent || e is TimeLimitedBingoEvent);
+				SpendingEventInfo.EventData eventData = playerProfileComponent.SpendingEventInfo.LastActiveSpendingEvent;
 				if (eventData == null){
 					Ixtarex.Log.Error("No Active Events");
 					return;
 				}
 				eventId = eventData.Id;
-				SpendingEventDataState spendingData = playerProfileComponent.GetSpendingEvent(eventId);
-				BingoEventDataState bingoData = playerProfileComponent.BingoEventStates?.FirstOrDefault(state => state.Id == eventId);
 
 				List<string> buttonList = new List<string>();
-				if (spendingData?.Milestones != null && spendingData.Milestones.Count != 0){
+				if (eventData.RewardDataList != null && eventData.RewardDataList.Count != 0){
 					buttonList.Add (ClaimableType.Milestone.ToString ());
 				}
 
-				if (bingoData != null){
+				if (eventData.GridRewardData != null){
 					buttonList.Add (ClaimableType.Grid.ToString ());
 				}
 
-				if (bingoData?.RowRewardClaimed != null) {
-					for (int i = 0; i < bingoData.RowRewardClaimed.Count; ++i) {
+				if (eventData.RowRewardData != null) {
+					for (int i = 0; i < eventData.RowRewardData.Rewards.Count; ++i) {
 						buttonList.Add ($"{ClaimableType.Row}({i})");
 					}
 				}
 
 
-				if (bingoData?.ColumnRewardClaimed != null) {
-					for (int i = 0; i < bingoData.ColumnRewardClaimed.Count; ++i) {
+				if (eventData.ColumnRewardData != null) {
+					for (int i = 0; i < eventData.ColumnRewardData.Rewards.Count; ++i) {
 						buttonList.Add ($"{ClaimableType.Column}({i})");
 					}
 				}
 
-				if (bingoData?.Tasks != null) {
-					for (int i = 0; i < bingoData.RowCount; i++) {
-						for (int j = 0; j < bingoData.ColumnCount; j++) {
+				if (eventData.TaskRewardData != null) {
+					for (int i = 0; i < eventData.TaskRewardData.TaskRowCount; i++) {
+						for (int j = 0; j < eventData.TaskRewardData.TaskColumnCount; j++) {
 							buttonList.Add ($"{ClaimableType.Task}({i},{j})");
 						}
 					}
@@ -153,10 +161,17 @@ namespace Game{
 					return;
 				}
 
-				if (!buttonList.Contains (choice)) {
-					Ixtarex.Log.Error($"Choose a Reward Type: {string.Join(", ", buttonList)}");
+				Wait.WaitWrapper wait = Wait.Input ("Choose a Reward Type",
+					buttonList.ToArray()
+				);
+				wait.YieldUntilDone();
+
+				if (!wait.Success) {
+					//	ERROR
 					return;
 				}
+
+				string choice = wait.StringResult;
 
 				var splitIndex = choice.IndexOf ('(');
 
@@ -172,19 +187,19 @@ namespace Game{
 			{
 				switch (claimableType){
 				case ClaimableType.Milestone:
-					playerProfileComponent.TryClaimSpendingEventMilestoneAsync (eventId, System.Threading.CancellationToken.None, rewards => { });
+					SpendingEventInfo.Instance.ClaimMilestoneRewards (eventId, null);
 					break;
 				case ClaimableType.Row:
-					playerProfileComponent.ClaimBingoEventRowReward (eventId, rewardIndex);
+					SpendingEventInfo.Instance.ClaimBingoRowReward (eventId, rewardIndex);
 					break;
 				case ClaimableType.Column:
-					playerProfileComponent.ClaimBingoEventColumnReward (eventId, rewardIndex);
+					SpendingEventInfo.Instance.ClaimBingoColumnReward (eventId, rewardIndex);
 					break;
 				case ClaimableType.Grid:
-					playerProfileComponent.ClaimBingoEventGridReward (eventId);
+					SpendingEventInfo.Instance.ClaimBingoGridReward (eventId);
 					break;
 				case ClaimableType.Task:
-					playerProfileComponent.ClaimBingoEventTaskReward (eventId, rewardKey);
+					SpendingEventInfo.Instance.ClaimBingoTaskReward (eventId, rewardKey);
 					break;
 				}
 			}
@@ -192,57 +207,43 @@ namespace Game{
 
 		#region BingoEvent
 		public void AddBingoEventDataState(string id, BingoEventData data, DateTime startDate, DateTime endDate) {
-			if (BingoEventStates == null)
-				BingoEventStates = new List<BingoEventDataState>();
-			BingoEventStates.RemoveAll(state => state.Id == id);
-			BingoEventStates.Add(new BingoEventDataState(id, data, startDate, endDate));
+			SpendingEventInfo.AddBingoEventDataState(id, data, startDate, endDate);
 		}
 		#endregion
 
 		public void ClaimBingoEventRowReward(string eventId, int row, Action<ClaimedSpendingEventMilestoneRewards> callback = null) {
-			TryClaimSpendingEventMilestoneAsync(eventId, row, null, null, System.Threading.CancellationToken.None, callback ?? (rewards => { }));
+			SpendingEventInfo.ClaimBingoRowReward(eventId, row, callback);
 		}
 
 		public void ClaimBingoEventColumnReward(string eventId, int column, Action<ClaimedSpendingEventMilestoneRewards> callback = null) {
-			TryClaimSpendingEventMilestoneAsync(eventId, null, column, null, System.Threading.CancellationToken.None, callback ?? (rewards => { }));
+			SpendingEventInfo.ClaimBingoColumnReward(eventId, column, callback);
 		}
 
 		public void ClaimBingoEventGridReward(string eventId, Action<ClaimedSpendingEventMilestoneRewards> callback = null) {
-			TryClaimSpendingEventMilestoneAsync(eventId, null, null, null, System.Threading.CancellationToken.None, callback ?? (rewards => { }));
+			SpendingEventInfo.ClaimBingoGridReward(eventId, callback);
 		}
 
 		public void ClaimBingoEventTaskReward(string eventId, string taskId, Action<ClaimedSpendingEventMilestoneRewards> callback = null) {
-			TryClaimSpendingEventMilestoneAsync(eventId, null, null, taskId, System.Threading.CancellationToken.None, callback ?? (rewards => { }));
+			SpendingEventInfo.ClaimBingoTaskReward(eventId, taskId, callback);
 		}
 
-		/// <summary>
-		/// The currencies of the running event of that id leave the player's balances.
-		/// </summary>
 		public void ClearEventCurrencies(string id) {
-			foreach (TimeLimitedEventCurrencyEvent.EventCurrency currency in RunningGameEvents.OfType<TimeLimitedEventCurrencyEvent>().Where(e => e.Id == id).SelectMany(e => e.EventCurrencies).ToList())
-				ClearEventCurrency(currency.Id);
+			SpendingEventInfo.ClearEventCurrencies(id);
 		}
 
-		/// <summary>
-		/// The player gets a balance of that event currency (none yet) unless there is one.
-		/// </summary>
 		public void InitEventCurrency(string id) {
-			if (currencies == null || !currencies.ContainsKey(id))
-				UpdateCurrencies(id, 0);
+			SpendingEventInfo.InitEventCurrency(id);
 		}
 
-		/// <summary>
-		/// The event currency leaves the player's balances.
-		/// </summary>
 		public void ClearEventCurrency(string id) {
-			currencies?.Remove(id);
+			SpendingEventInfo.ClearEventCurrency(id);
 		}
 		//  Spending Event End
 
 		[Debug("SpendingEvent")]
 		public static void DebugGetAllActiveEventCurrencies() {
 			Dictionary<string, int> generatedItems = PlayerProfileComponent.Instance.currencies ?? new Dictionary<string, int>();
-			IEnumerable<string> keys = PlayerProfileComponent.Instance.EventCurrenciesWithRenewalTime.Keys;
+			IEnumerable<string> keys = SpendingEventInfo.EventCurrenciesWithRenewalTime.Keys;
 
 			foreach (var key in keys) {
 				Ixtarex.Log.Info($"{key}: {(generatedItems.ContainsKey(key)?generatedItems[key] : 0)}");
@@ -251,15 +252,15 @@ namespace Game{
 		}
 
 		public void CheckEventCurrencyDailyCap(string id, ref int quantity, bool debug = false) {
-			if (!EventCurrenciesWithRenewalTime.ContainsKey(id))
+			if (!SpendingEventInfo.EventCurrenciesWithRenewalTime.Contains(id))
 				return;
 			else {
-				int dailyCap = EventCurrenciesWithRenewalTime[id].DailyCap;
-				int currentTotal = DailyEventCurrencyTotals.GetValueOrDefault(id);
+				int dailyCap = SpendingEventInfo.Instance.CurrenciesById[id].DailyCap;
+				int currentTotal = DailyEventCurrency.SequenceId.Contains(id) ? SequenceList[DailyEventCurrency.SequenceId[id]].CurrentValue : 0;
 
 				if (debug) {
 					currentTotal = 0;
-					Log.Error($"Event Currency States Changed From [{id}: {DailyEventCurrencyTotals.GetValueOrDefault(id)} to 0]");
+					Log.Error($"Event Currency States Changed From [{id}: {SequenceList[DailyEventCurrency.SequenceId[id]].CurrentValue} to 0]");
 				}
 
 				if (currentTotal >= dailyCap) {
@@ -269,38 +270,6 @@ namespace Game{
 					Log.Error($"Daily cap for {id} has been reached. {quantity} will be reduced to {dailyCap - currentTotal}");
 					quantity = dailyCap - currentTotal;
 				}
-			}
-		}
-
-		/// <summary>
-		/// The event currencies of the running events that have a daily cap (their received total is
-		/// renewed each day), by id.
-		/// </summary>
-		public Dictionary<string, TimeLimitedEventCurrencyEvent.EventCurrency> EventCurrenciesWithRenewalTime {
-			get {
-				Dictionary<string, TimeLimitedEventCurrencyEvent.EventCurrency> capped = new Dictionary<string, TimeLimitedEventCurrencyEvent.EventCurrency>();
-				foreach (TimeLimitedEventCurrencyEvent.EventCurrency currency in RunningGameEvents.OfType<TimeLimitedEventCurrencyEvent>().Where(e => e.EventCurrencies != null).SelectMany(e => e.EventCurrencies))
-					if (currency.DailyCap > 0)
-						capped[currency.Id] = currency;
-				return capped;
-			}
-		}
-
-		Dictionary<string, int> dailyEventCurrencyTotals = new Dictionary<string, int>();
-		DateTime dailyEventCurrencyDay;
-
-		/// <summary>
-		/// How much of each capped event currency the player received on the current server day; a new
-		/// day starts from none.
-		/// </summary>
-		public Dictionary<string, int> DailyEventCurrencyTotals {
-			get {
-				DateTime today = GameApplication.Instance.ServerTime.Date;
-				if (dailyEventCurrencyDay != today) {
-					dailyEventCurrencyDay = today;
-					dailyEventCurrencyTotals.Clear();
-				}
-				return dailyEventCurrencyTotals;
 			}
 		}
 
@@ -318,7 +287,7 @@ namespace Game{
 
 		[Remote(RemoteAttribute.Permission.Self, RemoteAttribute.Permission.Server)]
 		public void DebugClearEventCurrencyDailyCapServer() {
-			DailyEventCurrencyTotals.Remove("1217_DIA");
+			SpendingEventInfo.SkipEventCurrencyRenewal(SequenceList[DailyEventCurrency.SequenceId["1217_DIA"]]);
 		}
 
 		[Debug("EventCurrency")]
@@ -329,8 +298,8 @@ namespace Game{
 
 		[Debug("RitualEvent")]
 		public static void DebugGetRitualEndDate() {
-			var ev = PlayerProfileComponent.Instance.RunningGameEvents.OfType<TimeLimitedRitualEvent>().FirstOrDefault();
-			Ixtarex.Log.Error((ev == null) ? "There is no event of the correct type" : $"{ev.EndDate}");
+			var ev = PlayerProfileComponent.Instance.SpendingEventInfo.EventsWithType(SpendingEventInfo.EventData.EventType.Ritual).FirstOrDefault();
+			Ixtarex.Log.Error((ev == null) ? "There is no event of the correct type" : $"{ev.EndTime}");
 		}
 
 		#region Sync Properties
@@ -1128,8 +1097,14 @@ namespace Game{
 		}
 
 		[Debug("ChampionLending")]
-		public static void DebugSetChampionLending(string friendID, string heroID)
+		public static void DebugSetChampionLending()
 		{
+			Wait.WaitWrapper input = Wait.Input("Set Hero Lending", ("Friend ID", ""), ("Hero ID", ""));
+			input.YieldUntilDone();
+			if (!input.Success)
+				return;
+			string friendID = input.Data["Friend ID"];
+			string heroID = input.Data["Hero ID"];
 			PlayerProfileComponent profile = GameApplication.Instance.GameDefinition.GetComponent<PlayerProfileComponent>(true);
 			if (string.IsNullOrEmpty(heroID))
 			{
@@ -1505,24 +1480,14 @@ namespace Game{
 		public bool IsWinStreakEnabled { get; set; }
 
 		/// <summary>
-		/// The player's current run of MOBA wins, and the longest run so far.
-		/// </summary>
-		[SyncReliable()]
-		public int CurrentWinStreak { get; set; }
-		[SyncReliable()]
-		public int BestWinStreak { get; set; }
-
-		/// <summary>
-		/// A win lengthens the current run (and the best one when it passes it); a loss ends it.
+		/// A win lengthens the player's current run in the local statistics (and the best one when it
+		/// passes it); a loss ends it.
 		/// </summary>
 		void ApplyLocalWinStreak(bool win)
 		{
-			if (win) {
-				CurrentWinStreak++;
-				BestWinStreak = System.Math.Max(BestWinStreak, CurrentWinStreak);
-			}
-			else
-				CurrentWinStreak = 0;
+			LocalStatistics localStats = GameApplication.Instance.GameDefinition.GetComponent<MissionStatisticsComponent>(true).LocalStatistics;
+			localStats.CurrentStats.WinStreak = win ? localStats.CurrentStats.WinStreak + 1 : 0;
+			localStats.TotalStats.WinStreak = Mathf.Max(localStats.TotalStats.WinStreak, localStats.CurrentStats.WinStreak);
 		}
 
 		void SetWinStreak(bool win)
@@ -1548,7 +1513,7 @@ namespace Game{
 			// (Another product's one-time profile-version sync of named players went here.)
 
 			// Set Spending Event Trigger
-			UpdateActionPoints(PointActions.PlayingMobaBattle);
+			SpendingEventInfo.SetDisplayTrigger(SpendingEventTrigger.MatchEnd(isWin, unfinished:noRewards, lowHealth:wasInactive));
 
 			//Show UI
 			GiveMobaReward (rewardsToGive, isWin, eloModification, uniqueID, noRewards);
@@ -1559,7 +1524,16 @@ namespace Game{
 			if (IsWinStreakEnabled) {
 				SetWinStreak(isWin);
 			} else {
-				ApplyLocalWinStreak(isWin);
+				LocalStatistics localStats = GameApplication.Instance.GameDefinition.GetComponent<MissionStatisticsComponent>(true).LocalStatistics;
+				MissionStatistics currStats = localStats.CurrentStats;
+				MissionStatistics totalStats = localStats.TotalStats;
+
+				if (isWin) {
+					currStats.WinStreak++;
+					totalStats.WinStreak = Mathf.Max(totalStats.WinStreak, currStats.WinStreak);
+				}
+				else
+					currStats.WinStreak = 0;
 			}
 
 			// (Another engine's match wrap-up went here: champion levelling, entity queries, arena

@@ -943,11 +943,28 @@ namespace Game
             }
         }
 
+        private SpendingEventInfo spendingEventInfo;
+
+        /// <summary>
+        /// The player's spending events, run over the profile's states and the running events.
+        /// </summary>
+        [Ixtarex.Templates.TemplateIgnore(true)]
+        public SpendingEventInfo SpendingEventInfo
+        {
+            get { return spendingEventInfo ?? (spendingEventInfo = new SpendingEventInfo(this)); }
+        }
+
+        /// <summary>
+        /// The profile's counts renewed on a period (the daily totals of the capped event currencies).
+        /// </summary>
+        [SyncReliable]
+        public List<ProfileSequence> SequenceList { get; set; } = new List<ProfileSequence>();
+
         /// <summary>
         /// The game's running time-limited events (those of the event components of the game definition and
         /// of the running world).
         /// </summary>
-        private IEnumerable<GameTimeLimitedEvent> RunningGameEvents
+        internal IEnumerable<GameTimeLimitedEvent> RunningGameEvents
         {
             get
             {
@@ -971,7 +988,7 @@ namespace Game
         /// <summary>
         /// The running time-limited event of that id, or null.
         /// </summary>
-        private GameTimeLimitedEvent GetEvent(string eventId)
+        internal GameTimeLimitedEvent GetEvent(string eventId)
         {
             return RunningGameEvents.FirstOrDefault(e => e.Id == eventId);
         }
@@ -989,7 +1006,7 @@ namespace Game
         /// <summary>
         /// Adds delta (negative to remove) to the player's balance of that currency.
         /// </summary>
-        private void UpdateCurrencies(string currencyId, int delta)
+        internal void UpdateCurrencies(string currencyId, int delta)
         {
             if (currencies == null)
                 currencies = new Dictionary<string, int>();

@@ -9,6 +9,8 @@ using Ixtarex.Collections;
 using Ixtarex.Templates;
 using Ixtarex.DeltaDNA;
 using Ixtarex.OnlinePlatform;
+using static Game.PlayerProfileComponent;
+using SpendingCurrency = Game.TimeLimitedEventCurrencyEvent.EventCurrency;
 
 namespace Game
 {
@@ -595,6 +597,8 @@ namespace Game
 			public List<LevelRewardData> rewards;
 		}
 
+	}
+
 		public class SpendingEventInfo
 		{
 			public string Id;
@@ -666,7 +670,230 @@ namespace Game
 			/// The event's leagues by id.
 			/// </summary>
 			public Dictionary<string, LeagueData> leagueData;
+
+			/// <summary>
+			/// The profile whose spending events this runs (none for an event's own info).
+			/// </summary>
+			private PlayerProfileComponent profile;
+			private List<EventData> bingoEvents = new List<EventData>();
+
+			public SpendingEventInfo()
+			{
+			}
+
+			public SpendingEventInfo(PlayerProfileComponent profile)
+			{
+				this.profile = profile;
+			}
+
+			/// <summary>
+			/// The local player's spending events.
+			/// </summary>
+			public static SpendingEventInfo Instance => PlayerProfileComponent.Instance?.SpendingEventInfo;
+
+			/// <summary>
+			/// A running event as the spending events see it: its id, kind, schedule and the rewards it
+			/// gives (milestone rewards for a spending event; grid, row, column and task rewards for a bingo).
+			/// </summary>
+			public class EventData
+			{
+				public enum EventType { Spending, Bingo, Ritual }
+
+				public class RewardLines
+				{
+					public List<List<Reward>> Rewards;
+				}
+
+				public class TaskRewards
+				{
+					public int TaskRowCount;
+					public int TaskColumnCount;
+				}
+
+				public string Id;
+				public EventType Type;
+				public DateTime StartTime;
+				public DateTime EndTime;
+				public List<SpendingEventData.Milestone> RewardDataList;
+				public List<Reward> GridRewardData;
+				public RewardLines RowRewardData;
+				public RewardLines ColumnRewardData;
+				public TaskRewards TaskRewardData;
+			}
+
+			/// <summary>
+			/// The running spending and ritual events, then the bingo events added.
+			/// </summary>
+			public IEnumerable<EventData> Events
+			{
+				get
+				{
+					foreach (GameTimeLimitedEvent running in profile.RunningGameEvents)
+					{
+						TimeLimitedSpendingEvent spending = running as TimeLimitedSpendingEvent;
+						if (spending != null)
+							yield return new EventData { Id = running.Id, Type = EventData.EventType.Spending, StartTime = running.StartDate, EndTime = running.EndDate, RewardDataList = spending.Data?.Milestones };
+						else if (running is TimeLimitedRitualEvent)
+							yield return new EventData { Id = running.Id, Type = EventData.EventType.Ritual, StartTime = running.StartDate, EndTime = running.EndDate };
+					}
+					foreach (EventData bingo in bingoEvents)
+						yield return bingo;
+				}
+			}
+
+			/// <summary>
+			/// The last spending or bingo event whose schedule runs now, or null.
+			/// </summary>
+			public EventData LastActiveSpendingEvent
+			{
+				get
+				{
+					DateTime now = GameApplication.Instance.ServerTime;
+					return Events.LastOrDefault(e => e.Type != EventData.EventType.Ritual && now >= e.StartTime && now <= e.EndTime);
+				}
+			}
+
+			public IEnumerable<EventData> EventsWithType(EventData.EventType type)
+			{
+				return Events.Where(e => e.Type == type);
+			}
+
+			/// <summary>
+			/// The spending event of that id that the player can be shown and claim rewards of: its state
+			/// on the profile and its running event; null when either is gone.
+			/// </summary>
+			public ClaimableEvent GetClaimableEvent(string id)
+			{
+				SpendingEventDataState state = profile.GetSpendingEvent(id);
+				GameTimeLimitedEvent running = profile.GetEvent(id);
+				return state == null || running == null ? null : new ClaimableEvent(state, running);
+			}
+
+			/// <summary>
+			/// Something happened that the spending events count (and show the player): the trigger's
+			/// progress goes to the running events.
+			/// </summary>
+			public void SetDisplayTrigger(SpendingEventTrigger trigger)
+			{
+				trigger.Apply(profile);
+			}
+
+			/// <summary>
+			/// The events' progress starts over.
+			/// </summary>
+			public void ResetTrigger()
+			{
+				profile.SpendingEventStates?.ForEach(state => state.Reset());
+			}
+
+			public void DebugLog()
+			{
+				profile.SpendingEventStates?.ForEach(state => state.DebugLog());
+			}
+
+			/// <summary>
+			/// The milestones the event's amount reaches are completed and their rewards not claimed yet
+			/// are given.
+			/// </summary>
+			public void ClaimMilestoneRewards(string eventId, Action<ClaimedSpendingEventMilestoneRewards> callback)
+			{
+				profile.ClaimSpendingEventMilestoneRewards(eventId, callback);
+			}
+
+			/// <summary>
+			/// The bingo event of that id: its state on the profile (a new one replaces an earlier one) and
+			/// its rewards.
+			/// </summary>
+			public void AddBingoEventDataState(string id, BingoEventData data, DateTime startDate, DateTime endDate)
+			{
+				if (profile.BingoEventStates == null)
+					profile.BingoEventStates = new List<BingoEventDataState>();
+				profile.BingoEventStates.RemoveAll(state => state.Id == id);
+				profile.BingoEventStates.Add(new BingoEventDataState(id, data, startDate, endDate));
+				bingoEvents.RemoveAll(e => e.Id == id);
+				bingoEvents.Add(new EventData
+				{
+					Id = id, Type = EventData.EventType.Bingo, StartTime = startDate, EndTime = endDate, GridRewardData = data.GridRewards,
+					RowRewardData = data.RowRewards == null ? null : new EventData.RewardLines { Rewards = data.RowRewards },
+					ColumnRewardData = data.ColumnRewards == null ? null : new EventData.RewardLines { Rewards = data.ColumnRewards },
+					TaskRewardData = data.Tasks == null || data.Tasks.Count == 0 ? null : new EventData.TaskRewards { TaskRowCount = data.Tasks.Count, TaskColumnCount = data.Tasks[0].Count },
+				});
+			}
+
+			public void ClaimBingoRowReward(string eventId, int row, Action<ClaimedSpendingEventMilestoneRewards> callback = null)
+			{
+				profile.TryClaimSpendingEventMilestoneAsync(eventId, row, null, null, System.Threading.CancellationToken.None, callback ?? (rewards => { }));
+			}
+
+			public void ClaimBingoColumnReward(string eventId, int column, Action<ClaimedSpendingEventMilestoneRewards> callback = null)
+			{
+				profile.TryClaimSpendingEventMilestoneAsync(eventId, null, column, null, System.Threading.CancellationToken.None, callback ?? (rewards => { }));
+			}
+
+			public void ClaimBingoGridReward(string eventId, Action<ClaimedSpendingEventMilestoneRewards> callback = null)
+			{
+				profile.TryClaimSpendingEventMilestoneAsync(eventId, null, null, null, System.Threading.CancellationToken.None, callback ?? (rewards => { }));
+			}
+
+			public void ClaimBingoTaskReward(string eventId, string taskId, Action<ClaimedSpendingEventMilestoneRewards> callback = null)
+			{
+				profile.TryClaimSpendingEventMilestoneAsync(eventId, null, null, taskId, System.Threading.CancellationToken.None, callback ?? (rewards => { }));
+			}
+
+			/// <summary>
+			/// The event currencies of the running events, by id.
+			/// </summary>
+			public TypedObjectView<SpendingCurrency> CurrenciesById
+			{
+				get { return new TypedObjectView<SpendingCurrency>(profile.RunningGameEvents.OfType<TimeLimitedEventCurrencyEvent>().Where(e => e.EventCurrencies != null).SelectMany(e => e.EventCurrencies), c => c.Id); }
+			}
+
+			/// <summary>
+			/// Those of the local player's event currencies that have a daily cap: the total the player
+			/// received of each is renewed (back to none) each day.
+			/// </summary>
+			public static TypedObjectView<SpendingCurrency> EventCurrenciesWithRenewalTime
+			{
+				get { return new TypedObjectView<SpendingCurrency>(Instance.CurrenciesById.Where(c => c.DailyCap > 0), c => c.Id); }
+			}
+
+			/// <summary>
+			/// The count goes to its renewal now: back to none, renewed again at the next server day.
+			/// </summary>
+			public void SkipEventCurrencyRenewal(ProfileSequence sequence)
+			{
+				sequence.CurrentValue = 0;
+				sequence.RenewalTime = GameApplication.Instance.ServerTime.Date.AddDays(1);
+			}
+
+			/// <summary>
+			/// The player's balances of the running event's currencies go back to none.
+			/// </summary>
+			public void ClearEventCurrencies(string id)
+			{
+				foreach (SpendingCurrency currency in profile.RunningGameEvents.OfType<TimeLimitedEventCurrencyEvent>().Where(e => e.Id == id && e.EventCurrencies != null).SelectMany(e => e.EventCurrencies).ToList())
+					ClearEventCurrency(currency.Id);
+			}
+
+			/// <summary>
+			/// The player gets a balance of that event currency (none yet) unless there is one.
+			/// </summary>
+			public void InitEventCurrency(string id)
+			{
+				profile.UpdateCurrencies(id, 0);
+			}
+
+			/// <summary>
+			/// The player's balance of that event currency goes back to none.
+			/// </summary>
+			public void ClearEventCurrency(string id)
+			{
+				profile.UpdateCurrencies(id, -profile.GetCurrencyAmount(id));
+			}
 		}
+
+	public partial class PlayerProfileComponent
+	{
 		#endregion
 
 		#region Bingo event

@@ -599,7 +599,8 @@ namespace Game.Tests
             // The CRM's event of the services' data, started from the program's start.
             string id = "season";
             var events = game.GetComponent<GameTimeLimitedEventsComponent>();
-            int hard = profile.GetCurrencyAmount("Hard"), streak = profile.CurrentWinStreak, best = profile.BestWinStreak;
+            LocalStatistics stats = game.GetComponent<MissionStatisticsComponent>().LocalStatistics;
+            int hard = profile.GetCurrencyAmount("Hard"), streak = stats.CurrentStats.WinStreak, best = stats.TotalStats.WinStreak;
             ClaimedSpendingEventMilestoneRewards claimed = null;
             try
             {
@@ -616,7 +617,7 @@ namespace Game.Tests
             finally
             {
                 profile.AddCurrency("Hard", hard - profile.GetCurrencyAmount("Hard"), default(Tracking.IncomeSource));
-                (profile.CurrentWinStreak, profile.BestWinStreak) = (streak, best);
+                (stats.CurrentStats.WinStreak, stats.TotalStats.WinStreak) = (streak, best);
                 profile.GetSpendingEvent(id)?.Reset();
             }
         }
