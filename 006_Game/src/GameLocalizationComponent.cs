@@ -1,4 +1,5 @@
 using System;
+using Ixtarex.DeltaDNA;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Diagnostics;
 using Ixtarex.Util;
@@ -14,6 +15,37 @@ namespace Game
 			base.OnCreate ();
 
 			ProfileComponent.LocalProfileLoadedEvent += ProfileLoaded;			
+			// Every language change queues an analytics report of the new language. The handler is
+			// attached once per creation and never detached.
+			LanguageChangedEvent += delegate {
+				RunTaskAsync ("RunCoreAnalyticsTask", 3, () => CoreAnalytics.SendLanguageEvent ());
+			};			
+			LanguageChanged += (from, to) => LanguageChangedEvent?.Invoke (this, EventArgs.Empty);
+		}
+
+		/// <summary>
+		/// Runs the task on the game's thread once the current work is done; a task that throws is
+		/// run again, up to attempts times in all, and its last failure is logged under its name.
+		/// </summary>
+		async void RunTaskAsync (string name, int attempts, Action task)
+		{
+			for (int attempt = 1; ; attempt++)
+			{
+				await System.Threading.Tasks.Task.Yield ();
+				try
+				{
+					task ();
+					return;
+				}
+				catch (Exception ex)
+				{
+					if (attempt >= attempts)
+					{
+						Log.Error (name + " failed: " + ex.Message);
+						return;
+					}
+				}
+			}
 		}
 
 		protected override void OnDestroy()

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Ixtarex.Engine;
 using Ixtarex.Engine.Tests;
 using Xunit;
@@ -57,6 +58,25 @@ namespace Game.Tests
                 profile.AddCurrency("Hard", hard - profile.GetCurrencyAmount("Hard"), default(Tracking.IncomeSource));
                 (stats.CurrentStats.WinStreak, stats.TotalStats.WinStreak) = (streak, best);
                 profile.GetSpendingEvent(id)?.Reset();
+            }
+        }
+
+        [Fact]
+        public void AChangeOfTheGamesLanguageIsReportedToAnalyticsWithTheNewLanguage()
+        {
+            var localization = (GameLocalizationComponent)fixture.World.Localization;
+            string before = localization.Language.LanguageCode;
+            Environment.SetEnvironmentVariable("DDNA_COLLECT_URL", fixture.Services.BaseUrl + "/ddna/collect");
+            try
+            {
+                Online.Run(fixture, localization.SetLanguageAsync(before == "fr" ? "en" : "fr"));
+                string now = localization.Language.LanguageCode;
+                Online.Until(fixture, () => fixture.Services.Collected.ToList().Any(e => (string)e["eventName"] == "languageChanged" && (string)e["eventParams"]["language"] == now));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("DDNA_COLLECT_URL", null);
+                Online.Run(fixture, localization.SetLanguageAsync(before));
             }
         }
     }
