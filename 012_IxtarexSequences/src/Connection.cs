@@ -36,6 +36,21 @@ namespace Ixtarex.Sequences
 	  }
 
 	  /// <summary>
+	  /// A port given by its direction and kind: a game event port is a flow input or an event
+	  /// output, an enum port holds an enum value. The group names the section of the block that
+	  /// editors list the port in; the sequences do not use it. Without a block, adding the port to
+	  /// one gives it its block.
+	  /// </summary>
+	  public Connection(string name, string group, ConnectionDirection direction, ConnectionType type, Block block = null)
+	    : this(name, block,
+	        type == ConnectionType.GameEvent
+	          ? (direction == ConnectionDirection.Input ? ConnectionType.FlowInput : ConnectionType.EventOutput)
+	          : (direction == ConnectionDirection.Input ? ConnectionType.Input : ConnectionType.Output),
+	        type == ConnectionType.Enum ? typeof(System.Enum) : null)
+	  {
+	  }
+
+	  /// <summary>
 	  /// A port not yet on a block: AddControlPort or AddDataPort gives it its block and type.
 	  /// </summary>
 	  public Connection(string name) : this(name, null, ConnectionType.Input)

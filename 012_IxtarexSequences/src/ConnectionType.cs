@@ -16,6 +16,25 @@ namespace Ixtarex.Sequences
         Parameter,
         Instance,
         Info,
-        Result
+        Result,
+        /// <summary>
+        /// A kind given to the constructor that takes a direction: a game event port is a flow
+        /// input or an event output by its direction. No port keeps this kind.
+        /// </summary>
+        GameEvent,
+        /// <summary>
+        /// A kind given to the constructor that takes a direction: a port holding an enum value.
+        /// No port keeps this kind.
+        /// </summary>
+        Enum
+    }
+
+    /// <summary>
+    /// Whether a port takes links in or sends them on.
+    /// </summary>
+    public enum ConnectionDirection
+    {
+        Input,
+        Output
     }
 }

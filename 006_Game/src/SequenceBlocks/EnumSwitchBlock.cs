@@ -45,9 +45,11 @@ class EnumSwitchBlock : ActionBlock
                 // declared value.
                 foreach (var flagEnumValue in FlagUtils.EnumerateExactFlags(enumType))
                 {
-                    outConnections.Add((Enum)flagEnumValue, AddPort(new Connection(
-                        $"Output {flagEnumValue}"),
-                        ConnectionType.EventOutput));
+                    outConnections.Add((Enum)flagEnumValue, new Connection(
+                        $"Output {flagEnumValue}",
+                        "Output",
+                        ConnectionDirection.Output,
+                        ConnectionType.GameEvent));
                 }
             }
             else
@@ -56,11 +58,17 @@ class EnumSwitchBlock : ActionBlock
                 // keys, and Dictionary.Add throws ArgumentException on the second.
                 foreach (var enumValue in Enum.GetValues(enumType))
                 {
-                    outConnections.Add((Enum)enumValue, AddPort(new Connection(
-                            $"Output {enumValue}"),
-                            ConnectionType.EventOutput));
+                    outConnections.Add((Enum)enumValue, new Connection(
+                            $"Output {enumValue}",
+                            "Output",
+                            ConnectionDirection.Output,
+                            ConnectionType.GameEvent));
                 }
             }
+
+            // The outputs are the block's ports, each replacing the port of its name.
+            foreach (Connection output in outConnections.Values)
+                AddPort(output, output.Type);
             
             OnChanged();
         }
@@ -83,8 +91,10 @@ class EnumSwitchBlock : ActionBlock
         {
             inConnection = new Connection(
                 "Play",
-                this,
-                ConnectionType.FlowInput);
+                "Execution",
+                ConnectionDirection.Input,
+                ConnectionType.GameEvent,
+                this);
 
             AddConnection(inConnection);
         }
@@ -93,9 +103,9 @@ class EnumSwitchBlock : ActionBlock
         {
             valueToCompareConnection = new Connection(
                 $"Value to compare",
-                this,
-                ConnectionType.Input,
-                typeof(Enum));
+                $"Variables",
+                ConnectionDirection.Input,
+                ConnectionType.Enum);
 
             AddConnection(valueToCompareConnection);
         }
