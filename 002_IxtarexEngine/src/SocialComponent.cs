@@ -143,6 +143,16 @@ namespace Ixtarex.Engine
         this.info = infos;
         this.source = source;
       }
+
+      /// <summary>
+      /// Solves the conflict with the local player's data: the social account's is merged into it
+      /// (MergeToPlayer).
+      /// </summary>
+      [MethodImpl(MethodImplOptions.NoInlining)]
+      public void SolveUsingLocal()
+      {
+        source.TrySetResult(ConflictResolution.MergeToPlayer);
+      }
     }
 
     #region Conflict sub-structures

@@ -140,11 +140,19 @@ namespace Game
         [Debug("Achievement")]
         public static void DebugClaimAllTypeAchievement()
         {
+            // Every achievement of every list is claimed in turn (those completed are).
+            AchievementComponent achievements = GameApplication.Instance.GameDefinition.GetComponent<AchievementComponent>(true);
+            foreach (AchievementData data in achievements.achievements)
+                achievements.ClaimAchievement(achievements.GetListType(data), data.Id, null);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void DebugClaimAllAchievement(AchievementType type)
         {
+            // Every achievement of that type's list is claimed in turn (those completed are).
+            AchievementComponent achievements = GameApplication.Instance.GameDefinition.GetComponent<AchievementComponent>(true);
+            foreach (AchievementData data in achievements.achievements.Where(achievement => achievements.GetListType(achievement) == type))
+                achievements.ClaimAchievement(type, data.Id, null);
         }
            
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -767,9 +767,8 @@ namespace Game
                 Log.Error(string.Format("Failed to migrate server state from Update 6.5 to Update 6.6: {0}", err.Response), "NotSet");
             });
 
-            // (The time-gift timer refresh and roadmap-goal flag that followed went to components
-            // named nowhere else in the tree -- TimeGiftComponent, RoadmapsComponent -- and were
-            // not kept.)
+            // RoadmapGoalData already migrated via ProcessRoadmapGoalData above and added to list of dirty objects by FullLogin.
+            CheckRoadmapGoalUnlocked();
 
             // The gift goes out on every run that passes the empty-state check, so calling this
             // method more than once sends it more than once.

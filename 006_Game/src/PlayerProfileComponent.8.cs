@@ -1626,7 +1626,7 @@ namespace Game
         void DebugResolveSocialConflict(object sender, SocialComponent.ConflictEventData e)
         {
             new UITaskConfirm("Erase this data!", null, () => {
-                e.CompletionSource.TrySetResult(SocialComponent.ConflictResolution.MergeToPlayer);
+                e.SolveUsingLocal();
             }).EnqueueOnUITaskManager(); 
         }
 
