@@ -37,6 +37,10 @@ namespace UserInterface.Components
                 return;
             }
         }
+        /// <summary>
+        /// Heard with the move a slide ended on.
+        /// </summary>
+        public event Action<Vector2> MoveEndDelegate;
         public bool DoSlide
         {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -11,15 +11,14 @@ using System.Collections.Generic;
 
 using UserInterface.Bridges.PlayerProfile;
 using Game;
-using GfxConfiguration = Game.GfxConfigurationManager;
 using Ixtarex.Aspects;
 using UserInterface.Controls.CommonButtons;
 
 namespace UserInterface.Menus.ActivityJournal
 {
 	/// <summary>
-	/// Roadmap pop-up for milestone goals. While it has focus it listens to the slide zone, the
-	/// back handler, and the close and hint buttons.
+	/// Roadmap pop-up for milestone goals. While it has focus it listens to the slide zone and
+	/// the close and hint buttons.
 	/// </summary>
 	public class RoadmapGoalPopUp : PopUpMenu
 	{
@@ -58,7 +57,7 @@ namespace UserInterface.Menus.ActivityJournal
 
 		public RoadmapGoalPopUp()
 		{
-			_inventoryBridge = BridgeManager.InventoryBridge;
+			_inventoryBridge = InventoryBridge.Instance;
 		}
 
 		#region [ MenuBase ]
@@ -97,32 +96,26 @@ namespace UserInterface.Menus.ActivityJournal
 		{
 			if( mc_vfxHitArea != null )
 			{
-				mc_vfxHitArea.Touchable = true;
+				mc_vfxHitArea.IsTouchable = true;
 				mc_vfxHitArea.MoveEndDelegate += VfxTouchMoveHandler;
-			}
-			
-			// Back button
-			if(EventHandlers[Constants.BTN_BACK_INDEX] != null)
-			{
-				EventHandlers[Constants.BTN_BACK_INDEX].TouchEnd += BackTouchEndHandler;
 			}
 			
 			// Close
 			var closeBtn = mc_actionHolder.GetChildByName( "mc_closeBtn" ) as SimpleButton;
 			// The "as" cast gives null when the child is missing or of another type, and the
-			// ternary keeps that null away from ClickableControl.
-			IClickableControl control = ( null != closeBtn ) ? closeBtn.ClickableControl : null;
+			// ternary keeps that null away from the button's touch events.
+			InteractiveObject control = ( null != closeBtn ) ? closeBtn : null;
 			if( null != control )
 			{
-				control.OnClicked += CloseTouchEndHandler;
+				control.TouchEnd += CloseTouchEndHandler;
 			}
 			
 			// Hint
-			SparksButton hintButton = mc_actionHolder.GetChildByName( "mc_hintBtn" ) as SparksButton;
-			control = (null != hintButton) ? hintButton.ClickableControl : null;
+			VFXButton hintButton = mc_actionHolder.GetChildByName( "mc_hintBtn" ) as VFXButton;
+			control = (null != hintButton) ? hintButton : null;
 			if (null != control)
 			{
-				control.OnClicked += HintTouchEndHandler;
+				control.TouchEnd += HintTouchEndHandler;
 			}
 		}
 
@@ -138,28 +131,22 @@ namespace UserInterface.Menus.ActivityJournal
 				mc_vfxHitArea.MoveEndDelegate -= VfxTouchMoveHandler;
 			}
 			
-			// Back button
-			if(EventHandlers[Constants.BTN_BACK_INDEX] != null)
-			{
-				EventHandlers[Constants.BTN_BACK_INDEX].TouchEnd -= BackTouchEndHandler;
-			}
-			
 			// Close
 			var closeBtn = mc_actionHolder.GetChildByName( "mc_closeBtn" ) as SimpleButton;
-			IClickableControl control = ( null != closeBtn ) ? closeBtn.ClickableControl : null;
+			InteractiveObject control = ( null != closeBtn ) ? closeBtn : null;
 			if( null != control )
 			{
-				control.OnClicked -= CloseTouchEndHandler;
+				control.TouchEnd -= CloseTouchEndHandler;
 			}
 			
 			control = null;
 
 			// Hint
-			SparksButton hintButton = mc_actionHolder.GetChildByName( "mc_hintBtn" ) as SparksButton;
-			control = (null != hintButton) ? hintButton.ClickableControl : null;
+			VFXButton hintButton = mc_actionHolder.GetChildByName( "mc_hintBtn" ) as VFXButton;
+			control = (null != hintButton) ? hintButton : null;
 			if (null != control)
 			{
-				control.OnClicked -= HintTouchEndHandler;
+				control.TouchEnd -= HintTouchEndHandler;
 			}
 		}
 
@@ -194,10 +181,6 @@ namespace UserInterface.Menus.ActivityJournal
 
 		private void GoalsItemDataHandler( object sender, ListViewItemEventArgs e )
 		{
-			// Re-raises the item as EVENT_ITEM_RENDERED through handler slot 100, with the same
-			// item and index.
-			ListViewItemEventArgs args = new ListViewItemEventArgs( ListView.EVENT_ITEM_RENDERED, e.DisplayItem, e.ItemIndex, true, false );
-			EventHandlers[100].OnEvent( this, args );
 		}
 		
 		private void OnGoalClaimedHandler( RoadmapGoalItem item ) 
