@@ -197,6 +197,44 @@ namespace Game{
 			BingoEventStates.RemoveAll(state => state.Id == id);
 			BingoEventStates.Add(new BingoEventDataState(id, data, startDate, endDate));
 		}
+
+		/// <summary>
+		/// The player's bingo event at that place of BingoEventStates; null past its end.
+		/// </summary>
+		public BingoEventDataState BingoEventatIndex(int index) {
+			return BingoEventStates != null && index >= 0 && index < BingoEventStates.Count ? BingoEventStates[index] : null;
+		}
+
+		/// <summary>
+		/// The cell's rewards of the bingo event at that round are claimed, sent to the inbox.
+		/// </summary>
+		public void ClaimBingoEventReward(int iteration, int row, int column) {
+			BingoEventDataState state = BingoEventStates?.FirstOrDefault(s => s.Iteration == iteration);
+			if (state == null)
+				return;
+			BingoEventRewardState reward = state.Rewards[row][column];
+			reward.Claimed = true;
+			reward.RewardMailed = true;
+			state.Tasks[row][column].Claimed = true;
+		}
+
+		/// <summary>
+		/// The player has seen the bingo event of that id at that round: all of it shows as displayed.
+		/// </summary>
+		public void SetBingoEventSeen(int id, int iteration) {
+			BingoEventStates?.FirstOrDefault(s => s.Id == id.ToString() && s.Iteration == iteration)?.SetDisplayed();
+		}
+
+		/// <summary>
+		/// The task of the bingo event at that round has made that progress: it is completed once the
+		/// progress reaches its target.
+		/// </summary>
+		public void SetBingoEventTaskProgress(string eventId, int iteration, string taskId, uint progress) {
+			BingoEventDataState state = BingoEventStates?.FirstOrDefault(s => s.Id == eventId && s.Iteration == iteration);
+			BingoEventDataState.Task task = state?.Tasks.SelectMany(row => row).FirstOrDefault(t => t.TaskId == taskId);
+			if (task != null)
+				task.Completed = progress >= task.Target;
+		}
 		#endregion
 
 		public void ClaimBingoEventRowReward(string eventId, int row, Action<ClaimedSpendingEventMilestoneRewards> callback = null) {

@@ -678,6 +678,10 @@ namespace Game
 
 			public string Id;
 			public string Title;
+			/// <summary>
+			/// The event's round; a state made again for the event's next round counts one more.
+			/// </summary>
+			public int Iteration;
 
 			public DateTime StartDate;
 			public DateTime EndDate;
@@ -692,12 +696,20 @@ namespace Game
 			public class Task
 			{
 				public string TaskId;
+				/// <summary>
+				/// The amount the task asks for (its BingoTask's Amount).
+				/// </summary>
+				public uint Target;
 				public bool Completed;
 				public bool Displayed;
 				public bool Claimed;
 			}
 
 			public List<List<Task>> Tasks;
+			/// <summary>
+			/// Each cell's rewards (its BingoTask's TaskRewards), row by row as Tasks.
+			/// </summary>
+			public List<List<BingoEventRewardState>> Rewards;
 			public List<bool> RowRewardClaimed;
 			public List<bool> ColumnRewardClaimed;
 			public bool GridRewardClaimed;
@@ -730,6 +742,16 @@ namespace Game
 						rowTaskList.Add(new Task { TaskId = column });
 					}
 					Tasks.Add(rowTaskList);
+				}
+				Rewards = new List<List<BingoEventRewardState>>();
+				for (int i = 0; i < RowCount; i++) {
+					var rowRewardList = new List<BingoEventRewardState>();
+					for (int j = 0; j < Tasks[i].Count; j++) {
+						BingoEventData.BingoTask task = data.Tasks[i][j];
+						Tasks[i][j].Target = (uint)task.Amount;
+						rowRewardList.Add(new BingoEventRewardState { Rewards = (task.TaskRewards ?? new List<Ixtarex.OnlinePlatform.Reward>()).ConvertAll(reward => (LevelRewardData)new CurrencyReward(reward.Item, reward.Quantity, default(TrackingSource), true)) });
+					}
+					Rewards.Add(rowRewardList);
 				}
 				RowRewardClaimed = new List<bool>();
 				ColumnRewardClaimed = new List<bool>();
@@ -782,6 +804,11 @@ namespace Game
 			public List<LevelRewardData> Rewards;
 			public bool Completed;
 			public bool Claimed;
+			/// <summary>
+			/// Null until the cell's rewards are given: true when they went to the inbox, false
+			/// when given straight.
+			/// </summary>
+			public bool? RewardMailed;
 		}
 		#endregion
 		#region Tracking of Re-Roll Stats Ability

@@ -18,6 +18,9 @@ namespace Game
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void ApplyOnStart(PlayerProfileComponent profile)
 		{
+			// The profile keeps the event's grid: its tasks with their targets and rewards.
+			if (data != null)
+				profile.AddBingoEventDataState(Id, data, StartDate, EndDate);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -36,8 +39,14 @@ namespace Game
 		public BingoEventData Data
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return data;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				data = value;
 			}
 		}
 

@@ -53,6 +53,11 @@ namespace UserInterface.Components
         /// The game-side object the container shows, set by whoever makes the container.
         /// </summary>
         public object Model { get; set; }
+
+        /// <summary>
+        /// The kind of content the view shows.
+        /// </summary>
+        public UserInterface.Content.ContentType ContentType { get; set; }
         /// <summary>
         /// The frames the container lets pass before it acts again on a change it was sent.
         /// </summary>

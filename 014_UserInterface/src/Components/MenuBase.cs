@@ -72,10 +72,15 @@ namespace UserInterface.Components
         /// <summary>
         /// The param this menu was pushed with, read while it is added (its Init).
         /// </summary>
-        protected object Params
+        public object Params
         {
             get { return Root.MenuStack.CurrentParam; }
         }
+
+        /// <summary>
+        /// Whether the player's level-up pop-up waits (a claim's reward is being shown on the menu).
+        /// </summary>
+        public bool LockLevelUpFlow { get; set; }
 
         public bool IsDataUpToDate
         {

@@ -111,6 +111,51 @@ namespace UserInterface.Managers
         /// The menu on top of the menu stack; null when there is none.
         /// </summary>
         public UserInterface.Components.MenuBase CurrentMenu { get { return MenuStack?.Top as UserInterface.Components.MenuBase; } }
+
+        /// <summary>
+        /// The menu of that name on the menu or pop-up stack; null when none is so named.
+        /// </summary>
+        public UserInterface.Components.MenuBase GetMenu(string name)
+        {
+            foreach (MenuStack stack in new[] { MenuStack, PopUpStack })
+                if (stack != null)
+                    foreach (Menu menu in stack.Menus)
+                        if (menu.Name == name)
+                            return menu as UserInterface.Components.MenuBase;
+            return null;
+        }
+
+        private VFXManager vfxPool;
+
+        /// <summary>
+        /// The effects the menus show, handed out and taken back by file (made on the running world
+        /// when first asked for).
+        /// </summary>
+        public VFXManager VFXPool
+        {
+            get
+            {
+                if (vfxPool == null)
+                    vfxPool = new VFXManager(GameApplication.Instance.World);
+                return vfxPool;
+            }
+        }
+
+        /// <summary>
+        /// Asks the player to confirm, with the text of that alert type; the answer goes to the callback.
+        /// </summary>
+        public void ShowConfirmationAlert(GenericAlertType type, PopUpAnswerHandler callback)
+        {
+            GenericAlert.Instance.Alert(new PopUpArgs { MessageStrID = type.ToString(), ShowConfirmButton = true, ShowCancelButton = true, Callback = callback });
+        }
+
+        /// <summary>
+        /// Closes the menus open at the screen's side, over the current screen: the pop-ups.
+        /// </summary>
+        public void CloseAllRightPanelMenus()
+        {
+            PopUpStack.PopAllAbove(null);
+        }
         public Sprite MasterBounds { [MethodImpl(MethodImplOptions.NoInlining)] protected set; [MethodImpl(MethodImplOptions.NoInlining)] get; }
 
         public EnvironmentTypes Environment { [MethodImpl(MethodImplOptions.NoInlining)] protected set; [MethodImpl(MethodImplOptions.NoInlining)] get; }

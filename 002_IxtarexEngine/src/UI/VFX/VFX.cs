@@ -38,6 +38,10 @@ namespace Ixtarex.Engine.UI.VFX
             {
                 AnimatorComponent.EventHandlers += (sender, e) =>
                 {
+                    if (e.Name == Ixtarex.Engine.AnimatorEventArgs.ClipEnd && DisableOnComplete)
+                    {
+                        EffectObject.Enabled = false;
+                    }
                     if (e.Name == Ixtarex.Engine.AnimatorEventArgs.ClipEnd && popupFinished != null)
                     {
                         popupFinished(this, System.EventArgs.Empty);
@@ -97,6 +101,24 @@ namespace Ixtarex.Engine.UI.VFX
         /// The container the effect shows in, once Init named it.
         /// </summary>
         private Ixtarex.Engine.UI.Flash.Display.DisplayObjectContainer holder;
+
+        /// <summary>
+        /// The container the effect shows in, once Init named it.
+        /// </summary>
+        public Ixtarex.Engine.UI.Flash.Display.DisplayObjectContainer ParentHolder
+        { get { return holder; } }
+
+        /// <summary>
+        /// Whether the effect's object turns off once its animation has played to its end.
+        /// </summary>
+        public bool DisableOnComplete
+        { get; set; }
+
+        /// <summary>
+        /// Whether the effect has been given back to its manager by the one it was handed to.
+        /// </summary>
+        public bool Released
+        { get; set; }
 
         /// <summary>
         /// The quality level the effect is shown at.

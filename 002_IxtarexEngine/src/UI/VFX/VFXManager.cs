@@ -84,6 +84,17 @@ namespace Ixtarex.Engine.UI.VFX
             return vfx;
         }
         /// <summary>
+        /// An instance of the effect (as GetInstance); reuse tells whether it is one released before.
+        /// </summary>
+        public Ixtarex.Engine.UI.VFX.VFX GetVFX(string filename, out bool reuse)
+        {
+            System.Collections.Generic.List<Ixtarex.Engine.UI.VFX.VFX> pool;
+            reuse = pools.TryGetValue(filename, out pool) && pool.Count > 0;
+            Ixtarex.Engine.UI.VFX.VFX vfx = GetInstance(filename);
+            vfx.Released = false;
+            return vfx;
+        }
+        /// <summary>
         /// An instance of the effect (as GetInstance) added to the parent when there is one;
         /// with autoRelease it comes back to the manager once it leaves the stage.
         /// </summary>

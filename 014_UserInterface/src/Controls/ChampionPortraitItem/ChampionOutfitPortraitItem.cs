@@ -43,6 +43,19 @@ namespace UserInterface.Controls.ChampionPortraitItem
             mc_portraitCanvas.AddedToStage += (sender, e) => RefreshData();
         }
 
+        /// <summary>
+        /// Loads the portrait of the hero set.
+        /// </summary>
+        public void Init()
+        {
+            RefreshData();
+        }
+
+        public void Show()
+        {
+            Visible = true;
+        }
+
         async void RefreshData()
         {
             if (_portrait != null)

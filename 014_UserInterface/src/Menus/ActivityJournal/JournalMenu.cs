@@ -37,6 +37,11 @@ namespace UserInterface.Menus.ActivityJournal
 			get { return mc_playerInfo; }
 		}
 
+		/// <summary>
+		/// The data of the journal's tab shown (a bingo event's state on the bingo tab).
+		/// </summary>
+		public static object TabData { get; set; }
+
 		public JournalTab Tab
 		{
 			set
@@ -59,6 +64,15 @@ namespace UserInterface.Menus.ActivityJournal
 			base.OnFocusOut(sender, e);
 		}
 		
+		/// <summary>
+		/// The journal's bingo data was changed by a debug cheat: the page reads its data again, as
+		/// when it takes the focus.
+		/// </summary>
+		public void DebugBingoOnlyDataChanged()
+		{
+			OnFocusIn(this, EventArgs.Empty);
+		}
+
 		/// <summary>
 		/// Empty by default; subclasses override it for their own back handling.
 		/// </summary>

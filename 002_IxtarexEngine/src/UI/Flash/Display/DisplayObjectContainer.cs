@@ -87,8 +87,12 @@ namespace Ixtarex.Engine.UI.Flash.Display {
             this.ID = id;
         }
 
-        public void AddChild(DisplayObject child) {
+        /// <summary>
+        /// Returns the child added.
+        /// </summary>
+        public DisplayObject AddChild(DisplayObject child) {
             this.AddDisplayObject(child, -ADJUST_DEPTH_VALUE, true, null, null, BlendMode.Normal, 0f, 0, null);
+            return child;
         }
 
         public void AddChildAt(DisplayObject child, int index) {

@@ -35,6 +35,27 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// scale-9 grid).
         /// </summary>
         public Rectangle Scale9Grid { get; set; }
+
+        /// <summary>
+        /// The sprite that takes the touches for this one (the movie's hit area); null: its own shape.
+        /// </summary>
+        public Sprite HitArea { get; set; }
+
+        private TouchEventHandler touchEndCallback;
+
+        /// <summary>
+        /// The one handler the sprite's touch end calls: set again, it takes the place of the one
+        /// before; null stops it.
+        /// </summary>
+        public TouchEventHandler TouchEndCallback
+        {
+            set
+            {
+                if (touchEndCallback != null) TouchEnd -= touchEndCallback;
+                touchEndCallback = value;
+                if (value != null) TouchEnd += value;
+            }
+        }
         /// <summary>
         /// Graphics object used to draw on this sprite
         /// </summary>

@@ -89,4 +89,16 @@ namespace UserInterface.Bridges.PlayerProfile.VO
             this.IconPath = reward._iconPath;
         }
     }
+
+    public static class RewardVOExtensions
+    {
+        /// <summary>
+        /// The view objects of the game's rewards, one a reward in order (as the inventory bridge
+        /// builds them).
+        /// </summary>
+        public static List<RewardVO> ConvertToRewardVO(this List<LevelRewardData> rewards)
+        {
+            return rewards.ConvertAll(UserInterface.Bridges.PlayerProfile.InventoryBridge.Instance.BuildRewardVO);
+        }
+    }
 }

@@ -176,7 +176,17 @@ namespace UserInterface.Bridges.Quest.VO
         public uint Target
         {
             get { return _goalCount; }
+            set { _goalCount = value; }
         }
+
+        /// <summary>
+        /// The quest's title, description and go button's label as shown (localized), and what its
+        /// go button leads to.
+        /// </summary>
+        public string Title { get; set; }
+        public string Description { get; set; }
+        public string ButtonLabel { get; set; }
+        public string ButtonLink { get; set; }
 
         /// <summary>
         /// The entry that stands for the whole set (the daily complete-all).

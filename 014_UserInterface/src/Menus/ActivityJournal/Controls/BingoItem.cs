@@ -11,7 +11,7 @@ using UserInterface.Managers;
 using UserInterface.Utilities;
 using Ixtarex.Engine.UI.Flash.Geom;
 using static Game.PlayerProfileComponent;
-using TextAlign = Ixtarex.Engine.UI.Flash.Display.TextField.TextAlign;
+using TextAlign = Ixtarex.Engine.UI.Flash.Text.TextFormatAlign;
 
 namespace UserInterface.Menus.ActivityJournal.Controls
 {
@@ -24,6 +24,9 @@ namespace UserInterface.Menus.ActivityJournal.Controls
 		// MANDATORY
 		[FastAccess]
 		private bool isLastRow;
+
+		[FastAccess]
+		private bool isSecondRow;
 
 		[FastAccess]
 		private string eventId;
@@ -41,6 +44,8 @@ namespace UserInterface.Menus.ActivityJournal.Controls
 		[Preserve][MethodImpl(MethodImplOptions.NoInlining)]
 		public BingoItem()
 		{
+			// Made in code, without its movie: the list of its cells is made when first asked for.
+			IsBlankSymbol = true;
 		}
 
 		public List<BingoEventDataState.Task> BingoRowData
@@ -87,6 +92,18 @@ namespace UserInterface.Menus.ActivityJournal.Controls
 			set
 			{
 				isLastRow = value;
+			}
+		}
+
+		/// <summary>
+		/// Whether the column stands in the board's second row (as IsLastRow, in its last).
+		/// </summary>
+		public bool IsSecondRow
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				isSecondRow = value;
 			}
 		}
 
@@ -213,6 +230,8 @@ namespace UserInterface.Menus.ActivityJournal.Controls
 					renderer.BingoMissioData = null;
 					renderer.Rewards = null;
 				}
+
+				renderer.RefreshDisplay();
 			}
 		}
 
@@ -241,7 +260,7 @@ namespace UserInterface.Menus.ActivityJournal.Controls
 
 			dataList.ListViewItemDataHandler = BingoMissionItemDataHandler;
 
-			dataList.Init();
+			dataList.RefreshList();
 		}
 	}
 }

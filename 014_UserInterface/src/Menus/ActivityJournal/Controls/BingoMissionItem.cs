@@ -21,11 +21,16 @@ using UserInterface.Managers;
 using UserInterface.Menus.Shop;
 using UserInterface.Components;
 using UserInterface.Utilities;
+using UserInterface.Content;
+using UserInterface.Menus.Inventory.Controls;
+using UserInterface.Bridges.Sound;
+using Ixtarex.Engine.UI.Flash.Text;
 using static Game.PlayerProfileComponent;
-using LootData = Game.LootData;
 
 namespace UserInterface.Menus.ActivityJournal.Controls
 {
+	using ActivityJournal = UserInterface.Menus.ActivityJournal.JournalMenu;
+
 	internal partial class BingoMissionItem : Sprite
 	{
 		/// <summary>
@@ -150,7 +155,7 @@ namespace UserInterface.Menus.ActivityJournal.Controls
 					{
 						Id = value.TaskId,
 						Target = value.Target,
-						Progress = 0
+						CurrentCount = 0
 					};
 
 					//set hard code information
@@ -162,39 +167,39 @@ namespace UserInterface.Menus.ActivityJournal.Controls
 					switch (type)
 					{
 						case 1:
-							itemVO.Title = Loc.GetLocalizedString("Menu_ActivityJournal.title.bingo.Type1");
-							itemVO.Description = Loc.GetLocalizedString("Menu_ActivityJournal.title.bingo.Type1.Info");
-							itemVO.ButtonLabel = Loc.GetLocalizedString("Menu_ActivityJournal.title.bingo.Type1.Button");
+							itemVO.Title = LocalizationManager.GetString("Menu_ActivityJournal.title.bingo.Type1");
+							itemVO.Description = LocalizationManager.GetString("Menu_ActivityJournal.title.bingo.Type1.Info");
+							itemVO.ButtonLabel = LocalizationManager.GetString("Menu_ActivityJournal.title.bingo.Type1.Button");
 							itemVO.ButtonLink = "Rush Mode";
 							break;
 						case 2:
-							itemVO.Title = Loc.GetLocalizedString("Menu_ActivityJournal.title.bingo.Type2");
-							itemVO.Description = Loc.GetLocalizedString("Menu_ActivityJournal.title.bingo.Type2.Info");
-							itemVO.ButtonLabel = Loc.GetLocalizedString("Menu_ActivityJournal.title.bingo.Type2.Button");
+							itemVO.Title = LocalizationManager.GetString("Menu_ActivityJournal.title.bingo.Type2");
+							itemVO.Description = LocalizationManager.GetString("Menu_ActivityJournal.title.bingo.Type2.Info");
+							itemVO.ButtonLabel = LocalizationManager.GetString("Menu_ActivityJournal.title.bingo.Type2.Button");
 							itemVO.ButtonLink = "Open Shop";
 							break;
 						case 3:
-							itemVO.Title = Loc.GetLocalizedString("Menu_ActivityJournal.title.bingo.Type3");
-							itemVO.Description = Loc.GetLocalizedString("Menu_ActivityJournal.title.bingo.Type3.Info");
-							itemVO.ButtonLabel = Loc.GetLocalizedString("Menu_ActivityJournal.title.bingo.Type3.Button");
+							itemVO.Title = LocalizationManager.GetString("Menu_ActivityJournal.title.bingo.Type3");
+							itemVO.Description = LocalizationManager.GetString("Menu_ActivityJournal.title.bingo.Type3.Info");
+							itemVO.ButtonLabel = LocalizationManager.GetString("Menu_ActivityJournal.title.bingo.Type3.Button");
 							itemVO.ButtonLink = "Spin";
 							break;
 						case 4:
-							itemVO.Title = Loc.GetLocalizedString("Menu_ActivityJournal.title.bingo.Type4");
-							itemVO.Description = Loc.GetLocalizedString("Menu_ActivityJournal.title.bingo.Type4.Info");
-							itemVO.ButtonLabel = Loc.GetLocalizedString("Menu_ActivityJournal.title.bingo.Type4.Button");
+							itemVO.Title = LocalizationManager.GetString("Menu_ActivityJournal.title.bingo.Type4");
+							itemVO.Description = LocalizationManager.GetString("Menu_ActivityJournal.title.bingo.Type4.Info");
+							itemVO.ButtonLabel = LocalizationManager.GetString("Menu_ActivityJournal.title.bingo.Type4.Button");
 							itemVO.ButtonLink = "Place Bet";
 							break;
 						case 5:
-							itemVO.Title = Loc.GetLocalizedString("Menu_ActivityJournal.title.bingo.Type5");
-							itemVO.Description = Loc.GetLocalizedString("Menu_ActivityJournal.title.bingo.Type5.Info");
-							itemVO.ButtonLabel = Loc.GetLocalizedString("Menu_ActivityJournal.title.bingo.Type5.Button");
+							itemVO.Title = LocalizationManager.GetString("Menu_ActivityJournal.title.bingo.Type5");
+							itemVO.Description = LocalizationManager.GetString("Menu_ActivityJournal.title.bingo.Type5.Info");
+							itemVO.ButtonLabel = LocalizationManager.GetString("Menu_ActivityJournal.title.bingo.Type5.Button");
 							itemVO.ButtonLink = "Upgrade Weapon";
 							break;
 						case 6:
-							itemVO.Title = Loc.GetLocalizedString("Menu_ActivityJournal.title.bingo.Type6");
-							itemVO.Description = Loc.GetLocalizedString("Menu_ActivityJournal.title.bingo.Type6.Info");
-							itemVO.ButtonLabel = Loc.GetLocalizedString("Menu_ActivityJournal.title.bingo.Type6.Button");
+							itemVO.Title = LocalizationManager.GetString("Menu_ActivityJournal.title.bingo.Type6");
+							itemVO.Description = LocalizationManager.GetString("Menu_ActivityJournal.title.bingo.Type6.Info");
+							itemVO.ButtonLabel = LocalizationManager.GetString("Menu_ActivityJournal.title.bingo.Type6.Button");
 							itemVO.ButtonLink = "Escape";
 							break;
 					}				
@@ -317,13 +322,13 @@ namespace UserInterface.Menus.ActivityJournal.Controls
 						mc_topArrow.Visible = false;
 					}
 
-					Button completeAchievement = GetChildByName<Button>("btn_complete");
+					DebugCompleteAchievementButton completeAchievement = GetChildByName<DebugCompleteAchievementButton>("btn_complete");
 
 					if (completeAchievement == null)
 					{
 						// AddedToStageHandler removes the named debug button, so the hash lookup
 						// is used here and the button is initialized again.
-						completeAchievement = (DebugCompleteAchievementButton)GetChildByHash(HashGen.Get("btn_complete"));
+						completeAchievement = (DebugCompleteAchievementButton)GetChildByName<DebugCompleteAchievementButton>("btn_complete");
 						completeAchievement.Init();
 					}
 
@@ -331,7 +336,7 @@ namespace UserInterface.Menus.ActivityJournal.Controls
 
 					completeAchievement.TouchEndCallback = DebugCompleteTouchEndHandler;
 
-					if (RootManager.Instance.GetMenu("ActivityJournal").IsVisible)
+					if (RootManager.Instance.GetMenu("ActivityJournal").Visible)
 					{
 						RootManager.Instance.GetMenu("ActivityJournal").Show();
 					}
@@ -360,6 +365,7 @@ namespace UserInterface.Menus.ActivityJournal.Controls
 		[Preserve][MethodImpl(MethodImplOptions.NoInlining)]
 		public BingoMissionItem()
 		{
+			InitSymbols();
 			// Children are looked up on each stage add and released on removal, so the same pooled
 			// item can be reused across cells.
 			AddedToStage += AddedToStageHandler;
@@ -372,12 +378,12 @@ namespace UserInterface.Menus.ActivityJournal.Controls
 			// Every child is resolved again here because RemovedFromStageHandler nulls them all.
 			mc_background = GetChildByName<BitmapBase>("mc_background");
 			tf_progress = GetChildByName<TextBase>("tf_progress");
-			tf_desc = GetChildByName<TextBase>("tf_desc", true);
+			tf_desc = GetChildByName<TextBase>("tf_desc");
 
-			tf_desc.Wordwrap = true;
-			tf_desc.MultiLine = true;
-			tf_desc.SetDimensions(200, 80);
-			tf_desc.CenterVertically();
+			tf_desc.WordWrap = true;
+			tf_desc.Multiline = true;
+			tf_desc.Width = 200; tf_desc.Height = 80;
+			tf_desc.VAlign = TextFormatVAlign.MIDDLE;
 
 			mc_claimHolder = GetChildByName<Sprite>("mc_claimHolder");
 
@@ -397,12 +403,12 @@ namespace UserInterface.Menus.ActivityJournal.Controls
 
 			mc_rewardHolder = GetChildByName<Sprite>("mc_rewardHolder");
 
-			mc_championShardPortrait = (ChampionShardsPortraitItem)mc_rewardHolder.GetChildByHash(HashGen.Get("mc_championShardPortrait"));
+			mc_championShardPortrait = (ChampionShardsPortraitItem)mc_rewardHolder.GetChildByName<ChampionShardsPortraitItem>("mc_championShardPortrait");
 
 			mc_championShardPortrait.Init();
 			mc_championShardPortrait.Show();
 
-			mc_championOutfitPortrait = (ChampionOutfitPortraitItem)mc_rewardHolder.GetChildByHash(HashGen.Get("mc_championOutfitPortrait"));
+			mc_championOutfitPortrait = (ChampionOutfitPortraitItem)mc_rewardHolder.GetChildByName<ChampionOutfitPortraitItem>("mc_championOutfitPortrait");
 
 			mc_championOutfitPortrait.Init();
 			mc_championOutfitPortrait.Show();
@@ -436,40 +442,40 @@ namespace UserInterface.Menus.ActivityJournal.Controls
 			mc_background?.Dispose();
 			mc_background = null;
 
-			tf_progress?.RemoveSelf();
+			tf_progress?.RemoveFromParent();
 			tf_progress = null;
 
-			tf_desc?.RemoveSelf();
+			tf_desc?.RemoveFromParent();
 			tf_desc = null;
 
-			mc_claimHolder?.RemoveSelf();
+			mc_claimHolder?.RemoveFromParent();
 			mc_claimHolder = null;
 
-			mc_topArrow?.RemoveSelf();
+			mc_topArrow?.RemoveFromParent();
 			mc_topArrow = null;
 
-			mc_leftArrow?.RemoveSelf();
+			mc_leftArrow?.RemoveFromParent();
 			mc_leftArrow = null;
 
-			tf_missionClaimLabel?.RemoveSelf();
+			tf_missionClaimLabel?.RemoveFromParent();
 			tf_missionClaimLabel = null;
 
-			mc_completeHolder?.RemoveSelf();
+			mc_completeHolder?.RemoveFromParent();
 			mc_completeHolder = null;
 
-			tf_complete?.RemoveSelf();
+			tf_complete?.RemoveFromParent();
 			tf_complete = null;
 
-			mc_completeIcon1?.RemoveSelf();
+			mc_completeIcon1?.RemoveFromParent();
 			mc_completeIcon1 = null;
 
-			mc_completeIcon2?.RemoveSelf();
+			mc_completeIcon2?.RemoveFromParent();
 			mc_completeIcon2 = null;
 
-			mc_rewardHolder?.RemoveSelf();
+			mc_rewardHolder?.RemoveFromParent();
 			mc_rewardHolder = null;
 
-			mc_vfxHolder?.RemoveSelf();
+			mc_vfxHolder?.RemoveFromParent();
 			mc_vfxHolder = null;
 
 			mc_championShardPortrait?.Dispose();
@@ -478,7 +484,7 @@ namespace UserInterface.Menus.ActivityJournal.Controls
 			mc_championOutfitPortrait?.Dispose();
 			mc_championOutfitPortrait = null;
 
-			tf_rewardAmount?.RemoveSelf();
+			tf_rewardAmount?.RemoveFromParent();
 			tf_rewardAmount = null;
 		}
 
@@ -519,35 +525,35 @@ namespace UserInterface.Menus.ActivityJournal.Controls
 			// Claimed rewards go to the inbox as one mail, not straight to the profile.
 			InboxMails.Instance.AddLevelRewardMail(rewards);
 
-			for (int i = 0; i < Root.GameData.PlayerProfile.BingoEvents.Count; i++)
+			for (int i = 0; i < PlayerProfileComponent.Instance.BingoEventStates.Count; i++)
 			{
 				// Events are matched by the string form of their id. If no event matches, the mail
 				// is still sent but the claim is not recorded in the profile.
-				if (Root.GameData.PlayerProfile.BingoEvents[i].Id.ToString() == eventId)
+				if (PlayerProfileComponent.Instance.BingoEventStates[i].Id.ToString() == eventId)
 				{
-					Root.GameData.PlayerProfile.ClaimBingoEventReward(Root.GameData.PlayerProfile.BingoEvents[i].Iteration, rowIndex, columnIndex);
+					PlayerProfileComponent.Instance.ClaimBingoEventReward(PlayerProfileComponent.Instance.BingoEventStates[i].Iteration, rowIndex, columnIndex);
 					break;
 				}
 			}
 
 			// Play Bingo Event Reward claim confirmation SFX
-			TrackManager.Instance.Track("/Set_SFX/SFX_Action/SFX_UI_Buzz_Button");
+			SoundBridge.Instance?.PlaySFX("/Set_SFX/SFX_Action/SFX_UI_Buzz_Button");
 		}
 
 		[Preserve][MethodImpl(MethodImplOptions.NoInlining)]
 		private void RewardIconTouchEndHandler(object sender, TouchEventArgs touchEvent)
 		{
-			for (int i = 0; i < Root.GameData.PlayerProfile.BingoEvents.Count; i++)
+			for (int i = 0; i < PlayerProfileComponent.Instance.BingoEventStates.Count; i++)
 			{
-				if (Root.GameData.PlayerProfile.BingoEvents[i].Id.ToString() == eventId)
+				if (PlayerProfileComponent.Instance.BingoEventStates[i].Id.ToString() == eventId)
 				{
-					BingoEventDataState bingoEventDataState = Root.GameData.PlayerProfile.BingoEvents[i];
+					BingoEventDataState bingoEventDataState = PlayerProfileComponent.Instance.BingoEventStates[i];
 					BingoEventRewardState bingoEventRewardState = bingoEventDataState.Rewards[rowIndex][columnIndex];
 					// A mailed reward only asks for an inbox confirmation. Any other reward opens
 					// the reward popup directly.
 					if ((bool)bingoEventRewardState.RewardMailed == true)
 					{
-						Root.ShowConfirmationAlert(GenericAlertType.inbox_claim_rewards, InboxConfirmationHandler);
+						RootManager.Instance.ShowConfirmationAlert(GenericAlertType.inbox_claim_rewards, InboxConfirmationHandler);
 					}
 					else
 					{
@@ -574,7 +580,7 @@ namespace UserInterface.Menus.ActivityJournal.Controls
 		[Preserve][MethodImpl(MethodImplOptions.NoInlining)]
 		private void PlayCompleteAnimation()
 		{
-			MenuBase journalMenu = Root.GetMenu("ActivityJournal");
+			MenuBase journalMenu = RootManager.Instance.GetMenu("ActivityJournal");
 
 			//show completed mission animation
 			if (vfx_completed == null && mc_vfxHolder != null)
@@ -589,10 +595,10 @@ namespace UserInterface.Menus.ActivityJournal.Controls
 				}
 
 				vfx_completed.DisableOnComplete = true;
-				vfx_completed.AnimationFinishHandler = (sender) => CompleteAnimationFinished();
+				vfx_completed.popupFinished += (sender, e) => CompleteAnimationFinished();
 
-				vfx_completed.Initialize();
-				vfx_completed.Add();
+				vfx_completed.Start();
+				vfx_completed.AddToParent();
 				vfx_completed.Show();
 			}
 
@@ -603,9 +609,9 @@ namespace UserInterface.Menus.ActivityJournal.Controls
 			// The event is marked seen only when the profile's first bingo event is at the same
 			// iteration as the event the journal shows. That event is the journal's InitData when
 			// it is a BingoEventDataState, and ActivityJournal.TabData otherwise.
-			if (Root.GameData.PlayerProfile.BingoEventatIndex(0) != null && Root.GameData.PlayerProfile.BingoEventatIndex(0).Iteration == (journalMenu.InitData is BingoEventDataState ? (BingoEventDataState)journalMenu.InitData : (BingoEventDataState)ActivityJournal.TabData).Iteration)
+			if (PlayerProfileComponent.Instance.BingoEventatIndex(0) != null && PlayerProfileComponent.Instance.BingoEventatIndex(0).Iteration == (journalMenu.Params is BingoEventDataState ? (BingoEventDataState)journalMenu.Params : (BingoEventDataState)ActivityJournal.TabData).Iteration)
 			{
-				Root.GameData.PlayerProfile.SetBingoEventSeen(int.Parse(journalMenu.InitData is BingoEventDataState ? ((BingoEventDataState)journalMenu.InitData).Id : ((BingoEventDataState)ActivityJournal.TabData).Id), Root.GameData.PlayerProfile.BingoEventatIndex(0).Iteration);
+				PlayerProfileComponent.Instance.SetBingoEventSeen(int.Parse(journalMenu.Params is BingoEventDataState ? ((BingoEventDataState)journalMenu.Params).Id : ((BingoEventDataState)ActivityJournal.TabData).Id), PlayerProfileComponent.Instance.BingoEventatIndex(0).Iteration);
 			}
 		}
 
@@ -617,15 +623,15 @@ namespace UserInterface.Menus.ActivityJournal.Controls
 			if (vfx != null && !vfx.Released)
 			{
 				vfx.Released = true;
-				vfx.Remove();
+				vfx.Clear();
 
 				// The holder is removed only while it still exists and is not disposed.
-				if (vfx.ParentHolder != null && !vfx.ParentHolder.Disposed)
+				if (vfx.ParentHolder != null && !vfx.ParentHolder.IsDisposed)
 				{
 					mc_vfxHolder.RemoveChild(vfx.ParentHolder);
 				}
 
-				Root.ReleaseVFX(vfx);
+				RootManager.Instance.VFXPool.ReleaseInstance(vfx);
 			}
 		}
 		[Preserve][MethodImpl(MethodImplOptions.NoInlining)]
@@ -640,6 +646,16 @@ namespace UserInterface.Menus.ActivityJournal.Controls
 			}
 		}
 
+		/// <summary>
+		/// Gives back every effect the cell showed and forgets them.
+		/// </summary>
+		[Preserve][MethodImpl(MethodImplOptions.NoInlining)]
+		private void RemoveVFX()
+		{
+			ReleaseVFXs();
+			list_vfxInstances.Clear();
+		}
+
 		[Preserve][MethodImpl(MethodImplOptions.NoInlining)]
 		protected virtual void CompleteAnimationFinished()
 		{
@@ -650,7 +666,7 @@ namespace UserInterface.Menus.ActivityJournal.Controls
 		private void InboxConfirmationHandler(object sender, PopUpAnswer args)
 		{
 			// Only a Yes answer mails the rewards and shows the journal again.
-			if (args == PopUpAnswer.Yes)
+			if (args == PopUpAnswer.YES)
 			{
 				RootManager.Instance.GetMenu("ActivityJournal").LockLevelUpFlow = true;
 
@@ -684,8 +700,6 @@ namespace UserInterface.Menus.ActivityJournal.Controls
 				mc_topArrow.Visible = (!isLastRow);
 			}
 
-			QuestManager questManager = Root.GameData.NewQuestManager;
-
 			//set descrtipion
 			tf_desc.Text = itemVO.Description;
 
@@ -693,57 +707,34 @@ namespace UserInterface.Menus.ActivityJournal.Controls
 			if (rewardVos != null)
 			{
 				// The reward icon shows only while the task is unfinished.
-				mc_rewardHolder.Visible = (itemVO.Progress < itemVO.Target);
+				mc_rewardHolder.Visible = (itemVO.CurrentCount < itemVO.Target);
 
 				// Only the first reward is displayed, so rewardVos is taken to have at least one
-				// entry. A champion that is still locked shows shards; an unlocked one shows the
-				// outfit.
-				if (rewardVos[0].ChampionId != null)
-				{
-					int championId = int.Parse(rewardVos[0].ChampionId);
-
-					(int championLevel, int championShardCount, bool championUnlocked, bool championOwned) setChampionData = questManager.GetChampionData(championId);
-
-					if (!setChampionData.championUnlocked)
-					{
-						mc_championShardPortrait.Visible = true;
-						mc_championOutfitPortrait.Visible = false;
-						mc_championShardPortrait.ChampionData = new VoChampionData((ChampionIds)championId, (uint)rewardVos[0].RewardQuantity);
-					}
-					else
-					{
-						mc_championShardPortrait.Visible = false;
-						mc_championOutfitPortrait.Visible = true;
-						mc_championOutfitPortrait.ChampionData = new ChampionOutfitData((ChampionIds)championId, rewardVos[0].RewardId);
-					}
-				}
-				else
-				{
-					mc_championShardPortrait.Visible = false;
-					mc_championOutfitPortrait.Visible = false;
-				}
+				// entry.
+				mc_championShardPortrait.Visible = false;
+				mc_championOutfitPortrait.Visible = false;
 
 
 				//set reward amount
-				tf_rewardAmount.Text = QuestManager.FormatCoinReward(rewardVos[0].RewardQuantity);
-				tf_rewardAmount.CenterHorizontally();
+				tf_rewardAmount.Text = InventoryItemsFactory.FormatCurrencyValue(rewardVos[0].Amount);
+				tf_rewardAmount.Align = TextFormatAlign.CENTER;
 			}
 
 			//show mission complete reward
 			if (mc_completeIcon1 != null)
 			{
-				mc_completeIcon1.Visible = itemVO.Progress >= itemVO.Target && rewardVos != null;
+				mc_completeIcon1.Visible = itemVO.CurrentCount >= itemVO.Target && rewardVos != null;
 			}
 
 			if (mc_completeIcon2 != null)
 			{
-				mc_completeIcon2.Visible = itemVO.Progress >= itemVO.Target && rewardVos != null;
+				mc_completeIcon2.Visible = itemVO.CurrentCount >= itemVO.Target && rewardVos != null;
 			}
 
 			if (claimedGivenRewards == null)
 			{
 				//set progress
-				tf_progress.Text = $"{itemVO.Progress}/{itemVO.Target}";
+				tf_progress.Text = $"{itemVO.CurrentCount}/{itemVO.Target}";
 			}
 			else
 			{
@@ -760,11 +751,11 @@ namespace UserInterface.Menus.ActivityJournal.Controls
 			}
 
 			//set completed state
-			if (itemVO.Progress >= itemVO.Target)
+			if (itemVO.CurrentCount >= itemVO.Target)
 			{
 				// Completed cells use "Event Panel_2" and unfinished ones use "Event
 				// Panel_2_bottom".
-				mc_background.SetBitmap("Event Panel_2");
+				mc_background.LoadBitmap("Event Panel_2");
 
 				// A finished task cell shows the complete holder, with the claimed total when
 				// there is one.
@@ -777,24 +768,13 @@ namespace UserInterface.Menus.ActivityJournal.Controls
 					// shown and wired.
 					if (claimedGivenRewards != null)
 					{
-						tf_complete.Text = QuestManager.FormatCoinReward((uint)(claimedGivenRewards[0].Amount + (claimedMailedRewards != null ? (int)claimedMailedRewards[0].Amount : 0)));
+						tf_complete.Text = InventoryItemsFactory.FormatCurrencyValue((int)(claimedGivenRewards[0].Amount + (claimedMailedRewards != null ? (int)claimedMailedRewards[0].Amount : 0)));
 					}
 				}
 				else
 				{
 					if (claimedGivenRewards != null)
 					{
-						if (rewardVos[0].ChampionId != null)
-						{
-							int championId = int.Parse(rewardVos[0].ChampionId);
-
-							if (claimedGivenRewards[0].Id == championId.ToString())
-							{
-								(int championLevel, int championShardCount, bool championUnlocked, bool championOwned) setChampionData = questManager.GetChampionData(championId);
-								mc_championShardPortrait.ChampionData = new VoChampionData((ChampionIds)championId, setChampionData.championShardCount);
-							}
-						}
-
 						mc_completeHolder.Visible = false;
 						mc_claimHolder.Visible = false;
 					}
@@ -811,7 +791,7 @@ namespace UserInterface.Menus.ActivityJournal.Controls
 			}
 			else
 			{
-				mc_background.SetBitmap("Event Panel_2_bottom");
+				mc_background.LoadBitmap("Event Panel_2_bottom");
 
 				if (rewardVos == null)
 				{
@@ -845,7 +825,7 @@ namespace UserInterface.Menus.ActivityJournal.Controls
 		private void GoTouchEndHandler(object sender, TouchEventArgs touchEvent)
 		{
 			// Go does nothing once the target is reached.
-			if (itemVO.Progress >= itemVO.Target)
+			if (itemVO.CurrentCount >= itemVO.Target)
 			{
 				return;
 			}
@@ -867,10 +847,10 @@ namespace UserInterface.Menus.ActivityJournal.Controls
 		private void DebugCompleteAchievementCallback(UserInterfaceRequestResponse obj)
 		{
 			//sets debug value
-			Root.GameData.PlayerProfile.BingoEventatIndex(0).Rewards[rowIndex][columnIndex].RewardMailed = true;
+			PlayerProfileComponent.Instance.BingoEventatIndex(0).Rewards[rowIndex][columnIndex].RewardMailed = true;
 			// Debug only. Both the mailed flag and the progress target the iteration of the
 			// profile's first bingo event, whatever eventId this cell holds.
-			Root.GameData.PlayerProfile.SetBingoEventTaskProgress(eventId.ToString(), Root.GameData.PlayerProfile.BingoEventatIndex(0).Iteration, itemVO.Id.ToString(), itemVO.Target);
+			PlayerProfileComponent.Instance.SetBingoEventTaskProgress(eventId.ToString(), PlayerProfileComponent.Instance.BingoEventatIndex(0).Iteration, itemVO.Id.ToString(), itemVO.Target);
 
 			//triggers callback
 			((ActivityJournal)RootManager.Instance.GetMenu("ActivityJournal")).DebugBingoOnlyDataChanged();

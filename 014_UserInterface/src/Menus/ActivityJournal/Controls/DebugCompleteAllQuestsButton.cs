@@ -9,24 +9,9 @@ namespace UserInterface.Menus.ActivityJournal.Controls
 	/// </summary>
 	public class DebugCompleteAllQuestsButton : SimpleButton
 	{
-		private TouchEventHandler _touchEndCallback;
-
 		/// <summary>
 		/// The menu whose quests the button completes.
 		/// </summary>
 		public MenuBase RootMenu { get; set; }
-
-		/// <summary>
-		/// Called when the button is released; null stops it.
-		/// </summary>
-		public TouchEventHandler TouchEndCallback
-		{
-			set
-			{
-				if (_touchEndCallback != null) TouchEnd -= _touchEndCallback;
-				_touchEndCallback = value;
-				if (value != null) TouchEnd += value;
-			}
-		}
 	}
 }

@@ -6,6 +6,9 @@ using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Util;
 using UserInterface.Bridges.Quest;
+using UserInterface.Bridges.Quest.VO;
+using UserInterface.Bridges.Sound;
+using BingoListItem = UserInterface.Menus.ActivityJournal.Controls.BingoItem;
 using UserInterface.Components;
 using UserInterface.Content;
 using UserInterface.Controls.DataList;
@@ -13,7 +16,7 @@ using UserInterface.Managers;
 using UserInterface.Utilities;
 using Ixtarex.Engine.UI.Flash.Geom;
 using static Game.PlayerProfileComponent;
-using TextAlign = Ixtarex.Engine.UI.Flash.Display.TextField.TextAlign;
+using TextAlign = Ixtarex.Engine.UI.Flash.Text.TextFormatAlign;
 
 namespace UserInterface.Menus.ActivityJournal.Controls
 {
@@ -28,6 +31,12 @@ namespace UserInterface.Menus.ActivityJournal.Controls
 
 		[FastAccess]
 		private QuestBridge questBridge;
+
+		/// <summary>
+		/// The board's grid of rows.
+		/// </summary>
+		[FastAccess]
+		private DataList dataList_DayList;
 
 		public string EventId
 		{
@@ -86,7 +95,7 @@ namespace UserInterface.Menus.ActivityJournal.Controls
 
 			if (renderer != null)
 			{
-				renderer.Root = root_owner;
+				renderer.Root = RootManager.Instance;
 				// With three columns, indices 0 to 2 form the first row, 3 to 5 the second and 6
 				// to 8 the last; for example, index 7 is in the last row.
 				renderer.IsSecondRow = ((int)e.ItemIndex >= 3 && (int)e.ItemIndex <= 5);
@@ -98,7 +107,7 @@ namespace UserInterface.Menus.ActivityJournal.Controls
 				// Indices past the data keep whatever row data the renderer held before.
 				if (e.ItemIndex < dataList.Data.Count)
 				{
-					renderer.RowData = ((List<BingoEventRewardState>)dataList.Data[e.ItemIndex]);
+					renderer.Rewards = ((List<BingoEventRewardState>)dataList.Data[e.ItemIndex]);
 				}
 			}
 		}
@@ -106,9 +115,6 @@ namespace UserInterface.Menus.ActivityJournal.Controls
 		[Preserve, MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void Destroy()
 		{
-			//engine valid check will fail on objects that do not exist
-			commands[javascript_show] = null;
-			commands[javascript_hide] = null;
 		}
 
 		[Preserve][MethodImpl(MethodImplOptions.NoInlining)]
@@ -116,7 +122,7 @@ namespace UserInterface.Menus.ActivityJournal.Controls
 		{
 
 			// set SFX on show
-			TrackManager.Instance.Track("/Set_SFX/SFX_UI/SFX_UI_journal_bingo");
+			SoundBridge.Instance?.PlaySFX("/Set_SFX/SFX_UI/SFX_UI_journal_bingo");
 		}
 
 		[Preserve, MethodImpl(MethodImplOptions.NoInlining)]
@@ -141,7 +147,7 @@ namespace UserInterface.Menus.ActivityJournal.Controls
 
 			dataList.ListViewItemDataHandler = BingoListDataItemHandler;
 
-			dataList.Init();
+			dataList.RefreshList();
 			dataList.Show();
 			RefreshQuestDisplay();
 		}
