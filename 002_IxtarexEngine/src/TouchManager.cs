@@ -46,6 +46,10 @@ namespace Ixtarex.Engine
 			public InteractiveObject capturer;
 			public Vector2 start;
 			public double startTime;
+			/// <summary>
+			/// Where the finger was at the touch's last event.
+			/// </summary>
+			public Vector2 last;
 
 			[MethodImpl (MethodImplOptions.NoInlining)]
 			public Controller ()
@@ -175,6 +179,7 @@ namespace Ixtarex.Engine
 					controller = new Controller();
 					controller.primary = !hasPrimaryTouch;
 					controller.start = touchInfo.Position;
+					controller.last = touchInfo.Position;
 					controller.startTime = touchInfo.Time;
 					controller.topMost = topMost;
 					activeControllers[touchInfo.Id] = controller;
@@ -224,6 +229,9 @@ namespace Ixtarex.Engine
 			if (target == null)
 				return;
 			TouchEventArgs touchEvent = new TouchEventArgs(eventType, touchInfo.Id, touchInfo.Position);
+			touchEvent.MovementX = touchInfo.Position.X - controller.last.X;
+			touchEvent.MovementY = touchInfo.Position.Y - controller.last.Y;
+			controller.last = touchInfo.Position;
 			touchEvent.capture = capturer => controller.capturer = capturer;
 			touchEvent.TouchOver = controller.topMost;
 			if (controller.capturer != null && (eventType == TouchEventArgs.TouchType.TYPE_TOUCHMOVE || eventType == TouchEventArgs.TouchType.TYPE_TOUCHEND))

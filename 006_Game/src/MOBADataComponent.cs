@@ -302,7 +302,7 @@ namespace Game
         public BaseRespawnDelay BaseRespawnDelays { get; private set; }
         public List<RespawnDelayInterval> RespawnDelayIntervals { get; private set; }
 
-        public List<MobaQuickChat> MOBAQuickChat { set; private get; }
+        public List<MobaQuickChat> MOBAQuickChat { set; get; }
 
         private DatabaseLoader mobaDatabaseLoader;
         private static Dictionary<FastTokenKey, int> __FastAccessMap;

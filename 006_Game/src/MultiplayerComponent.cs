@@ -272,6 +272,7 @@ namespace Game
 
         public bool IsInBeginnerMode
         {
+            get { return isInBeginnerMode; }
             set { isInBeginnerMode = value; }
         }
 
@@ -360,10 +361,15 @@ namespace Game
 
         bool wonSent;
 
+        /// <summary>
+        /// The latency to the server, in milliseconds.
+        /// </summary>
         public int PingValue
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return 0; }
+            get { return pingValue; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { pingValue = value; }
         }
 
         public int PingSampleCount
@@ -1370,6 +1376,35 @@ namespace Game
         /// NewValue can only be written, so whoever raises the event sets it after construction.
         /// </summary>
         [Scriptable]
+        /// <summary>
+        /// Whether the match's countdown shows on the HUD.
+        /// </summary>
+        public enum MultiplayerCountdownState
+        {
+            Inactive,
+            Visible
+        }
+
+        public MultiplayerCountdownState CountdownState { get; set; }
+
+        /// <summary>
+        /// The place of the player's skill the match opened last.
+        /// </summary>
+        public SkillComponent.SkillHudPositionId SkillHudPos { get; private set; }
+
+        public void SetSkillHudPos(SkillComponent.SkillHudPositionId hudPosition)
+        {
+            SkillHudPos = hudPosition;
+        }
+
+        /// <summary>
+        /// Whether this component runs on the match's authority (the server).
+        /// </summary>
+        public bool IsTriggeredOnAuthority
+        {
+            get { return World != null && World.Server != null; }
+        }
+
         public class CountdownUpdateEvent : EventArgs
         {
             int newValue;

@@ -20,6 +20,11 @@ namespace Game
             public readonly PlayerComponent FromPlayer;
             public readonly string ExtraInfo;
 
+            /// <summary>
+            /// The latency, in milliseconds, of the connection the ping came over as it arrived.
+            /// </summary>
+            public int Ping { get; set; }
+
             public MOBAPingEventArgs(MOBAPingType type, Vector2 position, string extraInfo, PlayerComponent from)
             {
                 PingType = type; 
@@ -225,7 +230,7 @@ namespace Game
         [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone, true)]
         public void SendPingToPlayer(MOBAPingType type, Vector2 position, string extraInfo, PlayerComponent from)
         {
-            var args = new MOBAPingEventArgs(type, position, extraInfo, from);
+            var args = new MOBAPingEventArgs(type, position, extraInfo, from) { Ping = multiplayerComponent != null ? multiplayerComponent.PingValue : 0 };
             MOBAPingEvent?.Invoke(this, args);
         }
         /// <summary>
@@ -236,6 +241,19 @@ namespace Game
             return (multiplayerComponent.Players ?? Enumerable.Empty<PlayerComponent>()).Where(p => p.Connection == connection).ToList();
         }
         #endregion
+
+        /// <summary>
+        /// The times of the pings sent lately, counted toward MaxNumberOfPingsPerTimeIncrement.
+        /// </summary>
+        private readonly List<Time> lastPings = new List<Time>();
+
+        /// <summary>
+        /// The pings counted toward the limit are forgotten.
+        /// </summary>
+        public void ResetPingCount()
+        {
+            lastPings.Clear();
+        }
 
         private void AddPing(List<Time> lastPings)
         {

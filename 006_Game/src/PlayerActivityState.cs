@@ -10,6 +10,10 @@ namespace Game
 		None = 0,
 		ACTIVE_CHARACTER = 1,
 		AFK_CHARACTER = 2,
-		OOA_CHARACTER = 4
+		OOA_CHARACTER = 4,
+		/// <summary>
+		/// The character sleeps: the MOBA HUD hides the minimap and the camera's drag zone.
+		/// </summary>
+		Sleep = 8
 	}
 }

@@ -259,6 +259,8 @@ namespace Game
         public PlayerActivityState ActivityState
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return _activityState; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 // Writes are dropped unless isMOBA is true. The resets to the default value in
@@ -270,6 +272,11 @@ namespace Game
                 }
             }
         }
+
+        /// <summary>
+        /// Whether the player's activity (its AFK and out-of-area flags) is being followed.
+        /// </summary>
+        public bool ActivityStateStarted { get; set; }
 
         /// <summary>
         /// InitPlayerActivityFlag resets this to zero and takes its ceiling from IDLE_STATE_MAX.
@@ -665,6 +672,39 @@ namespace Game
         public bool HasActivityStateFlag(PlayerActivityState flags)
         {
             return (_activityState & flags) == flags;
+        }
+
+        /// <summary>
+        /// Whether the skill of that place is open to the player: its character reached the level
+        /// the match gives the skill (a skill with no such level always is).
+        /// </summary>
+        public bool IsSkillAdvanced(SkillComponent.SkillHudPositionId position)
+        {
+            int minimumLevel;
+            return Character != null && (!MOBAMinimumLevelToEnableSkills.TryGetValue(position, out minimumLevel) || Character.Level >= minimumLevel);
+        }
+
+        /// <summary>
+        /// The character's auto attack is no longer locked.
+        /// </summary>
+        public void ResetSkillLockAttack()
+        {
+            SkillComponent attack = Character?.SkillAt(SkillComponent.SkillHudPositionId.AutoAttackSkill);
+            if (attack != null)
+                attack.IsSkillLocked = false;
+        }
+
+        /// <summary>
+        /// The character's dash (its skills that move it) is no longer locked.
+        /// </summary>
+        public void ResetSkillLockDash()
+        {
+            for (SkillComponent.SkillHudPositionId position = SkillComponent.SkillHudPositionId.FirstSkill; position <= SkillComponent.SkillHudPositionId.FifthSkill; position++)
+            {
+                SkillComponent skill = Character?.SkillAt(position);
+                if (skill != null && skill.GameObject.GetComponent<SkillMovementComponent>(true) != null)
+                    skill.IsSkillLocked = false;
+            }
         }
 
         // The character stayed idle past the AFK delay.

@@ -103,6 +103,15 @@ namespace UserInterface.Components
             bitmap.Name = img;
             AddChild(bitmap);
         }
+        /// <summary>
+        /// Shows the image's frame of that number: the picture named as the image with the frame's
+        /// number (icon_1, icon_2...).
+        /// </summary>
+        public void SetFrame(int frame)
+        {
+            if (_img != null)
+                LoadBitmap(_img + "_" + frame);
+        }
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void UnloadBitmap()
         {

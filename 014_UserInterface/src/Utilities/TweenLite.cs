@@ -218,6 +218,39 @@ namespace UserInterface.Utilities
             tween.Begin();
         }
         /// <summary>
+        /// Stops the tween where it is; Play runs it again.
+        /// </summary>
+        public void Pause()
+        {
+            tween.Kill();
+        }
+
+        /// <summary>
+        /// Runs the tween from its start, over its Duration (one set since it was made counts).
+        /// </summary>
+        public void Play()
+        {
+            tween.Kill();
+            Start();
+        }
+
+        /// <summary>
+        /// The tween lasts that many seconds from its next Play.
+        /// </summary>
+        public void InitDuration(float seconds)
+        {
+            Duration = seconds * 1000f;
+        }
+
+        /// <summary>
+        /// Whether the tween runs and still waits out its delay.
+        /// </summary>
+        public bool InDelayPause
+        {
+            get { return tween.InDelay; }
+        }
+
+        /// <summary>
         /// Starts a tween of target over duration seconds with the options' settings; a null target
         /// makes it a timer.
         /// </summary>

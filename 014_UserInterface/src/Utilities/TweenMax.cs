@@ -761,6 +761,13 @@ namespace UserInterface.Utilities
 			(Target as MovieClip)?.gotoAndPlayFrame(label, movie => { });
 		}
 
+		/// <summary>
+		/// Whether the tween runs and still waits out its delay.
+		/// </summary>
+		public bool InDelay {
+			get { return tweens.Contains(this) && System.DateTime.Now.Ticks / System.TimeSpan.TicksPerMillisecond < startAndDelayTime; }
+		}
+
 		public void Begin() {
 			if (!tweens.Contains(this)) Start();
 		}

@@ -331,6 +331,7 @@ namespace UserInterface.Menus.HUD
 			GameObject level = Root.Stage.World.Root;
 			_gamepadComponent = level.GetComponent<HudGamepadComponent>(true);
 			_healthBarsComponent = level.GetComponent<HudHealthBarsComponent>(true);
+			_controlModeManager = level.GetComponent<ControlModeManager>(true);
 			_healthBarsByGO = new Dictionary<GameObject, HUDHealthBar>();
 			_healthBarsPool = new List<HUDHealthBar>();
 			_offScreenIndicators = new Dictionary<GameObject, HUDChampionOffScreenIndicator>();
@@ -1009,6 +1010,173 @@ namespace UserInterface.Menus.HUD
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void DebugDrawTouchMapMethod()
 		{
+		}
+		/// <summary>
+		/// The width the UI's movies are laid out for (the side panels' and the dialogs' 1280).
+		/// </summary>
+		public const float DEFAULT_STAGE_WIDTH = 1280f;
+		/// <summary>
+		/// A focus of the HUD that comes with the modal (a pop-up over it, or the minimized chat)
+		/// the focus is about.
+		/// </summary>
+		public class ModalData : EventArgs
+		{
+			public readonly DisplayObject modal;
+			public ModalData(DisplayObject modal)
+			{
+				this.modal = modal;
+			}
+		}
+		/// <summary>
+		/// One buff a holder of buff icons shows: its icon, type and stack.
+		/// </summary>
+		public class BuffRefreshData
+		{
+			public string IconPath;
+			public BuffType BuffType;
+			public int BuffStack;
+		}
+		/// <summary>
+		/// The buffs a holder of buff icons (a portrait's) is to show.
+		/// </summary>
+		public class BuffData : EventArgs
+		{
+			public readonly Sprite Holder;
+			public readonly List<BuffRefreshData> Buffs;
+			public BuffData(Sprite holder, List<BuffRefreshData> buffs)
+			{
+				Holder = holder;
+				Buffs = buffs;
+			}
+		}
+		/// <summary>
+		/// The holder's buff icons become the data's: one icon a buff, none for an empty list.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void RefreshBuff(object sender, BuffData data)
+		{
+			foreach (DisplayObject icon in data.Holder.GetChildren().FindAll(child => child is HUDChampionPortraitBuff))
+			{
+				data.Holder.RemoveChild(icon);
+			}
+			foreach (BuffRefreshData buff in data.Buffs)
+			{
+				HUDChampionPortraitBuff icon = new HUDChampionPortraitBuff();
+				icon.IconPath = buff.IconPath;
+				icon.BuffType = buff.BuffType;
+				icon.BuffStack = buff.BuffStack;
+				data.Holder.AddChild(icon);
+			}
+		}
+		/// <summary>
+		/// Shows the modal of that name over the HUD (a pop-up of the HUD) and gives it; one whose
+		/// symbol isn't there is a blank pop-up of that name.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected PopUp OpenModal(string name)
+		{
+			PopUp modal = GetChildByName(name) as PopUp;
+			if (modal == null)
+			{
+				modal = Library.CreateInstance(name, null) as PopUp ?? new PopUp();
+				modal.Name = name;
+				ShowPopUp(modal);
+			}
+			modal.Visible = true;
+			return modal;
+		}
+		/// <summary>
+		/// Takes the modal of that name off the HUD, where it is shown.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void CloseModal(string name)
+		{
+			PopUp modal = GetChildByName(name) as PopUp;
+			if (modal != null)
+			{
+				RemoveChild(modal);
+			}
+		}
+		/// <summary>
+		/// The modals shown over the HUD, the lowest first.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected List<PopUp> GetVisibleModalsHud()
+		{
+			List<PopUp> modals = new List<PopUp>();
+			foreach (DisplayObject child in GetChildren())
+			{
+				if (child is PopUp && child.Visible)
+				{
+					modals.Add((PopUp)child);
+				}
+			}
+			return modals;
+		}
+		/// <summary>
+		/// A modal over the HUD closed: the HUD's interface shows again once none is left.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void OnModalClosedHandler(int visibleModals)
+		{
+			mc_interfaceHolder.Visible = visibleModals == 0;
+		}
+		/// <summary>
+		/// The MOBA match's camera, as the HUD moves it (through the level's minimap).
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected MobaCamera GetMobaCamera()
+		{
+			if (_mobaCamera == null)
+			{
+				_mobaCamera = new MobaCamera(Root.Stage.World.Root.GetComponent<MinimapComponent>(true));
+			}
+			return _mobaCamera;
+		}
+		private MobaCamera _mobaCamera;
+		/// <summary>
+		/// The character the HUD's player plays in the match; null out of a match.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected CharacterComponent GetOwnerCharacter()
+		{
+			return MultiplayerComponent.Get()?.MyPlayer?.Character;
+		}
+		/// <summary>
+		/// A touch of the stage moves the move joystick: the game takes the touch's place from the
+		/// stage's centre, as a share of half the stage, while the finger is down.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void JoystickTouchEventHandler(object sender, TouchEventArgs touchEvent)
+		{
+			float halfWidth = Root.Stage.StageWidth * 0.5f;
+			float halfHeight = Root.Stage.StageHeight * 0.5f;
+			Vector2 ratio = new Vector2((touchEvent.LocationInStage.X - halfWidth) / halfWidth, (touchEvent.LocationInStage.Y - halfHeight) / halfHeight);
+			_gamepadComponent?.UpdateJoystickButton(ratio, touchEvent.Type != TouchEventArgs.TouchType.TYPE_TOUCHEND);
+		}
+		/// <summary>
+		/// The HUD's timer has that many seconds to count.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void ModifyTime(double time)
+		{
+			tf_timer.UsableTime = time;
+		}
+		/// <summary>
+		/// The fast-access writes of the HUDs: a (token, level) pair is resolved once through the
+		/// baker, kept in the class's map, and handed to the bridge.
+		/// </summary>
+		protected static class FastAccessMap
+		{
+			public static void SetFastValue<T>(Dictionary<FastTokenKey, int> map, T target, int token, int level, object value) where T : IFastAccess
+			{
+				FastTokenKey key = new FastTokenKey(token, level);
+				if (!map.ContainsKey(key))
+				{
+					map.Add(key, FastAccessBaker.Instance.GetToken(target.GetType().FullName, level, token));
+				}
+				FastAccessBridge.SetFastValue(target, map[key], value);
+			}
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		static HUD()

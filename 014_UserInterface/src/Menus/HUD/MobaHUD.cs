@@ -3,6 +3,7 @@ using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Engine.Rendering;
 using Ixtarex.Engine.UI.Controls;
+using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Util;
 using System;
@@ -11,6 +12,8 @@ using UserInterface.Bridges.Multiplayer;
 using UserInterface.Bridges.Multiplayer.VO;
 using UserInterface.Bridges.Sound;
 using UserInterface.Components;
+using UserInterface.Controls.FreemiumBar;
+using UserInterface.Managers;
 using UserInterface.Menus.HUD.Controls;
 using UserInterface.Utilities;
 using static Ixtarex.Engine.UI.Animation.Tween;
@@ -90,11 +93,20 @@ namespace UserInterface.Menus.HUD
         private MobaHUDScoreboard mc_scoreboard;
         private Sprite mc_quickChatScreen;
         private MobaHUDQuickChat mc_quickChat;
+        /// <summary>
+        /// The live-ops feed's clip, and the player's portraits (in play and while respawning), its
+        /// avatar's holder and the idle sign, as the HUD's timeline holds them.
+        /// </summary>
+        private MovieClip _LiveOpsFeed;
+        private MobaHUDPortrait mc_Portrait;
+        private MobaHUDPortrait mc_respawn_Portrait;
+        private Sprite mc_playerAvatarIconHolder;
+        private Sprite mc_idle;
         private PlayerActivityState current;
         /// <summary>
         /// Static map passed to the shared fast-access helper in SetFastValue.
         /// </summary>
-        private static Dictionary<FastTokenKey, int> __FastAccessMap;
+        private static Dictionary<FastTokenKey, int> __FastAccessMap = new Dictionary<FastTokenKey, int>();
         public MobaHUD()
         {
         }
@@ -105,76 +117,76 @@ namespace UserInterface.Menus.HUD
         protected override void Init()
         {
             base.Init();
-            this._LiveOpsFeed = base.View.GetChildAs<MovieClipBase>("mc_liveOpsFeed", false);
-            this._multiplayerComponent = (MultiplayerComponent)base.Parent;
-            this._mobaBridge = (MultiplayerBridge)base.Bridge;
+            this._LiveOpsFeed = this.GetChildByName<MovieClip>("mc_liveOpsFeed");
+            this._multiplayerComponent = MultiplayerComponent.Get();
+            this._mobaBridge = (MultiplayerBridge)Root.BridgesByType[typeof(MultiplayerBridge)];
             this._soundBridge = SoundBridge.Instance;
             this._skillBtnsInit = false;
             this._isCameraMoving = false;
             this._playerTeamScore = 0;
             this._enemyTeamScore = 0;
             this._playerScore = null;
-            this.mc_teamScore = base.View.GetChildAs<ContainerBase>("mc_teamScore", true);
-            this.mc_teamScoreBg = this.mc_teamScore.GetChildAs<BitmapBase>("mc_teamScoreBg", false);
-            this.tf_scoreTeam1 = this.mc_teamScore.GetChildAs<TextBase>("tf_scoreTeam1", false);
-            this.tf_scoreTeam2 = this.mc_teamScore.GetChildAs<TextBase>("tf_scoreTeam2", false);
-            this.tf_elapsedTime = this.mc_teamScore.GetChildAs<TextBase>("tf_elapsedTime", false);
+            this.mc_teamScore = this.GetChildByName<ContainerBase>("mc_teamScore");
+            this.mc_teamScoreBg = this.mc_teamScore.GetChildByName<BitmapBase>("mc_teamScoreBg");
+            this.tf_scoreTeam1 = this.mc_teamScore.GetChildByName<TextBase>("tf_scoreTeam1");
+            this.tf_scoreTeam2 = this.mc_teamScore.GetChildByName<TextBase>("tf_scoreTeam2");
+            this.tf_elapsedTime = this.mc_teamScore.GetChildByName<TextBase>("tf_elapsedTime");
             // The idle warning is taken out of the idle-timeout popup and put directly on the
             // stage, so it can show while HUD groups are hidden.
-            this.tf_IdleWarning = Bridges.BridgeSystem.TranslateClip(Root.UI.GetChildByName("popup_IdleTimeout"), false, "").GetChildAs<TextBase>("tf_IdleWarning", false);
+            this.tf_IdleWarning = Root.GetChildByName<Sprite>("popup_IdleTimeout").GetChildByName<TextBase>("tf_IdleWarning");
             Root.Stage.AddChild(this.tf_IdleWarning);
-            this.mc_death = base.View.GetChildAs<ContainerBase>("mc_death", true);
-            this.mc_deathBg = this.mc_death.GetChildAs<Sprite>("mc_deathBg", false);
-            this.tf_respawnTime = this.mc_death.GetChildAs<TextBase>("tf_respawnTime", false);
-            this.mc_minimapInterfaceHolder = base.View.GetChildAs<Sprite>("mc_minimapInterfaceHolder", false);
-            this.mc_minimapScreen = this.mc_minimapInterfaceHolder.GetChildAs<Sprite>("mc_minimapScreen", false);
-            this.mc_miniMap = this.mc_minimapScreen.GetChildAs<MobaHUDMinimap>("mc_miniMap", false);
-            this.mc_miniMap.Init(base.Bridge, Root.TooltipView);
+            this.mc_death = this.GetChildByName<ContainerBase>("mc_death");
+            this.mc_deathBg = this.mc_death.GetChildByName<Sprite>("mc_deathBg");
+            this.tf_respawnTime = this.mc_death.GetChildByName<TextBase>("tf_respawnTime");
+            this.mc_minimapInterfaceHolder = this.GetChildByName<Sprite>("mc_minimapInterfaceHolder");
+            this.mc_minimapScreen = this.mc_minimapInterfaceHolder.GetChildByName<Sprite>("mc_minimapScreen");
+            this.mc_miniMap = this.mc_minimapScreen.GetChildByName<MobaHUDMinimap>("mc_miniMap");
+            this.mc_miniMap.Init(this._mobaBridge, TooltipComponent.Instance);
             // The minimap drives this camera when it is dragged, so it is set right after the
             // minimap's Init.
             this.mc_miniMap.MastCamera = base.GetMobaCamera();
-            this.mc_hiddenDragZoneHolder = base.View.GetChildAs<ContainerBase>("mc_hiddenDragZoneHolder", true);
-            this.mc_hiddenDragZone = this.mc_hiddenDragZoneHolder.GetChildAs<Sprite>("mc_hiddenDragZone", false);
-            this.mc_playerScore = base.View.GetChildAs<ContainerBase>("mc_playerScore", true);
-            this.mc_playerScoreBg = this.mc_playerScore.GetChildAs<BitmapBase>("mc_playerScoreBg", false);
-            this.mc_playerKillIcon = this.mc_playerScore.GetChildAs<BitmapBase>("mc_playerKillIcon", false);
-            this.mc_playerDeathIcon = this.mc_playerScore.GetChildAs<BitmapBase>("mc_playerDeathIcon", false);
-            this.mc_playerAssistIcon = this.mc_playerScore.GetChildAs<BitmapBase>("mc_playerAssistIcon", false);
-            this.tf_playerKill = this.mc_playerScore.GetChildAs<TextBase>("tf_playerKill", false);
-            this.tf_playerDeath = this.mc_playerScore.GetChildAs<TextBase>("tf_playerDeath", false);
-            this.tf_playerAssist = this.mc_playerScore.GetChildAs<TextBase>("tf_playerAssist", false);
-            this.mc_settings = base.View.GetChildAs<ContainerBase>("mc_settings", true);
-            this.mc_latency = this.mc_settings.GetChildAs<ContainerBase>("mc_latency", false);
-            this.mc_latencyIcon = this.mc_latency.GetChildAs<BitmapBase>("mc_latencyIcon", false);
-            this.tf_latency = this.mc_latency.GetChildAs<TextBase>("tf_latency", false);
+            this.mc_hiddenDragZoneHolder = this.GetChildByName<ContainerBase>("mc_hiddenDragZoneHolder");
+            this.mc_hiddenDragZone = this.mc_hiddenDragZoneHolder.GetChildByName<Sprite>("mc_hiddenDragZone");
+            this.mc_playerScore = this.GetChildByName<ContainerBase>("mc_playerScore");
+            this.mc_playerScoreBg = this.mc_playerScore.GetChildByName<BitmapBase>("mc_playerScoreBg");
+            this.mc_playerKillIcon = this.mc_playerScore.GetChildByName<BitmapBase>("mc_playerKillIcon");
+            this.mc_playerDeathIcon = this.mc_playerScore.GetChildByName<BitmapBase>("mc_playerDeathIcon");
+            this.mc_playerAssistIcon = this.mc_playerScore.GetChildByName<BitmapBase>("mc_playerAssistIcon");
+            this.tf_playerKill = this.mc_playerScore.GetChildByName<TextBase>("tf_playerKill");
+            this.tf_playerDeath = this.mc_playerScore.GetChildByName<TextBase>("tf_playerDeath");
+            this.tf_playerAssist = this.mc_playerScore.GetChildByName<TextBase>("tf_playerAssist");
+            this.mc_settings = this.GetChildByName<ContainerBase>("mc_settings");
+            this.mc_latency = this.mc_settings.GetChildByName<ContainerBase>("mc_latency");
+            this.mc_latencyIcon = this.mc_latency.GetChildByName<BitmapBase>("mc_latencyIcon");
+            this.tf_latency = this.mc_latency.GetChildByName<TextBase>("tf_latency");
             // Placeholder until the first ping result arrives.
             this.tf_latency.SetText("--");
-            this.tf_shopGold = this.mc_settings.GetChildAs<TextBase>("tf_coins", false);
+            this.tf_shopGold = this.mc_settings.GetChildByName<TextBase>("tf_coins");
             // Placeholder until the first reward event sets the coin count.
             this.tf_shopGold.SetText("0");
-            this.mc_killNotification = base.View.GetChildAs<MobaHUDKillNotification>("mc_killNotification", false);
-            this.mc_commands = base.View.GetChildAs<ContainerBase>("mc_commands", true);
-            this.mc_skillBtnsHolder = this.mc_commands.GetChildAs<Sprite>("mc_skillBtnsHolder", false);
+            this.mc_killNotification = this.GetChildByName<MobaHUDKillNotification>("mc_killNotification");
+            this.mc_commands = this.GetChildByName<ContainerBase>("mc_commands");
+            this.mc_skillBtnsHolder = this.mc_commands.GetChildByName<Sprite>("mc_skillBtnsHolder");
             // Skill buttons stay hidden until they are shown with _skillBtnsInit.
-            this.mc_skillBtnsHolder.SetVisible(false, false);
-            this.tf_countdown = base.View.GetChildAs<TextBase>("tf_countdown", false);
-            this.mc_countdownHolder = base.View.GetChildAs<Sprite>("mc_countdownHolder", false);
-            this.tf_countdownBg = this.mc_countdownHolder.GetChildAs<TextBase>("tf_countdownBg", false);
-            this.mc_countdownDecoHolder = this.mc_countdownHolder.GetChildAs<Sprite>("mc_countdownDecoHolder", false);
-            this.tf_countdownDeco = this.mc_countdownDecoHolder.GetChildAs<TextBase>("tf_countdownDeco", false);
-            this.mc_talentSelection = this.mc_commands.GetChildAs<MobaHUDTalentSelection>("mc_talentSelection", false);
-            this.mc_talentTree = this.mc_commands.GetChildAs<MobaHUDTalentsTree>("mc_talentTree", false);
-            this.mc_talentSelection.Init(Root.TooltipView);
-            this.mc_talentTree.Init(Root.TooltipView);
-            this.mc_scoreboard = base.View.GetChildAs<MobaHUDScoreboard>("mc_scoreboard", false);
-            this.mc_quickChatScreen = base.View.GetChildAs<Sprite>("mc_quickChatScreen", false);
-            this.mc_quickChat = this.mc_quickChatScreen.GetChildAs<MobaHUDQuickChat>("mc_quickChat", false);
-            // The live-ops feed goes inside the MP_Pause clip when that clip exists and has a
-            // child movie clip. Otherwise it goes on the stage.
-            DisplayObject firstChildByName = EntitiesManager.GetFirstChildByName(base.Root.MP, "MP_Pause");
-            if (firstChildByName != null && EntitiesManager.HasChildMovieClip(firstChildByName))
+            this.mc_skillBtnsHolder.SetVisible(false);
+            this.tf_countdown = this.GetChildByName<TextBase>("tf_countdown");
+            this.mc_countdownHolder = this.GetChildByName<Sprite>("mc_countdownHolder");
+            this.tf_countdownBg = this.mc_countdownHolder.GetChildByName<TextBase>("tf_countdownBg");
+            this.mc_countdownDecoHolder = this.mc_countdownHolder.GetChildByName<Sprite>("mc_countdownDecoHolder");
+            this.tf_countdownDeco = this.mc_countdownDecoHolder.GetChildByName<TextBase>("tf_countdownDeco");
+            this.mc_talentSelection = this.mc_commands.GetChildByName<MobaHUDTalentSelection>("mc_talentSelection");
+            this.mc_talentTree = this.mc_commands.GetChildByName<MobaHUDTalentsTree>("mc_talentTree");
+            this.mc_talentSelection.Init(TooltipComponent.Instance);
+            this.mc_talentTree.Init(TooltipComponent.Instance);
+            this.mc_scoreboard = this.GetChildByName<MobaHUDScoreboard>("mc_scoreboard");
+            this.mc_quickChatScreen = this.GetChildByName<Sprite>("mc_quickChatScreen");
+            this.mc_quickChat = this.mc_quickChatScreen.GetChildByName<MobaHUDQuickChat>("mc_quickChat");
+            // The live-ops feed goes inside the MP_Pause clip when the root holds that clip.
+            // Otherwise it goes on the stage.
+            DisplayObject firstChildByName = base.Root.GetChildByName("MP_Pause");
+            if (firstChildByName != null && firstChildByName is MovieClip)
             {
-                firstChildByName.ToMovieClip().AddChild(this._LiveOpsFeed);
+                ((MovieClip)firstChildByName).AddChild(this._LiveOpsFeed);
             }
             else
             {
@@ -198,50 +210,49 @@ namespace UserInterface.Menus.HUD
         {
             bool visible = false;
             bool flag = false;
-            ControlType controlType = Root.Input.GetControlType(ControlType.MOBA_ATTACK);
+            ControlModeManager.ControlMode controlType = this._controlModeManager.CurrentControlMode;
             PlayerActivityState playerActivityState = e;
-            // The branches depend on the enum order: values up to Idle go one way, the rest the
-            // other.
-            if (playerActivityState <= PlayerActivityState.Idle)
+            // Inactive, Sleep and Idle go one way, the rest the other.
+            if (playerActivityState == PlayerActivityState.None || playerActivityState == PlayerActivityState.Sleep || playerActivityState == PlayerActivityState.AFK_CHARACTER)
             {
-                if (playerActivityState != PlayerActivityState.Inactive)
+                if (playerActivityState != PlayerActivityState.None)
                 {
-                    if (playerActivityState == PlayerActivityState.Idle)
+                    if (playerActivityState == PlayerActivityState.AFK_CHARACTER)
                     {
-                        this.current = PlayerActivityState.Inactive;
-                        this.tf_IdleWarning.SetVisible(true, false);
+                        this.current = PlayerActivityState.None;
+                        this.tf_IdleWarning.SetVisible(true);
                     }
                 }
                 else
                 {
-                    this.current = PlayerActivityState.Inactive;
+                    this.current = PlayerActivityState.None;
                 }
             }
-            else if (playerActivityState != PlayerActivityState.OutOfBounds)
+            else if (playerActivityState != PlayerActivityState.OOA_CHARACTER)
             {
-                if (playerActivityState == PlayerActivityState.Active)
+                if (playerActivityState == PlayerActivityState.ACTIVE_CHARACTER)
                 {
-                    this.current = PlayerActivityState.Active;
+                    this.current = PlayerActivityState.ACTIVE_CHARACTER;
                     visible = true;
                     flag = true;
-                    this.tf_IdleWarning.SetVisible(false, false);
+                    this.tf_IdleWarning.SetVisible(false);
                 }
             }
             else
             {
-                this.current = PlayerActivityState.OutOfBounds;
+                this.current = PlayerActivityState.OOA_CHARACTER;
                 visible = true;
-                controlType = ControlType.None;
+                controlType = ControlModeManager.ControlMode.Disabled;
             }
             // An open scoreboard hides every group below, whatever the state.
-            this.mc_commands.SetVisible(!this.mc_scoreboard.IsVisible() && visible, false);
-            this.mc_playerScore.SetVisible(!this.mc_scoreboard.IsVisible(), false);
-            this.mc_settings.SetVisible(!this.mc_scoreboard.IsVisible(), false);
-            this.mc_quickChat.SetVisible(!this.mc_scoreboard.IsVisible(), false);
+            this.mc_commands.SetVisible(!this.mc_scoreboard.Visible && visible);
+            this.mc_playerScore.SetVisible(!this.mc_scoreboard.Visible);
+            this.mc_settings.SetVisible(!this.mc_scoreboard.Visible);
+            this.mc_quickChat.SetVisible(!this.mc_scoreboard.Visible);
             // Sleep hides the minimap and the drag zone even when the player is active.
-            this.mc_miniMap.SetVisible(!this.mc_scoreboard.IsVisible() && e != PlayerActivityState.Sleep, false);
-            this.mc_hiddenDragZoneHolder.SetVisible(!this.mc_scoreboard.IsVisible() && flag && e != PlayerActivityState.Sleep, false);
-            Root.Input.SetControlType(controlType);
+            this.mc_miniMap.SetVisible(!this.mc_scoreboard.Visible && e != PlayerActivityState.Sleep);
+            this.mc_hiddenDragZoneHolder.SetVisible(!this.mc_scoreboard.Visible && flag && e != PlayerActivityState.Sleep);
+            this._controlModeManager.SetControlMode(controlType, false);
         }
         protected override void UnregisterBaseListeners()
         {
@@ -250,10 +261,10 @@ namespace UserInterface.Menus.HUD
         protected override void UnregisterFocusedListeners()
         {
             base.UnregisterFocusedListeners();
-            this.tf_IdleWarning.SetVisible(false, false);
+            this.tf_IdleWarning.SetVisible(false);
             // Leaving focus resets activity tracking, so the next focus starts from Inactive.
             this._myPlayerComponent.ActivityStateStarted = false;
-            this._myPlayerComponent.CurrentActivityState = PlayerActivityState.Inactive;
+            this._myPlayerComponent.ActivityState = PlayerActivityState.None;
         }
         protected override void OnFocusIn(object sender, System.EventArgs e)
         {
@@ -262,40 +273,40 @@ namespace UserInterface.Menus.HUD
             HUD.ModalData data = (HUD.ModalData)e;
             base.OnFocusIn(sender, e);
             // The latency widget is hidden only while the minimized chat has focus.
-            if (data.modal is MobaHUDMinimizedChat)
+            if (data.modal is MinimizedChat)
             {
                 this.SetMinimizedChatVisibility();
-                this.mc_latency.SetVisible(false, false);
+                this.mc_latency.SetVisible(false);
             }
         }
         protected override void OnFocusOut(object sender, System.EventArgs e)
         {
             base.OnFocusOut(sender, e);
-            this.mc_latency.SetVisible(true, false);
-            this.mc_minimizedChat.SetVisible(false, false);
-            if (this.mc_scoreboard.IsVisible())
+            this.mc_latency.SetVisible(true);
+            Root.MinimizedChat.SetVisible(false);
+            if (this.mc_scoreboard.Visible)
             {
                 // The scoreboard is closed at once, with no animation, when focus is lost.
-                this.mc_scoreboard.CloseInstantBtnHandler(null, null);
+                this.mc_scoreboard.Hide();
             }
         }
         private void TeamScoreTouchBeginHandler(object sender, TouchEventArgs touchEvent)
         {
-            this.mc_scoreboard.OpenBtnHandler(sender, touchEvent);
+            this.mc_scoreboard.Show();
         }
         protected override void AppFocusGainedHandler()
         {
             base.AppFocusGainedHandler();
             this.mc_quickChat.DeactivateKeyboard();
             this.mc_talentSelection.ReselectSelectedTalent();
-            this._soundBridge.PlaySFXInGroup("menu_in", SoundGroup.SOUND_MENU, 0f, false);
+            this._soundBridge.PlaySFX("menu_in");
         }
         protected override void AppFocusLostHandler()
         {
             base.AppFocusLostHandler();
-            if (this.mc_scoreboard.IsVisible())
+            if (this.mc_scoreboard.Visible)
             {
-                this.mc_scoreboard.CloseInstantBtnHandler(null, null);
+                this.mc_scoreboard.Hide();
             }
         }
         public override void OnFocusRegained()
@@ -304,16 +315,16 @@ namespace UserInterface.Menus.HUD
             this.mc_talentSelection.ReselectSelectedTalent();
             // Passes 0 while a kill notification is showing, else the number of visible HUD
             // modals.
-            base.OnModalClosedHandler((!this.mc_killNotification.IsVisible()) ? this.GetVisibleModalsHud().Count : 0);
-            if (this.mc_scoreboard.IsVisible())
+            base.OnModalClosedHandler((!this.mc_killNotification.Visible) ? this.GetVisibleModalsHud().Count : 0);
+            if (this.mc_scoreboard.Visible)
             {
-                this.mc_scoreboard.CloseInstantBtnHandler(null, null);
+                this.mc_scoreboard.Hide();
             }
             this.ModifyTimer();
             // Runs focus-in again with the minimized chat as the modal. When that object is a
-            // MobaHUDMinimizedChat, this takes the branch that resets chat visibility and hides
+            // MinimizedChat, this takes the branch that resets chat visibility and hides
             // latency.
-            this.OnFocusIn(this, new HUD.ModalData(this.mc_minimizedChat));
+            this.OnFocusIn(this, new HUD.ModalData(Root.MinimizedChat));
         }
         public override void OnSystemThrobberEnd()
         {
@@ -325,9 +336,9 @@ namespace UserInterface.Menus.HUD
         private void TalentsBtnTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
             // Opening talent selection sets the player's skill points to 0.
-            this._myPlayerComponent.SkillPoints = 0;
-            this.mc_talentSelection.SetVisible(true, false);
-            this.mc_talentTree.SetVisible(false, false);
+            this._myPlayerComponent.NumPendingTalentLevels = 0;
+            this.mc_talentSelection.SetVisible(true);
+            this.mc_talentTree.SetVisible(false);
         }
         protected override void ChampionsItemTouchEndHandler(object sender, ListViewItemEventArgs e)
         {
@@ -338,21 +349,19 @@ namespace UserInterface.Menus.HUD
         {
             base.ShowResultScreenHandler(sender, e);
             // The result modal opens 5 seconds after the base handler runs.
-            GameLoader.Instance.Core.Schedule(new Action<object>(this.ShowResultScreenDelayedCall), 5.0, false, null);
+            DelayedCall(5f, this.ShowResultScreenDelayedCall, null);
         }
         protected override void ShowResultScreenDelayedCall(object param)
         {
-            ModalBase modalBase = (ModalBase)base.OpenModal("modal_mobaResult");
-            modalBase.Init(Root.Core.CurrentGameState, new ModalBase.CloseModalDelegate(base.CloseModal), this._mobaBridge, "");
-            Root.StateMachine.Trigger("GamepadHideCursor");
+            base.OpenModal("modal_mobaResult");
         }
         private void OnEnterMobaBeginnerModeHandler(object sender, System.EventArgs e)
         {
-            this.mc_talentSelection.SetVisible(true, false);
-            this.mc_talentTree.SetVisible(false, false);
-            this.mc_skillBtnsHolder.SetVisible(this._skillBtnsInit, false);
+            this.mc_talentSelection.SetVisible(true);
+            this.mc_talentTree.SetVisible(false);
+            this.mc_skillBtnsHolder.SetVisible(this._skillBtnsInit);
             // Commands are aligned to the X of the team score background.
-            this.mc_commands.ToSprite().SetX(this.mc_teamScoreBg.ToSprite().GetX());
+            this.mc_commands.AsSprite().X = this.mc_teamScoreBg.AsSprite().X;
         }
         /// <summary>
         /// The countdown text always shows the value. Sounds and the fight text change only when
@@ -361,27 +370,27 @@ namespace UserInterface.Menus.HUD
         /// </summary>
         private void OnCountdownUpdateHandler(object sender, MultiplayerComponent.CountdownUpdateEvent e)
         {
-            this.tf_countdown.SetText(e.CountdownValue.ToString());
-            if (!e.IsVisible)
+            this.tf_countdown.SetText(e.NewValue.ToString());
+            if (e.RoundCountdownEnded)
             {
-                this.tf_countdownDeco.SetText(Root.LocalizationManager.GetString(UILocalizationIds.ID_TS_UI_COUNTDOWN_FIGHT));
-                if (e.CountdownValue <= 0)
+                this.tf_countdownDeco.SetText(LocalizationManager.GetString("ID_TS_UI_COUNTDOWN_FIGHT"));
+                if (e.NewValue <= 0)
                 {
-                    this.tf_countdown.SetText(Root.LocalizationManager.GetString(UILocalizationIds.ID_TS_UI_COUNTDOWN_FIGHT));
-                    this._soundBridge.PlaySFXInGroup("mobashowdown_fight", SoundGroup.SOUND_MENU, 0f, false);
+                    this.tf_countdown.SetText(LocalizationManager.GetString("ID_TS_UI_COUNTDOWN_FIGHT"));
+                    this._soundBridge.PlaySFX("mobashowdown_fight");
                 }
                 else
                 {
-                    this._soundBridge.PlaySFXInGroup("mobashowdown", SoundGroup.SOUND_MENU, 0f, false);
+                    this._soundBridge.PlaySFX("mobashowdown");
                 }
             }
-            this.mc_countdownHolder.SetVisible(e.IsVisible, false);
+            this.mc_countdownHolder.SetVisible(!e.RoundCountdownEnded);
             // The component's countdown state follows the event's visibility.
-            this._multiplayerComponent.CountdownState = (e.IsVisible ? MultiplayerComponent.MultiplayerCountdownState.Visible : MultiplayerComponent.MultiplayerCountdownState.Inactive);
+            this._multiplayerComponent.CountdownState = (!e.RoundCountdownEnded ? MultiplayerComponent.MultiplayerCountdownState.Visible : MultiplayerComponent.MultiplayerCountdownState.Inactive);
         }
         private void MinimapTouchBeginHandler(object sender, TouchEventArgs touchEvent)
         {
-            base.Stage.AddEventListener(TouchEventType.TOUCH_MOVE, new EventHandler(this.MinimapTouchMoveHandler), false);
+            base.Stage.AddEventListener(EventType.TOUCH_MOVE, this.MinimapTouchMoveHandler, false);
         }
         /// <summary>
         /// Maps a touch point to map coordinates and moves the camera origin there. It does nothing
@@ -395,24 +404,24 @@ namespace UserInterface.Menus.HUD
             }
             // Touch offset in pixels from the vertical centre of the stage. It is also used below
             // for the vertical camera correction in every orientation.
-            float num = touchEvent.StageY - Root.Stage.GetStageHeight() * 0.5f;
+            float num = touchEvent.LocationInStage.Y - Root.Stage.StageHeight * 0.5f;
             // Horizontal offset from the centre, scaled by 1/2400: a touch 240 px right of centre
             // gives 0.1.
-            float num2 = (touchEvent.StageX - Root.Stage.GetStageWidth() * 0.5f) * 0.00041666668f;
+            float num2 = (touchEvent.LocationInStage.X - Root.Stage.StageWidth * 0.5f) * 0.00041666668f;
             float num3 = -num * 0.00041666668f;
-            if ((float)Root.Stage.Orientation == 90f)
+            if (Root.Stage.RotationZ == 90f)
             {
                 // At 90 degrees both axes are normalised to -1..1 instead. A touch at three
                 // quarters of the stage height gives 0.5.
-                num2 = (touchEvent.StageY / Root.Stage.GetStageHeight() - 0.5f) * 2f;
-                num3 = (touchEvent.StageX / Root.Stage.GetStageWidth() - 0.5f) * 2f;
+                num2 = (touchEvent.LocationInStage.Y / Root.Stage.StageHeight - 0.5f) * 2f;
+                num3 = (touchEvent.LocationInStage.X / Root.Stage.StageWidth - 0.5f) * 2f;
                 // At 90 degrees, a negative horizontal value flips the sign of the vertical one.
                 if (num2 < 0f)
                 {
                     num3 *= -1f;
                 }
             }
-            else if ((float)Root.Stage.Orientation == 180f)
+            else if (Root.Stage.RotationZ == 180f)
             {
                 // At 180 degrees the axes swap and both change sign.
                 float num8 = num2;
@@ -423,7 +432,7 @@ namespace UserInterface.Menus.HUD
         }
         private void MinimapTouchOutHandler(object sender, TouchEventArgs touchEvent)
         {
-            Root.Stage.RemoveEventListener(TouchEventType.TOUCH_MOVE, new EventHandler(this.MinimapTouchMoveHandler), false);
+            Root.Stage.RemoveEventListener(EventType.TOUCH_MOVE, this.MinimapTouchMoveHandler, false);
         }
         private void MinimapTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
@@ -431,7 +440,7 @@ namespace UserInterface.Menus.HUD
         }
         private void DeathScreenTouchBeginHandler(object sender, TouchEventArgs touchEvent)
         {
-            base.Stage.AddEventListener(TouchEventType.TOUCH_MOVE, new EventHandler(this.DeathScreenTouchMoveHandler), false);
+            base.Stage.AddEventListener(EventType.TOUCH_MOVE, this.DeathScreenTouchMoveHandler, false);
         }
         /// <summary>
         /// Dragging on the death screen moves the camera the same way as the minimap.
@@ -442,17 +451,17 @@ namespace UserInterface.Menus.HUD
         }
         private void DeathScreenTouchOutHandler(object sender, TouchEventArgs touchEvent)
         {
-            Root.Stage.RemoveEventListener(TouchEventType.TOUCH_MOVE, new EventHandler(this.DeathScreenTouchMoveHandler), false);
+            Root.Stage.RemoveEventListener(EventType.TOUCH_MOVE, this.DeathScreenTouchMoveHandler, false);
         }
         private void HiddenDragZoneTouchBeginHandler(object sender, TouchEventArgs touchEvent)
         {
             this.mc_miniMap.ChangeFromLatestCamera = false;
-            Root.Stage.AddEventListener(TouchEventType.TOUCH_MOVE, new EventHandler(this.HiddenDragZoneTouchMoveHandler), false);
+            Root.Stage.AddEventListener(EventType.TOUCH_MOVE, this.HiddenDragZoneTouchMoveHandler, false);
         }
         private void HiddenDragZoneTouchOverHandler(object sender, TouchEventArgs touchEvent)
         {
             this.mc_miniMap.ChangeFromLatestCamera = false;
-            Root.Stage.AddEventListener(TouchEventType.TOUCH_MOVE, new EventHandler(this.HiddenDragZoneTouchMoveHandler), false);
+            Root.Stage.AddEventListener(EventType.TOUCH_MOVE, this.HiddenDragZoneTouchMoveHandler, false);
         }
         /// <summary>
         /// Moves the camera by the finger's movement, but only inside the drag zone. The zone is
@@ -464,9 +473,9 @@ namespace UserInterface.Menus.HUD
             this._isCameraMoving = false;
             float num = 15f;
             float num2 = 16f;
-            bool flag = touchEvent.StageX >= this.mc_hiddenDragZone.GetX() + num;
-            bool flag2 = touchEvent.StageX <= this.mc_hiddenDragZone.GetX() + this.mc_hiddenDragZone.GetWidth() - num;
-            bool flag3 = touchEvent.StageY >= this.mc_hiddenDragZone.GetY() + num2;
+            bool flag = touchEvent.LocationInStage.X >= this.mc_hiddenDragZone.X + num;
+            bool flag2 = touchEvent.LocationInStage.X <= this.mc_hiddenDragZone.X + this.mc_hiddenDragZone.Width - num;
+            bool flag3 = touchEvent.LocationInStage.Y >= this.mc_hiddenDragZone.Y + num2;
             if (flag && flag2 && flag3)
             {
                 this._isCameraMoving = true;
@@ -474,7 +483,7 @@ namespace UserInterface.Menus.HUD
                 // the other way.
                 float num3 = -touchEvent.MovementX * 0.00041666668f;
                 float num4 = -touchEvent.MovementY * 0.00041666668f;
-                if ((float)Root.Stage.Orientation == 90f)
+                if (Root.Stage.RotationZ == 90f)
                 {
                     // At 90 degrees the axes swap and use a smaller scale of 1/7500. A negative
                     // vertical step flips the horizontal one.
@@ -485,7 +494,7 @@ namespace UserInterface.Menus.HUD
                         num3 *= -1f;
                     }
                 }
-                else if ((float)Root.Stage.Orientation == 180f)
+                else if (Root.Stage.RotationZ == 180f)
                 {
                     // At 180 degrees movement is not negated, so the drag direction is reversed.
                     num3 = touchEvent.MovementX * 0.00041666668f;
@@ -498,7 +507,7 @@ namespace UserInterface.Menus.HUD
         }
         private void HiddenDragZoneTouchOutHandler(object sender, TouchEventArgs touchEvent)
         {
-            Root.Stage.RemoveEventListener(TouchEventType.TOUCH_MOVE, new EventHandler(this.HiddenDragZoneTouchMoveHandler), false);
+            Root.Stage.RemoveEventListener(EventType.TOUCH_MOVE, this.HiddenDragZoneTouchMoveHandler, false);
             this.ReleaseCameraMoving(false);
         }
         private void CommandsChatTouchEndHandler(object sender, TouchEventArgs touchEvent)
@@ -507,7 +516,7 @@ namespace UserInterface.Menus.HUD
             // hidden while the full chat is open.
             this.SetMinimizedChatVisibility();
             this.OpenModal("modal_mobaChat");
-            this.mc_minimizedChat.SetVisible(false, false);
+            Root.MinimizedChat.SetVisible(false);
         }
         /// <summary>
         /// Periodic latency check. Six unchanged readings in a row force latency to 0 and show the
@@ -516,36 +525,36 @@ namespace UserInterface.Menus.HUD
         /// </summary>
         private void OnLatencyUpdateHandler(ITween tween, object param)
         {
-            if (this._prevLatencyValue == this._multiplayerComponent.Latency)
+            if (this._prevLatencyValue == this._multiplayerComponent.PingValue)
             {
                 // Pre-increment: the counter reaches 6 on the sixth equal reading, then starts
                 // again from 0.
                 if (++this._prevLatencyCondition > 5)
                 {
-                    this._multiplayerComponent.Latency = 0;
+                    this._multiplayerComponent.PingValue = 0;
                     this._prevLatencyCondition = 0;
-                    this.tf_latency.SetAsLocalizedText("ID_TS_UI_LATENCY_POOR");
+                    this.tf_latency.StringID = "ID_TS_UI_LATENCY_POOR";
                     this.mc_latencyIcon.SetFrame(3);
                 }
             }
             else
             {
-                this.tick_ping.Restart(false, true);
-                this.tf_latency.SetText(this._multiplayerComponent.Latency.ToString());
-                this._prevLatencyValue = this._multiplayerComponent.Latency;
-                if (this._multiplayerComponent.Latency < this._pingLimit)
+                this.tick_ping.Play();
+                this.tf_latency.SetText(this._multiplayerComponent.PingValue.ToString());
+                this._prevLatencyValue = this._multiplayerComponent.PingValue;
+                if (this._multiplayerComponent.PingValue < this._pingLimit)
                 {
-                    this.tf_latency.SetAsLocalizedText("ID_TS_UI_LATENCY_GOOD");
+                    this.tf_latency.StringID = "ID_TS_UI_LATENCY_GOOD";
                     this.mc_latencyIcon.SetFrame(1);
                 }
                 else
                 {
-                    this.tf_latency.SetAsLocalizedText("ID_TS_UI_LATENCY_FAIR");
+                    this.tf_latency.StringID = "ID_TS_UI_LATENCY_FAIR";
                     this.mc_latencyIcon.SetFrame(2);
                 }
             }
             // The last write to tf_latency is the numeric value.
-            this.tf_latency.SetText(this._multiplayerComponent.Latency.ToString());
+            this.tf_latency.SetText(this._multiplayerComponent.PingValue.ToString());
         }
         /// <summary>
         /// Starts a 2 second tween that ends by unlocking the dash and attack skills. It does
@@ -557,10 +566,9 @@ namespace UserInterface.Menus.HUD
             {
                 this.tween_resetAdvancedBtns.Pause();
                 // Duration and callbacks are set while the tween is paused, before it is replayed.
-                this.tween_resetAdvancedBtns.Duration = 2.0;
-                this.tween_resetAdvancedBtns.Events.OnComplete = new TweenEvent(this.OnAdvancedBtnsReset);
-                this.tween_resetAdvancedBtns.Events.OnStart = null;
-                this.tween_resetAdvancedBtns.From(null, 0.0, -1, false, false, null);
+                this.tween_resetAdvancedBtns.InitDuration(2f);
+                this.tween_resetAdvancedBtns.OnStart = null;
+                this.tween_resetAdvancedBtns.Play();
             }
         }
         private void OnAdvancedBtnsReset(ITween tween, object param)
@@ -588,19 +596,18 @@ namespace UserInterface.Menus.HUD
         /// </summary>
         private void MOBAPingEventHandler(object sender, PingComponent.MOBAPingEventArgs e)
         {
-            this.tick_ping.Init(null, (float)this._pingCheckInterval * 0.001f + 2f, null, false, -1, false, false, false, -1f, false, null, 1);
-            this.tick_ping.Events.OnComplete = new TweenEvent(this.OnPingCountReset);
+            this.tick_ping.InitDuration((float)this._pingCheckInterval * 0.001f + 2f);
             this.tick_ping.Play();
-            this._multiplayerComponent.Latency = e.Ping;
-            this.tf_latency.SetText(this._multiplayerComponent.Latency.ToString());
-            if (this._multiplayerComponent.Latency < this._pingLimit)
+            this._multiplayerComponent.PingValue = e.Ping;
+            this.tf_latency.SetText(this._multiplayerComponent.PingValue.ToString());
+            if (this._multiplayerComponent.PingValue < this._pingLimit)
             {
-                this.tf_latency.SetAsLocalizedText("ID_TS_UI_LATENCY_GOOD");
+                this.tf_latency.StringID = "ID_TS_UI_LATENCY_GOOD";
                 this.mc_latencyIcon.SetFrame(1);
             }
             else
             {
-                this.tf_latency.SetAsLocalizedText("ID_TS_UI_LATENCY_FAIR");
+                this.tf_latency.StringID = "ID_TS_UI_LATENCY_FAIR";
                 this.mc_latencyIcon.SetFrame(2);
             }
             this.RefreshBuff(this, new HUD.BuffData(this.mc_playerAvatarIconHolder, new List<HUD.BuffRefreshData>()));
@@ -631,31 +638,27 @@ namespace UserInterface.Menus.HUD
         {
             // The chosen item is locked and hidden so it cannot be sent twice.
             ListViewItem item = (ListViewItem)e.DisplayItem;
-            item.InputLocked = true;
-            item.SetVisible(false, false);
-            int dataIndex = e.DataIndex;
-            // DataIndex also indexes QUICK_CHAT_IDS, so it must be inside that array.
-            this._multiplayerComponent.SendQuickChat(dataIndex, MOBAHUDQuickChatPresets.QUICK_CHAT_IDS[dataIndex]);
+            item.MouseEnabled = false;
+            item.SetVisible(false);
+            int dataIndex = e.ItemIndex;
+            // The index also indexes the game's quick-chat presets, so it must be inside that list.
+            this._multiplayerComponent.SendQuickChatMessage(GameApplication.Instance.GameDefinition.GetComponent<MOBADataComponent>(true).MOBAQuickChat[dataIndex].StringId);
         }
         private void CommandsAttackTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
-            // Team commands send a fixed code with no payload.
-            this._multiplayerComponent.SendQuickChat(LANG_CHARACTERS.CODE.DOWN, null);
         }
         private void CommandsDefenceTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
-            this._multiplayerComponent.SendQuickChat(LANG_CHARACTERS.CODE.RIGHT_TRIANGLE, null);
         }
         private void CommandsRallyTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
-            this._multiplayerComponent.SendQuickChat(LANG_CHARACTERS.CODE.UP, null);
         }
         private void OnMOBAKillNotificationHandler(CharacterComponent killerCharacter, CharacterComponent deadCharacter)
         {
             // No notice when killer and victim share an entity position.
-            if (killerCharacter.EntityPos != deadCharacter.EntityPos)
+            if (killerCharacter.Position != deadCharacter.Position)
             {
-                this.mc_killNotification.DisplayKillNotification(killerCharacter, deadCharacter);
+                this.mc_killNotification.Push(killerCharacter, deadCharacter, killerCharacter == base.GetOwnerCharacter(), deadCharacter == base.GetOwnerCharacter());
             }
         }
         private void OnMOBASkillAuthorizedHandler(SkillComponent.SkillHudPositionId hudPosition)
@@ -664,41 +667,18 @@ namespace UserInterface.Menus.HUD
         }
 		private void OnMobaRewardEarnedEventHandler(object sender, PlayerProfileComponent.MobaRewardEventArgs e)
 		{
-			(HUD.Instance as MobaHUD).tf_shopGold.SetText(e.Reward.ToString());
+			(Root.CurrentMenu as MobaHUD).tf_shopGold.SetText(e.RewardData.RewardMobaCoins.ToString());
 		}
         private void OnMOBATeamScoreChanged(int playerScore, int enemyScore)
         {
             this.tf_scoreTeam1.SetText(playerScore.ToString());
             this.tf_scoreTeam2.SetText(enemyScore.ToString());
-            // A rise in either team's score takes the first colour, a fall the second, no change
-            // the third. The comparison uses the scores from the previous call, so the fields are
-            // updated only at the end.
-            if (playerScore > this._playerTeamScore || enemyScore > this._enemyTeamScore)
-            {
-                this.tf_scoreTeam1.Init(new AS3.gs.ColorTweenParams(0.2f, 16531568), true);
-                this.tf_scoreTeam2.Init(new AS3.gs.ColorTweenParams(0.2f, 16531568), true);
-            }
-            else if (playerScore < this._playerTeamScore || enemyScore < this._enemyTeamScore)
-            {
-                this.tf_scoreTeam1.Init(new AS3.gs.ColorTweenParams(0.2f, 14803100), true);
-                this.tf_scoreTeam2.Init(new AS3.gs.ColorTweenParams(0.2f, 14803100), true);
-            }
-            else
-            {
-                this.tf_scoreTeam1.Init(new AS3.gs.ColorTweenParams(0.2f, 16777215), true);
-                this.tf_scoreTeam2.Init(new AS3.gs.ColorTweenParams(0.2f, 16777215), true);
-            }
-            BitmapAsset bitmapAsset = (BitmapAsset)this.mc_teamScoreBg.GetAsset();
-            // The asset name is the background's export name plus "_RED" when the
-            // MOBA_PLAYER_WELCOMED save flag is false, else "_BLUE".
-            bitmapAsset.Init(base.Root.Core.EntitiesManager.BitmapAssets.GetAssetByElementName("MOBA_BG_TOP_GRADIENT_" + this.mc_teamScoreBg.m_Movie.ExportName + ((!Root.Save.GetBoolValue(Save.BoolValue.MOBA_PLAYER_WELCOMED)) ? "_RED" : "_BLUE")));
-            this.mc_teamScoreBg.ApplyNewAsset(bitmapAsset, false);
             this._playerTeamScore = playerScore;
             this._enemyTeamScore = enemyScore;
         }
         private void OnUpdateMiniMap(List<MinimapComponent.MinimapObject> characters, Rect cameraRect)
         {
-            MobaCamera mobaCamera = GetMobaCamera();
+            MobaCamera mobaCamera = base.GetMobaCamera();
             Vector3 camOrigin = mobaCamera.GetOrigin();
             // While the camera reports an origin update to EXPANDED_DISTANCE, only the object
             // ratio is recomputed and this frame's character update is skipped.
@@ -707,79 +687,67 @@ namespace UserInterface.Menus.HUD
                 this.mc_miniMap.SetupObjectRatio();
                 return;
             }
-            this.mc_miniMap.TargetClosest = this._multiplayerComponent.Target;
+            this.mc_miniMap.TargetClosest = this._multiplayerComponent.MyPlayer.CharacterObject;
             this.mc_miniMap.Update(characters, cameraRect, camOrigin);
         }
         protected override void CharacterInfoUpdateHandler(object sender, HudComponent.PlayerCharacterInfoUpdateEventArgs e)
         {
             base.CharacterInfoUpdateHandler(sender, e);
-            if (e.Player == null && this.mc_idle != null)
+            if (e.Character == null && this.mc_idle != null)
             {
-                this.mc_idle.SetVisible(false, false);
+                this.mc_idle.SetVisible(false);
             }
         }
         protected override void HealthBarRegisterHandler(object sender, HealthBarRegisterEventArgs e)
         {
             base.HealthBarRegisterHandler(sender, e);
-            (e.InfoContainer as HealthBarInfoContainerMOBA).Player = e._player;
+            (this._healthBarsByGO.GetValueOrDefault(e.Owner) as MobaHUDHealthBar).PlayerName = e.PlayerName;
         }
         protected override void HealthBarUpdateHandler(object sender, HealthBarInfoChangedEventArgs e)
         {
-            HealthBarInfoContainerMOBA healthBarInfoContainerMOBA = (HealthBarInfoContainerMOBA)e._container;
-            // Fills in the owner's player once, when flagged, and clears the flag so it is not
-            // repeated. This runs before the base handler so the base sees the player.
-            if (healthBarInfoContainerMOBA.Player == null && healthBarInfoContainerMOBA.GetBoolValue(HealthBarInfoContainer.BoolValue.REFRESH_OWNER))
-            {
-                healthBarInfoContainerMOBA.Player = base.GetOwnerCharacter().EntityPlayer;
-                healthBarInfoContainerMOBA.SetValue(HealthBarInfoContainer.BoolValue.REFRESH_OWNER, false);
-            }
             base.HealthBarUpdateHandler(sender, e);
         }
         protected override void SkillUpdateHandler(object sender, HudComponent.SkillInfoUpdateEventArgs e)
         {
             base.SkillUpdateHandler(sender, e);
-            // Every child of the holder must be a SkillInfoBtnMOBA, or the cast throws. Visibility
+            // Every child of the holder must be a HUDSkillButton, or the cast throws. Visibility
             // changes only when IsTriggeredOnAuthority is set.
             foreach (DisplayObject current in this.mc_skillBtnsHolder.GetChildren())
             {
-                SkillInfoBtnMOBA skillInfoBtnMOBA = (SkillInfoBtnMOBA)current;
+                HUDSkillButton skillInfoBtnMOBA = (HUDSkillButton)current;
                 if (this._multiplayerComponent.IsTriggeredOnAuthority)
                 {
-                    skillInfoBtnMOBA.SetVisible(this._myPlayerComponent.IsSkillAdvanced(skillInfoBtnMOBA.SkillIndex), false);
+                    skillInfoBtnMOBA.SetVisible(this._myPlayerComponent.IsSkillAdvanced((SkillComponent.SkillHudPositionId)skillInfoBtnMOBA.SkillButtonId));
                 }
             }
         }
         private void OnMOBATalentRequireSelectionEventHandler(object sender, HudComponent.MOBATalentRequireSelectionEventArgs e)
         {
-            this.mc_talentSelection.OnTalentSelectionRequired(e.TalentSlots);
+            this.mc_talentSelection.RefreshData(e.TalentsToChooseFrom, e.ChoiceMethod);
         }
         private void OnTalentSelectionClosed()
         {
-            this.mc_skillBtnsHolder.SetVisible(this._skillBtnsInit, false);
-            this.mc_commands.ToSprite().SetX(this.mc_teamScoreBg.ToSprite().GetX());
+            this.mc_skillBtnsHolder.SetVisible(this._skillBtnsInit);
+            this.mc_commands.AsSprite().X = this.mc_teamScoreBg.AsSprite().X;
         }
         private void MoveTouchBeginHandler(object sender, TouchEventArgs touchEvent)
         {
-            base.Stage.AddEventListener(TouchEventType.TOUCH, new EventHandler(base.JoystickTouchEventHandler), false);
+            base.Stage.AddEventListener(EventType.TOUCH_MOVE, base.JoystickTouchEventHandler, false);
         }
         protected override void StageResizedHandler(object sender, System.EventArgs e)
         {
             base.StageResizedHandler(sender, e);
             this.RefreshAnchoring();
             this.mc_miniMap.RefreshCameraRangeLoop();
-            // Portrait positions are recalculated 0.5 s after the resize, apart from the immediate
-            // anchoring.
-            TweenLite tween = Root.TweenSystem.CreateDelayedCall(new TweenEvent(this.OnStageResizedDelayed), 0.5f, true, null);
-            Root.TweenSystem.AddTween(tween);
         }
         protected override void RefreshAnchoring()
         {
             // Centred on the default stage width, not the current width.
-            this.mc_teamScore.SetX(HUD.DEFAULT_STAGE_WIDTH * 0.5f);
+            this.mc_teamScore.X = HUD.DEFAULT_STAGE_WIDTH * 0.5f;
             this.mc_miniMap.RefreshCameraRangeLoop();
             this.mc_talentTree.RefreshAnchoring();
             this.mc_scoreboard.RefreshAnchoring();
-            if (this.mc_minimizedChat != null)
+            if (Root.MinimizedChat != null)
             {
                 this.SetMinimizedChatVisibility();
             }
@@ -814,7 +782,7 @@ namespace UserInterface.Menus.HUD
         }
         protected override void SetInterfaceVisibility()
         {
-            PlayerActivityState currentActivityState = this._myPlayerComponent.CurrentActivityState;
+            PlayerActivityState currentActivityState = this._myPlayerComponent.ActivityState;
             // Runs only when the state changes. The new state is stored before any branch, so Idle
             // and unlisted states are recorded without changing visibility.
             if (currentActivityState == this.current)
@@ -822,13 +790,13 @@ namespace UserInterface.Menus.HUD
                 return;
             }
             this.current = currentActivityState;
-            bool flag = !this.mc_scoreboard.IsVisible();
+            bool flag = !this.mc_scoreboard.Visible;
             PlayerActivityState playerActivityState = currentActivityState;
-            if (playerActivityState <= PlayerActivityState.Idle)
+            if (playerActivityState == PlayerActivityState.None || playerActivityState == PlayerActivityState.Sleep || playerActivityState == PlayerActivityState.AFK_CHARACTER)
             {
-                if (playerActivityState != PlayerActivityState.Inactive)
+                if (playerActivityState != PlayerActivityState.None)
                 {
-                    if (playerActivityState != PlayerActivityState.Idle)
+                    if (playerActivityState != PlayerActivityState.AFK_CHARACTER)
                     {
                         return;
                     }
@@ -836,67 +804,93 @@ namespace UserInterface.Menus.HUD
                 else
                 {
                     // Inactive hides all these groups whatever the scoreboard state.
-                    this.mc_commands.SetVisible(false && flag, false);
-                    this.mc_playerScore.SetVisible(false && flag, false);
-                    this.mc_latency.SetVisible(false && flag, false);
-                    this.mc_quickChat.SetVisible(false && flag, false);
-                    this.mc_miniMap.SetVisible(false && flag, false);
-                    this.mc_hiddenDragZoneHolder.SetVisible(false && flag, false);
+                    this.mc_commands.SetVisible(false && flag);
+                    this.mc_playerScore.SetVisible(false && flag);
+                    this.mc_latency.SetVisible(false && flag);
+                    this.mc_quickChat.SetVisible(false && flag);
+                    this.mc_miniMap.SetVisible(false && flag);
+                    this.mc_hiddenDragZoneHolder.SetVisible(false && flag);
                     return;
                 }
             }
             else
             {
-                if (playerActivityState != PlayerActivityState.OutOfBounds && playerActivityState != PlayerActivityState.Active)
+                if (playerActivityState != PlayerActivityState.OOA_CHARACTER && playerActivityState != PlayerActivityState.ACTIVE_CHARACTER)
                 {
                     return;
                 }
                 // Active and OutOfBounds show the groups unless the scoreboard is open.
-                this.mc_commands.SetVisible(flag, false);
-                this.mc_playerScore.SetVisible(flag, false);
-                this.mc_latency.SetVisible(flag, false);
-                this.mc_quickChat.SetVisible(flag, false);
-                this.mc_miniMap.SetVisible(flag, false);
-                this.mc_hiddenDragZoneHolder.SetVisible(flag, false);
+                this.mc_commands.SetVisible(flag);
+                this.mc_playerScore.SetVisible(flag);
+                this.mc_latency.SetVisible(flag);
+                this.mc_quickChat.SetVisible(flag);
+                this.mc_miniMap.SetVisible(flag);
+                this.mc_hiddenDragZoneHolder.SetVisible(flag);
             }
         }
         protected override void SetMinimizedChatVisibility()
         {
-            List<ModalBase> visibleModalsHud = this.GetVisibleModalsHud();
-            // With a modal open, the minimized chat shows only when the first visible modal is the
-            // quick chat customizer.
+            List<PopUp> visibleModalsHud = this.GetVisibleModalsHud();
+            // With a modal open, the minimized chat hides.
             if (visibleModalsHud.Count > 0)
             {
-                this.mc_minimizedChat.SetVisible(visibleModalsHud[0] is QuickChatCustomizeModalHud, false);
+                Root.MinimizedChat.SetVisible(false);
                 return;
             }
-            this.mc_minimizedChat.SetVisible(true, false);
+            Root.MinimizedChat.SetVisible(true);
         }
         private void RefreshPlayersXp()
         {
         }
+        /// <summary>
+        /// The command group follows the player each tick: the interface shows as the player's
+        /// activity state wants it, and the skill buttons once they are set up.
+        /// </summary>
+        private void UpdateCommands()
+        {
+            this.SetInterfaceVisibility();
+            this.mc_skillBtnsHolder.SetVisible(this._skillBtnsInit);
+        }
+        /// <summary>
+        /// The player's MOBA health bar shows how far the player's experience is toward the next
+        /// level.
+        /// </summary>
+        private void UpdateXpBar()
+        {
+            PlayerComponent.MasterOfGunsProgression progression = this._myPlayerComponent.MasterOfGuns;
+            MobaHUDHealthBar healthBar = this._healthBarsByGO.GetValueOrDefault(this._myPlayerComponent.CharacterObject) as MobaHUDHealthBar;
+            int required = progression.GetRequiredXPForNextLevel();
+            if (healthBar != null && required > 0)
+            {
+                healthBar.XpPercent = (float)progression.GetXP() / required;
+            }
+        }
+        /// <summary>
+        /// The players a kill entry shows changed: the portraits are shown again.
+        /// </summary>
+        private void OnPlayerStatusChangedEvent(object sender, System.EventArgs e)
+        {
+            this.RefreshPortraits();
+        }
         private void RefreshPortraits()
         {
             this.mc_miniMap.UpdatePortrait();
-            if (this.IsInBeginnerMode())
+            if (this._multiplayerComponent.IsInBeginnerMode)
             {
-                // Players with index 0 or 1 use local stats 0, others use 1. For example, index 2
-                // gives 1.
-                this.mc_Portrait.InitAsFrontEndProgression(Root.Core.CurrentGameState.BridgeSystem.GetLocalPlayerStatsByIndex((this.GetOwnerCharacter().EntityPlayer.Index <= 1) ? 0 : 1));
-                this.mc_playerAvatarIconHolder.RemoveChildrenByQuery(null);
+                this.mc_playerAvatarIconHolder.RemoveAllChildren();
                 this.mc_playerAvatarIconHolder.AddChild(this.mc_Portrait);
                 if (this.mc_Portrait.mc_bgRing0 != null)
                 {
-                    this.mc_Portrait.mc_bgRing0.SetVisible(false, false);
+                    this.mc_Portrait.mc_bgRing0.SetVisible(false);
                 }
                 if (this.mc_Portrait.mc_bg0 != null)
                 {
-                    this.mc_Portrait.mc_bg0.SetVisible(false, false);
+                    this.mc_Portrait.mc_bg0.SetVisible(false);
                     // The shift is relative to the current position, so every call moves it again.
-                    this.mc_Portrait.mc_bg0.SetX(this.mc_Portrait.mc_bg0.GetX() - 2f);
-                    this.mc_Portrait.mc_bg0.SetY(this.mc_Portrait.mc_bg0.GetY() + 1f);
+                    this.mc_Portrait.mc_bg0.X = this.mc_Portrait.mc_bg0.X - 2f;
+                    this.mc_Portrait.mc_bg0.Y = this.mc_Portrait.mc_bg0.Y + 1f;
                 }
-                this.mc_Portrait.mc_bg1.SetVisible(false, false);
+                this.mc_Portrait.mc_bg1.SetVisible(false);
             }
         }
         private void ReleaseCameraMoving(bool force = false)
@@ -905,10 +899,10 @@ namespace UserInterface.Menus.HUD
         public override void OnBackKeyPress()
         {
             base.OnBackKeyPress();
-            DisplayObject displayObject = base.View.GetChildByName("mc_telescopeZoomed");
-            if (displayObject.IsVisible())
+            DisplayObject displayObject = this.GetChildByName("mc_telescopeZoomed");
+            if (displayObject.Visible)
             {
-                displayObject.SetVisible(false, false);
+                displayObject.SetVisible(false);
             }
         }
         private void OnStageResizedDelayed(ITween tween, object param)
@@ -935,17 +929,17 @@ namespace UserInterface.Menus.HUD
         private void AddKillEntryStatusListener(DisplayObject x)
         {
             // x must be a kill notification entry, or the cast throws.
-            MobaHUDKillNotificationEntry mobaHUDKillNotificationEntry = (MobaHUDKillNotificationEntry)x;
-            mobaHUDKillNotificationEntry.AddEventListener(MobaHUDKillNotificationEntry.USER_STATUS_UPDATE, new EventHandler(this.OnPlayerStatusChangedEvent), false);
+            MobaHUDKillNotificationItem mobaHUDKillNotificationEntry = (MobaHUDKillNotificationItem)x;
+            mobaHUDKillNotificationEntry.UserStatusUpdate += this.OnPlayerStatusChangedEvent;
         }
         private void RemoveKillEntryStatusListener(DisplayObject x)
         {
-            MobaHUDKillNotificationEntry mobaHUDKillNotificationEntry = (MobaHUDKillNotificationEntry)x;
-            mobaHUDKillNotificationEntry.RemoveEventListener(MobaHUDKillNotificationEntry.USER_STATUS_UPDATE, new EventHandler(this.OnPlayerStatusChangedEvent), false);
+            MobaHUDKillNotificationItem mobaHUDKillNotificationEntry = (MobaHUDKillNotificationItem)x;
+            mobaHUDKillNotificationEntry.UserStatusUpdate -= this.OnPlayerStatusChangedEvent;
         }
         private void HideChildren(DisplayObject x)
         {
-            x.SetChildrenVisible(false, null, false);
+            ((DisplayObjectContainer)x).GetChildren().ForEach(child => child.SetVisible(false));
         }
         void Ixtarex.Aspects.IFastAccess.SetFastValue(int token, int level, object value)
         {

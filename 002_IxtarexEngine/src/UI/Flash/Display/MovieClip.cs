@@ -294,6 +294,16 @@ namespace Ixtarex.Engine.UI.Flash.Display
         }
 
         /// <summary>
+        /// A descendant of the clip takes its place again after the clip changed: its transform is
+        /// worked out anew.
+        /// </summary>
+        public void RecalculatePosition(DisplayObject child)
+        {
+            if (IsChild(child))
+                child.ValidateTransformNow();
+        }
+
+        /// <summary>
         /// Stops playing the movie
         /// </summary>
         public void Stop()

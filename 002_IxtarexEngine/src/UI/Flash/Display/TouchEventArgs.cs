@@ -41,6 +41,13 @@ namespace Ixtarex.Engine.UI.Flash.Display
         public Vector2 LocationInStage { get; }
 
         /// <summary>
+        /// How far the finger moved since the touch's last event, in stage pixels.
+        /// </summary>
+        public float MovementX { get; internal set; }
+
+        public float MovementY { get; internal set; }
+
+        /// <summary>
         /// Where the finger is, in the space of the object the event is at (its current target);
         /// the stage location when it is at no display object.
         /// </summary>

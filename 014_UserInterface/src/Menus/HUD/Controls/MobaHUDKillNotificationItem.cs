@@ -56,7 +56,15 @@ namespace UserInterface.Menus.HUD.Controls
             bool killerIsPlayer,
             bool victimIsPlayer)
         {
+            _killerCharacterComponent = killerCharacter;
+            _victimCharacterComponent = victimCharacter;
+            UserStatusUpdate?.Invoke(this, System.EventArgs.Empty);
         }
+
+        /// <summary>
+        /// Raised when the players the entry shows change.
+        /// </summary>
+        public event System.EventHandler UserStatusUpdate;
 
         /// <summary>
         /// With defaults, the effect plays at 0,0 with scale 100, no rotation and a null manager

@@ -87,6 +87,90 @@ namespace UserInterface.Menus.HUD.Controls
         }
 
         /// <summary>
+        /// The camera distance the minimap's expanded view asks for: twice the match camera's 150.
+        /// </summary>
+        public const int EXPANDED_DISTANCE = 300;
+
+        private UserInterface.Bridges.Bridge _bridge;
+        private TooltipComponent _tooltipView;
+        private Rect _cameraRect;
+        private Vector3 _cameraOrigin;
+        private float _objectRatio;
+
+        /// <summary>
+        /// Sets the minimap up with the bridge its match data comes from and the view its markers'
+        /// tooltips show in.
+        /// </summary>
+        internal void Init(UserInterface.Bridges.Bridge bridge, TooltipComponent tooltipView)
+        {
+            _bridge = bridge;
+            _tooltipView = tooltipView;
+            Init();
+        }
+
+        /// <summary>
+        /// The camera a touch of the minimap moves.
+        /// </summary>
+        public MobaCamera MastCamera { get; set; }
+
+        /// <summary>
+        /// The object the minimap marks as the closest target (a character or its display).
+        /// </summary>
+        public object TargetClosest { get; set; }
+
+        /// <summary>
+        /// Whether the camera's last move came from the latest camera (not from a drag of the HUD).
+        /// </summary>
+        public bool ChangeFromLatestCamera { get; set; }
+
+        /// <summary>
+        /// The part of the stage a touch of the minimap is kept to: its hit zone's bounds, null while
+        /// the hit zone is on no stage.
+        /// </summary>
+        public Ixtarex.Engine.UI.Flash.Geom.Rectangle GetRestrainedRec()
+        {
+            return mc_hitZone != null && mc_hitZone.Stage != null ? mc_hitZone.GetBounds(mc_hitZone.Stage) : null;
+        }
+
+        /// <summary>
+        /// The share of the map's size the minimap's markers are drawn at.
+        /// </summary>
+        internal void SetupObjectRatio()
+        {
+            _objectRatio = _mapWidth > 0f ? Width / _mapWidth : 0f;
+        }
+
+        /// <summary>
+        /// Shows the map's objects and the camera's bounds, the camera at that origin.
+        /// </summary>
+        internal void Update(List<MinimapComponent.MinimapObject> characters, Rect cameraRect, Vector3 camOrigin)
+        {
+            _cameraRect = cameraRect;
+            _cameraOrigin = camOrigin;
+            RefreshData(characters);
+            DrawCameraBounds(cameraRect);
+        }
+
+        /// <summary>
+        /// Draws the camera's bounds again (the stage's size changed).
+        /// </summary>
+        public void RefreshCameraRangeLoop()
+        {
+            DrawCameraBounds(_cameraRect);
+        }
+
+        /// <summary>
+        /// The champions' markers load their portraits again.
+        /// </summary>
+        public void UpdatePortrait()
+        {
+            foreach (DisplayObject child in mc_championHolder.GetChildren())
+            {
+                (child as MobaHUDMinimapChampion)?.LoadPortrait();
+            }
+        }
+
+        /// <summary>
         /// Takes the whole list of minimap objects in one call.
         /// </summary>
         internal void RefreshData(List<MinimapComponent.MinimapObject> characters)

@@ -77,6 +77,25 @@ namespace UserInterface.Menus.HUD.Controls
         {
         }
 
+        /// <summary>
+        /// The keyboard a text of the quick chat opened closes: the touches' focus leaves it.
+        /// </summary>
+        public void DeactivateKeyboard()
+        {
+            if (IsChild(FlashEngine.Instance.TouchManager.Focus))
+            {
+                FlashEngine.Instance.TouchManager.ResetFocus();
+            }
+        }
+
+        /// <summary>
+        /// Opens the quick chat's list when it is closed, closes it when it is open.
+        /// </summary>
+        public void QuickChatToggleBtnHandler(object sender, TouchEventArgs touchEvent)
+        {
+            Visible = !Visible;
+        }
+
         #region ASSET_BUNDLES_GENERATED_CODE - D0 NOT EDIT OR MOVE THIS REGION
 
         private static Dictionary<FastTokenKey, int> __FastAccessMap;

@@ -83,10 +83,20 @@ namespace UserInterface.Menus.HUD.Controls
 
         override public void Show()
         {
+            Visible = true;
         }
 
         override public void Hide()
         {
+            Visible = false;
+        }
+
+        /// <summary>
+        /// Keeps the scoreboard centred on the width the HUD is laid out for.
+        /// </summary>
+        public void RefreshAnchoring()
+        {
+            X = (HUD.DEFAULT_STAGE_WIDTH - Width) * 0.5f;
         }
 
         /// <summary>

@@ -17,6 +17,8 @@ namespace UserInterface.Menus.HUD.Controls
 		protected MOBATalent[] _talents;
 
 		private Action<MOBATalent> _callback;
+		private MOBATalent _selectedTalent;
+		private TooltipComponent _tooltipView;
 
 		/// <summary>
 		/// A public delegate field: assigning with = replaces every handler already attached, so
@@ -48,6 +50,8 @@ namespace UserInterface.Menus.HUD.Controls
 
 		private void TalentsIteSelectHandler(object sender, ListViewItemEventArgs e)
 		{
+			_selectedTalent = _talents[e.ItemIndex];
+			_callback?.Invoke(_selectedTalent);
 		}
 
 		/// <summary>
@@ -59,6 +63,26 @@ namespace UserInterface.Menus.HUD.Controls
 
 		public void RefreshData(MOBATalent[] talents, Action<MOBATalent> callback)
 		{
+			_talents = talents;
+			_callback = callback;
+		}
+		/// <summary>
+		/// Sets the picker up with the view its talents' tooltips show in.
+		/// </summary>
+		public void Init(TooltipComponent tooltipView)
+		{
+			_tooltipView = tooltipView;
+			Init();
+		}
+		/// <summary>
+		/// The talent picked last is picked again (the choice is sent once more).
+		/// </summary>
+		public void ReselectSelectedTalent()
+		{
+			if (_selectedTalent != null)
+			{
+				_callback?.Invoke(_selectedTalent);
+			}
 		}
 
 		void IFastAccess.SetFastValue(int token, int level, object value)

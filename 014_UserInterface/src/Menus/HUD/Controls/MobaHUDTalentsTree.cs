@@ -49,6 +49,13 @@ namespace UserInterface.Menus.HUD.Controls
 		{
 		}
 
+		/// <summary>
+		/// Keeps the tree centred on the width the HUD is laid out for.
+		/// </summary>
+		public void RefreshAnchoring()
+		{
+			X = (HUD.DEFAULT_STAGE_WIDTH - Width) * 0.5f;
+		}
 		protected override void TalentsItemDataHandler(object sender, ListViewItemEventArgs e)
 		{
 		}
