@@ -69,6 +69,15 @@ namespace Ixtarex.OnlinePlatform
 		}
 
 		/// <summary>
+		/// The setting of that name as text (a number or flag as it is written), or the default when it is missing.
+		/// </summary>
+		public string GetString(string name, string defaultValue)
+		{
+			JToken value = values[name];
+			return value != null && value.Type != JTokenType.Null && value.Type != JTokenType.Object && value.Type != JTokenType.Array ? (string)value : defaultValue;
+		}
+
+		/// <summary>
 		/// The setting of that name as a flag, or the default when it is missing or no flag.
 		/// </summary>
 		public bool GetBool(string name, bool defaultValue)

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text;
+using System.Threading;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Flash;
 using Ixtarex.Engine.UI;
@@ -9,6 +11,10 @@ using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
 using UserInterface.Components;
 using Game;
+using UserInterface.Bridges.LiveOps;
+using UserInterface.Controls.CommonButtons;
+using UserInterface.Managers;
+using UserInterface.Menus.MOBA.Controls;
 
 /// <summary>
 /// Bait ads popup in MOBA arena.
@@ -30,11 +36,11 @@ namespace UserInterface.Menus.MOBA
 		private static Dictionary<FastTokenKey, int> __FastAccessMap;
 		protected override void Init()
 		{
-mc_baitAds = GetFlashElement<BaitAds>("mcBaitAds");
+mc_baitAds = GetChildByName<BaitAds>("mcBaitAds");
 
-tf_title = mc_baitAds.GetNestedTextBase("mc_default.mcHeader.tfTitle");
+tf_title = mc_baitAds.GetElement<TextBase>("mc_default.mcHeader.tfTitle");
 
-tf_desc = mc_baitAds.GetNestedTextBase("mc_default.tfDesc");
+tf_desc = mc_baitAds.GetElement<TextBase>("mc_default.tfDesc");
 		}
 
 		/// <summary>
@@ -44,17 +50,17 @@ tf_desc = mc_baitAds.GetNestedTextBase("mc_default.tfDesc");
 		/// </summary>
 		protected override void OnPush(object sender, MenuEventArgs e)
 		{
-var reusableString = GameObjectProxy.GetReusableString(GameObjectProxy.GetReusableStringBuilder());
+var reusableString = new StringBuilder();
 reusableString.Append("TXT_PAYVIEW_MOBA_7DAY");
-GameObjectProxy.ReplaceString(tf_title.Text, null, reusableString.ToString());
-GameObjectProxy.ReplaceString(tf_desc.Text, "0", GameObjectProxy.ApplicationConfiguration.Get("MobaLockChampion", "2"));
-var cmp_baitAdsBridge = RegisterBridgeForListener<UserInterface.Bridges.AdsRemoteConfigurable.AdsRemoteConfigurableBridge>("cmp_baitAdsBridge");
+tf_title.StringID = reusableString.ToString();
+tf_desc.Text = (tf_desc.Text ?? string.Empty).Replace("0", Root.Config.GetString("MobaLockChampion", "2"));
+var cmp_baitAdsBridge = AttachBridge<LiveOpsBridge>();
 if(cmp_baitAdsBridge != null)
 {
-var flashElement = mc_baitAds.GetFlashElement<DescriptionText>("cmp_descriptionBaitAdsPopup2");
+var flashElement = mc_baitAds.GetChildByName<TextBase>("cmp_descriptionBaitAdsPopup2");
 if(flashElement != null)
 {
-cmp_baitAdsBridge.UpdateBaitAds(BaitAdsLocations.StoreChampionsInfoPopup_7Days1Min, flashElement, null);
+cmp_baitAdsBridge.GetAdState(BaitAdsLocations.StoreChampionsInfoPopup_7Days1Min, false, CancellationToken.None);
 }
 }
 }
@@ -73,16 +79,22 @@ cmp_baitAdsBridge.UpdateBaitAds(BaitAdsLocations.StoreChampionsInfoPopup_7Days1M
 
 		protected override void RegisterFocusedListeners()
 		{
-var flashElement = mc_baitAds.GetFlashElement<RedirectionButtons>("cmp_baitAdsRedirectionButton");
+var flashElement = mc_baitAds.GetChildByName<RedirectionButtons>("cmp_baitAdsRedirectionButton");
 if(flashElement != null)
 {
-RegisterHandler(flashElement.Button.TouchEndEvent, RedirectionBtnTouchEndHandler);
+flashElement.Button.TouchEnd += RedirectionBtnTouchEndHandler;
 }
-RegisterButtonPressHandler(mc_baitAds.mc_default.mcHeader.mcTopMenu.btnClose, CloseBtnTouchEndHandler, ApplicationConfiguration.GetValue("POPUP_BACK_TIMER", 0.3f));
+mc_baitAds.GetElement<ButtonBase>("mc_default.mcHeader.mcTopMenu.btnClose").TouchEnd += CloseBtnTouchEndHandler;
 }
 
 		protected override void UnregisterFocusedListeners()
 		{
+var flashElement = mc_baitAds.GetChildByName<RedirectionButtons>("cmp_baitAdsRedirectionButton");
+if(flashElement != null)
+{
+flashElement.Button.TouchEnd -= RedirectionBtnTouchEndHandler;
+}
+mc_baitAds.GetElement<ButtonBase>("mc_default.mcHeader.mcTopMenu.btnClose").TouchEnd -= CloseBtnTouchEndHandler;
 }
 
 		/// <summary>
@@ -91,17 +103,17 @@ RegisterButtonPressHandler(mc_baitAds.mc_default.mcHeader.mcTopMenu.btnClose, Cl
 		/// </summary>
 		private void RedirectionBtnTouchEndHandler(object sender, TouchEventArgs touchEvent)
 		{
-var cmp_baitAdsBridge = RegisterBridgeForListener<UserInterface.Bridges.AdsRemoteConfigurable.AdsRemoteConfigurableBridge>("cmp_baitAdsBridge");
+var cmp_baitAdsBridge = AttachBridge<LiveOpsBridge>();
 if(cmp_baitAdsBridge != null)
 {
-var flashElement = mc_baitAds.GetFlashElement<RedirectionButtons>("cmp_baitAdsRedirectionButton");
+var flashElement = mc_baitAds.GetChildByName<RedirectionButtons>("cmp_baitAdsRedirectionButton");
 if(flashElement != null)
 {
-cmp_baitAdsBridge.TryExecBaitAdsByButtonIndex(flashElement.buttonIndex);
+cmp_baitAdsBridge.RequestAd(BaitAdsLocations.StoreChampionsInfoPopup_7Days1Min, null, flashElement.Button, flashElement.buttonIndex);
 }
 }
-Navigator_Back();
-NavigateTo("UI_GreenBadges");
+RootManager.Instance.routerManager.Pop(this);
+RootManager.Instance.routerManager.Route("GreenBadges", null, true);
 }
 
 		/// <summary>
@@ -109,11 +121,10 @@ NavigateTo("UI_GreenBadges");
 		/// </summary>
 		private void CloseBtnTouchEndHandler(object sender, TouchEventArgs touchEvent)
 		{
-Navigator_Back();
+RootManager.Instance.routerManager.Pop(this);
 }
 		void IFastAccess.SetFastValue(int token, int level, object value) {
-			IFastAccess base_value;
-			GotApi<SetFastValueDelegate>(1, token * _FastTokenKey_Count + level, out base_value)(token, level, value);
+			FastAccess.SetValue(this, token, level, value, __FastAccessMap);
 		}
 	}
 }
