@@ -137,6 +137,10 @@ namespace Ixtarex.Engine
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		private static extern void VoxManager_StopSound_private(string label, float fadeoutTime);
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
 		private static extern void VoxManager_UpdateListener(IntPtr position, IntPtr front, IntPtr up);
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -673,6 +677,15 @@ namespace Ixtarex.Engine
 		public static bool PlaySound(string label)
 		{
 			return VoxManager_PlaySound_private(label, IntPtr.Zero, -1f, -1f, MasterGroupName, label);
+		}
+
+		/// <summary>
+		/// Stops the sound of that label played once, if it still plays.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static void StopSound(string label, float fadeoutTime = 0.1f)
+		{
+			VoxManager_StopSound_private(label, fadeoutTime);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

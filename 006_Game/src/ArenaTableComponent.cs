@@ -64,9 +64,66 @@ namespace Game
 		{
 		}
 
+		/// <summary>
+		/// Reads its database (DatabasePath) as any table does.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void OnCreate()
 		{
+			base.OnCreate();
+		}
+
+		/// <summary>
+		/// The MOBA's leagues (numbered from 1, in their order) and seasons, as the database holds them.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected override void OnTableRefreshed()
+		{
+			List<LeagueInfo> leagues = DatabaseArrays.LoadArrayFromDB<List<LeagueInfo>, LeagueInfo>(Database, "mobaLeagues");
+			for (int i = 0; i < leagues.Count; ++i)
+				leagues[i].id = i + 1;
+			MobaLeagueDefinitions = leagues;
+			MobaSeasonDefinitions = DatabaseArrays.LoadArrayFromDB<List<SeasonInfo>, SeasonInfo>(Database, "mobaSeasons");
+		}
+
+		/// <summary>
+		/// The MOBA league (the PVP reward tier) at that index; the last one for an index beyond them, null
+		/// without leagues.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public LeagueInfo GetPVPRewardTier(int index)
+		{
+			if (mobaLeagueDefinitions == null || mobaLeagueDefinitions.Count == 0)
+				return null;
+			return mobaLeagueDefinitions[System.Math.Max(0, System.Math.Min(index, mobaLeagueDefinitions.Count - 1))];
+		}
+
+		/// <summary>
+		/// The index of the MOBA league a score reaches: the last whose minimum points it has (0 below them
+		/// all).
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public int GetMobaLeagueIndex(int score)
+		{
+			int index = 0;
+			for (int i = 0; mobaLeagueDefinitions != null && i < mobaLeagueDefinitions.Count; ++i)
+			{
+				if (score >= mobaLeagueDefinitions[i].MinimumPoints)
+					index = i;
+			}
+			return index;
+		}
+
+		/// <summary>
+		/// The MOBA season being played: the first not ended yet, else the last one; null without seasons.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public SeasonInfo getRewardSeasonDuration()
+		{
+			if (mobaSeasonDefinitions == null || mobaSeasonDefinitions.Count == 0)
+				return null;
+			double now = (DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds;
+			return mobaSeasonDefinitions.Find(season => season.EndDate > now) ?? mobaSeasonDefinitions[mobaSeasonDefinitions.Count - 1];
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -118,6 +175,7 @@ namespace Game
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				mobaLeagueDefinitions = value;
 			}
 		}
 
@@ -134,6 +192,7 @@ namespace Game
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				mobaSeasonDefinitions = value;
 			}
 		}
 
@@ -240,9 +299,14 @@ namespace Game
 
 			public string StringLeagueName
 			{
+				get
+				{
+					return stringLeagueName;
+				}
 				[MethodImpl(MethodImplOptions.NoInlining)]
 				set
 				{
+					stringLeagueName = value;
 				}
 			}
 
@@ -647,6 +711,11 @@ namespace Game
 				{
 				}
 			}
+
+			/// <summary>
+			/// When the season ends, in seconds since 1970-01-01 UTC.
+			/// </summary>
+			public double EndDate { get; set; }
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public SeasonInfo()

@@ -718,6 +718,7 @@ namespace Game
         DEBUG_HEROBATTLE,
         DEBUG_VERTICALMOBA,
         DEBUG_HORIZONTALMOBA,
+        _1vs1,          // MOBA one against one
     }
 
     public enum GearPowerUpStatus

@@ -97,6 +97,14 @@ namespace Game
         }
 
         /// <summary>
+        /// whether the answer takes the invited player into the inviter's party room (it accepted)
+        /// </summary>
+        public bool isGoingToPartyRoom
+        {
+            get { return Answer == InviteAnswerType.Accepted; }
+        }
+
+        /// <summary>
         /// create a new instance of answer details
         /// </summary>
         /// <param name="rawData">

@@ -849,8 +849,13 @@ namespace Game
 
 			public int Rank
 			{
+				get
+				{
+					return m_rank;
+				}
 				set
 				{
+					m_rank = value;
 				}
 			}
 		}

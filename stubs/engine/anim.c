@@ -254,6 +254,8 @@ unsigned char VoxManager_PlaySound_private(const char *label, const float *posit
     return 1;
 }
 int32_t VoxManager_GetPlayCount(void) { return playCount; }
+/* A sound played once ends by itself here (the stand-in plays nothing), so there is none left to stop. */
+void VoxManager_StopSound_private(const char *label, float fadeoutTime) { (void)label; (void)fadeoutTime; }
 const char *VoxManager_GetPlayedLabel(int32_t index) { return index >= 0 && index < playCount && index >= playCount - 64 ? played[index % 64] : NULL; }
 unsigned char VoxManager_ChangeReverbPreset(const char *preset, float fadeIn) { (void)fadeIn; return preset != NULL; }
 

@@ -33,6 +33,22 @@ namespace UserInterface.Tests
         }
 
         /// <summary>
+        /// The player won a MOBA match before: its daily chest is claimable, as the lobby's progression
+        /// panel needs one (it shows the first claimable reward); undone by ResetMobaRewards.
+        /// </summary>
+        void WinAMobaMatch()
+        {
+            Online.Until(fixture, () => AchievementComponent.Instance != null && AchievementComponent.Instance.achievements.Any(a => a.Id == "MOBA_DAILY" && a.progress >= 0));
+            PlayerProfileComponent.Instance.InvokeGenericAchievement("MobaWin");
+        }
+
+        static void ResetMobaRewards()
+        {
+            PlayerProfileComponent.Instance.ResetAchievements(AchievementType.Daily);
+            PlayerProfileComponent.Instance.ResetAchievements(AchievementType.Weekly);
+        }
+
+        /// <summary>
         /// A PVP quest's redirect opens the game-mode screen; a tap on its MOBA button sends the player's
         /// party to the matchmaker through the game's client (a room of the matchmaking's server type).
         /// </summary>
@@ -43,6 +59,7 @@ namespace UserInterface.Tests
             string shippedType = matchmaking.ServerType;
             string serverType = matchmaking.ServerType = "moba-" + Guid.NewGuid().ToString("N");
             Online.Session(fixture);
+            WinAMobaMatch();
             GameObject level = new UIStartTests(fixture).LoadMenuLevel();
             try
             {
@@ -61,6 +78,47 @@ namespace UserInterface.Tests
             }
             finally
             {
+                ResetMobaRewards();
+                matchmaking.ServerType = shippedType;
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
+        /// The MOBA chosen on the game-mode screen opens the lobby (the router's MOBA gameplay), which asks
+        /// the multiplayer bridge for its party room and shows the room's players in its party list: the
+        /// player alone, a portrait for its champion.
+        /// </summary>
+        [Fact]
+        public void TheMobaChosenOpensTheLobbyWhichShowsThePartyRoomsPlayers()
+        {
+            var matchmaking = GameJoin.Game(fixture).GetComponent<GameMatchmakingComponent>();
+            string shippedType = matchmaking.ServerType;
+            matchmaking.ServerType = "moba-" + Guid.NewGuid().ToString("N");
+            Online.Session(fixture);
+            WinAMobaMatch();
+            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                fixture.RunFrames(2);
+                QuestBridge.Instance.MissionRedirection(new QuestVO { Action = QuestActionType.Pvp_battle }, false);
+                fixture.RunFrames(2);
+                var panel = (Sprite)((Sprite)RootManager.Instance.MenuStack.Top.GetChildByName("mc_contentHolder")).GetChildByName("mc_selectionPanel");
+                Touches.TapPlaced(fixture, ((Sprite)panel.GetChildByName("mc_moba")).GetChildByName("directionBtn"), 52, 80.0);
+                fixture.RunFrames(2);
+
+                var lobby = Assert.Single(RootManager.Instance.MenuStack.Menus.OfType<MobaLobby>());
+                var holder = (Sprite)((Sprite)lobby.GetChildByName("mcLobbyHolder")).GetChildByName("mcPlayersHolder");
+                Assert.True(holder.Visible);
+                var party = (UserInterface.Menus.MOBA.Controls.MobaPartyPlayerList)holder.GetChildByName("mcPartyPlayerList");
+                var player = Assert.Single(party.Players);
+                Assert.Equal(PlayerProfileComponent.Instance.FedId.FormattedCredential, player.FedId);
+                Assert.Equal(1, party.ItemsCount);
+            }
+            finally
+            {
+                ResetMobaRewards();
                 matchmaking.ServerType = shippedType;
                 level.Destroy();
                 fixture.RunFrames(1);

@@ -44,8 +44,7 @@ namespace UserInterface.Components
         /// </summary>
         private bool _stopsAtZero;
         /// <summary>
-        /// This is separate from the get-only Textfield property, which can be assigned only during
-        /// construction.
+        /// The text the time shows in; Textfield gives it.
         /// </summary>
         private TextBase tf_timer;
 
@@ -155,7 +154,7 @@ namespace UserInterface.Components
         public int precision { get; set; }
 
         /// Convenience descendant of standard UI TextBase for directly restyling, etc.
-        public TextBase Textfield { get; }
+        public TextBase Textfield { get { return tf_timer; } }
 
         /// The time left, in seconds, that UpdateContent shows.
         public double UsableTime { get; set; }
@@ -168,6 +167,30 @@ namespace UserInterface.Components
 
         /// Called with the timer when its time has run out.
         public Action<TimerText> OnFinishCallback { get; set; }
+
+        /// Called with the timer each second it counts.
+        public Action<TimerText> SecondsElapsedCallback { get; set; }
+
+        private double _endDate;
+
+        /// <summary>
+        /// The timer counts down to that date (seconds since 1970-01-01 UTC): the time left is shown.
+        /// </summary>
+        public void SetEndDateStr(double endDate)
+        {
+            _endDate = endDate;
+            UsableTime = (new DateTime(1970, 1, 1).AddSeconds(endDate) - DateTime.UtcNow).TotalSeconds;
+            UpdateContent();
+        }
+
+        /// <summary>
+        /// The date the timer counts down to, in seconds since 1970-01-01 UTC (the format is the one the
+        /// date is written in when it is read as text).
+        /// </summary>
+        public void GetEndDate(out double endDate, string format)
+        {
+            endDate = _endDate;
+        }
 
         public TimerText()
         {

@@ -63,6 +63,20 @@ namespace UserInterface.Bridges.Leaderboards
         {
             get { return _leaderboards; }
         }
+
+        /// <summary>
+        /// The league whose leaderboard is shown (its index among the leagues).
+        /// </summary>
+        public int SelectedLeagueIndex { get; set; }
+
+        /// <summary>
+        /// The leaderboards are read afresh: their cached entries are dropped when forced.
+        /// </summary>
+        public static void RefreshLeaderboardNames(bool forced, bool aroundMe)
+        {
+            if (forced)
+                OnlinePlatformManager.Instance.Leaderboard.EmptyCache();
+        }
         
         public override void Destroy()
         {
@@ -132,6 +146,16 @@ namespace UserInterface.Bridges.Leaderboards
         /// </summary>
         public void GetOnlineLeaderboardRequest(string leaderboardId, CancellationToken ct, Action<LeaderboardsComponent.UILeaderboardRequestResponse, LeaderboardVO> callback, bool displayScore, bool aroundMe = false, string title = "", bool isGuild = false)
         {
+            // The world's leaderboards answer with the board's entries, parsed into its VO.
+            _leaderboardsComponent?.GetLeaderboard(leaderboardId, response =>
+            {
+                if (ct.IsCancellationRequested)
+                    return;
+                LeaderboardVO leaderboardVo = new LeaderboardVO(displayScore) { Id = leaderboardId };
+                if (response.Status == LeaderboardsComponent.UILeaderboardRequestResponse.RequestStatus.Success)
+                    ParseData(response.Data, leaderboardVo, isGuild);
+                callback?.Invoke(response, leaderboardVo);
+            });
         }
 
         /// <summary>

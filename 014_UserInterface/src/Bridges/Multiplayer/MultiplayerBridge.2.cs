@@ -89,6 +89,7 @@ namespace UserInterface.Bridges.Multiplayer
             currentRoom.Players = playersUserTeam;
             if (notify && OnGroupRoomUpdated != null)
                 OnGroupRoomUpdated(currentRoom);
+            MobaLobbyRefreshCallback?.Invoke(currentRoom.Players);
         }
 
         void OnMatchmessageChanged(string message)

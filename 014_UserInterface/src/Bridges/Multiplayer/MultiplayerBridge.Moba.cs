@@ -38,9 +38,10 @@ namespace UserInterface.Bridges.Multiplayer
         {
             _gameClientComponent = Game.GameClientComponent.Get();
             _gameMatchComponent = Game.GameMatchmakingComponent.Instance;
-            currentRoom = new MobaRoomVO { Players = new List<PlayerVO>() };
             _invitationHistoryDict = new Dictionary<Credential, DateTime>();
             currentPlayer = LocalPlayer();
+            // The player's own room holds the player until a room's members come.
+            currentRoom = new MobaRoomVO { Players = new List<PlayerVO> { currentPlayer } };
             playersUserTeam = new List<PlayerVO>();
             // The room's info, once asked for, goes to the room's listeners; a cancelled match is no
             // longer being launched.
@@ -76,6 +77,7 @@ namespace UserInterface.Bridges.Multiplayer
             _gameMatchComponent.UnlockGroupPlaySlot += _gameClientComponent.ExitGroupPlayTeamRoom;
 
             _gameClientComponent.GroupPlayRoomExit += MobaRoomLeftHandler;
+            _gameClientComponent.GroupPlayRoomExit += RoomLeft;
             if (PlayerProfileComponent.Instance != null)
                 PlayerProfileComponent.Instance.MobaRewardEarnedEvent += MobaRewardEarnedHandler;
         }
@@ -265,6 +267,7 @@ namespace UserInterface.Bridges.Multiplayer
         private void MobaRewardEarnedHandler(object sender, MobaRewardEventArgs args)
         {
             _lastMobaReward = args;
+            CountMobaResult(args);
         }
 
         private void MobaRoomLeftHandler(object sender, EventArgs e)

@@ -183,6 +183,10 @@ namespace UserInterface.Bridges.Multiplayer
 
         public GameMode MultiplayerGameMode
         {
+            get
+            {
+                return _gameMode;
+            }
             set
             {
                 _gameMode = value;
@@ -566,6 +570,7 @@ namespace UserInterface.Bridges.Multiplayer
         private void OnGroupPlayInviteAnswered(object sender, EventArgs e)
         {
             var inviteAnswer = (GroupPlayRoomInviteAnswerEventArgs)e;
+            GroupPlayInviteAnswerCallback?.Invoke(inviteAnswer);
             switch (inviteAnswer.Answer)
             {
                 case GroupPlayRoomInviteAnswerEventArgs.InviteAnswerType.Accepted:
@@ -831,6 +836,7 @@ namespace UserInterface.Bridges.Multiplayer
             _gameMatchComponent.UpdateLocalAccountTeam(response.RoomInfo.Members);
             _gameMatchComponent.RefreshLocalAccountInfo();
             GroupPlayRoomInfoUpdated(true);
+            PartyRoomEnterCallback?.Invoke();
         }
 
 
@@ -925,6 +931,7 @@ namespace UserInterface.Bridges.Multiplayer
         private void OnMatchmakingCancelled(object sender, EventArgs e)
         {
             OnMatchmessageChanged(UIStringResource.KEY_MP_CANCELLED);
+            OnMobaMatchmackingCanceled?.Invoke(e);
         }
 
         public void GetQueueRequest(Action callback = null)
@@ -1011,6 +1018,7 @@ namespace UserInterface.Bridges.Multiplayer
         public void KickFriend(string fedId)
         {
             _gameClientComponent.KickFriendFromGroupPlay(fedId);
+            PlayerKicked(fedId);
         }
 
         public void ReadyRequest()
@@ -1096,6 +1104,7 @@ namespace UserInterface.Bridges.Multiplayer
             _gameClientComponent.GroupPlayRoomInviteReceived -= OnGroupPlayRoomInviteReceived;
 
             _gameClientComponent.GroupPlayRoomExit -= OnGroupPlayRoomExit;
+            _gameClientComponent.GroupPlayRoomExit -= RoomLeft;
             _gameClientComponent.GroupPlayRoomCreated -= OnGroupPlayRoomCreated;
             _gameClientComponent.GroupPlayRoomStartJoinMatch -= OnGroupPlayRoomStartJoinMatch;
         }

@@ -133,6 +133,23 @@ namespace UserInterface.Bridges.PlayerProfile
         }
 
         /// <summary>
+        /// The champion the player last picked (SelectedChampionID); null when the profile doesn't own it.
+        /// </summary>
+        public ChampionVO GetLastUsedChampion()
+        {
+            return GetChampions().Find(vo => vo.UniqueID == SelectedChampionID);
+        }
+
+        /// <summary>
+        /// The champion the player last picked when it is of that class; null otherwise.
+        /// </summary>
+        public ChampionVO GetLastUsedChampionByRole(Game.CharacterComponent.CharClass role)
+        {
+            ChampionVO champion = GetLastUsedChampion();
+            return champion != null && champion.Type == role ? champion : null;
+        }
+
+        /// <summary>
         /// The view objects of the heroes the profile owns in the filter's order: by unique id,
         /// highest first when the filter sorts descending; in the profile's order with no filter.
         /// </summary>

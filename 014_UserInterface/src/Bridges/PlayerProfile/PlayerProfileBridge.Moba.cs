@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Game;
 using UserInterface.Bridges.PlayerProfile.VO;
@@ -11,10 +12,38 @@ namespace UserInterface.Bridges.PlayerProfile
     /// </summary>
     public partial class PlayerProfileBridge
     {
+        private bool _isMobaSeasonEnded;
+
         /// <summary>
         /// The MOBA season is over (its rewards given); the game-mode screen then routes the player home.
+        /// The lobby hears it end (MobaSeasonEndEvent).
         /// </summary>
-        public bool IsMobaSeasonEnded { get; set; }
+        public bool IsMobaSeasonEnded
+        {
+            get { return _isMobaSeasonEnded; }
+            set
+            {
+                bool ended = value && !_isMobaSeasonEnded;
+                _isMobaSeasonEnded = value;
+                if (ended)
+                    MobaSeasonEndEvent?.Invoke(this, null);
+            }
+        }
+
+        /// <summary>
+        /// The MOBA season ended.
+        /// </summary>
+        public event Action<object, object> MobaSeasonEndEvent;
+
+        /// <summary>
+        /// The player's PVP arena data changed: a MOBA match's result was counted.
+        /// </summary>
+        public event EventHandler PVPArenaDataCommitEvent;
+
+        private void MobaRewardEarnedHandler(object sender, MobaRewardEventArgs args)
+        {
+            PVPArenaDataCommitEvent?.Invoke(this, EventArgs.Empty);
+        }
 
         /// <summary>
         /// The player has seen that the guild war's season is over (or that the player has no guild for it).
@@ -55,7 +84,15 @@ namespace UserInterface.Bridges.PlayerProfile
             {
                 var clans = GameClanComponent.instance;
                 Ixtarex.OnlinePlatform.Clan clan = clans.IsCompletedSuccessfully ? clans.Result.Clan : null;
-                return new LocalPlayerVO { Guild = clan, GuildMemberStatus = clan == null ? GuildMemberStatusEnum.NONE : GuildMemberStatusEnum.MEMBER };
+                ArenaTableComponent arena = Ixtarex.Engine.GameApplication.Instance.GameDefinition.GetComponent<ArenaTableComponent>(true);
+                return new LocalPlayerVO
+                {
+                    Guild = clan,
+                    GuildMemberStatus = clan == null ? GuildMemberStatusEnum.NONE : GuildMemberStatusEnum.MEMBER,
+                    Name = PlayerProfile.PlayerName,
+                    MobaArenaScore = PlayerProfile.arenaScore,
+                    MobaArenaLeagueIndex = arena != null ? arena.GetMobaLeagueIndex(PlayerProfile.arenaScore) : 0
+                };
             }
         }
 

@@ -106,6 +106,7 @@ namespace UserInterface.Bridges.PlayerProfile
             PlayerProfileComponentRef.InboxRefreshed += InboxRefreshedHandler;
             PlayerProfileComponentRef.SocialRefreshed += SocialRefreshedHandler;
             PlayerProfileComponentRef.OnPlayerLevelUp += LevelUpHandler;
+            PlayerProfileComponentRef.MobaRewardEarnedEvent += MobaRewardEarnedHandler;
             PlayerProfileComponentRef.GameObject.AddHandler(ProfileComponent.ProfileLoaded, ProfileUpdateHandler);
 
             // The wallet's ids as the meta component defines them: its currencies (the event
@@ -133,6 +134,7 @@ namespace UserInterface.Bridges.PlayerProfile
             PlayerProfileComponentRef.CrmRefreshed -= CrmRefreshedHandler;
             PlayerProfileComponentRef.InboxRefreshed -= InboxRefreshedHandler;
             PlayerProfileComponentRef.SocialRefreshed -= SocialRefreshedHandler;
+            PlayerProfileComponentRef.MobaRewardEarnedEvent -= MobaRewardEarnedHandler;
             PlayerProfileComponentRef.OnPlayerLevelUp -= LevelUpHandler;
             PlayerProfileComponentRef.GameObject.RemoveHandler(ProfileComponent.ProfileLoaded, ProfileUpdateHandler);
 

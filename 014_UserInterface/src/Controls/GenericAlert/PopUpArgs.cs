@@ -161,8 +161,13 @@ namespace UserInterface.Controls.GenericAlert
 
 		public object Params
 		{
+			get
+			{
+				return _params;
+			}
 			set
 			{	
+				_params = value;
 			}
 		}
 

@@ -27,20 +27,20 @@ using UserInterface.Bridges.Multiplayer.VO;
 using UserInterface.Bridges.Social;
 using UserInterface.Bridges.Social.VO;
 using UserInterface.Controls.CommonMisc;
+using UserInterface.Controls.DataList;
 using UserInterface.Controls.GenericAlert;
-using UserInterface.Helpers;
 using UserInterface.Menus.MOBA.Controls;
 using UserInterface.Bridges.PlayerProfile;
 using UserInterface.Bridges.PlayerProfile.VO;
 using static Game.LeaderboardsComponent;
 using static Game.PlayerProfileComponent;
 using static Ixtarex.Engine.UI.Animation.Tween;
-using AlertTypes = Game.AlertTypes;
-using BuffVO = Game.BuffVO;
 using ChampionVO = UserInterface.Bridges.PlayerProfile.VO.ChampionVO;
 using G = Ixtarex.Engine.UI.Flash.Display;
-using RuneVO = Game.RuneVO;
-using ReqRoom = Game.Req.RoomRequest;
+using UserInterface.Managers;
+using UserInterface.Menus.Moba;
+using SoundManager = Ixtarex.Engine.VoxManager;
+using ChampionRoles = Game.CharacterComponent.CharClass;
 using TooltipEventAgrs = Ixtarex.Engine.UI.Flash.Display.TooltipEventArgs;
 
 /// <summary>
@@ -155,42 +155,42 @@ namespace UserInterface.Menus.MOBA
 		/// </summary>
 		protected override void Init()
 		{
-CreateVar(ref _hostId, "BannerType", false).Set(0L);		InitBaseComponents();
-		_multiplayerBridge = new MultiplayerBridge();
+_hostId = 0L.ToString();		InitBaseComponents();
+		_multiplayerBridge = AttachBridge<MultiplayerBridge>();
 		_leaderboardBridge = new LeaderboardsBridge();
 		_socialBridge = new SocialBridge();
 		
-		mc_lobbyHolder = GetMovieClip("mcLobbyHolder");
-		mc_playersHolder = mc_lobbyHolder.GetMovieClip("mcPlayersHolder");
-		mc_mobaProgression = mc_lobbyHolder.GetFlashElement<MobaProgression>("mcMobaProgression");
-		var tfVS = mc_playersHolder.GetTextBase("tfVS");
-		var tfYourTeam = mc_playersHolder.GetTextBase("tfYourTeam");
-		var tfVSFromProgression = mc_mobaProgression.GetTextBase("tfVS");
-		var tfYourTeamFromProgression = mc_mobaProgression.GetTextBase("tfYourTeam");
+		mc_lobbyHolder = GetChildByName<MovieClip>("mcLobbyHolder");
+		mc_playersHolder = mc_lobbyHolder.GetChildByName<MovieClip>("mcPlayersHolder");
+		mc_mobaProgression = mc_lobbyHolder.GetChildByName<MobaProgression>("mcMobaProgression");
+		var tfVS = mc_playersHolder.GetChildByName<TextBase>("tfVS");
+		var tfYourTeam = mc_playersHolder.GetChildByName<TextBase>("tfYourTeam");
+		var tfVSFromProgression = mc_mobaProgression.GetChildByName<TextBase>("tfVS");
+		var tfYourTeamFromProgression = mc_mobaProgression.GetChildByName<TextBase>("tfYourTeam");
 		// Prefer the label in the players holder. If both lookups return null, the field stays
 		// null.
 		tf_vsLabel = tfVS == null ? tfVSFromProgression : tfVS;
 		tf_yourTeamLabel = tfYourTeam == null ? tfYourTeamFromProgression : tfYourTeam;
-		mc_rankingsHolder = mc_lobbyHolder.GetMovieClip("mcRankingsHolder");
-		tf_desc = mc_rankingsHolder.GetTextBase("tfDesc");
+		mc_rankingsHolder = mc_lobbyHolder.GetChildByName<MovieClip>("mcRankingsHolder");
+		tf_desc = mc_rankingsHolder.GetChildByName<TextBase>("tfDesc");
 		
-		mc_bannerHolder = mc_lobbyHolder.GetMovieClip("mcBannerHolder");
-		tf_playerName = mc_bannerHolder.GetTextBase("tfPlayerName");
-		tf_playerRankLabel = mc_bannerHolder.GetTextBase("tfPlayerRankLabel");
-		tf_playerRank = mc_bannerHolder.GetTextBase("tfPlayerRank");
-		mc_banner = mc_bannerHolder.GetBitmapBase("mcBanner");
+		mc_bannerHolder = mc_lobbyHolder.GetChildByName<MovieClip>("mcBannerHolder");
+		tf_playerName = mc_bannerHolder.GetChildByName<TextBase>("tfPlayerName");
+		tf_playerRankLabel = mc_bannerHolder.GetChildByName<TextBase>("tfPlayerRankLabel");
+		tf_playerRank = mc_bannerHolder.GetChildByName<TextBase>("tfPlayerRank");
+		mc_banner = mc_bannerHolder.GetChildByName<BitmapBase>("mcBanner");
 		
-		mc_titleHolder = mc_lobbyHolder.GetMovieClip("mcTitleHolder");
-		tf_title = mc_titleHolder.GetTextBase("tfTitle");
+		mc_titleHolder = mc_lobbyHolder.GetChildByName<MovieClip>("mcTitleHolder");
+		tf_title = mc_titleHolder.GetChildByName<TextBase>("tfTitle");
 
 		
-		mc_seasonEnd = mc_lobbyHolder.GetMovieClip("mcSeasonEnd");
-		mc_seasonEndTimer = mc_seasonEnd.GetFlashElement<TimerText>("mcSeasonEndTimer");
+		mc_seasonEnd = mc_lobbyHolder.GetChildByName<MovieClip>("mcSeasonEnd");
+		mc_seasonEndTimer = mc_seasonEnd.GetChildByName<TimerText>("mcSeasonEndTimer");
 		
 		
-		mc_tooltip = GetFlashElement<SimpleTooltip>("mcTooltip");
+		mc_tooltip = GetChildByName<SimpleTooltip>("mcTooltip");
 		
-		mc_tabsHolder = mc_lobbyHolder.GetMovieClip("mcTabsHolder");
+		mc_tabsHolder = mc_lobbyHolder.GetChildByName<MovieClip>("mcTabsHolder");
 
 	
 		}
@@ -209,25 +209,30 @@ CreateVar(ref _hostId, "BannerType", false).Set(0L);		InitBaseComponents();
 		/// </summary>
 		protected override void RegisterFocusedListeners()
 		{
-var cmp_baitAdsBridge = RegisterBridgeForListener<UserInterface.Bridges.AdsRemoteConfigurable.AdsRemoteConfigurableBridge>("cmp_baitAdsBridge");
-if(cmp_baitAdsBridge != null)
-{
-RegisterHandler(cmp_baitAdsBridge.FullfillAdsRulesCallback, OnFullfillAdsRules);
-}
-var cmp_playerBridge = RegisterBridgeForListener<UserInterface.Bridges.PlayerProfile.PlayerBridge>("cmp_playerBridge");
+var cmp_playerBridge = AttachBridge<UserInterface.Bridges.PlayerProfile.PlayerProfileBridge>();
 if(cmp_playerBridge != null)
 {
-RegisterHandler(cmp_playerBridge.MobaSeasonEndEvent, OnMobaSeasonEnd);
-RegisterHandler(cmp_playerBridge.PVPArenaDataCommitEvent, OnMobaRankUpdated);
+cmp_playerBridge.MobaSeasonEndEvent -= OnMobaSeasonEnd;
+cmp_playerBridge.MobaSeasonEndEvent += OnMobaSeasonEnd;
+cmp_playerBridge.PVPArenaDataCommitEvent -= OnMobaRankUpdated;
+cmp_playerBridge.PVPArenaDataCommitEvent += OnMobaRankUpdated;
 }
-RegisterHandler(_multiplayerBridge.GroupPlayInviteAnswerCallback, OnInvitationAnswered);
-RegisterHandler(_multiplayerBridge.PlayerKickedCallback, OnPlayerKickedHandler);
-RegisterHandler(_multiplayerBridge.GroupRoomUpdateCallback, OnGroupRoomUpdated);
-RegisterHandler(_multiplayerBridge.MobaQueueMatchCallback, OnMatchQueued);
-RegisterHandler(_multiplayerBridge.MobaLobbyRefreshCallback, RefreshLoadout);
-RegisterHandler(_multiplayerBridge.MobaLobbyExpireCallback, RefreshLoadout);
-RegisterHandler(_multiplayerBridge.PartyRoomEnterCallback, OnPartyRoomEntered);
-mc_lobbyHolder.AddEventListener(FSTouchEvent.TOUCH_END, CustomTouchEndHandler);
+_multiplayerBridge.GroupPlayInviteAnswerCallback -= OnInvitationAnswered;
+_multiplayerBridge.GroupPlayInviteAnswerCallback += OnInvitationAnswered;
+_multiplayerBridge.PlayerKickedCallback -= OnPlayerKickedHandler;
+_multiplayerBridge.PlayerKickedCallback += OnPlayerKickedHandler;
+_multiplayerBridge.OnGroupRoomUpdated -= OnGroupRoomUpdated;
+_multiplayerBridge.OnGroupRoomUpdated += OnGroupRoomUpdated;
+_multiplayerBridge.StartMatchmaking -= MatchQueuedHandler;
+_multiplayerBridge.StartMatchmaking += MatchQueuedHandler;
+_multiplayerBridge.MobaLobbyRefreshCallback -= RefreshPartyLoadout;
+_multiplayerBridge.MobaLobbyRefreshCallback += RefreshPartyLoadout;
+_multiplayerBridge.MobaLobbyExpireCallback -= RefreshPartyLoadout;
+_multiplayerBridge.MobaLobbyExpireCallback += RefreshPartyLoadout;
+_multiplayerBridge.PartyRoomEnterCallback -= OnPartyRoomEntered;
+_multiplayerBridge.PartyRoomEnterCallback += OnPartyRoomEntered;
+mc_lobbyHolder.TouchEnd -= CustomTouchEndHandler;
+mc_lobbyHolder.TouchEnd += CustomTouchEndHandler;
 DisplayTab();
 // Until OnPush runs, no tab is reselected here. On later focus passes, the remembered
 // _selectedTabIndex is restored.
@@ -235,14 +240,16 @@ if(_tabsInitialized == 1)
 {
 SelectTab(_selectedTabIndex);
 }
-mc_playersHolder.GetMovieClip("mcRefreshScheduler").PlayAnimation("RefreshFind");
-var cmp_hudAvatar = RegisterFlashElement(mc_topMenuHolder.HudAvatar, "cmp_hudAvatar");
+mc_playersHolder.GetChildByName<MovieClip>("mcRefreshScheduler").GotoAndPlay("RefreshFind");
+var cmp_hudAvatar = mc_topMenuHolder.HudAvatar;
 if(cmp_hudAvatar != null)
 {
-RegisterHandler(cmp_hudAvatar.Button.TouchEndEvent, OnHomePressed);
+cmp_hudAvatar.Button.TouchEnd -= HomeTouchEndHandler;
+cmp_hudAvatar.Button.TouchEnd += HomeTouchEndHandler;
 }
-// The press delay comes from LEADERBOARD_TIMER, with 0.3 as the fallback value.
-btn_back = RegisterButtonPressHandler(mc_topMenuHolder.mc_btnBack, OnBackPressed, ApplicationConfiguration.GetValue("LEADERBOARD_TIMER", 0.3f));
+btn_back = mc_topMenuHolder.mc_btnBack;
+btn_back.TouchEnd -= BackTouchEndHandler;
+btn_back.TouchEnd += BackTouchEndHandler;
 }
 
 		protected override void UnregisterFocusedListeners()
@@ -255,15 +262,15 @@ btn_back = RegisterButtonPressHandler(mc_topMenuHolder.mc_btnBack, OnBackPressed
 		/// </summary>
 		protected override void OnPush(object sender, MenuEventArgs e)
 		{
-_leagueIndex = (int)(((object[])e.passingArguments)[0]);
+_leagueIndex = (int)(((object[])e.Param)[0]);
 _leaderboardBridge.SelectedLeagueIndex = _leagueIndex;
-_leagueInfo = ((object[])e.passingArguments)[1] as Game.ArenaTableComponent.LeagueInfo;
+_leagueInfo = ((object[])e.Param)[1] as Game.ArenaTableComponent.LeagueInfo;
 if(_leagueInfo != null)
 {
 // A non-null league info overrides the index that was passed at [0].
-_leaderboardBridge.SelectedLeagueIndex = _leagueInfo.Index;
+_leaderboardBridge.SelectedLeagueIndex = _leagueInfo.id - 1;
 }
-_multiplayerBridge.CallGetGroupRoomInfo(ReqRoom.GroupRoomInfoCustomData);
+_multiplayerBridge.CallGetGroupRoomInfo();
 // All panels start hidden. usingProgression reveals them step by step.
 mc_playersHolder.Visible = false;
 mc_rankingsHolder.Visible = false;
@@ -289,14 +296,15 @@ _multiplayerBridge.CurrentGroupRoom.OnPlayerKicked += OnPlayerKickedOut;
 // The matchmaking counter is set up only when no league was passed. It starts at 90.
 if(_leagueInfo == null)
 {
-MultiplayerCounter cmp_matchmakingCounter = RegisterFlashElement(mc_playersHolder.MultiplayerCounter, "cmp_matchmakingCounter");
+MultiplayerCounter cmp_matchmakingCounter = mc_playersHolder.GetChildByName<MultiplayerCounter>("MultiplayerCounter");
 if(cmp_matchmakingCounter != null && cmp_matchmakingCounter.enabled)
 {
 cmp_matchmakingCounter.SetCounter(90f);
 }
 }
 InitData();
-RegisterHandler(_multiplayerBridge.GroupPlayRoomInfoCallback, RefreshContactList);
+_multiplayerBridge.OnRoomInfoCallback -= RoomInfoContactListHandler;
+_multiplayerBridge.OnRoomInfoCallback += RoomInfoContactListHandler;
 mc_progressionComplete1 = true;
 usingProgression();
 			// Only the first push selects tab 0. Later pushes keep the tab the player last chose.
@@ -315,15 +323,15 @@ usingProgression();
 		public override void OnFocusRegained()
 		{
 base.OnFocusRegained();
-mc_playersHolder.GetMovieClip("mcRefreshScheduler").PlayAnimation("RefreshFind");
+mc_playersHolder.GetChildByName<MovieClip>("mcRefreshScheduler").GotoAndPlay("RefreshFind");
 }
 
 		private void OnHomePressed()
 		{
-var cmp_playerBridge = GetBridge<UserInterface.Bridges.PlayerProfile.PlayerBridge>("cmp_playerBridge");
+var cmp_playerBridge = AttachBridge<UserInterface.Bridges.PlayerProfile.PlayerProfileBridge>();
 if(cmp_playerBridge != null)
 {
-cmp_playerBridge.OpenPlayerProfile();
+cmp_playerBridge.ShowPlayerProfile(_multiplayerBridge.CurrentPlayer.FedId);
 }
 }
 
@@ -338,14 +346,14 @@ if(_multiplayerBridge.IsInPartyRoom)
 var partyPosition = _multiplayerBridge.PlayerRoom.Place + 1;
 if(partyPosition <= _multiplayerBridge.PlayerRoom.Players.Count)
 {
-LocalizedAlert.Show("TXT_ALERT_LEAVE_GROUP5", OnleaveGroupConfirmHandler, null, true);
+Root.GlobalEventDispatcher.DispatchOnGenericAlertShow(new PopUpArgs { MessageStrID = "TXT_ALERT_LEAVE_GROUP5", ShowConfirmButton = true, ShowCancelButton = true, Callback = OnleaveGroupConfirmHandler });
 return;
 }
-_multiplayerBridge.CallGroupPlayLeaveRoom();
+_multiplayerBridge.ExitGroupPlayTeamRoom();
 }
 else
 {
-NavigateTo("UI_MfMap");
+Root.routerManager.RouteHomeMobile();
 }
 }
 
@@ -354,9 +362,9 @@ NavigateTo("UI_MfMap");
 		/// </summary>
 		private void OnleaveGroupConfirmHandler(object sender, PopUpAnswer args)
 		{
-if((UIAlertButton)args.ID == UIAlertButton.Ok)
+if(args.Action == PopUpAnswer.PopUpAction.Confirm)
 {
-_multiplayerBridge.CallGroupPlayLeaveRoom();
+_multiplayerBridge.ExitGroupPlayTeamRoom();
 }
 }
 
@@ -366,7 +374,7 @@ _multiplayerBridge.CallGroupPlayLeaveRoom();
 		/// </summary>
 		protected override void OnFocusOut(object sender, EventArgs e)
 		{
-mc_playersHolder.GetMovieClip("mcRefreshScheduler").Stop();
+mc_playersHolder.GetChildByName<MovieClip>("mcRefreshScheduler").Stop();
 }
 
 		protected override void OnPop(object sender, EventArgs e)
@@ -380,23 +388,27 @@ mc_playersHolder.GetMovieClip("mcRefreshScheduler").Stop();
 		/// </summary>
 		private void BuffTouchEndHandler(object sender, TouchEventArgs touchEvent)
 		{
-var mc_target = touchEvent.Target;
+var mc_target = (touchEvent.Target as ListViewItem)?.Data as UserInterface.Bridges.VariableObject;
+if(mc_target == null)
+{
+return;
+}
 var dragging = mc_target.GetVariable("dragging");
 if(object.Equals(dragging, false) || dragging == null)
 {
 var string_id = mc_target.GetVariable("string_id") as string;
 var type = ChampionBadgeType.Regular;
-var greenColor = (int)mc_target.GetVariable("GreenColor");
+var greenColor = Convert.ToInt32(mc_target.GetVariable("GreenColor"));
 if(greenColor != 0)
 {
 type = ChampionBadgeType.Green;
-UIScreen.GoTo("UI_GreenBadges");
+Root.routerManager.Route("GreenBadges", null, true);
 }
-var cmp_hudAvatar = RegisterFlashElement(mc_topMenuHolder.HudAvatar, "cmp_hudAvatar");
+var cmp_hudAvatar = mc_topMenuHolder.HudAvatar;
 if(cmp_hudAvatar != null)
 {
 cmp_hudAvatar.Visible = false;
-NavigateTo("UI_BadgesModule2", string_id, type, String.Empty, true);
+Root.routerManager.Route("BadgesModule2", new object[] { string_id, type, String.Empty }, true);
 }
 }
 }
@@ -408,7 +420,7 @@ NavigateTo("UI_BadgesModule2", string_id, type, String.Empty, true);
 		/// </summary>
 		private void CustomTouchEndHandler(object sender, TouchEventArgs touchEvent)
 		{
-if(touchEvent.Target is FlashList || touchEvent.Target.Parent is FlashList || !mc_lobbyHolder.Visible)
+if(touchEvent.Target is ListView || (touchEvent.Target as DisplayObject)?.Parent is ListView || !mc_lobbyHolder.Visible)
 {
 return;
 }
@@ -417,23 +429,24 @@ var parentTooltip = touchEvent.Target.IsTooltipHandler();
 while(parentTooltip == null && parent != null && parent != mc_lobbyHolder)
 {
 parent = parent.Parent as Sprite;
-parentTooltip = parent.IsTooltipHandler();
+parentTooltip = parent?.IsTooltipHandler();
 }
 if(parentTooltip != null)
 {
 var tooltipEvent = new TooltipEventArgs(parentTooltip.TooltipID, parentTooltip.TooltipTitle, parentTooltip.TooltipText, parentTooltip);
 // The tooltip key is "MobaLobby_" plus the name of the sprite where the walk stopped.
-this.ShowTooltip(mc_tooltip, tooltipEvent, "MobaLobby_" + parent.Name);
+this.ShowTooltip(mc_tooltip, tooltipEvent, "MobaLobby_" + parent?.Name);
 SoundManager.PlaySound("SND_Tooltip");
 }
 }
 
 		private void FindMeButtonTouchEndHandler(object sender, TouchEventArgs touchEvent)
 		{
-var cmp_hudAvatar = RegisterFlashElement(mc_topMenuHolder.HudAvatar, "cmp_hudAvatar");
+var cmp_hudAvatar = mc_topMenuHolder.HudAvatar;
 if(cmp_hudAvatar != null)
 {
-RegisterHandler(cmp_hudAvatar.Button.TouchEndEvent, OnHomePressed);
+cmp_hudAvatar.Button.TouchEnd -= HomeTouchEndHandler;
+cmp_hudAvatar.Button.TouchEnd += HomeTouchEndHandler;
 }
 }
 
@@ -442,9 +455,9 @@ RegisterHandler(cmp_hudAvatar.Button.TouchEndEvent, OnHomePressed);
 		/// </summary>
 		private void OnMobaSeasonEnd(object sender, object param)
 		{
-if(this == UIScreen.FocusedScreen)
+if(IsFocused)
 {
-NavigateTo("UI_MobaSeasonEndPopup");
+Root.routerManager.Route("MobaSeasonEndPopup", null, true);
 return;
 }
 }
@@ -482,7 +495,7 @@ usingProgression();
 		{
 if(playerVo == _multiplayerBridge.PlayerRoom.GetPlayer(_multiplayerBridge.PlayerRoom.Place))
 {
-NavigateTo("UI_MfMap");
+Root.routerManager.RouteHomeMobile();
 }
 }
 
@@ -493,7 +506,7 @@ NavigateTo("UI_MfMap");
 		/// </summary>
 		private void FilterTabButtonSelectHandler(object sender, ListViewItemEventArgs e)
 		{
-var position = e.Position;
+var position = e.ItemIndex;
 switch(position)
 {
 		case 0:
@@ -549,7 +562,7 @@ RefreshCurrentRanking();
 		/// </summary>
 		private void FilterTabButtonDeselectHandler(object sender, ListViewItemEventArgs e)
 		{
-switch(e.Position)
+switch(e.ItemIndex)
 {
 		case 1:
 		SoundManager.StopSound("SND_Support");
@@ -604,7 +617,7 @@ if(roomVo == null)
 {
 if(_isGroupGuest)
 {
-NavigateTo("UI_MfMap");
+Root.routerManager.RouteHomeMobile();
 }
 }
 }
@@ -617,7 +630,7 @@ NavigateTo("UI_MfMap");
 		{
 if(players != null)
 {
-players.Sort((x, y) => x.Id.CompareTo(y.Id));
+players.Sort((x, y) => x.Index.CompareTo(y.Index));
 }
 loadout.ShowLoadout(_lobbyData.ListOfBuffs, _lobbyData.ListOfRunes, players);
 }
@@ -636,11 +649,11 @@ loadout.ShowLoadout(_lobbyData.ListOfBuffs, _lobbyData.ListOfRunes, players);
 
 		private void StartMatchmacking()
 		{
-_multiplayerBridge.CallMobaMatchmacking();
-var cmp_alertHelper = RegisterBridgeForListener<AlertHelper.Bridge.AlertHelperBridge>("cmp_alertHelper");
+_multiplayerBridge.FindArenaBattle(null);
+var cmp_alertHelper = Root.GlobalEventDispatcher;
 if(cmp_alertHelper != null)
 {
-cmp_alertHelper.ShowMobaReady();
+cmp_alertHelper.DispatchOnGenericAlertShow(new PopUpArgs { MessageStrID = "MOBA_READY", ShowConfirmButton = true });
 }
 }
 
@@ -650,19 +663,19 @@ cmp_alertHelper.ShowMobaReady();
 		/// </summary>
 		private void OnMatchQueued()
 		{
-if(this == UIScreen.FocusedScreen)
+if(IsFocused)
 {
 ButtonsHolder.leaveFromGroup();
 if(_lobbyData.Are1v1Battles.Equals("yes"))
 {
-NavigateTo("UI_MfMap");
+Root.routerManager.RouteHomeMobile();
 return;
 }
 var param = new MobaMatchmakingParams
 {
 IsReadyBtnPressed = _lobbyData.IsReadyBtnPressed
 };
-NavigateTo("UI_MobaMatchmaking", param);
+Root.routerManager.Route("MobaMatchmaking", param, true);
 }
 }
 
@@ -673,24 +686,24 @@ NavigateTo("UI_MobaMatchmaking", param);
 		/// </summary>
 		private void PlayersItemDataHandler(object sender, ListViewItemEventArgs e)
 		{
-var flashElement = (FlashElement)e.DisplayItem;
-var playerVO = _lobbyData.MobaGroupListProvider.GetDataForIndex<PlayerVO>(e.Position);
-if(playerVO != null && playerVO.SelectedChampionID != 0)
+var flashElement = (Sprite)e.DisplayItem;
+var playerVO = _lobbyData.MobaGroupListProvider.GetDataForIndex<PlayerVO>(e.ItemIndex);
+if(playerVO != null && playerVO.SelectedChampionVo != null && playerVO.SelectedChampionVo.UniqueID != 0)
 {
 var mobaTeamLoadoutListItem = flashElement as MobaTeamLoadoutListItem;
 if(mobaTeamLoadoutListItem != null)
 {
-var isLocalPlayer = _multiplayerBridge.PlayerRoom != null && e.Position == _multiplayerBridge.PlayerRoom.Place;
+var isLocalPlayer = _multiplayerBridge.PlayerRoom != null && e.ItemIndex == _multiplayerBridge.PlayerRoom.Place;
 mobaTeamLoadoutListItem.InitItem(playerVO, isLocalPlayer, false, false);
 }
 return;
 }
-if(e.Position == 0 || e.Position == 5)
+if(e.ItemIndex == 0 || e.ItemIndex == 5)
 {
-var bg = flashElement.GetBitmapBase("mcBg");
+var bg = flashElement.GetChildByName<BitmapBase>("mcBg");
 if(bg != null)
 {
-bg.ImageName = bg.ImageName.Replace("Allay", "Axis");
+bg.Img = bg.Img.Replace("Allay", "Axis");
 }
 }
 }
@@ -700,8 +713,8 @@ bg.ImageName = bg.ImageName.Replace("Allay", "Axis");
 		/// </summary>
 		private void PlayersItemTapHandler(object sender, ListViewItemEventArgs e)
 		{
-var playerVO = _lobbyData.MobaGroupListProvider.GetDataForIndex<PlayerVO>(e.Position);
-if(playerVO != null && playerVO.PlayerID == 0L)
+var playerVO = _lobbyData.MobaGroupListProvider.GetDataForIndex<PlayerVO>(e.ItemIndex);
+if(playerVO != null && string.IsNullOrEmpty(playerVO.FedId))
 {
 this.JoinInvitationsForGroup(playerVO, false, OnInvitationConfirm, null);
 }
@@ -709,10 +722,10 @@ this.JoinInvitationsForGroup(playerVO, false, OnInvitationConfirm, null);
 
 		private void OnInvitationConfirm(object sender, PopUpAnswer args)
 		{
-if((UIAlertButton)args.ID == UIAlertButton.Ok)
+if(args.Action == PopUpAnswer.PopUpAction.Confirm)
 {
-var facebookID = ((PlayerVO)args.Item).FacebookID;
-NavigateTo("UI_MobaSearchList", facebookID, null, true);
+var facebookID = ((PlayerVO)args.Params).FedId;
+Root.routerManager.Route("MobaSearchList", facebookID, true);
 }
 }
 
@@ -723,15 +736,15 @@ NavigateTo("UI_MobaSearchList", facebookID, null, true);
 		/// </summary>
 		private void TeamItemTouchEndHandler(object sender, ListViewItemEventArgs e)
 		{
-var item = e.DisplayItem as FlashElement;
+var item = e.DisplayItem as ListViewItem;
 if(item == null)
 {
 return;
 }
-var playerVO = item.GetData() as PlayerVO;
+var playerVO = item.Data as PlayerVO;
 if(playerVO != null && playerVO.PlayerState == 0 && _multiplayerBridge.PlayerRoom.Place != 0 && _multiplayerBridge.PlayerRoom.Place != 5)
 {
-this.OpenSendSlot(_lobbyData.MobaGroupListProvider, e.Position);
+this.OpenSendSlot(_lobbyData.MobaGroupListProvider, e.ItemIndex);
 }
 else
 {
@@ -743,24 +756,24 @@ if(playerVO.PlayerState != 0 && playerVO.PlayerState != 3)
 {
 // Selected runes come first, then the champion's rune pages. For example, 3 selected and 2 page
 // ids give 5 entries, with the page ids starting at index 3.
-var array = new string[playerVO.SelectedRunesIds.Length + playerVO.SelectedChampion.runePageIds.Length];
-playerVO.SelectedRunesIds.CopyTo(array, 0);
-playerVO.SelectedChampion.runePageIds.CopyTo(array, playerVO.SelectedRunesIds.Length);
-var cmp_buffBadge = RegisterFlashElement(mc_hudMenuBg.mcHUD_MainMenu.BuffBadge, "cmp_buffBadge");
-var cmp_runesPopup = RegisterFlashElement(mc_runesPopup, "cmp_runesPopup");
+var array = new string[playerVO.MOBALoadout.Perks.Length + playerVO.MOBALoadout.Spells.Length];
+playerVO.MOBALoadout.Perks.CopyTo(array, 0);
+playerVO.MOBALoadout.Spells.CopyTo(array, playerVO.MOBALoadout.Perks.Length);
+var cmp_buffBadge = mc_hudMenuBg.GetElement<BuffBadge>("mcHUD_MainMenu.BuffBadge");
+var cmp_runesPopup = mc_runesPopup;
 cmp_runesPopup.InventorySource = InventorySource.External;
 cmp_buffBadge.badgeIds = playerVO.SelectedBadgesIDs;
 cmp_runesPopup.RuneIds = array;
 cmp_runesPopup.Visible = true;
-cmp_runesPopup.Champion = playerVO.SelectedChampion;
-mc_runesPopup.GoToAndPlay("START");
+cmp_runesPopup.Champion = playerVO.SelectedChampionVo;
+mc_runesPopup.GotoAndPlay("START");
 return;
 }
 if(playerVO.PlayerState == 0 || playerVO.PlayerState == 3)
 {
-if(playerVO.PlayerID == _multiplayerBridge.PlayerProfile.PlayerId)
+if(playerVO.FedId == _multiplayerBridge.CurrentPlayer.FedId)
 {
-LocalizedAlert.Show("MATCH_OUT_OF_ERROR_INVITE_SELF", null, null, true);
+Root.GlobalEventDispatcher.DispatchOnGenericAlertShow(new PopUpArgs { MessageStrID = "MATCH_OUT_OF_ERROR_INVITE_SELF", ShowConfirmButton = true });
 }
 else
 {
@@ -777,12 +790,12 @@ this.JoinInvitationsForGroup(playerVO, false, OnInvitationConfirm, null);
 		private void TabsItemDataHandler(object sender, ListViewItemEventArgs e)
 		{
 var mobaTeamPlayer = e.DisplayItem as MobaTeamPlayer;
-mobaTeamPlayer.InitItem(_lobbyData.AllTabs[e.Position], _lobbyData.CurrentTabIndex);
+mobaTeamPlayer.InitItem(_lobbyData.AllTabs[e.ItemIndex], _lobbyData.CurrentTabIndex);
 }
 
 		private void TabsItemSelectHandler(object sender, ListViewItemEventArgs e)
 		{
-this.SelectTab(e.Position, false);
+this.SelectTab(e.ItemIndex, false);
 }
 
 		private void TabsItemDeselectionHandler(object sender, ListViewItemEventArgs e)
@@ -802,22 +815,22 @@ if(e.Data == null)
 {
 return;
 }
-var item = (FlashElement)e.DisplayItem;
+var item = (Sprite)e.DisplayItem;
 var rowData = (string)e.Data;
 if(rowData.Equals("About Me", StringComparison.CurrentCultureIgnoreCase))
 {
-item.GetBitmapBase("mcAboutMe").Visible = true;
+item.GetChildByName<BitmapBase>("mcAboutMe").Visible = true;
 // The About Me button is enabled only when the last ranking response listed the local player.
-item.GetComponent<ButtonBase>().Enabled = _isLocalPlayerListed;
+item.GetChildByName<ButtonBase>("btnAboutMe").SetEnabled(_isLocalPlayerListed);
 }
 else
 {
-var tfRank = item.GetTextBase("tfRank");
-var tfName = item.GetTextBase("tfName");
-var tfScore = item.GetTextBase("tfScore");
-var tfElo = item.GetTextBase("tfElo");
-var mcBackground = item.GetBitmapBase("mcBackground");
-var mcLeagueIcon = item.GetBitmapBase("mcLeagueIcon");
+var tfRank = item.GetChildByName<TextBase>("tfRank");
+var tfName = item.GetChildByName<TextBase>("tfName");
+var tfScore = item.GetChildByName<TextBase>("tfScore");
+var tfElo = item.GetChildByName<TextBase>("tfElo");
+var mcBackground = item.GetChildByName<BitmapBase>("mcBackground");
+var mcLeagueIcon = item.GetChildByName<BitmapBase>("mcLeagueIcon");
 var fields = rowData.Split(new System.Char[]
 {
 ','
@@ -832,22 +845,22 @@ tfRank.Text = rank + ".";
 tfName.Text = playerName;
 tfScore.Text = score;
 tfElo.Text = elo;
-if(GameObjectProxy.LocalPlayer.Name.Equals(playerName))
+if(_multiplayerBridge.CurrentPlayer.PlayerName.Equals(playerName))
 {
-item.Get<System.Action>("BGSpriteChange")();
+(item as MovieClip)?.GotoAndPlay("BGSpriteChange");
 }
 // When the league key is not found in the configuration, the image name becomes "Not_Found".
-mcLeagueIcon.ImageName = ApplicationConfiguration.GetValue(leagueKey, "Not_Found");
+mcLeagueIcon.Img = Root.Config.GetString(leagueKey, "Not_Found");
 double result;
 // The medal needs an exact "1", "2" or "3" as rank ("01" does not match) and a numeric fifth
 // field.
 if((rank.Equals("1") || rank.Equals("2") || rank.Equals("3")) && double.TryParse(medalValue, out result))
 {
-item.GetBitmapBase("mcPixieMedal").Visible = true;
+item.GetChildByName<BitmapBase>("mcPixieMedal").Visible = true;
 }
 else
 {
-item.GetBitmapBase("mcPixieMedal").Visible = false;
+item.GetChildByName<BitmapBase>("mcPixieMedal").Visible = false;
 }
 }
 }
@@ -863,7 +876,7 @@ if(e.Data == null)
 {
 return;
 }
-var item = (FlashElement)e.DisplayItem;
+var item = (Sprite)e.DisplayItem;
 var rowData = (string)e.Data;
 if(rowData.Equals("About Me", StringComparison.CurrentCultureIgnoreCase))
 {
@@ -872,9 +885,9 @@ if(_contactListRequested == 0)
 _contactListRequested = 1;
 RefreshContactList();
 }
-item.GetBitmapBase("mcAboutMe").Visible = false;
-item.GetComponent<ButtonBase>().Enabled = false;
-mc_rankingsHolder.GoToAndPlay("LOAD");
+item.GetChildByName<BitmapBase>("mcAboutMe").Visible = false;
+item.GetChildByName<ButtonBase>("btnAboutMe").SetEnabled(false);
+((MovieClip)mc_rankingsHolder).GotoAndPlay("LOAD");
 return;
 }
 var fields = rowData.Split(new System.Char[]
@@ -885,9 +898,9 @@ var entryName = fields[0];
 var playerId = Convert.ToInt64(fields[1]);
 if(_leagueInfo != null)
 {
-UIManager.GetModule<FilterTabsModule>("CmpFilterTabsModule").SelectFilter(_leagueInfo.Key);
+mc_filterTabsModule.SelectFilter(_leagueInfo.StringLeagueName);
 }
-NavigateTo("UI_MfPlayerProfile", entryName, playerId, true);
+Root.routerManager.Route("MfPlayerProfile", new object[] { entryName, playerId }, true);
 }
 
 		/// <summary>
@@ -901,17 +914,17 @@ if(e.Data == null)
 {
 return;
 }
-var item = e.DisplayItem as FlashElement;
+var item = e.DisplayItem as Sprite;
 var leaderboardRewardVO = e.Data as LeaderboardRewardVO;
-item.GetTextBase("tf_rewardRank").Text = GenerateString(leaderboardRewardVO.StartRank) + " - " + GenerateString(leaderboardRewardVO.EndRank);
-var cmp_imgLoaderSimpleBadges = item.GetComponent<ImageLoader>();
+item.GetChildByName<TextBase>("tf_rewardRank").Text = GenerateString(leaderboardRewardVO.StartRank) + " - " + GenerateString(leaderboardRewardVO.EndRank);
+var cmp_imgLoaderSimpleBadges = item.GetChildByName<ImageLoader>("cmp_imgLoaderSimpleBadges");
 if(leaderboardRewardVO.SimpleBadges != null && leaderboardRewardVO.SimpleBadges.Count > 0)
 {
-cmp_imgLoaderSimpleBadges.SetImageURL(leaderboardRewardVO.SimpleBadges[0], false, false);
+cmp_imgLoaderSimpleBadges.ImagePath = leaderboardRewardVO.SimpleBadges[0];
 }
-var items_tfQuantity = item.GetList("Items");
-items_tfQuantity.ItemID = "MobaRankRewardItem_0";
-items_tfQuantity.AddData<LeaderboardItemVO>(leaderboardRewardVO.Items);
+var items_tfQuantity = item.GetChildByName<DataList>("Items");
+items_tfQuantity.CellRenderer = "MobaRankRewardItem_0";
+items_tfQuantity.Data = leaderboardRewardVO.Items;
 int threshold;
 switch(_rewardsMode)
 {
@@ -931,30 +944,30 @@ switch(_rewardsMode)
 	break;
 }
 int rewardThreshold = threshold;
-if(mc_mobaProgression.CurrentLeagueInfo != null)
+if(_leagueInfo != null)
 {
 // Rows are disabled only while the progression element has a current league.
 if(leaderboardRewardVO.Value >= rewardThreshold)
 {
-item.Disabled = true;
+item.MouseEnabled = false;
 }
 }
-items_tfQuantity.RefreshData();
+items_tfQuantity.RefreshList();
 }
 
 		private void OnRefreshMobaAvailablePlayers(ITween tween, object param)
 		{
-_multiplayerBridge.CallMobaRoomAvailablePlayers(new MobaFilterVO(1, 50, string.Empty, null));
+_socialBridge.RefreshFriends(null);
 }
 
 		private void RefreshCallback(UserInterfaceRequestResponse obj)
 		{
-mc_playersHolder.GetMovieClip("mcRefreshScheduler").PlayAnimation("RefreshShape");
+mc_playersHolder.GetChildByName<MovieClip>("mcRefreshScheduler").GotoAndPlay("RefreshShape");
 }
 
 		private void RefreshContactList()
 		{
-_socialBridge.CallGetUserInfoList(GameObjectProxy.GetFacebookFriends(), 15, 1, false, string.Empty, false);
+_socialBridge.RefreshFriends(null);
 }
 
 		/// <summary>
@@ -962,10 +975,10 @@ _socialBridge.CallGetUserInfoList(GameObjectProxy.GetFacebookFriends(), 15, 1, f
 		/// </summary>
 		private void OnOnlineStatusChanged(object sender, HolosSessionAlertEventArgs e)
 		{
-var item = GetFlashElement<MobaTeamLoadoutListItem>("teamPlayerItem1");
+var item = GetChildByName<MobaTeamLoadoutListItem>("teamPlayerItem1");
 if(item != null)
 {
-item.Disabled = GameObjectProxy.IsServerDown;
+item.Disabled = e.SessionAction == HolosSessionAlert.HolosSessionAction.SessionDeleted;
 if(item.Disabled)
 {
 item.Close();
@@ -975,10 +988,10 @@ item.Close();
 
 		private void DisplayTab()
 		{
-OptimizedList cmp_filterTabOptimizedList = RegisterFlashElement(mc_filterTabsModule.mcFilterTabsHolder.FilterTabOptimizedList, "cmp_filterTabOptimizedList");
+DataList cmp_filterTabOptimizedList = mc_filterTabsModule.GetElement<DataList>("mcFilterTabsHolder.FilterTabOptimizedList");
 if(cmp_filterTabOptimizedList != null)
 {
-cmp_filterTabOptimizedList.dataItemRenderer = "M_MobaMenu_FlashElements.MobaFilterTabsItem";
+cmp_filterTabOptimizedList.CellRenderer = "M_MobaMenu_FlashElements.MobaFilterTabsItem";
 }
 }
 
@@ -988,19 +1001,19 @@ cmp_filterTabOptimizedList.dataItemRenderer = "M_MobaMenu_FlashElements.MobaFilt
 		/// </summary>
 		private void InitData()
 		{
-ArenaTableComponent cmp_arenaTableCmp = UserInterface.Utilities.UIHelper.GetComponent<ArenaTableComponent>("ArenaTable", true);
+ArenaTableComponent cmp_arenaTableCmp = GameApplication.Instance.GameDefinition.GetComponent<ArenaTableComponent>(true);
 LeaderboardsBridge.RefreshLeaderboardNames(true, false);
-ChampionBridge cmp_championBridge = RegisterBridgeForListener<ChampionBridge>("cmp_chmapionBridge");
-PlayerBridge cmp_playerBridge = RegisterBridgeForListener<PlayerBridge>("cmp_playerBridge");
-var name = cmp_playerBridge.PlayerInfo != null ? cmp_playerBridge.PlayerInfo.Name : string.Empty;
+InventoryBridge cmp_championBridge = AttachBridge<InventoryBridge>();
+PlayerProfileBridge cmp_playerBridge = AttachBridge<PlayerProfileBridge>();
+var name = cmp_playerBridge.LocalPlayer != null ? cmp_playerBridge.LocalPlayer.Name : string.Empty;
 var championVO = cmp_championBridge.GetLastUsedChampionByRole((ChampionRoles)_selectedRole);
 if(championVO == null)
 {
 championVO = cmp_championBridge.GetLastUsedChampion();
 }
-var championId = championVO == null ? 0L : championVO.Id;
-var arenaScore = cmp_playerBridge.PlayerInfo != null ? cmp_playerBridge.PlayerInfo.MobaArenaScore : 0;
-var leagueScore = cmp_arenaTableCmp.GetPVPRewardTier2(cmp_playerBridge.PlayerInfo.MobaArenaLeagueIndex).Score;
+var championId = championVO == null ? 0L : championVO.UniqueID;
+var arenaScore = cmp_playerBridge.LocalPlayer != null ? cmp_playerBridge.LocalPlayer.MobaArenaScore : 0;
+var leagueScore = cmp_arenaTableCmp.GetPVPRewardTier(cmp_playerBridge.LocalPlayer.MobaArenaLeagueIndex).MinimumPoints;
 var array = new string[]
 {
 "losses",
@@ -1008,7 +1021,7 @@ _mobaLosses.ToString("N0"),
 "wins",
 _mobaWins.ToString("N0")
 };
-string @string = CommonUtils.GetString("TXT_MOBA_PVP_M_STATS");
+string @string = LocalizationManager.GetString("TXT_MOBA_PVP_M_STATS");
 this.AddUrl(_statistics, @string, array);
 var dictionary = new Dictionary<string, string>
 {
@@ -1039,14 +1052,14 @@ var dictionary = new Dictionary<string, string>
 },
 {
 	"SelectedLeague",
-	cmp_arenaTableCmp.GetPVPRewardTier(_leaderboardBridge.SelectedLeagueIndex).LeagueKey.Replace(" ", "_")
+	cmp_arenaTableCmp.GetPVPRewardTier(_leaderboardBridge.SelectedLeagueIndex).StringLeagueName.Replace(" ", "_")
 }
 };
 playerViaMatchmaking.Add(dictionary);
 _hasNoChampion = championId == 0;
 if(!_hasNoChampion)
 {
-mc_banner.ImageURL = BuildBannerUrl(5119942178874807359uL, championId);
+mc_banner.Img = BuildBannerUrl(5119942178874807359uL, championId);
 }
 setUpProgress();
 mc_mobaProgression.Init(leagueScore, arenaScore, ref onScoreCallback);
@@ -1064,7 +1077,7 @@ mc_seasonEnd.Visible = false;
 var timeSpan = date2.AddSeconds(date).Subtract(DateTime.Now.ToUniversalTime());
 if(timeSpan > TimeSpan.Zero)
 {
-mc_seasonEndTimer.Text = CommonUtils.FormatTimeSimple(timeSpan);
+mc_seasonEndTimer.Textfield.Text = CommonUtils.FormatTimeSimple(timeSpan);
 }
 mc_seasonEndTimer.SetEndDateStr(date);
 // After expiry, players with MobaRank below 10 only see the marker. This includes the -1 that
@@ -1081,14 +1094,14 @@ if(MobaRank < 10)
 mc_seasonEnd.Visible = true;
 return;
 }
-NavigateTo("UI_MobaSeasonEndPopup");
+Root.routerManager.Route("MobaSeasonEndPopup", null, true);
 }
 else
 {
 mc_seasonEnd.Visible = false;
 if(_leagueInfo != null)
 {
-SetLeagueInfos(_leagueInfo.MinScore);
+SetLeagueInfos(_leagueInfo.MinimumPoints);
 }
 }
 });
@@ -1096,23 +1109,23 @@ SetLeagueInfos(_leagueInfo.MinScore);
 
 		private void SetLeagueInfos(int score)
 		{
-ArenaTableComponent cmp_arenaTableCmp = UserInterface.Utilities.UIHelper.GetComponent<ArenaTableComponent>("ArenaTable", true);
+ArenaTableComponent cmp_arenaTableCmp = GameApplication.Instance.GameDefinition.GetComponent<ArenaTableComponent>(true);
 var pVPRewardTier = cmp_arenaTableCmp.GetPVPRewardTier(score);
-var pVPRewardTier2 = cmp_arenaTableCmp.GetPVPRewardTier2(score);
+var pVPRewardTier2 = cmp_arenaTableCmp.GetPVPRewardTier(score);
 // FilterKey values below 5 map to FilterKey - 1, and everything else maps to 0. For example,
 // FilterKey 3 gives "<prefix>_02" and FilterKey 7 gives "<prefix>_00".
-var index = pVPRewardTier2.FilterKey < 5L ? pVPRewardTier2.FilterKey - 1L : 0L;
-string leagueName = CommonUtils.GetString(pVPRewardTier.Localization_Key);
+var index = pVPRewardTier2.id < 5L ? pVPRewardTier2.id - 1L : 0L;
+string leagueName = LocalizationManager.GetString(pVPRewardTier.StringLeagueName);
 tf_title.Text = leagueName;
-var iconPrefix = ApplicationConfiguration.GetValue("PVP_ICON_NAME", null);
-var backgroundPrefix = ApplicationConfiguration.GetValue("PVP_BG_NAME", null);
+var iconPrefix = Root.Config.GetString("PVP_ICON_NAME", null);
+var backgroundPrefix = Root.Config.GetString("PVP_BG_NAME", null);
 // The icon name is a localized string looked up from the prefix plus the tier number.
-LoadLeagueIcon(CommonUtils.GetString(iconPrefix + pVPRewardTier.Number));
-var reusableStringBuilder = StringBuilderCache.GetReusableStringBuilder();
+LoadLeagueIcon(LocalizationManager.GetString(iconPrefix + pVPRewardTier.id));
+var reusableStringBuilder = new StringBuilder();
 reusableStringBuilder.Append(backgroundPrefix);
 reusableStringBuilder.Append("_0");
 reusableStringBuilder.Append(index);
-mc_lobbyHolder.GetBitmapBase("mcBackground").ImageName = reusableStringBuilder.ToString();
+mc_lobbyHolder.GetChildByName<BitmapBase>("mcBackground").Img = reusableStringBuilder.ToString();
 }
 
 		/// <summary>
@@ -1120,21 +1133,21 @@ mc_lobbyHolder.GetBitmapBase("mcBackground").ImageName = reusableStringBuilder.T
 		/// </summary>
 		private void SetMobaRank(ArenaRankResult obj)
 		{
-MobaRank = obj.PlayerRank;
-if(obj.PlayerRank.Equals(-1L) || obj.PlayerRank >= 10L)
+MobaRank = obj.Rank;
+if(obj.Rank.Equals(-1) || obj.Rank >= 10L)
 {
 tf_playerRank.Visible = false;
 }
 else
 {
 tf_playerRank.Visible = true;
-tf_playerRank.Text = obj.PlayerRank.ToString();
+tf_playerRank.Text = obj.Rank.ToString();
 }
 }
 
 		private async void LoadLeagueIcon(string image)
 		{
-var loadingResult = await mc_tabsHolder.GetComponent<ImageLoader>().SetImageURLAsync(image);
+var loadingResult = await mc_tabsHolder.GetChildByName<ImageLoader>("cmp_imageLoader").Load(image);
 }
 
 		/// <summary>
@@ -1144,42 +1157,42 @@ var loadingResult = await mc_tabsHolder.GetComponent<ImageLoader>().SetImageURLA
 		/// </summary>
 		private void RankingDataCallback(UILeaderboardRequestResponse obj, LeaderboardVO vo)
 		{
-if(obj == UILeaderboardRequestResponse.RankingCallback)
+if(obj.Status == UILeaderboardRequestResponse.RequestStatus.Success)
 {
 LoadRankings(vo, false);
 _isLocalPlayerListed = false;
-foreach(LeaderboardItemVO leaderboardItemVO in vo.items)
+foreach(RankVO leaderboardItemVO in vo.Ranks)
 {
-if(leaderboardItemVO.IsLocalPlayer)
+if(leaderboardItemVO.IsSelf)
 {
 _isLocalPlayerListed = true;
 break;
 }
 }
 RefreshLocalUserElement();
-if(vo != null && vo.items.Count > 0)
+if(vo != null && vo.Ranks.Count > 0)
 {
-var extraData = vo.items[0].extraDatas[0];
+var extraData = (string)vo.Ranks[0].data?.FirstOrDefault();
 var value = 0;
 var hasValue = IntegerExtension.GetEnumValue(extraData, out value);
-var mcBg = mc_statsHolder.mcMobaStatistics.mcBg;
+var mcBg = mc_statsHolder.GetElement<BitmapBase>("mcMobaStatistics.mcBg");
 if(hasValue)
 {
 var valueName = IntegerExtension.GetSimpleString(value, true, false);
 if(mcBg != null)
 {
-mcBg.ImageName = "Bks_" + valueName + "_01";
+mcBg.Img = "Bks_" + valueName + "_01";
 }
 }
 else
 {
 if(mcBg != null)
 {
-mcBg.ImageName = "Bks_default_01";
+mcBg.Img = "Bks_default_01";
 }
 }
 }
-mc_rankingsHolder.GoToAndPlay("ON");
+((MovieClip)mc_rankingsHolder).GotoAndPlay("ON");
 return;
 }
 }
@@ -1190,8 +1203,7 @@ return;
 		/// </summary>
 		void IFastAccess.SetFastValue(int token, int level, object value)
 		{
-			IFastAccess base_value;
-			GotApi<SetFastValueDelegate>(1, token * _FastTokenKey_Count + level, out base_value)(token, level, value);
+			FastAccess.SetValue(this, token, level, value, __FastAccessMap);
 		}
 	}
 }

@@ -13,17 +13,17 @@ using UserInterface.Components;
 using UserInterface.Controls.GenericAlert;
 using UserInterface.Bridges.Multiplayer;
 using UserInterface.Bridges.Multiplayer.VO;
-using UserInterface.Helpers;
 using UserInterface.Bridges.PlayerProfile.VO;
 using ChampionVO = UserInterface.Bridges.PlayerProfile.VO.ChampionVO;
-using BuffVO = Game.BuffVO;
-using RuneVO = Game.RuneVO;
 using Ixtarex.Engine.UI.Flash;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Flash.Events;
 using UserInterface.Menus.MOBA;
 using UserInterface.Menus.MOBA.Controls;
 using static Ixtarex.Engine.UI.Animation.Tween;
+using UserInterface.Managers;
+using SoundManager = Ixtarex.Engine.VoxManager;
+using ChampionRoles = Game.CharacterComponent.CharClass;
 
 /// <summary>
 /// MOBA matchmaking.
@@ -67,7 +67,7 @@ namespace UserInterface.Menus.MOBA
 
 		private BitmapBase vfx_vs;
 
-		private ITween tween_vs;
+		private TweenMax tween_vs;
 
 		private static Dictionary<FastTokenKey, int> __FastAccessMap;
 
@@ -81,35 +81,37 @@ namespace UserInterface.Menus.MOBA
 		/// </summary>
 		protected override void Init()
 		{
-_param = self_Data as MobaMatchmakingParams;
+base.Init();
+_param = Params as MobaMatchmakingParams;
 this._externalParam = _param;
 
-_mobaBridge = new MultiplayerBridge();
-CreateVar(ref _param, "mcParams_.IsReadyBtnPressed", false).Set(_param.IsReadyBtnPressed);
-CreateVar(ref remainedTime, "uint_.RemainedTime", false).Set(62L);
-mc_background = GetVarElement<BitmapBase>("mc_background");
+_mobaBridge = AttachBridge<MultiplayerBridge>();
+_param.IsReadyBtnPressed = _param.IsReadyBtnPressed;
+remainedTime = TimeSpan.FromSeconds(62L);
+mc_background = GetChildByName<BitmapBase>("mc_background");
 
-mc_timerDecoLeft = GetVarElement<BitmapBase>("mc_timerDecoLeft");
+mc_timerDecoLeft = GetChildByName<BitmapBase>("mc_timerDecoLeft");
 
-mc_timerDecoRight = GetVarElement<BitmapBase>("mc_timerDecoRight");
-tf_title = GetVarElement<TextBase>("tf_title");
+mc_timerDecoRight = GetChildByName<BitmapBase>("mc_timerDecoRight");
+tf_title = GetChildByName<TextBase>("tf_title");
 
-tf_timer = GetVarElement<TextBase>("tf_timer");
+tf_timer = GetChildByName<TextBase>("tf_timer");
 
-tf_ready = GetVarElement<TextBase>("tf_ready");
+tf_ready = GetChildByName<TextBase>("tf_ready");
 
-tf_debug = GetVarElement<TextBase>("tf_debug");
+tf_debug = GetChildByName<TextBase>("tf_debug");
 
-mc_vs = GetVarElement<Sprite>("mc_vs");
+mc_vs = GetChildByName<Sprite>("mc_vs");
 
-cmp_vfxPool = GetComponent<VFXPool>("cmp_vfxPool");
+cmp_vfxPool = GetChildByName<VFXPool>("cmp_vfxPool");
 
-vfx_burning = cmp_vfxPool.Get("vfx_burning");
+vfx_burning = cmp_vfxPool != null ? cmp_vfxPool.GetInstance() : Root.VFXPool.GetInstance("vfx_burning");
 
-vfx_vs = mc_vs.GetVarElement<BitmapBase>("mc_vfx");
+vfx_vs = mc_vs.GetChildByName<BitmapBase>("mc_vfx");
 
 // The VS tween is created paused. StartIntroAnimation restarts it and OnPop pauses it.
-CreateVar(ref tween_vs, "tween_.TweenVS", false).Set(TweenUtils.CreateTween(vfx_vs, "scaleX", 0f, 3f, 1f, "out", false, null, TweenType.Default).OnUpdate(vfx_vs.OnScaleUpdate, true).Pause());
+tween_vs = new TweenMax(vfx_vs, 1000, new { ScaleX = 3f, Ease = EaseType.QuadOut }, false, TweenMax.NO_TAG, null);
+tween_vs.Kill();
 		}
 
 		/// <summary>
@@ -117,35 +119,42 @@ CreateVar(ref tween_vs, "tween_.TweenVS", false).Set(TweenUtils.CreateTween(vfx_
 		/// </summary>
 		protected override void Destroy()
 		{
-var cmp_alertHelper = RegisterBridgeForListener<AlertHelper.Bridge.AlertHelperBridge>("cmp_alertHelper");
+var cmp_alertHelper = Root;
 if(cmp_alertHelper != null)
 {
-cmp_alertHelper.CloseMobaReady();
+cmp_alertHelper.CloseAlertPopup(false);
 }
+base.Destroy();
 }
 
 		protected override void RegisterFocusedListeners()
 		{
-var cmp_teams1 = RegisterFlashElement<FlashList>(mc_background.Team1, "cmp_Teams1");
+var cmp_teams1 = mc_background.GetChildByName<ListView>("Team1");
 if(cmp_teams1 != null)
 {
-cmp_teams1.RegisterListener(GenericList.ITEM_TOUCH_END, TeamItemTouchEndHandler);
+cmp_teams1.ItemTouchEnd -= TeamItemTouchEndHandler;
+cmp_teams1.ItemTouchEnd += TeamItemTouchEndHandler;
 }
-var cmp_teams2 = RegisterFlashElement<FlashList>(mc_background.Team2, "cmp_Teams2");
+var cmp_teams2 = mc_background.GetChildByName<ListView>("Team2");
 if(cmp_teams2 != null)
 {
-cmp_teams2.RegisterListener(GenericList.ITEM_TOUCH_END, OpponentItemTouchEndHandler);
+cmp_teams2.ItemTouchEnd -= OpponentItemTouchEndHandler;
+cmp_teams2.ItemTouchEnd += OpponentItemTouchEndHandler;
 }
-var cmp_btnReady = RegisterTouchEndEvent(mc_background.Team1.ReadyHolder, ReadyTouchEndHandler);
+var cmp_btnReady = mc_background.GetElement<ButtonBase>("Team1.ReadyHolder");
 if(cmp_btnReady != null)
 {
+cmp_btnReady.TouchEnd -= ReadyTouchEndHandler;
+cmp_btnReady.TouchEnd += ReadyTouchEndHandler;
 // The intro-complete handler is hooked up only when the ready button registered.
-RegisterHandler(tween_vs.CompleteEvent, OnIntroCompleteHandler);
+tween_vs.OnComplete = OnIntroCompleteHandler;
 }
-RegisterHandler(_mobaBridge.OnMobaMatchmackingCanceled, OnMatchmakingCanceled);
-RegisterButtonPressHandler(mc_background.mcHeader.mcTopMenu.btnClose, CloseTouchEndHandler, ApplicationConfiguration.GetValue("POPUP_BACK_TIMER", 0.3f));
+_mobaBridge.OnMobaMatchmackingCanceled -= OnMatchmakingCanceled;
+_mobaBridge.OnMobaMatchmackingCanceled += OnMatchmakingCanceled;
+mc_background.GetElement<ButtonBase>("mcHeader.mcTopMenu.btnClose").TouchEnd -= CloseTouchEndHandler;
+mc_background.GetElement<ButtonBase>("mcHeader.mcTopMenu.btnClose").TouchEnd += CloseTouchEndHandler;
 // Room info is requested after the handlers are in place.
-_mobaBridge.CallGetRoomInfo();
+_mobaBridge.GetRoomInfoRequest(OnMobaRoomInfoHandler, false);
 }
 
 		protected override void UnregisterFocusedListeners()
@@ -160,74 +169,37 @@ _mobaBridge.CallGetRoomInfo();
 		{
 // The ready state is read from the ready holder's visibility and overrides the value passed in.
 // When visible, the player is marked ready and the button is disabled at once.
-_param.IsReadyBtnPressed = mc_background.Team1.ReadyHolder.Visible;
+_param.IsReadyBtnPressed = mc_background.GetElement<ButtonBase>("Team1.ReadyHolder").Visible;
 if(_param.IsReadyBtnPressed)
 {
-tf_ready.Text = GetTextById(922L);
-mc_background.Team1.ReadyHolder.Disabled = true;
-_mobaBridge.MOBARoomReady(true);
+tf_ready.Text = LocalizationManager.GetString(922L.ToString());
+mc_background.GetElement<ButtonBase>("Team1.ReadyHolder").SetEnabled(false);
+_mobaBridge.SetLobbyReady(true);
 }
 StartIntroAnimation();
 }
 
 		protected override void OnPop(object sender, System.EventArgs e)
 		{
-tween_vs.Pause();
+tween_vs.Kill();
 }
 
 		private void StartIntroAnimation()
 		{
 if (vfx_burning != null)
 {
-vfx_burning.StartVFX();
+vfx_burning.Start();
 }
-tween_vs.Restart();
+tween_vs.Begin();
 SoundManager.PlaySound("SND_Intro");
-GameObjectProxy uICameraShaker = GameObjectProxy.GetUICameraShaker();
-if (uICameraShaker != null)
-{
-uICameraShaker.StartShake(new int[]
-			{
-				900,
-				0,
-				0,
-				1,
-				1
-			});
-		}
-		GameObjectProxy.AddTween(base.gameObject, "position", new int[]
-		{
-			0,
-			1,
-			1
-		}, null, null, 0f, 900f);
 		// Pending HUD alerts are finished before the intro plays.
-		HUDAlert.FinishAll();
+		GenericAlert.Instance?.Flush();
 	}
 
 	private void OnStartAniVSHandler(ITween tween, object param)
 	{
-		vfx_burning.StartVFX();
-		TweenUtils.ShakeSprite(mc_vs, 30030, HighEndDeviceMargin.White);
+		vfx_burning.Start();
 		SoundManager.PlaySound("SND_Intro");
-		GameObjectProxy uICameraShaker = GameObjectProxy.GetUICameraShaker();
-		if (uICameraShaker != null)
-		{
-			uICameraShaker.StartShake(new int[]
-			{
-				900,
-				0,
-				0,
-				1,
-				1
-			});
-		}
-		GameObjectProxy.AddTween(base.gameObject, "position", new int[]
-		{
-			0,
-			1,
-			1
-		}, null, null, 0f, 900f);
 	}
 
 	/// <summary>
@@ -236,7 +208,7 @@ uICameraShaker.StartShake(new int[]
 	private void OnIntroCompleteHandler(ITween tween, object param)
 	{
 		SoundManager.StopSound("SND_Intro");
-		vfx_burning.StopVFX();
+		vfx_burning.Stop();
 	}
 
 	private void Team1TouchEndHandler(object sender, TouchEventArgs touchEvent)
@@ -249,12 +221,12 @@ uICameraShaker.StartShake(new int[]
 
 	private void OnMobaRoomInfoHandler(MobaRoomVO roomVo)
 	{
-		RefreshLoadout(mc_background.Team1.TeamLoadoutList, roomVo.players.ConvertAll((PlayerVO item) => item), false);
+		RefreshLoadout(mc_background.GetElement<MobaTeamLoadoutList>("Team1.TeamLoadoutList"), roomVo.Players.ConvertAll((PlayerVO item) => item), false);
 		// Reads the player at TEAM_2_INDEX * 3, so team blocks are three slots wide. A Support
 		// there gets the generic role icon.
-		if ((ChampionRoles)roomVo.players[MultiplayerBridge.TEAM_2_INDEX * 3].roleId == ChampionRoles.Support)
+		if (roomVo.Players[MultiplayerBridge.TEAM_2_INDEX * 3].SelectedChampionVo.Type == ChampionRoles.Support)
 		{
-			this.mc_background.Team2.Bg1.mc_role.ImageName = "Avatar_Card_ICO_Small_Anyone";
+			this.mc_background.GetElement<BitmapBase>("Team2.Bg1.mc_role").Img = "Avatar_Card_ICO_Small_Anyone";
 		}
 	}
 
@@ -272,9 +244,9 @@ uICameraShaker.StartShake(new int[]
 				readyCnt += (x != null && x.PlayerState == 2) ? 1 : 0;
 			});
 			loadout.isSelectReady = readyCnt;
-			if (_mobaBridge.GameMode == GameMode._1vs1 && readyCnt == 2)
+			if (_mobaBridge.MultiplayerGameMode == GameMode._1vs1 && readyCnt == 2)
 			{
-				Navigator_Back();
+				Root.routerManager.Pop(this);
 			}
 		}
 		loadout.ShowLoadout(this._mobaBridge.CurrentGroupRoom.ListOfBuffs, this._mobaBridge.CurrentGroupRoom.ListOfRunes, players);
@@ -282,33 +254,33 @@ uICameraShaker.StartShake(new int[]
 
 	private void TeamItemTouchEndHandler(object sender, ListViewItemEventArgs e)
 	{
-		FlashList flashList = sender as FlashList;
-		PlayerVO playerVO = (flashList != null) ? (flashList.GetDataForIndex(e.Position) as PlayerVO) : null;
+		ListView flashList = sender as ListView;
+		PlayerVO playerVO = (flashList != null) ? ((flashList.GetItemAt(e.ItemIndex) as ListViewItem)?.Data as PlayerVO) : null;
 		if (playerVO == null)
 		{
 			return;
 		}
 		if (playerVO.PlayerState != 0 && playerVO.PlayerState != 3)
 		{
-			string[] array = new string[playerVO.SelectedRunesIds.Length + playerVO.SelectedChampion.runePageIds.Length];
-			playerVO.SelectedRunesIds.CopyTo(array, 0);
-			playerVO.SelectedChampion.runePageIds.CopyTo(array, playerVO.SelectedRunesIds.Length);
-			BuffBadge cmp_buffBadge = RegisterFlashElement(this.mc_background.Team1.Bg1.BuffBadge, "cmp_buffBadge");
-			RunesPopup cmp_runesPopup = RegisterFlashElement<RunesPopup>(mc_popUps.mc_runesPopup, "cmp_runesPopup");
+			string[] array = new string[playerVO.MOBALoadout.Perks.Length + playerVO.MOBALoadout.Spells.Length];
+			playerVO.MOBALoadout.Perks.CopyTo(array, 0);
+			playerVO.MOBALoadout.Spells.CopyTo(array, playerVO.MOBALoadout.Perks.Length);
+			BuffBadge cmp_buffBadge = this.mc_background.GetElement<BuffBadge>("Team1.Bg1.BuffBadge");
+			RunesPopup cmp_runesPopup = mc_popUps.GetChildByName<RunesPopup>("mc_runesPopup");
 			cmp_runesPopup.InventorySource = InventorySource.External;
 			cmp_buffBadge.badgeIds = playerVO.SelectedBadgesIDs;
 			cmp_runesPopup.RuneIds = array;
-			cmp_runesPopup.Champion = playerVO.SelectedChampion;
+			cmp_runesPopup.Champion = playerVO.SelectedChampionVo;
 			cmp_runesPopup.Visible = true;
-			mc_popUps.mc_runesPopup.GoToAndPlay("START");
+			mc_popUps.GetChildByName<RunesPopup>("mc_runesPopup").GotoAndPlay("START");
 			return;
 		}
 		if (playerVO.PlayerState == 0 || playerVO.PlayerState == 3)
 		{
 			// The team list is wrapped with a slot count of 3 before the send slot opens.
-			List<PlayerVO> myTeam = this._mobaBridge.CurrentGroupRoom.GetMyTeam(e.Position);
+			List<PlayerVO> myTeam = this._mobaBridge.CurrentGroupRoom.GetMyTeam(e.ItemIndex);
 			MobaGroupListProvider mobaGroupListProvider = new MobaGroupListProvider(myTeam, 3);
-			this.OpenSendSlot(mobaGroupListProvider, e.Position);
+			this.OpenSendSlot(mobaGroupListProvider, e.ItemIndex);
 		}
 	}
 
@@ -318,20 +290,20 @@ uICameraShaker.StartShake(new int[]
 	/// </summary>
 	private void OpponentItemTouchEndHandler(object sender, ListViewItemEventArgs e)
 	{
-		FlashList flashList = sender as FlashList;
-		PlayerVO playerVO = (flashList != null) ? (flashList.dataProvider.Get(e.Position) as PlayerVO) : null;
+		ListView flashList = sender as ListView;
+		PlayerVO playerVO = (flashList != null) ? ((flashList.GetItemAt(e.ItemIndex) as ListViewItem)?.Data as PlayerVO) : null;
 		if (playerVO == null)
 		{
 			return;
 		}
 		if (playerVO.PlayerState == 0 || playerVO.PlayerState == 3)
 		{
-			List<PlayerVO> players = this._mobaBridge.CurrentGroupRoom.players;
+			List<PlayerVO> players = this._mobaBridge.CurrentGroupRoom.Players;
 			MobaGroupListProvider mobaGroupListProvider = new MobaGroupListProvider(players, 3);
-			UserInterface.Utilities.Debug.Log(string.Concat(new object[]
+			Ixtarex.Log.Debug(string.Concat(new object[]
 			{
 				"OpenSendlot SearchIndex:",
-				e.Position,
+				e.ItemIndex,
 				" , RealIndex:",
 				players.IndexOf(playerVO)
 			}));
@@ -340,17 +312,17 @@ uICameraShaker.StartShake(new int[]
 		}
 		if (playerVO.PlayerState != 0 && playerVO.PlayerState != 3)
 		{
-			string[] array = new string[playerVO.SelectedRunesIds.Length + playerVO.SelectedChampion.runePageIds.Length];
-			playerVO.SelectedRunesIds.CopyTo(array, 0);
-			playerVO.SelectedChampion.runePageIds.CopyTo(array, playerVO.SelectedRunesIds.Length);
-			BuffBadge cmp_buffBadge = RegisterFlashElement(this.mc_background.Team2.Bg1.BuffBadge, "cmp_buffBadge");
-			RunesPopup cmp_runesPopup = RegisterFlashElement<RunesPopup>(mc_popUps.mc_runesPopup, "cmp_runesPopup");
+			string[] array = new string[playerVO.MOBALoadout.Perks.Length + playerVO.MOBALoadout.Spells.Length];
+			playerVO.MOBALoadout.Perks.CopyTo(array, 0);
+			playerVO.MOBALoadout.Spells.CopyTo(array, playerVO.MOBALoadout.Perks.Length);
+			BuffBadge cmp_buffBadge = this.mc_background.GetElement<BuffBadge>("Team2.Bg1.BuffBadge");
+			RunesPopup cmp_runesPopup = mc_popUps.GetChildByName<RunesPopup>("mc_runesPopup");
 			cmp_runesPopup.InventorySource = InventorySource.External;
 			cmp_buffBadge.badgeIds = playerVO.SelectedBadgesIDs;
 			cmp_runesPopup.RuneIds = array;
-			cmp_runesPopup.Champion = playerVO.SelectedChampion;
+			cmp_runesPopup.Champion = playerVO.SelectedChampionVo;
 			cmp_runesPopup.Visible = true;
-			mc_popUps.mc_runesPopup.GoToAndPlay("START");
+			mc_popUps.GetChildByName<RunesPopup>("mc_runesPopup").GotoAndPlay("START");
 			return;
 		}
 	}
@@ -361,22 +333,22 @@ uICameraShaker.StartShake(new int[]
 	private void ReadyTouchEndHandler(object sender, TouchEventArgs touchEvent)
 	{
 		PlayerVO player = _mobaBridge.CurrentGroupRoom.GetPlayer(_mobaBridge.CurrentGroupRoom.Place);
-		if (player.OwnSelectedBadges == null || player.OwnSelectedBadges.Count < 4)
+		if (player.SelectedBadgesIDs == null || player.SelectedBadgesIDs.Count < 4)
 		{
-			LocalizedAlert.Show("WARN_BADGES_SET_NOT_ENOUGH", null, null, true, null);
+			Root.GlobalEventDispatcher.DispatchOnGenericAlertShow(new PopUpArgs { MessageStrID = "WARN_BADGES_SET_NOT_ENOUGH", ShowConfirmButton = true });
 		}
 		else
 		{
-			tf_ready.Text = this.GetTextById(922uL);
-			this.mc_background.Team1.ReadyHolder.Disabled = true;
-			this._mobaBridge.MOBARoomReady(true);
+			tf_ready.Text = LocalizationManager.GetString(922uL.ToString());
+			this.mc_background.GetElement<ButtonBase>("Team1.ReadyHolder").SetEnabled(false);
+			this._mobaBridge.SetLobbyReady(true);
 		}
 	}
 
 	private void CloseTouchEndHandler(object sender, TouchEventArgs touchEvent)
 	{
-		UserInterface.Utilities.Debug.Log("close button");
-		LocalizedAlert.Show("TXT_LEAVE_MOBA_QUEUE", OnMatchQueueConfirmHandler, null, true);
+		Ixtarex.Log.Debug("close button");
+		Root.GlobalEventDispatcher.DispatchOnGenericAlertShow(new PopUpArgs { MessageStrID = "TXT_LEAVE_MOBA_QUEUE", ShowConfirmButton = true, ShowCancelButton = true, Callback = OnMatchQueueConfirmHandler });
 	}
 
 	/// <summary>
@@ -384,15 +356,15 @@ uICameraShaker.StartShake(new int[]
 	/// </summary>
 	private void OnMatchQueueConfirmHandler(object sender, PopUpAnswer args)
 	{
-		if ((UIAlertButton)args.ID == UIAlertButton.Ok)
+		if (args.Action == PopUpAnswer.PopUpAction.Confirm)
 		{
-			this._mobaBridge.CancelMobaMatchmacking();		
-			Navigator_Back();
+			this._mobaBridge.CancelQueueRequest();		
+			Root.routerManager.Pop(this);
 		}
 	}
 	private void OnCancelQueueHandler()
 	{
-		Get<Action>("GotoMatchmackingAction")();
+		GotoAndPlay("GotoMatchmackingAction");
 		StartMatchmakingAgain();
 	}
 
@@ -401,9 +373,9 @@ uICameraShaker.StartShake(new int[]
 	/// </summary>
 	private void OnMatchmakingCanceled(object response)
 	{
-		if (this == UIScreen.FocusedScreen)
+		if (IsFocused)
 		{
-			UIScreen.GoBackTo("UI_MfMap");
+			Root.routerManager.RouteHomeMobile();
 		}
 	}
 
@@ -415,8 +387,7 @@ uICameraShaker.StartShake(new int[]
 		this.CloseTouchEndHandler(null, null);
 	}
 		void IFastAccess.SetFastValue(int token, int level, object value) {
-			IFastAccess base_value;
-			GotApi<SetFastValueDelegate>(1, token * _FastTokenKey_Count + level, out base_value)(token, level, value);
+			FastAccess.SetValue(this, token, level, value, __FastAccessMap);
 		}
 	}
 }

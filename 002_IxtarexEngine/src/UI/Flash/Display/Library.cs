@@ -93,9 +93,9 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// </summary>
         internal static DisplayObject AddBlankMember(DisplayObjectContainer container, Type type, string name)
         {
-            if (type.IsAbstract || type.GetConstructor(Type.EmptyTypes) == null)
+            if (type.IsAbstract || ArgumentFree(type) == null)
                 return null;
-            var member = (DisplayObject)Activator.CreateInstance(type);
+            var member = Make(type);
             member.ClassType = new ClassType(type);
             member.Name = name;
             FillSlots(member);

@@ -111,8 +111,13 @@ namespace UserInterface.Bridges.Leaderboard.VO
 
         public int Level
         {
+            get
+            {
+                return _level;
+            }
             set
             {
+                _level = value;
             }
         }
 
@@ -172,8 +177,13 @@ namespace UserInterface.Bridges.Leaderboard.VO
 
         public bool IsSelf
         {
+            get
+            {
+                return _isSelf;
+            }
             set
             {
+                _isSelf = value;
             }
         }
 

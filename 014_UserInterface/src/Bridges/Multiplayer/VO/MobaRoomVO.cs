@@ -52,6 +52,10 @@ namespace UserInterface.Bridges.Multiplayer.VO
 
         public int Capacity
         {
+            get
+            {
+                return _capacity;
+            }
             set
             {
                 _capacity = value;
@@ -115,6 +119,63 @@ namespace UserInterface.Bridges.Multiplayer.VO
                 // Overrides the computed value until Players is set again.
                 _isFull = value;
             }
+        }
+
+        /// <summary>
+        /// The buffs (spells) and runes (perks) the room's players take into the match, by id, as their
+        /// MOBA loadouts hold them.
+        /// </summary>
+        public List<string> ListOfBuffs
+        {
+            get { return _players == null ? new List<string>() : _players.SelectMany(p => p.MOBALoadout.Spells).ToList(); }
+        }
+
+        public List<string> ListOfRunes
+        {
+            get { return _players == null ? new List<string>() : _players.SelectMany(p => p.MOBALoadout.Perks).ToList(); }
+        }
+
+        /// <summary>
+        /// A player was kicked from the room.
+        /// </summary>
+        public event Action<PlayerVO> OnPlayerKicked;
+
+        /// <summary>
+        /// The local player's place among the room's players (-1 when not among them).
+        /// </summary>
+        public int Place
+        {
+            get
+            {
+                string me = PlayerProfileComponent.Instance?.FedId.FormattedCredential;
+                return _players == null ? -1 : _players.FindIndex(p => p.FedId == me);
+            }
+        }
+
+        /// <summary>
+        /// The player at that place; null for an empty place.
+        /// </summary>
+        public PlayerVO GetPlayer(int place)
+        {
+            return _players != null && place >= 0 && place < _players.Count ? _players[place] : null;
+        }
+
+        /// <summary>
+        /// The players of the team of the player at that place (the same side's prefix).
+        /// </summary>
+        public List<PlayerVO> GetMyTeam(int place)
+        {
+            PlayerVO player = GetPlayer(place);
+            return _players == null || player == null ? new List<PlayerVO>() : _players.FindAll(p => p.Prefix == player.Prefix);
+        }
+
+        /// <summary>
+        /// The player leaves the room, kicked.
+        /// </summary>
+        public void KickPlayer(PlayerVO player)
+        {
+            if (_players != null && _players.Remove(player))
+                OnPlayerKicked?.Invoke(player);
         }
 
         /// <summary>

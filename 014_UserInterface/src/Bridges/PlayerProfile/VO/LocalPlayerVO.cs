@@ -10,12 +10,16 @@ namespace UserInterface.Bridges.PlayerProfile.VO
     }
 
     /// <summary>
-    /// The local player's guild, as the game-mode screens check it.
+    /// The local player's guild, as the game-mode screens check it, the player's name and its MOBA arena
+    /// score and league.
     /// </summary>
     public class LocalPlayerVO
     {
         public GuildMemberStatusEnum GuildMemberStatus { get; set; }
         public Ixtarex.OnlinePlatform.Clan Guild { get; set; }
+        public string Name { get; set; }
+        public int MobaArenaScore { get; set; }
+        public int MobaArenaLeagueIndex { get; set; }
     }
 
     /// <summary>

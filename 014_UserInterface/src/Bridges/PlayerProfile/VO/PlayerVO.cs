@@ -85,6 +85,16 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         public string               Gender                  { get { return _gender; } set { Set("gender", ref _gender, value); } }
 
         /// <summary>
+        /// The player's state in the room: 0 an empty place (no player), 1 in the room, 2 ready.
+        /// </summary>
+        public int                  PlayerState             { get { return string.IsNullOrEmpty(_fedId) ? 0 : (_isLobbyReady || _isReadyLobby ? 2 : 1); } }
+
+        /// <summary>
+        /// The badges the player took into the match, by id.
+        /// </summary>
+        public List<string>         SelectedBadgesIDs       { get; set; } = new List<string>();
+
+        /// <summary>
         /// One VO a player of the room's data, each value read under the key its property sends
         /// (fedId, playerName, level, prefix, ..., selectedChampion with its heroID and ID, team, MOBALoadout, gender);
         /// a missing key leaves the property unset.
@@ -110,6 +120,7 @@ namespace UserInterface.Bridges.PlayerProfile.VO
                 if (data["MOBALoadout"] is JObject loadout)
                     player.MOBALoadout = new MobaLoadoutVO { Id = (string)loadout["id"], Perks = loadout["perks"]?.ToObject<string[]>() ?? new string[0], Spells = loadout["spells"]?.ToObject<string[]>() ?? new string[0] };
                 if (data["gender"] != null) player.Gender = (string)data["gender"];
+                if (data["badges"] is JArray badges) player.SelectedBadgesIDs = badges.ToObject<List<string>>();
                 if (data["team"] is JArray team)
                     player.Team = new PlayerProfileComponent.Loadout { TeamIds = team.ToObject<List<int>>() };
                 players.Add(player);

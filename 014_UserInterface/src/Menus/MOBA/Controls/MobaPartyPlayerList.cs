@@ -24,7 +24,32 @@ namespace UserInterface.Menus.MOBA.Controls
         /// <summary>
         /// Players number.
         /// </summary>
-        public int ItemCount { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+        public int ItemCount { [MethodImpl(MethodImplOptions.NoInlining)] set { ((ListView)this).ItemCount = value; } }
+
+        /// <summary>
+        /// The party's players as the list shows them, and the buffs and runes they take into the match.
+        /// </summary>
+        public System.Collections.Generic.List<PlayerVO> Players { get; private set; } = new System.Collections.Generic.List<PlayerVO>();
+
+        public System.Collections.Generic.List<string> Buffs { get; private set; } = new System.Collections.Generic.List<string>();
+
+        public System.Collections.Generic.List<string> Runes { get; private set; } = new System.Collections.Generic.List<string>();
+
+        /// <summary>
+        /// Shows the party's players: a portrait of each one's champion, in their order (none without
+        /// players); the buffs and runes they take are kept beside them.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void ShowLoadout(System.Collections.Generic.List<string> buffs, System.Collections.Generic.List<string> runes, System.Collections.Generic.List<PlayerVO> players)
+        {
+            Players = players ?? new System.Collections.Generic.List<PlayerVO>();
+            Buffs = buffs ?? new System.Collections.Generic.List<string>();
+            Runes = runes ?? new System.Collections.Generic.List<string>();
+            Champions = Players.ConvertAll(player => player.SelectedChampionVo);
+            ItemCount = Players.Count;
+            for (int i = 0; i < Players.Count; i++)
+                (GetItemAt(i) as UserInterface.Controls.ChampionPortraitItem.ChampionPortraitItem)?.ChampionVO = Players[i].SelectedChampionVo;
+        }
 
         #region constructor
         /// <summary>
@@ -33,6 +58,8 @@ namespace UserInterface.Menus.MOBA.Controls
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void InitMembers()
         {
+            // The party's places are the team list's: its champions' portraits.
+            base.InitMembers();
         }
 
         /// <summary>

@@ -76,6 +76,16 @@ namespace UserInterface.Menus.MOBA.Controls
         }
 
         /// <summary>
+        /// The player's arena score against its league's: the pivot shows it, and shows each score the
+        /// caller's score callback then hands on.
+        /// </summary>
+        public void Init(int leagueScore, int arenaScore, ref Action<int> onScore)
+        {
+            tf_pivot.Text = arenaScore + "/" + leagueScore;
+            onScore += score => tf_pivot.Text = score + "/" + leagueScore;
+        }
+
+        /// <summary>
         /// Splits MOBA achievements into the weekly list and a single daily. If several daily ones
         /// exist, the last one wins. The continue keeps a weekly one from also being taken as
         /// daily.

@@ -91,6 +91,36 @@ namespace UserInterface.Menus.MOBA.Controls
         }
 
         /// <summary>
+        /// How many of the team's players are ready.
+        /// </summary>
+        public int isSelectReady { get; set; }
+
+        /// <summary>
+        /// The team's players as the list shows them, and the buffs and runes they take into the match.
+        /// </summary>
+        public List<PlayerVO> Players { get; private set; } = new List<PlayerVO>();
+
+        public List<string> Buffs { get; private set; } = new List<string>();
+
+        public List<string> Runes { get; private set; } = new List<string>();
+
+        /// <summary>
+        /// Shows the team's players: a portrait of each one's champion, in their order; the buffs and runes
+        /// they take are kept beside them.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void ShowLoadout(List<string> buffs, List<string> runes, List<PlayerVO> players)
+        {
+            Players = players ?? new List<PlayerVO>();
+            Buffs = buffs ?? new List<string>();
+            Runes = runes ?? new List<string>();
+            Champions = Players.ConvertAll(player => player.SelectedChampionVo);
+            ((ListView)this).ItemCount = Players.Count;
+            for (int i = 0; i < Players.Count; i++)
+                (GetItemAt(i) as ChampionPortraitItem)?.ChampionVO = Players[i].SelectedChampionVo;
+        }
+
+        /// <summary>
         /// Explicit interface implementation, so it is reachable only through an IFastAccess
         /// reference.
         /// </summary>
