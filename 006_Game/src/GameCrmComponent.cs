@@ -127,6 +127,51 @@ namespace Game
 
 		public class NewsfeedRequestResponse : UserInterfaceRequestResponse
 		{
+			/// <summary>
+			/// The big image the response is about.
+			/// </summary>
+			public string Image_Big;
+		}
+
+		/// <summary>
+		/// The news of the CRM's news feed as the game shows them, each with its asset as its image.
+		/// </summary>
+		public List<GameNewsFeedItem> NewsFeedItems
+		{
+			get
+			{
+				List<NewsFeedItem> news = CrmConfig?.NewsFeed?.Items;
+				return news == null ? new List<GameNewsFeedItem>() : news.ConvertAll(item => new GameNewsFeedItem(item) { Image = item.AssetName ?? string.Empty });
+			}
+		}
+
+		/// <summary>
+		/// Heard when the big image of a news item asked for with ForceNewsFeedImageDownload is there.
+		/// </summary>
+		public Action<NewsfeedRequestResponse> OnNewsFeedFullImageCompleted;
+
+		/// <summary>
+		/// Whether the image of every news item is on the device.
+		/// </summary>
+		public bool HasAllNewsFeedImages()
+		{
+			return NewsFeedItems.TrueForAll(item => GetNewsFeedImagePath(item.Image).Length != 0);
+		}
+
+		/// <summary>
+		/// Where the news image of that name is on the device; empty when it is not there.
+		/// </summary>
+		public string GetNewsFeedImagePath(string image)
+		{
+			return (string.IsNullOrEmpty(image) ? null : GameApplication.FindDataFile(image)) ?? string.Empty;
+		}
+
+		/// <summary>
+		/// Asks for the news image now; OnNewsFeedFullImageCompleted hears when it is there.
+		/// </summary>
+		public void ForceNewsFeedImageDownload(string image)
+		{
+			GetNewsFeedImagePath(image, OnNewsFeedFullImageCompleted);
 		}
 
 		#region Fast Access

@@ -75,6 +75,8 @@ namespace UserInterface
             }
             BridgesByType[typeof(Bridges.Quest.QuestBridge)] = new Bridges.Quest.QuestBridge();
             BridgesByType[typeof(Bridges.AsyncPVP.AsyncPVPBridge)] = new Bridges.AsyncPVP.AsyncPVPBridge();
+            BridgesByType[typeof(Bridges.LiveOps.LiveOpsBridge)] = new Bridges.LiveOps.LiveOpsBridge();
+            BridgesByType[typeof(Bridges.ChinaSpecifics.ChinaSpecificsBridge)] = new Bridges.ChinaSpecifics.ChinaSpecificsBridge();
         }
 
         /// <summary>

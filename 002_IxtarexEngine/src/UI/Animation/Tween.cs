@@ -121,6 +121,18 @@ namespace Ixtarex.Engine.UI.Animation
         }
 
         /// <summary>
+        /// A tween that starts at once: the target's alpha goes from one value to another over the
+        /// duration along the easing, then complete runs with the tween and the param.
+        /// </summary>
+        public static Tween Play(Ixtarex.Engine.UI.Flash.Display.DisplayObject target, float from, float to, System.TimeSpan duration, EaseDelegate ease, System.Action<Tween, object> complete, object param)
+        {
+            target.Alpha = from;
+            Tween tween = new Tween(target, (float)duration.TotalSeconds, new Ixtarex.Engine.UI.Animation.TweenProperties(new { Alpha = to }, 0, ease), param);
+            tween.Complete += sender => complete?.Invoke(tween, param);
+            return tween;
+        }
+
+        /// <summary>
         /// The tween ends (without completing) when that token is cancelled (its owner dies).
         /// </summary>
         public Ixtarex.Engine.UI.Animation.TweenCancellationToken CancelOnDeath

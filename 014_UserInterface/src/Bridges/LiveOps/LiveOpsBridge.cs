@@ -15,6 +15,27 @@ namespace UserInterface.Bridges.LiveOps
     {
         public const string EXIT_LABEL = "exit:";
 
+        /// <summary>
+        /// The bridge the UI root registered for this type.
+        /// </summary>
+        public static LiveOpsBridge Instance { get { return UserInterface.Managers.RootManager.Instance?.BridgesByType.GetValueOrDefault(typeof(LiveOpsBridge)) as LiveOpsBridge; } }
+
+        /// <summary>
+        /// The dungeon event and the announcement the live operations run now; null when none.
+        /// </summary>
+        public UserInterface.Bridges.LiveOps.VO.DungeonEventVO CurrentDungeonEvent { get; set; }
+
+        public UserInterface.Bridges.LiveOps.VO.EventVO CurrentAnnouncement { get; set; }
+
+        /// <summary>
+        /// The player's bingo event that runs now (its state in the profile); null when none does.
+        /// </summary>
+        public PlayerProfileComponent.BingoEventDataState GetBingoEvent()
+        {
+            DateTime now = GameApplication.Instance.ServerTime;
+            return PlayerProfileComponent.Instance?.BingoEventStates?.Find(state => !state.Expired && now >= state.StartDate && now <= state.EndDate);
+        }
+
         private PopUpsComponent _popupsComponent;
 
         private GameAdsComponent _adsComponent;

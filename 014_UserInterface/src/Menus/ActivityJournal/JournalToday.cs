@@ -4,6 +4,8 @@ using UserInterface.Utilities;
 using UserInterface.Bridges.LiveOps;
 using UserInterface.Bridges.LiveOps.VO;
 using UserInterface.Bridges.PlayerProfile;
+using UserInterface.Bridges.ChinaSpecifics;
+using UserInterface.Managers;
 using UserInterface.Menus.ActivityJournal.Controls;
 
 using Ixtarex.Engine.UI.Animation;
@@ -18,8 +20,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Game;
-using GfxConfiguration = Game.GfxConfigurationManager;
-using Localization = Ixtarex.Utility.Localization;
+using Tweeners = Ixtarex.Engine.UI.Animation.Easing;
 using Ixtarex.Aspects;
 using UserInterface.Controls.CommonButtons;
 using static Ixtarex.Engine.UI.Animation.Tween;
@@ -80,7 +81,7 @@ namespace UserInterface.Menus.ActivityJournal
 
         private UserInterface.Bridges.ChinaSpecifics.ChinaSpecificsBridge NoticeBridge
         {
-            get { return BridgeManager.ChinaSpecificsBridge; }
+            get { return ChinaSpecificsBridge.Instance; }
         }
 
 		private Ixtarex.Engine.UI.Flash.Display.Sprite mc_inputBlocker;
@@ -227,7 +228,7 @@ namespace UserInterface.Menus.ActivityJournal
 
         private PlayerProfileBridge ProfileBridge
         {
-            get{ return BridgeManager.PlayerProfileBridge; }
+            get{ return PlayerProfileBridge.Instance; }
         }
 
 		#region [ MenuBase ]
@@ -236,17 +237,8 @@ namespace UserInterface.Menus.ActivityJournal
 		{
             // The dungeon and announcement are read once here, before base.Init, so later changes
             // in LiveOpsBridge are not picked up.
-            CurrentDungeon = BridgeManager.LiveOpsBridge.CurrentDungeonEvent;
-            CurrentAnnouncement = BridgeManager.LiveOpsBridge.CurrentAnnouncement;
-            // This is an assignment, not an added handler, so it replaces any earlier VIP callback
-            // on the profile bridge. A VIP level change queues the VIP_UPDATE pop-up instead of
-            // showing it at once.
-            ProfileBridge.OnVIPUpdated = (vipLevel) => 
-            {
-                VIPUpdateItem dataSource = new VIPUpdateItem();
-                dataSource.VIPLevel = vipLevel;
-                PopUpsQueueManager.QueueMenu( PopUps.VIP_UPDATE, dataSource );
-            };
+            CurrentDungeon = LiveOpsBridge.Instance.CurrentDungeonEvent;
+            CurrentAnnouncement = LiveOpsBridge.Instance.CurrentAnnouncement;
 
 			base.Init();
 		}
@@ -257,54 +249,54 @@ namespace UserInterface.Menus.ActivityJournal
 
 			// Reused for every lookup below. Each assignment overwrites the previous one, so a
 			// missing button cannot inherit another button's control.
-			IClickableControl control;
+			InteractiveObject control;
 			
 			// Close button
-			GameSimpleButton closeBtn = mc_inputBlocker.GetChildByName("mc_closeBtn") as GameSimpleButton;
-			control = (closeBtn != null) ? closeBtn.ClickableControl : null;
+			SimpleButton closeBtn = mc_inputBlocker.GetChildByName("mc_closeBtn") as SimpleButton;
+			control = (closeBtn != null) ? closeBtn : null;
 			if (control != null)
-				control.OnClicked += CloseTouchEndHandler;
+				control.TouchEnd += CloseTouchEndHandler;
 			
 			// Left button
-			FourPointInteractiveZone hitZoneLeft = mc_currencyEventHolder.GetChildByName("mc_leftHitZone") as FourPointInteractiveZone;
-			control = (hitZoneLeft != null) ? hitZoneLeft.ClickableControl : null;
+			Sprite hitZoneLeft = mc_currencyEventHolder.GetChildByName("mc_leftHitZone") as Sprite;
+			control = (hitZoneLeft != null) ? hitZoneLeft : null;
 			if (control != null)
-				control.OnClicked += EventLeftHitZoneTouchEndHandler;
+				control.TouchEnd += EventLeftHitZoneTouchEndHandler;
 			
 			// Middle button
 			if (mc_eventMiddleHitZone != null)
 				mc_eventMiddleHitZone.TouchEnd += EventMiddleHitZoneTouchEndHandler;
 			
 			// Right button
-			FourPointInteractiveZone hitZoneRight = mc_currencyEventHolder.GetChildByName("mc_rightHitZone") as FourPointInteractiveZone;
-			control = (hitZoneRight != null) ? hitZoneRight.ClickableControl : null;
+			Sprite hitZoneRight = mc_currencyEventHolder.GetChildByName("mc_rightHitZone") as Sprite;
+			control = (hitZoneRight != null) ? hitZoneRight : null;
 			if (control != null)
-				control.OnClicked += EventRightHitZoneTouchEndHandler;
+				control.TouchEnd += EventRightHitZoneTouchEndHandler;
 
 			// More button
 			SimpleButton moreBtn = mc_event.GetChildByName("mc_btn") as SimpleButton;
-			control = (moreBtn != null) ? moreBtn.ClickableControl : null;
+			control = (moreBtn != null) ? moreBtn : null;
 			if (control != null)
-				control.OnClicked += EventMoreTouchEndHandler;
+				control.TouchEnd += EventMoreTouchEndHandler;
 			
 			// Back button
 			SimpleButton backBtn = mc_inputBlocker.GetChildByName("mc_backBtn") as SimpleButton;
-			control = (backBtn != null) ? backBtn.ClickableControl : null;
+			control = (backBtn != null) ? backBtn : null;
 			if (control != null)
-				control.OnClicked += EventBackTouchEndHandler;
+				control.TouchEnd += EventBackTouchEndHandler;
 			
 			// Go button
 			SimpleButton goButton = mc_inputBlocker.GetChildByName("mc_goBtn") as SimpleButton;
-			control = (goButton != null) ? goButton.ClickableControl : null;
+			control = (goButton != null) ? goButton : null;
 			if (control != null)
-				control.OnClicked += EventGoTouchEndHandler;
+				control.TouchEnd += EventGoTouchEndHandler;
 
 			// Scrolled
 			ScrollPane scrollPane = mc_inputBlocker.GetChildByName("mc_scrollPane") as ScrollPane;
 			// This is an assignment, not an added handler, so it replaces any scroll callback set
 			// before.
 			if (scrollPane != null)
-				scrollPane.OnScrollCallback = ScrollPaneScrollHandler;
+				scrollPane.Change = ScrollPaneScrollHandler;
 			
 			// Dungeon
 			if (mc_dungeonLocked != null)
@@ -346,29 +338,15 @@ namespace UserInterface.Menus.ActivityJournal
 
             // When the full news-feed images finish, the background items are rebuilt through
             // LoadEventsBackground.
-            CRM.OnNewsFeedFullImageCompleted = this.OnNewsFeedFullImageHandler;
-
-			JournalToday menu = sender as JournalToday;
-			bool animated = (e.MenuNavEventType == MenuNavigationEvent.Overlay);
-			bool slideLeft = (e.MenuNavEventType == MenuNavigationEvent.SlideLeft);
-			bool slideRight = (e.MenuNavEventType == MenuNavigationEvent.SlideRight);
-			// A non-overlay push caches the pop-up queue and blocks asset loading. OnPop undoes
-			// both under the same condition, so the two checks must stay in step.
-			if (!animated)
-			{
-				PopUpsQueueManager.CacheQueueState();
-				menu.BlockAssetLoading();
-			}
+            ((GameCrmComponent)CRMComponent.Instance).OnNewsFeedFullImageCompleted = this.OnNewsFeedFullImageHandler;
 
 			// Init tab phase order
 			_tabPhaseKVs = new List<KeyValuePair<TabPhase, object>>();
-            // The calendar tab shows when there is a login bonus event or a bingo event. The
-            // news-feed tab needs at least one item with a big image and a VIP at or below the
-            // player's level. For example, items with VIP 0 and VIP 3 at player level 2: only the
-            // first counts.
-            bool showBingo = BridgeManager.LiveOpsBridge.GetBingoEvent() != null;
-            bool showCalendar = BridgeManager.LoginBonusBridge.HaveEvent() || showBingo;
-            bool showCurrency = CRM.NewsFeedItems.FindAll(x => x.Image_Big.Length > 0 && x.VIP <= ProfileBridge.VIPLevel).Count > 0;
+            // The calendar tab shows when there is a login bonus event (a daily login calendar) or
+            // a bingo event. The news-feed tab needs at least one item with a big image.
+            bool showBingo = LiveOpsBridge.Instance.GetBingoEvent() != null;
+            bool showCalendar = (ProfileBridge.Calendars != null && ProfileBridge.Calendars.Count > 0) || showBingo;
+            bool showCurrency = ((GameCrmComponent)CRMComponent.Instance).NewsFeedItems.FindAll(x => x.Image.Length > 0).Count > 0;
             bool showNotice = NoticeBridge.HaveNotice && NoticeBridge.IsNoticeOpen;
 
 			mc_todayHolder.Visible = false;
@@ -378,9 +356,7 @@ namespace UserInterface.Menus.ActivityJournal
             if(showNotice && mc_noticeBoard == null)
             {
                 mc_noticeBoard = new NoticeBoard();
-                mc_noticeBoard.AnimationRootSprite = this.Root;
-                mc_noticeBoard.SetDynamicSymbolId = true;
-                mc_noticeBoard.Init();
+                mc_noticeBoard.Init(Root);
 
                 mc_inputBlocker.AddChild(mc_noticeBoard);
             }
@@ -390,16 +366,15 @@ namespace UserInterface.Menus.ActivityJournal
                 mc_noticeBoard.Visible = showNotice;
             }
 
-			_tabPhaseKVs.KV(TabPhase.NewsFeed, showCurrency);
-			_tabPhaseKVs.KV(TabPhase.BingoEvent, showBingo);
-			_tabPhaseKVs.KV(TabPhase.Calendar, showCalendar);
+			_tabPhaseKVs.Add(new KeyValuePair<TabPhase, object>(TabPhase.NewsFeed, showCurrency));
+			_tabPhaseKVs.Add(new KeyValuePair<TabPhase, object>(TabPhase.BingoEvent, showBingo));
+			_tabPhaseKVs.Add(new KeyValuePair<TabPhase, object>(TabPhase.Calendar, showCalendar));
 			// The CurrencyEvent entry is always false here.
-			_tabPhaseKVs.KV(TabPhase.CurrencyEvent, false);
-			_tabPhaseKVs.KV(TabPhase.NoticeBoard, showNotice);
+			_tabPhaseKVs.Add(new KeyValuePair<TabPhase, object>(TabPhase.CurrencyEvent, false));
+			_tabPhaseKVs.Add(new KeyValuePair<TabPhase, object>(TabPhase.NoticeBoard, showNotice));
 
             // Local Notification
-            LocalNotificationManager.ScheduleAllNotifications();
-                
+            PlayerProfileComponent.Instance.GetComponent<GameNativeNotificationComponent>()?.ScheduleNotifications(PlayerProfileComponent.Instance);
 
             // hide all by default
             mc_currencyEventHolder.Visible = false;
@@ -428,7 +403,7 @@ namespace UserInterface.Menus.ActivityJournal
                 else
                 {
                     // This shouln't happen
-                    Logger.LogError(Logger.Module.UI, "There is no Events to show for this user'");
+                    Ixtarex.Log.Error("There is no Events to show for this user'", "UI");
                     mc_currencyEventHolder.Visible = false;
                 }
             }
@@ -442,7 +417,7 @@ namespace UserInterface.Menus.ActivityJournal
                 else
                 {
                     // This shouln't happen
-                    Logger.LogError(Logger.Module.UI, "There is no Events to show for this user'");
+                    Ixtarex.Log.Error("There is no Events to show for this user'", "UI");
                     mc_bingoEventHolder.Visible = false;
                 }
             }
@@ -455,7 +430,7 @@ namespace UserInterface.Menus.ActivityJournal
                 else
                 {
                     // This shouln't happen
-                    Logger.LogError(Logger.Module.UI, "There is no Calendar for this user'");
+                    Ixtarex.Log.Error("There is no Calendar for this user'", "UI");
                     mc_calendarHolder.Visible = false;
                 }
             }else if(_param.TabPhase == TabPhase.NoticeBoard){
@@ -466,74 +441,12 @@ namespace UserInterface.Menus.ActivityJournal
                     mc_noticeBoard.Visible = true;
                 }
             }
-
-			if (animated)
-			{
-				
-				if (slideLeft)
-				{
-					Animator.FrameStartEvent += (PropertyAnimBase animBase ) => 
-					{
-						Matrix matrix = new Matrix( 1, 0, 0, 1, GfxConfiguration.DisplayWidth, 0 );
-						this.Root.Transform.Matrix = matrix;
-					};
-				}
-				else if (slideRight)
-				{
-					Animator.FrameStartEvent += (PropertyAnimBase animBase ) => 
-					{
-						Matrix matrix = new Matrix( 1, 0, 0, 1, -GfxConfiguration.DisplayWidth, 0 );
-						this.Root.Transform.Matrix = matrix;
-					};
-				}
-			}
 		}
 
 		protected override void OnPop(object sender, EventArgs e)
 		{
 			base.OnPop(sender, e);
 
-			JournalToday menu = sender as JournalToday;
-			if (menu == null)
-				return;
-			MenuEventArgs menuEvent = e as MenuEventArgs;
-			bool animated = (menuEvent != null && menuEvent.MenuNavEventType == MenuNavigationEvent.Overlay);
-			bool slideLeft = (menuEvent != null && menuEvent.MenuNavEventType == MenuNavigationEvent.SlideLeft);
-			bool slideRight = (menuEvent != null && menuEvent.MenuNavEventType == MenuNavigationEvent.SlideRight);
-			// Mirror of OnPush. The queue is flushed first, so restoring the cached state starts
-			// from an empty queue. Then asset loading is unblocked.
-			if (!animated)
-			{
-				PopUpsQueueManager.FlushQueue(); // clean PopUpsQueueManager
-				PopUpsQueueManager.RestoreQueueState(); // cache system state
-				menu.UnblockAssetLoading();
-			}
-			if (slideLeft)
-			{
-				Animator.FrameStartEvent += (PropertyAnimBase animBase ) => 
-				{
-					// Jumps the animation to 0.75 s (250 ms × 3 / 1000), resets Root to the
-					// identity matrix, then pauses. The menu rests at its normal position.
-					const double timeMs = 250.0;
-					Animator.IncarnateTo( timeMs * 3.0 / 1000.0 );
-				
-					Matrix matrix = new Matrix( 1, 0, 0, 1, 0, 0 );
-					this.Root.Transform.Matrix = matrix;
-					Animator.Pause();
-				};
-			}
-			else if (slideRight)
-			{
-				Animator.FrameStartEvent += (PropertyAnimBase animBase ) => 
-				{
-					const double timeMs = 250.0;
-					Animator.IncarnateTo( timeMs * 3.0 / 1000.0 );
-				
-					Matrix matrix = new Matrix( 1, 0, 0, 1, 0, 0 );
-					this.Root.Transform.Matrix = matrix;
-					Animator.Pause();
-				};
-			}
 		}
 
 		protected override void OnFocusIn(object sender, EventArgs e)
@@ -581,7 +494,7 @@ namespace UserInterface.Menus.ActivityJournal
 
 		private void CloseTouchEndHandler(object sender, TouchEventArgs touchEvent)
 		{
-			PopUpManager.GenericCloseMenu();
+			Close();
 		}
 
 		private void EventLeftHitZoneTouchEndHandler(object sender, TouchEventArgs touchEvent)
@@ -605,22 +518,19 @@ namespace UserInterface.Menus.ActivityJournal
 		}
 
 		/// <summary>
-		/// Both displays flush pending pop-ups. Short closes the menu at once, while Full plays
-		/// "Today_close" instead of closing.
+		/// Short closes the menu at once, while Full plays "Today_close" instead of closing.
 		/// </summary>
 		private void EventBackTouchEndHandler(object sender, TouchEventArgs touchEvent)
 		{
             if(CurrentTabDisplay == TabDisplay.Short)
 			{
 				mc_todayHolder.Visible = false;
-				PopUpsQueueManager.FlushQueue();
-				PopUpManager.GenericCloseMenu();
+				Close();
 			}
 			else if(CurrentTabDisplay == TabDisplay.Full)
 			{
 				mc_todayHolder.Visible = false;
-				PopUpsQueueManager.FlushQueue();
-				Animator.BeginPlay("Today_close", 1, 1);
+				GotoAndPlay("Today_close");
 			}
 		}
 		
@@ -693,9 +603,8 @@ namespace UserInterface.Menus.ActivityJournal
 
 		private void LoadEventsBackground()
 		{
-            // Without an item within the player's VIP level, the background items keep whatever
-            // state they had.
-            GameCrmComponent.GameNewsFeedItem gameNewsFeedItem = CRM.NewsFeedItems.FirstOrDefault(item => item.VIP <= ProfileBridge.VIPLevel);
+            // Without an item, the background items keep whatever state they had.
+            GameCrmComponent.GameNewsFeedItem gameNewsFeedItem = ((GameCrmComponent)CRMComponent.Instance).NewsFeedItems.FirstOrDefault();
             if(gameNewsFeedItem == null){
                 return;
             }
@@ -709,7 +618,7 @@ namespace UserInterface.Menus.ActivityJournal
                 item.Visible = false;
 
                 // Disable all input
-                item.GetChildByName("itemInputBlocker").Touchable = false;
+                item.GetChildByName<InteractiveObject>("itemInputBlocker").IsTouchable = false;
 
                 // MUST RESET AND DECLARE ON ITEM PREPARATION
                 item.ImageKey = null;
@@ -717,12 +626,12 @@ namespace UserInterface.Menus.ActivityJournal
 				item.IsDownloadableImage = false;
 
                 // data is not yet loaded, wait untill data is loaded to load data
-                if(!CRM.HasAllNewsFeedImages()){
+                if(!((GameCrmComponent)CRMComponent.Instance).HasAllNewsFeedImages()){
                     continue;
                 }
 
-                // Only image with item same level of vip level
-                if(gameNewsFeedItem.VIP <= ProfileBridge.VIPLevel && visibleItem == null){
+                // Only the first item's image
+                if(visibleItem == null){
                     item.CRMEventItem = gameNewsFeedItem;
                     visibleItem = item;
                 }
@@ -732,7 +641,7 @@ namespace UserInterface.Menus.ActivityJournal
 			if(visibleItem != null)
 			{
 				visibleItem.Visible = true;
-				visibleItem.GetChildByName("itemInputBlocker").Touchable = true;
+				visibleItem.GetChildByName<InteractiveObject>("itemInputBlocker").IsTouchable = true;
 			}
 		}
 
@@ -752,12 +661,12 @@ namespace UserInterface.Menus.ActivityJournal
         private void InitEventCycle()
         {
             // 1 event
-            if(CRM.NewsFeedItems.Count < 2)
+            if(((GameCrmComponent)CRMComponent.Instance).NewsFeedItems.Count < 2)
             {
-                mc_event.GetChildByName("btnBtn").Disabled = true;
+                mc_event.GetChildByName<InteractiveObject>("btnBtn").MouseEnabled = false;
                 mc_event.GetChildByName("mc_separator").Visible = false;
                 mc_event.GetChildByName("mc_shadow").Visible = false;
-                mc_eventFull.GetChildByName("btnBtn").Disabled = true;
+                mc_eventFull.GetChildByName<InteractiveObject>("btnBtn").MouseEnabled = false;
                 mc_eventFull.GetChildByName("mc_separator").Visible = false;
                 mc_eventFull.GetChildByName("mc_shadow").Visible = false;
             }
@@ -785,16 +694,16 @@ namespace UserInterface.Menus.ActivityJournal
             if (diffBitmap == null)
                 return;
 
-			Logger.LogInfo(Logger.Module.UI, "-------\nDungeonnnnn test:",_currentDungeon.Name, _currentDungeon.Difficulty);
+			Ixtarex.Log.Info("-------\nDungeonnnnn test: {0} {1}", _currentDungeon.Name, _currentDungeon.Difficulty);
 			
             // Difficulty is used directly as the frame index. _currentDungeon must be non-null; it
             // comes from LiveOpsBridge at Init.
-            diffBitmap.SetFrameIdx(_currentDungeon.Difficulty);
+            diffBitmap.GotoAndStop(_currentDungeon.Difficulty);
 
             SimpleButton button = mc_dungeonLocked.GetChildByName("btnBtn") as SimpleButton;
-            IClickableControl control = (button != null) ? button.ClickableControl : null;
+            InteractiveObject control = (button != null) ? button : null;
 			if (control != null)
-				control.Disabled = (_currentDungeon.IsItFlag == false ? true : false);
+				control.MouseEnabled = !(_currentDungeon.IsItFlag == false ? true : false);
         }
 
 		private void OnChangeNoticeBoadData(object sender, EventArgs e)
@@ -806,7 +715,7 @@ namespace UserInterface.Menus.ActivityJournal
         {
 			
 			if (mc_noticeBoard != null)
-				mc_noticeBoard.SetData(null);
+				mc_noticeBoard.RefreshData();
         }
 		
 		public void PlayClaimAnimations(int tabIndex = 0)
@@ -857,29 +766,26 @@ namespace UserInterface.Menus.ActivityJournal
         /// </summary>
         public GameCrmComponent.GameNewsFeedItem CRMEventItem
         {
-            // value must be non-null. An item with no big image shows frame 0 and a VIP badge at
-            // frame value.VIP, and gets no image key.
-            internal set
+            // value must be non-null. An item with no big image shows frame 0 and gets no image key.
+            set
             {
-                if(value.Image_Big.Length <= 0)
+                if(value.Image.Length <= 0)
                 {
                     var backgroundBitmap = this.GetChildByName("mc_image1") as BitmapBase;
-					GameBitmapBase vip    = this.GetChildByName("mc_vip") as GameBitmapBase;
 
-					backgroundBitmap.SetFrameIdx(0);
-					vip.SetFrameIdx(value.VIP);
+					backgroundBitmap.GotoAndStop(0);
                     return;
                 }
 
                 string path;
 
                 // create image key
-                IsDownloadableImage = (GfxConfiguration.HasHighRes() && value.Image_Big.Length > 0);
+                IsDownloadableImage = (value.Image.Length > 0);
 
-                path = GfxConfiguration.ComposeFilePath("Textures", String.Format("newsfeed_{0}", value.Key));
-                // For example, with Key 42 the path is composed from "Textures" and "newsfeed_42",
-                // with a .png extension. Without high-res the key is "image_blank".
-                ImageKey = IsDownloadableImage ? Path.ChangeExtension(path, "png") : "image_blank";
+                path = System.IO.Path.Combine("Textures", String.Format("newsfeed_{0}", value.Id));
+                // For example, with Id 42 the path is composed from "Textures" and "newsfeed_42",
+                // with a .png extension. Without a big image the key is "image_blank".
+                ImageKey = IsDownloadableImage ? System.IO.Path.ChangeExtension(path, "png") : "image_blank";
             }
         }
         
@@ -895,14 +801,14 @@ namespace UserInterface.Menus.ActivityJournal
 		
 		private void OnDownloadComplete(GameCrmComponent.NewsfeedRequestResponse response){
 
-			string localImagePath = CRM.GetNewsFeedImagePath(response.Image_Big);
+			string localImagePath = ((GameCrmComponent)CRMComponent.Instance).GetNewsFeedImagePath(response.Image_Big);
 			// An empty path means no local copy, but the throbber still fades out and the blocker
 			// is hidden.
 			if (localImagePath.Length != 0)
 			{
                 BitmapBase backgroundBitmap = this.GetChildByName("mc_image1") as BitmapBase;
 
-                backgroundBitmap.SetStaticTexturePath(localImagePath);
+                backgroundBitmap.LoadBitmap(localImagePath);
             }
 
             // Fades the throbber from 1 to 0 over 0.2 s. Blocker is hidden only when the tween
@@ -927,8 +833,8 @@ namespace UserInterface.Menus.ActivityJournal
         /// <param name="param"></param>
         private void RetryDownloading(object param)
         {
-            // Retries with the item's current ImageKey and the CRM component from CrmBridge.
-            DownloadImage(BridgeManager.CrmBridge.gameCrmComponent, ImageKey);
+            // Retries with the item's current ImageKey and the game's CRM component.
+            DownloadImage((GameCrmComponent)CRMComponent.Instance, ImageKey);
         }
 
         /// <summary>
@@ -941,12 +847,12 @@ namespace UserInterface.Menus.ActivityJournal
 			if (IsDownloading == true || IsDownloadableImage == false || image == null)
 				return;
 
-			string localImagePath = CRM.GetNewsFeedImagePath(image);
+			string localImagePath = ((GameCrmComponent)CRMComponent.Instance).GetNewsFeedImagePath(image);
             if (localImagePath.Length != 0)
 			{
                 BitmapBase backgroundBitmap = this.GetChildByName("mc_image1") as BitmapBase;
 
-                backgroundBitmap.SetStaticTexturePath(localImagePath);
+                backgroundBitmap.LoadBitmap(localImagePath);
 				return;
 			}
 
@@ -960,14 +866,13 @@ namespace UserInterface.Menus.ActivityJournal
                        Tweeners.Cubic.EaseIn,
                        null,
                        null);
-			// An exception is logged and not rethrown. A retry is scheduled after 3 s through a
-			// coroutine.
+			// An exception is logged and not rethrown. A retry is scheduled after 3 s.
 			try {
                 crmComponent.ForceNewsFeedImageDownload(image);
 			} catch ( System.Exception ex ) {
-                Logger.LogError(Logger.Module.UI, ex.ToString());
+                Ixtarex.Log.Error(ex.ToString(), "UI");
                 // Try again
-                CoroutineManager.Start(CoroutineHelper.Play(3.0f, RetryDownloading));
+                RootManager.Instance.AddCallback(RetryDownloading, 3000);
             }
         }
     }

@@ -70,6 +70,16 @@ namespace UserInterface.Bridges.LiveOps.VO
             }
         }
 
+        /// <summary>
+        /// The dungeon's name, its difficulty (the frame its badge shows) and whether it can be
+        /// entered now.
+        /// </summary>
+        public string Name { get; set; }
+
+        public int Difficulty { get; set; }
+
+        public bool IsItFlag { get; set; }
+
         public DungeonEventVO(ScenarioVO vo)
         {
         }
