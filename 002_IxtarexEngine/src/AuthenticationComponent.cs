@@ -497,12 +497,14 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
-        /// The player logs in as the game starts.
+        /// The player logs in as the game starts; a world played again keeps the session it has open
+        /// (its components hold it).
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnStart()
         {
-            _Connect();
+            if (session == null)
+                _Connect();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -50,5 +50,23 @@ namespace Ixtarex.Engine.Tests
                 fixture.Services.Banned.Remove(player);
             }
         }
+
+        /// <summary>
+        /// A world played again keeps the session its login has open: the components that took it
+        /// (the game's messaging) go on reaching the services with it.
+        /// </summary>
+        [Fact]
+        public void AWorldPlayedAgainKeepsTheSessionItsLoginHasOpen()
+        {
+            var session = Online.Session(fixture);
+            fixture.World.PlayMode = PlayMode.Stop;
+            fixture.RunFrames(1);
+            fixture.World.PlayMode = PlayMode.Play;
+            // A second login would have replaced it by then.
+            var end = DateTime.UtcNow.AddSeconds(2);
+            Online.Until(fixture, () => DateTime.UtcNow > end || fixture.World.Authentication.Session != session);
+
+            Assert.Same(session, fixture.World.Authentication.Session);
+        }
     }
 }
