@@ -17,6 +17,11 @@ namespace Ixtarex.OnlinePlatform {
     /// </summary>
     public class AlertListener : IDisposable {
         private EventHandler<Alert> alertReceived;
+        /// <summary>
+        /// The alerts read while no one listened (the stream may bring the queued ones before its
+        /// starter subscribes); the first handler gets them.
+        /// </summary>
+        private readonly List<Alert> unheard = new List<Alert>();
         private Session session;
         private CancellationTokenSource cancellationSource = new CancellationTokenSource();
         private Task listenTask;
@@ -33,7 +38,15 @@ namespace Ixtarex.OnlinePlatform {
         /// </summary>
         public event EventHandler<Alert> AlertReceived {
             add {
-                alertReceived += value;
+                List<Alert> earlier;
+                lock(unheard) {
+                    alertReceived += value;
+                    earlier = new List<Alert>(unheard);
+                    unheard.Clear();
+                }
+                foreach(var alert in earlier) {
+                    value(this, alert);
+                }
             }
             remove {
                 alertReceived -= value;
@@ -145,9 +158,16 @@ namespace Ixtarex.OnlinePlatform {
         /// </summary>
         /// <param name="alert">Alert that was received.</param>
         protected virtual void OnAlertReceived(Alert alert) {
-            // Null alerts are dropped instead of raised.
-            if(alertReceived != null && alert != null) {
-                alertReceived(this, alert);
+            // Null alerts are dropped instead of raised; one read before any handler is kept for the first.
+            EventHandler<Alert> handler;
+            lock(unheard) {
+                handler = alertReceived;
+                if(handler == null && alert != null) {
+                    unheard.Add(alert);
+                }
+            }
+            if(handler != null && alert != null) {
+                handler(this, alert);
             }
         }
 

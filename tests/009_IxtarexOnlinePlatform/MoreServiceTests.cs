@@ -57,6 +57,24 @@ namespace Tests.OnlinePlatform
             Assert.Throws<InvalidOperationException>(() => listener.StartListening());
         }
 
+        /// <summary>
+        /// An alert the stream brings before the listener has a handler (its starter subscribes once it
+        /// is handed the started listener, as the alerts component does) reaches the first handler.
+        /// </summary>
+        [Fact]
+        public async Task AnAlertReadBeforeTheListenerIsHeardReachesItsFirstHandler()
+        {
+            services.Server.Alerts.Add(new JObject { { "type", "invitation" }, { "room", "r2" } });
+            var listener = new AlertListener(services.OpenSession());
+            listener.StartListening(new[] { AlertType.Invitation });
+            await Task.Delay(500);
+
+            var received = new TaskCompletionSource<Alert>();
+            listener.AlertReceived += (sender, alert) => received.TrySetResult(alert);
+            Assert.Equal(AlertType.Invitation, (await received.Task.WaitAsync(TimeSpan.FromSeconds(10))).Type);
+            listener.StopListening();
+        }
+
         [Fact]
         public async Task ProfanityFiltersTheWordsItWasGiven()
         {
