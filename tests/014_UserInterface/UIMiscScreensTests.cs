@@ -152,8 +152,8 @@ namespace UserInterface.Tests
                 container.AddChild(popUp);
                 root.PopUpStack.RegisterMenuType(typeof(RedeemCodePopUp), container);
                 var validate = popUp.GetChildByName<Sprite>("mc_content").GetChildByName<SpriteButton>("mc_validateTouch");
-                // The code typed before the pop-up shows (the stand-in's device types none).
-                popUp.GetChildByName<TextBase>("tf_input").Text = "GIFT2024";
+                // The code typed before the pop-up shows (the stand-in's device types none); one no other test redeems.
+                popUp.GetChildByName<TextBase>("tf_input").Text = "GIFT2026";
 
                 for (int i = 1; i <= 2; i++)
                 {
