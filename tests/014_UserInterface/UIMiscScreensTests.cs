@@ -152,7 +152,7 @@ namespace UserInterface.Tests
                 container.AddChild(popUp);
                 root.PopUpStack.RegisterMenuType(typeof(RedeemCodePopUp), container);
                 var validate = popUp.GetChildByName<Sprite>("mc_content").GetChildByName<SpriteButton>("mc_validateTouch");
-                // The code typed before the pop-up shows (the stand-in's device types none).
+                // The code typed before the pop-up shows (the stand-in's device types none); one no other test redeems.
                 popUp.GetChildByName<TextBase>("tf_input").Text = "GIFT2026";
 
                 for (int i = 1; i <= 2; i++)
