@@ -957,7 +957,6 @@ namespace Game
         /// <summary>
         /// The profile's counts renewed on a period (the daily totals of the capped event currencies).
         /// </summary>
-        [SyncReliable]
         public List<ProfileSequence> SequenceList { get; set; } = new List<ProfileSequence>();
 
         /// <summary>
