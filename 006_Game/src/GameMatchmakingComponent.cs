@@ -191,6 +191,18 @@ namespace Game
         public MultiplayerLobbyState PreviousLobbyState { get; private set; }
 
         /// <summary>
+        /// The lobby goes into the countdown before its game starts: true when it may (it does not count
+        /// down nor load the game yet).
+        /// </summary>
+        public bool CheckCountdown()
+        {
+            if (currentLobbyState == MultiplayerLobbyState.StartGameCountdown || currentLobbyState == MultiplayerLobbyState.StartGameLoading)
+                return false;
+            CurrentLobbyState = MultiplayerLobbyState.StartGameCountdown;
+            return true;
+        }
+
+        /// <summary>
         /// The world's matchmaking component, from its creation to its destruction, or null.
         /// </summary>
         public static GameMatchmakingComponent Instance { get; private set; }

@@ -226,9 +226,12 @@ namespace Game
 			set { mobaData = value; }
 		}
 
+		/// <summary>
+		/// Whether the MOBA plays the hero: the game's MOBA stat tables hold its column.
+		/// </summary>
 		public bool MOBACompatible
 		{
-			get;
+			get { return Name != null && GameDatabase.Instance?.MOBAStatTables?.ContainsKey(Name) == true; }
 		}
 
 		public List<HeroStrength> Strengths

@@ -126,6 +126,64 @@ namespace UserInterface.Tests
         }
 
         /// <summary>
+        /// The automatch the MOBA chosen starts opens the champion selection: it offers the MOBA champions
+        /// the player owns (the won Knight and Archer), a tap on one picks it for the player's room,
+        /// and once the selection's time (the client configuration's) runs out the host's final
+        /// countdown shows.
+        /// </summary>
+        [Fact]
+        public void TheChampionSelectionOffersTheOwnedMobaChampionsTakesThePickAndShowsTheCountdown()
+        {
+            var matchmaking = GameJoin.Game(fixture).GetComponent<GameMatchmakingComponent>();
+            string shippedType = matchmaking.ServerType;
+            matchmaking.ServerType = "moba-" + Guid.NewGuid().ToString("N");
+            Online.Session(fixture);
+            WinAMobaMatch();
+            var profile = PlayerProfileComponent.Instance;
+            var rewards = GameApplication.Instance.GameDefinition.GetComponent<RewardCore>(true);
+            rewards.SetHeroReward("Knight");
+            HeroDef knight = profile.Heroes.Last();
+            rewards.SetHeroReward("Archer");
+            HeroDef archer = profile.Heroes.Last();
+            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                fixture.RunFrames(2);
+                QuestBridge.Instance.MissionRedirection(new QuestVO { Action = QuestActionType.Pvp_battle }, false);
+                fixture.RunFrames(2);
+                var panel = (Sprite)((Sprite)RootManager.Instance.MenuStack.Top.GetChildByName("mc_contentHolder")).GetChildByName("mc_selectionPanel");
+                Touches.TapPlaced(fixture, ((Sprite)panel.GetChildByName("mc_moba")).GetChildByName("directionBtn"), 53, 90.0);
+                fixture.RunFrames(2);
+
+                var selection = Assert.IsType<MobaChampionSelection>(RootManager.Instance.MenuStack.Top);
+                // The MOBA plays the Knight and the Archer (the MOBA's champion tables), not the servant.
+                Assert.Equal(profile.Heroes.Where(hero => hero.HeroID == "Knight" || hero.HeroID == "Archer").Select(hero => hero.UniqueID), selection.Champions.Select(vo => vo.UniqueID));
+                Assert.Contains(selection.Champions, vo => vo.UniqueID == archer.UniqueID);
+
+                var list = (Ixtarex.Engine.UI.Controls.ListView)selection.GetChildByName("mc_heroSelectionList");
+                int archerAt = selection.Champions.FindIndex(vo => vo.UniqueID == archer.UniqueID);
+                Touches.TapPlaced(fixture, list.GetItemAt(archerAt), 54, 91.0);
+                Assert.Equal(archer.UniqueID, MultiplayerBridge.Instance.CurrentPlayer.SelectedChampionVo.UniqueID);
+                Assert.True(((UserInterface.Controls.ChampionPortraitItem.ChampionPortraitItem)list.GetItemAt(archerAt)).IsSelected);
+
+                var countdown = (UserInterface.Components.TextBase)selection.GetChildByName("tf_countdown");
+                Assert.Null(countdown.Text);
+                Online.Until(fixture, () => countdown.Text != null);
+                Assert.Equal("10", countdown.Text);
+                Assert.True(selection.GetChildByName("mc_countdownHolder").Visible);
+            }
+            finally
+            {
+                profile.Heroes.Remove(knight);
+                profile.Heroes.Remove(archer);
+                ResetMobaRewards();
+                matchmaking.ServerType = shippedType;
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
         /// A friend's invitation, received on the menu, becomes the procedure's request with the friend's invite and
         /// is queued on the multiplayer bridge; once the player accepted it (the room joined), the bridge takes
         /// it from the queue and, the friend's room being ready, retains the answer's request for the champion

@@ -58,7 +58,7 @@ namespace UserInterface.Bridges
                     root.routerManager.Route("UserInterface.Menus.MOBA.MobaLobby", new object[] { 0, null }, true);
                     break;
                 case RequestType.RequestType_ChampSelectionSingle:
-                    root.routerManager.Route("UserInterface.Menus.MOBA.MobaChampionSelection", null, true);
+                    root.routerManager.Route("UserInterface.Menus.MOBA.MobaChampionSelection", new Menus.MOBA.MobaChampionSelectionParams { Mode = Multiplayer.MultiplayerBridge.Instance.MultiplayerGameMode }, true);
                     break;
             }
         }

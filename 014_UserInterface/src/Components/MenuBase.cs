@@ -700,6 +700,14 @@ namespace UserInterface.Components
         }
 
         /// <summary>
+        /// The home key leaves for the home screen: every menu above it leaves.
+        /// </summary>
+        public virtual void OnHomeKeyPress()
+        {
+            RootManager.Instance.routerManager.RouteHomeMobile();
+        }
+
+        /// <summary>
         /// Shows the pop-up over this menu, as a child of it.
         /// </summary>
         public void ShowPopUp(PopUp popUp)

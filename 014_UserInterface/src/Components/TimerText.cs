@@ -35,7 +35,7 @@ namespace UserInterface.Components
         /// </summary>
         private bool _useAbbr;
         private string _delimiter;
-        private bool _isPaused;
+        private bool _isPaused = true;
         private float _timeModifier;
         private string _prefix;
         /// <summary>
@@ -141,6 +141,7 @@ namespace UserInterface.Components
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				_stopsAtZero = value;
 			}
         }
 
@@ -224,6 +225,22 @@ namespace UserInterface.Components
         */
         public override void Advance(ref TimeSpan dt)
         {
+            if (_isPaused)
+                return;
+            double before = UsableTime;
+            UsableTime -= dt.TotalSeconds;
+            if (System.Math.Floor(before) != System.Math.Floor(UsableTime))
+                SecondsElapsedCallback?.Invoke(this);
+            if (UsableTime <= 0 && _stopsAtZero)
+            {
+                UsableTime = 0;
+                _isPaused = true;
+                UpdateContent();
+                TimerComplete?.Invoke(this, null);
+                OnFinishCallback?.Invoke(this);
+                return;
+            }
+            UpdateContent();
         }
 
         /// Custom override for setting who needs advancement
@@ -237,6 +254,7 @@ namespace UserInterface.Components
         */
         protected override void UpdateNeedsAdvance()
         {
+            NeedsAdvance = true;
         }
 
         /// A template method that takes care of refreshing the text referenced by the \ref Textfield property.
@@ -267,22 +285,53 @@ namespace UserInterface.Components
         */
         public void StartTimer()
         {
+            _isPaused = false;
         }
 
         /// A public method to explicitly stop the timer.
         public void StopTimer()
         {
+            _isPaused = true;
+            UsableTime = 0;
         }
 
         /// A public method to explicitly pause the timer.
         public void PauseTimer()
         {
+            _isPaused = true;
         }
 
         /// A public method to explicitly resume the timer if it was paused.
         public void ResumeTimer()
         {
+            _isPaused = false;
         }
+
+        /// <summary>
+        /// Whether the timer's end goes before the screen's other timers' (the screen's time limit).
+        /// </summary>
+        public bool HasPriority { get; set; }
+
+        /// <summary>
+        /// When the timed period began.
+        /// </summary>
+        public DateTime StartDate { get; set; }
+
+        /// <summary>
+        /// When the timed period ends: the timer counts down the time left to it from now.
+        /// </summary>
+        public DateTime EndDate
+        {
+            get { return _endDateTime; }
+            set
+            {
+                _endDateTime = value;
+                UsableTime = (value - DateTime.UtcNow).TotalSeconds;
+                StartTimer();
+            }
+        }
+
+        private DateTime _endDateTime;
 
         /// <summary>
         /// Explicit IFastAccess implementation; it can be called only through an interface

@@ -16,6 +16,14 @@ namespace UserInterface.Bridges.Animation
     /// </summary>
     public class AnimationBridge : Bridge
     {
+        /// <summary>
+        /// The animation bridge the UI root registered (null until it has one).
+        /// </summary>
+        public static AnimationBridge Instance
+        {
+            get { return UserInterface.Managers.RootManager.Instance?.BridgesByType.GetValueOrDefault(typeof(AnimationBridge)) as AnimationBridge; }
+        }
+
         private string RoomName
         {
             set { m_roomName = value; }

@@ -557,6 +557,11 @@ namespace UserInterface.Bridges.Multiplayer
         public void DisplayWaitingForReadyScreen(bool disableReadyBtn = false)
         {
             SetupNavigationView(false);
+            // The room's champion selection runs from now for the client configuration's time: the
+            // lobby selects its characters.
+            _gameMatchComponent.CurrentLobbyState = MatchmakingCommunications.MultiplayerLobbyState.CharacterSelection;
+            currentRoom.StartDateTime = DateTime.UtcNow;
+            currentRoom.EndDateTime = currentRoom.StartDateTime.AddSeconds(Root.Config.GetInt("MOBA_CHAMPION_SELECTION_SEC", 30));
             ProcedureManager.OnRequest(ProcedureManager.RequestType.RequestType_ChampSelectionSingle);
             // once per game disable cancel matchmaking
             SetIntermediateCanvasCancelButtonActive(_gameMatchComponent.EnableMatchmakingBlocker);

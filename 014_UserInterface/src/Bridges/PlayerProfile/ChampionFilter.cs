@@ -15,6 +15,11 @@ namespace UserInterface.Bridges.PlayerProfile
 		/// </summary>
 		public static readonly ChampionFilter ID_DESC = new ChampionFilter { SortDescending = true };
 
+		/// <summary>
+		/// No filter: every champion, as it comes.
+		/// </summary>
+		public static readonly ChampionFilter NONE = new ChampionFilter();
+
 		private int _starMin;
 		private int _starMax;
 		private int _levelMin;

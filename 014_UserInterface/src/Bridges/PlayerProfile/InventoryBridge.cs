@@ -133,6 +133,44 @@ namespace UserInterface.Bridges.PlayerProfile
         }
 
         /// <summary>
+        /// The champions the profile owns that the MOBA plays.
+        /// </summary>
+        public List<ChampionVO> GetMobaChampions()
+        {
+            return GetChampions().FindAll(vo => vo.Data != null && vo.Data.MOBACompatible);
+        }
+
+        /// <summary>
+        /// The MOBA champion the player picked (SelectedChampionID); null when none of them.
+        /// </summary>
+        public ChampionVO GetMobaSelectedChampion()
+        {
+            return GetMobaChampions().Find(vo => vo.UniqueID == SelectedChampionID);
+        }
+
+        /// <summary>
+        /// The player picks the MOBA champion of that unique id (empty or no number: none).
+        /// </summary>
+        public void SelectMOBAChampion(string uniqueID)
+        {
+            int id;
+            SelectedChampionID = int.TryParse(uniqueID, out id) ? id : 0;
+        }
+
+        /// <summary>
+        /// The weapon slot (from 1) each champion, by unique id, takes into its match.
+        /// </summary>
+        public Dictionary<int, int> ChampionWeaponSlots { get; } = new Dictionary<int, int>();
+
+        /// <summary>
+        /// The champion takes the weapon of that slot (from 1) into its match.
+        /// </summary>
+        public void SelectChampionWeapon(int uniqueID, int slot)
+        {
+            ChampionWeaponSlots[uniqueID] = slot;
+        }
+
+        /// <summary>
         /// The champion the player last picked (SelectedChampionID); null when the profile doesn't own it.
         /// </summary>
         public ChampionVO GetLastUsedChampion()

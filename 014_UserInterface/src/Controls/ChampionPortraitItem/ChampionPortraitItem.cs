@@ -59,10 +59,16 @@ namespace UserInterface.Controls.ChampionPortraitItem
         }
         public bool IsLocked
         {
+            get
+            {
+                return _isLocked;
+            }
             set
             {
+                _isLocked = value;
             }
         }
+        private bool _isLocked;
         public bool IsLending
         {
             set
@@ -83,10 +89,16 @@ namespace UserInterface.Controls.ChampionPortraitItem
         }
         public bool IsSelected
         {
+            get
+            {
+                return _isSelected;
+            }
             set
             {
+                _isSelected = value;
             }
         }
+        private bool _isSelected;
         /// <summary>
         /// The tile's place in a selection (1 for the first), shown on its badge: 0 for a team's
         /// leader, -1 when it is not selected.

@@ -14,11 +14,9 @@ using UserInterface.Bridges.Multiplayer;
 using UserInterface.Bridges.Multiplayer.VO;
 using UserInterface.Bridges.PlayerProfile;
 using UserInterface.Bridges.PlayerProfile.VO;
-using UserInterface.Clients.Analytics;
-using UserInterface.Clients.Localization;
 using UserInterface.Components;
-using UserInterface.Controls.Animation;
 using UserInterface.Controls.CommonMisc;
+using UserInterface.Controls.ChampionPortraitItem;
 using UserInterface.Controls.GenericAlert;
 using UserInterface.Menus.Coop.Controls;
 using UserInterface.Menus.MOBA.Controls;
@@ -26,6 +24,10 @@ using UserInterface.Utilities;
 using Ixtarex.OnlinePlatform;
 using static Ixtarex.Engine.UI.Animation.Tween;
 using PlayerVO = UserInterface.Bridges.PlayerProfile.VO.PlayerVO;
+using UserInterface.Managers;
+using UserInterface.Bridges.Sound;
+using LocalizationClient = UserInterface.Managers.LocalizationManager;
+using MobaChampionVO = UserInterface.Bridges.PlayerProfile.VO.ChampionVO;
 
 namespace UserInterface.Menus.MOBA
 {
@@ -33,7 +35,7 @@ namespace UserInterface.Menus.MOBA
     /// Champion-pick menu for MOBA and CO_OP lobbies. It holds an unflagged roster in _champions
     /// and rebuilds flagged copies into Champions whenever selections change.
     /// </summary>
-    public class MobaChampionSelection  : MenuBase
+    public partial class MobaChampionSelection  : MenuBase
     {
         #region IDs_DEFINITION
         private const int IDX_FRIENDS = 0;
@@ -151,6 +153,7 @@ namespace UserInterface.Menus.MOBA
         {
             // The bridges are cached here because OnPush and every handler use these fields
             // without looking the singletons up again.
+            base.Init();
             _inventoryBridge = InventoryBridge.Instance;
             _animationBridge = AnimationBridge.Instance;
             _multiplayerBridge = MultiplayerBridge.Instance;
@@ -162,13 +165,9 @@ namespace UserInterface.Menus.MOBA
         protected override void Destroy()
         {
 
-            // Destroy removes the routes that OnPush added for GroupLobby and GroupRoom.
-            _soundEffectsClient.StopMusicIntro();
+            _soundEffectsClient?.StopMusic(MUSIC_INTRO);
 
-            RemoveRouting(RoutingKeys.GroupLobby);
-            RemoveRouting(RoutingKeys.GroupRoom);
-
-            
+            base.Destroy();
         }
 
         /// <summary>
@@ -179,14 +178,11 @@ namespace UserInterface.Menus.MOBA
             try
             {
                 base.RegisterFocusedListeners();
-                // The handler key string must match the one removed in UnregisterFocusedListeners,
-                // or the handlers stay registered.
-                MenuController.Instance.SetBackButtonHandler("MobaChampionSelection", base.OnBackKeyPress);
-                MenuController.Instance.SetHomeButtonHandler("MobaChampionSelection", base.OnHomeKeyPress);
+                RegisterListsHandlers();
             }
             catch (Exception e)
             {
-                Debug.LogException(e);
+                Ixtarex.Log.Error(e);
             }
         }
 
@@ -195,12 +191,11 @@ namespace UserInterface.Menus.MOBA
             try
             {
                 base.UnregisterFocusedListeners();
-                MenuController.Instance.RemoveBackButtonHandler("MobaChampionSelection");
-                MenuController.Instance.RemoveHomeButtonHandler("MobaChampionSelection");
+                UnregisterListsHandlers();
             }
             catch (Exception e)
             {
-                Debug.LogException(e);
+                Ixtarex.Log.Error(e);
             }
         }
 
@@ -214,42 +209,29 @@ namespace UserInterface.Menus.MOBA
         protected override void OnPush(object sender, MenuEventArgs e)
         {
             // If the params are of the wrong type, the method returns before any component lookup,
-            // so the component fields stay unset. C# has no octal literals, so 002201 is passed as
-            // 2201.
-            if (!(e.newMenuParams is MobaChampionSelectionParams))
+            // so the component fields stay unset.
+            if (!(e.Param is MobaChampionSelectionParams))
             {
-                if (GameAnalyticsWrapper.IsStarted)
-                {
-                    GameAnalyticsWrapper.LogGameAnalytics(002201);
-                }
                 return;
             }
-            MatchMakingMainLobby.IsLabsProgress = false;
-            MobaInGameAdsOverlay.AdsMode = MobaInGameAdsOverlay.Mode.ChampionSelect;
-            MobaInGameAdsOverlay.UpdateOverlayStatus(true);
 
-            if (GameAnalyticsWrapper.IsStarted)
-            {
-                GameAnalyticsWrapper.LogGameAnalytics(002000);
-            }
-
-            this.mc_friendsHolder = this.GetComponentAsserted<Sprite>("mc_friendsHolder");
-            this.tf_online = this.GetComponentAsserted<TextBase>("tf_online");
-            this.tf_selectionLabel = this.GetComponentAsserted<TextBase>("tf_selectionLabel");
-            this.mc_championsHolder = this.GetComponentAsserted<Sprite>("mc_championsHolder");
-            this.tf_timeLimit = this.GetComponentAsserted<TimerText>("tf_timeLimit");
-            this.mc_leaderHolder = this.GetComponentAsserted<Sprite>("mc_leaderHolder");
-            this.tf_leaderSkillLabel = this.GetComponentAsserted<TextBase>("tf_leaderSkillLabel");
-            this.tf_leaderSkillValue = this.GetComponentAsserted<TextBase>("tf_skillValue");
-            this.tf_warning = this.GetComponentAsserted<TextBase>("tf_warning");
-            this.mc_modelHitzone = this.GetComponentAsserted<Sprite>("mc_modelHitzone");
-            this.tf_countdown = this.GetComponentAsserted<TextBase>("tf_countdown"); ;
-            this.mc_countdownHolder = this.GetComponentAsserted<Sprite>("mc_countdownHolder"); ;
-            this.tf_countdownBg = this.GetComponentAsserted<TextBase>("tf_countdownBg"); ;
-            this.mc_countdownDecoHolder = this.GetComponentAsserted<Sprite>("mc_countdownDecoHolder"); ;
-            this.tf_countdownDeco = this.GetComponentAsserted<TextBase>("tf_countdownDeco"); ;
-            this.mc_coopAddBotPopUp = this.GetComponentAsserted<CoopAddBot>("mc_coopAddBotPopUp");
-            this.mc_contextualPopup = this.GetComponentAsserted<ContextualPopup>("mc_contextualPopup");
+            this.mc_friendsHolder = this.GetChildByName<Sprite>("mc_friendsHolder");
+            this.tf_online = this.GetChildByName<TextBase>("tf_online");
+            this.tf_selectionLabel = this.GetChildByName<TextBase>("tf_selectionLabel");
+            this.mc_championsHolder = this.GetChildByName<Sprite>("mc_championsHolder");
+            this.tf_timeLimit = this.GetChildByName<TimerText>("tf_timeLimit");
+            this.mc_leaderHolder = this.GetChildByName<Sprite>("mc_leaderHolder");
+            this.tf_leaderSkillLabel = this.GetChildByName<TextBase>("tf_leaderSkillLabel");
+            this.tf_leaderSkillValue = this.GetChildByName<TextBase>("tf_skillValue");
+            this.tf_warning = this.GetChildByName<TextBase>("tf_warning");
+            this.mc_modelHitzone = this.GetChildByName<Sprite>("mc_modelHitzone");
+            this.tf_countdown = this.GetChildByName<TextBase>("tf_countdown"); ;
+            this.mc_countdownHolder = this.GetChildByName<Sprite>("mc_countdownHolder"); ;
+            this.tf_countdownBg = this.GetChildByName<TextBase>("tf_countdownBg"); ;
+            this.mc_countdownDecoHolder = this.GetChildByName<Sprite>("mc_countdownDecoHolder"); ;
+            this.tf_countdownDeco = this.GetChildByName<TextBase>("tf_countdownDeco"); ;
+            this.mc_coopAddBotPopUp = this.GetChildByName<CoopAddBot>("mc_coopAddBotPopUp");
+            this.mc_contextualPopup = this.GetChildByName<ContextualPopup>("mc_contextualPopup");
             
 
             // Only the host runs the time limit. When it expires it starts the final countdown.
@@ -257,8 +239,9 @@ namespace UserInterface.Menus.MOBA
             if (_multiplayerBridge.IsHost)
             {
                 this.tf_timeLimit.HasPriority = true;
-                this.tf_timeLimit.IsLimited = true;
-                this.tf_timeLimit.OnTimeExplode += this.StartCountdownLoop;
+                this.tf_timeLimit.StopsAtZero = true;
+                this.tf_timeLimit.TimerComplete -= this.TimeLimitReached;
+                this.tf_timeLimit.TimerComplete += this.TimeLimitReached;
             }
             else
             {
@@ -267,20 +250,12 @@ namespace UserInterface.Menus.MOBA
 
             // Removing each handler before adding it keeps a single subscription when the menu is
             // pushed more than once.
-            this.onBack -= this.OnBackPressed;
-            this.onBack += this.OnBackPressed;
-            this.onHome -= this.OnHomePressed;
-            this.onHome += this.OnHomePressed;
 
 
-            MobaChampionSelectionParams c_instance = e.newMenuParams as MobaChampionSelectionParams;
+            MobaChampionSelectionParams c_instance = e.Param as MobaChampionSelectionParams;
             GameMode mode = c_instance.Mode;
 
-            // These routes are removed again in Destroy.
-            Router.Instance.AddRoute(RoutingKeys.GroupLobby, Router.Instance.RemoveLastItem);
-            Router.Instance.AddRoute(RoutingKeys.GroupRoom, Router.Instance.RemoveLastItem);
-
-            this.BackgroundVFXPath = AnimationController.PATH_MAIN_VFX + "MainVFX_256";
+            this.BackgroundVFXPath = PATH_MAIN_VFX + "MainVFX_256";
             // This resets the flag so SpawnCharacter can spawn one model for this visit.
             _multiplayerBridge.IsCharacterSpawned = false;
 
@@ -294,17 +269,17 @@ namespace UserInterface.Menus.MOBA
             // selection flags are never touched.
             _champions = _inventoryBridge.GetMobaChampions().Cast<ChampionVO>().ToList();
 
-            if (GameMode.CO_OP == _multiplayerBridge.GameMode)
+            if (GameMode.COOP == _multiplayerBridge.MultiplayerGameMode)
             {
                 MobaChampionVO trainingHero = _inventoryBridge.GetMobaSelectedChampion();
                 List<MobaChampionVO> trainingChampionsCollection = _inventoryBridge.GetMobaChampions();
                 
-                List<UserInterface.Bridges.PlayerProfile.VO.PlayerVO> lobbyPlayers = _multiplayerBridge.Players;
+                List<UserInterface.Bridges.PlayerProfile.VO.PlayerVO> lobbyPlayers = _multiplayerBridge.PlayerRoom.Players;
 
                 // Entry 0 is read as the local player's entry. In CO_OP mode it is read again
                 // below regardless of host status, so an empty player list throws
                 // ArgumentOutOfRangeException.
-                if (_multiplayerBridge.IsHost && lobbyPlayers[0].SelectedChampionID == 0)
+                if (_multiplayerBridge.IsHost && lobbyPlayers[0].SelectedChampionVo.UniqueID == 0)
                 {
                     // A host with no hero picked gets the first roster entry. If the roster is
                     // empty, nothing is selected.
@@ -315,7 +290,7 @@ namespace UserInterface.Menus.MOBA
                     }
                 }
 
-                _selectedUniqueID = lobbyPlayers[0].SelectedChampionID;               
+                _selectedUniqueID = lobbyPlayers[0].SelectedChampionVo.UniqueID;               
                 _botUniqueIDs = new List<int>();
 
                 for(int i = 0; i < lobbyPlayers.Count; i++)
@@ -324,7 +299,7 @@ namespace UserInterface.Menus.MOBA
                     // every bot.
                     if (lobbyPlayers[i].IsBot && lobbyPlayers[i].FedId != "")
                     {
-                        _botUniqueIDs.Add(lobbyPlayers[i].SelectedChampionID);
+                        _botUniqueIDs.Add(lobbyPlayers[i].SelectedChampionVo.UniqueID);
                     }
                 }
 
@@ -336,7 +311,7 @@ namespace UserInterface.Menus.MOBA
                         ChampionVO newVO = new ChampionVO()
                         {
                             UniqueID = vo.UniqueID,
-                            ChampionID = vo.ChampionID,
+                            HeroID = vo.HeroID,
                             Level = vo.Level
                         };
 
@@ -364,7 +339,7 @@ namespace UserInterface.Menus.MOBA
                         ChampionVO newVO = new ChampionVO()
                         {
                             UniqueID = vo.UniqueID,
-                            ChampionID = vo.ChampionID,
+                            HeroID = vo.HeroID,
                             Level = vo.Level
                         };
 
@@ -380,26 +355,23 @@ namespace UserInterface.Menus.MOBA
             }
             
 
-            this.View.SetProperty("backgroundMovieClip", BackgroundVFXPath);
+            this.mc_background.Img = BackgroundVFXPath;
             // The label follows the menu's Mode. Any mode other than CO_OP shows the MOBA text.
-            this.View.SetProperty("btn_modeName", Mode == GameMode.CO_OP ? LocalizationClient.GetString("IDS_COOP_TEXT") : LocalizationClient.GetString("IDS_MOBA_TEXT"));
+            this.btn_modeName.SetText(Mode == GameMode.COOP ? LocalizationClient.GetString("IDS_COOP_TEXT") : LocalizationClient.GetString("IDS_MOBA_TEXT"));
 
-            _multiplayerBridge.UserLobbyStateChanged += GameMatchmaking_UserLobbyStateChanged;
+            _multiplayerBridge.GameMatchmakingComponent.UserLobbyStateChanged -= GameMatchmaking_UserLobbyStateChanged;
+            _multiplayerBridge.GameMatchmakingComponent.UserLobbyStateChanged += GameMatchmaking_UserLobbyStateChanged;
             // Both filters are reset on every push, so any values set through the public setters
             // beforehand are discarded.
             _mobaChampionFilter = ChampionFilter.NONE;
             _coopChampionFilter = ChampionFilter.NONE;
             // The room info arrives asynchronously. RoomInfoCallback then refreshes the view.
-            _multiplayerBridge.GetRoomInfo(RoomInfoCallback);
+            _multiplayerBridge.GetRoomInfoRequest(RoomInfoCallback, false);
         }
 
         protected override void OnPop(object sender, EventArgs e)
         {
             base.OnPop(sender, e);
-
-            MatchMakingMainLobby.IsLabsProgress = false;
-            MobaInGameAdsOverlay.AdsMode = MobaInGameAdsOverlay.Mode.None;
-            MobaInGameAdsOverlay.UpdateOverlayStatus(false);
         }
 
         /// <summary>
@@ -407,7 +379,7 @@ namespace UserInterface.Menus.MOBA
         /// </summary>
         protected override void OnFocusIn(object sender, EventArgs e)
         {
-            NotificationsBridge.Instance.UpdateOnlineUsersAndInvites();
+            AttachBridge<UserInterface.Bridges.Social.SocialBridge>()?.RefreshFriends(null);
         }
 
         /// <summary>
@@ -418,7 +390,7 @@ namespace UserInterface.Menus.MOBA
             // Dynamic components are released and the timer is paused whenever another menu takes
             // focus.
             UnregisterAllDynamicComponents();
-            tf_timeLimit.Pause();
+            tf_timeLimit.PauseTimer();
         }
 
         /// <summary>
@@ -444,22 +416,22 @@ namespace UserInterface.Menus.MOBA
         /// <param name="args">Answer</param>
         private void ExitMenuConfirmation(object sender, PopUpAnswer args)
         {
-            if (args.IsPositive)
+            if (args.Action == PopUpAnswer.PopUpAction.Confirm)
             { 
                 // CO_OP leaves the game lobby. MOBA leaves the joined room and passes whether we
                 // host it, so JoinedRoom must not be null here.
-                if (Mode == GameMode.CO_OP) 
+                if (Mode == GameMode.COOP) 
                 {
-                    _multiplayerBridge.LeaveGameLobby();
+                    _multiplayerBridge.ExitGroupPlayTeamRoom();
                 }
                 else
                 {
-                    RoomInfo mobaRoom = _multiplayerBridge.JoinedRoom;
+                    MobaRoomVO mobaRoom = _multiplayerBridge.PlayerRoom;
                     _multiplayerBridge.LeaveMobaRoomConfirmation(mobaRoom.IsHost);
                 }
                 _inventoryBridge.SelectMOBAChampion(string.Empty);
-                this._soundEffectsClient.PlayInterfaceSound(FrontEndSound.SFX_UI_BUTTON_BACK);
-                MenuController.Instance.Pop(null, this,MenuTransitionType.SLIDE_DOWN);
+                this._soundEffectsClient?.PlaySFX(SFX_UI_BUTTON_BACK);
+                Root.routerManager.Pop(this);
             }
         }
 
@@ -476,9 +448,10 @@ namespace UserInterface.Menus.MOBA
             {
                 PopUpAnswerHandler acceptFunction = (blah, param) =>
                 {
-                    MenuController.Instance.Push(StoreCategoryClient.MOBA_BOOSTERS);
+                    if (param.Action == PopUpAnswer.PopUpAction.Confirm)
+                        Root.routerManager.RouteIAP(new Dictionary<string, object> { { "category", STORE_MOBA_BOOSTERS } });
                 };
-                AlertBridge.Instance.ShowAlert(LocalizationClient.GetString("IDS_GO_TO_STORE"), LocalizationClient.GetString("IDS_NOT_ENOUGH_COINS_BUFFS_QUESTION"), PopUpAnswer.AnswerButtons.NEGATIVE_POSITIVE, DynamicMenu.CancelFunction, DynamicMenu.CancelFunction, acceptFunction);
+                Root.GlobalEventDispatcher.DispatchOnGenericAlertShow(new PopUpArgs { TitleStrID = LocalizationClient.GetString("IDS_GO_TO_STORE"), MessageStrID = LocalizationClient.GetString("IDS_NOT_ENOUGH_COINS_BUFFS_QUESTION"), ShowConfirmButton = true, ShowCancelButton = true, Callback = acceptFunction });
             }
         }
 
@@ -491,20 +464,20 @@ namespace UserInterface.Menus.MOBA
         {
             // e.Index is an index into Champions. The lists must be bound to that same list, as
             // RefreshPlayerChampionSelection does.
-            e.Label.Data = this.Champions[e.ItemIndex];
-            if (_selectedUniqueID == (e.Label.Data as ChampionVO).UniqueID)
+            (e.ItemRenderer as ChampionPortraitItem).ChampionVO = this.Champions[e.ItemIndex];
+            if (_selectedUniqueID == ((e.ItemRenderer as ChampionPortraitItem).ChampionVO as ChampionVO).UniqueID)
             {
-                (e.ItemRenderer as IMobaIvChampionsItemRenderer).SelfSelected();
+                (e.ItemRenderer as ChampionPortraitItem).IsSelected = true;
             }
 
-            if (Mode == GameMode.CO_OP)
+            if (Mode == GameMode.COOP)
             {
                 // A bot's champion is locked only once per renderer. The ListLocked check stops a
                 // repeat, and SelectedIDs is cleared when it locks.
-                if (_botUniqueIDs.Any((x) => x == (e.Label.Data as ChampionVO).UniqueID) && (e.ItemRenderer as IMobaIvChampionsItemRenderer).ListLocked == false)
+                if (_botUniqueIDs.Any((x) => x == ((e.ItemRenderer as ChampionPortraitItem).ChampionVO as ChampionVO).UniqueID) && (e.ItemRenderer as ChampionPortraitItem).IsLocked == false)
                 {
-                    (e.ItemRenderer as IMobaIvChampionsItemRenderer).ListLocked = true;
-                    (e.ItemRenderer as IMobaIvChampionsItemRenderer).SelectedIDs = null;
+                    (e.ItemRenderer as ChampionPortraitItem).IsLocked = true;
+                    (e.ItemRenderer as ChampionPortraitItem).SelectedNum = 0;
                 }
             }
         }
@@ -523,7 +496,7 @@ namespace UserInterface.Menus.MOBA
             _selectedUniqueID = uniqueID;
 
             RefreshPlayerChampionSelection();
-            MobaChampionSelectionParams c_instance = menuParams as MobaChampionSelectionParams;
+            MobaChampionSelectionParams c_instance = Params as MobaChampionSelectionParams;
             c_instance.CharacterID = uniqueID;
         }
 
@@ -539,8 +512,8 @@ namespace UserInterface.Menus.MOBA
         /// <param name="e">Event arguments usually containing the source component</param>
         private void FilterTabButtonSelectHandler(object sender, ListViewItemEventArgs e)
         {
-            var component = sender as MobaIvChampionsFilterButtonRenderer;
-            ChampionFilter filter = (component.Data as ListItem).GetProperty<ChampionFilter>("filterValue");
+            var component = e.DisplayItem as ListViewItem;
+            ChampionFilter filter = component.Data as ChampionFilter;
             
             // The filter is kept per mode. Any mode other than MOBA or CO_OP stores neither
             // filter.
@@ -548,7 +521,7 @@ namespace UserInterface.Menus.MOBA
             {
                 this._mobaChampionFilter = filter;
             }
-            else if(this.Mode == GameMode.CO_OP)
+            else if(this.Mode == GameMode.COOP)
             {
                 this._coopChampionFilter = filter;
             }
@@ -558,9 +531,9 @@ namespace UserInterface.Menus.MOBA
 
         private void FilterTabButtonDeselectHandler(object sender, ListViewItemEventArgs e)
         {
-            var component = sender as MobaIvChampionsFilterButtonRenderer;
+            var component = e.DisplayItem as ListViewItem;
             // Only deselecting the btn_boTitle filter button closes the open list.
-            if (component == this.GetComponentAsserted<MobaIvChampionsFilterButtonRenderer>("mc_filterContainer/btn_boTitle"))
+            if (component == this.GetElement<ListViewItem>("mc_filterContainer.btn_boTitle"))
             {
                 this.ClosePreviousList();
             }
@@ -584,18 +557,18 @@ namespace UserInterface.Menus.MOBA
         private void OnInvitationConfirm(object sender, PopUpAnswer args)
         {
             // A declined invite is rejected and nothing else changes.
-            if (!args.IsPositive)
+            if (args.Action != PopUpAnswer.PopUpAction.Confirm)
             {
                 _multiplayerBridge.RejectRoomInvitation();
                 return;
             }
            
-            RoomInfo joinRoom = NotificationsBridge.Instance.GetRoomInfo();
+            MobaRoomVO joinRoom = _multiplayerBridge.PlayerRoom;
 
             // Any current room is left before accepting, so the player is not in two rooms.
-            if(_multiplayerBridge.IsInRoom)
+            if(_multiplayerBridge.IsInPartyRoom)
             {
-                _multiplayerBridge.ForceLeaveRoom();
+                _multiplayerBridge.ExitGroupPlayTeamRoom();
             }
 
             _multiplayerBridge.AcceptRoomInvitation(OnInvitationAnswered);
@@ -656,30 +629,13 @@ namespace UserInterface.Menus.MOBA
             {
                 PopUpAnswerHandler acceptFunction = (blah, param) =>
                 {
-                    MenuController.Instance.Push(StoreCategoryClient.MOBA_BOOSTERS);
+                    if (param.Action == PopUpAnswer.PopUpAction.Confirm)
+                        Root.routerManager.RouteIAP(new Dictionary<string, object> { { "category", STORE_MOBA_BOOSTERS } });
                 };
-                AlertBridge.Instance.ShowAlert(LocalizationClient.GetString("IDS_GO_TO_STORE"), LocalizationClient.GetString("IDS_NOT_ENOUGH_COINS_BUFFS_QUESTION"), PopUpAnswer.AnswerButtons.NEGATIVE_POSITIVE, DynamicMenu.CancelFunction, DynamicMenu.CancelFunction, acceptFunction);
+                Root.GlobalEventDispatcher.DispatchOnGenericAlertShow(new PopUpArgs { TitleStrID = LocalizationClient.GetString("IDS_GO_TO_STORE"), MessageStrID = LocalizationClient.GetString("IDS_NOT_ENOUGH_COINS_BUFFS_QUESTION"), ShowConfirmButton = true, ShowCancelButton = true, Callback = acceptFunction });
             }
             else if (this._isCurrentHost == true)
             {
-                // The host moves to the strategy scene for the current mode. Only the listed
-                // navigation failures leave the room and pop this menu, and only when a champion
-                // is picked. Other results do nothing here.
-                Scene newScene = Mode == GameMode.MOBA ? Scene.MOBA_STRATEGY : Scene.COOP_STRATEGY;
-                switch (this.GetComponentAsserted<SceneNavigationComponent>("sceneNavigationComponent").Navigate(newScene))
-                {
-
-                    case SceneNavigationComponent.SceneNavigationResult.BadSceneNameOrID:
-                    case SceneNavigationComponent.SceneNavigationResult.NameNotFound:
-                    case SceneNavigationComponent.SceneNavigationResult.IDNotFoundInRoom:
-                    case SceneNavigationComponent.SceneNavigationResult.NoRoomLoaded:
-                        if (_selectedUniqueID != 0)
-                        {
-                            _multiplayerBridge.ExitCurrentRoom(true);
-                            MenuController.Instance.Pop();
-                        }
-                        break;
-                }
             }
             else
             {
@@ -738,8 +694,7 @@ namespace UserInterface.Menus.MOBA
         /// </summary>
         private void StartMatchTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
-            MatchMakingMainLobby.IsMatchStarted = true;
-            switch (_multiplayerBridge.GameMode)
+            switch (_multiplayerBridge.MultiplayerGameMode)
             {
                 case GameMode.MOBA:
                 {
@@ -755,7 +710,7 @@ namespace UserInterface.Menus.MOBA
                     }
                     break;
                 }
-                case GameMode.CO_OP:
+                case GameMode.COOP:
                 {
                     _multiplayerBridge.StartGameMatch();
                     break;
@@ -770,7 +725,7 @@ namespace UserInterface.Menus.MOBA
         /// <param name="touchEvent"></param>
         private void LeaderTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
-            MobaChampionVO dynamicVO = mc_coopAddBotPopUp.GetDataSource<MobaChampionVO>();
+            MobaChampionVO dynamicVO = mc_coopAddBotPopUp.Champions?.Find(vo => vo.UniqueID == mc_coopAddBotPopUp.CurrentSelectionId);
 
         }
 
@@ -792,11 +747,11 @@ namespace UserInterface.Menus.MOBA
             // The runes menu type depends on whether the champion list is currently visible.
             if (mc_championsHolder.Visible)
             {
-                Push(TweenMenu.MENU_TYPE.RUNES_CHAMPIONS);
+                Root.routerManager.Route("RUNES_CHAMPIONS", null, true);
             }
             else
             {
-                Push(TweenMenu.MENU_TYPE.RUNES);
+                Root.routerManager.Route("RUNES", null, true);
             }
         }
 
@@ -847,12 +802,11 @@ namespace UserInterface.Menus.MOBA
         /// <param name="e"></param>
         private void LobbyRoomChanged(object sender, LobbyRoomInfo e)
         {
-            MatchMakingMainLobby.IsNavigating = true;
-            // The update is ignored unless this mode's champion scene is current. Intro music
-            // stops when the scene differs.
-            if (_multiplayerBridge.CurrentScene != (Mode == GameMode.MOBA ? Scene.MOBA_CHAMPION : Scene.COOP_CHAMPION))
+            // The update is ignored unless this mode's champion selection is the current screen. Intro
+            // music stops when it is not.
+            if (Root.CurrentMenu != this)
             {
-                _soundEffectsClient.StopMusicIntro();
+                _soundEffectsClient?.StopMusic(MUSIC_INTRO);
                 return;
             }
 
@@ -867,7 +821,7 @@ namespace UserInterface.Menus.MOBA
                     ChampionVO newVO = new ChampionVO()
                     {
                         UniqueID = vo.UniqueID,
-                        ChampionID = vo.ChampionID,
+                        HeroID = vo.HeroID,
                         Level = vo.Level
                     };
 
@@ -894,7 +848,7 @@ namespace UserInterface.Menus.MOBA
         /// <param name="roomVo"></param>
         private void RoomInfoCallback(MobaRoomVO roomVo)
         {
-            this.View.Refresh(() =>
+            this.RefreshView(() =>
             {
                 return false;
             });        
@@ -902,8 +856,8 @@ namespace UserInterface.Menus.MOBA
 
         private void RefreshPlayerChampionSelection()
         { 
-            List<PlayerVO> players = _multiplayerBridge.Players;
-            int indexOfButton = players.FindIndex(x => x.UniqueChampionId == _selectedUniqueID);
+            List<PlayerVO> players = _multiplayerBridge.PlayerRoom.Players;
+            int indexOfButton = players.FindIndex(x => x.SelectedChampionVo.UniqueID == _selectedUniqueID);
 
             // The multiplayer pick goes through 0 before the inventory is updated and the new ID
             // is set. Keep this order.
@@ -913,8 +867,8 @@ namespace UserInterface.Menus.MOBA
 
             // The tablet and phone lists both get the same list so they re-render from the fresh
             // flags.
-            View.SetProperty("mc_heroSelectionList/dataSource", Champions);
-            View.SetProperty("mc_heroSelectionListPhone/dataSource", Champions);
+            mc_heroSelectionList.DataProvider = Champions;
+            mc_heroSelectionListPhone.DataProvider = Champions;
         }
 
         /// <summary>
@@ -924,14 +878,14 @@ namespace UserInterface.Menus.MOBA
         {
             // Bots are handled only in CO_OP mode. Their IDs are appended to the existing list
             // without clearing it.
-            if (Mode == GameMode.CO_OP)
+            if (Mode == GameMode.COOP)
             {
-                List<PlayerVO> lobbyPlayers = _multiplayerBridge.Players;
+                List<PlayerVO> lobbyPlayers = _multiplayerBridge.PlayerRoom.Players;
                 for (int i = 0; i < lobbyPlayers.Count; i++)
                 {
                     if (lobbyPlayers[i].IsBot)
                     {
-                        _botUniqueIDs.Add(lobbyPlayers[i].SelectedChampionID);
+                        _botUniqueIDs.Add(lobbyPlayers[i].SelectedChampionVo.UniqueID);
                     }
                 }
                 this.Champions.Where(x => _botUniqueIDs.Contains(x.UniqueID)).ToList().ConvertAll<ChampionVO>(
@@ -940,7 +894,7 @@ namespace UserInterface.Menus.MOBA
                         ChampionVO newVO = new ChampionVO()
                         {
                             UniqueID = vo.UniqueID,
-                            ChampionID = vo.ChampionID,
+                            HeroID = vo.HeroID,
                             Level = vo.Level,
                             IsSelected = true,
                             IsDisabled = true
@@ -957,24 +911,24 @@ namespace UserInterface.Menus.MOBA
         {
             //Room info
 
-            RoomInfo currentRoom = _multiplayerBridge.JoinedRoom;
+            MobaRoomVO currentRoom = _multiplayerBridge.PlayerRoom;
             // MOBA skips the timer and label when no room is joined. CO_OP reads JoinedRoom
             // directly, so a room must be joined before this runs.
             if (Mode == GameMode.MOBA)
             {
                 if (currentRoom != null)
                 {
-                    View.SetProperty("tf_timeLimit/startDate", currentRoom.StartDateTime);
-                    View.SetProperty("tf_timeLimit/endDate", currentRoom.EndDateTime);
+                    tf_timeLimit.StartDate = currentRoom.StartDateTime;
+                    tf_timeLimit.EndDate = currentRoom.EndDateTime;
                     // Guests see a wait-for-host label. Hosts see the selection prompt.
-                    tf_selectionLabel.Text = _multiplayerBridge.IsLobbyGuest ? LocalizationClient.GetString("IDS_MIC_WAIT_FOR_HOST") : LocalizationClient.GetString("IDS_SELECT_UNIQUEID");
+                    tf_selectionLabel.Text = !_multiplayerBridge.IsHost ? LocalizationClient.GetString("IDS_MIC_WAIT_FOR_HOST") : LocalizationClient.GetString("IDS_SELECT_UNIQUEID");
                 }
             }
             else
             {
-                View.SetProperty("tf_timeLimit/startDate", currentRoom.StartDateTime);
-                View.SetProperty("tf_timeLimit/endDate", currentRoom.EndDateTime);
-                tf_selectionLabel.Text = _multiplayerBridge.IsLobbyGuest ? LocalizationClient.GetString("IDS_MIC_WAIT_FOR_HOST") : LocalizationClient.GetString("IDS_COOP_CHAMP_SELECTION_DESCRIPTION");
+                tf_timeLimit.StartDate = currentRoom.StartDateTime;
+                tf_timeLimit.EndDate = currentRoom.EndDateTime;
+                tf_selectionLabel.Text = !_multiplayerBridge.IsHost ? LocalizationClient.GetString("IDS_MIC_WAIT_FOR_HOST") : LocalizationClient.GetString("IDS_COOP_CHAMP_SELECTION_DESCRIPTION");
             }
         }
 
@@ -984,17 +938,18 @@ namespace UserInterface.Menus.MOBA
 
         private void OnOnlineStatusChanged(object sender, HolosSessionAlertEventArgs e)
         {
-            OfflineAlert.ShowOfflineQuestion(DynamicMenu.CancelFunction);
+            Root.GlobalEventDispatcher.DispatchOnGenericAlertShow(new PopUpArgs { MessageStrID = UIStringResource.KEY_REDEEM_SERVER_OFFLINE_ERROR_MSG, ShowConfirmButton = true });
         }
 
         private void RefreshDisplay()
         {
             // Clan details are skipped only for MOBA guests. Everyone in CO_OP mode gets them.
-            if ((Mode == GameMode.MOBA && !_multiplayerBridge.IsLobbyGuest) || Mode == GameMode.CO_OP)//Guests do not need these parameters
+            if ((Mode == GameMode.MOBA && _multiplayerBridge.IsHost) || Mode == GameMode.COOP)//Guests do not need these parameters
             {
-                RoomInfo currentRoom = _multiplayerBridge.JoinedRoom;
-                View.SetProperty("mc_lobbyDetails/mc_guildInfo/tf_nameValue", Clan.Name);
-                View.SetProperty("mc_lobbyDetails/mc_guildInfo/mc_logo/value", Clan.Icon);
+                MobaRoomVO currentRoom = _multiplayerBridge.PlayerRoom;
+                Clan Clan = AttachBridge<PlayerProfileBridge>().LocalPlayer.Guild;
+                GetElement<TextBase>("mc_lobbyDetails.mc_guildInfo.tf_nameValue").Text = Clan?.Name;
+                GetElement<ImageLoader>("mc_lobbyDetails.mc_guildInfo.mc_logo").ImagePath = Clan?.AvatarUrl;
             }
         }
 
@@ -1032,8 +987,6 @@ namespace UserInterface.Menus.MOBA
                 this.tf_countdownBg.Text = _countdownValue.ToString();
                 mc_countdownHolder.Visible = true;
                 mc_countdownDecoHolder.Visible = false;
-                // The periodic call is removed before the countdown tween begins.
-                Animator.Instance.RemovePeriodicCall(this);
                 tf_countdown.AnimateThis(tweenParameters);
                 _countdownValue--;
             }
@@ -1056,42 +1009,12 @@ namespace UserInterface.Menus.MOBA
             {
                 // With no filter, the VO comes from the holder's data source. With a filter, it
                 // comes from the selected row of the hero list.
-                MobaChampionVO dynamicVO = _mobaChampionFilter == ChampionFilter.NONE ? mc_championsHolder.GetDataSource<MobaChampionVO>() : this.GetComponentAsserted<UIList>("mc_championsHolder/mc_heroSelectionList").SelectedData as MobaChampionVO;
-                GameObject spawnedObject = _animationBridge.SpawnCharacter(dynamicVO.ChampionID, 346, 0, !_multiplayerBridge.IsCountdownActive);
-                spawnedObject.transform.position = new Vector3(15, 6.4f, 0);
-                spawnedObject.transform.rotation = new Quaternion(0, new System.Random().Next(0, 360), 0, 0);
-                if (_animationBridge.ChampModel != null)
-                {
-                    _animationBridge.ChampModel.FocusInformation(346);
-                    _animationBridge.ChampModel.AnimationController.SetMatValue("_Metallic", 0);
-                    _animationBridge.ChampModel.AnimationController.SetMatValue("_Smoothness", 1);
-                    _animationBridge.ChampModel.AnimationController.SetColor("_EmissionColor", new Color(0, 0.6f, 0.7f, 0.1f) * 1.3f);
-                    _animationBridge.ChampModel.AnimationController.LipSyncController.SpecifyChannelToAddExcludedSoundClip("ChampionSelectLock");
-                    SoundClipsVO cvo = _animationBridge.ChampModel.AnimationController.LipSyncController.GetVOFromChannel(LipSyncController.VOX_CONFIRM_CHANNEL);
-                    // The confirm voice line is scheduled on the breathe animation only when the
-                    // confirm channel has no clip yet.
-                    if(cvo == null)
-                    {
-                        AnimationController.IdleEvent idle = new AnimationController.IdleEvent();
-                        idle.Time = AnimationUtils.GetTimeForAnimationLocal(100, 107, 120);
-                        idle.Operations += () => _animationBridge.ChampModel.AnimationController.LipSyncController.PlayConfirmVO();
-                        _animationBridge.ChampModel.AnimationController.AddEvent("ChampionSelectBreathe", idle);
-                    }
-                    AnimationController.IdleEvent idle2 = new AnimationController.IdleEvent();
-                    idle2.Time = 0.35f;
-                    idle2.Operations += () => _animationBridge.ChampModel.SwitchPrefabs();
-                    _animationBridge.ChampModel.AnimationController.AddEvent("ChampionSelectLock", idle2);
-                    _animationBridge.ChampModel.AnimationController.AddSlideAnimation("ChampionSelectLock", "OutroSlide", AnimationUtils.GetTimeForAnimationLocal(74, 96, 120), 1);
-                    _animationBridge.ChampModel.AnimationController.AddSlideAnimation("ChampionSelectLock", "OutroSlide360", AnimationUtils.GetTimeForAnimationLocal(0, 112, 120), 1);
-
-                    _animationBridge.StartSound3D(34, "champion_select_out", 0.4f);
-                    HitZoneComponent hitzone = mc_modelHitzone.GetComponentAsserted<HitZoneComponent>("hitZone");
-                    hitzone.Setup(this, new HitZoneComponent.HitZoneComponentEvents(ModelTouchTapHandler, ModelTouchBeginHandler));
-                }
+                MobaChampionVO dynamicVO = _mobaChampionFilter == ChampionFilter.NONE ? Champions.Find(vo => vo.UniqueID == _selectedUniqueID) : (mc_heroSelectionList.GetItemAt(mc_heroSelectionList.selectedIndexes.FirstOrDefault()) as ChampionPortraitItem)?.ChampionVO as MobaChampionVO;
+                _animationBridge.SpawnCharacterAt(dynamicVO.HeroID, 0);
             }
             catch(Exception spawnEx)
             {
-                DevUtilities.LogException("[ChampionSelection] Spawn in not created",spawnEx);
+                Ixtarex.Log.Error("[ChampionSelection] Spawn in not created: " + spawnEx);
             }
         }
 
@@ -1099,18 +1022,18 @@ namespace UserInterface.Menus.MOBA
         {
             // The profile opens only for a known player matched by FedId. An unknown FedId does
             // nothing.
-            if(menuPlayers != null)
+            if(_multiplayerBridge.PlayerRoom.Players != null)
             {
-                var knownPlayer = menuPlayers.FirstOrDefault((o) => o != null && o.FedId == obj.fedId);
+                var knownPlayer = _multiplayerBridge.PlayerRoom.Players.FirstOrDefault((o) => o != null && o.FedId == obj.fedId);
                 if (knownPlayer != null)
                 {
-                    _multiplayerBridge.OpenPlayerProfilePopup(knownPlayer, null);
+                    AttachBridge<PlayerProfileBridge>().ShowPlayerProfile(knownPlayer.FedId);
                 }
             }
         }
         private void ContextualKickPlayer(ContextualParams obj)
         {
-            _multiplayerBridge.KickPlayerCheck(obj.source.ID);
+            _multiplayerBridge.KickFriend(obj.source.FedId);
         }
 
         private void ContextualAddBot(ContextualParams obj)
@@ -1122,8 +1045,8 @@ namespace UserInterface.Menus.MOBA
 
         private void AddBotCallback(string playerId, int selectedChampionId)
         {
-            MobaChampionVO dynamicVO = mc_championsHolder.GetDataSource<MobaChampionVO>();
-            int botSelectedId = _multiplayerBridge.GetPlayerProfileUniqueIdByChampionId(dynamicVO.ChampionID);
+            MobaChampionVO dynamicVO = Champions.Find(vo => vo.UniqueID == _selectedUniqueID);
+            int botSelectedId = _multiplayerBridge.GetPlayerProfileUniqueIdByChampionId(dynamicVO.HeroID);
 
             // A bot is assigned only when both a champion and a player ID are given. The player's
             // own pick is re-sent in every case.
@@ -1134,7 +1057,7 @@ namespace UserInterface.Menus.MOBA
             
             _multiplayerBridge.SelectMobaChampion(_selectedUniqueID.ToString());
 
-            _inventoryBridge.SelectCoopChampion(botSelectedId);
+            _inventoryBridge.SelectedChampionID = botSelectedId;
             
         }
 
@@ -1144,30 +1067,28 @@ namespace UserInterface.Menus.MOBA
 
         public override void OnBackKeyPress()
         {
-            if (ViewVisible)
+            if (Visible)
             {
                 // A CO_OP host with bots kicks the first bot, rejoins the room and refreshes the
                 // room info. Only after the rejoin succeeds is the menu popped, so the pop is
                 // asynchronous.
-                if (Mode == GameMode.CO_OP && _multiplayerBridge.JoinedRoom.IsHost && _multiplayerBridge.Players.Any(x => x.IsBot))
+                if (Mode == GameMode.COOP && _multiplayerBridge.PlayerRoom.IsHost && _multiplayerBridge.PlayerRoom.Players.Any(x => x.IsBot))
                 {
-                    _multiplayerBridge.GroupPlayRoomKickMemberByPlayerId(_multiplayerBridge.JoinedRoom.RoomID, _multiplayerBridge.Players.FirstOrDefault(x => x.IsBot).FedId, delegate(WS.msgs.GroupPlayServer.GroupPlayRoomKickMember o)
+                    _multiplayerBridge.GroupPlayRoomKickMemberByPlayerId(_multiplayerBridge.PlayerRoom.RoomId, _multiplayerBridge.PlayerRoom.Players.FirstOrDefault(x => x.IsBot).FedId, delegate(object o)
                     {
-                        var joinedRoom = _multiplayerBridge.JoinedRoom;
-                        _multiplayerBridge.JoinGroupPlayRoom(joinedRoom.RoomID, joinedRoom.DatacenterID, onSuccess =>
+                        var joinedRoom = _multiplayerBridge.PlayerRoom;
+                        _multiplayerBridge.JoinGroupPlayRoom(joinedRoom.RoomId, onSuccess =>
                         {
-                            _multiplayerBridge.GetRoomInfo(null);
-                            _soundEffectsClient.PlayInterfaceSound(FrontEndSound.SFX_UI_BUTTON_BACK);
-                            MenuController.Instance.Pop(null, this, MenuTransitionType.SLIDE_DOWN);
+                            _multiplayerBridge.GetRoomInfoRequest(null);
+                            _soundEffectsClient?.PlaySFX(SFX_UI_BUTTON_BACK);
+                            Root.routerManager.Pop(this);
                         });
                         
                     });
                 }else
                 {
-                    _soundEffectsClient.PlayInterfaceSound(FrontEndSound.SFX_UI_BUTTON_BACK);
-                    MenuController.Instance.Pop(null, this, MenuTransitionType.SLIDE_DOWN);
-                    MobaInGameAdsOverlay.AdsMode = MobaInGameAdsOverlay.Mode.ChampionSelect;
-                    MobaInGameAdsOverlay.UpdateOverlayStatus(true);
+                    _soundEffectsClient?.PlaySFX(SFX_UI_BUTTON_BACK);
+                    Root.routerManager.Pop(this);
                 }
             }
         }
@@ -1178,15 +1099,9 @@ namespace UserInterface.Menus.MOBA
         private void tweOn_completeHandler(ITween t, object p)
         {
 
-            // The offline alert is hidden and online users refreshed only when this was not a
-            // friend-request push.
-            if (!MatchMakingMainLobby.IsFriendRequestPush)
-            {
-                OfflineAlert.HideOfflineQuestion();
-                NotificationsBridge.Instance.UpdateOnlineUsersAndInvites();
-            }
-            
-            Animator.Instance.RemovePeriodicCall(this);
+            // The offline alert is hidden and online users refreshed.
+            Root.CloseAlertPopup(false);
+            AttachBridge<UserInterface.Bridges.Social.SocialBridge>()?.RefreshFriends(null);
         }
     }
 }

@@ -141,6 +141,25 @@ namespace UserInterface.Bridges.Multiplayer.VO
         public event Action<PlayerVO> OnPlayerKicked;
 
         /// <summary>
+        /// Whether the local player hosts the room: its owner, else (no owner known) its first player.
+        /// </summary>
+        public bool IsHost
+        {
+            get
+            {
+                string me = PlayerProfileComponent.Instance?.FedId.FormattedCredential;
+                return _ownerId != null ? _ownerId == me : Place == 0;
+            }
+        }
+
+        /// <summary>
+        /// When the room's champion selection began and when it ends.
+        /// </summary>
+        public DateTime StartDateTime { get; set; }
+
+        public DateTime EndDateTime { get; set; }
+
+        /// <summary>
         /// The local player's place among the room's players (-1 when not among them).
         /// </summary>
         public int Place

@@ -200,6 +200,13 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         /// Whether the tutorial holds the champion back from teams it doesn't build itself.
         /// </summary>
         public bool                             LockedForTutorial           { get { return _lockedForTutorial; } set { Set("lockedForTutorial", ref _lockedForTutorial,  value); } }
+
+        /// <summary>
+        /// In a champion selection: the champion is picked (the player's or a bot's), and can't be picked
+        /// (a bot's).
+        /// </summary>
+        public bool                             IsSelected                  { get; set; }
+        public bool                             IsDisabled                  { get; set; }
         /// <summary>
         /// Reads Root, so Root must be set before any level value is read, or this throws
         /// NullReferenceException. Example: user level 5 with a factor of 6 gives 30.

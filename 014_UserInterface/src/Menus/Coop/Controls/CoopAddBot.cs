@@ -59,37 +59,41 @@ namespace UserInterface.Menus.Coop.Controls
 
         public List<ChampionVO> Champions
         {
+            get { return champions; }
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             set
             {
-
+                champions = value;
             }
         }
 
         public string PlayerId
         {
+            get { return playerId; }
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             set
             {
-
+                playerId = value;
             }
         }
 
         public Action<string, int> Callback
         {
+            get { return callback; }
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             set
             {
-
+                callback = value;
             }
         }
 
         public int CurrentSelectionId
         {
+            get { return currentSelectionId; }
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             set
             {
-
+                currentSelectionId = value;
             }
         }
 
@@ -118,6 +122,18 @@ namespace UserInterface.Menus.Coop.Controls
         public override void Show()
         {
 
+        }
+
+        /// <summary>
+        /// The pop-up opens for that player's bot: the champions it offers (as the filter keeps them) and the
+        /// callback hearing the pick.
+        /// </summary>
+        public void Show(UserInterface.Bridges.PlayerProfile.VO.PlayerVO player, List<ChampionVO> champions, UserInterface.Bridges.PlayerProfile.ChampionFilter filter, bool isBot, Action<string, int> callback, bool isLeader, bool closable)
+        {
+            PlayerId = player?.FedId;
+            Champions = champions;
+            Callback = callback;
+            Show();
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
