@@ -31,6 +31,28 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// Keeps the profile's heroes and its section in the services' storage as they are; the action given back
+        /// puts them back, so the heroes a test gave leave the profile, the section it saves and the storage, and no
+        /// later save or start reads them.
+        /// </summary>
+        public static System.Action KeepHeroes(EngineFixture fixture)
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            var heroes = System.Linq.Enumerable.ToList(profile.Heroes);
+            var storage = profile.Session.GetService<Ixtarex.OnlinePlatform.StorageService>();
+            string stored = null;
+            try { stored = Online.Run(fixture, storage.getPlistV2(profile.Session.Credential, null, Ixtarex.OnlinePlatform.Profile.GameSectionName, System.Threading.CancellationToken.None)); }
+            catch (Ixtarex.OnlinePlatform.RequestException) { }
+            return () =>
+            {
+                profile.Heroes.Clear();
+                profile.Heroes.AddRange(heroes);
+                Call(profile, "OnPropertyChanged", nameof(profile.Heroes));
+                Online.Run(fixture, storage.setPlistEntry(Ixtarex.OnlinePlatform.Profile.GameSectionName, stored ?? "{}", null, profile.Session.Credential, System.Threading.CancellationToken.None));
+            };
+        }
+
+        /// <summary>
         /// A server world, added to the program's, with the shipped server level of that file loaded as a server run
         /// loads it; its match (the level's "Match") waits 100 ms at each phase. EndServerMatch takes them away.
         /// </summary>

@@ -12,10 +12,11 @@ namespace Game.Tests
     /// start: the game's definition joined to it, its profile loaded from the services stand-in.
     /// </summary>
     [Collection(EngineCollection.Name)]
-    public class ProfileFaultsTests
+    public class ProfileFaultsTests : IDisposable
     {
         readonly EngineFixture fixture;
         readonly PlayerProfileComponent profile;
+        readonly Action putHeroesBack;
 
         public ProfileFaultsTests(EngineFixture fixture)
         {
@@ -23,6 +24,15 @@ namespace Game.Tests
             GameJoin.Game(fixture);
             profile = PlayerProfileComponent.Instance;
             Online.Until(fixture, () => profile.GameDatabase.Heroes.Any());
+            putHeroesBack = GameJoin.KeepHeroes(fixture);
+        }
+
+        /// <summary>
+        /// The heroes a test gave, saved or read back, leave the profile and its storage.
+        /// </summary>
+        public void Dispose()
+        {
+            putHeroesBack();
         }
 
         [Fact]

@@ -12,10 +12,11 @@ namespace Game.Tests
     /// stand-in: its start, its saving, heroes, gear, outfits and currencies.
     /// </summary>
     [Collection(EngineCollection.Name)]
-    public class ProfileTests
+    public class ProfileTests : IDisposable
     {
         readonly EngineFixture fixture;
         readonly PlayerProfileComponent profile;
+        readonly Action putHeroesBack;
 
         public ProfileTests(EngineFixture fixture)
         {
@@ -23,6 +24,15 @@ namespace Game.Tests
             GameJoin.Game(fixture);
             profile = GameApplication.Instance.GameDefinition.GetComponent<PlayerProfileComponent>(true);
             Online.Until(fixture, () => profile.GameDatabase.Heroes.Any());
+            putHeroesBack = GameJoin.KeepHeroes(fixture);
+        }
+
+        /// <summary>
+        /// The heroes a test gave, saved or read back, leave the profile and its storage.
+        /// </summary>
+        public void Dispose()
+        {
+            putHeroesBack();
         }
 
         [Fact]
