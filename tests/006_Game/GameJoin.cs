@@ -20,8 +20,19 @@ namespace Game.Tests
                 bool loaded = false;
                 fixture.World.AddHandler(ProfileComponent.ProfileLoaded, (sender, e) => loaded = true);
                 string file = GameApplication.FindDataFile("Game.template");
-                using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
-                    game = app.GameDefinitionWorld.Instantiate(World.ReadTemplate(stream, file), app.GameDefinition);
+                // Made under its world's context, as in a frame: what its components start at once (the profile's
+                // load, the session being there) goes on in the next frames, once all of them are made.
+                var context = System.Threading.SynchronizationContext.Current;
+                System.Threading.SynchronizationContext.SetSynchronizationContext(app.GameDefinitionWorld.Context);
+                try
+                {
+                    using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
+                        game = app.GameDefinitionWorld.Instantiate(World.ReadTemplate(stream, file), app.GameDefinition);
+                }
+                finally
+                {
+                    System.Threading.SynchronizationContext.SetSynchronizationContext(context);
+                }
                 // The game's tables come in beside the profile, their handlers posted to the world: the
                 // meta component's wallet (which a UI root reads as it is made) is in once they have run.
                 MetaComponent meta = game.GetComponent<MetaComponent>(true);
