@@ -117,8 +117,8 @@ namespace UserInterface
                 MenuStack.RegisterMenuType(menuType, container);
             }
 
-            // The pop-ups likewise, on the pop-up stack.
-            foreach (Type popUpType in new[] { typeof(UserInterface.Menus.Help.Help), typeof(UserInterface.Menus.Chat.Chat), typeof(CaptchaPopUp), typeof(UserInterface.Menus.Wallet.Wallet), typeof(UserInterface.Menus.Guild.ChangeMessagePopup), typeof(UserInterface.Menus.Redeem.RedeemCode), typeof(UserInterface.Menus.Inventory.GearSell), typeof(UserInterface.Menus.Inventory.ChampionPreview), typeof(UserInterface.Controls.Social.PlayerProfilePopUp), typeof(UserInterface.Menus.TeamSelection.SetTeamLeader), typeof(UserInterface.Menus.PowerUp.PowerUpResult) })
+            // The pop-ups likewise, on the pop-up stack (the rush confirmation the adventure's missions ask).
+            foreach (Type popUpType in new[] { typeof(UserInterface.Menus.Help.Help), typeof(UserInterface.Menus.Chat.Chat), typeof(CaptchaPopUp), typeof(UserInterface.Menus.Wallet.Wallet), typeof(UserInterface.Menus.Guild.ChangeMessagePopup), typeof(UserInterface.Menus.Redeem.RedeemCode), typeof(UserInterface.Menus.Inventory.GearSell), typeof(UserInterface.Menus.Inventory.ChampionPreview), typeof(UserInterface.Controls.Social.PlayerProfilePopUp), typeof(UserInterface.Menus.TeamSelection.SetTeamLeader), typeof(UserInterface.Menus.PowerUp.PowerUpResult), typeof(UserInterface.Menus.SOLO.Controls.RushConfirmationPopUp) })
             {
                 Sprite container = new Sprite();
                 container.AddChild(Library.CreateInstance(popUpType.FullName, null));

@@ -173,6 +173,73 @@ namespace UserInterface.Tests
             }
         }
 
+        /// <summary>
+        /// The rush confirmation of the mission chosen asks with its ignore option while no answer
+        /// hides it; its start rushes the mission with the speed stone (the game server ends it won and
+        /// gives its rewards); the ignore option ticked and the pop-up closed, it asks without it again.
+        /// </summary>
+        [Fact]
+        public void TheRushConfirmationRushesTheMissionChosenAndItsIgnoreAnswerHidesTheOption()
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            string saved = null;
+            try { saved = Section().ToString(); }
+            catch (RequestException) { }
+            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                Online.Run(fixture, profile.SaveAsync(CancellationToken.None));
+                JObject section = Section();
+                section["Scenarios"] = JObject.Parse("{ 'Story': { 'Scenarios': [ { 'Name': 'scenario1', 'Missions': [ { 'MissionID': 'mission1', 'MissionIsUnlocked': true, 'StarsCount': 0 } ] } ] } }");
+                Online.Run(fixture, Storage.setPlistEntry(Profile.GameSectionName, section.ToString(), null, profile.Session.Credential, CancellationToken.None));
+                Online.Run(fixture, () => profile.LoadPropertiesAsync(CancellationToken.None));
+                profile.RushConfirmationAdventureDisabledExpiration = default(System.DateTime);
+                fixture.RunFrames(2);
+                int soft = profile.GetCurrencyAmount("Soft");
+                UserInterface.Bridges.Gameplay.GameplayBridge.Instance.SetCurrentLevel(new LevelDescriptor { LevelType = LevelType.Story, Scenario = "scenario1", Mission = "mission1", Difficulty = Difficulty.Normal });
+
+                System.Type rush = typeof(RootMeta).Assembly.GetType("UserInterface.Menus.SOLO.Controls.RushConfirmationPopUp");
+                RootManager.Instance.PopUpStack.Push(rush);
+                fixture.RunFrames(1);
+                var popUp = (MenuBase)RootManager.Instance.PopUpStack.Top;
+                var ignore = popUp.GetChildByName<UserInterface.Menus.Setting.Controls.AgeGatingCheckbox>("mc_ignore");
+                Assert.True(ignore.Visible);
+
+                Tap(popUp.GetChildByName<Sprite>("mc_start"), 65);
+                Online.Until(fixture, () => profile.GetCurrencyAmount("Soft") - soft == 40);
+                Assert.Same(popUp, RootManager.Instance.PopUpStack.Top);
+
+                rush.GetProperty("IgnoreDuration").SetValue(popUp, new Time(24 * 3600));
+                Tap(ignore, 66);
+                Assert.True(ignore.Checked);
+                Tap(popUp.GetChildByName<Sprite>("mc_closePanel"), 67);
+                Assert.Null(RootManager.Instance.PopUpStack.Top);
+                Assert.True(profile.RushConfirmationAdventureDisabledExpiration > GameApplication.Instance.ServerTime.AddHours(23));
+
+                RootManager.Instance.PopUpStack.Push(rush);
+                fixture.RunFrames(1);
+                Assert.False(RootManager.Instance.PopUpStack.Top.GetChildByName<Sprite>("mc_ignore").Visible);
+            }
+            finally
+            {
+                RootManager.Instance?.PopUpStack.PopAllAbove(null);
+                profile.RushConfirmationAdventureDisabledExpiration = default(System.DateTime);
+                Online.Run(fixture, Storage.setPlistEntry(Profile.GameSectionName, saved ?? "{}", null, profile.Session.Credential, CancellationToken.None));
+                Online.Run(fixture, () => profile.LoadPropertiesAsync(CancellationToken.None));
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
+        /// A tap on a button of a pop-up, placed on its own where the art would put it.
+        /// </summary>
+        void Tap(Sprite button, ulong finger)
+        {
+            (button.X, button.Y, button.Width, button.Height, button.MouseEnabled) = (300 + 100 * (int)(finger % 8), 400, 80, 80, true);
+            Touches.Tap(fixture, button, finger, 150.0 + finger);
+        }
+
         GameObject Load(string name)
         {
             string file = GameApplication.FindDataFile(name);

@@ -19,15 +19,19 @@ namespace UserInterface.Components
         /// </summary>
         private static global::System.Collections.Generic.Dictionary<global::Ixtarex.Aspects.FastTokenKey, int> __FastAccessMap;
         /// <summary>
-        /// Only a setter is declared, so code outside the class can assign Checked but never read
-        /// it.
+        /// Whether the box is ticked.
         /// </summary>
         public bool Checked
         {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+            get
+            {
+                return _checked;
+            }
+            [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             set
             {
-                return;
+                _checked = value;
             }
         }
         /// <summary>

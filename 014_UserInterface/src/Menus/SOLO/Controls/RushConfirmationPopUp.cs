@@ -1,15 +1,17 @@
 using Ixtarex.Aspects;
 
 using System;
+using System.Collections.Generic;
 
 using Engine = Ixtarex.Engine;
 using Flash = Ixtarex.Engine.UI.Flash.Display;
-using GameObjects = Game.GameObjects;
-using MethodInvokerEx = Ixtarex.Util.MethodInvokerEx;
+using LevelType = Game.LevelType;
 
 using UserInterface.Bridges.Mission.VO;
 using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Bridges.Gameplay;
+using UserInterface.Controls.GenericAlert;
+using UserInterface.Managers;
 
 namespace UserInterface.Menus.SOLO.Controls
 {
@@ -37,13 +39,34 @@ internal partial class RushConfirmationPopUp : PopUpMenu
     private AgeGatingCheckbox mc_ignore;
     private TextBase tf_ignore;
 
+    /// <summary>
+    /// Until when the confirmation's ignore option stays hidden: the profile's rush confirmation
+    /// expiration of the chosen level's kind (the dungeon's, or the adventure's for the others).
+    /// </summary>
+    private DateTime RushConfirmationDisabledExpiration
+    {
+        get
+        {
+            Game.PlayerProfileComponent profile = RootManager.Instance.Profile;
+            return GameplayBridge.LevelType == LevelType.DUNGEON ? profile.RushConfirmationDungeonDisabledExpiration : profile.RushConfirmationAdventureDisabledExpiration;
+        }
+        set
+        {
+            Game.PlayerProfileComponent profile = RootManager.Instance.Profile;
+            if (GameplayBridge.LevelType == LevelType.DUNGEON)
+                profile.RushConfirmationDungeonDisabledExpiration = value;
+            else
+                profile.RushConfirmationAdventureDisabledExpiration = value;
+        }
+    }
+
     #endregion
 
     #region Constructors
 
     public RushConfirmationPopUp()
     {
-        InitializeFastAccess();
+        InitSymbols();
     }
 
     #endregion
@@ -52,7 +75,10 @@ internal partial class RushConfirmationPopUp : PopUpMenu
     
     protected override void Init()
     {
-        _gameplayBridge = GetGameplayBridgeById.Call(SuperController.Instance.CurrentLevel, Id);
+        // The menu's own set-up first: its push, focus and pop handlers (its listeners) hang on it.
+        base.Init();
+
+        _gameplayBridge = GameplayBridge.Instance;
 
         RefreshData();
     }
@@ -84,25 +110,22 @@ internal partial class RushConfirmationPopUp : PopUpMenu
 
     protected override void OnPush(object sender, Engine.UI.Controls.MenuEventArgs e)
     {
-        // The speed-stone use flag is saved as soon as the popup is pushed, before any choice is
-        // made.
-        PlayerDataProxy.Instance.SetItem(Data.DataFields.PLAYER_USE_SPEED_STONE, true);
-        PlayerDataProxy.Instance.SaveCache();
+        // The profile is saved as soon as the popup is pushed, before any choice is made.
+        Root.Profile.SaveLocalProfile();
     }
     
     protected override void OnFocusIn(object sender, EventArgs e)
     {
         // Focus before Init is ignored. On the first focus after Init, the bridge is fetched again
         // and the data refreshed once.
-        if (IsInit == false)
+        if (Root == null)
             return;
 
-        SuperController.BackgroundBlitter = SuperController.Blitter;
         Resume();
 
         if (_isDataUpToDate == false)
         {
-            _gameplayBridge = GetGameplayBridgeById.Call(SuperController.Instance.CurrentLevel, Id);
+            _gameplayBridge = GameplayBridge.Instance;
             RefreshData();
             _isDataUpToDate = true;
         }
@@ -110,13 +133,12 @@ internal partial class RushConfirmationPopUp : PopUpMenu
 
     protected override void OnPop(object sender, EventArgs e)
     {
-        // Frame 2 is the checked state (IgnoreTouchEndHandler toggles 1 and 2). The end time is
-        // stored in ms: now 1000 s plus HideTime 24 h stores 87,400,000.
-        if (mc_ignore._checkbox.CurrentFrame == 2)
+        // Checked (IgnoreTouchEndHandler toggles it), the ignore option hides until now plus
+        // HideTime: 24 h stores tomorrow's same time.
+        if (mc_ignore.Checked)
         {
-            PlayerDataProxy.Instance.SetItem(DataFields.PLAYER_USE_SPEED_STONE_WARNING_COOLDOWN,
-                (TimeReference.Seconds(GameTime.Time) + mc_ignore.HideTime).MilliSeconds);
-            PlayerDataProxy.Instance.SaveCache();
+            RushConfirmationDisabledExpiration = Engine.GameApplication.Instance.ServerTime.AddSeconds(mc_ignore.HideTime.Seconds);
+            RootManager.Instance.Profile.SaveLocalProfile();
         }
     }
     #endregion
@@ -131,7 +153,7 @@ internal partial class RushConfirmationPopUp : PopUpMenu
         }
         catch(Exception e)
         {
-            Console.LogException(e);
+            Ixtarex.Log.Error(e.Message, exception: e);
         }
     }
 
@@ -142,122 +164,69 @@ internal partial class RushConfirmationPopUp : PopUpMenu
         // error dialog is shown.
         try
         {
-            Game.StartMissionResult response;
-
             try
             {
-                response = GameBackend.Instance.StartMission(
-                    _gameplayBridge.CurrentlySelectedChapter.Category,
-                    GameplayManager.CurrentMissionId,
-                    _gameplayBridge.CurrentlySelectedChapter.DifficultyIndex,
-                    _gameplayBridge.IsHardcoreModeEnabled,
-                    GameplayManager.IsChapterCheatZone,
-                    true);
-                RushCallback(response);
+                // The chosen mission starts with the speed stone, with the team the profile saved for
+                // its kind of level; the game server's answer goes to RushCallback.
+                _gameplayBridge.PlayLevel(
+                    RushCallback,
+                    Root.Profile.LoadoutInfos?.GetValueOrDefault(GameplayBridge.LevelType.ToString())?.TeamIds ?? new List<int>(),
+                    null,
+                    GameplayBridge.LevelType,
+                    GameplayBridge.ScenarioID,
+                    GameplayBridge.MissionID,
+                    GameplayBridge.Difficulty,
+                    useSpeedStone: true);
             }
             catch(Exception e)
             {
-                Console.LogException(e);
+                Ixtarex.Log.Error(e.Message, exception: e);
             }
         }
         catch(Exception e)
         {
-            Console.LogException(e);
+            Ixtarex.Log.Error(e.Message, exception: e);
         }
 
     }
 
     private void IgnoreTouchEndHandler(object sender, Flash.TouchEventArgs touchEvent)
     {
-        var isActivated = (mc_ignore._checkbox.CurrentFrame == 2);
-        mc_ignore._checkbox.CurrentFrame = isActivated ? 1 : 2;
+        var isActivated = mc_ignore.Checked;
+        mc_ignore.Checked = !isActivated;
     }
 
     /// <summary>
-    /// A null response or a non-OK status shows the access-permission error. On success, the result
-    /// is applied before the game is unpaused and before the mission is rushed on the backend.
+    /// A null response or a failed start shows the access-permission error. On success, the
+    /// mission is rushed: the game server ends it won, with the speed stone, and gives its rewards.
     /// </summary>
     public static void RushCallback(Game.StartMissionResult response)
     {
-        if (response != null && response.Status == BackendInterface.Responses.Account_Balance_Actions.EntrypointResponseStatus.OK)
+        if (response != null && !response.ServerError && response.strMission != null)
         {
-            var hand = new MethodInvokerEx(BattleTouchEnd);
-            var speedStoneResult = new Game.MissionResult(response.MissionId, Bridges.Mission.Event.CompleteReaction.COMPLETE, null, new SpeedStoneBeatLevelResponseInfo().SetupSpeedStoneInfo(11, 10), response.BalanceOnStartMissionReaction, null, () => {}, hand, null, SpeedStoneBeatLevelCallback);
-
-            speedStoneResult.Apply();
-
-            SuperController.Pause(false);
-
-            string rushMissionId;
-
-            // Boss levels rush the boss's ActualizedRush id instead of the current mission id.
-            if (GameplayManager.IsBossLevel)
-                rushMissionId = GameState.Boss.ActualizedRush;
-            else
-                rushMissionId = GameplayManager.CurrentMissionId;
-
-            GameBackend.Instance.Instance.RushMission(rushMissionId);
-
-            GameManager.State.SendEvent("TimeSkipAllow", new Game.Framework.EventParams(speedStoneResult));
-
-            var controller = GameplayManager.GetGameObject("Controller");
-
-            if (controller != null)
-                controller.SendMessage(GameObjects.ControllerObject.CHEAT_CURRENCY_SPEED_STONES_MSG, SuperController.Instance.CurrentLevel);
+            RootManager.Instance.Profile.EndMission(Game.MissionResult.Status.Success, false, SpeedStoneBeatLevelCallback, true);
         }
         else
         {
-            DialogBoxPopUp.DialogBoxData data = DialogBoxPopUp.DialogBoxData.Error(Utility.GetLocalizedText("UI_ACCESSPERMISSION_ERROR_DESC"));
-
-            var conf = new DialogBoxPopUp(_os_root, data);
-
-            conf.Show(null);
+            GenericAlert.DisplayAlert(null, new GenericAlert.PopUpParams { Title = "GENERIC_ALERT_TITLE", Message = "UI_ACCESSPERMISSION_ERROR_DESC" }, null);
         }
     }
 
     /// <summary>
-    /// In boss mode the boss is marked not won. In event campaigns, the mission is completed for
-    /// the event and the result is not applied here. Otherwise, Apply runs only in the
-    /// cheat-completion callback.
+    /// The rushed mission's result, as the game server ended it: the mission played last's, which
+    /// the result screens show.
     /// </summary>
     public static void SpeedStoneBeatLevelCallback(Game.MissionResult result)
     {
-        if (GameState.ActiveGamemode == GameState.GameMode.Boss)
-        {
-            GameState.Boss.IsWon = false;
-        }
-
-        if (GameState.IsEventCampaignMode)
-        {
-            GameBackend.Instance.Instance.CompleteMissionForEvent(result.MissionId,
-                                                                  GameState.Event.ID);
-            return;
-        }
-
-        GameBackend.Instance.Instance.CompleteMissionAsCheat(result.MissionId, (reaction, isSuccess) =>
-        {
-            if (result.CurrentBalanceInfo != null)
-            {
-                var proEnergyCurrencyId = TemporaryConstants.ProEnergyResourceId;
-                // ProEnergy is overwritten only when the snapshot holds that currency; otherwise
-                // the current value is kept.
-                if (result.BalanceSnapshot.ContainsKey(proEnergyCurrencyId))
-                    result.CurrentBalanceInfo.ProEnergy = result.BalanceSnapshot[proEnergyCurrencyId];
-            }
-
-            result.Apply();
-        });
+        GameplayBridge.Instance.MissionResult = result;
     }
 
     /// <summary>
-    /// Resumes the game, clears the rushable-boss flag and cancels the backend mission.
+    /// Cancels the mission started: it ends abandoned on the game server.
     /// </summary>
     private static void BattleTouchEnd()
     {
-        SuperController.Resume();
-
-        GameplayManager.IsRusheableBossLevelStarted = false;
-        Ixtarex.Gaming.Dynamics.GameInstance.Business.GameInstanceBackend.Instance.CancelMission();
+        RootManager.Instance.Profile.EndMission(Game.MissionResult.Status.Abandonned);
     }
 
     #endregion
@@ -268,11 +237,11 @@ internal partial class RushConfirmationPopUp : PopUpMenu
     {
         #region Ignore button state
 
-        // The stored value is the cooldown end in ms. While the current time is before it, the
+        // The stored value is the cooldown's end. While the current time is before it, the
         // ignore checkbox is hidden; after it, the checkbox is visible.
-        var cooldownDuration = Engine.Time.MilliSeconds(PlayerDataProxy.Instance.GetItem(DataFields.PLAYER_USE_SPEED_STONE_WARNING_COOLDOWN));
-        
-        bool isCooldown = TimeReference.Seconds(GameTime.Time) < cooldownDuration;
+        var cooldownDuration = RushConfirmationDisabledExpiration;
+
+        bool isCooldown = Engine.GameApplication.Instance.ServerTime < cooldownDuration;
         mc_ignore.Visible = mc_ignore.IsHiding = !isCooldown;
 
         #endregion
@@ -284,9 +253,8 @@ internal partial class RushConfirmationPopUp : PopUpMenu
 
 namespace UserInterface.Menus.SOLO.BossDungeon.Controls
 {
-using GameEvent = UserInterface.Bridges.Notification.GameEvent;
+using GameEvent = Ixtarex.Engine.TimeLimitedEvent;
 using GameEventManager = UserInterface.Bridges.Notification.GameEventManager;
-using VO = UserInterface.Bridges.Notification.VO;
 using Collections = System.Collections.Generic;
 
 [FastAccess]
@@ -303,7 +271,7 @@ internal partial class BossSchedule : Flash.Sprite
 
     public BossSchedule()
     {
-        InitializeFastAccess();
+        InitSymbols();
     }
 
     #endregion
@@ -321,7 +289,7 @@ internal partial class BossSchedule : Flash.Sprite
         {
             GameEvent gameEvent = GameEventManager.Instance.GetGameEventOccurringThisWeekBy(title);
         
-            BossScheduleItem bossScheduleItem = new BossScheduleItem(title, gameEvent == null ? "NA" : Utilities.FormatTime(gameEvent.StartTime).ToString(), gameEvent == null ? 0xDDDDDD : (uint)0.ToDecimalColour());
+            BossScheduleItem bossScheduleItem = new BossScheduleItem(title, gameEvent == null ? "NA" : gameEvent.StartDate.ToHoursMinuteDayMonthYear().ToString(), gameEvent == null ? 0xDDDDDD : (uint)0);
 
             bossScheduleItem.Y = _dayList.IndexOf(title) * (64 + 13);
 

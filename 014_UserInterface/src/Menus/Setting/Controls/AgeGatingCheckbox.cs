@@ -34,6 +34,16 @@ namespace UserInterface.Menus.Setting.Controls
             [MethodImpl(MethodImplOptions.NoInlining)]
             get;
         }
+        /// <summary>
+        /// How long the option the box stands for stays hidden once it is ticked.
+        /// </summary>
+        public Time HideTime { get; set; }
+
+        /// <summary>
+        /// Whether the box offers to hide its option (set as the box is shown).
+        /// </summary>
+        public bool IsHiding { get; set; }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public AgeGatingCheckbox()
         {
