@@ -218,14 +218,6 @@ namespace UserInterface.Utilities
             tween.Begin();
         }
         /// <summary>
-        /// Stops the tween where it is; Play runs it again.
-        /// </summary>
-        public void Pause()
-        {
-            tween.Kill();
-        }
-
-        /// <summary>
         /// Runs the tween from its start, over its Duration (one set since it was made counts).
         /// </summary>
         public void Play()

@@ -564,8 +564,8 @@ namespace UserInterface.Menus.HUD
         {
             if (!this.tween_resetAdvancedBtns.InDelayPause)
             {
-                this.tween_resetAdvancedBtns.Pause();
-                // Duration and callbacks are set while the tween is paused, before it is replayed.
+                this.tween_resetAdvancedBtns.Kill();
+                // Duration and callbacks are set while the tween is stopped, before it is replayed.
                 this.tween_resetAdvancedBtns.InitDuration(2f);
                 this.tween_resetAdvancedBtns.OnStart = null;
                 this.tween_resetAdvancedBtns.Play();
@@ -770,10 +770,10 @@ namespace UserInterface.Menus.HUD
         protected override void Pause()
         {
             base.Pause();
-            this.tick_ping.Pause();
-            this.tick_update.Pause();
-            this.tick_draw.Pause();
-            this.tween_resetAdvancedBtns.Pause();
+            this.tick_ping.Kill();
+            this.tick_update.Kill();
+            this.tick_draw.Kill();
+            this.tween_resetAdvancedBtns.Kill();
         }
         protected override void RefreshSelectedChampionState(GameObject character)
         {
