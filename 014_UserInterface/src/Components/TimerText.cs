@@ -174,14 +174,6 @@ namespace UserInterface.Components
         }
 
         /// <summary>
-        /// Shows the time left as it is now.
-        /// </summary>
-        public void SetNow()
-        {
-            UpdateContent();
-        }
-
-        /// <summary>
         /// Aligns the shown time in its text field.
         /// </summary>
         public void SetTextAlignment(Ixtarex.Engine.UI.Flash.Text.TextFormatAlign align)

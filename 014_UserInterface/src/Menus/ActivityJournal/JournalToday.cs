@@ -590,7 +590,7 @@ namespace UserInterface.Menus.ActivityJournal
 
 		private void RefreshData()
 		{
-			mc_announcementTimer.SetNow();
+			mc_announcementTimer.UpdateContent();
 		}
 
 		private void RefreshEventDisplay()
