@@ -559,15 +559,6 @@ namespace UserInterface.Components
         protected virtual void RegisterFocusedListeners() { }
 
         /// <summary>
-        /// Takes off the focused listeners the menu may still hold, so registering them again adds
-        /// each once.
-        /// </summary>
-        protected void RemoveInvalidEventListeners()
-        {
-            UnregisterFocusedListeners();
-        }
-
-        /// <summary>
         /// The field loses the touches' focus if it holds it.
         /// </summary>
         protected void FocusRemove(InteractiveObject field)

@@ -57,7 +57,8 @@ namespace UserInterface.Menus.Social
 		
 		protected override void RegisterFocusedListeners()
 		{
-			RemoveInvalidEventListeners();
+			// The listeners it may still hold go first, so each is added once.
+			UnregisterFocusedListeners();
 			BitmapBase closeBtn = mc_content.GetChildByName<BitmapBase>(UIConstants.CLOSE);
 			closeBtn.TouchEnd += CloseBtnTouchEndHandler;
 
