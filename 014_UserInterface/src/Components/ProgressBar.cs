@@ -150,14 +150,6 @@ namespace UserInterface.Components
             Progress = level;
         }
 
-        /// <summary>
-        /// The mask fits the bar's value again.
-        /// </summary>
-        public void ResetMasking()
-        {
-            RefreshMask();
-        }
-
         public bool UseMask
         {
             set
@@ -366,7 +358,10 @@ namespace UserInterface.Components
             }
         }
 
-        protected void RefreshMask()
+        /// <summary>
+        /// The mask fits the bar's value again.
+        /// </summary>
+        public void RefreshMask()
         {
             if (mc_fill == null)
             {

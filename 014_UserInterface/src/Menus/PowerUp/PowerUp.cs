@@ -1197,7 +1197,7 @@ namespace UserInterface.Menus.PowerUp
                 this.tf_explanation.Visible = true;
             }
             // Not reached on the early return above.
-            cmp_experience.ResetMasking();
+            cmp_experience.RefreshMask();
         }
 
         /// <summary>
@@ -1218,7 +1218,7 @@ namespace UserInterface.Menus.PowerUp
                 KillStarAnimation();
                 tf_emptyList.Visible = false;
                 mc_listBg.Visible = false;
-                this.cmp_experience.ResetMasking();
+                this.cmp_experience.RefreshMask();
                 return;
             }
         }
@@ -1254,7 +1254,7 @@ namespace UserInterface.Menus.PowerUp
                 KillStarAnimation();
                 tf_emptyList.Visible = false;
                 mc_listBg.Visible = false;
-                this.cmp_experience.ResetMasking();
+                this.cmp_experience.RefreshMask();
             }
         }
 
