@@ -76,14 +76,6 @@ namespace UserInterface.Controls.DataList
 		public new Rectangle Mask { get; set; }
 
 		/// <summary>
-		/// How many cells the list holds.
-		/// </summary>
-		public int NumCells
-		{
-			get { return ItemsCount; }
-		}
-
-		/// <summary>
 		/// The cells are shown, then set as the list is laid out: in a vertical box each under the
 		/// one before, the spacing apart; on a grid of cells of a width, column by column in a row,
 		/// the rows as far apart as the mask's height shares out between them.

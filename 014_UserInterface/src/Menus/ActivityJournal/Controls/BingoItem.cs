@@ -62,7 +62,7 @@ namespace UserInterface.Menus.ActivityJournal.Controls
 				
 				dataList.Data = value;
 
-				for (int i = 0; i < dataList.NumCells; i++)
+				for (int i = 0; i < dataList.ItemCount; i++)
 				{
 					BingoMissionItem itemRenderer = dataList.GetItemAt(i) as BingoMissionItem;
 
@@ -132,7 +132,7 @@ namespace UserInterface.Menus.ActivityJournal.Controls
 
 				dataList.Data = value;
 
-				for (int i = 0; i < dataList.NumCells; i++)
+				for (int i = 0; i < dataList.ItemCount; i++)
 				{
 					BingoMissionItem itemRenderer = dataList.GetItemAt(i) as BingoMissionItem;
 
