@@ -39,9 +39,9 @@ namespace UserInterface.Menus.TeamSelection.Controls
         {
             selectedIndexes.Clear();
             RefreshList();
-            if (StartPosition > 0 && StartPosition < ItemsCount)
+            if (StartPosition > 0)
             {
-                ScrollToPosition(null, GetItemAt(StartPosition).Y);
+                ScrollToItemAt(StartPosition);
             }
         }
 
