@@ -187,12 +187,17 @@ namespace StandIn.Services
             });
 
             // The same bundles asked for through the game server's command (parameters: the code), answered as
-            // a redeem's sub-status (TwitchRedeemStatus: 0 redeemed, 1 unknown code, 2 already used).
+            // a redeem's sub-status (TwitchRedeemStatus: 0 redeemed, 1 unknown code, 2 already used) and, once
+            // redeemed, the bundle's rewards ("Soft.30": a currency and its amount, entries separated by ',').
             On("POST", "/gamecmd/gameCmdLocalTwitchBundleInfo(JSON)?", call =>
             {
                 var code = call.Field("parameters") ?? string.Empty;
                 int status = !(bundles[code] is JObject) ? 1 : !redeemedBundles.Add(code) ? 2 : 0;
-                return Reply.Json(new JObject { { "resultType", "TwitchRedeemRequestResponse" }, { "SubStatus", status }, { "Rewards", new JArray() } });
+                var rewards = new JArray();
+                if (status == 0)
+                    foreach (var entry in ((string)bundles[code]["rewards"] ?? string.Empty).Split(',', StringSplitOptions.RemoveEmptyEntries))
+                        rewards.Add(new JObject { { "$type", "Game.CurrencyReward, 006_Game" }, { "Id", entry.Split('.')[0] }, { "Amount", int.Parse(entry.Split('.')[1]) } });
+                return Reply.Json(new JObject { { "resultType", "TwitchRedeemRequestResponse" }, { "SubStatus", status }, { "Rewards", rewards } });
             });
 
             // The territory rules the CRM's game parameters point at.
