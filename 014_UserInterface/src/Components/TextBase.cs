@@ -277,14 +277,6 @@ namespace UserInterface.Components
 		}
 
 		/// <summary>
-		/// The field shows in the symbol's member that holds its text.
-		/// </summary>
-		public void SetFast(Ixtarex.Engine.UI.Flash.Display.DisplayObjectContainer holder)
-		{
-			holder.AddChild(this);
-		}
-
-		/// <summary>
 		/// The text's layers drawn over each other, each a string followed by its style's name
 		/// (e.g. { name, "ORANGE_RND", name, "WHITE_RND" }); Refresh shows them.
 		/// </summary>

@@ -100,11 +100,6 @@ namespace UserInterface.Menus.ActionResult.Controls
             return member;
         }
 
-        private Sprite GetFastSprite(string name)
-        {
-            return GetFastObject<Sprite>(name);
-        }
-
         /// <summary>
         /// Sets the symbol's variable of that name.
         /// </summary>

@@ -37,10 +37,10 @@ namespace UserInterface.Menus.ActionResult.Controls
         public VictoryRewardChampionItem() : base()
         {
             LevelUpTF = new TextBase();
-            LevelUpTF.SetFast(this.GetFastObject("levelUp"));
+            this.GetFastObject("levelUp").AddChild(LevelUpTF);
             LevelUpTF.TextColor = 0xFFFFA427;
             LevelUpTF.Bold = true;
-            AssetLevelUp = GetFastSprite("assetLevelUp");
+            AssetLevelUp = GetFastObject<Sprite>("assetLevelUp");
             LevelProgressBar = GetFastObject<ProgressBar>("levelProgressBar");
             LevelProgressBar.SetEndTextReverse();
         }
