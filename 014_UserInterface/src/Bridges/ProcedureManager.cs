@@ -73,7 +73,7 @@ namespace UserInterface.Bridges
             switch (command)
             {
                 case UICommandTypes.BACK_TO_MAINMENU:
-                    root.MenuStack.PopAllAbove(Type.GetType("UserInterface.Menus.Main.Main"));
+                    root.routerManager.RouteHomeMobile();
                     break;
                 case UICommandTypes.SELECT_LOBBY_TYPE:
                     root.MenuStack.Push(Type.GetType("UserInterface.Menus.MOBA.MobaModeSelection"));
