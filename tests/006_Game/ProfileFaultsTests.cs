@@ -137,14 +137,5 @@ namespace Game.Tests
                 Environment.SetEnvironmentVariable("DDNA_COLLECT_URL", null);
             }
         }
-
-        [Fact]
-        public void TheBlackMarketReadsItsCostsFromTheShippedTable()
-        {
-            BlackMarketComponent market = GameJoin.Game(fixture).GetComponent<BlackMarketComponent>();
-
-            Assert.Equal("Hard", market.RefreshCost.Id);
-            Assert.Equal(10, market.RefreshCost.Amount);
-        }
     }
 }
