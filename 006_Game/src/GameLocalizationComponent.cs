@@ -24,28 +24,24 @@ namespace Game
 		}
 
 		/// <summary>
-		/// Runs the task on the game's thread once the current work is done; a task that throws is
+		/// Runs the task on the world's thread once its current work is done; a task that throws is
 		/// run again, up to attempts times in all, and its last failure is logged under its name.
 		/// </summary>
-		async void RunTaskAsync (string name, int attempts, Action task)
+		void RunTaskAsync (string name, int attempts, Action task)
 		{
-			for (int attempt = 1; ; attempt++)
-			{
-				await System.Threading.Tasks.Task.Yield ();
+			World.Context.Post (state => {
 				try
 				{
 					task ();
-					return;
 				}
 				catch (Exception ex)
 				{
-					if (attempt >= attempts)
-					{
+					if (attempts > 1)
+						RunTaskAsync (name, attempts - 1, task);
+					else
 						Log.Error (name + " failed: " + ex.Message);
-						return;
-					}
 				}
-			}
+			}, null);
 		}
 
 		protected override void OnDestroy()
