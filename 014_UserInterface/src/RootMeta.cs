@@ -75,6 +75,8 @@ namespace UserInterface
             }
             BridgesByType[typeof(Bridges.Quest.QuestBridge)] = new Bridges.Quest.QuestBridge();
             BridgesByType[typeof(Bridges.AsyncPVP.AsyncPVPBridge)] = new Bridges.AsyncPVP.AsyncPVPBridge();
+            BridgesByType[typeof(Bridges.LiveOps.LiveOpsBridge)] = new Bridges.LiveOps.LiveOpsBridge();
+            BridgesByType[typeof(Bridges.ChinaSpecifics.ChinaSpecificsBridge)] = new Bridges.ChinaSpecifics.ChinaSpecificsBridge();
         }
 
         /// <summary>
@@ -108,15 +110,15 @@ namespace UserInterface
         protected override void RegisterMenus()
         {
             // Each menu stands in a container of its own, made as its symbol would be.
-            foreach (Type menuType in new[] { typeof(FirstLoading), typeof(LoadingScreen), typeof(UserInterface.Menus.Main.Main), typeof(UserInterface.Menus.Challenge.Challenge), typeof(UserInterface.Menus.Coop.CoopMain), typeof(UserInterface.Menus.Debug.Cheat.Cheat), typeof(UserInterface.Menus.Guild.Guild), typeof(UserInterface.Menus.Guild.JoinGuild), typeof(UserInterface.Menus.Guild.CreateGuild), typeof(UserInterface.Menus.Gacha.Gacha), typeof(UserInterface.Menus.Social.Social), typeof(UserInterface.Menus.ActivityJournal.Achievements), typeof(UserInterface.Menus.ActivityJournal.DailyQuests), typeof(UserInterface.Menus.Inbox.Inbox), typeof(UserInterface.Menus.Leaderboards.Leaderboards), typeof(Ixtarex.Engine.UI.Diagnostics.DebugMenu), typeof(UserInterface.Menus.SOLO.Adventure.Adventure), typeof(UserInterface.Menus.Research.Research), typeof(UserInterface.Menus.Inventory.ElixirLab), typeof(UserInterface.Menus.PowerUp.GearPowerUp), typeof(UserInterface.Menus.Setting.Setting), typeof(UserInterface.Menus.Setting.CustomerCare), typeof(UserInterface.Menus.MOBA.MobaModeSelection), typeof(UserInterface.Menus.Arena.Arena), typeof(UserInterface.Menus.PowerUp.PowerUp) })
+            foreach (Type menuType in new[] { typeof(FirstLoading), typeof(LoadingScreen), typeof(UserInterface.Menus.Main.Main), typeof(UserInterface.Menus.Challenge.Challenge), typeof(UserInterface.Menus.Coop.CoopMain), typeof(UserInterface.Menus.Debug.Cheat.Cheat), typeof(UserInterface.Menus.Guild.Guild), typeof(UserInterface.Menus.Guild.JoinGuild), typeof(UserInterface.Menus.Guild.CreateGuild), typeof(UserInterface.Menus.Gacha.Gacha), typeof(UserInterface.Menus.Social.Social), typeof(UserInterface.Menus.ActivityJournal.Achievements), typeof(UserInterface.Menus.ActivityJournal.DailyQuests), typeof(UserInterface.Menus.Inbox.Inbox), typeof(UserInterface.Menus.Leaderboards.Leaderboards), typeof(Ixtarex.Engine.UI.Diagnostics.DebugMenu), typeof(UserInterface.Menus.SOLO.Adventure.Adventure), typeof(UserInterface.Menus.Research.Research), typeof(UserInterface.Menus.Inventory.ElixirLab), typeof(UserInterface.Menus.PowerUp.GearPowerUp), typeof(UserInterface.Menus.Setting.Setting), typeof(UserInterface.Menus.Setting.CustomerCare), typeof(UserInterface.Menus.MOBA.MobaModeSelection), typeof(UserInterface.Menus.MOBA.MobaLobby), typeof(UserInterface.Menus.Arena.Arena), typeof(UserInterface.Menus.PowerUp.PowerUp) })
             {
                 Sprite container = new Sprite();
                 container.AddChild(Library.CreateInstance(menuType.FullName, null));
                 MenuStack.RegisterMenuType(menuType, container);
             }
 
-            // The pop-ups likewise, on the pop-up stack.
-            foreach (Type popUpType in new[] { typeof(UserInterface.Menus.Help.Help), typeof(UserInterface.Menus.Chat.Chat), typeof(CaptchaPopUp), typeof(UserInterface.Menus.Wallet.Wallet), typeof(UserInterface.Menus.Guild.ChangeMessagePopup), typeof(UserInterface.Menus.Redeem.RedeemCode), typeof(UserInterface.Menus.Inventory.GearSell), typeof(UserInterface.Menus.Inventory.ChampionPreview), typeof(UserInterface.Controls.Social.PlayerProfilePopUp), typeof(UserInterface.Menus.TeamSelection.SetTeamLeader), typeof(UserInterface.Menus.PowerUp.PowerUpResult) })
+            // The pop-ups likewise, on the pop-up stack (the rush confirmation the adventure's missions ask).
+            foreach (Type popUpType in new[] { typeof(UserInterface.Menus.Help.Help), typeof(UserInterface.Menus.Chat.Chat), typeof(CaptchaPopUp), typeof(UserInterface.Menus.Wallet.Wallet), typeof(UserInterface.Menus.Guild.ChangeMessagePopup), typeof(UserInterface.Menus.Redeem.RedeemCode), typeof(UserInterface.Menus.Inventory.GearSell), typeof(UserInterface.Menus.Inventory.ChampionPreview), typeof(UserInterface.Controls.Social.PlayerProfilePopUp), typeof(UserInterface.Menus.TeamSelection.SetTeamLeader), typeof(UserInterface.Menus.PowerUp.PowerUpResult), typeof(UserInterface.Menus.MOBA.MobaMatchmaking), typeof(UserInterface.Menus.SOLO.Controls.RushConfirmationPopUp) })
             {
                 Sprite container = new Sprite();
                 container.AddChild(Library.CreateInstance(popUpType.FullName, null));

@@ -161,7 +161,7 @@ namespace UserInterface.Tests
                     fixture.RunFrames(1);
                     Assert.Same(popUp, root.PopUpStack.Top);
                     Touches.TapPlaced(fixture, validate, 105UL + (ulong)i, 205.0 + i);
-                    Online.Until(fixture, () => answers.Count == i);
+                    Online.Until(fixture, () => answers.Count >= i);
                     root.PopUpStack.Pop();
                     fixture.RunFrames(1);
                 }

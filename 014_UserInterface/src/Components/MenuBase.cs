@@ -72,10 +72,15 @@ namespace UserInterface.Components
         /// <summary>
         /// The param this menu was pushed with, read while it is added (its Init).
         /// </summary>
-        protected object Params
+        public object Params
         {
             get { return Root.MenuStack.CurrentParam; }
         }
+
+        /// <summary>
+        /// Whether the player's level-up pop-up waits (a claim's reward is being shown on the menu).
+        /// </summary>
+        public bool LockLevelUpFlow { get; set; }
 
         public bool IsDataUpToDate
         {
@@ -552,15 +557,6 @@ namespace UserInterface.Components
         protected virtual void UnregisterBaseListeners() { }
 
         protected virtual void RegisterFocusedListeners() { }
-
-        /// <summary>
-        /// Takes off the focused listeners the menu may still hold, so registering them again adds
-        /// each once.
-        /// </summary>
-        protected void RemoveInvalidEventListeners()
-        {
-            UnregisterFocusedListeners();
-        }
 
         /// <summary>
         /// The field loses the touches' focus if it holds it.
