@@ -141,6 +141,17 @@ namespace UserInterface.Controls.Background
         {
         }
 
+        /// <summary>
+        /// The look the background shows among its skins (a lobby slot's: the table's
+        /// MOBA_LOBBY_SLOT_BG value for a player or a bot).
+        /// </summary>
+        public int Skin { get; private set; }
+
+        public void SetSkin(int skin)
+        {
+            Skin = skin;
+        }
+
         #region Drawing Helpers
 
         /// <summary>

@@ -12,8 +12,9 @@ namespace UserInterface.Menus.MOBA
     using UserInterface.Bridges.Multiplayer;
     using UserInterface.Bridges.Multiplayer.VO;
     using UserInterface.Components;
-    using UserInterface.Components.Assets;
     using UserInterface.Controls.Background;
+    using UserInterface.Managers;
+    using ResizableSkinnableAsset = Ixtarex.Engine.UI.Flash.Display.MovieClip;
 
     /// <summary>
     /// One roster row in the custom lobby, with profile, kick and switch buttons.
@@ -29,6 +30,10 @@ namespace UserInterface.Menus.MOBA
 
         public UserInterface.Bridges.PlayerProfile.VO.PlayerVO PlayerVO
         {
+            get
+            {
+                return _playerVO;
+            }
             set
             {
                 _playerVO = value;
@@ -56,23 +61,23 @@ namespace UserInterface.Menus.MOBA
         {
             const string PARENT_NODE = "MobaCustomLobbySubMenu";
 
-            mc_background.setSkin((isHost) ? (Convert.ToInt32(StaticAssetLoader.GetTableValue("MOBA_LOBBY_SLOT_BG0", "0"))) : (+1));
+            mc_background.SetSkin((isHost) ? (Convert.ToInt32(RootManager.Instance.Config.GetString("MOBA_LOBBY_SLOT_BG0", "0"))) : (+1));
 
-            ((TextBase)GetChildById("tf_playerCurrentLevelText")).text = Strings.GetString(PARENT_NODE + ".tf_playerCurrentLevelText") + " " + _playerVO.CurrentLevel.ToString();
+            ((TextBase)GetChildByName("tf_playerCurrentLevelText")).Text = LocalizationManager.GetString(PARENT_NODE + ".tf_playerCurrentLevelText") + " " + _playerVO.PlayerLevel.ToString();
 
             // Full Buttons
                 // Profile
                 if (isHost)
                 {
                     ResizableSkinnableAsset resizableProfile = (ResizableSkinnableAsset)GetChildByName("mc_profileButton");
-                    resizableProfile.setSkin(isLeft ? 0 : 1);
+                    resizableProfile.GotoAndStop((isLeft ? 0 : 1) + 1);
                     // The profile button is hidden on the current user's own row.
-                    resizableProfile.visible = _playerVO.Id != Session.Instance.CurrentUser.PlayerProfile.Id;
+                    resizableProfile.Visible = _playerVO.FedId != MultiplayerBridge.Instance.CurrentPlayer.FedId;
                 }
 
                 // Kick
                 if (isHost)
-                    ((BitmapBase)GetChildById("mc_kickButton")).visible = (_playerVO.Id != Session.Instance.CurrentUser.PlayerProfile.Id) && (_playerVO.IsBot == false);
+                    ((BitmapBase)GetChildByName("mc_kickButton")).Visible = (_playerVO.FedId != MultiplayerBridge.Instance.CurrentPlayer.FedId) && (_playerVO.IsBot == false);
 
                 // Switch Button
                 if (isHost)
@@ -80,20 +85,20 @@ namespace UserInterface.Menus.MOBA
                     // Skin 0 for the left team, 1 for the right. Hosts get the active switch,
                     // others the disabled one.
                     ResizableSkinnableAsset resizableSwitch = (ResizableSkinnableAsset)GetChildByName("mc_switchButton");
-                    resizableSwitch.setSkin(isLeft ? 0 : 1);
-                    resizableSwitch.visible = true;
+                    resizableSwitch.GotoAndStop((isLeft ? 0 : 1) + 1);
+                    resizableSwitch.Visible = true;
                 }
                 else
                 {
                     ResizableSkinnableAsset resizableSwitch = (ResizableSkinnableAsset)GetChildByName("mc_switchDisabled");
-                    resizableSwitch.setSkin(isLeft ? 0 : 1);
-                    resizableSwitch.visible = true;
+                    resizableSwitch.GotoAndStop((isLeft ? 0 : 1) + 1);
+                    resizableSwitch.Visible = true;
                 }
 
             // Final row skin. With isHost, it uses table value MOBA_LOBBY_SLOT_BG1 for bots and
             // BG0 otherwise; without it, skin 0. Convert.ToInt32 throws on a non-numeric table
             // value.
-            mc_background.setSkin((isHost) ? (Convert.ToInt32(StaticAssetLoader.GetTableValue("MOBA_LOBBY_SLOT_BG" + (isBot ? ("1") : ("0")), "0"))) : (0));
+            mc_background.SetSkin((isHost) ? (Convert.ToInt32(RootManager.Instance.Config.GetString("MOBA_LOBBY_SLOT_BG" + (isBot ? ("1") : ("0")), "0"))) : (0));
         }
     }
 }
