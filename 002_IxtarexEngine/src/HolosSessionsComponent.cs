@@ -191,6 +191,10 @@ namespace Ixtarex.Engine
         private HolosSessionAlert.HolosSessionAction sessionAction;
         public HolosSessionAlert.HolosSessionAction SessionAction
         {
+            get
+            {
+                return sessionAction;
+            }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {

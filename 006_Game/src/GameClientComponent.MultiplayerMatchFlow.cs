@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using Ixtarex.Engine;
 using Ixtarex.OnlinePlatform;
 using System.Runtime.CompilerServices;
@@ -42,7 +44,7 @@ namespace Game
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private async void ChangePlayerTeam(string playerId, string newfaction)
+        public async void ChangePlayerTeam(string playerId, string newfaction)
         {
             // Waits for ready in 500 ms steps, up to 60 waits (30 seconds), then gives up
             // silently. A cancelled match token stops the wait before the next step.
@@ -65,11 +67,52 @@ namespace Game
             JObject response = await mcmp.SendRequestAsync(req, "changePlayerTeam");
         }
 
+		private static bool debugCustomMobaMatch;
+
 		[Debug("CustomMoba")]
 		public static bool DebugCustomMobaMatch
         {
+            get { return debugCustomMobaMatch; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set {}
+            set { debugCustomMobaMatch = value; }
+        }
+
+        /// <summary>
+        /// The custom match's teams are even: the lobby room's players (its last snapshot) are on
+        /// two teams, as many on each (one team alone, or a third, is uneven).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool VerifyTeamsInGroupPlay(string roomId)
+        {
+            List<int> teamSizes = gameMatchmaking.CurrentLobbyRoomInfo.PlayerInfos.Values.GroupBy(player => player.TeamName).Select(team => team.Count()).ToList();
+            return teamSizes.Count == 2 && teamSizes[0] == teamSizes[1];
+        }
+
+        /// <summary>
+        /// Sends the player's lobby info to its team room, under the attributes the room's members
+        /// read back as its LobbyPlayerInfo (its name, picked hero, avatar hero, team and lobby
+        /// state). Without a team room there is nothing to update.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public async void UpdateLobbyPlayer(string playerName, string selectedHeroId, string avatarHeroId, string teamName)
+        {
+            if (CurrentGroupPlayTeamRoomID == null)
+                return;
+            Dictionary<string, object> lobbyInfo = new Dictionary<string, object>
+            {
+                { "player_name", playerName }, { "selected_hero_id", selectedHeroId }, { "avatar_hero_id", avatarHeroId },
+                { "team_name", teamName }, { "lobby_state", (int)gameMatchmaking.MyLobbyState }
+            };
+            await Authentication.Session.GetService<HttpLobby>().MergeRoomUserInfoAsync(CurrentGroupPlayTeamRoomID, lobbyInfo, TeamCancellationToken);
+        }
+
+        /// <summary>
+        /// The credentials of the friends invited to the team room (null before any invitation).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IEnumerable<Credential> GetInvitedMemberCredentials()
+        {
+            return invitedFriends?.Select(friend => friend.FriendCredential);
         }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -94,6 +94,9 @@ namespace Game {
         }
 
         public string SelectedHeroId {
+            get {
+                return this.selectedHeroId;
+            }
             set {
                 // Null becomes an empty string, so the field is never null.
                 if (value == null) {
@@ -195,6 +198,9 @@ namespace Game {
         }
 
         public string RoomId {
+            get {
+                return this.roomId;
+            }
             set {
                 this.roomId = value;
             }

@@ -293,6 +293,15 @@ namespace UserInterface.Bridges.Chat
 		{
 		}
 
+		/// <summary>
+		/// The lobby's chat as html text: one line a message, its sender's name in bold (empty
+		/// while the lobby has no messages).
+		/// </summary>
+		public string GetChatHistoryHtmlText()
+		{
+			return LobbyChatMessages == null ? string.Empty : string.Join("<br/>", LobbyChatMessages.Select(message => "<b>" + message.OriginalSenderName + "</b>: " + message.OriginalMessage));
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void RefreshChatMessages()
 		{

@@ -232,6 +232,45 @@ namespace UserInterface.Bridges.Multiplayer
         }
 
         /// <summary>
+        /// The custom room's loadouts, once refreshed: its lobby players (their picks and lobby
+        /// states), its players, and whether the refresh was forced.
+        /// </summary>
+        public Action<LobbyRoomInfo, List<PlayerVO>, bool> OnRefreshMobaLoadouts;
+
+        /// <summary>
+        /// The team room's info is asked for again; the lobby's players and the room's players then
+        /// go to OnRefreshMobaLoadouts.
+        /// </summary>
+        public void RefreshMobaLoadouts(string roomId)
+        {
+            GetRoomInfoRequest(room => OnRefreshMobaLoadouts?.Invoke(_gameMatchComponent.CurrentLobbyRoomInfo, room.Players, true));
+        }
+
+        /// <summary>
+        /// The player has entered the lobby room (the lobby's last snapshot shows it there).
+        /// </summary>
+        public bool IsUserLoggerIn(string fedId)
+        {
+            LobbyRoomInfo lobby = _gameMatchComponent.CurrentLobbyRoomInfo;
+            return lobby != null && lobby.PlayerInfos.Values.Any(player => player.PlayerCredential.FormattedCredential == fedId && player.LobbyState != UserLobbyState.None);
+        }
+
+        /// <summary>
+        /// A bot of a room of ten, named as the team automatch names its bots: the first five on the
+        /// red team, the others on the blue.
+        /// </summary>
+        public PlayerVO CreateBotData(uint index, bool isLobbyReady)
+        {
+            return new PlayerVO
+            {
+                PlayerName = BOT_PREFIX + (index + 1),
+                Index = (int)index,
+                Prefix = index < 5 ? Faction.TEAM_RED_PREFIX : Faction.TEAM_BLUE_PREFIX,
+                IsLobbyReady = isLobbyReady
+            };
+        }
+
+        /// <summary>
         /// The message telling the player why an invitation can't go on, by its room status's name
         /// (FRIEND_STATUS, case ignored): the same text the invitation's alert shows.
         /// </summary>

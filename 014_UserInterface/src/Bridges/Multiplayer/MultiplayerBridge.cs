@@ -219,6 +219,10 @@ namespace UserInterface.Bridges.Multiplayer
 
         public Game.GameClientComponent GameClientComponent
         {
+            get
+            {
+                return _gameClientComponent;
+            }
             set
             {
                 _gameClientComponent = value;

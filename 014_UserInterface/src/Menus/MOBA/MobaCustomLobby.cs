@@ -21,13 +21,22 @@ namespace UserInterface.Menus.MOBA
     using UserInterface.Bridges.PlayerProfile.VO;
     using UserInterface.Bridges.Social.VO;
     using UserInterface.Components;
-    using UserInterface.Controls.BetterList;
-    using UserInterface.Events;
     using UserInterface.Menus.MOBA.Controls;
     using UserInterface.Utilities;
     using Ixtarex.Engine;
     using static Ixtarex.Engine.UI.Animation.Tween;
     using Math = System.Math;
+    using UserInterface.Managers;
+    using UserInterface.Bridges.Social;
+    using MultiplayerPlayerVO = UserInterface.Bridges.PlayerProfile.VO.PlayerVO;
+    using PartyPlayersList = UserInterface.Menus.MOBA.Controls.MobaCustomPartyPlayerList;
+    using ContactListView = Ixtarex.Engine.UI.Controls.ListView;
+    using ContactList = Game.SocialDataList;
+    using PlayerProfileManager = UserInterface.Bridges.Multiplayer.MultiplayerBridge;
+    using CredentialInfo = Ixtarex.OnlinePlatform.Credential;
+    using ColorMatrix = Ixtarex.Engine.UI.Flash.Filters.ColorMatrixFilter;
+    using FilterBase = Ixtarex.Engine.UI.Flash.Filters.Filter;
+    using MatchmakingCommunications = Game.GameMatchmakingComponent;
 
     public partial class MobaCustomLobby : MenuBase
     {
@@ -74,40 +83,40 @@ namespace UserInterface.Menus.MOBA
 
             // All three touch phases on the lobby root go to the same handler, which zeroes the
             // stage coordinates.
-            addChildListener(this, TouchEvent.TOUCH_START, BlockerTouchEndHandler);
-            addChildListener(this, TouchEvent.TOUCH_END, BlockerTouchEndHandler);
-            addChildListener(this, TouchEvent.TOUCH_HOLD, BlockerTouchEndHandler);
+            TouchBegin += BlockerTouchEndHandler;
+            TouchEnd += BlockerTouchEndHandler;
+            TouchHold += BlockerTouchEndHandler;
 
             // These listeners live as long as the menu. Lobby player events are only hooked while
             // focused. Each one must be removed in its Unregister counterpart with the same
             // method, or it keeps firing after the menu is gone.
             _multiplayerBridge.OnRefreshMobaLoadouts += RefreshLoadout;
-            _multiplayerBridge.OnGetMobaCustomRoomVo += RoomInfoCallback;
+            _multiplayerBridge.OnRoomInfoCallback += RoomInfoCallback;
 
-            Session.Instance.CurrentUser.OnStatusChanged += OnOnlineStatusChanged;
+            GameApplication.Instance.World.Root.GetComponent<GameHolosSessionsComponent>(true).OnlineStatusChanged += OnOnlineStatusChanged;
         }
 
         protected override void UnregisterBaseListeners()
         {
             base.UnregisterBaseListeners();
 
-            removeChildListener(this, TouchEvent.TOUCH_START, BlockerTouchEndHandler);
-            removeChildListener(this, TouchEvent.TOUCH_END, BlockerTouchEndHandler);
-            removeChildListener(this, TouchEvent.TOUCH_HOLD, BlockerTouchEndHandler);
+            TouchBegin -= BlockerTouchEndHandler;
+            TouchEnd -= BlockerTouchEndHandler;
+            TouchHold -= BlockerTouchEndHandler;
 
             _multiplayerBridge.OnRefreshMobaLoadouts -= RefreshLoadout;
-            _multiplayerBridge.OnGetMobaCustomRoomVo -= RoomInfoCallback;
+            _multiplayerBridge.OnRoomInfoCallback -= RoomInfoCallback;
 
-            Session.Instance.CurrentUser.OnStatusChanged -= OnOnlineStatusChanged;
+            GameApplication.Instance.World.Root.GetComponent<GameHolosSessionsComponent>(true).OnlineStatusChanged -= OnOnlineStatusChanged;
         }
 
         protected override void RegisterFocusedListeners()
         {
             base.RegisterFocusedListeners();
 
-            Session.Instance.PartyLobby.OnLobbyPlayerAdded += OnLobbyPlayerAddedOrChanged;
-            Session.Instance.PartyLobby.OnLobbyPlayerRemoved += OnLobbyPlayerRemoved;
-            Session.Instance.PartyLobby.OnLobbyPlayerChanged += OnLobbyPlayerAddedOrChanged;
+            _multiplayerBridge.GameMatchmakingComponent.LobbyPlayerAdded += OnLobbyPlayerAddedOrChanged;
+            _multiplayerBridge.GameMatchmakingComponent.LobbyPlayerRemoved += OnLobbyPlayerRemoved;
+            _multiplayerBridge.GameMatchmakingComponent.LobbyPlayerChanged += OnLobbyPlayerAddedOrChanged;
         }
 
         /// <summary>
@@ -119,30 +128,28 @@ namespace UserInterface.Menus.MOBA
             if (sender is User)
             {
                 var user = sender as User;
-                if (user.ID == PlayerProfileManager.Instance.ActiveProfile.Id)
+                if (user.FedId.FormattedCredential == PlayerProfileManager.Instance.CurrentPlayer.FedId)
                 {
-                    if (user.Status != HolosUserStatus.LOGGED_IN)
+                    if (e.SessionAction != HolosSessionAlert.HolosSessionAction.SessionCreated)
                     {
-                        FloatingText.Show(string.Format("{0}({1}) is offline! You are kicked out from lobby!", user.UserName, user.ID));
-                        Session.Instance.MenuManager.DestroyAllMenus();
+                        SetNotification(string.Format("{0}({1}) is offline! You are kicked out from lobby!", user.FedId.Username, user.FedId), 3f, true);
+                        Root.MenuStack.PopAllAbove(null);
                     }
                 }
                 else
                 {
                     // A null context means there is no party room, so nothing is broadcast.
-                    var context = Session.Instance.PartyLobby.GetCurrentChatContext();
+                    var context = _multiplayerBridge.GameMatchmakingComponent.CurrentLobbyRoomInfo;
                     if (context != null)
                     {
-                        var roomInfo = context.GetPartyRoomInfo();
-
-                        if (user.Status == HolosUserStatus.LOGGED_IN)
+                        if (e.SessionAction == HolosSessionAlert.HolosSessionAction.SessionCreated)
                         {
-                            Session.Instance.GameClient.BroadcastGroupInfo(roomInfo.RoomID);
+                            _multiplayerBridge.GameClientComponent.GetGroupPlayTeamRoomInfos();
                         }
                         else
                         {
                             // the poor player will be removed from the lobby by OnLobbyPlayerRemoved
-                            FloatingText.Show(string.Format("{0}({1}) is offline!", user.UserName, user.ID));
+                            SetNotification(string.Format("{0}({1}) is offline!", user.FedId.Username, user.FedId), 3f, true);
                         }
                     }
                 }
@@ -155,14 +162,14 @@ namespace UserInterface.Menus.MOBA
         /// </summary>
         private void RefreshContactList()
         {
-            Controls.ContactListView contactList = ((Controls.ContactListView)this.dispatcher.GetAssetById("contactList"));
-            contactList.m_showContacts = Session.Instance.ContactList.All.Where(c => c.Status == HolosUserStatus.LOGGED_IN).ToList<CredentialInfo>();
+            ContactListView contactList = ((ContactListView)this.GetChildByName("contactList"));
+            contactList.DataProvider = AttachBridge<SocialBridge>().MobaAvailableFriends.Where(c => c.IsOnline).ToList<FriendVO>();
 
-            var contacts = Session.Instance.PartyLobby.Players.Select(p => p.Credential);
-            // contacts is a deferred query, so Players is read again for every contact checked.
-            contactList.m_showContacts.RemoveAll(c => contacts.Any(p => p.ID == c.ID));
+            var contacts = _multiplayerBridge.GameMatchmakingComponent.CurrentLobbyRoomInfo.PlayerInfos.Values.Select(p => p.PlayerCredential);
+            // contacts is a deferred query, so the room's players are read again for every contact checked.
+            ((List<FriendVO>)contactList.DataProvider).RemoveAll(c => contacts.Any(p => p.FormattedCredential == c.FedID));
             
-            contactList.Fill(true, true, false, false);
+            contactList.RefreshList();
         }
 
         private void OnLobbyPlayerRemoved(Object sender, Credential e)
@@ -181,9 +188,9 @@ namespace UserInterface.Menus.MOBA
         {
             base.UnregisterFocusedListeners();
 
-            Session.Instance.PartyLobby.OnLobbyPlayerAdded -= OnLobbyPlayerAddedOrChanged;
-            Session.Instance.PartyLobby.OnLobbyPlayerRemoved -= OnLobbyPlayerRemoved;
-            Session.Instance.PartyLobby.OnLobbyPlayerChanged -= OnLobbyPlayerAddedOrChanged;
+            _multiplayerBridge.GameMatchmakingComponent.LobbyPlayerAdded -= OnLobbyPlayerAddedOrChanged;
+            _multiplayerBridge.GameMatchmakingComponent.LobbyPlayerRemoved -= OnLobbyPlayerRemoved;
+            _multiplayerBridge.GameMatchmakingComponent.LobbyPlayerChanged -= OnLobbyPlayerAddedOrChanged;
         }
 
         protected override void OnPush(object sender, MenuEventArgs e)
@@ -192,19 +199,20 @@ namespace UserInterface.Menus.MOBA
 
             // An invitation popup on the stack is centred on mc_popups, converted into the
             // dispatcher's coordinates.
-            var invite = PopUpMenu.Find<MobaInvitationPopUp>(_stack);
+            var invite = Root.PopUpStack.Menus.OfType<MobaInvitationPopUp>().FirstOrDefault();
             if (invite != null)
             {
-                Vector2 centerInMc_popups = FlashUtil.GetGlobalCenter(mc_popups);
-                Vector2 centerInRoot = FlashUtil.ConvertPoint(centerInMc_popups, mc_popups, dispatcher);
-                invite.x = centerInRoot.x;
-                invite.y = centerInRoot.y;
+                DisplayObjectContainer mc_popups = invite.Parent;
+                Vector2 centerInMc_popups = mc_popups.LocalToGlobal(new Vector2(mc_popups.Width * 0.5f, mc_popups.Height * 0.5f));
+                Vector2 centerInRoot = Root.GlobalToLocal(centerInMc_popups);
+                invite.X = centerInRoot.X;
+                invite.Y = centerInRoot.Y;
                 // Enlarged to 1.5x only when the HUD height and the stage height are within 4
                 // units of each other.
-                if (Math.Abs(GFX.HUD.Size.Height - GFX.Stage.TwipsHeight) < 4)
+                if (Math.Abs(Root.Height - Root.Stage.StageHeight) < 4)
                 {
-                    invite.scaleX = 1.5f;
-                    invite.scaleY = 1.5f;
+                    invite.ScaleX = 1.5f;
+                    invite.ScaleY = 1.5f;
                 }
             }
         }
@@ -222,19 +230,16 @@ namespace UserInterface.Menus.MOBA
         {
             base.OnFocusIn(sender, e);
 
-            // Login
-            Session.Instance.PartyLobby.LogIn(Session.Instance.Eligibility.GetHolosAccessToken());
-
             // Sync Friends
-            Session.Instance.ContactList.SyncFriends();
+            AttachBridge<SocialBridge>().RefreshFriends(RefreshCallback);
 
             // Host
-            SetAsHost(Session.Instance.PartyLobby.IsHostLocalPlayer);
+            SetAsHost(_multiplayerBridge.GameMatchmakingComponent.IsPartyLeader);
 
             //Refresh contact list
             RefreshContactList();
 
-            _multiplayerBridge.GetMobaCustomRoomVo();
+            _multiplayerBridge.GetRoomInfoRequest(null);
         }
 
         /// <summary>
@@ -247,11 +252,11 @@ namespace UserInterface.Menus.MOBA
 
             mc_playersHolder.Visible = isHost;
 
-            mc_lobbyHolder.getChildById("startBtn").visible = isHost;
-            mc_lobbyHolder.getChildById("addBotTeamB").visible = isHost;
-            mc_lobbyHolder.getChildById("addBotTeamA").visible = isHost;
+            mc_lobbyHolder.GetChildByName("startBtn").Visible = isHost;
+            mc_lobbyHolder.GetChildByName("addBotTeamB").Visible = isHost;
+            mc_lobbyHolder.GetChildByName("addBotTeamA").Visible = isHost;
             
-            mc_lobbyHolder.getChildById("debugBtn").visible = isHost && Session.Instance.Madkit.Partner.IsDebugModeOn;
+            mc_lobbyHolder.GetChildByName("debugBtn").Visible = isHost && GameClientComponent.DebugCustomMobaMatch;
         }
 
         /// <summary>
@@ -262,7 +267,8 @@ namespace UserInterface.Menus.MOBA
             base.OnFocusRegained();
 
             //send playerVO to server
-            Session.Instance.PartyLobby.UpdateLobbyPlayer(LocalPlayerHelper.GetLocalMultiplayerPlayerVO());
+            MultiplayerPlayerVO localPlayer = PlayerProfileManager.Instance.CurrentPlayer;
+            _multiplayerBridge.GameClientComponent.UpdateLobbyPlayer(localPlayer.PlayerName, localPlayer.SelectedChampionVo?.HeroID, localPlayer.AvatarId, localPlayer.Prefix);
 
         }
 
@@ -272,54 +278,35 @@ namespace UserInterface.Menus.MOBA
         /// </summary>
         private void OnHomePressed()
         {
-            Session.Instance.MenuManager.DestroyAllMenus();
-            PlayerSessionFlags.Instance.MultiplayerMode = GameMode.None;
-            PlayerSessionFlags.Instance.MultiplayerDifficulty = Difficulty.None;
-            PlayerSessionFlags.Instance.MultiplayerRoomId = string.Empty;
-            MenuManager.Instance.PushMenu(AssetManager.FULL_SCREEN_MENU, SimpleHomeHUD.AssetName, EConfig.HUD);
+            Root.MenuStack.PopAllAbove(null);
+            _multiplayerBridge.GameClientComponent.CurrentGameMode = GameMode.None;
+            _multiplayerBridge.GameClientComponent.MultiplayerDifficulty = Difficulty.None;
+            _multiplayerBridge.GameMatchmakingComponent.CurrentGroupPlayTeamID = string.Empty;
+            Root.routerManager.RouteHomeMobile();
         }
 
         /// <summary>
-        /// Leaves the lobby first, notifies the last battle frame if there is one, then goes home.
+        /// Leaves the lobby first, then goes home.
         /// </summary>
         private void OnBackPressed()
         {
             // force leave room
-            Session.Instance.PartyLobby.LeaveLobby(null);
-
-            BattleFrame battleFrame = OnlinePlatformSession.Instance.LastBattleFrame;
-
-            if (battleFrame != null)
-            {
-                battleFrame.SendLeftRoom();
-            }
+            _multiplayerBridge.ExitGroupPlayTeamRoom();
 
             OnHomePressed();
         }
 
         private void BuffTouchEndHandler(object sender, Ixtarex.Engine.UI.Flash.Display.TouchEventArgs touchEvent)
         {
-            MOBABuffsPopUp.Show(false);
         }
 
         private void OnChatHandler(ChatBridge sender, ChatMessageVO message, ChatTab tab)
         {
-            tf_chat.htmlText = sender.GetChatHistoryHtmlText();
+            tf_chat.HtmlText = sender.GetChatHistoryHtmlText();
         }
 
         private void ChatTouchEndHandler(object sender, Ixtarex.Engine.UI.Flash.Display.TouchEventArgs touchEvent)
         {
-            IProfile activeProfile = PlayerProfileManager.Instance.ActiveProfile;
-            // A profile banned from chat is kept out, unless the shop catalog reports
-            // NeedsFreeUnlockers.
-            if (!Session.Instance.ShopCatalog.NeedsFreeUnlockers && activeProfile.IsBannedToChat)
-            {
-                return;
-            }
-
-            ChatBridge.Instance.ChatTabIndex = ChatTabsUtil.GetTabIndexByContext(0,ChatTab.TabsName.PARTY);
-            BetterList view = (BetterList)dispatcher.getChildByName("chatDiv");
-            view.setSelectedIndex(ChatTabsPresentation.TAB_CHAT_INDEX);
         }
 
         /// <summary>
@@ -329,17 +316,16 @@ namespace UserInterface.Menus.MOBA
         {
             if (!_isCurrentHost) return;
 
-            var context = Session.Instance.PartyLobby.GetCurrentChatContext();
+            var context = _multiplayerBridge.GameMatchmakingComponent.CurrentLobbyRoomInfo;
             if (context != null)
             {
-                var roomInfo = context.GetPartyRoomInfo();
-                // Ten AddBotToRoom calls per tap, all using the bot type at currBotTIndex. The
-                // single broadcast after the loop sends the result to the room once.
+                // Ten bots added per tap. The single room info update after the loop sends the
+                // result to the room once.
                 for (uint i = 0; i < 10; i++)
                 {
-                    Session.Instance.GameClient.AddBotToRoom(roomInfo.RoomID, Bots.BotsUtil.GetTypeEnumByIndex(Bots.BotsUtil.currBotTIndex).ToString(), BOT_TEAMS.TEAM_1, true);
+                    _multiplayerBridge.GameClientComponent.AddBotToCustomMoba(Faction.TEAM_BLUE_PREFIX);
                 }
-                Session.Instance.GameClient.BroadcastGroupInfo(roomInfo.RoomID);
+                _multiplayerBridge.GameClientComponent.GetGroupPlayTeamRoomInfos();
             }
         }
 
@@ -347,15 +333,14 @@ namespace UserInterface.Menus.MOBA
         {
             if (!_isCurrentHost) return;
 
-            var context = Session.Instance.PartyLobby.GetCurrentChatContext();
+            var context = _multiplayerBridge.GameMatchmakingComponent.CurrentLobbyRoomInfo;
             if (context != null)
             {
-                var roomInfo = context.GetPartyRoomInfo();
                 for (uint i = 0; i < 10; i++)
                 {
-                    Session.Instance.GameClient.AddBotToRoom(roomInfo.RoomID, Bots.BotsUtil.GetTypeEnumByIndex(Bots.BotsUtil.currBotTIndex).ToString(), BOT_TEAMS.TEAM_0, true);
+                    _multiplayerBridge.GameClientComponent.AddBotToCustomMoba(Faction.TEAM_RED_PREFIX);
                 }
-                Session.Instance.GameClient.BroadcastGroupInfo(roomInfo.RoomID);
+                _multiplayerBridge.GameClientComponent.GetGroupPlayTeamRoomInfos();
 
             }
         }
@@ -366,7 +351,7 @@ namespace UserInterface.Menus.MOBA
 
         private void TabsItemSelectHandler(object sender, ListViewItemEventArgs e)
         {
-            ((Controls.ContactListView)this.dispatcher.GetAssetById("contactList")).Fill(true, true, false, false);
+            ((ContactListView)this.GetChildByName("contactList")).RefreshList();
         }
 
         private void TabsItemDeselectionHandler(object sender, ListViewItemEventArgs e)
@@ -380,22 +365,22 @@ namespace UserInterface.Menus.MOBA
         /// </summary>
         private void PlayersItemDataHandler(object sender, ListViewItemEventArgs e)
         {
-            if (e.data != null)
+            if (e.Data != null)
             {
-                // e.data must be a MultiplayerPlayerVO, or the as-cast yields null and the next
+                // e.Data must be a MultiplayerPlayerVO, or the as-cast yields null and the next
                 // call throws.
-                MultiplayerPlayerVO mpVO = e.data as MultiplayerPlayerVO;
+                MultiplayerPlayerVO mpVO = e.Data as MultiplayerPlayerVO;
                 mpVO.ComputePlayerCurrentLevel();
 
-                MobaCustomLobbySubMenu partyLobbyItem = e.item as MobaCustomLobbySubMenu;
+                MobaCustomLobbySubMenu partyLobbyItem = e.DisplayItem as MobaCustomLobbySubMenu;
                 partyLobbyItem.PlayerVO = mpVO;
-                partyLobbyItem.RefreshDisplay(mpVO.PlayerId == PlayerProfileManager.Instance.ActiveProfile.Id,
-                                              mpVO.TeamIndex == BOT_TEAMS.TEAM_0,
+                partyLobbyItem.RefreshDisplay(mpVO.FedId == PlayerProfileManager.Instance.CurrentPlayer.FedId,
+                                              mpVO.Prefix == Faction.TEAM_RED_PREFIX,
                                               mpVO.IsBot,
-                                              ((Controls.PartyPlayersList)dispatcher.GetAssetById("roomMembers")).numItems == int.Parse(StaticAssetLoader.GetTableValue("FORCE_IXTAREX_PARTY_4_PLAYERS", "0")));
+                                              ((PartyPlayersList)GetChildByName("roomMembers")).ItemsCount == int.Parse(Root.Config.GetString("FORCE_IXTAREX_PARTY_4_PLAYERS", "0")));
 
-                Sprite mcBackground = (Sprite)partyLobbyItem.GetChildById("mc_background");
-                BitmapBase mcKickButton = (BitmapBase)partyLobbyItem.GetChildById("mc_kickButton");
+                Sprite mcBackground = (Sprite)partyLobbyItem.GetChildByName("mc_background");
+                BitmapBase mcKickButton = (BitmapBase)partyLobbyItem.GetChildByName("mc_kickButton");
                 ColorMatrix colorMatrix = new ColorMatrix();
 
                 if (_isCurrentHost)
@@ -403,17 +388,17 @@ namespace UserInterface.Menus.MOBA
                     // For the host, the background is tappable only for players the bridge does
                     // not report as logged in. The kick button is hidden for bots and for the
                     // host's own row.
-                    mcBackground.buttonMode = !_multiplayerBridge.IsUserLoggerIn(mpVO.PlayerId);
-                    mcKickButton.Visible = !mpVO.IsBot && (mpVO.PlayerId != PlayerProfileManager.Instance.ActiveProfile.Id);
+                    mcBackground.MouseEnabled = !_multiplayerBridge.IsUserLoggerIn(mpVO.FedId);
+                    mcKickButton.Visible = !mpVO.IsBot && (mpVO.FedId != PlayerProfileManager.Instance.CurrentPlayer.FedId);
                 }
                 else
                 {
-                    mcBackground.buttonMode = false;
+                    mcBackground.MouseEnabled = false;
                     mcKickButton.Visible = false;
                 }
 
-                // TEAM_1 rows are dimmed to 0.3 unless isShowingAllBots is set.
-                if (mpVO.TeamIndex == BOT_TEAMS.TEAM_1 && Bots.BotsUtil.isShowingAllBots == false)
+                // Rows of the second (blue) team are dimmed to 0.3.
+                if (mpVO.Prefix == Faction.TEAM_BLUE_PREFIX)
                 {
                     partyLobbyItem.Alpha = 0.3f;
                 }
@@ -422,10 +407,10 @@ namespace UserInterface.Menus.MOBA
                     partyLobbyItem.Alpha = 1;
                 }
 
-                // Filters are assigned on every fill, null for TEAM_1, so a row refilled with
-                // TEAM_1 data loses the inverted look.
+                // Filters are assigned on every fill, null for the blue team, so a row refilled
+                // with blue data loses the inverted look.
                 colorMatrix.Invert();
-                mcBackground.filters = (mpVO.TeamIndex == BOT_TEAMS.TEAM_0) ? (new FilterBase[] { colorMatrix }) : (null);
+                mcBackground.Filters = (mpVO.Prefix == Faction.TEAM_RED_PREFIX) ? (new FilterBase[] { colorMatrix }) : (null);
             }
         }
 
@@ -435,49 +420,59 @@ namespace UserInterface.Menus.MOBA
         /// </summary>
         private void PlayersItemTapHandler(object sender, ListViewItemEventArgs e)
         {
-            if (!_isCurrentHost || (e.data as MultiplayerPlayerVO).IsBot || (PlayerProfileManager.Instance.ActiveProfile.Id == (e.data as MultiplayerPlayerVO).PlayerId))
+            if (!_isCurrentHost || (e.Data as MultiplayerPlayerVO).IsBot || (PlayerProfileManager.Instance.CurrentPlayer.FedId == (e.Data as MultiplayerPlayerVO).FedId))
             {
                 return;
             }
 
-            MultiplayerPlayerVO mpVO = e.data as MultiplayerPlayerVO;
-            ListView playerList = ((ListView)dispatcher.getChildByName("roomMembers"));
+            MultiplayerPlayerVO mpVO = e.Data as MultiplayerPlayerVO;
+            ListView playerList = ((ListView)GetChildByName("roomMembers"));
 
-            if (mpVO.TeamIndex == BOT_TEAMS.TEAM_0)
+            if (mpVO.Prefix == Faction.TEAM_RED_PREFIX)
             {
-                for (int i = 0; i < playerList.numItems; i++)
+                for (int i = 0; i < playerList.ItemCount; i++)
                 {
-                    MultiplayerPlayerVO checkedVo = playerList.getItemAt(i) as MultiplayerPlayerVO;
-                    // Matches by PlayerId, so every row with that id is moved.
-                    if (EventHandlerExtension.Equals(checkedVo.PlayerId, mpVO.PlayerId))
+                    MultiplayerPlayerVO checkedVo = ((IList<MultiplayerPlayerVO>)playerList.DataProvider)[i];
+                    // Matches by FedId, so every row with that id is moved.
+                    if (EventHandlerExtension.Equals(checkedVo.FedId, mpVO.FedId))
                     {
-                        checkedVo.TeamIndex = BOT_TEAMS.TEAM_1;
-                        // Moving to TEAM_1 marks the player NOT_READY. Moving back to TEAM_0 marks
-                        // them READY.
-                        checkedVo.PlayerStatus = MultiplayerPlayerStatus.NOT_READY;
-                        playerList.replaceItem(checkedVo, i);
+                        checkedVo.Prefix = Faction.TEAM_BLUE_PREFIX;
+                        // Moving to the blue team marks the player not ready. Moving back to the
+                        // red team marks them ready.
+                        checkedVo.IsLobbyReady = false;
+                        ((IList<MultiplayerPlayerVO>)playerList.DataProvider)[i] = checkedVo;
+                        playerList.RefreshList();
                     }
                 }
 
-                ProcessPartyHotChange(mpVO.PlayerId, BOT_TEAMS.TEAM_1);
+                ProcessPartyHotChange(mpVO.FedId, Faction.TEAM_BLUE_PREFIX);
             }
-            else if (mpVO.TeamIndex == BOT_TEAMS.TEAM_1 && playerList.getItemsBy("TeamIndex", BOT_TEAMS.TEAM_0).Length < 5)
+            else if (mpVO.Prefix == Faction.TEAM_BLUE_PREFIX && ((IList<MultiplayerPlayerVO>)playerList.DataProvider).Count(p => p.Prefix == Faction.TEAM_RED_PREFIX) < 5)
             {
-                for (int i = 0; i < playerList.numItems; i++)
+                for (int i = 0; i < playerList.ItemCount; i++)
                 {
-                    MultiplayerPlayerVO checkedVo = playerList.getItemAt(i) as MultiplayerPlayerVO;
-                    if (EventHandlerExtension.Equals(checkedVo.PlayerId, mpVO.PlayerId))
+                    MultiplayerPlayerVO checkedVo = ((IList<MultiplayerPlayerVO>)playerList.DataProvider)[i];
+                    if (EventHandlerExtension.Equals(checkedVo.FedId, mpVO.FedId))
                     {
-                        checkedVo.TeamIndex = BOT_TEAMS.TEAM_0;
-                        checkedVo.PlayerStatus = MultiplayerPlayerStatus.READY;
-                        playerList.replaceItem(checkedVo, i);
+                        checkedVo.Prefix = Faction.TEAM_RED_PREFIX;
+                        checkedVo.IsLobbyReady = true;
+                        ((IList<MultiplayerPlayerVO>)playerList.DataProvider)[i] = checkedVo;
+                        playerList.RefreshList();
                     }
                  }
 
-                ProcessPartyHotChange(mpVO.PlayerId, BOT_TEAMS.TEAM_0);
+                ProcessPartyHotChange(mpVO.FedId, Faction.TEAM_RED_PREFIX);
             }
 
             return;
+        }
+
+        /// <summary>
+        /// Sends a player's move to the other team to the custom match.
+        /// </summary>
+        private void ProcessPartyHotChange(string playerId, string faction)
+        {
+            _multiplayerBridge.GameClientComponent.ChangePlayerTeam(playerId, faction);
         }
 
         private void OnInvitationConfirm(object sender, UserInterface.Controls.GenericAlert.PopUpAnswer args)
@@ -492,9 +487,9 @@ namespace UserInterface.Menus.MOBA
 
         private void FilterTabButtonSelectHandler(object sender, ListViewItemEventArgs e)
         {
-            if (dispatcher != null)
+            if (Root != null)
             {
-                 ((Controls.ContactListView)this.dispatcher.GetAssetById("contactList")).Fill(true, true, false, false);
+                 ((ContactListView)this.GetChildByName("contactList")).RefreshList();
             }
         }
 
@@ -504,14 +499,14 @@ namespace UserInterface.Menus.MOBA
 
         private void RefreshCallback(UserInterfaceRequestResponse obj)
         {
-            ((Controls.ContactListView)this.dispatcher.GetAssetById("contactList")).Fill(true, true, false, false);
+            ((ContactListView)this.GetChildByName("contactList")).RefreshList();
         }
 
         private void FilterTabButtonDeselectHandler(object sender, ListViewItemEventArgs e)
         {
-            if (dispatcher != null && e.data is ContactList)
+            if (Root != null && e.Data is ContactList)
             {
-                ((Controls.ContactListView)this.dispatcher.GetAssetById("contactList")).Fill(true, true, false, false);
+                ((ContactListView)this.GetChildByName("contactList")).RefreshList();
             }
         }
 
@@ -520,8 +515,8 @@ namespace UserInterface.Menus.MOBA
         /// </summary>
         private void BlockerTouchEndHandler(object sender, Ixtarex.Engine.UI.Flash.Display.TouchEventArgs touchEvent)
         {
-            touchEvent.stageX = 0;
-            touchEvent.stageY = 0;
+            touchEvent.LocationInStage = new Vector2(0f, touchEvent.LocationInStage.Y);
+            touchEvent.LocationInStage = new Vector2(touchEvent.LocationInStage.X, 0f);
         }
 
         private void SwitchButtonTouchEndHandler(object sender, Ixtarex.Engine.UI.Flash.Display.TouchEventArgs touchEvent)
@@ -537,21 +532,21 @@ namespace UserInterface.Menus.MOBA
         {
             if (!_isCurrentHost) return;
 
-            var context = Session.Instance.PartyLobby.GetCurrentChatContext();
+            var context = _multiplayerBridge.GameMatchmakingComponent.CurrentLobbyRoomInfo;
             if (context == null) return;
 
-            if (touchEvent.currentTarget is BitmapBase)
+            if (touchEvent.CurrentTarget is BitmapBase)
             {
-                MultiplayerPlayerVO playerVO = (MultiplayerPlayerVO)((BitmapBase)touchEvent.currentTarget).parent.parent.data;
-                context.KickPlayer(playerVO.PlayerId);
+                MultiplayerPlayerVO playerVO = (MultiplayerPlayerVO)((MobaCustomLobbySubMenu)((BitmapBase)touchEvent.CurrentTarget).Parent.Parent).PlayerVO;
+                _multiplayerBridge.KickFriend(playerVO.FedId);
             }
         }
 
         private void TeamItemTapHandler(object sender, ListViewItemEventArgs e)
         {
-            if (dispatcher != null)
+            if (Root != null)
             {
-                ((Controls.ContactListView)this.dispatcher.GetAssetById("contactList")).Fill(true, true, false, false);
+                ((ContactListView)this.GetChildByName("contactList")).RefreshList();
             }
         }
 
@@ -564,62 +559,42 @@ namespace UserInterface.Menus.MOBA
             if (!_isCurrentHost)
                 return;
 
-            var context = Session.Instance.PartyLobby.GetCurrentChatContext();
+            var context = _multiplayerBridge.GameMatchmakingComponent.CurrentLobbyRoomInfo;
             if (context != null)
             {
-                var roomInfo = context.GetPartyRoomInfo();
+                var roomInfo = context;
 
-                if (!Session.Instance.GameClient.VerifyTeamsInGroupPlay(roomInfo.RoomID))
+                if (!_multiplayerBridge.GameClientComponent.VerifyTeamsInGroupPlay(roomInfo.RoomId))
                 {
                     // RoomHasUnevenDistribution
-                    FloatingText.Show(Strings.GetString("STRING_UNEVEN_TEAMS"));
+                    SetNotification(LocalizationManager.GetString("STRING_UNEVEN_TEAMS"), 3f, true);
                 }
-                else if (!Session.Instance.GameClient.IsRoomReadyToGroupPlay(roomInfo.RoomID))
+                else if (!_multiplayerBridge.GameMatchmakingComponent.HasEnoughPlayerToStartMatch)
                 {
                     // NotAllPlayersAreReady
-                    FloatingText.Show(Strings.GetString("STRING_SOME_PLAYERS_NOT_READY"));
+                    SetNotification(LocalizationManager.GetString("STRING_SOME_PLAYERS_NOT_READY"), 3f, true);
 
                     // On a readiness failure, loadouts are refreshed so the host sees current
                     // states.
-                    _multiplayerBridge.RefreshMobaLoadouts(roomInfo.RoomID); // always refresh if error when start
+                    _multiplayerBridge.RefreshMobaLoadouts(roomInfo.RoomId); // always refresh if error when start
                 }
                 else
                 {
                     // RoomIsReadyForGame
-                    roomInfo.RoomAvailability = HolosPartyAvailability.LOCKED;
-                    // Locked and made invite-only before the start request, so the roster cannot
-                    // change while the match starts.
-                    context.SetRoomAvailability(roomInfo.RoomAvailability);
-                    roomInfo.RoomJoinPolicy = HolosPartyJoinPolicy.INVITONLY;
-                    context.SetRoomJoinPolicy(roomInfo.RoomJoinPolicy);
+                    // Made private before the start request, so the roster cannot change while
+                    // the match starts.
+                    _multiplayerBridge.GameClientComponent.UpdateRoomPrivacy(true);
 
-                    StaticAssetLoader.AddLogFromClient("GroupPlay_TouchStartGame");
+                    Ixtarex.Log.Info("GroupPlay_TouchStartGame");
 
-                    // Runs later at startup. It activates the CharMap named after the current
-                    // language, or the default language if none is set.
-                    FlashStarter.syncLanguageOnStartup = () =>
-                    {
-                        UserInterface.Spanish.Strings.Language currentLanguage = (UserInterface.Spanish.Services.LocalisationService.CurrentLanguage != UserInterface.Spanish.Strings.Language.UNDEFINED) ? (UserInterface.Spanish.Services.LocalisationService.CurrentLanguage) : (UserInterface.Spanish.Services.LocalisationService.LANGUAGE_DEFAULT);
-                        ((Ixtarex.Engine.CharMap)Ixtarex.Engine.Engine.Instance.FindOne("CharMaps", currentLanguage.ToString())).activate();
-                    };
-                    FlashStarter.startListeningForMultiplayerMessages = false;
-                    FlashStarter.gameMode = GameMode.Moba;
-                    FlashStarter.roomId = roomInfo.RoomID;
-                    // Tag must hold a boxed byte. Unboxing any other type throws
-                    // InvalidCastException.
-                    FlashStarter.teamId = (byte)tf_chat.Tag;
-                    FlashStarter.mobaGameModeID = _multiplayerBridge.MobaGameModeID;
-                    OnlinePlatformSession.IsInGame = true;
-                    StaticAssetLoader.AddLogFromClient("GP_C_DOSTART");
+                    Ixtarex.Log.Info("GP_C_DOSTART");
 
                     // freeze starter, foward player loadouts
-                    context.SetPartyState(MobaCustomState.SINGLETON.IN_GAME);
+                    _multiplayerBridge.GameMatchmakingComponent.CurrentLobbyState = MatchmakingCommunications.MultiplayerLobbyState.StartGameLoading;
                     
                     
-                    // The party state is set to IN_GAME before the start is requested.
-                    Session.Instance.GameClient.RequestGameStart(roomInfo.RoomID);
-
-                    Counter.RequestGroupPlayServerStart(false);
+                    // The lobby state is set to loading before the start is requested.
+                    _multiplayerBridge.LaunchGame();
                 }
             }
         }
@@ -629,11 +604,11 @@ namespace UserInterface.Menus.MOBA
             if (!_isCurrentHost)
                 return;
 
-            var context = Session.Instance.PartyLobby.GetCurrentChatContext();
+            var context = _multiplayerBridge.GameMatchmakingComponent.CurrentLobbyRoomInfo;
             if (context != null)
             {
-                var roomInfo = context.GetPartyRoomInfo();
-                _multiplayerBridge.RefreshMobaLoadouts(roomInfo.RoomID);
+                var roomInfo = context;
+                _multiplayerBridge.RefreshMobaLoadouts(roomInfo.RoomId);
             }
         }
 
@@ -649,43 +624,43 @@ namespace UserInterface.Menus.MOBA
         {
             if (roomVo == null) return;
 
-            IEnumerable<CredentialInfo> invitedCredentials = Session.Instance.PartyLobby.GetInvitedMemberCredentials();
+            IEnumerable<CredentialInfo> invitedCredentials = _multiplayerBridge.GameClientComponent.GetInvitedMemberCredentials();
             CredentialInfo[] invitedPlayers = (invitedCredentials == null) ? (null) : (invitedCredentials.ToArray());
 
-            if (roomVo.Players.Length < 10) // Bot Team Side
+            if (roomVo.Players.Count < 10) // Bot Team Side
             {
-                roomVo.Players = new MultiplayerPlayerVO[10];// old vo may has uneven players number
+                roomVo.Players = new List<MultiplayerPlayerVO>(new MultiplayerPlayerVO[10]);// old vo may has uneven players number
                 for (uint i = 0; i < 10; i++)
                 {
-                    roomVo.Players[i] = Session.Instance.CurrentUser.CreateBotData(i, false);
+                    roomVo.Players[(int)i] = _multiplayerBridge.CreateBotData(i, false);
                 }
             }
 
-            if (roomVo.Players.Length > 5) // could have added first then removed bots manually
+            if (roomVo.Players.Count > 5) // could have added first then removed bots manually
             {
-                PartyPlayersList listRef = ((PartyPlayersList)dispatcher.GetAssetById("roomMembers"));
-                // The list takes the room's Players array itself as its data source.
-                listRef.dataSource = roomVo.Players;
-                listRef.Fill(false, true, true, false, false);
+                PartyPlayersList listRef = ((PartyPlayersList)GetChildByName("roomMembers"));
+                // The list takes the room's Players list itself as its data source.
+                listRef.DataProvider = roomVo.Players;
+                listRef.RefreshList();
             }
 
-            tf_chat.htmlText = ChatBridge.Instance.GetChatHistoryHtmlText();
+            tf_chat.HtmlText = ChatBridge.Instance.GetChatHistoryHtmlText();
 
             // The host runs one refresh 0.5 s later when flagged, and the flag is cleared. Others
-            // check game readiness once the room reports FIGHT_READY.
+            // answer their readiness once the room waits for it.
             if (_isCurrentHost)
             {
                 if (needLoadoutsRefresh)
                 {
-                    StartCoroutine(AssetUpdateUtilities.BdQDelayer(OnRefreshMobaAvailablePlayers, 0.5f));
+                    DelayedCall(0.5f, param => OnRefreshMobaAvailablePlayers(null, param));
                     needLoadoutsRefresh = false;
                 }
             }
             else
             {
-                if (roomVo.State == MobaCustomState.SINGLETON.FIGHT_READY.RemoteValue)
+                if (roomVo.CurrentLobbyState == MatchmakingCommunications.MultiplayerLobbyState.WaitingForReady)
                 {
-                    Session.Instance.PartyLobby.SessionCheckGameReadiness();
+                    _multiplayerBridge.ReadyRequest();
                 }
             }
         }
@@ -695,9 +670,9 @@ namespace UserInterface.Menus.MOBA
         /// otherwise from the list's current data. Either way the result is logged, the list is
         /// refilled and bg_starjug1 is hidden.
         /// </summary>
-        private void RefreshLoadout(Controls.MobaPartyPlayerList loadout, List<PlayerVO> players, bool forceRefresh)
+        private void RefreshLoadout(LobbyRoomInfo loadout, List<PlayerVO> players, bool forceRefresh)
         {
-            PartyPlayersList partyList = ((PartyPlayersList)dispatcher.GetAssetById("roomMembers"));
+            PartyPlayersList partyList = ((PartyPlayersList)GetChildByName("roomMembers"));
 
             List<MultiplayerPlayerVO> multiplayerPlayers = new List<MultiplayerPlayerVO>();
 
@@ -707,14 +682,14 @@ namespace UserInterface.Menus.MOBA
             {
                 text += " - rawLoadoutDataResponse";
 
-                var loadoutMap = new Dictionary<string, MobaPartyPlayerList.PlayerData>();
-                foreach (MobaPartyPlayerList.PlayerData data in loadout.Players)
+                var loadoutMap = new Dictionary<string, LobbyPlayerInfo>();
+                foreach (LobbyPlayerInfo data in loadout.PlayerInfos.Values)
                 {
-                    // A duplicate PlayerID in the loadout throws ArgumentException.
-                    loadoutMap.Add(data.PlayerID, data);
+                    // A duplicate player credential in the loadout throws ArgumentException.
+                    loadoutMap.Add(data.PlayerCredential.FormattedCredential, data);
 
                     // log loadout
-                    text += "\nplayer id " + data.PlayerID + ",profile id " + data.ProfileID + ",team index " + data.TeamIndex + ",player status " + data.PlayerStatus + ",champ id " + (data.ChampionID ?? "null") + ",loadout " + (data.HasLoadout);
+                    text += "\nplayer id " + data.PlayerCredential.FormattedCredential + ",profile id " + data.PlayerCredential.Username + ",team index " + data.TeamName + ",player status " + data.LobbyState + ",champ id " + (data.SelectedHeroId ?? "null") + ",loadout " + (!string.IsNullOrEmpty(data.SelectedHeroId));
                 }
 
                 // build players
@@ -725,14 +700,13 @@ namespace UserInterface.Menus.MOBA
                     {
                         multiplayerPlayer = new MultiplayerPlayerVO();
 
-                        multiplayerPlayer.PlayerId = player.Id;
-                        multiplayerPlayer.PlayerName = player.Name;
-                        multiplayerPlayer.PlayerStatus = MultiplayerPlayerStatus.READY;
-                        multiplayerPlayer.GameMode = (int)GameMode.Moba;
+                        multiplayerPlayer.FedId = player.FedId;
+                        multiplayerPlayer.PlayerName = player.PlayerName;
+                        multiplayerPlayer.IsLobbyReady = true;
+                        multiplayerPlayer.GameMode = (int)GameMode.MOBA;
                         multiplayerPlayer.LoadoutIsReady = true;
-                        multiplayerPlayer.IsPartyLeader = false;
+                        multiplayerPlayer.IsHost = false;
 
-                        multiplayerPlayer.IsBot = true;
                         multiplayerPlayer.BotDifficulty = player.BotDifficulty;
                         multiplayerPlayer.BotType = player.BotType;
 
@@ -740,44 +714,43 @@ namespace UserInterface.Menus.MOBA
 
                         multiplayerPlayer.LoadoutChampionId = player.LoadoutChampionId;
                         multiplayerPlayer.PlayerLevel = player.PlayerLevel;
-                        multiplayerPlayer.TeamIndex = player.TeamIndex;
+                        multiplayerPlayer.Prefix = player.Prefix;
 
                         // Unless forceRefresh is set and a champion id is present, a bot gets the
                         // fixed id "Warcheif" and a random level from 1 to 10. Next excludes 11.
                         if (!forceRefresh || multiplayerPlayer.LoadoutChampionId == null || multiplayerPlayer.LoadoutChampionId == "")
                         {
                             multiplayerPlayer.LoadoutChampionId = "Warcheif";
-                            multiplayerPlayer.PlayerLevel = ((Verbose4Platform)PlatformServices.Instance).rnd.Next(1, 11);
+                            multiplayerPlayer.PlayerLevel = new System.Random().Next(1, 11);
                         }
                     }
                     else
                     {
                         multiplayerPlayer = new MultiplayerPlayerVO();
 
-                        multiplayerPlayer.PlayerId = player.Id;
-                        multiplayerPlayer.PlayerName = player.Name;
+                        multiplayerPlayer.FedId = player.FedId;
+                        multiplayerPlayer.PlayerName = player.PlayerName;
 
                         // Every human player must appear in the loadout, or the lookup throws
                         // KeyNotFoundException.
-                        MobaPartyPlayerList.PlayerData data = loadoutMap[multiplayerPlayer.PlayerId];
-                        multiplayerPlayer.PlayerStatus = data.PlayerStatus;// player.PlayerStatus is spoofed
-                        multiplayerPlayer.GameMode = (int)GameMode.Moba;
-                        multiplayerPlayer.LoadoutIsReady = data.HasLoadout;
-                        multiplayerPlayer.IsPartyLeader = false;
+                        LobbyPlayerInfo data = loadoutMap[multiplayerPlayer.FedId];
+                        multiplayerPlayer.IsLobbyReady = data.LobbyState != UserLobbyState.None;// player.IsLobbyReady is spoofed
+                        multiplayerPlayer.GameMode = (int)GameMode.MOBA;
+                        multiplayerPlayer.LoadoutIsReady = !string.IsNullOrEmpty(data.SelectedHeroId);
+                        multiplayerPlayer.IsHost = false;
 
-                        multiplayerPlayer.IsBot = false;
                         multiplayerPlayer.BotDifficulty = player.BotDifficulty;
                         multiplayerPlayer.BotType = player.BotType;
 
                         multiplayerPlayer.AvatarId = player.AvatarId;
 
-                        multiplayerPlayer.LoadoutChampionId = data.ChampionID;
+                        multiplayerPlayer.LoadoutChampionId = data.SelectedHeroId;
                         multiplayerPlayer.PlayerLevel = player.PlayerLevel;
-                        multiplayerPlayer.TeamIndex = player.TeamIndex;
+                        multiplayerPlayer.Prefix = player.Prefix;
                     }
 
                     // log final players
-                    text += "\nplayer vo id " + multiplayerPlayer.PlayerId + ",profile id " + player.Id + ",team index " + multiplayerPlayer.TeamIndex + ",player status " + multiplayerPlayer.PlayerStatus + ",champ id " + (multiplayerPlayer.LoadoutChampionId ?? "null") + ",loadout " + (multiplayerPlayer.LoadoutIsReady);
+                    text += "\nplayer vo id " + multiplayerPlayer.FedId + ",profile id " + player.FedId + ",team index " + multiplayerPlayer.Prefix + ",player status " + multiplayerPlayer.IsLobbyReady + ",champ id " + (multiplayerPlayer.LoadoutChampionId ?? "null") + ",loadout " + (multiplayerPlayer.LoadoutIsReady);
 
                     multiplayerPlayers.Add(multiplayerPlayer);
                 }
@@ -787,28 +760,28 @@ namespace UserInterface.Menus.MOBA
             {
                 text += " - roomInfoCallback";
 
-                if (partyList.dataSource != null)
+                if (partyList.DataProvider != null)
                 {
-                    // dataSource must be a MultiplayerPlayerVO array, or the cast throws. ToList
-                    // makes a separate list.
-                    multiplayerPlayers = ((MultiplayerPlayerVO[])partyList.dataSource).ToList();
+                    // DataProvider must be a list of MultiplayerPlayerVO, or the cast throws.
+                    // ToList makes a separate list.
+                    multiplayerPlayers = ((List<MultiplayerPlayerVO>)partyList.DataProvider).ToList();
                 }
 
                 // log loadout
                 foreach (MultiplayerPlayerVO multiplayerPlayer in multiplayerPlayers)
                 {
                     // log final players
-                    text += "\nplayer vo id " + multiplayerPlayer.PlayerId + ",profile id " + multiplayerPlayer.Id + ",team index " + multiplayerPlayer.TeamIndex + ",player status " + multiplayerPlayer.PlayerStatus + ",champ id " + (multiplayerPlayer.LoadoutChampionId ?? "null") + ",loadout " + (multiplayerPlayer.LoadoutIsReady);
+                    text += "\nplayer vo id " + multiplayerPlayer.FedId + ",profile id " + multiplayerPlayer.FedId + ",team index " + multiplayerPlayer.Prefix + ",player status " + multiplayerPlayer.IsLobbyReady + ",champ id " + (multiplayerPlayer.LoadoutChampionId ?? "null") + ",loadout " + (multiplayerPlayer.LoadoutIsReady);
                 }
 
             }
-            Session.Instance.Madkit.LogData("MULTIPLAYER_LOADOUT_TEXT", text);
+            Ixtarex.Log.Info("MULTIPLAYER_LOADOUT_TEXT: " + text);
 
 
             // If there is no server data and no earlier data source, the list is emptied.
-            partyList.dataSource = multiplayerPlayers.ToArray();
-            partyList.Fill(false, true, true);
-            ((BitmapBase)GetChildById("bg_starjug1")).visible = false;
+            partyList.DataProvider = multiplayerPlayers.ToList();
+            partyList.RefreshList();
+            ((BitmapBase)GetChildByName("bg_starjug1")).Visible = false;
         }
         #endregion
 

@@ -36,9 +36,9 @@ namespace Ixtarex.Engine.UI.Flash.Display
         public InteractiveObject TouchOver { get; set; }
 
         /// <summary>
-        /// Where the finger is, in stage pixels.
+        /// Where the finger is, in stage pixels (a handler may move it for the handlers after it).
         /// </summary>
-        public Vector2 LocationInStage { get; }
+        public Vector2 LocationInStage { get; set; }
 
         /// <summary>
         /// How far the finger moved since the touch's last event, in stage pixels.

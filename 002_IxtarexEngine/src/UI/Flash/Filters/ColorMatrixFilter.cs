@@ -21,5 +21,23 @@ namespace Ixtarex.Engine.UI.Flash.Filters
 
         public float[] Matrix
         { get; private set; }
+
+        /// <summary>
+        /// Inverts the colours the matrix gives: each colour channel c becomes 255 - c; alpha is
+        /// kept.
+        /// </summary>
+        public void Invert()
+        {
+            float[] inverted = (float[])Matrix.Clone();
+            for (int row = 0; row < 3; row++)
+            {
+                for (int column = 0; column < 4; column++)
+                {
+                    inverted[row * 5 + column] = -Matrix[row * 5 + column];
+                }
+                inverted[row * 5 + 4] = 255f - Matrix[row * 5 + 4];
+            }
+            Matrix = inverted;
+        }
     }
 }

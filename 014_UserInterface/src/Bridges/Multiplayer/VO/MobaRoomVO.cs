@@ -102,6 +102,10 @@ namespace UserInterface.Bridges.Multiplayer.VO
 
         public MatchmakingCommunications.MultiplayerLobbyState CurrentLobbyState
         {
+            get
+            {
+                return _currentLobbyState;
+            }
             set
             {
                 _currentLobbyState = value;

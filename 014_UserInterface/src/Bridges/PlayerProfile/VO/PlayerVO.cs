@@ -37,6 +37,12 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         private PlayerProfileComponent.Loadout  _team;
         private MobaLoadoutVO                   _mobaLoadout = new MobaLoadoutVO();
         private string                          _gender;
+        private int                             _gameMode;
+        private bool                            _loadoutIsReady;
+        private Difficulty                      _botDifficulty;
+        private string                          _botType;
+        private string                          _avatarId;
+        private string                          _loadoutChampionId;
 
 
 
@@ -59,7 +65,7 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         /// changes through FedId.
         /// </summary>
         public bool                 IsBot                   { get { return string.IsNullOrEmpty(_fedId);} }
-        public bool                 IsLobbyReady            { set { Set("lobbyReady", ref _isLobbyReady, value); } }
+        public bool                 IsLobbyReady            { get { return _isLobbyReady; } set { Set("lobbyReady", ref _isLobbyReady, value); } }
         /// <summary>
         /// Separate field and key from IsLobbyReady; setting one leaves the other as it was.
         /// </summary>
@@ -83,6 +89,27 @@ namespace UserInterface.Bridges.PlayerProfile.VO
         /// </summary>
         public MobaLoadoutVO        MOBALoadout             { get { return _mobaLoadout; } set { Set("MOBALoadout", ref _mobaLoadout, value); } }
         public string               Gender                  { get { return _gender; } set { Set("gender", ref _gender, value); } }
+        /// <summary>
+        /// A custom lobby's row: the mode the player is in the room for, whether its loadout is
+        /// ready, a bot's difficulty and type, the avatar and the champion of the loadout.
+        /// </summary>
+        public int                  GameMode                { set { Set("gameMode", ref _gameMode, value); } }
+        public bool                 LoadoutIsReady          { get { return _loadoutIsReady; } set { Set("loadoutIsReady", ref _loadoutIsReady, value); } }
+        public Difficulty           BotDifficulty           { get { return _botDifficulty; } set { Set("botDifficulty", ref _botDifficulty, value); } }
+        public string               BotType                 { get { return _botType; } set { Set("botType", ref _botType, value); } }
+        public string               AvatarId                { get { return _avatarId; } set { Set("avatarId", ref _avatarId, value); } }
+        public string               LoadoutChampionId       { get { return _loadoutChampionId; } set { Set("loadoutChampionId", ref _loadoutChampionId, value); } }
+
+        /// <summary>
+        /// The level shown for the player: the local player's is computed again from its profile's
+        /// experience; the others' stay as the room gave them.
+        /// </summary>
+        public void ComputePlayerCurrentLevel()
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            if (profile != null && _fedId == profile.FedId.FormattedCredential)
+                PlayerLevel = profile.GetCurrentLevel();
+        }
 
         /// <summary>
         /// One VO a player of the room's data, each value read under the key its property sends
