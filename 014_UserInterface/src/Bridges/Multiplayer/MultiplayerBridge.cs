@@ -183,6 +183,10 @@ namespace UserInterface.Bridges.Multiplayer
 
         public GameMode MultiplayerGameMode
         {
+            get
+            {
+                return _gameMode;
+            }
             set
             {
                 _gameMode = value;
@@ -570,6 +574,7 @@ namespace UserInterface.Bridges.Multiplayer
         private void OnGroupPlayInviteAnswered(object sender, EventArgs e)
         {
             var inviteAnswer = (GroupPlayRoomInviteAnswerEventArgs)e;
+            GroupPlayInviteAnswerCallback?.Invoke(inviteAnswer);
             switch (inviteAnswer.Answer)
             {
                 case GroupPlayRoomInviteAnswerEventArgs.InviteAnswerType.Accepted:
@@ -835,6 +840,7 @@ namespace UserInterface.Bridges.Multiplayer
             _gameMatchComponent.UpdateLocalAccountTeam(response.RoomInfo.Members);
             _gameMatchComponent.RefreshLocalAccountInfo();
             GroupPlayRoomInfoUpdated(true);
+            PartyRoomEnterCallback?.Invoke();
         }
 
 
@@ -929,6 +935,7 @@ namespace UserInterface.Bridges.Multiplayer
         private void OnMatchmakingCancelled(object sender, EventArgs e)
         {
             OnMatchmessageChanged(UIStringResource.KEY_MP_CANCELLED);
+            OnMobaMatchmackingCanceled?.Invoke(e);
         }
 
         public void GetQueueRequest(Action callback = null)
@@ -1015,6 +1022,7 @@ namespace UserInterface.Bridges.Multiplayer
         public void KickFriend(string fedId)
         {
             _gameClientComponent.KickFriendFromGroupPlay(fedId);
+            PlayerKicked(fedId);
         }
 
         public void ReadyRequest()
@@ -1100,6 +1108,7 @@ namespace UserInterface.Bridges.Multiplayer
             _gameClientComponent.GroupPlayRoomInviteReceived -= OnGroupPlayRoomInviteReceived;
 
             _gameClientComponent.GroupPlayRoomExit -= OnGroupPlayRoomExit;
+            _gameClientComponent.GroupPlayRoomExit -= RoomLeft;
             _gameClientComponent.GroupPlayRoomCreated -= OnGroupPlayRoomCreated;
             _gameClientComponent.GroupPlayRoomStartJoinMatch -= OnGroupPlayRoomStartJoinMatch;
         }
