@@ -277,6 +277,18 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// Whether the point stands on the nav mesh: its nearest place on the mesh is on the same
+        /// spot of the ground (X and Z, within a millimetre).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool PointInsideNavMesh(Vector3 point)
+        {
+            Vector3 onMesh = ProjectPointOnNavMesh(this, point);
+            float x = onMesh.X - point.X, z = onMesh.Z - point.Z;
+            return x * x + z * z <= 1e-6f;
+        }
+
+        /// <summary>
         /// Whether the segment from from to to meets the nav mesh (of every area); hit is where it
         /// first does.
         /// </summary>

@@ -2535,11 +2535,32 @@ namespace Game
         /// </summary>
         List<Vector3> goToPath;
 
+        CharacterSteeringState steeringState;
+        CharacterSpeedControl speedControl;
+
+        /// <summary>
+        /// How an AI steers the character's walk (its spread-out action).
+        /// </summary>
+        public CharacterSteeringState SteeringState
+        {
+            get { return steeringState ?? (steeringState = new CharacterSteeringState()); }
+        }
+
+        /// <summary>
+        /// The pushes the characters overlapping this one give it.
+        /// </summary>
+        public CharacterSpeedControl SpeedControl
+        {
+            get { return speedControl ?? (speedControl = new CharacterSpeedControl(this)); }
+        }
+
         /// <summary>
         /// The character walks along its move input at the MoveSpeed of its combat stats while its
         /// states let it move (its animator follows the movement); on a goto its move input turns
-        /// to the next point of the way until the last is reached. It stays on the nav mesh: a step
-        /// off it ends at the mesh's nearest place.
+        /// to the next point of the way until the last is reached. While an AI steers it (its
+        /// steering's forward scale is above zero) it walks along its facing at the steering's
+        /// real speed times that scale instead. It stays on the nav mesh: a step off it ends at the
+        /// mesh's nearest place.
         /// </summary>
         void UpdateMovement(Time dt)
         {
@@ -2557,12 +2578,15 @@ namespace Game
                 if (toward != moveInput)
                     MoveInput = toward;
             }
-            if ((!hasMoveInput && goToPath == null) || !CanMove)
+            bool steered = steeringState != null && steeringState.fwdScale > 0f;
+            if ((!hasMoveInput && goToPath == null && !steered) || !CanMove)
                 return;
 
             // The buffs' share is in the combat stats; no skill changes the speed here.
             animator?.UpdateMovement(moveInput, speed, 1f, 1f);
             Vector3 to = from + new Vector3(moveInput.X, 0f, moveInput.Y) * (speed * dt.Seconds);
+            if (steered)
+                to = from + GameObject.WorldRotation * Vector3.Front * (steeringState.realSpeed * steeringState.fwdScale * dt.Seconds);
             if (goToPath != null && toPoint.Length <= speed * dt.Seconds)
             {
                 to = new Vector3(goToPath[0].X, from.Y, goToPath[0].Z);

@@ -95,6 +95,13 @@ namespace Game
         public LevelData levelData { get; set; } = new LevelData();
 
         /// <summary>
+        /// The level's shared random source, for whatever draws without one of its own (a
+        /// character with no RandomGeneratorComponent).
+        /// </summary>
+        [TemplateIgnore]
+        public GameRandom globalRandom { get; } = new GameRandom();
+
+        /// <summary>
         /// Is level started?
         /// </summary>
         [TemplateIgnore]

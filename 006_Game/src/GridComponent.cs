@@ -386,6 +386,7 @@ namespace Game
                 return;
 
             CharacterAdded?.Invoke(character);
+            RegisterHitBox(character.GetRadius());
 
             if (character.Faction.Type == FactionType.Ally)
             {
@@ -540,8 +541,16 @@ namespace Game
                         }
                     }
                 }
-                // When the cell is unchanged, membership is left as it is and only the nearby data
-                // is refreshed.
+                // When the cell is unchanged only the nearby data is refreshed; a character whose
+                // spawn set its cell (FactionComponent) joins that cell's list here.
+                if (oldX != -1 && oldY != -1)
+                {
+                    Cell standing = cells[oldX, oldY];
+                    if (standing.characters == null)
+                        standing.characters = new List<CharacterComponent>();
+                    if (!standing.characters.Contains(character))
+                        standing.characters.Add(character);
+                }
                 return;
             }
 

@@ -335,6 +335,27 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// The angle in radians from a to b in their X-Y plane, positive turning X toward Y:
+        /// Right to Up gives π/2, Right to Down -π/2. Z is left out.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static float CalculateAngle(Vector3 a, Vector3 b)
+        {
+            return (float)System.Math.Atan2(a.X * b.Y - a.Y * b.X, a.X * b.X + a.Y * b.Y);
+        }
+
+        /// <summary>
+        /// A copy turned by angle radians in the X-Y plane, X toward Y (as CalculateAngle
+        /// measures); Z stays. Right turned by π/2 gives Up.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Vector3 Rotated(float angle)
+        {
+            float cos = (float)System.Math.Cos(angle), sin = (float)System.Math.Sin(angle);
+            return new Vector3(X * cos - Y * sin, X * sin + Y * cos, Z);
+        }
+
+        /// <summary>
         /// a at t = 0, b at t = 1; t is not clamped.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -4,6 +4,7 @@ using Ixtarex.Engine;
 using Ixtarex.Logs;
 using Game;
 using Math = System.Math;
+using WorldUtils = Game;
 
 namespace Ixtarex.Sequences
 {
@@ -33,6 +34,18 @@ namespace Ixtarex.Sequences
         private float currentSpeed;
         private static GameRandom random = new GameRandom();
 
+        /// <summary>
+        /// The character's input, steering and speed control, which the action drives.
+        /// </summary>
+        Game.CharacterInputComponent charInput { get { return character.Input; } }
+        CharacterSteeringState charSteeringState { get { return character.SteeringState; } }
+        CharacterSpeedControl speedControl { get { return character.SpeedControl; } }
+
+        /// <summary>
+        /// Where the character means to go: its move input, X to the right, Y up or down the map.
+        /// </summary>
+        Vector3 speedControlIntention { get { return new Vector3(character.MoveInput.X, character.MoveInput.Y, 0.0f); } }
+
         float accel;
         float maxSpeed;
         float maxDecel;
@@ -53,12 +66,13 @@ namespace Ixtarex.Sequences
             character = context.requestOptionalGameObjectComponent<Game.CharacterComponent>();
             BB = context.requestOptionalGameObjectComponent<Game.BlackBoardComponent>();
 
-            grid = context.requestOptionalGameObjectComponent<Game.GridComponent>();
-            nav = context.requestOptionalGameObjectComponent<NavMeshComponent>();
+            // Without its own, the character walks its level's grid and nav mesh.
+            grid = context.requestOptionalGameObjectComponent<Game.GridComponent>() ?? character.grid;
+            nav = context.requestOptionalGameObjectComponent<NavMeshComponent>() ?? NavMeshComponent.GlobalNavMesh;
 
-            // An object named GameGlobals must exist at Init. Its random source is used when the
+            // The level's GameplayComponent must exist at Init. Its random source is used when the
             // character has no RandomGeneratorComponent.
-            gameplayCmp = GameObject.FindObjectWithName("GameGlobals").getComponent<GameplayComponent>();
+            gameplayCmp = ((GameObject)context.GetScriptOwner().GetGameObject()).World.Root.GetComponent<GameplayComponent>(true);
         }
 
         public override void Run(Connection input, IScriptContext context, RunResult result)
@@ -70,10 +84,10 @@ namespace Ixtarex.Sequences
             NavMesh.ExtentInfo extentInfo = grid.ExtentInfo;
             MapExtent mapExtent = extentInfo.FullMapExtent;
             // Characters on any team other than Player or Enemy use the full map extent.
-            if (character.team == CharacterTeam.Player) mapExtent = extentInfo.PlayerMapExtent;
-            else if (character.team == CharacterTeam.Enemy) mapExtent = extentInfo.EnemyMapExtent;
+            if (character.Faction?.Type == FactionType.Ally) mapExtent = extentInfo.PlayerMapExtent;
+            else if (character.Faction?.Type == FactionType.Enemy) mapExtent = extentInfo.EnemyMapExtent;
 
-            BlackBoardComponent cbb = BlackBoardComponent.GetBBFor(gameObject);
+            BlackBoardComponent cbb = BlackBoardComponent.GetBBFor(character.GameObject);
 
             MapExtent fromAnExtent = NavMesh.GetMapExtentZone(extentInfo, character.GameObject.WorldPosition);
             Game.ILevelBuilder levelBuilder = LevelBuilderManager.GetLevelBuilderComponentForRuntime();
@@ -105,22 +119,21 @@ namespace Ixtarex.Sequences
                 }
             }
 
-            // Only characters with a replaced colour standing outside the nav mesh are pulled
-            // back. X is clamped to their team's zone, then a ray is cast from there toward the
-            // real position.
-            if ((RandomColorReplacement.requestReplacedColorOrDefaultCollabs(character.collabIdx) != PlayerColor.None) && (!nav.PointInsideNavMesh(character.GameObject.WorldPosition)))
+            // Characters standing outside the nav mesh are pulled back. X is clamped to their
+            // team's zone, then a ray is cast from there toward the real position.
+            if (!nav.PointInsideNavMesh(character.GameObject.WorldPosition))
             {
                 // THIS PART KEEPS ANY HEROES FROM STAYING OUTSIDE THE MOVEMENTZONE
                 Vector3 clampedWorldSpacePos = new Vector3(character.GameObject.WorldPosition.X, character.GameObject.WorldPosition.Y, character.GameObject.WorldPosition.Z);
 
-                switch (character.team)
+                switch (character.Faction?.Type)
                 {
-                    case CharacterTeam.Player:
+                    case FactionType.Ally:
                         clampedWorldSpacePos.X = Math.Min(WorldUtils.WorldExtent.PLAYER_ZONE_MAX_X, character.GameObject.WorldPosition.X);
                         clampedWorldSpacePos.X = Math.Max(WorldUtils.WorldExtent.PLAYER_ZONE_MIN_X, clampedWorldSpacePos.X);
                         break;
 
-                    case CharacterTeam.Enemy:
+                    case FactionType.Enemy:
                         clampedWorldSpacePos.X = Math.Min(WorldUtils.WorldExtent.ENEMY_ZONE_MAX_X, character.GameObject.WorldPosition.X);
                         clampedWorldSpacePos.X = Math.Max(WorldUtils.WorldExtent.ENEMY_ZONE_MIN_X, clampedWorldSpacePos.X);
                         break;
@@ -131,7 +144,7 @@ namespace Ixtarex.Sequences
 
 
                 Vector3 castHitPos;
-                nav.QueryNavMesh.GetClosestHitNavPos(ray, out castHitPos);
+                castHitPos = NavMeshComponent.ProjectPointOnNavMesh(nav, ray.Origin);
                 // The transform jumps straight to the hit, with no speed change.
                 character.GameObject.WorldPosition = castHitPos;
             }
@@ -180,9 +193,9 @@ namespace Ixtarex.Sequences
 
                 wantedDir = speedControlIntention;
 
-                charInput.Forward = 1.0f;
+                charInput.Writer.Forward = 1.0f;
 
-                currentDir = character.faceDirection;
+                currentDir = character.GameObject.WorldRotation * Vector3.Front;
 
                 const float randCenter = 0.5f;
                 const float randInterval = 0.2f;
@@ -215,7 +228,7 @@ namespace Ixtarex.Sequences
 
 
                 charSteeringState.wantedRotation = AnimationSpeedControl.changeSpeedAccordingToMovementPlane(currentDir, middleDir);
-                render.AnimInitialRotation = charSteeringState.wantedRotation;
+                character.GameObject.WorldRotation = charSteeringState.wantedRotation;
 
                 if (speedDif > 0.0f)
                 {
