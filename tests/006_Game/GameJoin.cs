@@ -20,14 +20,47 @@ namespace Game.Tests
                 bool loaded = false;
                 fixture.World.AddHandler(ProfileComponent.ProfileLoaded, (sender, e) => loaded = true);
                 string file = GameApplication.FindDataFile("Game.template");
-                using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
-                    game = app.GameDefinitionWorld.Instantiate(World.ReadTemplate(stream, file), app.GameDefinition);
+                // Made under its world's context, as in a frame: what its components start at once (the profile's
+                // load, the session being there) goes on in the next frames, once all of them are made.
+                var context = System.Threading.SynchronizationContext.Current;
+                System.Threading.SynchronizationContext.SetSynchronizationContext(app.GameDefinitionWorld.Context);
+                try
+                {
+                    using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
+                        game = app.GameDefinitionWorld.Instantiate(World.ReadTemplate(stream, file), app.GameDefinition);
+                }
+                finally
+                {
+                    System.Threading.SynchronizationContext.SetSynchronizationContext(context);
+                }
                 // The game's tables come in beside the profile, their handlers posted to the world: the
                 // meta component's wallet (which a UI root reads as it is made) is in once they have run.
                 MetaComponent meta = game.GetComponent<MetaComponent>(true);
                 Online.Until(fixture, () => loaded && meta.GetCurrency(Currencies.Soft) != null);
             }
             return game;
+        }
+
+        /// <summary>
+        /// Keeps the profile's heroes and its section in the services' storage as they are; the action given back
+        /// puts them back, so the heroes a test gave leave the profile, the section it saves and the storage, and no
+        /// later save or start reads them.
+        /// </summary>
+        public static System.Action KeepHeroes(EngineFixture fixture)
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            var heroes = System.Linq.Enumerable.ToList(profile.Heroes);
+            var storage = profile.Session.GetService<Ixtarex.OnlinePlatform.StorageService>();
+            string stored = null;
+            try { stored = Online.Run(fixture, storage.getPlistV2(profile.Session.Credential, null, Ixtarex.OnlinePlatform.Profile.GameSectionName, System.Threading.CancellationToken.None)); }
+            catch (Ixtarex.OnlinePlatform.RequestException) { }
+            return () =>
+            {
+                profile.Heroes.Clear();
+                profile.Heroes.AddRange(heroes);
+                Call(profile, "OnPropertyChanged", nameof(profile.Heroes));
+                Online.Run(fixture, storage.setPlistEntry(Ixtarex.OnlinePlatform.Profile.GameSectionName, stored ?? "{}", null, profile.Session.Credential, System.Threading.CancellationToken.None));
+            };
         }
 
         /// <summary>
