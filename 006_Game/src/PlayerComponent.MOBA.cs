@@ -186,14 +186,14 @@ namespace Game
             }
 
             /// <summary>
-            /// The XP the player's level needs for the next one (the MOBA data's level table); with
-            /// no entry for the level, int.MaxValue: no level-up.
+            /// The XP the player's level needs for the next one (the MOBA data's level table, a row a
+            /// level the match's rewards read); with no row for the next level, int.MaxValue: no level-up.
             /// </summary>
             [MethodImpl(MethodImplOptions.NoInlining)]
             public int GetRequiredXPForNextLevel()
             {
                 MOBADataComponent mobaData = player.World.Root.GetComponent<MOBADataComponent>(true);
-                if (mobaData == null || mobaData.Levels == null || player.Level < 0 || player.Level >= mobaData.Levels.Count)
+                if (mobaData == null || mobaData.Levels == null || player.Level < 0 || player.Level + 1 >= mobaData.Levels.Count)
                 {
                     return int.MaxValue;
                 }

@@ -1,0 +1,64 @@
+using System.Collections.Generic;
+using System.Linq;
+using Ixtarex.Engine;
+using Ixtarex.Engine.Tests;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Issue 86's online play: the match server on its shipped level, the match's end and the clan's cost.
+    /// </summary>
+    [Collection(EngineCollection.Name)]
+    public class OnlinePlayTests
+    {
+        readonly EngineFixture fixture;
+
+        public OnlinePlayTests(EngineFixture fixture)
+        {
+            this.fixture = fixture;
+            GameJoin.Game(fixture);
+        }
+
+        [Fact]
+        public void AChampionLevelsUpToTheMobaTablesLastLevelOnlyAndItsDeathThereStillPaysItsKiller()
+        {
+            var match = GameJoin.ServerMatch(fixture, "MatchServer.level", out World server, out GameObject level);
+            var mobaData = level.Find("Match").GetComponent<MOBADataComponent>();
+            try
+            {
+                fixture.RunFramesUntil(() => match.IsGameStarted && mobaData.Levels != null && match.Players.All(player => player.CharacterObject != null), 1000);
+                PlayerComponent killer = match.Players.First(), dead = match.Players.First(player => player.Faction != killer.Faction);
+                // More XP than the whole table asks for: the champion stops at its last row's level.
+                dead.XP = 1000;
+                fixture.RunFrames(2);
+                Assert.Equal(mobaData.Levels.Count - 1, dead.Level);
+                int gold = killer.Gold;
+                dead.Character.Health.ApplyDamage(new Damage { Amount = 1e6f, Inflictor = killer.CharacterObject });
+                Assert.True(killer.Gold > gold);
+            }
+            finally
+            {
+                GameJoin.EndServerMatch(fixture, server, level);
+            }
+        }
+
+        [Fact]
+        public void AMatchServerKeepsTheMovementOfAChampionsSkillWhichItsSkillCastsMoveWith()
+        {
+            var match = GameJoin.ServerMatch(fixture, "MatchServer.level", out World server, out GameObject level);
+            match.DefaultCharacterTemplate = "Characters/AIWarden.template";
+            try
+            {
+                fixture.RunFramesUntil(() => match.IsGameStarted && match.Players.All(player => player.CharacterObject != null), 1000);
+                // The champions' trees fight, casting the skill (Quake) whose sequence launches its targets.
+                fixture.RunFrames(300);
+                Assert.All(match.Players, player => Assert.Contains(player.CharacterObject.AllComponents, c => c.GetType().Name == "SkillMovementComponent"));
+            }
+            finally
+            {
+                GameJoin.EndServerMatch(fixture, server, level);
+            }
+        }
+    }
+}
