@@ -700,8 +700,9 @@ namespace Ixtarex.Engine {
 				return;
 			world?.BeginCreate();
 			SetStatus(StatusFlags.Created, true);
+			// A component that another's creation removed from the object is not created.
 			foreach (var component in components.ToArray())
-				if (!component.Created)
+				if (!component.Created && component.GameObject == this)
 					component.InvokeCreate();
 			foreach (var child in children.ToArray())
 				child.OnCreate();
