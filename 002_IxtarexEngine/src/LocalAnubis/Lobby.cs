@@ -281,6 +281,14 @@ namespace Ixtarex.Engine.LocalAnubis
 						{
 							await _autmatch.OnGameConfigLaunchFail(room);
 						}
+						else
+						{
+							// The room's players join the game server at the address the launcher answers.
+							foreach (var userContext in users)
+							{
+								SendUsingContextType(userContext, response.Result);
+							}
+						}
 
 					}
 					break;
@@ -301,6 +309,10 @@ namespace Ixtarex.Engine.LocalAnubis
                 // Started stays true after an error, so the room is only picked up again if its
                 // request changes.
                 Log.Error(e);
+            }
+            finally
+            {
+                room.Launched = true;
             }
         }
 

@@ -53,6 +53,8 @@ namespace Ixtarex.Engine.LocalAnubis
         public int GamerCount { get; set; }
         public bool UsersChanged { get; set; }
         public bool Started { get; set; }
+        /// <summary>Its launch has ended: its players were told where to play, or it failed.</summary>
+        public bool Launched { get; set; }
         public bool HasRequestChanged { get; set; }
         public RoomActionType RoomActionType { get; set; }
         /// <summary>When the room is dropped if it was not launched; null once its launch began.</summary>
@@ -152,11 +154,11 @@ namespace Ixtarex.Engine.LocalAnubis
 
         /// <summary>
         /// A room is ready once every seat that is not limited holds a user and, once started, its
-        /// launch has its game config (its action is then cleared).
+        /// launch has ended.
         /// </summary>
         public bool IsReady()
         {
-            return Users.Count > 0 && Users.Count >= MaxUsers - LimitedSlots && (!Started || RoomActionType == RoomActionType.None);
+            return Users.Count > 0 && Users.Count >= MaxUsers - LimitedSlots && (!Started || Launched);
         }
 
         /// <summary>
