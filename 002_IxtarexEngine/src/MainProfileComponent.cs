@@ -26,6 +26,27 @@ namespace Ixtarex.Engine
         /// </summary>
         static Dictionary<Ixtarex.Aspects.FastTokenKey, int> __FastAccessMap;
 
+        /// <summary>
+        /// One currency of the player as the standard section sends it: its name, id and count, and
+        /// its lives (what remains, the recharge interval and the next recharge) where the currency
+        /// has lives; the profile it is read from, which its spends go through.
+        /// </summary>
+        public class Currency
+        {
+            /// <summary>
+            /// The name the Roll in the Dark coins go by (the game's tracking currency's name).
+            /// </summary>
+            public const string ROLL_IN_THE_DARK_COINS = "ROLL_IN_THE_DARK_COINS";
+
+            public string name;
+            public string id;
+            public int count;
+            public int livesRemainder;
+            public int livesRechargeInterval;
+            public DateTime livesRecharge;
+            public MainProfileComponent Profile;
+        }
+
         [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.NotifySet)]
         public string Alias
         {

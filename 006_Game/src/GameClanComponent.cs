@@ -284,7 +284,7 @@ namespace Game
             PlayerProfileComponent profile = PlayerProfileComponent.Instance;
             if (profile != null)
             {
-                profile.AddCurrency(cost.Id, -cost.Amount, Tracking.IncomeSource.Shop);
+                profile.Currency.Spend(Ixtarex.Templates.AnalyticEvent.EventArea.Menu, "guild", "create_guild", creationData.Name, cost);
             }
 
             DeltaDNASdk.SendEvent("GuildCreatedTransaction", new Dictionary<string, object> {

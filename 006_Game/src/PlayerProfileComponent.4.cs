@@ -1211,4 +1211,27 @@ namespace Game
         {
         }
     }
+
+    /// <summary>
+    /// Spends from a player's currencies (PlayerProfileComponent.Currency).
+    /// </summary>
+    public static class CurrencySpending
+    {
+        /// <summary>
+        /// Takes the cost from the player the currency is of, when the player holds that much of it;
+        /// false, with nothing taken, when the player holds less. The area, category, action and
+        /// name say what the currency is spent on, as the analytics name it.
+        /// </summary>
+        public static bool Spend(this MainProfileComponent.Currency currency, AnalyticEvent.EventArea area, string category, string action, string name, CurrencyCost cost)
+        {
+            PlayerProfileComponent profile = (PlayerProfileComponent)currency.Profile;
+            if (profile.GetCurrencyAmount(cost.Id) < cost.Amount)
+            {
+                Ixtarex.Log.Info($"{area} {category} {action} {name}: {cost.Amount} {cost.Id} not spent, the player holds less");
+                return false;
+            }
+            profile.AddCurrency(cost.Id, -cost.Amount, IncomeSource.Shop);
+            return true;
+        }
+    }
 }

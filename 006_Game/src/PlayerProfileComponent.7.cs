@@ -1078,23 +1078,12 @@ namespace Game
         }
 
         /// <summary>
-        /// One currency of the player as the standard section sends it: its name, id and count, and
-        /// its lives (what remains, the recharge interval and the next recharge) where the currency
-        /// has lives.
+        /// The player's currencies, as a spend goes through them (CurrencySpending.Spend); a currency of
+        /// the player is the main profile's Currency.
         /// </summary>
-        public class Currency
+        public new Currency Currency
         {
-            /// <summary>
-            /// The name the Roll in the Dark coins go by (the tracking currency's name).
-            /// </summary>
-            public static readonly string ROLL_IN_THE_DARK_COINS = Game.Tracking.Currency.ROLL_IN_THE_DARK_COINS.ToString();
-
-            public string name;
-            public string id;
-            public int count;
-            public int livesRemainder;
-            public int livesRechargeInterval;
-            public DateTime livesRecharge;
+            get { return new Currency { Profile = this }; }
         }
 
         /// <summary>

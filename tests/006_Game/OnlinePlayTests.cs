@@ -60,5 +60,29 @@ namespace Game.Tests
                 GameJoin.EndServerMatch(fixture, server, level);
             }
         }
+
+        [Fact]
+        public void AClanCreatedByAPlayerHoldingLessThanItsCostTakesNoneOfIt()
+        {
+            var founder = new GameClanComponent { Session = Online.OtherPlayer(fixture, "poor founder") };
+            var clans = Online.Add(fixture, "Poor clans", founder);
+            var profile = PlayerProfileComponent.Instance;
+            int gems = profile.GetCurrencyAmount("Gems");
+            // One gem short of the clan's 100.
+            profile.AddCurrency("Gems", 99 - gems, Tracking.IncomeSource.Shop);
+            try
+            {
+                ClanOperationRequestResponse created = null;
+                founder.CreateClan(new ClanCreationData("Paupers " + System.Guid.NewGuid().ToString("N").Substring(0, 6), "pvp", "", 0, "avatar", 10, 0, null, 0), done => created = done);
+                Online.Until(fixture, () => created != null);
+                Assert.Equal(ClanOperationResult.Success, created.Result);
+                Assert.Equal(99, profile.GetCurrencyAmount("Gems"));
+            }
+            finally
+            {
+                profile.AddCurrency("Gems", gems - profile.GetCurrencyAmount("Gems"), Tracking.IncomeSource.Shop);
+                clans.Destroy();
+            }
+        }
     }
 }

@@ -286,6 +286,8 @@ namespace Game.Tests
             var name = "Ravens " + Guid.NewGuid().ToString("N").Substring(0, 6);
             var data = new ClanCreationData(name, "pvp", "raid nightly", 0, "avatar", 10, 0, null, 0);
 
+            // The player holds the clan's 100 gems.
+            PlayerProfileComponent.Instance.AddCurrency("Gems", 100, Tracking.IncomeSource.Shop);
             var gems = PlayerProfileComponent.Instance.GetCurrencyAmount("Gems");
             var created = Call<ClanOperationRequestResponse>(done => founder.CreateClan(data, done));
             var search = Call<ClanOperationRequestResponse>(done => player.SearchClan(new Dictionary<string, object> { { "keywords", name } }, done));
@@ -305,7 +307,6 @@ namespace Game.Tests
             Assert.Equal(ClanOperationResult.Success, left.Result);
             Assert.False(player.HasClan);
             Assert.Equal("Create failed", taken.Error);
-            PlayerProfileComponent.Instance.AddCurrency("Gems", 100, Tracking.IncomeSource.Shop);
             clans.Destroy();
             menu.Destroy();
         }
