@@ -14,6 +14,7 @@ namespace UserInterface.Menus.Help.Controls
 		public HelpPowerUp () : base ()
 		{
 			// Five pages and five tab titles. Help skips tab slots for the PowerUp group.
+			Group = HelpGroups.PowerUp;
 			PageCount = 5;
 			IsTabbed = true;
 			TabTitles = new string[]
