@@ -103,6 +103,8 @@ namespace UserInterface.Tests
             Online.Until(fixture, () => created != null);
             int gems = profile.GetCurrencyAmount("Gems");
             profile.AddCurrency(Currencies.Soft, 50000, Game.Tracking.IncomeSource.Shop);
+            // The player holds the guild's 100 gems, which its creation takes.
+            profile.AddCurrency("Gems", 100, Game.Tracking.IncomeSource.Shop);
             try
             {
                 fixture.RunFrames(2);
@@ -129,7 +131,7 @@ namespace UserInterface.Tests
                 });
 
                 Assert.Equal(free, player.Clan.Name);
-                Assert.Equal(gems - 100, profile.GetCurrencyAmount("Gems"));
+                Assert.Equal(gems, profile.GetCurrencyAmount("Gems"));
                 player.SearchClan(new System.Collections.Generic.Dictionary<string, object> { { "keywords", taken } }, r => found = r);
                 Online.Until(fixture, () => found != null);
                 Assert.Single(found.Clans);
