@@ -337,13 +337,30 @@ namespace UserInterface.Managers
             Destroy();
         }
 
+        /// <summary>
+        /// Whether the meta flow's hub was asked for over its first loading screen, once a flow.
+        /// </summary>
+        private bool hubAsked;
+
+        /// <summary>
+        /// The profile is heard in (all its data, as its catching up reads) on the thread that loaded
+        /// it: the root answers on the game's thread, once its own start (its first screen, its
+        /// catching up) is done.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void ProfileHeard()
+        {
+            GameApplication.Instance.Context.Post(() => ProfileLoaded(Profile, new ProfileComponent.ProfileEventArgs(Profile)));
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ProfileLoaded(object sender, EventArgs e)
         {
             // The meta flow waits on its first loading screen for the player's profile; once it
-            // is in, the hub shows over the loading screen.
-            if (this is RootMeta)
+            // is in, the hub shows over the loading screen, once.
+            if (this is RootMeta && !hubAsked)
             {
+                hubAsked = true;
                 MenuStack.PopAllAbove(typeof(UserInterface.Loading.FirstLoading));
                 MenuStack.Push(typeof(UserInterface.Menus.Main.Main));
             }
@@ -363,6 +380,7 @@ namespace UserInterface.Managers
         private void ProfileUnloaded(object sender, EventArgs e)
         {
             // Without a profile the meta flow goes back to its first loading screen.
+            hubAsked = false;
             if (this is RootMeta)
                 MenuStack.PopAllAbove(typeof(UserInterface.Loading.FirstLoading));
         }
@@ -375,6 +393,7 @@ namespace UserInterface.Managers
             // past its wait for the profile).
             if (e.PlayMode == PlayMode.Stop)
             {
+                hubAsked = false;
                 MenuStack.PopAllAbove(null);
                 PopUpStack.PopAllAbove(null);
             }
@@ -396,7 +415,7 @@ namespace UserInterface.Managers
         {
             GameApplication.Instance?.World?.PlayModeChanged -= WorldPlayModeChangedHandler;
             GameApplication.Instance?.World?.Root.GetComponent<HudComponent>(true)?.KeyPressedEvent -= KeyPressedEventHandler;
-            Profile?.GameObject.RemoveHandler(ProfileComponent.ProfileLoaded, ProfileLoaded);
+            Profile?.OnDataLoaded -= ProfileHeard;
             Profile?.GameObject.RemoveHandler(ProfileComponent.ProfileUnloaded, ProfileUnloaded);
             MenuStack?.Destroy();
             PopUpStack?.Destroy();
@@ -490,7 +509,7 @@ namespace UserInterface.Managers
             ControlsByType = new Dictionary<Type, Control>();
             BridgesByType = new Dictionary<Type, Bridge>();
             Profile = PlayerProfileComponent.Instance;
-            Profile?.GameObject.AddHandler(ProfileComponent.ProfileLoaded, ProfileLoaded);
+            Profile?.OnDataLoaded += ProfileHeard;
             Profile?.GameObject.AddHandler(ProfileComponent.ProfileUnloaded, ProfileUnloaded);
             GameDataBase = GameDatabase.Instance;
             UserInterface.Components.ButtonBase.CreateSpamTimer();
