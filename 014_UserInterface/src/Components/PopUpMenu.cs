@@ -114,6 +114,8 @@ namespace UserInterface.Components
             _BlockerAlpha = 0.5f;
             _ContentY = null;
             _SFXShow = null;
+            // Popped, the pop-up stops hearing the back key (its root may already be gone from it).
+            Pop += (sender, e) => Managers.RootManager.Instance?.BackKeyPress -= BackKeyPressHandler;
         }
 
         /// <summary>
@@ -164,11 +166,19 @@ namespace UserInterface.Components
             // offset relative to the content, the same way MENU_ROOT is registered in MenuBase.
             RegisterTutorialTarget("MENU_ROOT", this, -mc_content.X, -mc_content.Y);
 
-            Root.BackKeyPress += (s, args) => OnBackKeyPress();
+            Root.BackKeyPress += BackKeyPressHandler;
             // Each stage resize recentres the content and restretches the blocker.
             Root.Stage.StageResized += (s, args) => Center();
 
             PushAnimation();
+        }
+
+        /// <summary>
+        /// The back key the root hears while the pop-up is pushed.
+        /// </summary>
+        private void BackKeyPressHandler(object sender, System.EventArgs e)
+        {
+            OnBackKeyPress();
         }
 
         #endregion

@@ -47,6 +47,8 @@ namespace UserInterface.Menus.Wallet
         //-----------------------------------------------------------------------
         protected override void Init()
         {
+            base.Init();
+
             // The currency handlers are set before the refresh so the refresh can render items
             // through them.
             currencies_il.ListViewItemDataHandler = CurrenciesItemDataHandler;
@@ -65,16 +67,19 @@ namespace UserInterface.Menus.Wallet
 
         protected override void Destroy()
         {
+            base.Destroy();
         }
 
         protected override void RegisterFocusedListeners()
         {
-
+            // Removing before adding keeps a second registration (push, then focus) from stacking it.
+            btn_close.TouchEnd -= CloseTouchEndHandler;
+            btn_close.TouchEnd += CloseTouchEndHandler;
         }
 
         protected override void UnregisterFocusedListeners()
         {
-
+            btn_close.TouchEnd -= CloseTouchEndHandler;
         }
 
         /// <summary>

@@ -22,6 +22,11 @@ namespace UserInterface.Menus.Wallet
         private DataList champions_il;
 
         /// <summary>
+        /// Closes the wallet.
+        /// </summary>
+        private ButtonBase btn_close;
+
+        /// <summary>
         /// The heroes of the game's table that the profile doesn't own yet.
         /// </summary>
         private void RefreshChampionList()
