@@ -105,7 +105,7 @@ namespace UserInterface.Tests
             {
                 Main hub = PushHub();
                 var minimized = (DisplayObject)RootManager.Instance.MinimizedChat;
-                Place(minimized, 1300, 500);
+                Place(minimized, 200, 600);
                 Touches.Tap(fixture, minimized, 64, 310.0);
                 var chat = Assert.IsType<UserInterface.Menus.Chat.Chat>(RootManager.Instance.PopUpStack.Top);
                 var close = chat.GetChildByName("btn_close");

@@ -792,9 +792,15 @@ namespace UserInterface.Managers
         {
             BackKeyPress?.Invoke(this, EventArgs.Empty);
 
-            // A pop-up answers through BackKeyPress; with none open, the menu on top answers.
+            // A pop-up answers through BackKeyPress; with none open, the menu on top answers (one
+            // of the engine's own, as the debug menu, has no answer of its own: it is popped).
             if (PopUpStack.Top == null)
-                CurrentMenu?.OnBackKeyPress();
+            {
+                if (CurrentMenu != null)
+                    CurrentMenu.OnBackKeyPress();
+                else
+                    MenuStack.Pop();
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

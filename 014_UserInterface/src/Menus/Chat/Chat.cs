@@ -117,12 +117,14 @@ namespace UserInterface.Menus.Chat
         protected override void RegisterFocusedListeners()
         {
             GetAS3Member<Sprite>("btn_send").TouchEnd += SendTouchEndHandler;
+            GetAS3Member<Sprite>("btn_close").TouchEnd += CloseBtnTouchEnd;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         protected override void UnregisterFocusedListeners()
         {
             GetAS3Member<Sprite>("btn_send").TouchEnd -= SendTouchEndHandler;
+            GetAS3Member<Sprite>("btn_close").TouchEnd -= CloseBtnTouchEnd;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -140,6 +142,7 @@ namespace UserInterface.Menus.Chat
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         protected override void OnPush(object sender, MenuEventArgs e)
         {
+            base.OnPush(sender, e);
             RefreshMessageData(true);
         }
 
@@ -207,6 +210,7 @@ namespace UserInterface.Menus.Chat
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void CloseBtnTouchEnd(object sender, TouchEventArgs touchEvent)
         {
+            Close();
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -356,6 +360,7 @@ namespace UserInterface.Menus.Chat
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public override void OnBackKeyPress()
         {
+            CloseBtnTouchEnd(null, null);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

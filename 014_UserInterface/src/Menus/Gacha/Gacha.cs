@@ -255,6 +255,7 @@ namespace UserInterface.Menus.Gacha
         /// </summary>
         public override void OnBackKeyPress()
         {
+            base.OnBackKeyPress();
         }
 
         #endregion
