@@ -151,7 +151,7 @@ namespace UserInterface.Tests
                 var nodes = adventure.GetChildByName<AdventureMap>("mc_currentScenario").GetChildByName<Sprite>("mc_nodesHolder");
                 var node = Enumerable.Range(0, nodes.NumChildren).Select(i => (AdventureMapNode)nodes.GetChildAt(i)).First(n => n.IsCurrentMission);
                 Place(node, 600, 300);
-                var close = popUp.GetChildByName<Sprite>("mc_buttons").GetChildByName<Sprite>("btn_close");
+                var close = popUp.GetChildByName("mc_buttons/btn_close");
                 for (int round = 0; round < 2; round++)
                 {
                     Touches.Tap(fixture, node, 69, 321.0 + round);

@@ -112,9 +112,9 @@ namespace UserInterface.Components
         /// reference still reach them.
         /// </summary>
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public override void Show() { }
+        public override void Show() { Visible = true; }
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public override void Hide() { }
+        public override void Hide() { Visible = false; }
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void InvokeCancellationToken() { }
         /// <summary>

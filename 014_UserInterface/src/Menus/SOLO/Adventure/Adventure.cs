@@ -66,6 +66,8 @@ namespace UserInterface.Menus.SOLO.Adventure{
             mc_currentScenario.Difficulty = _difficulty;
             mc_currentScenario.UpdateMenuState = ShowMissionPopUpHandler;
             mc_currentScenario.Show();
+            // The mission pop-up waits hidden for a node to give it its mission.
+            mc_missionPopUp.Hide();
         }
 
         /// <summary>

@@ -244,6 +244,9 @@ namespace UserInterface.Menus.SOLO.Adventure.Controls
         public override void Show()
         {
             base.Show();
+            // What Hide took from the pop-up (its listeners, its content's alpha) comes back.
+            RegisterEventListeners();
+            mc_content.Alpha = 1f;
 
             if (_dropTableVO != null)
             {
