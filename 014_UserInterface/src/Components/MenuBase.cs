@@ -472,8 +472,11 @@ namespace UserInterface.Components
             tweenCancellationToken = null;
 
             RegisterTutorialTarget("MENU_ROOT", this, -X, -Y);
-            RootManager.Instance.MinimizedChat?.Hide();
-            FreemiumBarRef?.Hide();
+            // The menu takes away the overlays it asked for, those the others asked for staying.
+            if (_ShowMinimizedChat)
+                RootManager.Instance.MinimizedChat?.Hide();
+            if (_ShowFreemiumBar)
+                FreemiumBarRef?.Hide();
 
             GameApplication.Instance.World.Localization.LanguageChanged -= LanguageChangedHandler;
             if (tutorialTargets != null)
