@@ -68,17 +68,16 @@ namespace UserInterface.Tests
                 var button = Assert.IsType<HUDSkillButton>(inputs.GetChildByName("FirstSkillJoystick"));
                 Assert.Equal("Knight_Basic", button.SkillID);
 
-                // A tap on the button casts the skill through the hero's skill manager.
-                button.X = 1300;
-                button.Y = 600;
-                button.Width = 80;
-                button.Height = 80;
-                button.MouseEnabled = true;
+                // A tap on the button aims the skill (a device's run), a second casts it through the hero's skill manager.
+                (button.X, button.Y, button.Width, button.Height, button.MouseEnabled) = (1300, 600, 80, 80, true);
+                GameApplication.Instance.Args.Headless = false;
                 Touches.Tap(fixture, button, 32, 50.0);
-                Assert.Same(hero.GetComponent<SkillComponent>(true), hero.GetComponent<SkillManagerComponent>().CurrentlyApplyingSkill);
+                Touches.Tap(fixture, button, 33, 51.0);
+                Assert.Equal(SkillComponent.SkillState.SkillInCooldown, hero.GetComponent<SkillComponent>(true).State);
             }
             finally
             {
+                GameApplication.Instance.Args.Headless = true;
                 level.Destroy();
                 fixture.RunFrames(1);
             }
@@ -256,22 +255,15 @@ namespace UserInterface.Tests
         }
 
         /// <summary>
-        /// A hero whose Slash is its first skill (its targeting off: no marker art ships), made the
-        /// main character of the level once its HUD is up; its health bar on the HUD.
+        /// The level's hero (its main party spawner's knight), the main character once the HUD is
+        /// up; its health bar on the HUD.
         /// </summary>
         HUDHealthBar EnterMainHero(GameObject level, out GameObject hero)
         {
             fixture.RunFrames(2);
             HUD menu = Assert.IsType<HUD>(RootManager.Instance.MenuStack.Top);
-            string template = @"{ ""format"": ""JsonTemplateWriter"", ""instance"": { ""Name"": ""Knight"", ""Components"": [ { ""$entries"": [ ""TransformComponent|TypeName"" ] },
-    { ""$entries"": [ ""StatsComponent|TypeName"" ] }, { ""$entries"": [ ""HealthComponent|TypeName"" ] }, { ""$entries"": [ ""BuffComponent|TypeName"" ] },
-    { ""$entries"": [ ""CharacterComponent|TypeName"" ], ""HeroID"": ""Knight"" },
-    { ""$entries"": [ ""SkillManagerComponent|TypeName"" ], ""TargetingTemplate"": ""Default"" }, { ""$entries"": [ ""SkillTargetingComponent|TypeName"" ], ""Enabled"": false } ],
-  ""Children"": [ { ""Name"": ""Slash"", ""Components"": [ { ""$entries"": [ ""SkillSoundComponent|TypeName"" ] },
-    { ""$entries"": [ ""AutoAttackSkillComponent|TypeName"" ], ""SkillID"": ""Knight_Basic"", ""SkillHudPosition"": ""FirstSkill"" } ] } ] } }";
-            hero = fixture.World.Instantiate(World.ReadTemplate(new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes(template)), "hero.template"), level);
-            GameJoin.Call(System.Linq.Enumerable.Single(level.Find("Hud").Components, c => c.GetType().Name == "MainCharacterManagerComponent"), "RequestFocus", hero);
-            fixture.RunFrames(1);
+            Component manager = System.Linq.Enumerable.Single(level.Find("Hud").Components, c => c.GetType().Name == "MainCharacterManagerComponent");
+            hero = ((CharacterComponent)manager.GetType().GetProperty("CharacterFollowed").GetValue(manager)).GameObject;
             var bars = (Ixtarex.Engine.UI.Flash.Display.DisplayObjectContainer)menu.GetChildByName("mc_healthBarsHolder");
             return Assert.IsType<HUDHealthBar>(Assert.Single(bars.Children));
         }

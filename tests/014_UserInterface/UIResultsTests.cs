@@ -29,10 +29,7 @@ namespace UserInterface.Tests
         [InlineData(false)]
         public void WinningOrGivingUpTheFightOfTheHudLevelAsksTheHudForTheVictoryOrDefeatScreen(bool win)
         {
-            // The fight (its manager and its two sides, the player's the red one), then the HUD's level.
-            GameObject fight = Load("Characters/Factions.template");
-            Component manager = System.Linq.Enumerable.Single(fight.Components, c => c.GetType().Name == "FightManagerComponent");
-            manager.GetType().GetProperty("PlayerFaction").SetValue(manager, fight.Find("Red").GetComponent<FactionComponent>());
+            // The HUD's level, with its fight (its manager and the player's side).
             GameObject level = Load("HudFight.level");
             // The fight is the mission the player started: its end goes to the game server first.
             PlayerProfileComponent profile = PlayerProfileComponent.Instance;
@@ -59,7 +56,6 @@ namespace UserInterface.Tests
                 Online.Run(fixture, storage.setPlistEntry(Profile.GameSectionName, saved, null, profile.Session.Credential, CancellationToken.None));
                 Online.Run(fixture, () => profile.LoadPropertiesAsync(CancellationToken.None));
                 level.Destroy();
-                fight.Destroy();
                 fixture.RunFrames(1);
             }
         }
