@@ -52,13 +52,20 @@ namespace Ixtarex.Engine {
         }
 
 
+        /// <summary>
+        /// The camera activated last is the world's main camera, the one the render chain draws
+        /// with; deactivated, it is no longer.
+        /// </summary>
         [MethodImpl (MethodImplOptions.NoInlining)]
         public override void OnActivate () {
+            World.MainCamera = this;
         }
 
 
         [MethodImpl (MethodImplOptions.NoInlining)]
         public override void OnDeactivate () {
+            if (World.MainCamera == this)
+                World.MainCamera = null;
         }
 
 
