@@ -165,6 +165,8 @@ namespace Game
             characterList = new List<GameObject>();
             spawnedCharacters = new GameObject[NumberOfPositions];
             cancellationTokenSources = new CancellationTokenSource[NumberOfPositions];
+            // The rooms are known before the room is first activated, which comes before its start.
+            allRooms = World.Root.GetComponentsInChildren<MainMenuRoomComponent>(true).ToArray();
         }
 
         public override void OnStart()
@@ -180,8 +182,6 @@ namespace Game
             SetMainCamera();
 
             cameraAnimator = GameObject.GetComponentInChildren<EmbeddedAnimatorComponent>();
-
-            allRooms = World.Root.GetComponentsInChildren<MainMenuRoomComponent>(true).ToArray();
 
             // Image rooms need no setup here. Scene rooms hide every scene and then show only the
             // first one, so exactly one scene is visible.
@@ -498,7 +498,7 @@ namespace Game
             // set outfit
             if (!string.IsNullOrEmpty(outfitID))
             {
-                var outfitUp = outfitDataComponent.GetDataOutfitUpgrades(outfitID, 0);
+                var outfitUp = outfitDataComponent.GetOutfitUpData(outfitID);
 
                 OutfitData outfitData;
                 // check Modification first, then OutfitData

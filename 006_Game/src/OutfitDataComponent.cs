@@ -197,6 +197,16 @@ namespace Game
             }
 
             /// <summary>
+            /// The outfit's own upgrade data, that of its first level; null when it has none.
+            /// </summary>
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public OutfitUpData GetOutfitUpData(string outfitID)
+            {
+                OutfitData data = GetOutfitById(outfitID);
+                return data?.OutfitUps == null || data.OutfitUps.Count == 0 ? null : GetDataOutfitUpgrades(outfitID, data.OutfitUps.Min(up => up.OutfitUpLevel));
+            }
+
+            /// <summary>
             /// The stats the given outfit at the given level modifies: its upgrade's PvE bonus,
             /// flat and percent. Empty when the outfit has no upgrade at that level.
             /// </summary>

@@ -67,6 +67,7 @@ namespace UserInterface
             BridgesByType[typeof(Bridges.Gameplay.GameplayBridge)] = new Bridges.Gameplay.GameplayBridge();
             BridgesByType[typeof(Bridges.Mission.MissionBridge)] = new Bridges.Mission.MissionBridge();
             BridgesByType[typeof(Bridges.Tutorial.TutorialBridge)] = new Bridges.Tutorial.TutorialBridge();
+            BridgesByType[typeof(Bridges.Animation.AnimationBridge)] = new Bridges.Animation.AnimationBridge();
             if (Game.GameClientComponent.Get() != null && Game.GameMatchmakingComponent.Instance != null)
             {
                 Bridges.Multiplayer.MultiplayerBridge multiplayerBridge = new Bridges.Multiplayer.MultiplayerBridge();

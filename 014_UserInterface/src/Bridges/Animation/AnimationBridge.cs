@@ -98,6 +98,14 @@ namespace UserInterface.Bridges.Animation
             MorphemeMessage.ChangeWeapon
         };
 
+        /// <summary>
+        /// The bridge shows the menu rooms of the running world's levels.
+        /// </summary>
+        public AnimationBridge()
+        {
+            _roomComponents = Scene.Root.GetComponentsInChildren<MainMenuRoomComponent>(true).ToList();
+        }
+
         public override void Destroy()
         {
         }
