@@ -49,11 +49,11 @@ namespace Ixtarex.Sequences
 
             Vector3 offset = target.Position - charComp.Position;
             // Out of the skill's range, the character walks toward its target (the tree runs the
-            // block again); in range, it stops there.
+            // block again), but a building, which stays where it stands; in range, it stops there.
             if (offset.Length > skill.Range)
             {
                 Game.GoToAction goTo = charComp.HumanInput as Game.GoToAction;
-                if (goTo == null || Vector3.Distance(goTo.Position, target.Position) > skill.Range)
+                if (!charComp.IsMobaBuilding && (goTo == null || Vector3.Distance(goTo.Position, target.Position) > skill.Range))
                     charComp.GoTo(target.Position);
                 result.Return(RunResult.Failure);
                 return;
