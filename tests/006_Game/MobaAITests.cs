@@ -8,7 +8,8 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The MOBA's AI trees in the shipped levels (issue 84 item 1): the towers of Data/MobaMatch.level.
+    /// The MOBA's AI trees in the shipped levels (issue 84 items 1 and 2): the towers and minions of
+    /// Data/MobaMatch.level.
     /// </summary>
     [Collection(EngineCollection.Name)]
     public class MobaAITests
@@ -61,6 +62,34 @@ namespace Game.Tests
                 minion.GameObject.WorldPosition = stand + new Vector3(60f, 0f, 0f);
                 fixture.RunFrames(20);
                 Assert.Equal(stand, tower.Position);
+            });
+        }
+
+        [Fact]
+        public void TheMobaMatchsMinionsMeetMidLaneAndFightThereEachStrikingOnceASecond()
+        {
+            InTheMobaMatch(Of =>
+            {
+                var casts = new List<(CharacterComponent caster, CharacterComponent target, float time)>();
+                var watched = new HashSet<CharacterComponent>();
+                bool Fought()
+                {
+                    foreach (CharacterComponent minion in new[] { Of(CharacterType.TeamMinion, "Red"), Of(CharacterType.TeamMinion, "Blue") })
+                    {
+                        if (minion == null || !watched.Add(minion))
+                            continue;
+                        SkillComponent slash = minion.GameObject.GetComponent<SkillComponent>(true);
+                        slash.OnSkillActivation += (sender, e) => casts.Add((minion, slash.targetCharacter as CharacterComponent, fixture.World.TotalTime.Seconds));
+                    }
+                    return casts.Where(cast => cast.target?.CharacterType == CharacterType.TeamMinion).GroupBy(cast => cast.caster).Count(strikes => strikes.Count() >= 2) == 2;
+                }
+                // Red's minion walks the lane forward, blue's walks it back: each strikes the other where they meet.
+                Online.Until(fixture, Fought);
+                Assert.All(casts, cast => Assert.NotEqual(cast.caster.Faction, cast.target.Faction));
+                // The Slash's cooldown (1 s, the minion's data) between two strikes; meanwhile they stand within its reach (2).
+                foreach (var strikes in casts.GroupBy(cast => cast.caster))
+                    Assert.All(strikes.Zip(strikes.Skip(1), (first, next) => next.time - first.time), gap => Assert.InRange(gap, 0.9f, 1.5f));
+                Assert.InRange((watched.First().Position - watched.Last().Position).Length, 0f, 2f);
             });
         }
     }

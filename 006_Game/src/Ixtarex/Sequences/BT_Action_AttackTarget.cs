@@ -20,6 +20,7 @@ namespace Ixtarex.Sequences
         Game.BlackBoardComponent BB;
         Game.CharacterComponent charComp;
         Game.HudComponent hud;
+        Game.AITargetingComponent aiTargeting;
 
         bool stopInRange;
 
@@ -29,18 +30,20 @@ namespace Ixtarex.Sequences
         {
             BB = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.BlackBoardComponent).Name) as Game.BlackBoardComponent);
             charComp = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.CharacterComponent).Name) as Game.CharacterComponent);
+            aiTargeting = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.AITargetingComponent).Name) as Game.AITargetingComponent);
         }
 
         /// <summary>
         /// Casts the character's first usable skill at the blackboard's main target, as an aimed
-        /// press of the input does (the skill picks the target, then triggers toward it). Fails
-        /// without a live target or a usable skill, while the character's state forbids its auto
-        /// attack (a stun), and while the target is out of the skill's range.
+        /// press of the input does (the skill picks the target, then triggers toward it); in range
+        /// while its skills cool down, it waits. Fails without a live target or a skill, while the
+        /// character's state forbids its auto attack (a stun), and while the target is out of the
+        /// skill's range.
         /// </summary>
         public override void Run(Connection input, IScriptContext context, RunResult result)
         {
             Game.CharacterComponent target = BB.MainTarget;
-            Game.SkillComponent skill = charComp.SkillManager == null ? null : System.Linq.Enumerable.FirstOrDefault(charComp.SkillManager.ActiveSkills, s => s.IsUsable);
+            Game.SkillComponent skill = charComp.SkillManager == null ? null : System.Linq.Enumerable.FirstOrDefault(charComp.SkillManager.ActiveSkills, s => s.IsUsable) ?? System.Linq.Enumerable.FirstOrDefault(charComp.SkillManager.ActiveSkills);
             if (target == null || target.Health == null || !target.Health.Alive || skill == null || !charComp.CanUseAutoAttack)
             {
                 result.Return(RunResult.Failure);
@@ -48,8 +51,12 @@ namespace Ixtarex.Sequences
             }
 
             Vector3 offset = target.Position - charComp.Position;
-            // Out of the skill's range, the character walks toward its target (the tree runs the
-            // block again), but a building, which stays where it stands; in range, it stops there.
+            // Out of the skill's range, the AI looks again for the nearest foe (one may have come
+            // within reach since the target was picked).
+            if (offset.Length > skill.Range && aiTargeting != null && aiTargeting.FindTarget(BB) is Game.CharacterComponent nearest)
+                offset = (target = nearest).Position - charComp.Position;
+            // Still out of range, the character walks toward its target (the tree runs the block
+            // again), but a building, which stays where it stands; in range, it stops there.
             if (offset.Length > skill.Range)
             {
                 Game.GoToAction goTo = charComp.HumanInput as Game.GoToAction;
@@ -59,8 +66,12 @@ namespace Ixtarex.Sequences
                 return;
             }
             charComp.StopFollowPath(charComp.Position);
-            skill.targetCharacter = target;
-            skill.TriggerSkill(target, offset, offset.Length > 0f ? offset.Normalized : Vector3.Front, false);
+            // In range while its skill cools down, the character waits there for it.
+            if (skill.IsUsable)
+            {
+                skill.targetCharacter = target;
+                skill.TriggerSkill(target, offset, offset.Length > 0f ? offset.Normalized : Vector3.Front, false);
+            }
             result.Return(RunResult.Success);
         }
     }
