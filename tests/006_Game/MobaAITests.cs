@@ -8,8 +8,8 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The MOBA's AI trees in the shipped levels (issue 84 items 1 and 2): the towers and minions of
-    /// Data/MobaMatch.level.
+    /// The MOBA's AI trees in the shipped levels (issue 84 items 1 and 2, issue 86 item 6): the towers and
+    /// minions of Data/MobaMatch.level, the minions' retreat on the match server's level.
     /// </summary>
     [Collection(EngineCollection.Name)]
     public class MobaAITests
@@ -91,6 +91,26 @@ namespace Game.Tests
                     Assert.All(strikes.Zip(strikes.Skip(1), (first, next) => next.time - first.time), gap => Assert.InRange(gap, 0.9f, 1.5f));
                 Assert.InRange((watched.First().Position - watched.Last().Position).Length, 0f, 2f);
             });
+        }
+
+        [Fact]
+        public void OnTheMatchServerAMinionsRetreatFindsTheLevelsFloor()
+        {
+            // The match server's shipped level: its minions run the lane tree, whose retreat needs a nav mesh.
+            var logged = global::Tests.Logs.LogFacadeTests.Capture("BT_Action_Retreat: Requires NavMeshComponent", () =>
+            {
+                var match = GameJoin.ServerMatch(fixture, "MatchServer.level", out World server, out GameObject level);
+                try
+                {
+                    fixture.RunFramesUntil(() => server.Root.GetComponentsInChildren<CharacterComponent>().Count(c => c.CharacterType == CharacterType.TeamMinion) == 2, 1000);
+                    fixture.RunFrames(2);
+                }
+                finally
+                {
+                    GameJoin.EndServerMatch(fixture, server, level);
+                }
+            });
+            Assert.Empty(logged);
         }
     }
 }

@@ -74,7 +74,7 @@ namespace Ixtarex.Sequences
                 DebugLogger.LogError("BT_Action_Retreat: Requires NavQueryComponent to exist!");
             }
 
-            navMesh = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<NavMeshComponent>();
+            navMesh = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<NavMeshComponent>() ?? NavMeshComponent.GlobalNavMesh;
             if (navMesh == null)
             {
                 DebugLogger.LogError("BT_Action_Retreat: Requires NavMeshComponent to exist!");
