@@ -344,11 +344,19 @@ namespace Game
 
             if(newState == CharacterFollowerState.Idle)
             {
+                if (navMesh != null)
+                    navMesh.IsRunning = false;
+                else if (areaPermission != null)
+                    areaPermission.IsRunning = false;
             }
             else if(newState == CharacterFollowerState.ComingCloser)
             {
                 InControl = false;
                 SetDestination(owner.Position, PreferredDistance);
+                if (navMesh != null)
+                    navMesh.IsRunning = true;
+                else if (areaPermission != null)
+                    areaPermission.IsRunning = true;
             }
             else if(newState == CharacterFollowerState.MovingAway)
             {
@@ -360,6 +368,10 @@ namespace Game
                 overridePos = owner.Position - ((MaxDist - distVec.Length) * Vector3.Normalize(distVec));
 
                 SetDestination(overridePos.Value, 0.0f);
+                if (navMesh != null)
+                    navMesh.IsRunning = true;
+                else if (areaPermission != null)
+                    areaPermission.IsRunning = true;
             }
         }
         /// <summary>
@@ -402,6 +414,11 @@ namespace Game
 
                 if (overrideChanged && overridePos.HasValue)
                     SetDestination(overridePos.Value, 0.0f);
+
+                // Coming closer turns the navigator off. Moving away below turns it on.
+                if (navMesh != null)
+                    navMesh.IsRunning = false;
+                else if (areaPermission != null) areaPermission.IsRunning = false;
             }
 
             if (inOrOut == CharacterFollowerState.MovingAway && !CompareState(CharacterFollowerState.Dying))
@@ -422,6 +439,10 @@ namespace Game
 
                 if (overrideChanged && overridePos.HasValue)
                     SetDestination(overridePos.Value, 0.0f);
+
+                if (navMesh != null)
+                    navMesh.IsRunning = true;
+                else if (areaPermission != null) areaPermission.IsRunning = true;
             }
         }
 
