@@ -254,7 +254,7 @@ namespace Game
         {
             var velocity = Vector3.Zero;
 
-            var navMesh = this.navMesh ?? GameObject.GetComponent<NavMeshComponent>();
+            var navMesh = this.navMesh ?? Owner.GetComponent<NavMeshComponent>();
 
             if (navMesh != null)
             {
