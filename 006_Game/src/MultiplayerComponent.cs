@@ -1659,6 +1659,15 @@ namespace Game
             EndTime = DateTime.UtcNow;
             BroadcastEndFightToClient(null);
             OnEndMultiplayerGame?.Invoke(this, EventArgs.Empty);
+            // Each player whose profile the match holds (the program's own on a server played on): its score (its MOBA
+            // data's) moves by what its team wins or loses, and its profile ends its MOBA match.
+            foreach (PlayerComponent player in Players.Where(player => player.Profile != null).ToList())
+            {
+                GetTeamEloScore(player.Faction, out int winningScore, out int loosingScore, (World.Server as GameServerComponent)?.MOBAEloScoreCapReduction ?? 0);
+                MOBADataComponent mobaData = GameApplication.Instance.GameDefinition.GetComponent<MOBADataComponent>(true);
+                mobaData.EloScore = (mobaData.EloScore ?? 0) + (player.Faction == WinningFaction ? winningScore : loosingScore);
+                player.Profile.MOBAGameFinished(player.Faction == WinningFaction);
+            }
             
         }
 
@@ -1685,13 +1694,21 @@ namespace Game
                     AssignFactionToPlayer(players[place++], team.TeamFaction != null ? team.TeamFaction.GameObject.Name : defaultFactionName);
         }
 
+        /// <summary>
+        /// What the faction's players' scores move by when it wins (winningScore) and when it loses (loosingScore, negative):
+        /// the rating code's (Glicko) update of the team's mean score against its foes' at the default deviation, each change
+        /// less capReduction (none below zero).
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void GetTeamEloScore(FactionComponent faction, out int winningScore, out int loosingScore, int capReduction)
         {
-            // Out parameters must be assigned on every path out of the method. Both scores start
-            // at zero here, so a caller always gets defined values.
-            winningScore = 0;
-            loosingScore = 0;
+            float team = (float)Players.Where(player => player.Faction == faction).Average(player => player.EloScore);
+            float foes = (float)Players.Where(player => player.Faction != faction).Average(player => player.EloScore);
+            var glicko = new Matchmaking.Glicko();
+            glicko.UpdateStats(team, Matchmaking.Glicko.DefaultDeviation, foes, Matchmaking.Glicko.DefaultDeviation, Matchmaking.MatchResult.Win, Matchmaking.Glicko.MinDeviation, out float won, out float wonDeviation);
+            glicko.UpdateStats(team, Matchmaking.Glicko.DefaultDeviation, foes, Matchmaking.Glicko.DefaultDeviation, Matchmaking.MatchResult.Lose, Matchmaking.Glicko.MinDeviation, out float lost, out float lostDeviation);
+            winningScore = System.Math.Max(0, (int)System.Math.Round(won - team) - capReduction);
+            loosingScore = System.Math.Min(0, (int)System.Math.Round(lost - team) + capReduction);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -66,6 +66,8 @@ namespace Game
         protected override void OnCreate()
         {
             Instance = this;
+            // The end of a MOBA match, as the match hands it to the profile, gives the match's rewards.
+            OnEndMoba += (profile, win) => profile.EndMobaMatch(win ? MissionResult.Status.Success : MissionResult.Status.Failed, false);
             base.OnCreate();
         }
 

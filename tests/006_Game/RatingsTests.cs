@@ -1,0 +1,64 @@
+using System.Linq;
+using Ixtarex.Engine;
+using Ixtarex.Engine.Tests;
+using Matchmaking;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Issue 86's ratings: a match's end reaches its players' profiles and moves their MOBA score.
+    /// </summary>
+    [Collection(EngineCollection.Name)]
+    public class RatingsTests
+    {
+        readonly EngineFixture fixture;
+
+        public RatingsTests(EngineFixture fixture)
+        {
+            this.fixture = fixture;
+            GameJoin.Game(fixture);
+        }
+
+        [Fact]
+        public void AMatchHostedOnAServerThatIsPlayedOnMovesItsPlayersScoreByItsTeamsGlickoUpdateOnceTheFightIsOver()
+        {
+            // A match on a server that is played on (not headless), which the program joins as its player: the online
+            // tests' match level (four places, two a side, bots filling the others).
+            fixture.PointAtThisMachine();
+            var host = new World(false, false, true) { PlayMode = PlayMode.Play };
+            new GameObject("Network", new ServerComponent(), new SynchronizationComponent()) { Parent = host.LevelComponents };
+            var level = (GameObject)typeof(OnlineTests).GetMethod("MatchLevel", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, new object[] { host });
+            var match = level.GetComponent<MultiplayerComponent>();
+            match.GraceDelayTimeToJoinRoom = 2000;
+            var client = new ClientComponent();
+            var network = new GameObject("Network", client, new SynchronizationComponent()) { Parent = fixture.World.LevelComponents };
+            MOBADataComponent mobaData = GameApplication.Instance.GameDefinition.GetComponent<MOBADataComponent>(true);
+            int score = mobaData.EloScore ?? 0;
+            try
+            {
+                fixture.RunFrames(1);
+                client.ConnectLink(client.CurrentClientLink);
+                fixture.RunFramesUntil(() => match.MyPlayer != null && match.IsGameStarted && match.Players.All(player => player.CharacterObject != null), 1000);
+                // The level's fight ends, won by the program's player's side: the match is over.
+                GameJoin.Call(level.GetComponents<Component>().Single(c => c.GetType().Name == "FightManagerComponent"), "EndFight", match.MyPlayer.Faction, null);
+                fixture.RunFramesUntil(() => match.IsGameFinished, 1000);
+
+                // Every player of the match stands at the same score: its team's mean against its foes', both at the default deviation.
+                new Glicko().UpdateStats(0, Glicko.DefaultDeviation, 0, Glicko.DefaultDeviation, MatchResult.Win, Glicko.MinDeviation, out float rated, out float deviation);
+                Assert.Same(match.MyPlayer.Faction, match.WinningFaction);
+                Assert.Equal(score + (int)System.Math.Round(rated), mobaData.EloScore);
+            }
+            finally
+            {
+                mobaData.EloScore = score == 0 ? (int?)null : score;
+                level.Destroy();
+                client.DisconnectFromServers();
+                fixture.RunFrames(2);
+                network.Destroy();
+                fixture.App.Worlds.Remove(host);
+                host.Dispose();
+            }
+        }
+    }
+}
