@@ -93,11 +93,29 @@ namespace Game
 		// when deactivating, remove from the list...
 		public override void OnDeactivate()
 		{
+			LightManagerGameComponent manager = LightManager;
+			if (manager != null && manager.m_sceneLights.Remove(this))
+				manager.UnRegisterLight(this);
 		}
 		
 		// when activating, add to the list...
 		public override void OnActivate()
 		{
+			// As a light added to the scene: it joins the lists and the next update rebuilds them.
+			LightManagerGameComponent manager = LightManager;
+			if (manager == null || manager.m_sceneLights.Contains(this))
+				return;
+			manager.m_sceneLights.Add(this);
+			manager.RegisterLight(this);
+			manager.ForceRefreshLights();
+		}
+
+		/// <summary>
+		/// The level's light manager, whose scene lights this light is one of.
+		/// </summary>
+		LightManagerGameComponent LightManager
+		{
+			get { return World?.Root?.GetComponent<LightManagerGameComponent>(true); }
 		}
 		
 		// do editor updates - maintain lighrig links

@@ -288,7 +288,7 @@ namespace Game
             }
         }
 
-        void ForceRefreshLights()
+        internal void ForceRefreshLights()
         {
             // The rebuild itself happens in the next OnUpdate.
             m_refreshLights = true;

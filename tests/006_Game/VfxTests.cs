@@ -1,0 +1,83 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using Ixtarex.Engine;
+using Ixtarex.Engine.Tests;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The game's lights, fog of war, post-processes, portal, effect handlers and MOBA skins as the
+    /// shipped levels hold them (Data/mission1.level, Data/MobaMatch.level), each level made in a
+    /// device's world (a headless one draws and lights nothing) added to the program.
+    /// </summary>
+    [Collection(EngineCollection.Name)]
+    public class VfxTests : IDisposable
+    {
+        [DllImport("__Internal")] static extern int GraphicsDevice_GetDrawCount();
+        [DllImport("__Internal")] static extern IntPtr GraphicsDevice_GetDrawMaterial(int index);
+        [DllImport("__Internal")] static extern IntPtr Material_GetFileName_private(IntPtr material);
+        [DllImport("__Internal")] static extern int Material_GetParameterId_private(IntPtr material, string name);
+        [DllImport("__Internal")] static extern void Material_GetValueFloatArray_private(IntPtr material, int id, float[] ret, int count);
+
+        static readonly Assembly Game = typeof(PlayerProfileComponent).Assembly;
+
+        readonly EngineFixture fixture;
+        World world;
+
+        public VfxTests(EngineFixture fixture)
+        {
+            this.fixture = fixture;
+            GameJoin.Game(fixture);
+        }
+
+        [Fact]
+        public void TheMissionsLightRigBecomesTheActiveOneAndItsSunPutsOutTheDefaultLight()
+        {
+            GameObject lights = Level("mission1.level").Find("Lights");
+            Component manager = lights.Components.Single(c => c.GetType().Name == "LightManagerGameComponent");
+            var ambient = lights.GetComponent<AtmosphereLightGameComponent>();
+            Frames(() => !ambient.Enabled);
+
+            Assert.Same(lights.Find("LightRig"), manager.GetType().GetProperty("ActiveLightRig").GetValue(manager));
+            Assert.False(ambient.Enabled);
+        }
+
+        // The shipped level of that file made in a device's world added to the program.
+        GameObject Level(string file)
+        {
+            world = new World(false, false, false) { PlayMode = PlayMode.Play };
+            string path = GameApplication.FindDataFile(file);
+            using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(path))
+                return world.Instantiate(World.ReadTemplate(stream, path), world.LevelComponents);
+        }
+
+        // The mission's character spawned as that template, or on that side; a frame after it came.
+        CharacterComponent Character(string nameOrSide)
+        {
+            Func<CharacterComponent> found = () => world.Root.GetComponentsInChildren<CharacterComponent>()
+                .FirstOrDefault(c => c.GameObject.Name == nameOrSide || c.Faction?.GameObject.Name == nameOrSide);
+            Frames(() => found() != null);
+            fixture.RunFrames(1);
+            return found();
+        }
+
+        public void Dispose()
+        {
+            if (world == null)
+                return;
+            fixture.App.Worlds.Remove(world);
+            world.Dispose();
+        }
+
+        // Turns frames until the condition holds (at most ten seconds of frames).
+        void Frames(Func<bool> condition)
+        {
+            for (int i = 0; i < 600 && !condition(); i++)
+                fixture.RunFrames(1);
+        }
+    }
+}
