@@ -31,9 +31,17 @@ namespace Ixtarex.Engine
 
 		public static float PhysicalDiagonalScreenSize { get; }
 
-		public static int ViewportPixelWidth { get; }
+		public static int ViewportPixelWidth { [MethodImpl(MethodImplOptions.NoInlining)] get { return PlatformInfo_GetViewportPixelWidth(); } }
 
-		public static int ViewportPixelHeight { get; }
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint="PlatformInfo_GetViewportPixelWidth")]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		static extern int PlatformInfo_GetViewportPixelWidth();
+
+		public static int ViewportPixelHeight { [MethodImpl(MethodImplOptions.NoInlining)] get { return PlatformInfo_GetViewportPixelHeight(); } }
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint="PlatformInfo_GetViewportPixelHeight")]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		static extern int PlatformInfo_GetViewportPixelHeight();
 
 		public static string Operator { get; }
 

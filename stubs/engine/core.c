@@ -98,6 +98,9 @@ uint8_t GameApplication_IsNullDriver(void *self) { return 1; }
 /* The device's screen, in pixels: a plain landscape one. */
 int32_t PlatformInfo_GetScreenPixelWidth(void) { return 1280; }
 int32_t PlatformInfo_GetScreenPixelHeight(void) { return 720; }
+/* The viewport the game draws in: the whole screen. */
+int32_t PlatformInfo_GetViewportPixelWidth(void) { return PlatformInfo_GetScreenPixelWidth(); }
+int32_t PlatformInfo_GetViewportPixelHeight(void) { return PlatformInfo_GetScreenPixelHeight(); }
 /* The stand-in is a development build, not the production one. */
 uint8_t PlatformInfo_IsDevelopment(void) { return 1; }
 /* The launcher stands in for the iOS app: the platform is iOS (PlatformInfo.PlatformType's numbering). */

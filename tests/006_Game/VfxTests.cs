@@ -46,6 +46,25 @@ namespace Game.Tests
             Assert.False(ambient.Enabled);
         }
 
+        [Fact]
+        public void TheMobaMatchsFogOfWarTakesAVisionCircleAtEachTower()
+        {
+            GameObject match = Level("MobaMatch.level");
+            Component fog = match.Find("FogOfWar").Components.Single(c => c.GetType().Name == "FogOfWarComponent");
+            Func<List<Vector3>> circles = () => ((System.Collections.IEnumerable)fog.GetType().GetField("items", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(fog))
+                .Cast<object>().Select(item => (Vector3)item.GetType().GetProperty("Position").GetValue(item)).ToList();
+            Func<IEnumerable<CharacterComponent>> towers = () => world.Root.GetComponentsInChildren<CharacterComponent>().Where(c => c.CharacterType == CharacterType.MobaBuilding);
+            Frames(() => towers().Count() == 2 && circles().Count >= 2);
+            Assert.Equal(2, towers().Count());
+
+            Assert.Same(fog, Game.GetType("Game.FogOfWarSystem").GetProperty("CurrentFogOfWarComponent").GetValue(null));
+            // The projector's target: twice its size high, as wide again by the viewport's aspect (the stand-in's 1280 by 720).
+            RenderTarget target = (RenderTarget)fog.GetType().GetProperty("Target").GetValue(fog);
+            Assert.Equal((71, 40), (target.Width, target.Height));
+            foreach (CharacterComponent tower in towers())
+                Assert.Contains(tower.GameObject.WorldPosition + Vector3.Up, circles());
+        }
+
         // The shipped level of that file made in a device's world added to the program.
         GameObject Level(string file)
         {
