@@ -65,6 +65,27 @@ namespace Game.Tests
                 Assert.Contains(tower.GameObject.WorldPosition + Vector3.Up, circles());
         }
 
+        [Fact]
+        public void TheMissionCamerasPostProcessesDrawTheirVignetteAndColourCorrection()
+        {
+            Level("mission1.level");
+            CameraComponent camera = null;
+            Frames(() => (camera = world.Root.GetComponentsInChildren<CameraComponent>().FirstOrDefault(c => c.GameObject.Name == "PlayerCamera")) != null);
+            Assert.Equal(new[] { "BloomPostProcess", "VignettePostProcess", "ColorCorrectionPostProcess" }, camera.GameObject.Components.OfType<IPostProcess>().Select(p => p.GetType().Name));
+
+            world.MainCamera = camera;
+            int first = GraphicsDevice_GetDrawCount();
+            var manager = new PostProcessManager();
+            manager.BeginPostProcess(world);
+            World.OnBeginRenderLayer(0);
+            World.OnEndRenderLayer(0);
+            manager.EndPostProcess(world);
+            manager.Dispose();
+            // The bloom waits for its one-shot (or its exposure texture); the other two draw.
+            Assert.Equal(new[] { "Assets/DigitalRune/Effect/filter2", "Assets/DigitalRune/Effect/colorcorrect" },
+                Enumerable.Range(first, GraphicsDevice_GetDrawCount() - first).Select(i => Marshal.PtrToStringAnsi(Material_GetFileName_private(GraphicsDevice_GetDrawMaterial(i)))));
+        }
+
         // The shipped level of that file made in a device's world added to the program.
         GameObject Level(string file)
         {
