@@ -86,6 +86,20 @@ namespace Game.Tests
                 Enumerable.Range(first, GraphicsDevice_GetDrawCount() - first).Select(i => Marshal.PtrToStringAnsi(Material_GetFileName_private(GraphicsDevice_GetDrawMaterial(i)))));
         }
 
+        [Fact]
+        public void TheMissionsPortalClipsItsMeshAtItsFloor()
+        {
+            MeshComponent mesh = Level("mission1.level").Find("Portal").GetComponent<MeshComponent>();
+            // The material the portal's mesh file would bring (no art ships).
+            Material material = Material.Load("Assets/VFX/portal");
+            mesh.SetMaterial(0, material.Handle);
+            fixture.RunFrames(1);
+
+            var plane = new float[4];
+            Material_GetValueFloatArray_private(material.Handle, Material_GetParameterId_private(material.Handle, "_plane"), plane, 4);
+            Assert.Equal(new[] { 0f, 0f, 1f, -2f }, plane);
+        }
+
         // The shipped level of that file made in a device's world added to the program.
         GameObject Level(string file)
         {
