@@ -260,6 +260,10 @@ namespace Game
             GameObject vfxGo = SpawnVFX(
                 _playerImpactOnly ? playerImpactVFXTemplate : npcImpactVFXTemplate);
 
+            // Parented next to the applier's owner, not under the target, so it does not follow
+            // the target's transform; placed once parented (a parent keeps its child's local pose).
+            vfxGo.Parent = GameObject.Parent;
+
             //position VFX on target
             vfxGo.WorldPosition = affectedObject.WorldPosition;
             // Faces from the target toward the source. For a target at (0,0,0) and a source at
@@ -267,10 +271,6 @@ namespace Game
             vfxGo.WorldRotation = sourcePosition != null ?
                 Quaternion.LookAt(sourcePosition.Value - affectedObject.WorldPosition) :
                 affectedObject.WorldRotation;
-
-            // Parented next to the applier's owner, not under the target, so it does not follow
-            // the target's transform.
-            vfxGo.Parent = GameObject.Parent;
 
             float localScale = 1;
             if (_scaleVFXWithVisualCharacter)

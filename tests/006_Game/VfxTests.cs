@@ -100,6 +100,28 @@ namespace Game.Tests
             Assert.Equal(new[] { 0f, 0f, 1f, -2f }, plane);
         }
 
+        [Fact]
+        public void ThePlayersSlashPlaysItsImpactOnTheFoeAndTheKnightsEffectsGoAtItsDeath()
+        {
+            Level("mission1.level");
+            GameObject knight = Character("PlayerKnight").GameObject, foe = Character("Foes").GameObject;
+
+            // The slash's damage about to hit the foe: its impact effect comes where the foe stands.
+            Component damage = knight.Find("Slash").Components.First(c => c.GetType().Name == "SkillDamageComponent");
+            GameJoin.Call(damage, "ApplyDamageEffectOnObject", foe, null);
+            Assert.Contains(foe.WorldPosition, knight.Children.Where(child => child.Name == "VFX_Hit").Select(hit => hit.WorldPosition));
+
+            // An effect the knight's handler plays goes at once at its lethal hit.
+            Component handler = knight.Components.Single(c => c.GetType().Name == "CharacterVfxHandlerComponent");
+            var before = knight.Children.ToList();
+            GameJoin.Call(handler, "PlayOneShot", "VFX/Hit.template");
+            GameObject played = knight.Children.Single(child => !before.Contains(child));
+            HealthComponent health = knight.GetComponent<HealthComponent>();
+            health.ApplyDamage(new Damage { Amount = health.Max });
+            fixture.RunFrames(1);
+            Assert.DoesNotContain(played, knight.Children);
+        }
+
         // The shipped level of that file made in a device's world added to the program.
         GameObject Level(string file)
         {
