@@ -122,6 +122,19 @@ namespace Game.Tests
             Assert.DoesNotContain(played, knight.Children);
         }
 
+        [Fact]
+        public void AMobaTowersSkinManagerPutsOnItsDefaultSkin()
+        {
+            Level("MobaMatch.level");
+            CharacterComponent tower = null;
+            Frames(() => (tower = world.Root.GetComponentsInChildren<CharacterComponent>().FirstOrDefault(c => c.CharacterType == CharacterType.MobaBuilding)) != null);
+            fixture.RunFrames(1);
+
+            SkinManagerComponent skins = tower.GameObject.Components.OfType<SkinManagerComponent>().Single();
+            Assert.Equal("CharacterMOBASkinManagerComponent", skins.GetType().Name);
+            Assert.Same(tower.GameObject.Find("Skin"), skins.CurrentlySelectedSkin.GameObject);
+        }
+
         // The shipped level of that file made in a device's world added to the program.
         GameObject Level(string file)
         {
