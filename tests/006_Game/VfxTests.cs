@@ -135,6 +135,22 @@ namespace Game.Tests
             Assert.Same(tower.GameObject.Find("Skin"), skins.CurrentlySelectedSkin.GameObject);
         }
 
+        [Fact]
+        public void TheHitEffectOnACorpseGoesAfterItsLifetime()
+        {
+            Level("mission1.level");
+            CharacterComponent foe = Character("Foes");
+
+            foe.Health.ApplyDamage(new Damage { Amount = foe.Health.Max });
+            fixture.RunFrames(1);
+            GameObject hit = foe.GameObject.Find("VFX_Hit");
+            Assert.NotNull(hit);
+            // A second of frames: the effect is gone, the corpse stays.
+            float start = world.TotalTime;
+            Frames(() => world.TotalTime - start > 1.1f);
+            Assert.Null(foe.GameObject.Find("VFX_Hit"));
+        }
+
         // The shipped level of that file made in a device's world added to the program.
         GameObject Level(string file)
         {
