@@ -58,7 +58,7 @@ namespace Game
 		{
 			if (null != e.CharacterFollowed)
 			{
-				FactionComponent component = this.mainCharCmp.CharacterFollowed.GameObject.GetComponent<FactionComponent>();
+				FactionComponent component = this.mainCharCmp.CharacterFollowed.Faction;
 				if (null != component)
 				{
 					FactionType[] allies = component.Allies;

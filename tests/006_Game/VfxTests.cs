@@ -54,7 +54,7 @@ namespace Game.Tests
             Func<List<Vector3>> circles = () => ((System.Collections.IEnumerable)fog.GetType().GetField("items", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(fog))
                 .Cast<object>().Select(item => (Vector3)item.GetType().GetProperty("Position").GetValue(item)).ToList();
             Func<IEnumerable<CharacterComponent>> towers = () => world.Root.GetComponentsInChildren<CharacterComponent>().Where(c => c.CharacterType == CharacterType.MobaBuilding);
-            Frames(() => towers().Count() == 2 && circles().Count >= 2);
+            Frames(() => towers().Count() == 2 && towers().All(tower => circles().Contains(tower.GameObject.WorldPosition + Vector3.Up)));
             Assert.Equal(2, towers().Count());
 
             Assert.Same(fog, Game.GetType("Game.FogOfWarSystem").GetProperty("CurrentFogOfWarComponent").GetValue(null));
@@ -63,6 +63,13 @@ namespace Game.Tests
             Assert.Equal((71, 40), (target.Width, target.Height));
             foreach (CharacterComponent tower in towers())
                 Assert.Contains(tower.GameObject.WorldPosition + Vector3.Up, circles());
+
+            // The main character, once it becomes it, has its circle in its side's fog.
+            Component manager = match.Find("Map").Components.Single(c => c.GetType().Name == "MainCharacterManagerComponent");
+            var hero = (CharacterComponent)manager.GetType().GetProperty("CharacterFollowed").GetValue(manager);
+            GameJoin.Call(manager, "RequestFocus", towers().First().GameObject);
+            GameJoin.Call(manager, "RequestFocus", hero.GameObject);
+            Assert.Contains(hero.GameObject.WorldPosition + Vector3.Up, circles());
         }
 
         [Fact]
