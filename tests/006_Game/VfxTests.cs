@@ -75,12 +75,12 @@ namespace Game.Tests
         [Fact]
         public void TheMissionCamerasPostProcessesDrawTheirVignetteAndColourCorrection()
         {
+            // The player's camera, the world's main one, which the render chain draws with.
             Level("mission1.level");
             CameraComponent camera = null;
             Frames(() => (camera = world.Root.GetComponentsInChildren<CameraComponent>().FirstOrDefault(c => c.GameObject.Name == "PlayerCamera")) != null);
             Assert.Equal(new[] { "BloomPostProcess", "VignettePostProcess", "ColorCorrectionPostProcess" }, camera.GameObject.Components.OfType<IPostProcess>().Select(p => p.GetType().Name));
 
-            world.MainCamera = camera;
             int first = GraphicsDevice_GetDrawCount();
             var manager = new PostProcessManager();
             manager.BeginPostProcess(world);
