@@ -1691,7 +1691,8 @@ namespace Game
 		/// </summary>
 		/// <summary>
 		/// Runs an input queued for the skill (a press aimed at input.Target): a usable idle skill
-		/// is selected (its aim starts); a skill being aimed is triggered towards the position.
+		/// is selected (its aim starts); a skill being aimed is triggered towards the position, at the
+		/// character it aims at there.
 		/// </summary>
 		public void UpdateSkill(InputAction input)
 		{
@@ -1701,8 +1702,11 @@ namespace Game
 			}
 			else if (State == SkillState.TargetSelected)
 			{
-				Vector3 offset = input.Target - owner.WorldPosition;
-				TriggerSkill(null, offset, offset.Length > 0f ? offset.Normalized : Vector3.Front, manualySelectSkill);
+				Vector3 offset = input.Target - owner.WorldPosition, dir = offset.Length > 0f ? offset.Normalized : Vector3.Front;
+				// The input aims at one character (its targeting properties): the nearest the skill may aim at, in range ahead of the aim.
+				targetCharacter = World.Root.GetComponentsInChildren<CharacterComponent>().Where(c => UsedTargetFilters.isValidTarget(c.GameObject, owner) && Vector3.Dot(c.Position - owner.WorldPosition, dir) > 0f
+					&& Vector3.Distance(c.Position, owner.WorldPosition) <= input.TargetingProperties.Range).OrderBy(c => Vector3.Distance(c.Position, owner.WorldPosition)).FirstOrDefault();
+				TriggerSkill(targetCharacter, offset, dir, manualySelectSkill);
 			}
 			UpdateSkill();
 		}

@@ -597,6 +597,8 @@ namespace Game
 
         private void SetInitialMarkerPosition()
         {
+            // The aim starts where the markers do, ahead of the character.
+            targetPosition = GameObject.WorldPosition + (GameObject.WorldRotation * Vector3.Front) * markerOffsetDistance;
             for (int i = 0; i < markers.Count; ++i)
                 OffsetMarker((MarkerType)(i));
         }

@@ -1,0 +1,56 @@
+using System.Linq;
+using Ixtarex.Engine;
+using Ixtarex.Engine.Tests;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The fights of the shipped levels as the program joins them (the first mission's, the balance test's).
+    /// </summary>
+    [Collection(EngineCollection.Name)]
+    public class FightTests
+    {
+        readonly EngineFixture fixture;
+
+        public FightTests(EngineFixture fixture)
+        {
+            this.fixture = fixture;
+            GameJoin.Game(fixture);
+            Online.Until(fixture, () => GameDatabase.Instance.Heroes.Any(hero => hero.HeroID == "Knight"));
+        }
+
+        /// <summary>
+        /// In the first mission the player's slash from the skill key hits the foe that stands in its reach in front
+        /// of the knight.
+        /// </summary>
+        [Fact]
+        public void ThePlayersSlashFromTheSkillKeyHitsTheFoeInReachInFront()
+        {
+            GameApplication.Instance.Args.Headless = false;
+            try
+            {
+                fixture.World.LoadLevel("mission1.level");
+                fixture.RunFrames(1);
+                CharacterComponent knight = fixture.World.Root.GetComponentsInChildren<CharacterComponent>().Single(c => c.GameObject.Name == "PlayerKnight");
+                CharacterComponent foe = fixture.World.Root.GetComponentsInChildren<CharacterComponent>().Single(c => c.Faction.GameObject.Name == "Foes");
+                float hit = 0f;
+                foe.Health.DamageReceivedEvent += (sender, e) => hit += e.Inflictor == knight.GameObject ? e.Amount : 0f;
+                foe.GameObject.WorldPosition = knight.Position + knight.GameObject.WorldRotation * Vector3.Front * 1.96f;
+                for (int press = 0; press < 2; press++)
+                {
+                    InputManager.KeyboardEvent(true, (int)Keyboard.Key.Q);
+                    fixture.RunFrames(2);
+                    InputManager.KeyboardEvent(false, (int)Keyboard.Key.Q);
+                    fixture.RunFrames(1);
+                }
+                Assert.True(hit > 0f);
+            }
+            finally
+            {
+                GameApplication.Instance.Args.Headless = true;
+                fixture.World.LoadLevel(World.FIRST_LEVEL);
+            }
+        }
+    }
+}
