@@ -351,8 +351,11 @@ namespace Game
 			if (!Alive || invulnerable || GodModeCheat)
 				return;
 
-			// Registered modifiers (shields, hit overrides) may change or replace the damage first.
+			// Registered modifiers (shields, hit overrides) may change or replace the damage first; what they take
+			// off the hit is soaked.
+			float soaked = damage.Amount;
 			DamageModifier?.Invoke(ref damage);
+			soaked -= damage.Amount;
 
 			// An override replaces the amount; otherwise the incoming multiplier scales it.
 			float damageAmount = overriddenDamageValue.HasValue ? overriddenDamageValue.Value : damage.Amount * incomingDamageMultiplier;
@@ -368,7 +371,7 @@ namespace Game
 
 			float previous = amount;
 			amount = System.Math.Max(0f, amount - damageAmount);
-			DamageReceivedEventArgs damageReceivedArgs = new DamageReceivedEventArgs(damage.Inflictor, damage.Skill, damage.SkillDamage, previous - amount, 0f,
+			DamageReceivedEventArgs damageReceivedArgs = new DamageReceivedEventArgs(damage.Inflictor, damage.Skill, damage.SkillDamage, previous - amount, soaked,
 				damage.DamageType, damage.SourcePosition, damage.Direction, damage.KillingBlow, damage.IsCriticalHit, amount <= 0f, false, damage.ElementalRelation);
 
 			if ((damage.DamageType & Damage.Type.DOT) != 0)

@@ -52,5 +52,31 @@ namespace Game.Tests
                 fixture.World.LoadLevel(World.FIRST_LEVEL);
             }
         }
+
+        /// <summary>
+        /// A hit on a shielded knight tells what its shield soaked: the whole of one the shield takes, the shield's
+        /// rest of one that goes through.
+        /// </summary>
+        [Fact]
+        public void AHitTellsWhatTheShieldSoakedOfIt()
+        {
+            CharacterComponent knight = GameJoin.SpawnKnight(Vector3.Zero);
+            fixture.RunFrames(1);
+            try
+            {
+                var hits = new System.Collections.Generic.List<DamageReceivedEventArgs>();
+                knight.Health.DamageReceivedEvent += (sender, e) => hits.Add(e);
+                GameJoin.Call(knight.GameObject.GetComponent<ShieldComponent>(), "AddHealthShield", 50f, null, null, (System.Action<GameObject, float>)((o, left) => { }));
+                knight.Health.ApplyDamage(new Damage { Amount = 30f });
+                knight.Health.ApplyDamage(new Damage { Amount = 30f });
+                Assert.Equal(new[] { 0f, 10f }, hits.Select(e => e.Amount));
+                Assert.Equal(new[] { 30f, 20f }, hits.Select(e => e.DamageAmountSoakedByShield));
+            }
+            finally
+            {
+                knight.GameObject.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
     }
 }
