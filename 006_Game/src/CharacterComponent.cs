@@ -1198,6 +1198,11 @@ namespace Game
                 if ((value != null) && (faction != value))
                 {
                     faction = value;
+                    // The character takes its role once it has its side; a health bar made for it before (on its
+                    // start) is made again, with its role and type.
+                    Role = MainCharacterManagerComponent.FindCharacterRole(GameObject);
+                    healthBars?.UnregisterCharacter(GameObject);
+                    healthBars?.RegisterCharacter(GameObject);
                     faction.RaiseEvent(FactionComponent.FactionChangedEvent, new FactionChangedEventArgs(this));
                 }
 
@@ -2313,8 +2318,6 @@ namespace Game
             }
 
             SetFaction(Factions.Instance.Faction(_spawnInfo?.Faction));
-            // The character takes its role once it has its side (the health bars keep it).
-            Role = MainCharacterManagerComponent.FindCharacterRole(GameObject);
             healthBars?.RegisterCharacter(GameObject);
         }
         

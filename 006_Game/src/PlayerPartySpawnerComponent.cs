@@ -645,6 +645,8 @@ namespace Game
         }
         if (faction != null)
         {
+          // The level's player party is the player's characters.
+          character.IsPlayer = mainPlayerPartySpawner;
           character.SetFaction(faction);
           // Started in its spawn with no faction, the member tells its spawn again: its faction takes it.
           character.BroadcastCharacterSpawnedEvent();

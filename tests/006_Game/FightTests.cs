@@ -78,5 +78,39 @@ namespace Game.Tests
                 fixture.RunFrames(1);
             }
         }
+
+        /// <summary>
+        /// In a mission the player's party (the level's main party spawner's) are the player's characters and the foes
+        /// enemies, once their spawner has given them their side: the HUD's health bars keep those roles, the player's
+        /// characters' as champions'.
+        /// </summary>
+        [Fact]
+        public void InAMissionThePlayersPartyArePlayersCharactersWithChampionsBarsAndTheFoesEnemies()
+        {
+            try
+            {
+                fixture.World.LoadLevel("mission2.level");
+                fixture.RunFrames(1);
+                var hud = fixture.World.Root.GetComponent<HudHealthBarsComponent>(true);
+                var bars = new System.Collections.Generic.Dictionary<GameObject, HudHealthBarsComponent.HealthBarUpdateInfo>();
+                hud.HealthBarInfoChangedEvent += (sender, e) => bars[e.Owner] = e.UpdateInfo;
+                var characters = fixture.World.Root.GetComponentsInChildren<CharacterComponent>().ToList();
+                foreach (CharacterComponent character in characters)
+                    character.Health.ApplyDamage(new Damage { Amount = 1f });
+                fixture.RunFrames(1);
+                Assert.Contains(characters, c => c.Faction.GameObject.Name == "Foes");
+                foreach (CharacterComponent character in characters)
+                {
+                    bool party = character.Faction.GameObject.Name == "HEROES";
+                    Assert.Equal(party ? CharacterRole.Player : CharacterRole.Enemy, character.Role);
+                    Assert.Equal(character.Role, bars[character.GameObject].CharacterRole);
+                    Assert.True(!party || bars[character.GameObject].HealthBarType == HudHealthBarsComponent.HealthBarType.Champion);
+                }
+            }
+            finally
+            {
+                fixture.World.LoadLevel(World.FIRST_LEVEL);
+            }
+        }
     }
 }
