@@ -73,7 +73,7 @@ namespace UserInterface.Menus.HUD.Controls
     private System.Action<HUDHealthBar> _animationEndHandler;
     private bool _isLowEndDevice;
     private TweenCancellationToken _cancellationToken;
-    protected Dictionary<string, VFXBase> VfxsByName;
+    protected Dictionary<string, VFXBase> VfxsByName = new Dictionary<string, VFXBase>();
 
     #region tweens
     protected TweenLite tween_isInvulnerable;
