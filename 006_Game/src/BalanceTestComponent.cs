@@ -286,7 +286,11 @@ namespace Game
                     // Advancing the enumerator past the last entry ends the run. Play speed then
                     // goes back to 1 and the component goes Idle.
                     if (EndIteration && scenes.MoveNext())
+                    {
+                        // The next test's level is loaded as TestBegin loads the first's: its party spawns in it.
+                        SafeWorldLoadLevel(CurrentTest.LevelPath);
                         TestState = TestFlow.LoadingLevel;
+                    }
                     else
                     {
                         World.GetWorldTimeScalableFixedTime().TimeScale = 1;

@@ -112,5 +112,19 @@ namespace Game.Tests
                 fixture.World.LoadLevel(World.FIRST_LEVEL);
             }
         }
+
+        /// <summary>
+        /// The balance test runs each test its list names, each in its own load of its level, and its results tell each
+        /// test's description and expected result from its row.
+        /// </summary>
+        [Fact]
+        public void TheBalanceTestRunsEachTestOfItsListAndItsResultsTellEachTestsDescriptionAndExpectedResult()
+        {
+            GameStartTests.Launch(1500, "-Level", "BalanceTest");
+            var tests = Newtonsoft.Json.Linq.JObject.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "balance", "__output")))["Runs"]["Test"]["Tests"];
+            Assert.Equal(new[] { "Plain", "Again" }, new[] { "Test.1", "Test.2" }.Select(id => (string)tests[id]["Description"]));
+            Assert.Equal("Win", (string)tests["Test.2"]["Expected"]);
+            Assert.Equal(20, (int)tests["Test.2"]["Score"]);
+        }
     }
 }

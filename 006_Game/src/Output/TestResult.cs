@@ -39,6 +39,10 @@ namespace Game.Output
             // With fullExport false, only Id and Table are set.
             if (fullExport)
             {
+                // The test's row tells what it is and what it should give.
+                description = test.TestDesc;
+                expected = test.ExpectedResult;
+
                 // Sample runs are exported only for tests repeated more than once with at least
                 // one result.
                 if (test.NumberOfAttempts > 1 && test.Results.Count > 0)
