@@ -211,8 +211,14 @@ namespace Ixtarex.Engine.UI.Flash.Text
         /// </summary>
         public void SetMultiStyle(string styleName)
         {
-            HtmlText = "<span class=\"" + styleName + "\">" + System.Net.WebUtility.HtmlEncode(Text ?? string.Empty) + "</span>";
+            MultiStyleRef = new MultiStyle(this, styleName);
+            HtmlText = MultiStyleRef.HtmlOf(Text);
         }
+
+        /// <summary>
+        /// The multi-style SetMultiStyle gave the text (null before): its styles are filled by name.
+        /// </summary>
+        public MultiStyle MultiStyleRef { get; private set; }
 
         public virtual string Text
         {

@@ -1,6 +1,7 @@
 using Ixtarex.Aspects;
 using UserInterface.Components;
 using Ixtarex.Engine.UI.Flash.Display;
+using TextFieldAutoSize = Ixtarex.Engine.UI.Flash.Text.TextFieldAutoSize;
 
 namespace UserInterface.Menus.Help.Controls
 {
@@ -35,6 +36,7 @@ namespace UserInterface.Menus.Help.Controls
 		public void SetText(string textId, int width = DEFAULT_WIDTH)
 		{			
 			float offset_y = 0f;
+			tf_description.AutoSize = TextFieldAutoSize.Left;
 			tf_description.Width = width;
 			tf_description.StringID = textId;
 			tf_description.Y = offset_y;

@@ -84,8 +84,12 @@ namespace UserInterface.Menus.Inventory.Controls
             tf_title.SetText(LocalizationManager.GetString("UI_CHAMPION_INFO_WINDOW_LORE_LABEL"));
 
 
-            // The title uses the "Hulk" multi-style.
+            // The title uses the "Hulk" multi-style. Its "X" style is then filled with the
+            // champion's localized name.
             tf_title.TextRef.SetMultiStyle("Hulk");
+
+            tf_title.TextRef.MultiStyleRef.SetStyleByName("X",
+                LocalizationManager.GetString("UI_PROTAGONIST_NAME_" + _championVo.HeroID));
         }
 
 

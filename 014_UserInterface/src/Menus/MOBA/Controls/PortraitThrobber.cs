@@ -81,7 +81,7 @@ namespace UserInterface.Menus.MOBA.Controls
             dot3Tween.Tweens(new { Alpha = 0.0f }, 0.5f);
             dot3Tween.Tweens(new { Alpha = 0.0f }, 1.0f);
             
-            ITween endTween = TweenLite.To(mc_dot3, 2.0f, new TweenLiteOptions().Delay(4).OnComplete(StartBlink));
+            ITween endTween = TweenLite.To(mc_dot3, 2.0f, new TweenLiteOptions().Delay(4).OnComplete(StartBlink).SetUseFastTicker());
             
         }
 
