@@ -40,8 +40,12 @@ namespace Game.Tests
                 fixture.RunFrames(1);
                 client.ConnectLink(client.CurrentClientLink);
                 fixture.RunFramesUntil(() => match.MyPlayer != null && match.IsGameStarted && match.Players.All(player => player.CharacterObject != null), 1000);
-                // The level's fight ends, won by the program's player's side: the match is over.
+                // The level's fight ends, won by the program's player's side, under the server world's context as in its frame
+                // (what the end awaits goes on there): the match is over.
+                var context = System.Threading.SynchronizationContext.Current;
+                System.Threading.SynchronizationContext.SetSynchronizationContext(host.Context);
                 GameJoin.Call(level.GetComponents<Component>().Single(c => c.GetType().Name == "FightManagerComponent"), "EndFight", match.MyPlayer.Faction, null);
+                System.Threading.SynchronizationContext.SetSynchronizationContext(context);
                 fixture.RunFramesUntil(() => match.IsGameFinished, 1000);
 
                 // Every player of the match stands at the same score: its team's mean against its foes', both at the default deviation.
