@@ -196,11 +196,7 @@ namespace UserInterface.Tests
                 var screen = Assert.IsType<UserInterface.Menus.Inventory.GearSell>(root.PopUpStack.Top);
                 screen.SelectedGearIDs = new System.Collections.Generic.List<int> { sword.UniqueID };
                 Touches.TapPlaced(fixture, screen.GetChildByName("mc_sellDetails"), 63, 92.0);
-                // The alert's yes, as its confirm button answers it: after the other parts' tests, a tap on that
-                // button is not heard in a whole run (an open fault, not yet found).
-                var alert = (UserInterface.Controls.GenericAlert.GenericAlert)root.ControlsByType[typeof(UserInterface.Controls.GenericAlert.GenericAlert)];
-                Assert.Equal("POPUP_SELL_CONFIRM", alert.CurrentGenericAlert.MessageStrID);
-                alert.CurrentGenericAlert.Callback(alert, UserInterface.Controls.GenericAlert.PopUpAnswer.YES);
+                Touches.TapPlaced(fixture, root.ControlsByType[typeof(UserInterface.Controls.GenericAlert.GenericAlert)].GetChildByName("btn_confirm"), 64, 93.0);
             });
         }
 
@@ -210,13 +206,15 @@ namespace UserInterface.Tests
         /// </summary>
         void SellingAGearOnTheMenuLevel(System.Action<GearInstance> sale)
         {
+            GameObject menus = new UIStartTests(fixture).LoadMenuLevel();
+            fixture.RunFrames(2);
+            // The profile the menus work on (the one the root took at its start).
+            var profile = UserInterface.Managers.RootManager.Instance.Profile;
             var sword = new GearInstance { SlotIndex = 0, Star = 2, HeroUniqueID = GearInstance.HERO_UNASSIGNED };
             profile.AddGear(sword);
             int gold = profile.Gold;
-            GameObject menus = new UIStartTests(fixture).LoadMenuLevel();
             try
             {
-                fixture.RunFrames(2);
                 Online.Until(fixture, () => profile.GearData.SellPriceList != null);
                 sale(sword);
                 Assert.DoesNotContain(sword, profile.Gear);
