@@ -819,6 +819,9 @@ namespace Game
                 Ixtarex.Log.Error("Exception while trying to record the result of the fight for balance test: " + ex);
             }
 
+            // The fight is a run of the test: it is recorded, and the result takes its team from it.
+            CurrentTest.Results.Add(new TestDefinition.ResultEntry(CurrentTestResult.Status == FightOverEventArgs.Result.VICTORY ? ResultType.Victory : ResultType.Defeat, testtimeout.Elapsed, DefaultTimeScale));
+            CurrentTestResult.SaveRunResults(CurrentTest);
             Output.AddResult(CurrentTestResult);
             SaveResults();
         }

@@ -47,6 +47,9 @@ namespace Game.Tests
             // The dummy's whole health is counted as the party's damage, and each use of the knight's slash.
             Assert.Equal(1200f, (float)test["Damage"]["HEROES"]);
             Assert.True((int)test["Skill"]["Slash"] >= 12);
+            // The fight is the test's recorded run: the result tells its team, the row's BalanceTeam (its knight, no gear).
+            Assert.Equal("Knight", (string)test["Team"].Single()["Id"]);
+            Assert.Empty(test["Team"].Single()["Gear"]);
         }
 
         static GameObject Make(string component, GameObject parent, EngineFixture fixture)

@@ -152,6 +152,9 @@ namespace Game.Output
                     }
                 }
             }
+
+            // The member's gear by slot, from the gear read above (none without a gear component).
+            GearContainer = new MemberGear(gearInstance ?? new List<GearInstance>());
         }
 
         public string Id { get => id; set => id = value; }
