@@ -129,7 +129,7 @@ namespace UserInterface.Tests
         /// The automatch the MOBA chosen starts opens the champion selection: it offers the MOBA champions
         /// the player owns (the won Knight and Archer), a tap on one picks it for the player's room,
         /// and once the selection's time (the client configuration's) runs out the host's final
-        /// countdown shows.
+        /// countdown shows; at its end the match starts.
         /// </summary>
         [Fact]
         public void TheChampionSelectionOffersTheOwnedMobaChampionsTakesThePickAndShowsTheCountdown()
@@ -171,6 +171,8 @@ namespace UserInterface.Tests
                 Online.Until(fixture, () => countdown.Text != null);
                 Assert.Equal("10", countdown.Text);
                 Assert.True(selection.GetChildByName("mc_countdownHolder").Visible);
+                // At the countdown's end the match starts with the pick: the matchmaking loads the game.
+                Online.Until(fixture, () => matchmaking.CurrentLobbyState == GameMatchmakingComponent.MultiplayerLobbyState.StartGameLoading);
             }
             finally
             {
