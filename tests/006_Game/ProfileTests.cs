@@ -363,6 +363,10 @@ namespace Game.Tests
             {
                 profile.Gear.RemoveRange(owned, profile.Gear.Count - owned);
                 profile.UpgradeLevels = new System.Collections.Generic.Dictionary<string, int>();
+                // The stored profile loses them too (the gear list marked changed, as the profile marks it): a later
+                // read must not bring them back.
+                GameJoin.Call(profile, "AddDirtyObject", new GearInstance());
+                Online.Run(fixture, profile.SaveAsync(System.Threading.CancellationToken.None));
             }
         }
 

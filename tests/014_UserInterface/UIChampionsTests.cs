@@ -210,6 +210,10 @@ namespace UserInterface.Tests
             fixture.RunFrames(2);
             // The profile the menus work on (the one the root took at its start).
             var profile = UserInterface.Managers.RootManager.Instance.Profile;
+            // What earlier tests left in the shared profile is put aside: a profile they read back
+            // from storage may hold gear whose ids its id generator gives again.
+            var kept = new System.Collections.Generic.List<GearInstance>(profile.Gear);
+            profile.Gear.Clear();
             var sword = new GearInstance { SlotIndex = 0, Star = 2, HeroUniqueID = GearInstance.HERO_UNASSIGNED };
             profile.AddGear(sword);
             int gold = profile.Gold;
@@ -224,6 +228,7 @@ namespace UserInterface.Tests
             {
                 profile.Gold = gold;
                 profile.Gear.Remove(sword);
+                profile.Gear.AddRange(kept);
                 menus.Destroy();
                 fixture.RunFrames(1);
             }
