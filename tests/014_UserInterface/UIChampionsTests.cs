@@ -157,6 +157,37 @@ namespace UserInterface.Tests
         /// A Knight then an Archer join the profile and the menu level runs the job on them; the
         /// gold and the heroes are put back after.
         /// </summary>
+        /// <summary>
+        /// Gear taken off through the bridge leaves its hero, and a hero awakened through it (for its 150 gold)
+        /// becomes its awakened hero: each answers as the profile's own.
+        /// </summary>
+        [Fact]
+        public void GearTakenOffAndAHeroAwakenedThroughTheBridgeAnswerAsTheProfilesOwn()
+        {
+            WithAKnightAndAnArcherOnTheMenuLevel((knight, archer) =>
+            {
+                var bow = new GearInstance { SlotIndex = 0, HeroUniqueID = GearInstance.HERO_UNASSIGNED };
+                profile.AddGear(bow);
+                try
+                {
+                    InventoryBridge.Instance.EquipGear(bow.UniqueID, archer.UniqueID);
+                    UserInterfaceRequestResponseUnequipGearStatus unequipped = null;
+                    InventoryBridge.Instance.UnequipGear(bow.UniqueID, archer.UniqueID, r => unequipped = r);
+                    Assert.Equal(UserInterfaceRequestResponse.RequestStatus.Success, unequipped.Status);
+                    Assert.DoesNotContain(bow, archer.Gear);
+
+                    profile.Gold = 150;
+                    AwakeningUserInterfaceRequestResponse awakened = null;
+                    InventoryBridge.Instance.Awaken(knight.UniqueID, r => awakened = r);
+                    Assert.Equal("KnightAwakened", awakened.NewHero.HeroID);
+                }
+                finally
+                {
+                    profile.Gear.Remove(bow);
+                }
+            });
+        }
+
         void WithAKnightAndAnArcherOnTheMenuLevel(System.Action<HeroDef, HeroDef> job)
         {
             RewardCore rewards = GameApplication.Instance.GameDefinition.GetComponent<RewardCore>(true);

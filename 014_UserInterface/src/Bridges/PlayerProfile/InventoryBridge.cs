@@ -334,6 +334,7 @@ namespace UserInterface.Bridges.PlayerProfile
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Awaken(int uniqueID, Action<AwakeningUserInterfaceRequestResponse> callback = null)
         {
+            PlayerProfile.AwakenHero(uniqueID, callback);
         }
         #endregion
 
@@ -471,6 +472,7 @@ namespace UserInterface.Bridges.PlayerProfile
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void UnequipGear(int gearUID, int championUID, Action<UserInterfaceRequestResponseUnequipGearStatus> callback = null)
         {
+            PlayerProfile.UnequipGear(gearUID, championUID, false, callback);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
