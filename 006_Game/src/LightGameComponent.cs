@@ -105,9 +105,7 @@ namespace Game
 			LightManagerGameComponent manager = LightManager;
 			if (manager == null || manager.m_sceneLights.Contains(this))
 				return;
-			manager.m_sceneLights.Add(this);
-			manager.RegisterLight(this);
-			manager.ForceRefreshLights();
+			manager.AddSceneLight(this);
 		}
 
 		/// <summary>

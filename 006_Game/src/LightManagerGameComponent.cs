@@ -288,7 +288,7 @@ namespace Game
             }
         }
 
-        internal void ForceRefreshLights()
+        void ForceRefreshLights()
         {
             // The rebuild itself happens in the next OnUpdate.
             m_refreshLights = true;
@@ -346,6 +346,14 @@ namespace Game
             var light = e.Component as LightGameComponent;
             if (light == null)
                 return;
+            AddSceneLight(light);
+        }
+
+        /// <summary>
+        /// A light joins the scene lights and the world's lights, and the next update rebuilds them.
+        /// </summary>
+        internal void AddSceneLight(LightGameComponent light)
+        {
             m_sceneLights.Add(light);
             RegisterLight(light);
             ForceRefreshLights();

@@ -1661,10 +1661,11 @@ namespace Game
             OnEndMultiplayerGame?.Invoke(this, EventArgs.Empty);
             // Each player whose profile the match holds (the program's own on a server played on): its score (its MOBA
             // data's) moves by what its team wins or loses, and its profile ends its MOBA match.
+            int capReduction = (World.Server as GameServerComponent)?.MOBAEloScoreCapReduction ?? 0;
+            MOBADataComponent mobaData = GameApplication.Instance.GameDefinition.GetComponent<MOBADataComponent>(true);
             foreach (PlayerComponent player in Players.Where(player => player.Profile != null).ToList())
             {
-                GetTeamEloScore(player.Faction, out int winningScore, out int loosingScore, (World.Server as GameServerComponent)?.MOBAEloScoreCapReduction ?? 0);
-                MOBADataComponent mobaData = GameApplication.Instance.GameDefinition.GetComponent<MOBADataComponent>(true);
+                GetTeamEloScore(player.Faction, out int winningScore, out int loosingScore, capReduction);
                 mobaData.EloScore = (mobaData.EloScore ?? 0) + (player.Faction == WinningFaction ? winningScore : loosingScore);
                 player.Profile.MOBAGameFinished(player.Faction == WinningFaction);
             }
