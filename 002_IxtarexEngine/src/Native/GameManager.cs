@@ -67,5 +67,18 @@ namespace Ixtarex.Native
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get { return Ixtarex.Log.IsDebugEnabled(null); }
 		}
+
+		/// <summary>
+		/// A debug check: when the condition holds, an error naming the caller's place is logged.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static void PrintError(bool condition,
+						[CallerFilePath] string file = "",
+						[CallerMemberName] string member = "",
+						[CallerLineNumber] int line = 0)
+		{
+			if (condition)
+				Ixtarex.Log.Error("Error condition met in " + member, "XDebug", null, null, file, member, line);
+		}
 	}
 }

@@ -3,6 +3,7 @@ using System.Runtime.CompilerServices;
 using Game;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Diagnostics;
+using Ixtarex.Native;
 using Ixtarex.Util;
 using Character = Game.Character;
 
@@ -357,6 +358,9 @@ namespace Ixtarex.Sequences
                 mustRetarget = true;
                 InvalidateTarget();
             }
+
+            XDebug.PrintError(newState.Name == nameof(CharacterStates.Pushed)
+                && !charComp.StateFlags.HasAnyFlag(CharacterStates.Pushed));
         }
 
         /// <summary>
