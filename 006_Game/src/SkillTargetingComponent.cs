@@ -710,8 +710,22 @@ namespace Game
                 int x = (int)Math.Round(cell.X);
                 int z = (int)Math.Round(cell.Y);
 
-                //In case of dead cell the aim stays invalid at the offset point
-                if (!isInDeadZone)
+                //In case of dead cell
+                if (isInDeadZone)
+                {
+                    // A dead cell falls back to a screen raycast (the main camera's ray through pos,
+                    // near to far, onto the level's nav mesh). On a hit the aim is valid again;
+                    // otherwise it stays invalid at the offset point.
+                    CameraComponent camera = World.MainCamera;
+                    NavMeshComponent navMesh = World.Root.GetComponent<NavMeshComponent>(true);
+                    Vector3 hit;
+                    if (camera != null && navMesh != null && NavMeshComponent.Raycast(camera.ScreenToWorldPoint(pos, camera.Near), camera.ScreenToWorldPoint(pos, camera.Far), out hit, navMesh))
+                    {
+                        position = hit;
+                        isInDeadZone = false;
+                    }
+                }
+                else
                 {
                     //Update position with the grid position, effectively aligning the marker
                     position.X = position.X - x + cell.X;
