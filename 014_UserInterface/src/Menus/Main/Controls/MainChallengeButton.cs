@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Ixtarex.Aspects;
+using Ixtarex.DeltaDNA;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Flash.Display;
@@ -277,6 +278,13 @@ namespace UserInterface.Menus.Main.Controls
             this.tweens.Add(tween);
             // Logged before the transitions below, while the social hub state is checked as
             // running.
+            if (RootManager.Instance is RootSocialHub)
+            {
+                Dictionary<string, object> analytics_data = new Dictionary<string, object>();
+                analytics_data[AnalyticsConstants.DDNA_WEEKLY_CHALLENGES_CLICKED] = "challenge_clicked";
+                DDNAAnalytic.SendGameEvent(AnalyticsConstants.DDNA_EVENT_NAME_WEEKLY_CHALLENGES, analytics_data);
+            }
+
             // The main menu opens prestige challenges and the social hub opens unified challenges.
             // Each check runs on its own.
             if (RootManager.Instance != null && RootManager.Instance.GetType() == typeof(RootMeta))
