@@ -99,7 +99,7 @@ namespace UserInterface.Components
 			string text;
 			// With '@', the part before it is the texture checked below and the part after is the
 			// glyph name prefix. Without it, "gold" checks "gold", uses the prefix "gold-notfound"
-			// and loads BITMAP_FONTS_PATH + "gold.png".
+			// and loads Paths.BITMAP_FONTS + "gold.png".
 			int split = _fontName.IndexOf("@");
 			if (split != -1)
 			{
@@ -111,7 +111,7 @@ namespace UserInterface.Components
 			{
 				start = _fontName;
 				text = _fontName + "-notfound";
-				FontPath = _fontName + ".png";
+				FontPath = UserInterface.Config.Paths.BITMAP_FONTS + _fontName + ".png";
 			}
 			// This is overwritten two lines down, so MaxFontSize ends as the whole part of the
 			// size actually used.
