@@ -274,6 +274,7 @@ namespace UserInterface.Bridges.Multiplayer
             _gameMatchComponent.MatchmakingCancelled -= OnMatchmakingCancelled;
             _gameMatchComponent.LobbyStateChanged -= _gameMatchComponent_LobbyStateChanged;
             _gameMatchComponent.UnlockGroupPlaySlot -= _gameClientComponent.ExitGroupPlayTeamRoom;
+            NotificationCenter.DefaultCenter.RemoveObserver(this, "MultiplayerSetReplayInfo");
 
             // The client and matchmaking are the game's (on its definition, Init), which go on after this
             // root: the bridge lets them go without destroying them.
