@@ -138,6 +138,14 @@ protected override void OnFocusIn(object sender, EventArgs e)
         isCalledByHud = MyMenu is UserInterface.Menus.HUD.HUD;
     }
 
+    // Boss mode uses full scale; any other mode keeps the current scale.
+    switch (Game.GameManager.GameMode)
+    {
+        case Game.GameMode.Boss:
+            mc_smallScaleRoot.ScaleX = mc_smallScaleRoot.ScaleY = 1f;
+            break;
+    }
+
     // When opened from the HUD, the root grows from 0.1 to its target scale in 0.3 s, and the
     // description and effects appear only when that tween ends. dialogTrigger must be non-null on
     // this path.
