@@ -113,6 +113,28 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// True when a key of the curve lies below zero.
+        /// </summary>
+        public bool HasNegativeMinium
+        {
+            get { return NegativeMinium < 0f; }
+        }
+
+        /// <summary>
+        /// The lowest value of the curve's keys when it is below zero; 0 otherwise.
+        /// </summary>
+        public float NegativeMinium
+        {
+            get
+            {
+                float minimum = 0f;
+                foreach (CurveKey key in keys)
+                    minimum = System.Math.Min(minimum, key.Value.Y);
+                return minimum;
+            }
+        }
+
+        /// <summary>
         /// Moves the play position by time and gives the value there; a negative time puts the play
         /// position at -time. With loop the position wraps over the keys, otherwise the wrap modes
         /// apply.

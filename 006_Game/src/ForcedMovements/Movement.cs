@@ -334,6 +334,20 @@ namespace Game.ForcedMovements
 			}
 		}
 
+		/// <summary>
+		/// The jump the character is knocked up along: its forward distance over the jump's time.
+		/// </summary>
+		public class JumpDefinition
+		{
+			public Curve ForwardDistanceCurve { get; set; }
+		}
+
+		/// <summary>
+		/// The jump followed, and the time into it at which the movement is sampled.
+		/// </summary>
+		public JumpDefinition Jump { get; set; }
+		public Time SampleDuration { get; set; }
+
 		public KnockUpMovement(SkillMovementComponent movementRequester, CharacterComponent character, Vector3 startPosition, Vector3 endPosition, bool isRequestedPosition, float speed)
 			: base(movementRequester, character, startPosition, endPosition, isRequestedPosition, speed)
 		{
@@ -394,12 +408,20 @@ namespace Game.ForcedMovements
 			float distance = direction.LengthSq;
 			distance = (float)Math.Sqrt(distance);
 
+			// Forward distance along the jump curve at the current sample time.
+			var z = Jump.ForwardDistanceCurve[SampleDuration.Seconds];
 			// Share of the path already covered before this movement started: 2 of 5 units gives
 			// 0.4. When the target equals Origin, distance is 0 and the float division yields
 			// infinity or NaN.
 			float startRatio = horizontalDistanceFromStart / distance;
 
-			float z = horizontalDistanceFromStart;
+			// With a negative minimum, that minimum is added together with the start distance;
+			// otherwise only the start distance is added. A curve value of 1.5 and a start
+			// distance of 2 give 3.5.
+			if (Jump.ForwardDistanceCurve.HasNegativeMinium)
+				z += Jump.ForwardDistanceCurve.NegativeMinium + horizontalDistanceFromStart;
+			else
+				z += horizontalDistanceFromStart;
 
 			// Only z is set, so this offset moves the position along z and leaves x and y
 			// unchanged.
