@@ -489,6 +489,7 @@ namespace UserInterface.Menus.ActionResult
             EventManager.GetInstance().SendNonGameplayEventToDeltaDNA(
                 "battleOutcome",
                 new PropertyParser()
+                    .AddProperty("clientVersion", GameApplication.Instance.Version)
                     .AddProperty("timeTaken", _resultScreenArgs.EndTime.Seconds)
                     .AddProperty("topLevelAchieved", _playerProfileBridge.LastCompletedLevel)
                     .AddProperty("missionName", GameUtils.ComputeMissionLogName(_missionBridge))
