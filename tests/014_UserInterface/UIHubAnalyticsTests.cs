@@ -9,14 +9,14 @@ using Xunit;
 namespace UserInterface.Tests
 {
     /// <summary>
-    /// First-commit statements of the interface that stand again (issue 82).
+    /// The social hub's analytics events, sent as the hub's buttons are tapped.
     /// </summary>
     [Collection(EngineCollection.Name)]
-    public class Sweep82ATests
+    public class UIHubAnalyticsTests
     {
         readonly EngineFixture fixture;
 
-        public Sweep82ATests(EngineFixture fixture)
+        public UIHubAnalyticsTests(EngineFixture fixture)
         {
             this.fixture = fixture;
             GameJoin.Game(fixture);
