@@ -430,10 +430,13 @@ namespace Game
             // Markers and the manual target are cleared before the new move.
             ClearFormerCommand(true, true);
 
+            NavigationDestination destination = new NavigationDestination();
+            destination.targetPositions.Add(pos);
+            
             if (this.GameObject.GetComponent<BlackBoardComponent>() != null)
                 this.GameObject.GetComponent<BlackBoardComponent>().Set(BlackBoardComponent.Keys.Target, null);
-            if(this.GameObject.GetComponent<MainCharacterControlsComponent>() != null)
-                this.GameObject.GetComponent<MainCharacterControlsComponent>().GoTo(pos);
+            if(this.GameObject.GetComponent<IMovable>() != null)
+                this.GameObject.GetComponent<IMovable>().GotoPath(destination);
         }
 
         public void ClearFormerCommand(bool removeMarkers, bool stopTargeting)

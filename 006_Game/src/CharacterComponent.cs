@@ -13,7 +13,7 @@ namespace Game
 {
     [Scriptable]
     [Component("Character/Character", false)]
-    public partial class CharacterComponent : Component, ITargetable, ISelectable, IDamageable, ICharacterStateEffect, IRecyclableCharacterComponent, IFactionVisible
+    public partial class CharacterComponent : Component, ITargetable, ISelectable, IDamageable, ICharacterStateEffect, IRecyclableCharacterComponent, IFactionVisible, IMovable
     {
         #region Editor properties
         string heroID;
@@ -3188,6 +3188,14 @@ namespace Game
             SetHumanInput(new GoToAction(position));
             stackedTouchPosition = null;
             stackedTouchTarget = null;
+        }
+
+        /// <summary>
+        /// Heads for the destination's first position, as a touch move does.
+        /// </summary>
+        public void GotoPath(NavigationDestination destination)
+        {
+            GoTo(destination.targetPositions[0]);
         }
 
         void SeekAndAttack(ITargetable newTarget)
