@@ -27,6 +27,14 @@ namespace Ixtarex.Engine.UI.Controls
 		/// </summary>
 		public int ItemCount { get { return itemCount; } [MethodImpl(MethodImplOptions.NoInlining)] set { itemCount = value; Log.Debug("ItemCount = " + value); DisplayList(); OnItemCountSet(); } }
 
+		/// <summary>
+		/// The smallest power of two not below count: the slots a tile list lays out for count items.
+		/// </summary>
+		public static int NumberToNextPowerOf2(int count)
+		{
+			return (int)System.Numerics.BitOperations.RoundUpToPowerOf2((uint)count);
+		}
+
 		private int maxSelectableItems = 1;
 		public int MaxSelectableItems { get { return maxSelectableItems; } [MethodImpl(MethodImplOptions.NoInlining)] set { maxSelectableItems = value; } }
 		/// <summary>

@@ -24,6 +24,7 @@ using static UserInterface.Data.PlayerData;
 using ChampionPortraitTeamItem = UserInterface.Menus.TeamSelection.Controls.TeamSelectionChampionPortrait;
 using ChampionPortraitItem = UserInterface.Controls.ChampionPortraitItem.ChampionPortraitItem;
 using TileList = Ixtarex.Engine.UI.Controls.ListView;
+using TileListController = Ixtarex.Engine.UI.Controls.ListView;
 
 namespace UserInterface.Menus.Arena.Controls
 {
@@ -224,9 +225,9 @@ namespace UserInterface.Menus.Arena.Controls
             list_Team.ItemTouchEnd += this.TeamItemTouchEndHandler;
             list_Team.ItemData += this.TeamItemDataHandler;
             list_Team.ItemHold += this.TeamItemHoldHandler;
-            // The team list's count is rounded up to the next power of two rather than set to
+            // The team list's count is rounded by NumberToNextPowerOf2 rather than set to
             // MaxTiles directly.
-            list_Team.ItemCount = (int)System.Numerics.BitOperations.RoundUpToPowerOf2((uint)MaxTiles);
+            list_Team.ItemCount = TileListController.NumberToNextPowerOf2(MaxTiles);
             #endregion
 
             #region Utility
