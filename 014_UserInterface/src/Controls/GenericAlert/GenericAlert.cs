@@ -165,6 +165,14 @@ namespace UserInterface.Controls.GenericAlert
 				Callback = (sender, answer) => { foreach (KeyValuePair<PopUpAnswer, EventHandler<PopUpAnswer>> pair in callbacks) if (pair.Key.Action == answer.Action && pair.Value != null) pair.Value(sender, pair.Key); } });
 		}
 
+		/// <summary>
+		/// The same alert with its title given and the movie's panel named (the width is the panel's).
+		/// </summary>
+		public void Show(string buttonLabel, string title, string message, Dictionary<PopUpAnswer, EventHandler<PopUpAnswer>> callbacks, string panelName)
+		{
+			Show(buttonLabel, message, callbacks, title, 0, panelName);
+		}
+
 		public void Flush() { }
 
 		/// <summary>

@@ -448,10 +448,11 @@ namespace UserInterface.Menus.Challenge
         {
             var callbacks = new Dictionary<PopUpAnswer, EventHandler<PopUpAnswer>>();
             callbacks.Add(PopUpAnswer.OK, null);
-            var popUp = RootManager.Instance.ControlsByType.GetValueOrDefault(typeof(GenericAlert)) as GenericAlert;
+            var popUp = GenericAlert.Instance;
             // Help popup with localized texts and a single OK answer that has no handler.
-            popUp.Alert(LocalizationManager.GetString(UIStringResource.POPUP_DLY_CHALLENGES_MSG),LocalizationManager.GetString(UIStringResource.POPUP_DAILY_TITLE),
-            LocalizationManager.GetString(UIStringResource.POPUP_HELP_BTN_OK));
+            popUp.Show(LocalizationManager.GetString(UIStringResource.POPUP_HELP_BTN_OK),LocalizationManager.GetString(UIStringResource.POPUP_DAILY_TITLE),
+            LocalizationManager.GetString(UIStringResource.POPUP_DLY_CHALLENGES_MSG),
+            callbacks, "DAILY_CHALLENGE_HELP");
         }
         #endregion
     }
