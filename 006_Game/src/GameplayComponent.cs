@@ -310,27 +310,20 @@ namespace Game
             LevelStoppedHandler.Raise(this, EventArgs.Empty);
 		}
 
-        /// <summary>
-        /// The characters this component locked; locks by other components are not counted here.
-        /// </summary>
-        private readonly System.Collections.Generic.HashSet<CharacterComponent> lockedCharacters = new System.Collections.Generic.HashSet<CharacterComponent>();
-
         public void LockCharacter(CharacterComponent character, bool setInvulnerable, bool forceIdle)
         {
             // Only locks owned by this component count, so locks added by other components can
             // coexist with this one. Locking the same character twice from here only logs a
             // warning.
-            if (lockedCharacters.Contains(character))
+            if (AnimatorController.HasHandlerWithFilter(character, typeof(LockCharacterUpdateHandler), x => ((LockCharacterUpdateHandler)x).LockedComponent == this))
             {
                 Ixtarex.Log.Warning("This character is already locked by this component");
             }
             else
             {
-                // The lock holds until UnlockCharacter removes it.
-                lockedCharacters.Add(character);
-                character.Locked = true;
-                if (setInvulnerable)
-                    character.IsInvulnerable = true;
+                // The handler carries setInvulnerable and forceIdle; removing it in
+                // UnlockCharacter is what ends the lock.
+                AnimatorController.AddHandler(character, new LockCharacterUpdateHandler(this, setInvulnerable, forceIdle));
             }
         }
 
@@ -338,11 +331,9 @@ namespace Game
         {
             // Unlocking a character this component never locked only logs a warning and leaves it
             // untouched.
-            if (lockedCharacters.Remove(character))
+            if (AnimatorController.HasHandlerWithFilter(character, typeof(LockCharacterUpdateHandler), x => ((LockCharacterUpdateHandler)x).LockedComponent == this))
             {
-                character.Locked = false;
-                if (setVulnerable)
-                    character.IsInvulnerable = false;
+                AnimatorController.RemoveHandlerWithFilter(character, typeof(LockCharacterUpdateHandler), x => ((LockCharacterUpdateHandler)x).LockedComponent == this);
             }
             else
             {
