@@ -32,6 +32,50 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// The transform that scales each axis by its factor.
+        /// </summary>
+        public static Matrix4 ComposeScale(float x, float y, float z)
+        {
+            return new Matrix4 { M11 = x, M22 = y, M33 = z, M44 = 1f };
+        }
+
+        /// <summary>
+        /// The element at that row and column (both from 0).
+        /// </summary>
+        public float this[int row, int column]
+        {
+            get
+            {
+                switch (row * 4 + column)
+                {
+                    case 0: return M11; case 1: return M12; case 2: return M13; case 3: return M14;
+                    case 4: return M21; case 5: return M22; case 6: return M23; case 7: return M24;
+                    case 8: return M31; case 9: return M32; case 10: return M33; case 11: return M34;
+                    case 12: return M41; case 13: return M42; case 14: return M43; case 15: return M44;
+                    default: throw new System.IndexOutOfRangeException();
+                }
+            }
+        }
+
+        /// <summary>
+        /// The rotation of the transform: its axes (the first three rows) made unit length, without
+        /// scale or translation.
+        /// </summary>
+        public Matrix4 ExtractRotationPart()
+        {
+            Vector3 x = new Vector3(M11, M12, M13).Normalized, y = new Vector3(M21, M22, M23).Normalized, z = new Vector3(M31, M32, M33).Normalized;
+            return new Matrix4 { M11 = x.X, M12 = x.Y, M13 = x.Z, M21 = y.X, M22 = y.Y, M23 = y.Z, M31 = z.X, M32 = z.Y, M33 = z.Z, M44 = 1f };
+        }
+
+        /// <summary>
+        /// The rotation part as a unit quaternion.
+        /// </summary>
+        public Quaternion UnitQuaternion
+        {
+            get { return Quaternion.RotationAxes(new Vector3(M11, M12, M13).Normalized, new Vector3(M21, M22, M23).Normalized, new Vector3(M31, M32, M33).Normalized); }
+        }
+
+        /// <summary>
         /// The position as a point of homogeneous coordinates (w = 1).
         /// </summary>
         public static Vector4 VectorToPoint(Vector3 position)
@@ -83,6 +127,17 @@ namespace Ixtarex.Engine
             float y = direction.X * M12 + direction.Y * M22 + direction.Z * M32;
             float z = direction.X * M13 + direction.Y * M23 + direction.Z * M33;
             result = new Vector3(x, y, z);
+        }
+    }
+
+    /// <summary>
+    /// A quaternion's rotation as a transform.
+    /// </summary>
+    public static class QuaternionMatrix
+    {
+        public static Matrix4 GetMatrix(this Quaternion rotation)
+        {
+            return Matrix4.TRS(Vector3.Zero, rotation, Vector3.One);
         }
     }
 }

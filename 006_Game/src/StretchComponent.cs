@@ -116,12 +116,12 @@ namespace Game
 				GameObject viewObject = World.Root.GetComponent<CameraComponent>(true).GameObject;
 				Quaternion quaternion3 = viewObject.WorldRotation;
 				Quaternion orientation = base.GameObject.WorldRotation;
-				float matrix22 = length * (quaternion2 * Vector3.Front).Z;
+				Matrix4 matrix = Matrix4.ComposeScale(this.BaseScale.X, this.BaseScale.Y, length) * quaternion2.GetMatrix();
 				// FaceCamera drops to the unfaced orientation below when matrix[2,2] lies outside
 				// ±0.966. AlignedWithCamera always takes this branch.
-				if (this.facingMode != StretchComponent.FacingOption.FaceCamera || (matrix22 <= 0.966 && matrix22 >= -0.966))
+				if (this.facingMode != StretchComponent.FacingOption.FaceCamera || (matrix[2, 2] <= 0.966 && matrix[2, 2] >= -0.966))
 				{
-					Quaternion orientation2 = quaternion3 * orientation * quaternion2;
+					Quaternion orientation2 = quaternion3 * orientation * matrix.ExtractRotationPart().UnitQuaternion;
 					Vector4 wdelta = new Vector4(0, 0, 0, 1);
 					for (int i = 0; i < this.toStretch.Count; i++)
 					{
