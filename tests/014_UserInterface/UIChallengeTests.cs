@@ -9,14 +9,14 @@ using Xunit;
 namespace UserInterface.Tests
 {
     /// <summary>
-    /// First-commit statements of 014 that stand again as first written.
+    /// The challenge screen opened from the hub.
     /// </summary>
     [Collection(EngineCollection.Name)]
-    public class Sweep82FTests
+    public class UIChallengeTests
     {
         readonly EngineFixture fixture;
 
-        public Sweep82FTests(EngineFixture fixture)
+        public UIChallengeTests(EngineFixture fixture)
         {
             this.fixture = fixture;
             GameJoin.Game(fixture);
