@@ -691,7 +691,7 @@ namespace Game
 		[Verb("Force Refresh CrmConfig")]
         public void _ForceRefreshCrmConfig()
         {
-            _ = GameApplication.Instance.GameDefinition.GetComponent<CRMComponent>(true)?.RefreshAsync();
+            CRMComponent.Instance.LoadCrmConfig();
         }
 
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
