@@ -1313,6 +1313,15 @@ namespace Game
         }
 
         /// <summary>
+        /// Seeds the level's shared random source (GameplayComponent.globalRandom) with the match's seed.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void SetMatchSeed(int seed)
+        {
+            World.Root.GetComponent<GameplayComponent>(true)?.globalRandom.Reinitialize(seed);
+        }
+
+        /// <summary>
         /// The server starts the game, here and on every client.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -1077,8 +1077,9 @@ namespace Game
         characterPool.StartPrePoolPlayersCharacters();
         MultiplayerComponent baseGame = MultiplayerComponent.Get();
         MOBAMatchData matchData = baseGame?.MatchData as MOBAMatchData;
-        // The match seed is always 0 here, for the match data.
+        // The match seed is always 0 here, both for the game and for the match data.
         int randomSeed = 0;
+        baseGame.SetMatchSeed(randomSeed);
         // A local match data object is created when the online match has none, so Init below
         // always runs.
         if (matchData == null)
