@@ -1712,6 +1712,10 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void GetTeamEloScore(FactionComponent faction, out int winningScore, out int loosingScore, int capReduction)
         {
+            // Out parameters must be assigned on every path out of the method. Both scores start
+            // at zero here, so a caller always gets defined values.
+            winningScore = 0;
+            loosingScore = 0;
             float team = (float)Players.Where(player => player.Faction == faction).Average(player => player.EloScore);
             float foes = (float)Players.Where(player => player.Faction != faction).Average(player => player.EloScore);
             var glicko = new Matchmaking.Glicko();
