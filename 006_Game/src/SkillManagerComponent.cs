@@ -937,13 +937,13 @@ namespace Game
             {
                 foreach (var skill in skillSet.Values)
                 {
-                    skill.GameObject.RemoveComponent(skill);
+                    skill.Destroy();
                 }
             }
 
             skillSets.Clear();
             CustomTargetingTemplates = null;
-            GameObject.RemoveComponent(this);
+            Destroy();
         }
 
         /// <summary>
