@@ -236,6 +236,10 @@ namespace Ixtarex.Engine
 		/// </summary>
 		public bool IsConnected { [MethodImpl(MethodImplOptions.NoInlining)] get { return state == ConnectionState.Opened; } }
 		public bool IsConnecting { [MethodImpl(MethodImplOptions.NoInlining)] get { return state == ConnectionState.Handshaking; } }
+		/// <summary>
+		/// True for this program's own link to the server (its world's client link).
+		/// </summary>
+		public bool IsLocal { [MethodImpl(MethodImplOptions.NoInlining)] get { return World != null && World.Client != null && World.Client.CurrentClientLink != null && World.Client.CurrentClientLink.Connection == this; } }
 		private bool allowReconnect;
 
 		/// <summary>

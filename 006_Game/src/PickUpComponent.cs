@@ -253,7 +253,7 @@ namespace Game
         private void InitialSynchronizationRequested(MultiplayerComponent.InitialSyncronizationType syncType, RemoteSource source)
         {
             // The local connection already shares this instance's state, so nothing is sent to it.
-            if(World.Client != null && World.Client.CurrentClientLink != null && World.Client.CurrentClientLink.Connection == source.Connection)
+            if(source.Connection.IsLocal)
                 return;
 
             SendInitialSynchronizationState();
