@@ -1667,7 +1667,7 @@ namespace Game
             private set { animator = value; }
         }
 
-        public MorphemeComponent Morpheme { get; }
+        public MorphemeComponent Morpheme { get { return animator?.Morpheme; } }
 
         EventHandler<FightOverEventArgs> fightOverEvent;
 
@@ -3054,10 +3054,12 @@ namespace Game
 
         public void UnregisterMorpheme()
         {
+            Morpheme.UnregisterMorpheme();
         }
 
         public void RegisterMorpheme()
         {
+            Morpheme.RegisterMorpheme();
         }
 
         public void RotateCharacterHorizontally(Angle horizontalAngle)
