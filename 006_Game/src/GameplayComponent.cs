@@ -501,12 +501,30 @@ namespace Game
             }
         }
 
+        /// <summary>
+        /// The log levels on when the program starts (the log's own default set).
+        /// </summary>
+        static readonly LogLevel[] InitialLogLevels = { LogLevel.Fatal, LogLevel.Error, LogLevel.Warning, LogLevel.Info, LogLevel.Debug };
+
+        /// <summary>
+        /// Turns a log level on, or back to its state at the start when on is false.
+        /// </summary>
+        static void SetLogLevel(LogLevel level, bool on)
+        {
+            if (on || InitialLogLevels.Contains(level))
+                Ixtarex.Log.EnableLogCategory(level);
+            else
+                Ixtarex.Log.DisableLogCategory(level);
+        }
+
         [Debug("Debug")]
         public static bool DisableLogs
         {
             set
             {
                 disableLogs = value;
+                // Turning this off restores the initial states rather than forcing every log on.
+                if (disableLogs) Ixtarex.Log.DisableAllLogCategoryFilter(); else Ixtarex.Log.SetLogCategoryFilter(string.Join("|", InitialLogLevels));
             }
         }
 
@@ -516,6 +534,9 @@ namespace Game
             set
             {
                 enableInfoLog = value;
+                // true forces info logs on, while false returns to the initial state, which may
+                // still be on. The error, warning and debug switches below follow the same rule.
+                SetLogLevel(LogLevel.Info, enableInfoLog);
             }
         }
 
@@ -525,6 +546,7 @@ namespace Game
             set
             {
                 enableErrorLog = value;
+                SetLogLevel(LogLevel.Error, enableErrorLog);
             }
         }
 
@@ -534,6 +556,7 @@ namespace Game
             set
             {
                 enableWarningLog = value;
+                SetLogLevel(LogLevel.Warning, enableWarningLog);
             }
         }
 
@@ -543,6 +566,7 @@ namespace Game
             set
             {
                 enableDebugLog = value;
+                SetLogLevel(LogLevel.Debug, enableDebugLog);
             }
         }
 
