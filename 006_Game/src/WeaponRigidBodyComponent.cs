@@ -90,12 +90,15 @@ class WeaponRigidBodyComponent : RigidBodyComponent, IBoneOverrideStatus
 
         if (active)
         {
-            // While active, the bodies are static. While inactive, they are kinematic.
+            // While active, the bodies are static and act as trigger volumes. While inactive, they
+            // are kinematic and their colliders are solid.
             ForEachBody(x => x.Motion_private = MotionType.Static);
+            ForEachBody(x => x.IsTrigger = true);
         }
         else
         {
             ForEachBody(x => x.Motion_private = MotionType.Keyframed);
+            ForEachBody(x => x.IsTrigger = false);
         }
 
 

@@ -100,6 +100,8 @@ namespace UserInterface.Controls.ChampionPortraitItem
             // The inventory is refreshed before the lookup. A hero not found in the player's own
             // roster opens the friend's hero view. A failed refresh opens the Friends screen
             // instead.
+            UserInterface.Bridges.PlayerProfile.PlayerProfileBridge.Instance.RefreshInventory(false,
+                () =>
                 {
                     var champ = RootManager.Instance.Profile.Heroes.Find(hero => hero.HeroID == _championVO.HeroID);
                     if (champ != null)
@@ -109,6 +111,7 @@ namespace UserInterface.Controls.ChampionPortraitItem
                         RootManager.Instance.PopUpStack.Push(Type.GetType("UserInterface.Menus.Inventory.ChampionPreview"), _championVO);
                     }
                 }
+            );
         }
 
         /// <summary>
