@@ -83,6 +83,7 @@ namespace UserInterface.Bridges.Inbox
 				NotificationsManager.Instance.SyncNotificationCounter(NotificationType.UNREAD_MAIL, message.Id);
 				NotificationsManager.Instance.GetNotificationCategory(NotificationType.BASE);
 				messageVO.IsRead = true;
+				Ixtarex.DeltaDNA.DeltaDNASdk.SendEvent("openedMail", new Dictionary<string, object> { { "messageID", messageId }, { "trigger", "Manual" }, { "mailType", (messageVO.SubTitle != null) ? messageVO.SubTitle : "Mail" } });
 			}
 		}
 
