@@ -128,6 +128,14 @@ namespace UserInterface.Utilities
 		}
 
 		/// <summary>
+		/// The tween (a TweenLite) counts the ticker's time from its next update, not its frames.
+		/// </summary>
+		public static void SetUseFastTicker(this ITween tween)
+		{
+			((TweenLite)tween).SetUseFastTicker();
+		}
+
+		/// <summary>
 		/// Sets the target's members as the steps stand at the tween's current time.
 		/// </summary>
 		private static void RunSteps(TweenLite tween, System.Collections.Generic.List<TweenStep> steps)

@@ -191,6 +191,13 @@ namespace UserInterface.Utilities
             tween.OnRepeat = (t, param) => { if (OnRepeat != null) OnRepeat(this, OnRepeatParam); };
         }
         /// <summary>
+        /// The tween counts the ticker's time from its next update, not its frames.
+        /// </summary>
+        public void SetUseFastTicker()
+        {
+            tween.SetUseFastTicker();
+        }
+        /// <summary>
         /// Takes the time, ratio and end the shared ticker's step reached.
         /// </summary>
         public void Update()

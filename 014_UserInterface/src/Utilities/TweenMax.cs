@@ -538,6 +538,13 @@ namespace UserInterface.Utilities
 			Add(this);
 		}
 
+		/// <summary>
+		/// The tween counts the ticker's time from its next update, not its frames.
+		/// </summary>
+		public void SetUseFastTicker() {
+			useFrame = false;
+		}
+
 		public void Update() {
 			// The first update only fires OnStart. Properties change from the next tick.
 			if (isStartFrame) {

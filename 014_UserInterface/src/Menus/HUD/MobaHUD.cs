@@ -739,6 +739,9 @@ namespace UserInterface.Menus.HUD
             base.StageResizedHandler(sender, e);
             this.RefreshAnchoring();
             this.mc_miniMap.RefreshCameraRangeLoop();
+            // Portrait positions are recalculated 0.5 s after the resize, apart from the immediate
+            // anchoring.
+            TweenLite tween = TweenLite.To(null, 0.5f, new TweenLiteOptions().OnComplete(this.OnStageResizedDelayed));
         }
         protected override void RefreshAnchoring()
         {

@@ -460,6 +460,7 @@ namespace UserInterface.Menus.Setting
 				((Confirm)confirmMenu).OkButtonTouchEventHandler = delegate(DisplayObject displayObject, TouchEventArgs args)
 				{
 					ApplySettings();
+					Settings.Save();
 
 					Menu settingMenu = (Menu) ((Confirm)confirmMenu).GetMenu("setting");
 

@@ -168,6 +168,7 @@ namespace UserInterface.Menus.Social
 				mc_content.GetChildByName<Sprite>(UIConstants.SCROLLZONE);
 			scrollContainer.TouchEnd -= InboxTouchEndHandler;
 
+			Root.MenuStack.Push(typeof(UserInterface.Menus.Inbox.Inbox));
 		}
 
 		private void TextChangedHandler(object sender, EventArgs args)

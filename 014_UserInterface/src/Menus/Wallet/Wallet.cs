@@ -126,6 +126,7 @@ namespace UserInterface.Menus.Wallet
 
         private void ResetTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
+            _playerProfile.PlayerProfile._ResetProfile();
         }
 
         #endregion

@@ -109,6 +109,10 @@ namespace UserInterface.Menus.Inventory.Controls
                 _fastClose();
                 _fastClose = null;
             }
+            else
+            {
+                Root.PopUpStack.Push(typeof(ChampionPreview));
+            }
         }
 
         #region Fast Access Code

@@ -70,16 +70,19 @@ namespace UserInterface.Menus.MOBA.Controls
             dot1Tween.Tweens(new { Alpha = 1.0f }, 0.5f);
             dot1Tween.Tweens(new { Alpha = 0.0f }, 0.5f);
             dot1Tween.Tweens(new { Alpha = 0.0f }, 1.0f);
+            dot1Tween.SetUseFastTicker();
 
             ITween dot2Tween = TweenLite.To(mc_dot2, 2.0f, new TweenLiteOptions().Delay(0.9f).RepeatForever());
             dot2Tween.Tweens(new { Alpha = 1.0f }, 0.5f);
             dot2Tween.Tweens(new { Alpha = 0.0f }, 0.5f);
             dot2Tween.Tweens(new { Alpha = 0.0f }, 1.0f);
+            dot2Tween.SetUseFastTicker();
 
             ITween dot3Tween = TweenLite.To(mc_dot3, 2.0f, new TweenLiteOptions().Delay(1.0f).RepeatForever());
             dot3Tween.Tweens(new { Alpha = 1.0f }, 0.5f);
             dot3Tween.Tweens(new { Alpha = 0.0f }, 0.5f);
             dot3Tween.Tweens(new { Alpha = 0.0f }, 1.0f);
+            dot3Tween.SetUseFastTicker();
             
             ITween endTween = TweenLite.To(mc_dot3, 2.0f, new TweenLiteOptions().Delay(4).OnComplete(StartBlink).SetUseFastTicker());
             
