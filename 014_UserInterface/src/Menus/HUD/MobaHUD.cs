@@ -597,6 +597,7 @@ namespace UserInterface.Menus.HUD
         private void MOBAPingEventHandler(object sender, PingComponent.MOBAPingEventArgs e)
         {
             this.tick_ping.InitDuration((float)this._pingCheckInterval * 0.001f + 2f);
+            this.tick_ping.OnComplete = this.OnPingCountReset;
             this.tick_ping.Play();
             this._multiplayerComponent.PingValue = e.Ping;
             this.tf_latency.SetText(this._multiplayerComponent.PingValue.ToString());
