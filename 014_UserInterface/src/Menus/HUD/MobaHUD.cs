@@ -597,6 +597,7 @@ namespace UserInterface.Menus.HUD
         private void MOBAPingEventHandler(object sender, PingComponent.MOBAPingEventArgs e)
         {
             this.tick_ping.InitDuration((float)this._pingCheckInterval * 0.001f + 2f);
+            this.tick_ping.OnComplete = this.OnPingCountReset;
             this.tick_ping.Play();
             this._multiplayerComponent.PingValue = e.Ping;
             this.tf_latency.SetText(this._multiplayerComponent.PingValue.ToString());
@@ -739,6 +740,9 @@ namespace UserInterface.Menus.HUD
             base.StageResizedHandler(sender, e);
             this.RefreshAnchoring();
             this.mc_miniMap.RefreshCameraRangeLoop();
+            // Portrait positions are recalculated 0.5 s after the resize, apart from the immediate
+            // anchoring.
+            TweenLite tween = TweenLite.To(null, 0.5f, new TweenLiteOptions().OnComplete(this.OnStageResizedDelayed));
         }
         protected override void RefreshAnchoring()
         {
