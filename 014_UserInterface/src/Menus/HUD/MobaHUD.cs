@@ -567,6 +567,7 @@ namespace UserInterface.Menus.HUD
                 this.tween_resetAdvancedBtns.Kill();
                 // Duration and callbacks are set while the tween is stopped, before it is replayed.
                 this.tween_resetAdvancedBtns.InitDuration(2f);
+                this.tween_resetAdvancedBtns.OnComplete = this.OnAdvancedBtnsReset;
                 this.tween_resetAdvancedBtns.OnStart = null;
                 this.tween_resetAdvancedBtns.Play();
             }
