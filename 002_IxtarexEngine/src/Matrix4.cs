@@ -36,7 +36,7 @@ namespace Ixtarex.Engine
         /// </summary>
         public static Matrix4 ComposeScale(float x, float y, float z)
         {
-            return new Matrix4 { M11 = x, M22 = y, M33 = z, M44 = 1f };
+            return TRS(Vector3.Zero, Quaternion.Identity, new Vector3(x, y, z));
         }
 
         /// <summary>
