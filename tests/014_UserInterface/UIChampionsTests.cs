@@ -154,10 +154,6 @@ namespace UserInterface.Tests
         }
 
         /// <summary>
-        /// A Knight then an Archer join the profile and the menu level runs the job on them; the
-        /// gold and the heroes are put back after.
-        /// </summary>
-        /// <summary>
         /// Gear taken off through the bridge leaves its hero, and a hero awakened through it (for its 150 gold)
         /// becomes its awakened hero: each answers as the profile's own.
         /// </summary>
@@ -188,6 +184,10 @@ namespace UserInterface.Tests
             });
         }
 
+        /// <summary>
+        /// A Knight then an Archer join the profile and the menu level runs the job on them; the
+        /// gold and the heroes are put back after.
+        /// </summary>
         void WithAKnightAndAnArcherOnTheMenuLevel(System.Action<HeroDef, HeroDef> job)
         {
             RewardCore rewards = GameApplication.Instance.GameDefinition.GetComponent<RewardCore>(true);
