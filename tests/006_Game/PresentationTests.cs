@@ -662,6 +662,9 @@ namespace Game.Tests
             Body(character.Find("WaterSkin")).SetPropertyValue("Tint", 1f);
             character.Parent = fixture.World.LevelComponents;
             added.Add(character);
+            // A frame first, so that the blend's first step is one frame long and not the time
+            // since the last test's frame (half a second would finish it at once).
+            fixture.RunFrames(1);
 
             MainMenuRoomComponent.SetupSkinAndVFXForMenuHierarchy(character, false, Element.Water);
             fixture.RunFrames(1);
