@@ -28,6 +28,9 @@ namespace Ixtarex.Engine.Tests
             {
                 Parent = fixture.World.LevelComponents
             };
+            // A frame first, so that the played time starts at one frame's step and not at the time
+            // since the last test's frame.
+            fixture.RunFrames(1);
             var sequence = new SequenceComponent { SequencePath = SequenceFiles.Path("Cinematic.seq") };
             var director = new GameObject("Director", sequence) { Parent = fixture.World.LevelComponents };
 
