@@ -876,6 +876,7 @@ namespace UserInterface.Bridges.Multiplayer
             // The ready state is sent to the server first; the confirm button then shows the
             // requested state.
             _gameClientComponent.SetGroupPlayReady(isReady);
+            ChampionSelectionProcedure.SetConfirmButtonState(isReady ? ChampionSelectionState.READY : ChampionSelectionState.UNREADY);
         }
 
         public void AcceptInvitation(string roomId, GameMode mode, GameClientComponent.GroupInviteType inviteType, Difficulty difficulty)
@@ -1062,11 +1063,13 @@ namespace UserInterface.Bridges.Multiplayer
         {
             // Both confirm and unconfirm put the button in WAIT_READY while the server handles the
             // ready change.
+            ChampionSelectionProcedure.SetConfirmButtonState(ChampionSelectionState.WAIT_READY);
             _gameClientComponent.SetGroupPlayReady(true);
         }
 
         public void ChampionSelectionUnConfirmAction()
         {
+            ChampionSelectionProcedure.SetConfirmButtonState(ChampionSelectionState.WAIT_READY);
             _gameClientComponent.SetGroupPlayReady(false);
         }
 
