@@ -347,7 +347,7 @@ namespace UserInterface.Menus.MOBA.Controls
 
             if (progress > 0) {
                 tween_progress = mc_progressBar.TweenToValue(progress,
-                    new TweenLiteOptions().SetOnComplete(OnProgressComplete).Delay(GameplayBridge.Instance.TutorialType == GameplayTutorialType.FTUE ? 1.7f : 0)).SetAutoKill(true);
+                    new TweenLiteOptions().SetOnComplete(OnProgressComplete).Delay(GameplayBridge.Instance.TutorialType == GameplayTutorialType.FTUE ? 1.7f : 0).SetUseFastTicker()).SetAutoKill(true);
             }
             else
             {
