@@ -165,38 +165,6 @@ namespace Game
         private System.Random rand;
 
         /// <summary>
-        /// Whether the room's start-up (tif) has run.
-        /// </summary>
-        private bool started;
-
-        private bool tia()
-        {
-            return started;
-        }
-
-        /// <summary>
-        /// The player's profile has loaded: the start-up runs with it, once.
-        /// </summary>
-        private void tic(object sender, EventArgs e)
-        {
-            World.RemoveHandler(ProfileComponent.ProfileLoaded, tic);
-            if (!tia())
-                tif(PlayerProfileComponent.Instance);
-        }
-
-        /// <summary>
-        /// The room's start-up with the player's profile: it keeps the profile, follows its
-        /// reloads and sets up the room's nodes and characters (InitAll).
-        /// </summary>
-        private void tif(PlayerProfileComponent profile)
-        {
-            started = true;
-            playerProfile = profile;
-            profile.AddHandler(ProfileComponent.ProfileLoaded, ProfileLoaded);
-            InitAll(profile);
-        }
-
-        /// <summary>
         /// Mandatory for Scriptable Component.
         /// </summary>
         public SocialHUBRoomComponent()
@@ -215,7 +183,7 @@ namespace Game
                 PlayerProfileComponent playerProfileComponent = PlayerProfileComponent.Instance;
                 if (playerProfileComponent == null)
                 {
-                    World.AddHandler(ProfileComponent.ProfileLoaded, tic);
+                    tik.AddEventListener(new EventHandler(tic));
                 }
                 else
                 {
@@ -232,7 +200,7 @@ namespace Game
         /// </summary>
         private async void InitAll(PlayerProfileComponent profile)
         {
-            CancellationToken ct = CancellationToken;
+            CancellationToken ct = rba.GetToken();
             // A missing "CurrentNode_<i>" child gives an empty list instead of null, so
             // AddReversedPairNodeLists always receives two lists.
             Func<int, List<NeutralPathNodeComponent>> recurring = delegate(int i) {
@@ -464,7 +432,7 @@ return currentNode == null? new List<NeutralPathNodeComponent>(0): currentNode.N
 
         private async void LoadEventLeaderboardCharacters()
         {
-            CancellationToken ct = CancellationToken;
+            CancellationToken ct = rba.GetToken();
             // Any cinematic character group is destroyed before waiting on Game.rbc.
             GameObject.Find("Characters_Cinematic")?.DestroyObject();
             await Game.rbc(ct);
@@ -591,7 +559,7 @@ x.UnloadName();
         /// </summary>
         private async void SpawnSocialHUBCharacters()
         {
-            CancellationToken ct = CancellationToken;
+            CancellationToken ct = rba.GetToken();
             // initialize core social characters from player profile
             List<Task> list = new List<Task>(0);
             int i;
