@@ -39,7 +39,7 @@ namespace Game
                 {
                     var characterGo = children[i];
                     if (characterGo.Active && //this is false until everything is loaded by the renderer and set correctly
-                        characterGo.Active)
+                        characterGo.Visible)
                     {
                         // make sure the character is really visible, or else we will waste an entire frame before he becomes visible
                         characterGo.AllComponents.ToList().ForEach(delegate(Component x) {
