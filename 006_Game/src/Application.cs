@@ -18,6 +18,15 @@ namespace Game
 		}
 
 		/// <summary>
+		/// The graphics quality the game runs at: the device's level of detail
+		/// (TagLODComponent.MasterLevel), 0 the low end.
+		/// </summary>
+		public static int GraphicsQuality
+		{
+			get { return (int)TagLODComponent.MasterLevel; }
+		}
+
+		/// <summary>
 		/// The objects of the running worlds that hold a T, each with its T (the key).
 		/// </summary>
 		public static IEnumerable<KeyValuePair<T, GameObject>> AllObjectsWithProperty<T>() where T : Component

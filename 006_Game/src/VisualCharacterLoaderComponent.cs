@@ -330,6 +330,13 @@ class VisualCharacterLoaderComponent : Component
                 if (hasLowEndVersion == false)
                 {
                     value = value || meshes[i].DisableRenderLowEnd;
+
+                    if (lodOnlyOnLowEnd)
+                    {
+                        // The graphics quality is checked only when there is no low-end version
+                        // and lodOnlyOnLowEnd is set. A quality of 0 or lower hides the mesh.
+                        value = value || (Application.GraphicsQuality <= 0);
+                    }
                 }
 
                 meshes[i].Enabled = !value;
