@@ -759,9 +759,6 @@ namespace UserInterface.Utilities
 		}
 
 		/// <summary>
-		/// Starts the tween unless it runs already (the constructor starts it).
-		/// </summary>
-		/// <summary>
 		/// The target clip plays the animation of that label.
 		/// </summary>
 		public void Play(string label) {
@@ -775,6 +772,9 @@ namespace UserInterface.Utilities
 			get { return tweens.Contains(this) && System.DateTime.Now.Ticks / System.TimeSpan.TicksPerMillisecond < startAndDelayTime; }
 		}
 
+		/// <summary>
+		/// Starts the tween unless it runs already (the constructor starts it).
+		/// </summary>
 		public void Begin() {
 			if (!tweens.Contains(this)) Start();
 		}
