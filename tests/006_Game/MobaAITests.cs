@@ -9,7 +9,7 @@ namespace Game.Tests
 {
     /// <summary>
     /// The MOBA's AI trees in the shipped levels (issue 84 items 1 and 2, issue 86 item 6): the towers and
-    /// minions of Data/MobaMatch.level, the minions' retreat on the match server's level.
+    /// minions of Data/MobaMatch.level, the minions' retreat on its floor and on the match server's level.
     /// </summary>
     [Collection(EngineCollection.Name)]
     public class MobaAITests
@@ -68,7 +68,8 @@ namespace Game.Tests
         [Fact]
         public void TheMobaMatchsMinionsMeetMidLaneAndFightThereEachStrikingOnceASecond()
         {
-            InTheMobaMatch(Of =>
+            // Their lane tree's retreat finds the level's floor (Data/MobaMatchFloor.navmesh).
+            var logged = global::Tests.Logs.LogFacadeTests.Capture("BT_Action_Retreat: Requires NavMeshComponent", () => InTheMobaMatch(Of =>
             {
                 var casts = new List<(CharacterComponent caster, CharacterComponent target, float time)>();
                 var watched = new HashSet<CharacterComponent>();
@@ -90,7 +91,8 @@ namespace Game.Tests
                 foreach (var strikes in casts.GroupBy(cast => cast.caster))
                     Assert.All(strikes.Zip(strikes.Skip(1), (first, next) => next.time - first.time), gap => Assert.InRange(gap, 0.9f, 1.5f));
                 Assert.InRange((watched.First().Position - watched.Last().Position).Length, 0f, 2f);
-            });
+            }));
+            Assert.Empty(logged);
         }
 
         [Fact]
