@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
+using UserInterface.Bridges;
 
 namespace Game
 {
@@ -65,6 +66,16 @@ namespace Game
         public UserInterfaceRequestResponse()
         {
         }
+
+        /// <summary>
+        /// A response to a request that caller type asks (the enter-party-room wait the player may cancel).
+        /// </summary>
+        public UserInterfaceRequestResponse(ChampionSelectionProcedure.RequestMethodCallerType callerType)
+        {
+            CallerType = callerType;
+        }
+
+        public ChampionSelectionProcedure.RequestMethodCallerType CallerType { get; }
 
         /// <summary>
         /// A response with that error message: a Failure with one, a Success without (null).

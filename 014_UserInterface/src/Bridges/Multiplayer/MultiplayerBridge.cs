@@ -366,7 +366,7 @@ namespace UserInterface.Bridges.Multiplayer
             if (isRoomOwner)
             {
                 EnterPartyRoomRequestResponse(new UserInterfaceRequestResponse
-                    ());
+                    (ChampionSelectionProcedure.RequestMethodCallerType.UNITY_REQUEST_CANCEL));
             }
         }
 
@@ -383,7 +383,7 @@ namespace UserInterface.Bridges.Multiplayer
             if (isRoomOwner)
             {
                 EnterPartyRoomRequestResponse(new UserInterfaceRequestResponse
-                    ());
+                    (ChampionSelectionProcedure.RequestMethodCallerType.UNITY_REQUEST_CANCEL));
             }
         }
 
