@@ -65,7 +65,7 @@ namespace Game
 			GameObject attacker = e.Inflictor;
 			if (attacker == null)
 			{
-				attacker = e.Inflictor;
+				attacker = e.Skill?.SkillOwner;
 			}
 			
             this.DeathEventHandler(e.IsLethalHit, attacker);
