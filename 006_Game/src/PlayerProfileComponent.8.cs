@@ -382,6 +382,7 @@ namespace Game
                     {
                         IrisRedeemRequestResponse iirrr = new IrisRedeemRequestResponse();
                         iirrr.Result = IrisRedeemRequestResponse.IrisRedeemResult.CONNECTION_ERROR;
+                        iirrr.ErrorMessage = error;
                         callback(iirrr);
                     }
                 }

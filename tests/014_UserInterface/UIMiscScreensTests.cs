@@ -176,6 +176,39 @@ namespace UserInterface.Tests
         }
     
         /// <summary>
+        /// The redeem screen with the redeem service out of reach (its address a closed port of this
+        /// machine) shows the request's error on the generic alert, under the error title, as its other errors.
+        /// </summary>
+        [Fact]
+        public void TheRedeemScreenShowsTheRedeemServiceOutOfReachOnTheAlert()
+        {
+            IrisAddresses iris = ConfigurationModifiers.IrisEndpoints;
+            string[] addresses = iris.Addresses;
+            iris.Addresses = new[] { "http://127.0.0.1:1" };
+            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                fixture.RunFrames(2);
+                RootManager.Instance.PopUpStack.Push(typeof(UserInterface.Menus.Redeem.RedeemCode));
+                fixture.RunFrames(1);
+                var content = RootManager.Instance.PopUpStack.Top.GetChildByName<Sprite>("mc_content");
+                content.GetChildByName<Textfield>("tf_input").Text = "GIFT2025";
+                Touches.TapPlaced(fixture, content.GetChildByName<Sprite>("mc_searchLabel").GetChildByName("btn_touchArea"), 110, 210.0);
+                GenericAlert alert = GenericAlert.Instance;
+                Online.Until(fixture, () => alert.Visible);
+                Assert.Equal("SMS_TITLE_ERROR", alert.CurrentGenericAlert.TitleStrID);
+                Assert.Contains("127.0.0.1:1", ((TextBase)alert.GetChildByName("tf_message")).Text);
+                Touches.TapPlaced(fixture, alert.GetChildByName("btn_confirm"), 111, 211.0);
+            }
+            finally
+            {
+                iris.Addresses = addresses;
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
         /// The control beside the debug menu's row label of that name.
         /// </summary>
         static DisplayObject ControlOf(DisplayObjectContainer container, string label)
