@@ -49,6 +49,32 @@ namespace UserInterface.Utilities
 		}
 
 		/// <summary>
+		/// Starts a tween of target's properties named in vars, over duration seconds (a target that is
+		/// no display object, as 0, makes it a timer); onComplete then runs with its param, onUpdate on
+		/// its steps. The tween runs backwards with isBackward, ends the tweens of its cancellation
+		/// token and carries the tag.
+		/// </summary>
+		public static TweenMax To(object target, double duration, object vars, TweenDelegate onComplete, object onCompleteParam = null, TweenDelegate onUpdate = null, bool isBackward = false, object cancellationToken = null, int tagNum = NO_TAG) {
+			TweenMax tween = new TweenMax(target as DisplayObject ?? new Sprite(), (int)(duration * 1000), vars, isBackward, tagNum, cancellationToken);
+			tween.OnComplete = onComplete;
+			tween.OnCompleteParam = onCompleteParam;
+			tween.OnUpdate = onUpdate;
+			return tween;
+		}
+
+		/// <summary>
+		/// Tweens no property (of a blank sprite): its position runs from one value to the other over
+		/// duration seconds, onUpdate called on its steps (its Ratio tells how far it has come).
+		/// </summary>
+		public static TweenMax To(double from, double to, object vars, TweenDelegate onUpdate, double duration) {
+			TweenMax tween = new TweenMax(new Sprite(), (int)(duration * 1000), vars, false, NO_TAG, null);
+			tween.positionInit = (float)from;
+			tween.positionEnd = (float)to;
+			tween.OnUpdate = onUpdate;
+			return tween;
+		}
+
+		/// <summary>
 		/// Kills the tweens of target, as KillAllByTag does those of a tag.
 		/// </summary>
 		public static void KillAllByTarget(DisplayObject target) {

@@ -977,7 +977,7 @@ namespace UserInterface.Menus.PowerUp
 
                         if (mc_controls.GetChildByName<ListBase>("Materials_LV").MultipleSelect == true)
                         {
-                            tween_expPreview = TweenMax.To(0.25f, new TweenDelegate(PlayStarAnimation), value => { });
+                            tween_expPreview = TweenMax.To(cmp_previewExperience, 0.25, null, new TweenDelegate(PlayStarAnimation));
                         }
                     }
                     else
@@ -1059,7 +1059,7 @@ namespace UserInterface.Menus.PowerUp
 
                 // Foreach star, show it and play the tween
 
-                tween_star = TweenMax.To(1.2f, delegate(ITween starTween, object starParam)
+                tween_star = TweenMax.To(0, 1.2, null, delegate(ITween starTween, object starParam)
                 {
                     for (int i = 0; i < particleCount; ++i)
                     {
@@ -1078,9 +1078,7 @@ namespace UserInterface.Menus.PowerUp
                         if (i != 0)
                             mc_arrowHolder.AddChildAt(particleHolder, mc_arrowHolder.GetChildIndex(mc_arrowVfx));
 
-                        // The particle moves from yOffset to yOffsetMax over the tween's run.
-                        TweenMax tween = TweenMax.To(MathUtil.Random(30, 70) / 100.0f + 0.75f, null, value => { });
-                        tween.OnUpdate = delegate(ITween tween_, object param)
+                        TweenMax tween = TweenMax.To(yOffset, yOffsetMax, null, delegate(ITween tween_, object param)
                         {
                             float progress = ((TweenMax)tween_).Ratio;
                             float periodProgress = DataUtils.SinPeriodStep(10, progress);
@@ -1109,14 +1107,14 @@ namespace UserInterface.Menus.PowerUp
                                     particleHolder.Dispose();
                                 }
                             }
-                        };
+                        }, MathUtil.Random(30, 70) / 100.0f + 0.75f);
 
                         if (list_arrowTweens == null)
                             list_arrowTweens = new List<TweenMax>();
 
                             list_arrowTweens.Add(tween);
                     }
-                }, value => { });
+                }, 0.125f);
             }
         }
 

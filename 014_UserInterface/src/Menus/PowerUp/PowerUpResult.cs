@@ -299,7 +299,7 @@ namespace UserInterface.Menus.PowerUp
 
                 Action myAction = () =>
                 {
-                    TweenMax.To(3f, new TweenDelegate((tween, tweenParam) => PlayExpAnimation(cmp_experience, OriginalChampion.XP, PoweredUpChampion.XP)), tweenParam => { });
+                    TweenMax.To(0, 3f, null, new TweenDelegate((tween, tweenParam) => PlayExpAnimation(cmp_experience, OriginalChampion.XP, PoweredUpChampion.XP)), null, null, false, null, 1);
                 };
                 // Fires once after 1000 ms (period Timeout.Infinite). The callback runs on a
                 // thread-pool thread. The menu keeps the timer, which would else be collected
