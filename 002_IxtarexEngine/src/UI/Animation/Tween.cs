@@ -110,6 +110,15 @@ namespace Ixtarex.Engine.UI.Animation
             this.Complete += sender => complete();
         }
         /// <summary>
+        /// Starts at once, as To: the target's members named by vars go to their values over the
+        /// duration (seconds), then complete runs.
+        /// </summary>
+        public Tween(object target, float duration, object vars, System.Action complete)
+            : this(target, duration, new Ixtarex.Engine.UI.Animation.TweenProperties(vars))
+        {
+            this.Complete += sender => complete();
+        }
+        /// <summary>
         /// A tween that starts at once: the target's members named by vars go to their values over
         /// the duration (seconds), then complete runs.
         /// </summary>

@@ -154,7 +154,7 @@ protected override void OnFocusIn(object sender, EventArgs e)
         float scale = mc_smallScaleRoot.ScaleX;
         mc_dialogEffectGrp.Visible = false;
         mc_smallScaleRoot.ScaleX = mc_smallScaleRoot.ScaleY = 0.1f;
-        Animation.Tween.To(mc_smallScaleRoot, 0.3f, new { scaleY = scale, scaleX = scale }, () =>
+        new Animation.Tween(mc_smallScaleRoot, 0.3f, new { scaleY = scale, scaleX = scale }, () =>
         {
             descriptionHolder.Visible = true;
             mc_dialogEffectGrp.Visible = true;
@@ -184,7 +184,7 @@ protected override void OnPop(object sender, EventArgs e)
     {
         descriptionHolder.Visible = false;
         mc_dialogEffectGrp.Visible = false;
-        Animation.Tween.To(mc_smallScaleRoot, 0.2f, new { scaleY = 0.1f, scaleX = 0.1f }, () =>
+        new Animation.Tween(mc_smallScaleRoot, 0.2f, new { scaleY = 0.1f, scaleX = 0.1f }, () =>
         {
         }).CanNotBeReuse();
         dialogTrigger.OnPopUpClosed();
