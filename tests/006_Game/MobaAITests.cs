@@ -96,6 +96,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AMinionOfTheMobaMatchLowOnHealthPastTheLanesMiddleWaypointWalksBackByItToItsTowerAndHealsThere()
+        {
+            InTheMobaMatch(Of =>
+            {
+                CharacterComponent minion = null;
+                Online.Until(fixture, () => (minion = Of(CharacterType.TeamMinion, "Red")) != null);
+                BlackBoardComponent board = minion.GameObject.GetComponent<BlackBoardComponent>();
+                // Red's minion on the lane's second leg, below half health: it walks back to the middle waypoint (X 45),
+                // where it stands within the floor's rounding, and on by the first (X 8) to red's tower (X 6).
+                minion.GameObject.WorldPosition = new Vector3(50f, 0f, 10f);
+                minion.Health.HealthRatio = 0.4f;
+                Online.Until(fixture, () => board.GetBool(BlackBoardComponent.Keys.IsHealing));
+                Assert.True(minion.Position.X < 9.1f);
+            });
+        }
+
+        [Fact]
         public void OnTheMatchServerAMinionsRetreatFindsTheLevelsFloor()
         {
             // The match server's shipped level: its minions run the lane tree, whose retreat needs a nav mesh.

@@ -58,8 +58,9 @@ namespace Ixtarex.Sequences
             }
             else
             {
-                // A character on its segment's start has that waypoint behind it.
-                for (int i = character.DistSqAlongLaneSegment > 0f ? character.ClosestLaneSegmentIndex : character.ClosestLaneSegmentIndex - 1; i >= 0; i--)
+                // A character on its segment's start (within a millimetre, as the nav mesh tells a
+                // point on it: a place on the floor carries its rounding) has that waypoint behind it.
+                for (int i = character.DistSqAlongLaneSegment > 1e-6f ? character.ClosestLaneSegmentIndex : character.ClosestLaneSegmentIndex - 1; i >= 0; i--)
                     path.Add(lane.WayPoints[i]);
             }
             BB.Set(BlackBoardComponent.Keys.Path, path);
