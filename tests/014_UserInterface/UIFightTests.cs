@@ -64,6 +64,7 @@ namespace UserInterface.Tests
                 health.ApplyDamage(new Damage { Amount = health.Max / 4 });
                 fixture.RunFrames(1);
                 Assert.Equal(0.75f, bar.Percent, 3);
+                Assert.True(bar.Visible);
                 var inputs = (Ixtarex.Engine.UI.Flash.Display.DisplayObjectContainer)menu.GetChildByName("mc_inputsHolder");
                 var button = Assert.IsType<HUDSkillButton>(inputs.GetChildByName("FirstSkillJoystick"));
                 Assert.Equal("Knight_Basic", button.SkillID);
@@ -138,6 +139,40 @@ namespace UserInterface.Tests
                 health.ApplyDamage(new Damage { Amount = health.Amount - health.Max / 20 });
                 fixture.RunFrames(1);
                 Assert.Contains(bars.Children, bar => ((HUDHealthBar)bar).Percent < 0.1f);
+            }
+            finally
+            {
+                fixture.World.LoadLevel(World.FIRST_LEVEL);
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
+        /// On the launcher's mission level the HUD shows a bar as the game decides: the foe's, which
+        /// the game's rule hides, stays hidden once hit; the player's knight's, hurt, shows.
+        /// </summary>
+        [Fact]
+        public void OnTheMissionLevelTheFoesBarTheGameHidesIsHiddenOnTheHudAndThePlayersHurtOneShows()
+        {
+            try
+            {
+                fixture.World.LoadLevel("mission1.level");
+                for (int i = 0; i < 300 && !(RootManager.Instance.MenuStack.Top is HUD); i++)
+                    fixture.RunFrames(1);
+                fixture.RunFrames(1);
+                var bars = (Ixtarex.Engine.UI.Flash.Display.DisplayObjectContainer)Assert.IsType<HUD>(RootManager.Instance.MenuStack.Top).GetChildByName("mc_healthBarsHolder");
+                var shown = new System.Collections.Generic.Dictionary<GameObject, bool>();
+                fixture.World.Root.GetComponent<HudHealthBarsComponent>(true).HealthBarInfoChangedEvent += (sender, e) => shown[e.Owner] = e.HealthBarVisible;
+                CharacterComponent foe = System.Linq.Enumerable.Single(fixture.World.Root.GetComponentsInChildren<CharacterComponent>(), c => c.Faction?.GameObject.Name == "Foes");
+                GameObject gameplay = System.Linq.Enumerable.Single(fixture.World.Root.Children, level => level.Name == "mission1").Find("Gameplay");
+                Component manager = System.Linq.Enumerable.Single(gameplay.Components, c => c.GetType().Name == "MainCharacterManagerComponent");
+                HealthComponent health = ((CharacterComponent)manager.GetType().GetProperty("CharacterFollowed").GetValue(manager)).Health;
+                foe.Health.ApplyDamage(new Damage { Amount = foe.Health.Amount - foe.Health.Max * 0.4f });
+                health.ApplyDamage(new Damage { Amount = health.Amount - health.Max * 0.1f });
+                fixture.RunFrames(1);
+                Assert.False(shown[foe.GameObject]);
+                Assert.False(System.Linq.Enumerable.Single(bars.Children, bar => System.Math.Abs(((HUDHealthBar)bar).Percent - 0.4f) < 0.05f).Visible);
+                Assert.True(System.Linq.Enumerable.Single(bars.Children, bar => ((HUDHealthBar)bar).Percent < 0.2f).Visible);
             }
             finally
             {

@@ -555,6 +555,8 @@ namespace UserInterface.Menus.HUD
 			healthBar.PercentOfShield = e.UpdateInfo.ShieldAmount / health.Max;
 			healthBar.EnduredDmgPercent = e.UpdateInfo.DamageEnduredAmount / health.Max;
 			healthBar.Percent = health.Amount / health.Max;
+			// The bar shows or hides as the game decides (after the percent, which shows a bar it changes).
+			healthBar.HealthBarVisible = e.HealthBarVisible;
 			healthBar.RefreshBar();
 			// The hits and heals since the last update go on the bar as combat texts, once each.
 			healthBar.CharacterRole = e.UpdateInfo.CharacterRole;
