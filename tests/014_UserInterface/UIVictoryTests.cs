@@ -47,27 +47,10 @@ namespace UserInterface.Tests
             new UIStartTests(fixture).LoadMenuLevel();
             try
             {
-                Online.Run(fixture, profile.SaveAsync(CancellationToken.None));
-                JObject section = Section();
-                section["Scenarios"] = JObject.Parse("{ 'Story': { 'Scenarios': [ { 'Name': 'scenario1', 'Missions': [ { 'MissionID': 'mission1', 'MissionIsUnlocked': true, 'StarsCount': 0 } ] } ] } }");
-                Online.Run(fixture, Storage.setPlistEntry(Profile.GameSectionName, section.ToString(), null, profile.Session.Credential, CancellationToken.None));
-                Online.Run(fixture, () => profile.LoadPropertiesAsync(CancellationToken.None));
-                fixture.RunFrames(2);
+                UnlockMission1();
                 int soft = profile.GetCurrencyAmount("Soft"), hard = profile.GetCurrencyAmount("Hard");
 
-                RootManager.Instance.MenuStack.Push(typeof(Adventure));
-                fixture.RunFrames(1);
-                var adventure = (Adventure)RootManager.Instance.MenuStack.Top;
-                var node = (AdventureMapNode)adventure.GetChildByName<AdventureMap>("mc_currentScenario").GetChildByName<Sprite>("mc_nodesHolder").GetChildAt(0);
-                (node.X, node.Y, node.Width, node.Height, node.MouseEnabled) = (600, 300, 80, 80, true);
-                Touches.Tap(fixture, node, 60, 120.0);
-                var start = adventure.GetChildByName<AdventureMissionPopUp>("mc_missionPopUp").GetChildByName<Sprite>("btn_start");
-                (start.X, start.Y, start.Width, start.Height, start.MouseEnabled) = (900, 500, 80, 80, true);
-                Touches.Tap(fixture, start, 61, 125.0);
-                Online.Until(fixture, () => RootManager.Instance is RootAction);
-                Online.Until(fixture, () => RootManager.Instance.MenuStack.Top is Victory);
-
-                Victory victory = (Victory)RootManager.Instance.MenuStack.Top;
+                Victory victory = WinMission1FromTheAdventure();
                 Assert.True(victory.IsFocused);
                 Sprite lines = victory.GetChildByName<Sprite>("mg_overviewContent");
                 Assert.Equal(new[] { (profile.GetCurrencyAmount("Soft") - soft).ToString(), (profile.GetCurrencyAmount("Hard") - hard).ToString() },
@@ -80,6 +63,37 @@ namespace UserInterface.Tests
                 string hub = GameApplication.FindDataFile(levels.Levels[0]) ?? GameApplication.FindDataFile(levels.Levels[0] + ".level");
                 Online.Until(fixture, () => fixture.World.CurrentLevelPath == hub);
                 Assert.False(RootManager.Instance is RootAction);
+            }
+            finally
+            {
+                Online.Run(fixture, Storage.setPlistEntry(Profile.GameSectionName, saved ?? "{}", null, profile.Session.Credential, CancellationToken.None));
+                Online.Run(fixture, () => profile.LoadPropertiesAsync(CancellationToken.None));
+                fixture.World.LoadLevel(World.FIRST_LEVEL);
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
+        /// The victory of mission1 started from the adventure lists the team that fought, the player's
+        /// side of the level (its knights, which the player's team does not replace), its leader first.
+        /// </summary>
+        [Fact]
+        public void TheVictoryOfAMissionWonFromTheAdventureListsTheTeamThatFought()
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            string saved = null;
+            try { saved = Section().ToString(); }
+            catch (RequestException) { }
+            new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                UnlockMission1();
+                Victory victory = WinMission1FromTheAdventure();
+
+                var fought = fixture.World.Root.GetComponentsInChildren<CharacterComponent>().Where(c => c.Faction?.IsPlayerFaction == true).Select(c => c.HeroID);
+                Assert.Equal(new[] { "Knight", "Knight" }, fought);
+                Assert.Equal(fought, victory.TeamLoadout.Select(champion => champion.HeroID));
+                Assert.Equal("Knight", victory.GetChildByName<Sprite>("mc_championHolder").GetChild<VictoryRewardChampionItem>(0).ChampionVO.HeroID);
             }
             finally
             {
@@ -188,13 +202,8 @@ namespace UserInterface.Tests
             GameObject level = new UIStartTests(fixture).LoadMenuLevel();
             try
             {
-                Online.Run(fixture, profile.SaveAsync(CancellationToken.None));
-                JObject section = Section();
-                section["Scenarios"] = JObject.Parse("{ 'Story': { 'Scenarios': [ { 'Name': 'scenario1', 'Missions': [ { 'MissionID': 'mission1', 'MissionIsUnlocked': true, 'StarsCount': 0 } ] } ] } }");
-                Online.Run(fixture, Storage.setPlistEntry(Profile.GameSectionName, section.ToString(), null, profile.Session.Credential, CancellationToken.None));
-                Online.Run(fixture, () => profile.LoadPropertiesAsync(CancellationToken.None));
+                UnlockMission1();
                 profile.RushConfirmationAdventureDisabledExpiration = default(System.DateTime);
-                fixture.RunFrames(2);
                 int soft = profile.GetCurrencyAmount("Soft");
                 UserInterface.Bridges.Gameplay.GameplayBridge.Instance.SetCurrentLevel(new LevelDescriptor { LevelType = LevelType.Story, Scenario = "scenario1", Mission = "mission1", Difficulty = Difficulty.Normal });
 
@@ -229,6 +238,41 @@ namespace UserInterface.Tests
                 level.Destroy();
                 fixture.RunFrames(1);
             }
+        }
+
+        /// <summary>
+        /// The profile as the services stand-in keeps it, with the story's mission1 unlocked, read
+        /// back by the game.
+        /// </summary>
+        void UnlockMission1()
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            Online.Run(fixture, profile.SaveAsync(CancellationToken.None));
+            JObject section = Section();
+            section["Scenarios"] = JObject.Parse("{ 'Story': { 'Scenarios': [ { 'Name': 'scenario1', 'Missions': [ { 'MissionID': 'mission1', 'MissionIsUnlocked': true, 'StarsCount': 0 } ] } ] } }");
+            Online.Run(fixture, Storage.setPlistEntry(Profile.GameSectionName, section.ToString(), null, profile.Session.Credential, CancellationToken.None));
+            Online.Run(fixture, () => profile.LoadPropertiesAsync(CancellationToken.None));
+            fixture.RunFrames(2);
+        }
+
+        /// <summary>
+        /// The adventure pushed on the menu: a tap on mission1's node opens its pop-up, a tap on its
+        /// start starts it; its level loads and its party wins: the victory screen the HUD shows.
+        /// </summary>
+        Victory WinMission1FromTheAdventure()
+        {
+            RootManager.Instance.MenuStack.Push(typeof(Adventure));
+            fixture.RunFrames(1);
+            var adventure = (Adventure)RootManager.Instance.MenuStack.Top;
+            var node = (AdventureMapNode)adventure.GetChildByName<AdventureMap>("mc_currentScenario").GetChildByName<Sprite>("mc_nodesHolder").GetChildAt(0);
+            (node.X, node.Y, node.Width, node.Height, node.MouseEnabled) = (600, 300, 80, 80, true);
+            Touches.Tap(fixture, node, 60, 120.0);
+            var start = adventure.GetChildByName<AdventureMissionPopUp>("mc_missionPopUp").GetChildByName<Sprite>("btn_start");
+            (start.X, start.Y, start.Width, start.Height, start.MouseEnabled) = (900, 500, 80, 80, true);
+            Touches.Tap(fixture, start, 61, 125.0);
+            Online.Until(fixture, () => RootManager.Instance is RootAction);
+            Online.Until(fixture, () => RootManager.Instance.MenuStack.Top is Victory);
+            return (Victory)RootManager.Instance.MenuStack.Top;
         }
 
         /// <summary>

@@ -655,11 +655,14 @@ namespace UserInterface.Menus.HUD
 			PlayerProfileComponent profile = Root.Profile;
 			MissionState state = profile.PreMissionState;
 			List<UserInterface.Bridges.PlayerProfile.VO.ChampionVO> team = new List<UserInterface.Bridges.PlayerProfile.VO.ChampionVO>();
-			foreach (int uniqueID in state?.CurrentTeam ?? new List<int>())
+			// The team is the player's characters that fought (the level's party spawner's, which the mission's start
+			// does not choose): each the profile's hero it was spawned as, else the level's own character.
+			foreach (CharacterComponent character in Root.Stage.World.Root.GetComponentsInChildren<CharacterComponent>())
 			{
-				HeroDef hero = profile.Heroes.Find(h => h.UniqueID == uniqueID);
-				if (hero != null)
-					team.Add(new UserInterface.Bridges.PlayerProfile.VO.ChampionVO(hero) { Root = Root });
+				if (!character.IsPlayer)
+					continue;
+				HeroDef hero = profile.Heroes.Find(h => h.UniqueID == character.SpawnInfo?.UniqueID);
+				team.Add(hero != null ? new UserInterface.Bridges.PlayerProfile.VO.ChampionVO(hero) { Root = Root } : new UserInterface.Bridges.PlayerProfile.VO.ChampionVO { HeroID = character.HeroID, Level = (character.SpawnInfo?.ZeroBasedLevel ?? 0) + 1, Root = Root });
 			}
 			AllScenarios.Scenario.MissionData mission = state == null ? null : profile.GetScenarioCategory(state.Scenario)?.Get(state.Scenario)?.Missions.Find(m => m.MissionID == state.Mission);
 			Root.MenuStack.Push(typeof(UserInterface.Menus.ActionResult.Victory), new UserInterface.Menus.ActionResult.ResultScreenParams
