@@ -320,10 +320,16 @@ namespace UserInterface.Bridges.Gameplay
 
 		public void FillScenarioMissionVO(ScenarioVO scenario)
 		{
+			MissionManager instance = MissionManager.Instance;
+			foreach (MissionVO missionVO in scenario.Missions)
+			{
+				MissionManager.Info missionInfo = instance.GetInfo(scenario.LevelType, scenario.ScenarioID, missionVO.Mission, Difficulty.None);
+			}
 		}
 
 		public void FillDifficultyChampionVO(DifficultyVO difficulty)
 		{
+			MissionManager instance = MissionManager.Instance;
 		}
 
 		public void SetDifficulyExposed(LevelType levelType, string scenarioID, Difficulty _difficulty)
