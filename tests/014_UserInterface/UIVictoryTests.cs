@@ -75,7 +75,7 @@ namespace UserInterface.Tests
 
         /// <summary>
         /// The victory of mission1 started from the adventure lists the team that fought, the player's
-        /// side of the level (its knights, which the player's team does not replace), its leader first.
+        /// side of the level (its knights, which the player's team does not replace), in its hero slots.
         /// </summary>
         [Fact]
         public void TheVictoryOfAMissionWonFromTheAdventureListsTheTeamThatFought()
