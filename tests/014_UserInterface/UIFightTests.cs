@@ -167,9 +167,14 @@ namespace UserInterface.Tests
                 GameObject gameplay = System.Linq.Enumerable.Single(fixture.World.Root.Children, level => level.Name == "mission1").Find("Gameplay");
                 Component manager = System.Linq.Enumerable.Single(gameplay.Components, c => c.GetType().Name == "MainCharacterManagerComponent");
                 HealthComponent health = ((CharacterComponent)manager.GetType().GetProperty("CharacterFollowed").GetValue(manager)).Health;
+                foe.Health.ApplyDamage(new Damage { Amount = foe.Health.Amount - foe.Health.Max * 0.1f });
+                fixture.RunFrames(1);
+                // A stun on the foe outlasts the next hit: its hidden bar's show/hide (which clears the bar's debuffs) is not run again.
+                foe.GetComponent<BuffComponent>().BroadcastAddBuffToInstance("Stun", null, null);
                 foe.Health.ApplyDamage(new Damage { Amount = foe.Health.Amount - foe.Health.Max * 0.4f });
                 health.ApplyDamage(new Damage { Amount = health.Amount - health.Max * 0.1f });
                 fixture.RunFrames(1);
+                Assert.Contains(foe.GetComponent<BuffComponent>().Buffs.Keys, buff => buff.Id == "Stun");
                 Assert.False(shown[foe.GameObject]);
                 Assert.False(System.Linq.Enumerable.Single(bars.Children, bar => System.Math.Abs(((HUDHealthBar)bar).Percent - 0.4f) < 0.05f).Visible);
                 Assert.True(System.Linq.Enumerable.Single(bars.Children, bar => ((HUDHealthBar)bar).Percent < 0.2f).Visible);

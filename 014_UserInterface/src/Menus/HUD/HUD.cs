@@ -554,9 +554,11 @@ namespace UserInterface.Menus.HUD
 			healthBar.CharacterType = e.UpdateInfo.CharacterRole == CharacterRole.Enemy ? HudHealthBarsComponent.HealthBarType.Enemy : HudHealthBarsComponent.HealthBarType.Player;
 			healthBar.PercentOfShield = e.UpdateInfo.ShieldAmount / health.Max;
 			healthBar.EnduredDmgPercent = e.UpdateInfo.DamageEnduredAmount / health.Max;
-			healthBar.Percent = health.Amount / health.Max;
-			// The bar shows or hides as the game decides (after the percent, which shows a bar it changes).
+			// The bar shows or hides as the game decides (its show/hide clears the bar's debuffs, so only a change of
+			// the decision does); the percent shows a bar it changes, which stays hidden while the game hides it.
 			healthBar.HealthBarVisible = e.HealthBarVisible;
+			healthBar.Percent = health.Amount / health.Max;
+			healthBar.Visible &= e.HealthBarVisible;
 			healthBar.RefreshBar();
 			// The hits and heals since the last update go on the bar as combat texts, once each.
 			healthBar.CharacterRole = e.UpdateInfo.CharacterRole;
