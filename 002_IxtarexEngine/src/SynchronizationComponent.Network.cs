@@ -303,7 +303,9 @@ namespace Ixtarex.Engine
 				var caller = IsServer ? RemoteAttribute.Permission.Client : RemoteAttribute.Permission.Server;
 				if ((method.Attribute.Callee & here) == 0 || (method.Attribute.Caller & caller) == 0)
 					throw new UnauthorizedRemoteCallerException("The " + caller + " may not call " + method.Name + " on the " + here + ".", method.Name);
-				var component = rpc.UnresolvedComponent.Resolve();
+				// A call for a component of the game's definition (each program holds its own, in a world of its own, at
+				// the same path) runs on this program's.
+				var component = rpc.UnresolvedComponent.Resolve() ?? rpc.UnresolvedComponent.Resolve(GameApplication.Instance.GameDefinitionWorld);
 				if (component == null)
 					throw new InvalidRemoteContextException("No component to call " + method.Name + " on.", method.Name);
 				object result;

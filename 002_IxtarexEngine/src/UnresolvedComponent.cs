@@ -77,6 +77,17 @@ namespace Ixtarex.Engine
                 return null;
             if (world.Id == this.Id)
                 return Resolve();
+            return Resolve(world);
+        }
+
+        /// <summary>
+        /// The component referred to, found in that world: the first of its type on the object at
+        /// the owner's path there; null for no world.
+        /// </summary>
+        public Component Resolve(World world)
+        {
+            if (world == null || !this.Valid)
+                return null;
             GameObject owner = new UnresolvedGameObject(world, this.Owner.Path).Resolve();
             Type type = this.ComponentType;
             return owner?.FindComponent(component => type.IsInstanceOfType(component));

@@ -1572,10 +1572,24 @@ namespace Game
                 SelectHeroForBot(bot, true);
         }
 
+        /// <summary>
+        /// Each human player still connected gets its result on its own program: a win or a loss, and what its team's
+        /// score moves by (GetTeamEloScore), go to its connection as ApplyMobaMatchResult of the game definition's
+        /// profile, which on that program is its player's own. A profile the match holds here (the program's own on a
+        /// server played on) also ends its MOBA match.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void RaiseOnEachProfile(object sender, FightOverEventArgs e)
         {
-            
+            int capReduction = (World.Server as GameServerComponent)?.MOBAEloScoreCapReduction ?? 0;
+            foreach (PlayerComponent player in Players.Where(HumanPlayersConnected).ToList())
+            {
+                GetTeamEloScore(player.Faction, out int winningScore, out int loosingScore, capReduction);
+                bool won = player.Faction == WinningFaction;
+                World.Synchronization.SendRPC(new RPC("PlayerProfileComponent.ApplyMobaMatchResult", PlayerProfileComponent.Instance, null, won, won ? winningScore : loosingScore, player.UniqueID), new RemoteSource(player.Connection.ControlChannel));
+                if (player.Profile != null)
+                    player.Profile.MOBAGameFinished(won);
+            }
         }
 
         /// <summary>
@@ -1668,17 +1682,7 @@ namespace Game
             EndTime = DateTime.UtcNow;
             BroadcastEndFightToClient(null);
             OnEndMultiplayerGame?.Invoke(this, EventArgs.Empty);
-            // Each player whose profile the match holds (the program's own on a server played on): its score (its MOBA
-            // data's) moves by what its team wins or loses, and its profile ends its MOBA match.
-            int capReduction = (World.Server as GameServerComponent)?.MOBAEloScoreCapReduction ?? 0;
-            MOBADataComponent mobaData = GameApplication.Instance.GameDefinition.GetComponent<MOBADataComponent>(true);
-            foreach (PlayerComponent player in Players.Where(player => player.Profile != null).ToList())
-            {
-                GetTeamEloScore(player.Faction, out int winningScore, out int loosingScore, capReduction);
-                mobaData.EloScore = (mobaData.EloScore ?? 0) + (player.Faction == WinningFaction ? winningScore : loosingScore);
-                player.Profile.MOBAGameFinished(player.Faction == WinningFaction);
-            }
-            
+            RaiseOnEachProfile(sender, e);
         }
 
         /// <summary>

@@ -1578,6 +1578,9 @@ namespace Game{
 			// rank and layout merges, resource stacks, analytics.)
 
 			if (mobaData != null) {
+				// The player's MOBA score moves by what the match gave it.
+				mobaData.EloScore = (mobaData.EloScore ?? 0) + eloModification;
+
 				ArenaDataComponent component = GameApplication.Instance.GameDefinition.GetComponent<ArenaDataComponent>(true);
 				if (component == null) {
 					Log.Error("ERROR - cannot refresh query match making, ArenaDataComponent is null");

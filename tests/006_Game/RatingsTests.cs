@@ -47,6 +47,8 @@ namespace Game.Tests
                 GameJoin.Call(level.GetComponents<Component>().Single(c => c.GetType().Name == "FightManagerComponent"), "EndFight", match.MyPlayer.Faction, null);
                 System.Threading.SynchronizationContext.SetSynchronizationContext(context);
                 fixture.RunFramesUntil(() => match.IsGameFinished, 1000);
+                // The player's result goes to its program over its connection, and moves its profile's score there.
+                fixture.RunFramesUntil(() => (mobaData.EloScore ?? 0) != score, 100);
 
                 // Every player of the match stands at the same score: its team's mean against its foes', both at the default deviation.
                 new Glicko().UpdateStats(0, Glicko.DefaultDeviation, 0, Glicko.DefaultDeviation, MatchResult.Win, Glicko.MinDeviation, out float rated, out float deviation);
@@ -62,6 +64,47 @@ namespace Game.Tests
                 network.Destroy();
                 fixture.App.Worlds.Remove(host);
                 host.Dispose();
+            }
+        }
+
+        [Fact]
+        public void AHeadlessMatchServersFightEndHandsTheClientItsResultAndItsOwnProfilesScoreMovesByItsTeamsGlickoUpdate()
+        {
+            // The shipped match server's level on a headless server, which holds no player's profile; the program's world
+            // takes the shipped client level, which joins it, and the game definition's profile is its player's.
+            var match = GameJoin.ServerMatch(fixture, "MatchServer.level", out World server, out GameObject level);
+            match.GraceDelayTimeToJoinRoom = 2000;
+            MOBADataComponent mobaData = GameApplication.Instance.GameDefinition.GetComponent<MOBADataComponent>(true);
+            int? score = mobaData.EloScore;
+            GameObject client = null;
+            try
+            {
+                fixture.RunFrames(1);
+                string file = GameApplication.FindDataFile("MatchClient.level");
+                using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
+                    client = fixture.World.Instantiate(World.ReadTemplate(stream, file), fixture.World.LevelComponents);
+                fixture.RunFramesUntil(() => match.IsGameStarted && match.Players.All(player => player.CharacterObject != null), 1000);
+                PlayerComponent player = match.Players.Single(p => !p.IsBot);
+                Assert.Null(player.Profile);
+
+                // The fight ends, lost by the client's player's side, under the server world's context as in its frame.
+                FactionComponent foes = match.Players.First(p => p.Faction != player.Faction).Faction;
+                var context = System.Threading.SynchronizationContext.Current;
+                System.Threading.SynchronizationContext.SetSynchronizationContext(server.Context);
+                GameJoin.Call(level.Find("Fight").Components.Single(c => c.GetType().Name == "FightManagerComponent"), "EndFight", foes, null);
+                System.Threading.SynchronizationContext.SetSynchronizationContext(context);
+
+                // Both sides stand at the same score (no player's is known to the server): the loser's Glicko update.
+                new Glicko().UpdateStats(0, Glicko.DefaultDeviation, 0, Glicko.DefaultDeviation, MatchResult.Lose, Glicko.MinDeviation, out float rated, out float deviation);
+                fixture.RunFramesUntil(() => mobaData.EloScore != score, 200);
+                Assert.Equal((score ?? 0) + (int)System.Math.Round(rated), mobaData.EloScore);
+            }
+            finally
+            {
+                mobaData.EloScore = score;
+                GameJoin.EndServerMatch(fixture, server, level);
+                client?.Destroy();
+                fixture.RunFrames(2);
             }
         }
     }
