@@ -1475,8 +1475,9 @@ namespace Game{
 
 			//Give rewards
 			// The match's loot is the profile's own MOBA currencies and experience (the currency ids
-			// CheckForMOBACurrencyLimit caps); the reward dialogs, statistics and analytics of
-			// another UI framework have no counterpart here.
+			// CheckForMOBACurrencyLimit caps); the dialog of another UI framework that showed them,
+			// won or lost, is the HUD's result screen; its statistics and analytics have no
+			// counterpart here.
 			string scoreMessage = string.Format ("Elo Modification was: {0}", eloModification > 0 ? "+" + (eloModification).ToString () : "" + (eloModification).ToString ());
 			if (rewardsToGive != null) {
 				int mobaCoinsGained = rewardsToGive.RewardMobaCoins > 0 ? rewardsToGive.RewardMobaCoins : 0;
@@ -1498,6 +1499,8 @@ namespace Game{
 				Log.Info("[PlayerProfileComponent->MOBARewards] - Unable to give MOBA rewards: No data to give.");
 				Log.Info("[PlayerProfileComponent->MOBARewards]" + "Message: " + scoreMessage);
 			}
+			// The running level's HUD (none on a server) shows the match's result.
+			HudComponent.Get()?.EndMissionCallback(new MissionResult { StatusCode = isWin ? MissionResult.Status.Success : MissionResult.Status.Failed });
 		}
 
 		void ClearPendingReward()
