@@ -36,6 +36,21 @@ namespace UserInterface
         #region --- METHODS (PROTECTED) ---
 
         /// <summary>
+        /// Creates the bridges for this manager: a match's HUD attaches the multiplayer bridge,
+        /// made as the meta root makes it (while the game's client and matchmaking run).
+        /// </summary>
+        [M(O.NoInlining)]
+        protected override void CreateBridges()
+        {
+            if (Game.GameClientComponent.Get() != null && Game.GameMatchmakingComponent.Instance != null)
+            {
+                UserInterface.Bridges.Multiplayer.MultiplayerBridge multiplayerBridge = new UserInterface.Bridges.Multiplayer.MultiplayerBridge();
+                BridgesByType[typeof(UserInterface.Bridges.Multiplayer.MultiplayerBridge)] = multiplayerBridge;
+                multiplayerBridge.Init();
+            }
+        }
+
+        /// <summary>
         /// Creates the controls for this manager.
         /// </summary>
         [M(O.NoInlining)]
@@ -58,7 +73,32 @@ namespace UserInterface
         [M(O.NoInlining)]
         protected override void InitiateFlow()
         {
-            MenuStack.Push(typeof(UserInterface.Menus.HUD.HUD));
+            // A match's level (its MultiplayerComponent) shows the MOBA HUD once the match has
+            // started; any other fight the HUD.
+            Game.MultiplayerComponent match = Stage.World.Root.GetComponent<Game.MultiplayerComponent>(true);
+            if (match == null)
+            {
+                MenuStack.Push(typeof(UserInterface.Menus.HUD.HUD));
+            }
+            else if (match.IsGameStarted)
+            {
+                MenuStack.Push(typeof(UserInterface.Menus.HUD.MobaHUD));
+            }
+            else
+            {
+                match.OnStartMultiplayerGame -= MatchStartedHandler;
+                match.OnStartMultiplayerGame += MatchStartedHandler;
+            }
+        }
+
+        /// <summary>
+        /// The match started: the MOBA HUD shows.
+        /// </summary>
+        [M(O.NoInlining)]
+        private void MatchStartedHandler(object sender, System.EventArgs e)
+        {
+            ((Game.MultiplayerComponent)sender).OnStartMultiplayerGame -= MatchStartedHandler;
+            MenuStack.Push(typeof(UserInterface.Menus.HUD.MobaHUD));
         }
 
         /// <summary>
@@ -67,9 +107,9 @@ namespace UserInterface
         [M(O.NoInlining)]
         protected override void RegisterMenus()
         {
-            // The in-match HUD and the loading screen stand in a container of their own, made as
-            // their symbols would be.
-            foreach (System.Type menuType in new[] { typeof(UserInterface.Menus.HUD.HUD), typeof(UserInterface.Loading.LoadingScreen), typeof(UserInterface.Menus.ActionResult.Victory) })
+            // The in-match HUDs (a fight's and a MOBA match's) and the loading screen stand in a
+            // container of their own, made as their symbols would be.
+            foreach (System.Type menuType in new[] { typeof(UserInterface.Menus.HUD.HUD), typeof(UserInterface.Menus.HUD.MobaHUD), typeof(UserInterface.Loading.LoadingScreen), typeof(UserInterface.Menus.ActionResult.Victory) })
             {
                 Sprite container = new Sprite();
                 container.AddChild(Library.CreateInstance(menuType.FullName, null));

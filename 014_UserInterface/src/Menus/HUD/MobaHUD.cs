@@ -268,12 +268,12 @@ namespace UserInterface.Menus.HUD
         }
         protected override void OnFocusIn(object sender, System.EventArgs e)
         {
-            // Direct cast: focus-in events must carry HUD.ModalData, or this throws
-            // InvalidCastException.
-            HUD.ModalData data = (HUD.ModalData)e;
+            // A modal's focus-in carries HUD.ModalData; the menu stack's own focus-in its menu
+            // event, which names no modal.
+            HUD.ModalData data = e as HUD.ModalData;
             base.OnFocusIn(sender, e);
             // The latency widget is hidden only while the minimized chat has focus.
-            if (data.modal is MinimizedChat)
+            if (data?.modal is MinimizedChat)
             {
                 this.SetMinimizedChatVisibility();
                 this.mc_latency.SetVisible(false);

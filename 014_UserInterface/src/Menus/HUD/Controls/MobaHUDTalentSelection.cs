@@ -36,7 +36,11 @@ namespace UserInterface.Menus.HUD.Controls
 		/// </summary>
 		private static Dictionary<FastTokenKey, int> __FastAccessMap;
 
-		public MobaHUDTalentSelection(float bgWidth, float bgHeight)
+		/// <summary>
+		/// Takes its background's size; the HUD's timeline, whose blank member it is made as, gives
+		/// none (0 by 0).
+		/// </summary>
+		public MobaHUDTalentSelection(float bgWidth = 0f, float bgHeight = 0f)
 		{
 		}
 

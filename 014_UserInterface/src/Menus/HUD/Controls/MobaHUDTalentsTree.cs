@@ -22,9 +22,9 @@ namespace UserInterface.Menus.HUD.Controls
 		private static Dictionary<FastTokenKey, int> __FastAccessMap;
 
 		/// <summary>
-		/// Takes the background size, as MobaHUDTalentSelection does.
+		/// Takes the background size, as MobaHUDTalentSelection does (none for the HUD's blank member).
 		/// </summary>
-		public MobaHUDTalentsTree(float bgWidth, float bgHeight)
+		public MobaHUDTalentsTree(float bgWidth = 0f, float bgHeight = 0f)
 			: base(bgWidth, bgHeight)
 		{
 		}
