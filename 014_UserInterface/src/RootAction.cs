@@ -37,11 +37,13 @@ namespace UserInterface
 
         /// <summary>
         /// Creates the bridges for this manager: a match's HUD attaches the multiplayer bridge,
-        /// made as the meta root makes it (while the game's client and matchmaking run).
+        /// made as the meta root makes it (while the game's client and matchmaking run); the
+        /// minimized chat the chat bridge.
         /// </summary>
         [M(O.NoInlining)]
         protected override void CreateBridges()
         {
+            BridgesByType[typeof(UserInterface.Bridges.Chat.ChatBridge)] = new UserInterface.Bridges.Chat.ChatBridge();
             if (Game.GameClientComponent.Get() != null && Game.GameMatchmakingComponent.Instance != null)
             {
                 UserInterface.Bridges.Multiplayer.MultiplayerBridge multiplayerBridge = new UserInterface.Bridges.Multiplayer.MultiplayerBridge();
@@ -56,6 +58,9 @@ namespace UserInterface
         [M(O.NoInlining)]
         protected override void CreateControls()
         {
+            // The minimized chat shows the last message over the HUD, which shows and hides it.
+            MinimizedChat = (Ixtarex.Engine.UI.Controls.Control)Library.CreateInstance(typeof(UserInterface.Controls.FreemiumBar.MinimizedChat).FullName, null);
+            AddChild(MinimizedChat);
         }
 
         /// <summary>
