@@ -1200,8 +1200,25 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void MyPlayerCharacterChangedEvent(object sender, GameObject newCharacter)
         {
-            
+            // The player plays its champion: the level's main character, which the player's camera (made once from
+            // the match's camera template) follows.
+            if (newCharacter == null)
+                return;
+            World.Root.GetComponent<MainCharacterManagerComponent>(true)?.Attach(newCharacter.GetComponent<CharacterComponent>());
+            string file = playerCamera == null && playerCameraTemplate != null ? GameApplication.FindDataFile(playerCameraTemplate) : null;
+            if (file != null)
+            {
+                using (var stream = TemplateReader.FileOpenRead(file))
+                    playerCamera = World.Instantiate(World.ReadTemplate(stream, file), null);
+                playerCamera.GetComponent<TopDownCameraComponent>(true).MainTopDownCamera = true;
+                playerCamera.Parent = GameObject;
+            }
         }
+
+        /// <summary>
+        /// The player's camera, made from the match's camera template once the player plays its champion.
+        /// </summary>
+        private GameObject playerCamera;
         
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void PreStartGame()
@@ -1334,6 +1351,9 @@ namespace Game
             AssignFactionToPlayers();
             foreach (PlayerComponent player in Players.ToList())
                 SpawnPlayerCharacter(player);
+            // Each human player's program hears which player is its own before the game starts there.
+            foreach (PlayerComponent player in Players.Where(player => HumanPlayersConnected(player) && player.Connection != null).ToList())
+                new RemoteCallContext(this, false, "MultiplayerComponent.SetMyPlayer").InvokeFor(new RemoteSource(player.Connection.ControlChannel), player.GameObject.Name);
             SendBroadcastStartMultiplayerGame();
             OnStartMultiplayerGame?.Invoke(this, EventArgs.Empty);
         }
@@ -1362,6 +1382,20 @@ namespace Game
             IsGameStarted = true;
             StartTime = DateTime.UtcNow;
             OnStartMultiplayerGame?.Invoke(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// A client hears which of the match's players (by its object's name) is its own (the synchronization never
+        /// sends a player's federation id): the match's own player (MyPlayer), whose champion it plays once the champion
+        /// is synchronized.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Remote(RemoteAttribute.Permission.SERVER, RemoteAttribute.Permission.CLIENT, true, false)]
+        public void SetMyPlayer(string playerName)
+        {
+            MyPlayer = Players.First(player => player.GameObject.Name == playerName);
+            MyPlayer.CharacterChangedEvent += MyPlayerCharacterChangedEvent;
+            MyPlayerCharacterChangedEvent(MyPlayer, MyPlayer.CharacterObject);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

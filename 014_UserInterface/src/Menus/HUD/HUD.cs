@@ -524,13 +524,22 @@ namespace UserInterface.Menus.HUD
 			}
 			else
 			{
-				healthBar = new HUDHealthBar(_combatTextPool, _combatTextAnimationComponent);
+				healthBar = CreateHealthBar();
 			}
 			_healthBarsByGO[e.Owner] = healthBar;
 			mc_healthBarsHolder.AddChild(healthBar);
 			// The bar shows its owner's buffs.
 			healthBar.BuffComponent = e.Owner.GetComponent<BuffComponent>(true);
 			healthBar.RefreshBuffsData();
+		}
+		/// <summary>
+		/// A new health bar of this HUD's kind, which shows its owner's hits and heals with the
+		/// HUD's combat texts.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected virtual HUDHealthBar CreateHealthBar()
+		{
+			return new HUDHealthBar(_combatTextPool, _combatTextAnimationComponent);
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void RemoveHealthBar(HUDHealthBar healthBar)

@@ -118,7 +118,10 @@ namespace UserInterface.Menus.HUD
         {
             base.Init();
             this._LiveOpsFeed = this.GetChildByName<MovieClip>("mc_liveOpsFeed");
-            this._multiplayerComponent = MultiplayerComponent.Get();
+            // The match the HUD belongs to: its level's.
+            this._multiplayerComponent = Root.Stage.World.Root.GetComponent<MultiplayerComponent>(true);
+            // The HUD's player is the match's own, whose champion it shows.
+            this._myPlayerComponent = this._multiplayerComponent.MyPlayer;
             this._mobaBridge = (MultiplayerBridge)Root.BridgesByType[typeof(MultiplayerBridge)];
             this._soundBridge = SoundBridge.Instance;
             this._skillBtnsInit = false;
@@ -703,7 +706,15 @@ namespace UserInterface.Menus.HUD
         protected override void HealthBarRegisterHandler(object sender, HealthBarRegisterEventArgs e)
         {
             base.HealthBarRegisterHandler(sender, e);
-            (this._healthBarsByGO.GetValueOrDefault(e.Owner) as MobaHUDHealthBar).PlayerName = e.PlayerName;
+            // A bar taken away (not new) has no bar left to name.
+            (this._healthBarsByGO.GetValueOrDefault(e.Owner) as MobaHUDHealthBar)?.PlayerName = e.PlayerName;
+        }
+        /// <summary>
+        /// The MOBA HUD's bars are the MOBA's: each carries its player's name, level and experience.
+        /// </summary>
+        protected override HUDHealthBar CreateHealthBar()
+        {
+            return new MobaHUDHealthBar(this._combatTextPool);
         }
         protected override void HealthBarUpdateHandler(object sender, HealthBarInfoChangedEventArgs e)
         {

@@ -25,7 +25,10 @@ namespace UserInterface.Menus.HUD.Controls
         private Ixtarex.Engine.UI.Flash.Display.Sprite mc_xpGauge = null;
         private TextBase tf_level = null;
 
-        public override BuffComponent BuffComponent { set { } }
+        /// <summary>
+        /// The bar follows its character's buffs, as every health bar does.
+        /// </summary>
+        public override BuffComponent BuffComponent { set { base.BuffComponent = value; } }
         
         /// <summary>
         /// Readable by anyone but assigned only inside this class.
