@@ -186,6 +186,29 @@ namespace UserInterface.Tests
         }
 
         /// <summary>
+        /// The hub's coop button (the hub holds the multiplayer bridge for it) opens the MOBA's game-mode screen.
+        /// </summary>
+        [Fact]
+        public void TheHubsCoopButtonOpensTheGameModeScreen()
+        {
+            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                fixture.RunFrames(2);
+                RootManager.Instance.MenuStack.Push(typeof(UserInterface.Menus.Main.Main));
+                fixture.RunFrames(1);
+                Touches.TapPlaced(fixture, RootManager.Instance.MenuStack.Top.GetChildByName("btn_coop"), 81, 140.0);
+
+                Assert.True(Assert.IsType<MobaModeSelection>(RootManager.Instance.MenuStack.Top).IsFocused);
+            }
+            finally
+            {
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
         /// A friend's invitation, received on the menu, becomes the procedure's request with the friend's invite and
         /// is queued on the multiplayer bridge; once the player accepted it (the room joined), the bridge takes
         /// it from the queue and, the friend's room being ready, retains the answer's request for the champion

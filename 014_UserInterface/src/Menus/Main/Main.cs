@@ -283,7 +283,7 @@ namespace UserInterface.Menus.Main
         /// <param name="touchEvent">The touch event</param>
         private void MobaBtnTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
-            Root.MenuStack.Push(typeof(Coop.CoopMain));
+            Root.MenuStack.Push(typeof(MOBA.MobaModeSelection));
         }
 
         /// <summary>
