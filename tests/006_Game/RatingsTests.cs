@@ -68,11 +68,13 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AHeadlessMatchServersFightEndHandsTheClientItsResultAndItsOwnProfilesScoreMovesByItsTeamsGlickoUpdate()
+        public void AHeadlessMatchServersFightEndMovesItsClientsOwnProfileScoreByItsTeamsGlickoUpdateAndItsMobaHudShowsTheResult()
         {
             // The shipped match server's level on a headless server, which holds no player's profile; the program's world
-            // takes the shipped client level, which joins it, and the game definition's profile is its player's.
+            // (the active one, as in the player's program) takes the shipped client level, which joins it: the game
+            // definition's profile is its player's.
             var match = GameJoin.ServerMatch(fixture, "MatchServer.level", out World server, out GameObject level);
+            fixture.App.World = fixture.World;
             match.GraceDelayTimeToJoinRoom = 2000;
             MOBADataComponent mobaData = GameApplication.Instance.GameDefinition.GetComponent<MOBADataComponent>(true);
             int? score = mobaData.EloScore;
@@ -93,16 +95,28 @@ namespace Game.Tests
                 System.Threading.SynchronizationContext.SetSynchronizationContext(server.Context);
                 GameJoin.Call(level.Find("Fight").Components.Single(c => c.GetType().Name == "FightManagerComponent"), "EndFight", foes, null);
                 System.Threading.SynchronizationContext.SetSynchronizationContext(context);
+                fixture.RunFramesUntil(() => match.IsGameFinished, 1000);
 
-                // Both sides stand at the same score (no player's is known to the server): the loser's Glicko update.
+                // Both sides stand at the same score (no player's is known to the server): the loser's Glicko update, which
+                // the player's result brings to its program over its connection.
                 new Glicko().UpdateStats(0, Glicko.DefaultDeviation, 0, Glicko.DefaultDeviation, MatchResult.Lose, Glicko.MinDeviation, out float rated, out float deviation);
-                fixture.RunFramesUntil(() => mobaData.EloScore != score, 200);
+                fixture.RunFramesUntil(() => mobaData.EloScore != score, 30);
                 Assert.Equal((score ?? 0) + (int)System.Math.Round(rated), mobaData.EloScore);
+                GameJoin.EndServerMatch(fixture, server, level);
+                server = null;
+
+                // The client's MOBA HUD shows the result: the result screen comes over it, the player's side beaten.
+                var menus = UserInterface.Managers.RootManager.Instance.MenuStack;
+                Online.Until(fixture, () => menus.Top is UserInterface.Menus.ActionResult.Victory);
+                Assert.Contains(menus.Menus, menu => menu is UserInterface.Menus.HUD.MobaHUD);
+                object shown = ((UserInterface.Components.MenuBase)menus.Top).Params;
+                Assert.False((bool)shown.GetType().GetProperty("IsWinner").GetValue(shown));
             }
             finally
             {
                 mobaData.EloScore = score;
-                GameJoin.EndServerMatch(fixture, server, level);
+                if (server != null)
+                    GameJoin.EndServerMatch(fixture, server, level);
                 client?.Destroy();
                 fixture.RunFrames(2);
             }
