@@ -1200,8 +1200,25 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void MyPlayerCharacterChangedEvent(object sender, GameObject newCharacter)
         {
-            
+            // The player plays its champion: the level's main character, which the player's camera (made once from
+            // the match's camera template) follows.
+            if (newCharacter == null)
+                return;
+            World.Root.GetComponent<MainCharacterManagerComponent>(true)?.Attach(newCharacter.GetComponent<CharacterComponent>());
+            string file = playerCamera == null && playerCameraTemplate != null ? GameApplication.FindDataFile(playerCameraTemplate) : null;
+            if (file != null)
+            {
+                using (var stream = TemplateReader.FileOpenRead(file))
+                    playerCamera = World.Instantiate(World.ReadTemplate(stream, file), null);
+                playerCamera.GetComponent<TopDownCameraComponent>(true).MainTopDownCamera = true;
+                playerCamera.Parent = GameObject;
+            }
         }
+
+        /// <summary>
+        /// The player's camera, made from the match's camera template once the player plays its champion.
+        /// </summary>
+        private GameObject playerCamera;
         
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void PreStartGame()
@@ -1334,6 +1351,9 @@ namespace Game
             AssignFactionToPlayers();
             foreach (PlayerComponent player in Players.ToList())
                 SpawnPlayerCharacter(player);
+            // Each human player's program hears which player is its own before the game starts there.
+            foreach (PlayerComponent player in Players.Where(player => HumanPlayersConnected(player) && player.Connection != null).ToList())
+                new RemoteCallContext(this, false, "MultiplayerComponent.SetMyPlayer").InvokeFor(new RemoteSource(player.Connection.ControlChannel), player.GameObject.Name);
             SendBroadcastStartMultiplayerGame();
             OnStartMultiplayerGame?.Invoke(this, EventArgs.Empty);
         }
@@ -1362,6 +1382,20 @@ namespace Game
             IsGameStarted = true;
             StartTime = DateTime.UtcNow;
             OnStartMultiplayerGame?.Invoke(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// A client hears which of the match's players (by its object's name) is its own (the synchronization never
+        /// sends a player's federation id): the match's own player (MyPlayer), whose champion it plays once the champion
+        /// is synchronized.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Remote(RemoteAttribute.Permission.SERVER, RemoteAttribute.Permission.CLIENT, true, false)]
+        public void SetMyPlayer(string playerName)
+        {
+            MyPlayer = Players.First(player => player.GameObject.Name == playerName);
+            MyPlayer.CharacterChangedEvent += MyPlayerCharacterChangedEvent;
+            MyPlayerCharacterChangedEvent(MyPlayer, MyPlayer.CharacterObject);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -1572,10 +1606,24 @@ namespace Game
                 SelectHeroForBot(bot, true);
         }
 
+        /// <summary>
+        /// Each human player still connected gets its result on its own program: a win or a loss, and what its team's
+        /// score moves by (GetTeamEloScore), go to its connection as ApplyMobaMatchResult of the game definition's
+        /// profile, which on that program is its player's own. A profile the match holds here (the program's own on a
+        /// server played on) also ends its MOBA match.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void RaiseOnEachProfile(object sender, FightOverEventArgs e)
         {
-            
+            int capReduction = (World.Server as GameServerComponent)?.MOBAEloScoreCapReduction ?? 0;
+            foreach (PlayerComponent player in Players.Where(HumanPlayersConnected).ToList())
+            {
+                GetTeamEloScore(player.Faction, out int winningScore, out int loosingScore, capReduction);
+                bool won = player.Faction == WinningFaction;
+                World.Synchronization.SendRPC(new RPC("PlayerProfileComponent.ApplyMobaMatchResult", PlayerProfileComponent.Instance, null, won, won ? winningScore : loosingScore, player.UniqueID), new RemoteSource(player.Connection.ControlChannel));
+                if (player.Profile != null)
+                    player.Profile.MOBAGameFinished(won);
+            }
         }
 
         /// <summary>
@@ -1668,17 +1716,7 @@ namespace Game
             EndTime = DateTime.UtcNow;
             BroadcastEndFightToClient(null);
             OnEndMultiplayerGame?.Invoke(this, EventArgs.Empty);
-            // Each player whose profile the match holds (the program's own on a server played on): its score (its MOBA
-            // data's) moves by what its team wins or loses, and its profile ends its MOBA match.
-            int capReduction = (World.Server as GameServerComponent)?.MOBAEloScoreCapReduction ?? 0;
-            MOBADataComponent mobaData = GameApplication.Instance.GameDefinition.GetComponent<MOBADataComponent>(true);
-            foreach (PlayerComponent player in Players.Where(player => player.Profile != null).ToList())
-            {
-                GetTeamEloScore(player.Faction, out int winningScore, out int loosingScore, capReduction);
-                mobaData.EloScore = (mobaData.EloScore ?? 0) + (player.Faction == WinningFaction ? winningScore : loosingScore);
-                player.Profile.MOBAGameFinished(player.Faction == WinningFaction);
-            }
-            
+            RaiseOnEachProfile(sender, e);
         }
 
         /// <summary>
