@@ -1481,8 +1481,15 @@ namespace Game
 		}
 
 		/// <summary>
-		/// The team goes to the matchmaker as one: the player and every friend who accepted. True
-		/// when the team opened the match room, which it then owns.
+		/// The match room the team's last automatch was given, until the program goes to its match: its
+		/// game server is at the address the room gives (none for a room no game server registered).
+		/// </summary>
+		public Room MatchRoom { get; set; }
+
+		/// <summary>
+		/// The team goes to the matchmaker as one: the player and every friend who accepted; the match
+		/// room it is given is kept (MatchRoom). True when the team opened the match room, which it then
+		/// owns.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private async Task<bool> CreateTeamMatchRoomAsync(string teamId)
@@ -1491,6 +1498,7 @@ namespace Game
 			int joins = 1 + (invitedFriends?.Count(f => f.Status == GroupInviteFriendStatus.Accepted) ?? 0);
 			Room room = await session.GetService<MatchmakerService>().CreateClientHostedRoom(gameMatchmaking.ServerType, gameMatchmaking.Automatcher,
 				new RoomUser(session.Credential, session.FedId), joins: joins, team_room_id: teamId, ct: TeamCancellationToken);
+			MatchRoom = room;
 			return room.MemberCount == joins;
 		}
 		#endregion

@@ -209,6 +209,79 @@ namespace UserInterface.Tests
         }
 
         /// <summary>
+        /// From the hub, the MOBA's champion selection ends with the program on the match's client level, its client
+        /// connected to the match server of the room the matchmaker gave (a server of the matchmaking's type that
+        /// registered its room): once the match has started, the level's root shows the MOBA HUD, a MOBA health bar
+        /// for each champion, the player's own (the level's main character) among them.
+        /// </summary>
+        [Fact]
+        public void TheChampionSelectionsEndTakesTheProgramToTheRegisteredMatchServerOnTheMatchLevelWhoseHudShowsItsChampion()
+        {
+            var matchmaking = GameJoin.Game(fixture).GetComponent<GameMatchmakingComponent>();
+            string shippedType = matchmaking.ServerType;
+            string serverType = matchmaking.ServerType = "moba-" + Guid.NewGuid().ToString("N");
+            Online.Session(fixture);
+            WinAMobaMatch();
+            var profile = PlayerProfileComponent.Instance;
+            GameApplication.Instance.GameDefinition.GetComponent<RewardCore>(true).SetHeroReward("Knight");
+            HeroDef knight = profile.Heroes.Last();
+            // The match server of the matchmaking's type, a world beside the program's: one program holds one running
+            // match at a time, so the server's world stands still (its room registered) while the program is on its menu.
+            // Its level is loaded as a server run loads it, at the place of the client's.
+            fixture.PointAtThisMachine();
+            var serverWorld = new World(true, false, true) { PlayMode = PlayMode.Play };
+            fixture.App.World = fixture.World;
+            serverWorld.LoadLevel("MatchServer");
+            GameObject serverLevel = serverWorld.Root.Find("Arena");
+            serverLevel.Find("Network").GetComponent<ServerComponent>().ServerType = serverType;
+            var server = serverLevel.Find("Match").GetComponent<MultiplayerComponent>();
+            server.GraceDelayTimeToJoinRoom = 5000;
+            server.DelayForHeroSelectionMS = server.CountdownBeforeStartingMS = 100;
+            // The program was started with no server's address.
+            fixture.App.Args.RemoteIp = null;
+            var matchmaker = Online.Session(fixture).GetService<Ixtarex.OnlinePlatform.MatchmakerService>();
+            try
+            {
+                Online.Until(fixture, () => Online.Run(fixture, matchmaker.GetRooms(serverType)).Count == 1);
+                serverWorld.PlayMode = PlayMode.Stop;
+                new UIStartTests(fixture).LoadMenuLevel();
+                fixture.RunFrames(2);
+                RootManager.Instance.MenuStack.Push(typeof(UserInterface.Menus.Main.Main));
+                fixture.RunFrames(1);
+                Touches.TapPlaced(fixture, RootManager.Instance.MenuStack.Top.GetChildByName("btn_coop"), 82, 150.0);
+                var panel = (Sprite)((Sprite)RootManager.Instance.MenuStack.Top.GetChildByName("mc_contentHolder")).GetChildByName("mc_selectionPanel");
+                Touches.TapPlaced(fixture, ((Sprite)panel.GetChildByName("mc_moba")).GetChildByName("directionBtn"), 83, 151.0);
+                fixture.RunFrames(2);
+                var selection = Assert.IsType<MobaChampionSelection>(RootManager.Instance.MenuStack.Top);
+                var list = (Ixtarex.Engine.UI.Controls.ListView)selection.GetChildByName("mc_heroSelectionList");
+                Touches.TapPlaced(fixture, list.GetItemAt(selection.Champions.FindIndex(vo => vo.UniqueID == knight.UniqueID)), 84, 152.0);
+
+                // The countdown's end: the match's client level, its client connected to the registered server.
+                Online.Until(fixture, () => fixture.World.CurrentLevelPath == GameApplication.FindDataFile("MatchClient.level"));
+                serverWorld.PlayMode = PlayMode.Play;
+                Online.Until(fixture, () => server.Players.Any(player => player.Connection != null));
+                server.CurrentLobbyStateEndTime = DateTime.UtcNow;
+                Online.Until(fixture, () => RootManager.Instance.MenuStack.Top is UserInterface.Menus.HUD.MobaHUD);
+                var match = fixture.World.Root.GetComponent<MultiplayerComponent>(true);
+                Online.Until(fixture, () => match.MyPlayer?.CharacterObject != null);
+                Component manager = fixture.World.Root.Find("Arena/Hud").Components.Single(c => c.GetType().Name == "MainCharacterManagerComponent");
+                Assert.Same(match.MyPlayer.CharacterObject, ((CharacterComponent)manager.GetType().GetProperty("CharacterFollowed").GetValue(manager)).GameObject);
+                var bars = (DisplayObjectContainer)RootManager.Instance.MenuStack.Top.GetChildByName("mc_healthBarsHolder");
+                Online.Until(fixture, () => bars.Children.Count() >= 4);
+                Assert.All(bars.Children, bar => Assert.Equal("MobaHUDHealthBar", bar.GetType().Name));
+            }
+            finally
+            {
+                profile.Heroes.Remove(knight);
+                ResetMobaRewards();
+                matchmaking.ServerType = shippedType;
+                fixture.World.LoadLevel(World.FIRST_LEVEL);
+                fixture.RunFrames(1);
+                GameJoin.EndServerMatch(fixture, serverWorld, serverLevel);
+            }
+        }
+
+        /// <summary>
         /// A friend's invitation, received on the menu, becomes the procedure's request with the friend's invite and
         /// is queued on the multiplayer bridge; once the player accepted it (the room joined), the bridge takes
         /// it from the queue and, the friend's room being ready, retains the answer's request for the champion

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 using Game;
 using Ixtarex.Util;
 using Newtonsoft.Json.Linq;
@@ -26,6 +27,11 @@ namespace UserInterface.Bridges.Multiplayer
         /// as "bot_1", "bot_2" and so on.
         /// </summary>
         private const string BOT_PREFIX = "bot_";
+
+        /// <summary>
+        /// The match's client level, which the program changes to for its match.
+        /// </summary>
+        private const string MATCH_CLIENT_LEVEL = "MatchClient";
 
         private EventHandler<GameClientComponent.UIRoomInfo> OnAutomatchJoinedHandler;
         private Game.GameClientComponent _gameClientComponent;
@@ -820,6 +826,7 @@ namespace UserInterface.Bridges.Multiplayer
             // match-found step runs, and then the scene changes. The blocker is set last, for the
             // new game.
             _gameMatchComponent.OnStartMatch();
+            ChangeToMatchLevel();
             // one time per game enable blocker for cancel matchmaking
             _gameMatchComponent.EnableMatchmakingBlocker = true;
         }
@@ -1019,6 +1026,32 @@ namespace UserInterface.Bridges.Multiplayer
             }
 
             IsLaunchingGame = true;
+            ChangeToMatchLevel();
+        }
+
+        /// <summary>
+        /// The load of the match's level, once asked (null before).
+        /// </summary>
+        private Task matchLevelLoad;
+
+        /// <summary>
+        /// The program changes to its match's scene, once a match: the match's client level replaces the
+        /// running one, and its client connects to the game server of the match room the team's automatch
+        /// was given, at the address the room gives (a room no game server registered has none: there is
+        /// no match to go to). The room is the match's, gone to once.
+        /// </summary>
+        private void ChangeToMatchLevel()
+        {
+            Room room = _gameClientComponent.MatchRoom;
+            if (matchLevelLoad != null || room == null || room.ControllerHost == null)
+                return;
+            _gameClientComponent.MatchRoom = null;
+            matchLevelLoad = Ixtarex.Engine.GameApplication.Instance.World.LoadLevelAsync(MATCH_CLIENT_LEVEL).ContinueWith(load =>
+            {
+                Ixtarex.Engine.ClientComponent client = Ixtarex.Engine.GameApplication.Instance.World.Client;
+                client.CurrentClientLink.Room = room;
+                client.ConnectLink(client.CurrentClientLink);
+            }, TaskContinuationOptions.OnlyOnRanToCompletion | TaskContinuationOptions.ExecuteSynchronously);
         }
 
         public void InviteFriend(string fedId, Action<GroupPlayRoomInviteAnswerEventArgs> callback)
