@@ -1219,6 +1219,20 @@ namespace Game
         /// The player's camera, made from the match's camera template once the player plays its champion.
         /// </summary>
         private GameObject playerCamera;
+
+        /// <summary>
+        /// A client hears which of the match's players (by its object's name) is its own (the synchronization never
+        /// sends a player's federation id): the match's own player (MyPlayer), whose champion it plays once the champion
+        /// is synchronized.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Remote(RemoteAttribute.Permission.SERVER, RemoteAttribute.Permission.CLIENT, true, false)]
+        public void SetMyPlayer(string playerName)
+        {
+            MyPlayer = Players.First(player => player.GameObject.Name == playerName);
+            MyPlayer.CharacterChangedEvent += MyPlayerCharacterChangedEvent;
+            MyPlayerCharacterChangedEvent(MyPlayer, MyPlayer.CharacterObject);
+        }
         
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void PreStartGame()
@@ -1382,20 +1396,6 @@ namespace Game
             IsGameStarted = true;
             StartTime = DateTime.UtcNow;
             OnStartMultiplayerGame?.Invoke(this, EventArgs.Empty);
-        }
-
-        /// <summary>
-        /// A client hears which of the match's players (by its object's name) is its own (the synchronization never
-        /// sends a player's federation id): the match's own player (MyPlayer), whose champion it plays once the champion
-        /// is synchronized.
-        /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.SERVER, RemoteAttribute.Permission.CLIENT, true, false)]
-        public void SetMyPlayer(string playerName)
-        {
-            MyPlayer = Players.First(player => player.GameObject.Name == playerName);
-            MyPlayer.CharacterChangedEvent += MyPlayerCharacterChangedEvent;
-            MyPlayerCharacterChangedEvent(MyPlayer, MyPlayer.CharacterObject);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
