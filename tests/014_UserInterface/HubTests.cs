@@ -7,7 +7,6 @@ using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Components;
 using UserInterface.Controls.FreemiumBar;
 using UserInterface.Managers;
-using UserInterface.Menus.Coop;
 using UserInterface.Menus.Challenge;
 using UserInterface.Menus.Leaderboards;
 using UserInterface.Menus.Main;
@@ -33,11 +32,11 @@ namespace UserInterface.Tests
         }
 
         /// <summary>
-        /// The hub's own coop button (the hub subscribes it while focused) pushes the coop screen;
-        /// its cheat button, the cheat menu.
+        /// The hub's own coop button (the hub subscribes it while focused) opens the MOBA's game-mode
+        /// screen; its cheat button, the cheat menu.
         /// </summary>
         [Fact]
-        public void ATapOnTheHubsCoopButtonPushesTheCoopScreen()
+        public void ATapOnTheHubsCoopButtonOpensTheMobaGameModeScreen()
         {
             GameObject level = new UIStartTests(fixture).LoadMenuLevel();
             try
@@ -51,8 +50,8 @@ namespace UserInterface.Tests
                 button.MouseEnabled = true;
                 Touches.Tap(fixture, button, 32, 50.0);
 
-                CoopMain coop = Assert.IsType<CoopMain>(RootManager.Instance.MenuStack.Top);
-                Assert.True(coop.IsFocused);
+                var modes = Assert.IsType<UserInterface.Menus.MOBA.MobaModeSelection>(RootManager.Instance.MenuStack.Top);
+                Assert.True(modes.IsFocused);
                 Assert.False(hub.IsFocused);
 
                 // Back on the hub, its cheat button pushes the cheat menu.

@@ -186,29 +186,6 @@ namespace UserInterface.Tests
         }
 
         /// <summary>
-        /// The hub's coop button (the hub holds the multiplayer bridge for it) opens the MOBA's game-mode screen.
-        /// </summary>
-        [Fact]
-        public void TheHubsCoopButtonOpensTheGameModeScreen()
-        {
-            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
-            try
-            {
-                fixture.RunFrames(2);
-                RootManager.Instance.MenuStack.Push(typeof(UserInterface.Menus.Main.Main));
-                fixture.RunFrames(1);
-                Touches.TapPlaced(fixture, RootManager.Instance.MenuStack.Top.GetChildByName("btn_coop"), 81, 140.0);
-
-                Assert.True(Assert.IsType<MobaModeSelection>(RootManager.Instance.MenuStack.Top).IsFocused);
-            }
-            finally
-            {
-                level.Destroy();
-                fixture.RunFrames(1);
-            }
-        }
-
-        /// <summary>
         /// From the hub, the MOBA's champion selection ends with the program on the match's client level, its client
         /// connected to the match server of the room the matchmaker gave (a server of the matchmaking's type that
         /// registered its room): once the match has started, the level's root shows the MOBA HUD, a MOBA health bar
