@@ -347,6 +347,7 @@ namespace UserInterface.Menus.HUD
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void Destroy()
 		{
+			_resultScreenDelayedCall?.Kill();
 			base.Destroy();
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -642,9 +643,10 @@ namespace UserInterface.Menus.HUD
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected virtual void ShowResultScreenHandler(object sender, HudComponent.ResultScreenEventArgs e)
 		{
-			// The result screen comes once the victory animation has had its delay (in ms).
-			DelayedCall(_victoryAnimationDelay / 1000f, ShowVictoryScreenDelayedCall, e);
+			// The result screen comes once the victory animation has had its delay (in ms), unless the HUD is gone by then.
+			_resultScreenDelayedCall = DelayedCall(_victoryAnimationDelay / 1000f, ShowVictoryScreenDelayedCall, e);
 		}
+		private Tween _resultScreenDelayedCall;
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void ShowResultScreenSkipHandler(object sender, EventArgs e)
 		{
