@@ -1189,7 +1189,9 @@ namespace Game
 
         FactionComponent faction;
 
+        // Synchronized: a client's copy takes the server's faction (it travels as its object's network id)
         [Scriptable]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.MANUAL)]
         public FactionComponent Faction
         {
             get { return faction; }

@@ -389,6 +389,8 @@ namespace Game
             mainCharacterManager = GameObject.GetComponent<MainCharacterManagerComponent>();
             grid = World.Root.GetComponent<GridComponent>(true);
             gameplay = World.Root.GetComponent<GameplayComponent>(true);
+            // The faction's object is synchronized: a character's or player's faction reaches the clients as its network id.
+            World.Root.GetComponent<SynchronizationComponent>(true)?.AllowSynchronization(GameObject, true);
 
             // A character raises its spawn on itself; every one goes up to the world.
             World.AddHandler<CharacterSpawnedEventArgs>(CharacterComponent.CharacterSpawnedEvent, this.OnCharacterSpawned);

@@ -38,11 +38,14 @@ namespace Game
 		}
 
 		/// <summary>
-		/// A faction is listed under its name (its object's: the level's "Neutral", ...).
+		/// A faction is listed under its name (its object's: the level's "Neutral", ...). In a program that runs a match
+		/// server's world beside its own (a played-on server), the server's running faction keeps its name: the server's
+		/// characters take their sides by it.
 		/// </summary>
 		internal void Add(FactionComponent faction)
 		{
-			if (faction.FactionName != null)
+			FactionComponent listed;
+			if (faction.FactionName != null && !(factionsByName.TryGetValue(faction.FactionName, out listed) && listed.World != faction.World && new Game.Util.ApplicationRole(listed.World).IsMultiplayerServer))
 				factionsByName[faction.FactionName] = faction;
 		}
 

@@ -184,8 +184,9 @@ namespace Game
         public int UniqueID { [MethodImpl(MethodImplOptions.NoInlining)] set { uniqueID = value; } [MethodImpl(MethodImplOptions.NoInlining)] get { return uniqueID; } }
 
         private FactionComponent faction;
-        // The faction object's: no player's template holds it
+        // The faction object's: no player's template holds it; synchronized, it travels as its object's network id
         [Ixtarex.Templates.TemplateIgnore(true)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.MANUAL)]
         public FactionComponent Faction { [MethodImpl(MethodImplOptions.NoInlining)] set { faction = value; } [MethodImpl(MethodImplOptions.NoInlining)] get { return faction; } }
 
         public delegate void FactionChangedDelegate(PlayerComponent player, FactionComponent oldFaction, FactionComponent newFaction);

@@ -258,5 +258,43 @@ namespace Game.Tests
                 GameManager.GameMode = mode;
             }
         }
+
+        [Fact]
+        public void OnAMatchClientEachPlayersAndCharactersFactionIsItsOwnLevelsFactionOfTheSideTheServerGaveIt()
+        {
+            // The match server's shipped level listening, then a client run's (Data/MatchClient.level), which joins it.
+            var match = GameJoin.ServerMatch(fixture, "MatchServer.level", out World server, out GameObject level);
+            fixture.RunFrames(1);
+            string file = GameApplication.FindDataFile("MatchClient.level");
+            GameObject client;
+            using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
+                client = fixture.World.Instantiate(World.ReadTemplate(stream, file), fixture.World.LevelComponents);
+            var mine = client.Find("Match").GetComponent<MultiplayerComponent>();
+            // Each side's minion, on the server and its copy on the client.
+            List<string> Minions(World world) => world.Root.GetComponentsInChildren<CharacterComponent>(true).Where(c => c.CharacterType == CharacterType.TeamMinion).Select(c => c.Faction?.GameObject.Name).OrderBy(name => name).ToList();
+            try
+            {
+                // Copied as they are made: the four champions at the start, a minion a side at the fight's.
+                fixture.RunFramesUntil(() => mine.IsGameStarted && mine.Players.Count() == 4 && mine.Players.All(player => player.Character != null) && Minions(fixture.World).Count == 2, 1000);
+                fixture.RunFrames(2);
+                foreach (PlayerComponent player in mine.Players)
+                {
+                    PlayerComponent there = match.Players.Single(p => p.GameObject.Name == player.GameObject.Name);
+                    Assert.Same(client.Find("Factions/" + there.Faction.GameObject.Name).GetComponent<FactionComponent>(), player.Faction);
+                    Assert.Same(player.Faction, player.Character.Faction);
+                }
+                Assert.Equal(new[] { "Blue", "Red" }, Minions(fixture.World));
+                Assert.Equal(Minions(server), Minions(fixture.World));
+                // The client's sides are each other's enemies, as its HUD tells them apart.
+                PlayerComponent red = mine.Players.First(), blue = mine.Players.First(p => p.Faction != red.Faction);
+                Assert.True(red.Faction.IsHostile(blue.CharacterObject));
+                Assert.False(red.Faction.IsHostile(mine.Players.Last(p => p.Faction == red.Faction).CharacterObject));
+            }
+            finally
+            {
+                GameJoin.EndServerMatch(fixture, server, level);
+                client.Destroy();
+            }
+        }
     }
 }
