@@ -460,10 +460,11 @@ namespace Game
 
                 // A bar shows only when all three groups hold. First, the character has a faction,
                 // is not the camera owner, is a player character and is not of Boss type. Second,
-                // an opposite-faction enemy needs showEnemies on, any other character showAllies. Third, the
+                // an opposite-faction enemy needs showEnemies on, any other character showAllies (so does every
+                // character while the camera follows none, its player's champion fallen). Third, the
                 // character is the most damaged entity or has at least one meter pending.
                 bool healthBarVisible = !(curDmg.Faction == null || ReferenceEquals(curDmg.GameObject, mainTopDownCamera.GameObject) || updateInfo.CharacterRole != CharacterRole.Player || updateInfo.HealthBarType == HealthBarType.Boss) &&
-                                        (mainTopDownCamera.CommandCharacter.Faction.IsHostile(curDmg.GameObject) ? showEnemies : showAllies) &&
+                                        (mainTopDownCamera.CommandCharacter?.Faction.IsHostile(curDmg.GameObject) == true ? showEnemies : showAllies) &&
                                         (!curDmg.Health.AtMax || (updateInfo.MetersToUpdate != null && updateInfo.MetersToUpdate.Count > 0));
 
                 // Only player characters carry a nickname, looked up by their ClientID; every
