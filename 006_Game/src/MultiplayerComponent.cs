@@ -809,6 +809,7 @@ namespace Game
             World.Server.ConnectionAdded += Server_ConnectionOpened;
             foreach (Connection connection in World.Server.Connections ?? Enumerable.Empty<Connection>())
                 Server_ConnectionOpened(World.Server, connection);
+            InitQuickChat();
             InitWaitingForPlayersState();
         }
 
@@ -1763,10 +1764,14 @@ namespace Game
             loosingScore = System.Math.Min(0, (int)System.Math.Round(lost - team) + capReduction);
         }
 
+        /// <summary>
+        /// The server's quick chat: a list of messages for each team's faction.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void InitQuickChat()
         {
-            
+            QuickChatMessages = new Dictionary<FactionComponent, List<ChatMessageInfo>>();
+            ResetQuickChat();
         }
 
         /// <summary>
@@ -1775,11 +1780,16 @@ namespace Game
         public class ChatMessageInfo
         {
             PlayerComponent sender;
-            public PlayerComponent Sender { set { sender = value; } }
+            public PlayerComponent Sender { set { sender = value; } get { return sender; } }
 
             string messageId;
-            public string MessageId { set { messageId = value; } }
+            public string MessageId { set { messageId = value; } get { return messageId; } }
         }
+
+        /// <summary>
+        /// A quick-chat message of the player's side reached this program (its sender and its string id).
+        /// </summary>
+        public event EventHandler<ChatMessageInfo> OnQuickChatMessageReceived;
 
         /// <summary>
         /// Keyed by faction, so each team's messages are kept in a separate list and one team's
@@ -1787,29 +1797,46 @@ namespace Game
         /// </summary>
         Dictionary<FactionComponent, List<ChatMessageInfo>> QuickChatMessages;
 
+        /// <summary>
+        /// Each team's faction holds no message.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ResetQuickChat()
         {
-            
+            QuickChatMessages.Clear();
+            foreach (TeamInfos team in multiplayerTeamsInfo ?? new List<TeamInfos>())
+                if (team.TeamFaction != null)
+                    QuickChatMessages[team.TeamFaction] = new List<ChatMessageInfo>();
         }
 
+        /// <summary>
+        /// The player's quick-chat message (its string id) goes to the match server, which hands it to the player's side.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void SendQuickChatMessage(string messageId)
         {
-            
+            InvokeRemote(nameof(BroadcastQuickChatMessage), Player.Server, messageId);
         }
 
+        /// <summary>
+        /// On the server: the message of the player whose connection sent it goes to that player's side.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         [Remote(RemoteAttribute.Permission.CLIENT, RemoteAttribute.Permission.SERVER, true, false)]
         private void BroadcastQuickChatMessage(string messageId, RemoteSource source = null)
         {
-            
+            SendQuickChatMessageToFactionPlayers(Players.First(player => player.Connection == source.Connection), messageId);
         }
 
+        /// <summary>
+        /// The sender's faction keeps the message, and each player of that faction with a program (not a bot) is sent it.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void SendQuickChatMessageToFactionPlayers(PlayerComponent from, string messageId)
         {
-            
+            QuickChatMessages[from.Faction].Add(new ChatMessageInfo { Sender = from, MessageId = messageId });
+            foreach (PlayerComponent player in Players.Where(player => player.Faction == from.Faction && player.Connection != null).ToList())
+                SendQuickChatMessageToPlayer(from, messageId, player.Connection);
         }
 
         /// <summary>
@@ -1819,7 +1846,7 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void SendQuickChatMessageToPlayer(PlayerComponent from, string messageId, Connection connection)
         {
-            
+            new RemoteCallContext(this, false, "MultiplayerComponent.SendQuickChatMessageToPlayer").InvokeFor(new RemoteSource(connection.ControlChannel), from, messageId);
         }
 
         /// <summary>
@@ -1830,7 +1857,7 @@ namespace Game
         [Remote(RemoteAttribute.Permission.SERVER, RemoteAttribute.Permission.CLIENT, true, false)]
         public void SendQuickChatMessageToPlayer(PlayerComponent from, string messageId)
         {
-            
+            OnQuickChatMessageReceived?.Invoke(this, new ChatMessageInfo { Sender = from, MessageId = messageId });
         }
 
         /// <summary>

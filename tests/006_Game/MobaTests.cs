@@ -296,5 +296,79 @@ namespace Game.Tests
                 client.Destroy();
             }
         }
+
+        /// <summary>
+        /// A client of the match server in a world of its own (its level's network and match at the server's level's place),
+        /// connected once the server has its players so far; the match's quick-chat messages it hears are counted.
+        /// </summary>
+        MultiplayerComponent OtherClient(World world, Func<bool> joined, List<string> heard)
+        {
+            var client = new ClientComponent();
+            var match = new MultiplayerComponent();
+            var level = new GameObject("Arena") { Parent = world.LevelComponents };
+            new GameObject("Network", client, new GameSynchronizationComponent()) { Parent = level };
+            new GameObject("Match", match) { Parent = level };
+            fixture.App.World = fixture.World;
+            match.OnQuickChatMessageReceived += (sender, message) => heard.Add(message.MessageId);
+            fixture.RunFrames(1);
+            client.ConnectLink(client.CurrentClientLink);
+            fixture.RunFramesUntil(joined, 400);
+            return match;
+        }
+
+        [Fact]
+        public void AQuickChatMessageSentOnAMatchReachesTheHudOfTheSendersTeammatesAndNotItsEnemies()
+        {
+            // The match server's shipped level; its players join in turn: a teammate's program, then the player's own
+            // (Data/MatchClient.level, its HUD's minimized chat), then an enemy's (two places a side).
+            World teammateWorld = new World(true, false, false) { PlayMode = PlayMode.Play }, enemyWorld = new World(true, false, false) { PlayMode = PlayMode.Play };
+            var match = GameJoin.ServerMatch(fixture, "MatchServer.level", out World server, out GameObject level);
+            fixture.App.World = fixture.World;
+            fixture.RunFrames(1);
+            List<string> teammateHeard = new List<string>(), enemyHeard = new List<string>();
+            GameObject client = null;
+            try
+            {
+                MultiplayerComponent teammate = OtherClient(teammateWorld, () => match.Players.Count() == 1, teammateHeard);
+                string file = GameApplication.FindDataFile("MatchClient.level");
+                using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
+                    client = fixture.World.Instantiate(World.ReadTemplate(stream, file), fixture.World.LevelComponents);
+                fixture.RunFramesUntil(() => match.Players.Count() == 2, 400);
+                MultiplayerComponent enemy = OtherClient(enemyWorld, () => match.Players.Count() == 3, enemyHeard);
+                match.CurrentLobbyStateEndTime = DateTime.UtcNow;
+                var menus = UserInterface.Managers.RootManager.Instance.MenuStack;
+                fixture.RunFramesUntil(() => menus.Top is UserInterface.Menus.HUD.MobaHUD && enemy.Players.Count() == 4, 400);
+                var chat = (UserInterface.Components.TextBase)UserInterface.Managers.RootManager.Instance.MinimizedChat.GetChildByName("tf_chat");
+                // The game's quick-chat messages, which the HUD's quick chat sends.
+                var quickChat = GameApplication.Instance.GameDefinition.GetComponent<MOBADataComponent>(true).MOBAQuickChat;
+                string attack = quickChat[0].StringId, retreat = quickChat[1].StringId;
+
+                // The teammate's message shows on the player's HUD; the enemy's side hears nothing of it.
+                teammate.SendQuickChatMessage(attack);
+                fixture.RunFramesUntil(() => teammateHeard.Count == 1, 100);
+                fixture.RunFrames(2);
+                Assert.Equal(UserInterface.Managers.LocalizationManager.GetString(attack), chat.Text);
+                Assert.Empty(enemyHeard);
+                // The enemy's message reaches its own side only.
+                enemy.SendQuickChatMessage(retreat);
+                fixture.RunFramesUntil(() => enemyHeard.Count == 1, 100);
+                fixture.RunFrames(2);
+                Assert.Equal(UserInterface.Managers.LocalizationManager.GetString(attack), chat.Text);
+                Assert.Equal(new[] { attack }, teammateHeard);
+            }
+            finally
+            {
+                foreach (World world in new[] { teammateWorld, enemyWorld })
+                {
+                    world.Client?.DisconnectFromServers();
+                    fixture.RunFrames(2);
+                    fixture.App.Worlds.Remove(world);
+                    world.Dispose();
+                }
+                GameJoin.EndServerMatch(fixture, server, level);
+                client?.Destroy();
+                fixture.RunFrames(2);
+            }
+        }
     }
 }

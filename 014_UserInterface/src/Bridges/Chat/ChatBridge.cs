@@ -218,7 +218,13 @@ namespace UserInterface.Bridges.Chat
 		}
 
 		/// <summary>
-		/// Listens to the player's global chat, the first in the world (the loaded level is a child of its root).
+		/// The match of the level, whose quick-chat messages of the player's side the bridge hears.
+		/// </summary>
+		private MultiplayerComponent multiplayerComponent;
+
+		/// <summary>
+		/// Listens to the player's global chat, the first in the world (the loaded level is a child of its root), and to the
+		/// quick chat of the level's match.
 		/// </summary>
 		public ChatBridge()
 		{
@@ -226,6 +232,9 @@ namespace UserInterface.Bridges.Chat
 			GlobalChatComponent = (GameGlobalChatComponent)GameApplication.Instance.World.Root.GetComponentsInChildren(typeof(GameGlobalChatComponent), false).Cast<object>().FirstOrDefault();
 			if (GlobalChatComponent != null)
 				GlobalChatComponent.ChatMessageReceived += GlobalChatMessageReceivedHandler;
+			multiplayerComponent = GameApplication.Instance.World.Root.GetComponent<MultiplayerComponent>(true);
+			if (multiplayerComponent != null)
+				multiplayerComponent.OnQuickChatMessageReceived += QuickChatMessageReceivedHandler;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -233,6 +242,18 @@ namespace UserInterface.Bridges.Chat
 		{
 			if (GlobalChatComponent != null)
 				GlobalChatComponent.ChatMessageReceived -= GlobalChatMessageReceivedHandler;
+			if (multiplayerComponent != null)
+				multiplayerComponent.OnQuickChatMessageReceived -= QuickChatMessageReceivedHandler;
+		}
+
+		/// <summary>
+		/// A quick-chat message of the player's side is a chat message: its sender's name and the text of its string id.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void QuickChatMessageReceivedHandler(object sender, MultiplayerComponent.ChatMessageInfo message)
+		{
+			ChatMessageVO messageVO = new ChatMessageVO(message.Sender.PlayerName, UserInterface.Managers.LocalizationManager.GetString(message.MessageId));
+			chatMessageReceived?.Invoke(this, messageVO, ChatTab.General);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

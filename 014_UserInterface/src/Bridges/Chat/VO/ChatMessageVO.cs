@@ -48,6 +48,15 @@ namespace UserInterface.Bridges.Chat.VO
 			OriginalMessage = message.Message;
 			OriginalSenderName = message.Nickname;
 		}
+
+		/// <summary>
+		/// A message the game itself brings (a quick-chat message of the player's side): its sender's name and its text.
+		/// </summary>
+		public ChatMessageVO(string senderName, string message)
+		{
+			OriginalMessage = message;
+			OriginalSenderName = senderName;
+		}
 	}
 
 	public class ChatUserVO
