@@ -258,5 +258,117 @@ namespace Game.Tests
                 GameManager.GameMode = mode;
             }
         }
+
+        [Fact]
+        public void OnAMatchClientEachPlayersAndCharactersFactionIsItsOwnLevelsFactionOfTheSideTheServerGaveIt()
+        {
+            // The match server's shipped level listening, then a client run's (Data/MatchClient.level), which joins it.
+            var match = GameJoin.ServerMatch(fixture, "MatchServer.level", out World server, out GameObject level);
+            fixture.RunFrames(1);
+            string file = GameApplication.FindDataFile("MatchClient.level");
+            GameObject client;
+            using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
+                client = fixture.World.Instantiate(World.ReadTemplate(stream, file), fixture.World.LevelComponents);
+            var mine = client.Find("Match").GetComponent<MultiplayerComponent>();
+            // Each side's minion, on the server and its copy on the client.
+            List<string> Minions(World world) => world.Root.GetComponentsInChildren<CharacterComponent>(true).Where(c => c.CharacterType == CharacterType.TeamMinion).Select(c => c.Faction?.GameObject.Name).OrderBy(name => name).ToList();
+            try
+            {
+                // Copied as they are made: the four champions at the start, a minion a side at the fight's.
+                fixture.RunFramesUntil(() => mine.IsGameStarted && mine.Players.Count() == 4 && mine.Players.All(player => player.Character != null) && Minions(fixture.World).Count == 2, 1000);
+                fixture.RunFrames(2);
+                foreach (PlayerComponent player in mine.Players)
+                {
+                    PlayerComponent there = match.Players.Single(p => p.GameObject.Name == player.GameObject.Name);
+                    Assert.Same(client.Find("Factions/" + there.Faction.GameObject.Name).GetComponent<FactionComponent>(), player.Faction);
+                    Assert.Same(player.Faction, player.Character.Faction);
+                }
+                Assert.Equal(new[] { "Blue", "Red" }, Minions(fixture.World));
+                Assert.Equal(Minions(server), Minions(fixture.World));
+                // The client's sides are each other's enemies, as its HUD tells them apart.
+                PlayerComponent red = mine.Players.First(), blue = mine.Players.First(p => p.Faction != red.Faction);
+                Assert.True(red.Faction.IsHostile(blue.CharacterObject));
+                Assert.False(red.Faction.IsHostile(mine.Players.Last(p => p.Faction == red.Faction).CharacterObject));
+            }
+            finally
+            {
+                GameJoin.EndServerMatch(fixture, server, level);
+                client.Destroy();
+            }
+        }
+
+        /// <summary>
+        /// A client of the match server in a world of its own (its level's network and match at the server's level's place),
+        /// connected once the server has its players so far; the match's quick-chat messages it hears are counted.
+        /// </summary>
+        MultiplayerComponent OtherClient(World world, Func<bool> joined, List<string> heard)
+        {
+            var client = new ClientComponent();
+            var match = new MultiplayerComponent();
+            var level = new GameObject("Arena") { Parent = world.LevelComponents };
+            new GameObject("Network", client, new GameSynchronizationComponent()) { Parent = level };
+            new GameObject("Match", match) { Parent = level };
+            fixture.App.World = fixture.World;
+            match.OnQuickChatMessageReceived += (sender, message) => heard.Add(message.MessageId);
+            fixture.RunFrames(1);
+            client.ConnectLink(client.CurrentClientLink);
+            fixture.RunFramesUntil(joined, 400);
+            return match;
+        }
+
+        [Fact]
+        public void AQuickChatMessageSentOnAMatchReachesTheHudOfTheSendersTeammatesAndNotItsEnemies()
+        {
+            // The match server's shipped level; its players join in turn: a teammate's program, then the player's own
+            // (Data/MatchClient.level, its HUD's minimized chat), then an enemy's (two places a side).
+            World teammateWorld = new World(true, false, false) { PlayMode = PlayMode.Play }, enemyWorld = new World(true, false, false) { PlayMode = PlayMode.Play };
+            var match = GameJoin.ServerMatch(fixture, "MatchServer.level", out World server, out GameObject level);
+            fixture.App.World = fixture.World;
+            fixture.RunFrames(1);
+            List<string> teammateHeard = new List<string>(), enemyHeard = new List<string>();
+            GameObject client = null;
+            try
+            {
+                MultiplayerComponent teammate = OtherClient(teammateWorld, () => match.Players.Count() == 1, teammateHeard);
+                string file = GameApplication.FindDataFile("MatchClient.level");
+                using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
+                    client = fixture.World.Instantiate(World.ReadTemplate(stream, file), fixture.World.LevelComponents);
+                fixture.RunFramesUntil(() => match.Players.Count() == 2, 400);
+                MultiplayerComponent enemy = OtherClient(enemyWorld, () => match.Players.Count() == 3, enemyHeard);
+                match.CurrentLobbyStateEndTime = DateTime.UtcNow;
+                var menus = UserInterface.Managers.RootManager.Instance.MenuStack;
+                fixture.RunFramesUntil(() => menus.Top is UserInterface.Menus.HUD.MobaHUD && enemy.Players.Count() == 4, 400);
+                var chat = (UserInterface.Components.TextBase)UserInterface.Managers.RootManager.Instance.MinimizedChat.GetChildByName("tf_chat");
+                // The game's quick-chat messages, which the HUD's quick chat sends.
+                var quickChat = GameApplication.Instance.GameDefinition.GetComponent<MOBADataComponent>(true).MOBAQuickChat;
+                string attack = quickChat[0].StringId, retreat = quickChat[1].StringId;
+
+                // The teammate's message shows on the player's HUD; the enemy's side hears nothing of it.
+                teammate.SendQuickChatMessage(attack);
+                fixture.RunFramesUntil(() => teammateHeard.Count == 1, 100);
+                fixture.RunFrames(2);
+                Assert.Equal(UserInterface.Managers.LocalizationManager.GetString(attack), chat.Text);
+                Assert.Empty(enemyHeard);
+                // The enemy's message reaches its own side only.
+                enemy.SendQuickChatMessage(retreat);
+                fixture.RunFramesUntil(() => enemyHeard.Count == 1, 100);
+                fixture.RunFrames(2);
+                Assert.Equal(UserInterface.Managers.LocalizationManager.GetString(attack), chat.Text);
+                Assert.Equal(new[] { attack }, teammateHeard);
+            }
+            finally
+            {
+                foreach (World world in new[] { teammateWorld, enemyWorld })
+                {
+                    world.Client?.DisconnectFromServers();
+                    fixture.RunFrames(2);
+                    fixture.App.Worlds.Remove(world);
+                    world.Dispose();
+                }
+                GameJoin.EndServerMatch(fixture, server, level);
+                client?.Destroy();
+                fixture.RunFrames(2);
+            }
+        }
     }
 }
