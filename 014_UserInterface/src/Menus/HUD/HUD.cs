@@ -347,7 +347,6 @@ namespace UserInterface.Menus.HUD
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void Destroy()
 		{
-			_resultScreenDelayedCall?.Kill();
 			base.Destroy();
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -643,10 +642,9 @@ namespace UserInterface.Menus.HUD
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected virtual void ShowResultScreenHandler(object sender, HudComponent.ResultScreenEventArgs e)
 		{
-			// The result screen comes once the victory animation has had its delay (in ms), unless the HUD is gone by then.
-			_resultScreenDelayedCall = DelayedCall(_victoryAnimationDelay / 1000f, ShowVictoryScreenDelayedCall, e);
+			// The result screen comes once the victory animation has had its delay (in ms).
+			DelayedCall(_victoryAnimationDelay / 1000f, ShowVictoryScreenDelayedCall, e);
 		}
-		private Tween _resultScreenDelayedCall;
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void ShowResultScreenSkipHandler(object sender, EventArgs e)
 		{
@@ -669,8 +667,9 @@ namespace UserInterface.Menus.HUD
 			MissionState state = profile.PreMissionState;
 			List<UserInterface.Bridges.PlayerProfile.VO.ChampionVO> team = new List<UserInterface.Bridges.PlayerProfile.VO.ChampionVO>();
 			// The team is the player's characters that fought (the level's party spawner's, which the mission's start
-			// does not choose): each the profile's hero it was spawned as, else the level's own character.
-			foreach (CharacterComponent character in Root.Stage.World.Root.GetComponentsInChildren<CharacterComponent>())
+			// does not choose): each the profile's hero it was spawned as, else the level's own character. They are the
+			// program's world's: a level gone before the delay's end takes the root's stage with it.
+			foreach (CharacterComponent character in GameApplication.Instance.World.Root.GetComponentsInChildren<CharacterComponent>())
 			{
 				if (!character.IsPlayer)
 					continue;
