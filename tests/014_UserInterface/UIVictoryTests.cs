@@ -34,7 +34,7 @@ namespace UserInterface.Tests
 
         /// <summary>
         /// The adventure's mission pop-up starts mission1, whose party wins: the victory screen
-        /// comes over the HUD and lists the currencies the game server gave the player, one a line;
+        /// comes over the HUD, lists the team that fought and the currencies the game server gave the player, one a line;
         /// its continue button loads the hub (the game's first level) again.
         /// </summary>
         [Fact]
@@ -52,6 +52,12 @@ namespace UserInterface.Tests
 
                 Victory victory = WinMission1FromTheAdventure();
                 Assert.True(victory.IsFocused);
+                // Its hero slots list the team that fought, the player's side of the level (its knights, which the
+                // player's team does not replace).
+                var fought = fixture.World.Root.GetComponentsInChildren<CharacterComponent>().Where(c => c.Faction?.IsPlayerFaction == true).Select(c => c.HeroID);
+                Assert.Equal(new[] { "Knight", "Knight" }, fought);
+                Assert.Equal(fought, victory.TeamLoadout.Select(champion => champion.HeroID));
+                Assert.Equal("Knight", victory.GetChildByName<Sprite>("mc_championHolder").GetChild<VictoryRewardChampionItem>(0).ChampionVO.HeroID);
                 Sprite lines = victory.GetChildByName<Sprite>("mg_overviewContent");
                 Assert.Equal(new[] { (profile.GetCurrencyAmount("Soft") - soft).ToString(), (profile.GetCurrencyAmount("Hard") - hard).ToString() },
                     Enumerable.Range(0, lines.NumChildren).Select(i => ((VictoryRewardItem)lines.GetChildAt(i)).GetChildByName<TextBase>("tf_currencyAmount").Text));
@@ -63,37 +69,6 @@ namespace UserInterface.Tests
                 string hub = GameApplication.FindDataFile(levels.Levels[0]) ?? GameApplication.FindDataFile(levels.Levels[0] + ".level");
                 Online.Until(fixture, () => fixture.World.CurrentLevelPath == hub);
                 Assert.False(RootManager.Instance is RootAction);
-            }
-            finally
-            {
-                Online.Run(fixture, Storage.setPlistEntry(Profile.GameSectionName, saved ?? "{}", null, profile.Session.Credential, CancellationToken.None));
-                Online.Run(fixture, () => profile.LoadPropertiesAsync(CancellationToken.None));
-                fixture.World.LoadLevel(World.FIRST_LEVEL);
-                fixture.RunFrames(1);
-            }
-        }
-
-        /// <summary>
-        /// The victory of mission1 started from the adventure lists the team that fought, the player's
-        /// side of the level (its knights, which the player's team does not replace), in its hero slots.
-        /// </summary>
-        [Fact]
-        public void TheVictoryOfAMissionWonFromTheAdventureListsTheTeamThatFought()
-        {
-            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
-            string saved = null;
-            try { saved = Section().ToString(); }
-            catch (RequestException) { }
-            new UIStartTests(fixture).LoadMenuLevel();
-            try
-            {
-                UnlockMission1();
-                Victory victory = WinMission1FromTheAdventure();
-
-                var fought = fixture.World.Root.GetComponentsInChildren<CharacterComponent>().Where(c => c.Faction?.IsPlayerFaction == true).Select(c => c.HeroID);
-                Assert.Equal(new[] { "Knight", "Knight" }, fought);
-                Assert.Equal(fought, victory.TeamLoadout.Select(champion => champion.HeroID));
-                Assert.Equal("Knight", victory.GetChildByName<Sprite>("mc_championHolder").GetChild<VictoryRewardChampionItem>(0).ChampionVO.HeroID);
             }
             finally
             {
