@@ -44,12 +44,7 @@ namespace UserInterface
         protected override void CreateBridges()
         {
             BridgesByType[typeof(UserInterface.Bridges.Chat.ChatBridge)] = new UserInterface.Bridges.Chat.ChatBridge();
-            if (Game.GameClientComponent.Get() != null && Game.GameMatchmakingComponent.Instance != null)
-            {
-                UserInterface.Bridges.Multiplayer.MultiplayerBridge multiplayerBridge = new UserInterface.Bridges.Multiplayer.MultiplayerBridge();
-                BridgesByType[typeof(UserInterface.Bridges.Multiplayer.MultiplayerBridge)] = multiplayerBridge;
-                multiplayerBridge.Init();
-            }
+            CreateMultiplayerBridge();
         }
 
         /// <summary>

@@ -68,12 +68,7 @@ namespace UserInterface
             BridgesByType[typeof(Bridges.Mission.MissionBridge)] = new Bridges.Mission.MissionBridge();
             BridgesByType[typeof(Bridges.Tutorial.TutorialBridge)] = new Bridges.Tutorial.TutorialBridge();
             BridgesByType[typeof(Bridges.Animation.AnimationBridge)] = new Bridges.Animation.AnimationBridge();
-            if (Game.GameClientComponent.Get() != null && Game.GameMatchmakingComponent.Instance != null)
-            {
-                Bridges.Multiplayer.MultiplayerBridge multiplayerBridge = new Bridges.Multiplayer.MultiplayerBridge();
-                BridgesByType[typeof(Bridges.Multiplayer.MultiplayerBridge)] = multiplayerBridge;
-                multiplayerBridge.Init();
-            }
+            CreateMultiplayerBridge();
             BridgesByType[typeof(Bridges.Quest.QuestBridge)] = new Bridges.Quest.QuestBridge();
             BridgesByType[typeof(Bridges.AsyncPVP.AsyncPVPBridge)] = new Bridges.AsyncPVP.AsyncPVPBridge();
             BridgesByType[typeof(Bridges.LiveOps.LiveOpsBridge)] = new Bridges.LiveOps.LiveOpsBridge();

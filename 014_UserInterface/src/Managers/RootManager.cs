@@ -521,6 +521,20 @@ namespace UserInterface.Managers
 
         }
 
+        /// <summary>
+        /// The multiplayer bridge, made while the game's client and matchmaking run.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected void CreateMultiplayerBridge()
+        {
+            if (Game.GameClientComponent.Get() != null && Game.GameMatchmakingComponent.Instance != null)
+            {
+                Bridges.Multiplayer.MultiplayerBridge multiplayerBridge = new Bridges.Multiplayer.MultiplayerBridge();
+                BridgesByType[typeof(Bridges.Multiplayer.MultiplayerBridge)] = multiplayerBridge;
+                multiplayerBridge.Init();
+            }
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual void CreateControls()
         {
