@@ -85,6 +85,22 @@ namespace UserInterface.Tests
         }
 
         /// <summary>
+        /// Loads the launcher's mission level and waits for its HUD: the HUD, and the player's character (the level's
+        /// main character).
+        /// </summary>
+        HUD LoadMissionHud(out CharacterComponent player)
+        {
+            fixture.World.LoadLevel("mission1.level");
+            for (int i = 0; i < 300 && !(RootManager.Instance.MenuStack.Top is HUD); i++)
+                fixture.RunFrames(1);
+            HUD hud = Assert.IsType<HUD>(RootManager.Instance.MenuStack.Top);
+            GameObject gameplay = System.Linq.Enumerable.Single(fixture.World.Root.Children, level => level.Name == "mission1").Find("Gameplay");
+            Component manager = System.Linq.Enumerable.Single(gameplay.Components, c => c.GetType().Name == "MainCharacterManagerComponent");
+            player = (CharacterComponent)manager.GetType().GetProperty("CharacterFollowed").GetValue(manager);
+            return hud;
+        }
+
+        /// <summary>
         /// On the launcher's mission level, once its loading screen is gone, a tap on the HUD's first skill
         /// button aims the player's knight's skill (a device's run) and a second tap attacks, as its key does.
         /// </summary>
@@ -93,15 +109,10 @@ namespace UserInterface.Tests
         {
             try
             {
-                fixture.World.LoadLevel("mission1.level");
-                for (int i = 0; i < 300 && !(RootManager.Instance.MenuStack.Top is HUD); i++)
-                    fixture.RunFrames(1);
-                var inputs = (Ixtarex.Engine.UI.Flash.Display.DisplayObjectContainer)Assert.IsType<HUD>(RootManager.Instance.MenuStack.Top).GetChildByName("mc_inputsHolder");
+                HUD hud = LoadMissionHud(out CharacterComponent knight);
+                var inputs = (Ixtarex.Engine.UI.Flash.Display.DisplayObjectContainer)hud.GetChildByName("mc_inputsHolder");
                 var button = Assert.IsType<HUDSkillButton>(inputs.GetChildByName("FirstSkillJoystick"));
                 (button.X, button.Y, button.Width, button.Height, button.MouseEnabled) = (1300, 600, 80, 80, true);
-                GameObject gameplay = System.Linq.Enumerable.Single(fixture.World.Root.Children, level => level.Name == "mission1").Find("Gameplay");
-                Component manager = System.Linq.Enumerable.Single(gameplay.Components, c => c.GetType().Name == "MainCharacterManagerComponent");
-                var knight = (CharacterComponent)manager.GetType().GetProperty("CharacterFollowed").GetValue(manager);
                 Assert.Equal("PlayerKnight", knight.GameObject.Name);
                 SkillComponent skill = knight.GameObject.GetComponent<SkillComponent>(true);
                 GameApplication.Instance.Args.Headless = false;
@@ -127,15 +138,11 @@ namespace UserInterface.Tests
         {
             try
             {
-                fixture.World.LoadLevel("mission1.level");
-                for (int i = 0; i < 300 && !(RootManager.Instance.MenuStack.Top is HUD); i++)
-                    fixture.RunFrames(1);
+                HUD hud = LoadMissionHud(out CharacterComponent player);
                 fixture.RunFrames(1);
-                var bars = (Ixtarex.Engine.UI.Flash.Display.DisplayObjectContainer)Assert.IsType<HUD>(RootManager.Instance.MenuStack.Top).GetChildByName("mc_healthBarsHolder");
+                var bars = (Ixtarex.Engine.UI.Flash.Display.DisplayObjectContainer)hud.GetChildByName("mc_healthBarsHolder");
                 Assert.Equal(3, bars.NumChildren);
-                GameObject gameplay = System.Linq.Enumerable.Single(fixture.World.Root.Children, level => level.Name == "mission1").Find("Gameplay");
-                Component manager = System.Linq.Enumerable.Single(gameplay.Components, c => c.GetType().Name == "MainCharacterManagerComponent");
-                HealthComponent health = ((CharacterComponent)manager.GetType().GetProperty("CharacterFollowed").GetValue(manager)).Health;
+                HealthComponent health = player.Health;
                 health.ApplyDamage(new Damage { Amount = health.Amount - health.Max / 20 });
                 fixture.RunFrames(1);
                 Assert.Contains(bars.Children, bar => ((HUDHealthBar)bar).Percent < 0.1f);
@@ -156,17 +163,13 @@ namespace UserInterface.Tests
         {
             try
             {
-                fixture.World.LoadLevel("mission1.level");
-                for (int i = 0; i < 300 && !(RootManager.Instance.MenuStack.Top is HUD); i++)
-                    fixture.RunFrames(1);
+                HUD hud = LoadMissionHud(out CharacterComponent player);
                 fixture.RunFrames(1);
-                var bars = (Ixtarex.Engine.UI.Flash.Display.DisplayObjectContainer)Assert.IsType<HUD>(RootManager.Instance.MenuStack.Top).GetChildByName("mc_healthBarsHolder");
+                var bars = (Ixtarex.Engine.UI.Flash.Display.DisplayObjectContainer)hud.GetChildByName("mc_healthBarsHolder");
                 var shown = new System.Collections.Generic.Dictionary<GameObject, bool>();
                 fixture.World.Root.GetComponent<HudHealthBarsComponent>(true).HealthBarInfoChangedEvent += (sender, e) => shown[e.Owner] = e.HealthBarVisible;
                 CharacterComponent foe = System.Linq.Enumerable.Single(fixture.World.Root.GetComponentsInChildren<CharacterComponent>(), c => c.Faction?.GameObject.Name == "Foes");
-                GameObject gameplay = System.Linq.Enumerable.Single(fixture.World.Root.Children, level => level.Name == "mission1").Find("Gameplay");
-                Component manager = System.Linq.Enumerable.Single(gameplay.Components, c => c.GetType().Name == "MainCharacterManagerComponent");
-                HealthComponent health = ((CharacterComponent)manager.GetType().GetProperty("CharacterFollowed").GetValue(manager)).Health;
+                HealthComponent health = player.Health;
                 foe.Health.ApplyDamage(new Damage { Amount = foe.Health.Amount - foe.Health.Max * 0.1f });
                 fixture.RunFrames(1);
                 // A stun on the foe outlasts the next hit: its hidden bar's show/hide (which clears the bar's debuffs) is not run again.
