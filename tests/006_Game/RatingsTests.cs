@@ -88,6 +88,7 @@ namespace Game.Tests
                 fixture.RunFramesUntil(() => match.IsGameStarted && match.Players.All(player => player.CharacterObject != null), 1000);
                 PlayerComponent player = match.Players.Single(p => !p.IsBot);
                 Assert.Null(player.Profile);
+                string champion = player.CharacterObject.GetComponent<CharacterComponent>().HeroID;
 
                 // The fight ends, lost by the client's player's side, under the server world's context as in its frame.
                 FactionComponent foes = match.Players.First(p => p.Faction != player.Faction).Faction;
@@ -111,6 +112,10 @@ namespace Game.Tests
                 Assert.Contains(menus.Menus, menu => menu is UserInterface.Menus.HUD.MobaHUD);
                 object shown = ((UserInterface.Components.MenuBase)menus.Top).Params;
                 Assert.False((bool)shown.GetType().GetProperty("IsWinner").GetValue(shown));
+                // Its hero slots list the player's champion of the match.
+                var victory = (UserInterface.Menus.ActionResult.Victory)menus.Top;
+                Assert.Equal(new[] { champion }, victory.TeamLoadout.Select(c => c.HeroID));
+                Assert.Equal(champion, victory.GetChildByName<Ixtarex.Engine.UI.Flash.Display.Sprite>("mc_championHolder").GetChild<UserInterface.Menus.ActionResult.Controls.VictoryRewardChampionItem>(0).ChampionVO.HeroID);
             }
             finally
             {

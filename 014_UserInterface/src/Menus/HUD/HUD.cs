@@ -667,11 +667,12 @@ namespace UserInterface.Menus.HUD
 			MissionState state = profile.PreMissionState;
 			List<UserInterface.Bridges.PlayerProfile.VO.ChampionVO> team = new List<UserInterface.Bridges.PlayerProfile.VO.ChampionVO>();
 			// The team is the player's characters that fought (the level's party spawner's, which the mission's start
-			// does not choose): each the profile's hero it was spawned as, else the level's own character. They are the
-			// program's world's: a level gone before the delay's end takes the root's stage with it.
+			// does not choose; in a match, the champion the HUD's player plays): each the profile's hero it was spawned
+			// as, else the level's own character. They are the program's world's: a level gone before the delay's end
+			// takes the root's stage with it.
 			foreach (CharacterComponent character in GameApplication.Instance.World.Root.GetComponentsInChildren<CharacterComponent>())
 			{
-				if (!character.IsPlayer)
+				if (!character.IsPlayer && character != GetOwnerCharacter())
 					continue;
 				HeroDef hero = profile.Heroes.Find(h => h.UniqueID == character.SpawnInfo?.UniqueID);
 				team.Add(hero != null ? new UserInterface.Bridges.PlayerProfile.VO.ChampionVO(hero) { Root = Root } : new UserInterface.Bridges.PlayerProfile.VO.ChampionVO { HeroID = character.HeroID, Level = (character.SpawnInfo?.ZeroBasedLevel ?? 0) + 1, Root = Root });
