@@ -92,6 +92,38 @@ namespace UserInterface.Tests
         }
 
         /// <summary>
+        /// The power-up screen the quest's go opens on the Knight, its button tapped with no
+        /// material chosen: the stats the power-up starts from fill the stats list's row after the
+        /// stats' rows, and the root's alert asks to confirm the power-up.
+        /// </summary>
+        [Fact]
+        public void ThePowerUpsButtonWithNoMaterialShowsTheStatsItStartsFromAndAsksToConfirm()
+        {
+            GameApplication.Instance.GameDefinition.GetComponent<RewardCore>(true).SetHeroReward("Knight");
+            HeroDef knight = profile.Heroes.Last();
+            GameObject menus = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                fixture.RunFrames(2);
+                var quests = (QuestBridge)RootManager.Instance.BridgesByType[typeof(QuestBridge)];
+                quests.MissionRedirection(new QuestVO { Action = QuestActionType.Daily_championLevelUp, Param = knight.UniqueID });
+                fixture.RunFrames(2);
+                var controls = RootManager.Instance.CurrentMenu.GetChildByName<Sprite>("mc_controls");
+                Touches.TapPlaced(fixture, controls.GetChildByName("Action_Btn"), 88, 88.0);
+
+                var stats = controls.GetChildByName<ListBase>("Stats_LV");
+                Assert.Equal(8, stats.ItemCount);
+                Assert.Equal("POWERUP_CONFIRMATION_TITLE", GenericAlert.Instance.CurrentGenericAlert.TitleStrID);
+            }
+            finally
+            {
+                profile.Heroes.Remove(knight);
+                menus.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
         /// A rival who stored an arena defence and attacked the player is listed by the arena a PvP
         /// quest's go opens, among its opponents and its revenges, from the social profiles' arena
         /// matchers; its attack row tapped starts the player's attack with the player's arena team:

@@ -607,7 +607,9 @@ namespace UserInterface.Menus.PowerUp
 
         /// <summary>
         /// Power up: row 0 shows the selected champion's current values and later rows show the
-        /// preview champion. Evolution: each row shows the evolution result for _showStats[index].
+        /// preview champion; the row after the stats' rows, there while _additionalStats is set,
+        /// shows the first additional stat. Evolution: each row shows the evolution result for
+        /// _showStats[index].
         /// </summary>
         private void StatsItemDataHandler(object sender, ListViewItemEventArgs e)
         {
@@ -619,13 +621,14 @@ namespace UserInterface.Menus.PowerUp
             {
                 ChampionVO champion = (index == 0) ? _selectedChampion : _previewChampion;
                 // Row 0 comes before the stats' rows, so row i shows stat i - 1.
-                stat = PowerUpStat.NoChange(champion, _showStats[index == 0 ? 0 : index - 1]);
+                if (index <= _showStats.Count)
+                    stat = PowerUpStat.NoChange(champion, _showStats[index == 0 ? 0 : index - 1]);
 
-                // Only the row at _additionalStats.Count + 1 is replaced, with the additional stat
-                // at index - 1.
-                if (_additionalStats != null && index == _additionalStats.Count + 1)
+                // The row after the stats' rows, at _showStats.Count + 1, shows the first
+                // additional stat.
+                if (_additionalStats != null && index == _showStats.Count + 1)
                 {
-                    stat = _additionalStats[index - 1];
+                    stat = _additionalStats[index - _showStats.Count - 1];
                 }
 
             }
