@@ -274,11 +274,12 @@ namespace Game
 
 		/// <summary>
 		/// A new definition of this hero for a player: its id is the hero's name, filed under its
-		/// faction (the definition's Element).
+		/// faction (the definition's Element), whose vote category it is voted in, as the game
+		/// database's definitions are.
 		/// </summary>
 		public HeroDef HeroDef
 		{
-			get { return new HeroDef { HeroID = Name, Element = Faction }; }
+			get { return new HeroDef { HeroID = Name, Element = Faction, VotingCategory = GlobalVoting.ConvertToVoteCategory(Faction) }; }
 		}
 
 		/// <summary>

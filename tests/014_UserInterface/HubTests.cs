@@ -1,9 +1,12 @@
 using System.Collections.Generic;
+using System.Linq;
 using Game;
 using Game.Tests;
 using Ixtarex.Engine;
 using Ixtarex.Engine.Tests;
+using Ixtarex.Engine.UI.Controls.List;
 using Ixtarex.Engine.UI.Flash.Display;
+using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Components;
 using UserInterface.Controls.FreemiumBar;
 using UserInterface.Managers;
@@ -161,6 +164,36 @@ namespace UserInterface.Tests
             }
             finally
             {
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
+        /// A champion tapped in the wallet's champions becomes the player's: the Archer joins the
+        /// profile's heroes, offered among the MOBA's champions, and leaves the wallet's list.
+        /// </summary>
+        [Fact]
+        public void AChampionTappedInTheWalletJoinsTheProfilesHeroes()
+        {
+            PlayerProfileComponent profile = GameApplication.Instance.GameDefinition.GetComponent<PlayerProfileComponent>(true);
+            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                PushHub();
+                Touches.TapPlaced(fixture, ((FreemiumBar)RootManager.Instance.ControlsByType[typeof(FreemiumBar)]).GetChildByName("list_currencies"), 40, 120.0);
+                var champions = ((Wallet)RootManager.Instance.PopUpStack.Top).GetChildByName<ListBase>("champions_il");
+                var archer = champions.GetItems().OfType<FdkItemRenderer>().Single(item => ((ChampionsVO)item.Data).HeroData.HeroID == "Archer");
+                (archer.X, archer.Y, archer.Width, archer.Height) = (400, 200, 80, 80);
+                Touches.Tap(fixture, archer, 41, 121.0);
+
+                Assert.Contains(profile.Heroes, hero => hero.HeroID == "Archer");
+                Assert.Contains(UserInterface.Bridges.PlayerProfile.InventoryBridge.Instance.GetMobaChampions(), champion => champion.HeroID == "Archer");
+                Assert.DoesNotContain(champions.GetItems().OfType<FdkItemRenderer>(), item => ((ChampionsVO)item.Data).HeroData.HeroID == "Archer");
+            }
+            finally
+            {
+                profile.Heroes.RemoveAll(hero => hero.HeroID == "Archer");
                 level.Destroy();
                 fixture.RunFrames(1);
             }
