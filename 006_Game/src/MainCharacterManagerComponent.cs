@@ -215,7 +215,9 @@ namespace Game
         /// <summary>
         /// The role of the character that object belongs to (the object or its nearest parent), as
         /// the player sees it: Player for a player's character (a match player's, or the one
-        /// followed), else its faction's side (Ally, Enemy); None without a character or a faction.
+        /// followed), else its faction's side (Ally, Enemy), or for a faction of no fixed side (a
+        /// match's) its side to the followed character's (Enemy for an opposite faction, else Ally);
+        /// None without a character or a faction, or such a side with no followed character.
         /// </summary>
         public static CharacterRole FindCharacterRole(GameObject gameObject)
         {
@@ -231,7 +233,10 @@ namespace Game
                 case FactionType.Enemy:
                     return CharacterRole.Enemy;
                 default:
-                    return CharacterRole.None;
+                    FactionComponent followedFaction = Instance?.CharacterFollowed?.Faction;
+                    if (followedFaction == null)
+                        return CharacterRole.None;
+                    return followedFaction.IsHostile(character.GameObject) ? CharacterRole.Enemy : CharacterRole.Ally;
             }
         }
 

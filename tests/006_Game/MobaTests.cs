@@ -297,6 +297,37 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void OnAMatchClientTheHudsHealthBarsTellTheFollowedChampionsAlliesFromItsEnemies()
+        {
+            // The match server's shipped level listening, then a client run's (Data/MatchClient.level), which joins it.
+            var match = GameJoin.ServerMatch(fixture, "MatchServer.level", out World server, out GameObject level);
+            fixture.App.World = fixture.World;
+            fixture.RunFrames(1);
+            string file = GameApplication.FindDataFile("MatchClient.level");
+            GameObject client;
+            using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
+                client = fixture.World.Instantiate(World.ReadTemplate(stream, file), fixture.World.LevelComponents);
+            var mine = client.Find("Match").GetComponent<MultiplayerComponent>();
+            // The role each bar is sent with, of which the HUD makes an enemy's bar or one of the player's side.
+            var roles = new Dictionary<GameObject, CharacterRole>();
+            client.Find("Hud").GetComponent<HudHealthBarsComponent>().HealthBarInfoChangedEvent += (sender, e) => roles[e.Owner] = e.UpdateInfo.CharacterRole;
+            try
+            {
+                fixture.RunFramesUntil(() => UserInterface.Managers.RootManager.Instance?.MenuStack.Top is UserInterface.Menus.HUD.MobaHUD && mine.MyPlayer?.Character != null
+                    && mine.Players.Count() == 4 && mine.Players.All(player => player.Character != null && roles.ContainsKey(player.CharacterObject)), 1000);
+                // The followed champion is the player's, its teammate's an ally's, the other side's two enemies'.
+                foreach (PlayerComponent player in mine.Players)
+                    Assert.Equal(player == mine.MyPlayer ? CharacterRole.Player : player.Faction == mine.MyPlayer.Faction ? CharacterRole.Ally : CharacterRole.Enemy, roles[player.CharacterObject]);
+            }
+            finally
+            {
+                client.Destroy();
+                fixture.RunFrames(2);
+                GameJoin.EndServerMatch(fixture, server, level);
+            }
+        }
+
         /// <summary>
         /// A client of the match server in a world of its own (its level's network and match at the server's level's place),
         /// connected once the server has its players so far; the match's quick-chat messages it hears are counted.
