@@ -74,7 +74,8 @@ namespace UserInterface
         protected override void InitiateFlow()
         {
             // A match's level (its MultiplayerComponent) shows the MOBA HUD once the match has
-            // started; any other fight the HUD.
+            // started, the MOBA loading screen (the match's two teams) until then; any other
+            // fight the HUD.
             Game.MultiplayerComponent match = Stage.World.Root.GetComponent<Game.MultiplayerComponent>(true);
             if (match == null)
             {
@@ -86,19 +87,20 @@ namespace UserInterface
             }
             else
             {
+                MenuStack.Push(typeof(UserInterface.Menus.Loading.MobaLoadingScreen));
                 match.OnStartMultiplayerGame -= MatchStartedHandler;
                 match.OnStartMultiplayerGame += MatchStartedHandler;
             }
         }
 
         /// <summary>
-        /// The match started: the MOBA HUD shows.
+        /// The match started: the MOBA HUD takes the MOBA loading screen's place.
         /// </summary>
         [M(O.NoInlining)]
         private void MatchStartedHandler(object sender, System.EventArgs e)
         {
             ((Game.MultiplayerComponent)sender).OnStartMultiplayerGame -= MatchStartedHandler;
-            MenuStack.Push(typeof(UserInterface.Menus.HUD.MobaHUD));
+            MenuStack.Switch(typeof(UserInterface.Menus.HUD.MobaHUD));
         }
 
         /// <summary>
@@ -107,9 +109,9 @@ namespace UserInterface
         [M(O.NoInlining)]
         protected override void RegisterMenus()
         {
-            // The in-match HUDs (a fight's and a MOBA match's) and the loading screen stand in a
+            // The in-match HUDs (a fight's and a MOBA match's) and the loading screens stand in a
             // container of their own, made as their symbols would be.
-            foreach (System.Type menuType in new[] { typeof(UserInterface.Menus.HUD.HUD), typeof(UserInterface.Menus.HUD.MobaHUD), typeof(UserInterface.Loading.LoadingScreen), typeof(UserInterface.Menus.ActionResult.Victory) })
+            foreach (System.Type menuType in new[] { typeof(UserInterface.Menus.HUD.HUD), typeof(UserInterface.Menus.HUD.MobaHUD), typeof(UserInterface.Loading.LoadingScreen), typeof(UserInterface.Menus.Loading.MobaLoadingScreen), typeof(UserInterface.Menus.ActionResult.Victory) })
             {
                 Sprite container = new Sprite();
                 container.AddChild(Library.CreateInstance(menuType.FullName, null));

@@ -186,13 +186,12 @@ namespace UserInterface.Tests
         }
 
         /// <summary>
-        /// From the hub, the MOBA's champion selection ends with the program on the match's client level, its client
-        /// connected to the match server of the room the matchmaker gave (a server of the matchmaking's type that
-        /// registered its room): once the match has started, the level's root shows the MOBA HUD, a MOBA health bar
-        /// for each champion, the player's own (the level's main character) among them.
+        /// From the hub, the MOBA's champion selection with the Knight picked ends with the program on the match's
+        /// client level, its client connected to the match server of the room the matchmaker gave (a server of the
+        /// matchmaking's type that registered its room), which waits for its players: the test goes on there with
+        /// the server's match and the Knight, and the match ends with it.
         /// </summary>
-        [Fact]
-        public void TheChampionSelectionsEndTakesTheProgramToTheRegisteredMatchServerOnTheMatchLevelWhoseHudShowsItsChampion()
+        void PickTheKnightFromTheHub(Action<MultiplayerComponent, HeroDef> onTheMatchLevel)
         {
             var matchmaking = GameJoin.Game(fixture).GetComponent<GameMatchmakingComponent>();
             string shippedType = matchmaking.ServerType;
@@ -237,15 +236,7 @@ namespace UserInterface.Tests
                 Online.Until(fixture, () => fixture.World.CurrentLevelPath == GameApplication.FindDataFile("MatchClient.level"));
                 serverWorld.PlayMode = PlayMode.Play;
                 Online.Until(fixture, () => server.Players.Any(player => player.Connection != null));
-                server.CurrentLobbyStateEndTime = DateTime.UtcNow;
-                Online.Until(fixture, () => RootManager.Instance.MenuStack.Top is UserInterface.Menus.HUD.MobaHUD);
-                var match = fixture.World.Root.GetComponent<MultiplayerComponent>(true);
-                Online.Until(fixture, () => match.MyPlayer?.CharacterObject != null);
-                Component manager = fixture.World.Root.Find("Arena/Hud").Components.Single(c => c.GetType().Name == "MainCharacterManagerComponent");
-                Assert.Same(match.MyPlayer.CharacterObject, ((CharacterComponent)manager.GetType().GetProperty("CharacterFollowed").GetValue(manager)).GameObject);
-                var bars = (DisplayObjectContainer)RootManager.Instance.MenuStack.Top.GetChildByName("mc_healthBarsHolder");
-                Online.Until(fixture, () => bars.Children.Count() >= 4);
-                Assert.All(bars.Children, bar => Assert.Equal("MobaHUDHealthBar", bar.GetType().Name));
+                onTheMatchLevel(server, knight);
             }
             finally
             {
@@ -256,6 +247,53 @@ namespace UserInterface.Tests
                 fixture.RunFrames(1);
                 GameJoin.EndServerMatch(fixture, serverWorld, serverLevel);
             }
+        }
+
+        /// <summary>
+        /// From the hub, the MOBA's champion selection ends with the program on the match's client level, its client
+        /// connected to the match server of the room the matchmaker gave (a server of the matchmaking's type that
+        /// registered its room): once the match has started, the level's root shows the MOBA HUD, a MOBA health bar
+        /// for each champion, the player's own (the level's main character) among them.
+        /// </summary>
+        [Fact]
+        public void TheChampionSelectionsEndTakesTheProgramToTheRegisteredMatchServerOnTheMatchLevelWhoseHudShowsItsChampion()
+        {
+            PickTheKnightFromTheHub((server, knight) =>
+            {
+                server.CurrentLobbyStateEndTime = DateTime.UtcNow;
+                Online.Until(fixture, () => RootManager.Instance.MenuStack.Top is UserInterface.Menus.HUD.MobaHUD);
+                var match = fixture.World.Root.GetComponent<MultiplayerComponent>(true);
+                Online.Until(fixture, () => match.MyPlayer?.CharacterObject != null);
+                Component manager = fixture.World.Root.Find("Arena/Hud").Components.Single(c => c.GetType().Name == "MainCharacterManagerComponent");
+                Assert.Same(match.MyPlayer.CharacterObject, ((CharacterComponent)manager.GetType().GetProperty("CharacterFollowed").GetValue(manager)).GameObject);
+                var bars = (DisplayObjectContainer)RootManager.Instance.MenuStack.Top.GetChildByName("mc_healthBarsHolder");
+                Online.Until(fixture, () => bars.Children.Count() >= 4);
+                Assert.All(bars.Children, bar => Assert.Equal("MobaHUDHealthBar", bar.GetType().Name));
+            });
+        }
+
+        /// <summary>
+        /// Until the match starts, the match level's root shows the MOBA loading screen with the champion selection's
+        /// teams: the player's side, the player first with the Knight it picked, and the other side, which the
+        /// selection did not know (the server gives the sides at the start). At the start the MOBA HUD takes its place.
+        /// </summary>
+        [Fact]
+        public void TheMatchLevelShowsTheSelectionsTeamsOnTheMobaLoadingScreenUntilTheHudTakesItsPlaceAtTheStart()
+        {
+            PickTheKnightFromTheHub((server, knight) =>
+            {
+                // The level's loading screen faded out: the MOBA loading screen is left.
+                Online.Until(fixture, () => RootManager.Instance.MenuStack.Top != null && !(RootManager.Instance.MenuStack.Top is UserInterface.Loading.LoadingScreen));
+                var loading = Assert.IsType<UserInterface.Menus.Loading.MobaLoadingScreen>(RootManager.Instance.MenuStack.Top);
+                // One slot, one player: the player with its pick (the Knight's name); no other on either side.
+                var slot = (Sprite)Assert.Single(loading.Children, child => child.Name.StartsWith("mc_item"));
+                var player = (Sprite)Assert.Single(slot.Children);
+                Assert.Equal(new UserInterface.Bridges.PlayerProfile.VO.ChampionVO(knight).ChampionName, ((UserInterface.Components.TextBase)player.GetChildByName("tf_championName")).Text);
+
+                server.CurrentLobbyStateEndTime = DateTime.UtcNow;
+                Online.Until(fixture, () => RootManager.Instance.MenuStack.Top is UserInterface.Menus.HUD.MobaHUD);
+                Assert.DoesNotContain(loading, RootManager.Instance.MenuStack.Menus);
+            });
         }
 
         /// <summary>

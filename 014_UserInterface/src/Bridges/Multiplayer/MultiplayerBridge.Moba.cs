@@ -23,6 +23,13 @@ namespace UserInterface.Bridges.Multiplayer
         private MobaRewardEventArgs _lastMobaReward;
 
         /// <summary>
+        /// The local player and its team's players of the match the program goes to (ChangeToMatchLevel),
+        /// until the bridge of the match level's root takes them.
+        /// </summary>
+        private static PlayerVO matchPlayer;
+        private static List<PlayerVO> matchTeam;
+
+        /// <summary>
         /// The multiplayer bridge the UI root registered (null until it has one).
         /// </summary>
         public static MultiplayerBridge Instance
@@ -39,10 +46,14 @@ namespace UserInterface.Bridges.Multiplayer
             _gameClientComponent = Game.GameClientComponent.Get();
             _gameMatchComponent = Game.GameMatchmakingComponent.Instance;
             _invitationHistoryDict = new Dictionary<Credential, DateTime>();
-            currentPlayer = LocalPlayer();
+            // The bridge of a match's level takes the player and its team as the champion selection
+            // left them on the bridge that went to the match (the loading screen's teams).
+            currentPlayer = matchPlayer ?? LocalPlayer();
             // The player's own room holds the player until a room's members come.
             currentRoom = new MobaRoomVO { Players = new List<PlayerVO> { currentPlayer } };
-            playersUserTeam = new List<PlayerVO>();
+            playersUserTeam = matchTeam ?? new List<PlayerVO>();
+            matchPlayer = null;
+            matchTeam = null;
             // The room's info, once asked for, goes to the room's listeners; a cancelled match is no
             // longer being launched.
             OnRoomInfoCallback = room => OnGroupRoomUpdated?.Invoke(room);

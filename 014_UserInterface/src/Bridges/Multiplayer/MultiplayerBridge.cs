@@ -1046,6 +1046,9 @@ namespace UserInterface.Bridges.Multiplayer
             if (matchLevelLoad != null || room == null || room.ControllerHost == null)
                 return;
             _gameClientComponent.MatchRoom = null;
+            // The match level's root makes a bridge of its own, which takes the teams this one knew.
+            matchPlayer = currentPlayer;
+            matchTeam = playersUserTeam;
             matchLevelLoad = Ixtarex.Engine.GameApplication.Instance.World.LoadLevelAsync(MATCH_CLIENT_LEVEL).ContinueWith(load =>
             {
                 Ixtarex.Engine.ClientComponent client = Ixtarex.Engine.GameApplication.Instance.World.Client;

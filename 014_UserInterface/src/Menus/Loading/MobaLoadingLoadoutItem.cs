@@ -25,6 +25,14 @@ namespace UserInterface.Menus.Loading
         private Sprite mc_portraitFrame;
 
         /// <summary>
+        /// Made by its screen, the item holds its symbol's children (MOBA_LOADING_LOADOUT_ITEM's).
+        /// </summary>
+        public MobaLoadingLoadoutItem()
+        {
+            InitSymbols();
+        }
+
+        /// <summary>
         /// The alignment of the player's and the champion's names.
         /// </summary>
         private TextFormatAlign Alignment

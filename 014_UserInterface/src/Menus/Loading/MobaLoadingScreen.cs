@@ -56,10 +56,10 @@ namespace UserInterface.Menus.Loading {
 				biggerTeam = _opponentTeamPlayers;
 				smallerTeam = _userTeamPlayers;
 			}
-			// Each index below the bigger team's count needs a child named "mc_item" + i. Without
-			// one the cast gives null and AddChild throws.
+			// Each index below the bigger team's count needs a child named "mc_item" + i (a blank
+			// symbol makes it). Without one the lookup gives null and AddChild throws.
 			for (var i = 0; i < biggerTeam.Count; i++) {
-				var sprite = (Sprite)GetChildByName("mc_item" + i);
+				var sprite = GetChildByName<Sprite>("mc_item" + i);
 				switch (i) {
 					case 0:
 						sprite.AddChild(new Utils.LoadingPlayerFacebookItem {
@@ -91,7 +91,7 @@ namespace UserInterface.Menus.Loading {
 			if (smallerTeam.Count <= 1) {
 				mc_teamLoadout.Visible = mc_opponentLoadout.Visible = false;
 				for (var k = 0; k < smallerTeam.Count; k++) {
-					var sprite = (Sprite)GetChildByName("mc_item" + k);
+					var sprite = GetChildByName<Sprite>("mc_item" + k);
 					sprite.AddChild(new Utils.LoadingPlayerItem {
 						PlayerVO = smallerTeam[k],
 						Gender = smallerTeam[k].Gender,
@@ -103,7 +103,7 @@ namespace UserInterface.Menus.Loading {
 				mc_teamLoadout.Visible = MathUtils.PowerOfTwo((int)GameUtils.GetInstance().GetPlayerTeam());
 				mc_opponentLoadout.Visible = MathUtils.PowerOfTwo((int)GameUtils.GetInstance().GetOpponentTeam());
 				for (var i = 0; i < smallerTeam.Count; i++) {
-					var sprite = (Sprite)GetChildByName("mc_item" + i);
+					var sprite = GetChildByName<Sprite>("mc_item" + i);
 					var frame = EmblemsFrame.None;
 					// Top right when the user team is larger, top left otherwise, including equal
 					// sizes.
@@ -126,6 +126,14 @@ namespace UserInterface.Menus.Loading {
 
 		protected override void OnFocusOut(object sender, System.EventArgs e) {
 			base.OnFocusOut(sender, e);
+			// The items placed at focus in leave, to be placed again at the next (the level's
+			// loading screen, shown over this one, gives it the focus back).
+			for (var i = 0; i < System.Math.Max(_userTeamPlayers.Count, _opponentTeamPlayers.Count); i++) {
+				var sprite = GetChildByName<Sprite>("mc_item" + i);
+				foreach (var item in sprite.Children.OfType<MobaLoadingLoadoutItem>().ToList()) {
+					sprite.RemoveChild(item);
+				}
+			}
 		}
 
 		protected override void RegisterFocusedListeners() {
