@@ -74,8 +74,8 @@ namespace UserInterface
         protected override void InitiateFlow()
         {
             // A match's level (its MultiplayerComponent) shows the MOBA HUD once the match has
-            // started, the MOBA loading screen (the match's two teams) until then; any other
-            // fight the HUD.
+            // started, until then the MOBA loading screen (the match's two teams) when the
+            // champion selection launched the game; any other fight the HUD.
             Game.MultiplayerComponent match = Stage.World.Root.GetComponent<Game.MultiplayerComponent>(true);
             if (match == null)
             {
@@ -87,7 +87,8 @@ namespace UserInterface
             }
             else
             {
-                MenuStack.Push(typeof(UserInterface.Menus.Loading.MobaLoadingScreen));
+                if (UserInterface.Bridges.Multiplayer.MultiplayerBridge.Instance?.IsLaunchingGame == true)
+                    MenuStack.Push(typeof(UserInterface.Menus.Loading.MobaLoadingScreen));
                 match.OnStartMultiplayerGame -= MatchStartedHandler;
                 match.OnStartMultiplayerGame += MatchStartedHandler;
             }

@@ -47,7 +47,9 @@ namespace UserInterface.Bridges.Multiplayer
             _gameMatchComponent = Game.GameMatchmakingComponent.Instance;
             _invitationHistoryDict = new Dictionary<Credential, DateTime>();
             // The bridge of a match's level takes the player and its team as the champion selection
-            // left them on the bridge that went to the match (the loading screen's teams).
+            // left them on the bridge that went to the match (the loading screen's teams), and goes on
+            // launching its game.
+            IsLaunchingGame = matchPlayer != null;
             currentPlayer = matchPlayer ?? LocalPlayer();
             // The player's own room holds the player until a room's members come.
             currentRoom = new MobaRoomVO { Players = new List<PlayerVO> { currentPlayer } };
