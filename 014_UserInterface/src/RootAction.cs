@@ -88,7 +88,9 @@ namespace UserInterface
             else
             {
                 if (UserInterface.Bridges.Multiplayer.MultiplayerBridge.Instance?.IsLaunchingGame == true)
+                {
                     MenuStack.Push(typeof(UserInterface.Menus.Loading.MobaLoadingScreen));
+                }
                 match.OnStartMultiplayerGame -= MatchStartedHandler;
                 match.OnStartMultiplayerGame += MatchStartedHandler;
             }
