@@ -48,6 +48,7 @@ namespace Game
             // A player's character inside the zone that was not there last update has entered;
             // one there last update and gone now has exited.
             // With TriggerOncePerTarget a target is told once on entering and once on exiting; with
+            // TriggerOncePerParty the first of the party entering is told, and no one after it; with
             // RequiresEntireParty the entries wait until the whole party stands inside.
             var oldTargets = new HashSet<GameObject>(enteredTargets);
             enteredTargets.Clear();
@@ -58,11 +59,12 @@ namespace Game
                 if (!Contains(character.GameObject.WorldPosition) || (m_RequiresEntireParty && !entireParty))
                     continue;
                 enteredTargets.Add(character.GameObject);
-                if (!oldTargets.Remove(character.GameObject) && (!m_TriggerOncePerTarget || !targetsAlreadyTriggeredEntered.Contains(character.GameObject)))
+                if (!oldTargets.Remove(character.GameObject) && (!m_TriggerOncePerTarget || !targetsAlreadyTriggeredEntered.Contains(character.GameObject))
+                    && (!triggerOncePertyParty || targetsAlreadyTriggeredEntered.Count == 0))
                 {
                     var ea = new TriggerZoneEventArgs(character.GameObject);
                     m_EnterEvent?.Invoke(this, ea);
-                    if (m_TriggerOncePerTarget && !ea.cancelNextCalls)
+                    if ((m_TriggerOncePerTarget || triggerOncePertyParty) && !ea.cancelNextCalls)
                         targetsAlreadyTriggeredEntered.Add(character.GameObject);
                 }
             }

@@ -191,6 +191,31 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>
+        /// The third mission left to its party: the player's knight wakes the encounter in its trigger, the party's
+        /// AI knight walks in after it without starting the encounter again, and the party clears both waves and wins.
+        /// </summary>
+        [Fact]
+        public void TheThirdMissionsEncounterRunsOnceForTheWholePartyAndThePartyLeftToItselfWinsIt()
+        {
+            Online.Until(fixture, () => GameDatabase.Instance.Heroes.Any(h => h.HeroID == "Knight"));
+            try
+            {
+                fixture.World.LoadLevel("mission3");
+                Component fight = fixture.World.Root.Children.Single(level => level.Name == "mission3").Find("Gameplay").Components.First(c => c.GetType().Name == "FightManagerComponent");
+                string winner = null;
+                EventHandler<EventArgs> over = (sender, e) => winner = e.GetType().GetProperty("FightResult").GetValue(e).ToString();
+                var overEvent = fight.GetType().GetEvent("FightOverEvent");
+                overEvent.AddEventHandler(fight, Delegate.CreateDelegate(overEvent.EventHandlerType, over, over.GetType().GetMethod("Invoke")));
+                Online.Until(fixture, () => winner != null);
+                Assert.Equal("VICTORY", winner);
+            }
+            finally
+            {
+                fixture.World.LoadLevel(World.FIRST_LEVEL);
+            }
+        }
+
         [Fact]
         public void ASpendingEventCountsItsGoalsPointsAndItsReachedMilestoneIsClaimedOnceForItsRewards()
         {
