@@ -113,6 +113,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AMinionOfTheMobaMatchWhoseFoeIsAwayWalksItsLaneOnPastTheMiddleWaypoint()
+        {
+            InTheMobaMatch(Of =>
+            {
+                CharacterComponent minion = null;
+                Online.Until(fixture, () => (minion = Of(CharacterType.TeamMinion, "Blue")) != null && Of(CharacterType.TeamMinion, "Red") != null);
+                // Blue's minion on the lane's first leg, red's coming from its side beyond its reach: it walks to the middle
+                // waypoint (X 45), where it stands within the floor's rounding, and on along the lane's second leg.
+                minion.GameObject.WorldPosition = new Vector3(50f, 0f, 10f);
+                Online.Until(fixture, () => minion.Position.X < 40f);
+            });
+        }
+
+        [Fact]
         public void OnTheMatchServerAMinionsRetreatFindsTheLevelsFloor()
         {
             // The match server's shipped level: its minions run the lane tree, whose retreat needs a nav mesh.

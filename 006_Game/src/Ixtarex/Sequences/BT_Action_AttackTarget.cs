@@ -56,11 +56,12 @@ namespace Ixtarex.Sequences
             if (offset.Length > skill.Range && aiTargeting != null && aiTargeting.FindTarget(BB) is Game.CharacterComponent nearest)
                 offset = (target = nearest).Position - charComp.Position;
             // Still out of range, the character walks toward its target (the tree runs the block
-            // again), but a building, which stays where it stands; in range, it stops there.
+            // again), but a building, which stays where it stands, and a character of a lane, which
+            // its tree walks along the lane meanwhile; in range, it stops there.
             if (offset.Length > skill.Range)
             {
                 Game.GoToAction goTo = charComp.HumanInput as Game.GoToAction;
-                if (!charComp.IsMobaBuilding && (goTo == null || Vector3.Distance(goTo.Position, target.Position) > skill.Range))
+                if (!charComp.IsMobaBuilding && charComp.Lane == null && (goTo == null || Vector3.Distance(goTo.Position, target.Position) > skill.Range))
                     charComp.GoTo(target.Position);
                 result.Return(RunResult.Failure);
                 return;

@@ -53,7 +53,10 @@ namespace Ixtarex.Sequences
             var path = new System.Collections.Generic.List<Vector3>();
             if (forward)
             {
-                for (int i = System.Math.Min(character.ClosestLaneSegmentIndex + 1, lane.WayPoints.Count - 1); i < lane.WayPoints.Count; i++)
+                // A character on its segment's end (within a millimetre, as the backward path reads
+                // its segment's start) has that waypoint behind it.
+                int next = System.Math.Min(character.ClosestLaneSegmentIndex + 1, lane.WayPoints.Count - 1);
+                for (int i = Vector3.DistanceSq(character.ClosestPointOnLaneSegment, lane.WayPoints[next]) > 1e-6f ? next : System.Math.Min(next + 1, lane.WayPoints.Count - 1); i < lane.WayPoints.Count; i++)
                     path.Add(lane.WayPoints[i]);
             }
             else
