@@ -316,11 +316,13 @@ namespace Game.Tests
             return match;
         }
 
-        [Fact]
-        public void AQuickChatMessageSentOnAMatchReachesTheHudOfTheSendersTeammatesAndNotItsEnemies()
+        /// <summary>
+        /// The match server's shipped level; its players join in turn: a teammate's program, then the player's own
+        /// (Data/MatchClient.level, its MOBA HUD), then an enemy's (two places a side); the match played, the quick-chat
+        /// messages each other program hears are counted.
+        /// </summary>
+        void QuickChatMatch(Action<MultiplayerComponent, MultiplayerComponent, List<string>, List<string>> play)
         {
-            // The match server's shipped level; its players join in turn: a teammate's program, then the player's own
-            // (Data/MatchClient.level, its HUD's minimized chat), then an enemy's (two places a side).
             World teammateWorld = new World(true, false, false) { PlayMode = PlayMode.Play }, enemyWorld = new World(true, false, false) { PlayMode = PlayMode.Play };
             var match = GameJoin.ServerMatch(fixture, "MatchServer.level", out World server, out GameObject level);
             fixture.App.World = fixture.World;
@@ -338,6 +340,28 @@ namespace Game.Tests
                 match.CurrentLobbyStateEndTime = DateTime.UtcNow;
                 var menus = UserInterface.Managers.RootManager.Instance.MenuStack;
                 fixture.RunFramesUntil(() => menus.Top is UserInterface.Menus.HUD.MobaHUD && enemy.Players.Count() == 4, 400);
+                play(teammate, enemy, teammateHeard, enemyHeard);
+            }
+            finally
+            {
+                foreach (World world in new[] { teammateWorld, enemyWorld })
+                {
+                    world.Client?.DisconnectFromServers();
+                    fixture.RunFrames(2);
+                    fixture.App.Worlds.Remove(world);
+                    world.Dispose();
+                }
+                GameJoin.EndServerMatch(fixture, server, level);
+                client?.Destroy();
+                fixture.RunFrames(2);
+            }
+        }
+
+        [Fact]
+        public void AQuickChatMessageSentOnAMatchReachesTheHudOfTheSendersTeammatesAndNotItsEnemies()
+        {
+            QuickChatMatch((teammate, enemy, teammateHeard, enemyHeard) =>
+            {
                 var chat = (UserInterface.Components.TextBase)UserInterface.Managers.RootManager.Instance.MinimizedChat.GetChildByName("tf_chat");
                 // The game's quick-chat messages, which the HUD's quick chat sends.
                 var quickChat = GameApplication.Instance.GameDefinition.GetComponent<MOBADataComponent>(true).MOBAQuickChat;
@@ -355,20 +379,36 @@ namespace Game.Tests
                 fixture.RunFrames(2);
                 Assert.Equal(UserInterface.Managers.LocalizationManager.GetString(attack), chat.Text);
                 Assert.Equal(new[] { attack }, teammateHeard);
-            }
-            finally
+            });
+        }
+
+        [Fact]
+        public void ATapOnARowOfTheMobaHudsQuickChatSendsItsMessageToThePlayersTeammatesAndNotItsEnemies()
+        {
+            QuickChatMatch((teammate, enemy, teammateHeard, enemyHeard) =>
             {
-                foreach (World world in new[] { teammateWorld, enemyWorld })
-                {
-                    world.Client?.DisconnectFromServers();
-                    fixture.RunFrames(2);
-                    fixture.App.Worlds.Remove(world);
-                    world.Dispose();
-                }
-                GameJoin.EndServerMatch(fixture, server, level);
-                client?.Destroy();
+                var hud = (UserInterface.Menus.HUD.MobaHUD)UserInterface.Managers.RootManager.Instance.MenuStack.Top;
+                var screen = (Ixtarex.Engine.UI.Flash.Display.DisplayObjectContainer)hud.GetChildByName("mc_quickChatScreen");
+                var quickChat = (Ixtarex.Engine.UI.Flash.Display.DisplayObjectContainer)screen.GetChildByName("mc_quickChat");
+                var list = (Ixtarex.Engine.UI.Controls.ListView)quickChat.GetChildByName("list_quickChat");
+                var messages = GameApplication.Instance.GameDefinition.GetComponent<MOBADataComponent>(true).MOBAQuickChat;
+                // The list shows the game's quick-chat messages, a row each.
+                Assert.Equal(messages.Select(m => UserInterface.Managers.LocalizationManager.GetString(m.StringId)),
+                    Enumerable.Range(0, list.ItemCount).Select(i => ((UserInterface.Components.TextBase)((Ixtarex.Engine.UI.Flash.Display.DisplayObjectContainer)((Ixtarex.Engine.UI.Controls.ListViewItem)list.GetItemAt(i)).ItemRenderer).GetChildByName("tf_message")).Text));
+
+                // A tap on the quick-chat screen opens or closes the list; a tap on the second row sends its message.
+                bool shown = quickChat.Visible;
+                UserInterface.Tests.Touches.TapPlaced(fixture, screen, 71, 300.0);
+                Assert.Equal(!shown, quickChat.Visible);
+                if (!quickChat.Visible)
+                    UserInterface.Tests.Touches.TapPlaced(fixture, screen, 71, 301.0);
+                UserInterface.Tests.Touches.TapPlaced(fixture, list.GetItemAt(1), 71, 302.0);
+                fixture.RunFramesUntil(() => teammateHeard.Count == 1, 100);
                 fixture.RunFrames(2);
-            }
+                Assert.Equal(new[] { messages[1].StringId }, teammateHeard);
+                Assert.Empty(enemyHeard);
+                Assert.False(list.GetItemAt(1).Visible);
+            });
         }
     }
 }

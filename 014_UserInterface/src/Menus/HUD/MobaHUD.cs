@@ -199,10 +199,15 @@ namespace UserInterface.Menus.HUD
         protected override void RegisterBaseListeners()
         {
             base.RegisterBaseListeners();
+            // The quick chat, listening once on the stage, lists the game's quick-chat messages, whose index its select sends.
+            this.mc_quickChat.RefreshData(GameApplication.Instance.GameDefinition.GetComponent<MOBADataComponent>(true).MOBAQuickChat);
         }
         protected override void RegisterFocusedListeners()
         {
             base.RegisterFocusedListeners();
+            // A tap on the quick-chat screen opens or closes its list; a touch ending on a row selects it.
+            this.mc_quickChatScreen.TouchEnd += this.QuickChatScreenTouchEnd;
+            this.mc_quickChat.GetChildByName<ListView>("list_quickChat").ItemTouchEnd += this.QuickChatItemSelectHandler;
         }
         /// <summary>
         /// Sets HUD visibility and input mode for a new activity state. Inactive and Idle both
@@ -264,6 +269,8 @@ namespace UserInterface.Menus.HUD
         protected override void UnregisterFocusedListeners()
         {
             base.UnregisterFocusedListeners();
+            this.mc_quickChatScreen.TouchEnd -= this.QuickChatScreenTouchEnd;
+            this.mc_quickChat.GetChildByName<ListView>("list_quickChat").ItemTouchEnd -= this.QuickChatItemSelectHandler;
             this.tf_IdleWarning.SetVisible(false);
             // Leaving focus resets activity tracking, so the next focus starts from Inactive.
             this._myPlayerComponent.ActivityStateStarted = false;

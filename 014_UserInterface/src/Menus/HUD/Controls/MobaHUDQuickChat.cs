@@ -26,6 +26,7 @@ namespace UserInterface.Menus.HUD.Controls
 
         public void RefreshData(MOBADataComponent.MobaQuickChat quickChat)
         {
+            tf_message.StringID = quickChat.StringId;
         }
 
         #region ASSET_BUNDLES_GENERATED_CODE - D0 NOT EDIT OR MOVE THIS REGION
@@ -46,6 +47,10 @@ namespace UserInterface.Menus.HUD.Controls
     {
         private List<MOBADataComponent.MobaQuickChat> _quickChatItems;
         private Sprite mc_background;
+        /// <summary>
+        /// The quick chat's list of messages, as its timeline holds it: a row a message.
+        /// </summary>
+        private QuickChatList list_quickChat;
 
 
         public MobaHUDQuickChat()
@@ -58,11 +63,13 @@ namespace UserInterface.Menus.HUD.Controls
             // Base registration runs first. Any listener added after it should be removed again in
             // UnregisterEventListeners.
             base.RegisterEventListeners();
+            list_quickChat.ItemData += QuickChatItemDataHandler;
         }
 
         protected override void UnregisterEventListeners()
         {
             base.UnregisterEventListeners();
+            list_quickChat.ItemData -= QuickChatItemDataHandler;
         }
 
         /// <summary>
@@ -71,10 +78,16 @@ namespace UserInterface.Menus.HUD.Controls
         /// </summary>
         private void QuickChatItemDataHandler(object sender, ListViewItemEventArgs e)
         {
+            ((MobaHUDQuickChatItem)e.ItemRenderer).RefreshData(_quickChatItems[e.ItemIndex]);
         }
 
+        /// <summary>
+        /// The list shows the messages, a row each, in their order.
+        /// </summary>
         public void RefreshData(List<MOBADataComponent.MobaQuickChat> quickChatItems)
         {
+            _quickChatItems = quickChatItems;
+            list_quickChat.DataProvider = quickChatItems;
         }
 
         /// <summary>
@@ -94,6 +107,24 @@ namespace UserInterface.Menus.HUD.Controls
         public void QuickChatToggleBtnHandler(object sender, TouchEventArgs touchEvent)
         {
             Visible = !Visible;
+        }
+
+        /// <summary>
+        /// The list's rows as the timeline lays them out: each a list item that takes touches, holding the
+        /// message's row made as its symbol.
+        /// </summary>
+        private class QuickChatList : ListView
+        {
+            public QuickChatList() : base(typeof(ListViewItem))
+            {
+                CreateItemFunction = (index, args) =>
+                {
+                    ListViewItem row = new ListViewItem { MouseEnabled = true };
+                    row.ItemRenderer = Library.CreateInstance(typeof(MobaHUDQuickChatItem).FullName, null);
+                    row.AddChild(row.ItemRenderer);
+                    return row;
+                };
+            }
         }
 
         #region ASSET_BUNDLES_GENERATED_CODE - D0 NOT EDIT OR MOVE THIS REGION
