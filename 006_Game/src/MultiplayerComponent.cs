@@ -806,11 +806,11 @@ namespace Game
             fightManager = World.Root.GetComponent<FightManagerComponent>(true);
             if (fightManager != null)
                 fightManager.FightOverEvent += MultiplayerGameFinished;
+            InitWaitingForPlayersState();
             World.Server.ConnectionAdded += Server_ConnectionOpened;
             foreach (Connection connection in World.Server.Connections ?? Enumerable.Empty<Connection>())
                 Server_ConnectionOpened(World.Server, connection);
             InitQuickChat();
-            InitWaitingForPlayersState();
         }
 
         /// <summary>
@@ -1514,11 +1514,18 @@ namespace Game
         /// A connection is a human player of the match, made under the players' container and initialized with the
         /// connection's federation id and its profile: on a server that is played on (not headless) the program's own
         /// profile, when the connection is its player's, makes that player the match's own (MyPlayer). The match's
-        /// character selection gives it its default hero.
+        /// character selection gives it its default hero. A connection is taken only while the match waits for its players
+        /// and has a place left: one that comes later is closed.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void Server_ConnectionOpened(object sender, Connection connection)
         {
+            if (matchState != GameMatchmakingComponent.MultiplayerLobbyState.WaitingForPlayers || IsGameFull)
+            {
+                Log.Info("The match has no place left: the client at " + connection.RemoteEndPoint + " is not taken", "Multiplayer");
+                connection.Close();
+                return;
+            }
             PlayerComponent player = new PlayerComponent { Connection = connection };
             new GameObject("Player" + Players.Count(), player) { Parent = PlayersGameObjectContainer };
             PlayerProfileComponent profile = PlayerProfileComponent.Instance;

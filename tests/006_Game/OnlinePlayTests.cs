@@ -62,6 +62,66 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AProgramThatConnectsOnceBotsTookTheMatchsLastPlacesIsClosedAndTheMatchKeepsItsFourPlayers()
+        {
+            // The match server's shipped level, whose bots take the four places at its wait's end; then a program connects.
+            var late = new World(true, false, false) { PlayMode = PlayMode.Play };
+            var match = GameJoin.ServerMatch(fixture, "MatchServer.level", out World server, out GameObject level);
+            var client = new ClientComponent();
+            new GameObject("Network", client, new GameSynchronizationComponent()) { Parent = late.LevelComponents };
+            fixture.App.World = fixture.World;
+            bool refused = false;
+            client.ConnectionFailed += (sender, e) => refused = true;
+            try
+            {
+                fixture.RunFramesUntil(() => match.IsGameStarted, 1000);
+                client.ConnectLink(client.CurrentClientLink);
+                fixture.RunFramesUntil(() => refused, 400);
+                fixture.RunFrames(10);
+                Assert.Equal(4, match.Players.Count());
+                Assert.Empty(server.Server.Connections);
+            }
+            finally
+            {
+                client.DisconnectFromServers();
+                fixture.RunFrames(2);
+                fixture.App.Worlds.Remove(late);
+                late.Dispose();
+                GameJoin.EndServerMatch(fixture, server, level);
+            }
+        }
+
+        [Fact]
+        public void AMatchClientThatComesOnceTheMatchHasStartedLogsThatItCouldNotJoinAndRunsOn()
+        {
+            // The match server's shipped level, started with its bots; then a client run's level (Data/MatchClient.level).
+            var match = GameJoin.ServerMatch(fixture, "MatchServer.level", out World server, out GameObject level);
+            GameObject client = null;
+            try
+            {
+                fixture.RunFramesUntil(() => match.IsGameStarted, 1000);
+                var logged = global::Tests.Logs.LogFacadeTests.Capture("could not connect", () =>
+                {
+                    string file = GameApplication.FindDataFile("MatchClient.level");
+                    using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
+                        client = fixture.World.Instantiate(World.ReadTemplate(stream, file), fixture.World.LevelComponents);
+                    bool refused = false;
+                    fixture.World.Client.ConnectionFailed += (sender, e) => refused = true;
+                    fixture.RunFramesUntil(() => refused, 400);
+                    fixture.RunFrames(60);
+                });
+                Assert.Single(logged);
+                Assert.Empty(client.Find("Match").GetComponent<MultiplayerComponent>().Players);
+            }
+            finally
+            {
+                GameJoin.EndServerMatch(fixture, server, level);
+                client?.Destroy();
+                fixture.RunFrames(2);
+            }
+        }
+
+        [Fact]
         public void AClanCreatedByAPlayerHoldingLessThanItsCostTakesNoneOfIt()
         {
             var founder = new GameClanComponent { Session = Online.OtherPlayer(fixture, "poor founder") };
