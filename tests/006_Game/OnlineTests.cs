@@ -45,12 +45,12 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AClientJoiningAStartedMatchTellsItsFirstSynchronizationFrameOnceAndEachChampionItBroughtSpawnsAgainInItsPlace()
+        public void AClientTakenWhileTheMatchWaitsTellsItsFirstSynchronizationFrameOnceAndEachChampionMadeLaterSpawnsOnce()
         {
-            using (var network = new ServerAndClient(fixture, false))
+            using (var network = new ServerAndClient(fixture))
             {
                 GameObject server, client;
-                var match = StartedMatchAndAClientsMatch(network, out server, out client);
+                var match = MatchAndAClientsMatch(network, out server, out client);
                 int firstFrames = 0;
                 match.OnMultiplayerFirstFrameProcessed += (sender, e) => firstFrames++;
                 // The characters' spawn (an internal routed event of the game) heard on the client's world, with where each stands.
@@ -60,16 +60,14 @@ namespace Game.Tests
                 Func<string, MethodInfo> handlers = name => typeof(World).GetMethod(name).MakeGenericMethod(spawnedEvent.GetType().GetGenericArguments());
                 handlers("AddHandler").Invoke(network.ClientWorld, new[] { spawnedEvent, spawned });
 
-                network.Client.ConnectLink(network.Client.CurrentClientLink);
-                fixture.RunFramesUntil(() => match.Players.Count(player => player.CharacterObject != null) == 4, 200);
+                fixture.RunFramesUntil(() => match.Players.Count(player => player.CharacterObject != null) == 4, 1000);
                 fixture.RunFrames(5);
                 handlers("RemoveHandler").Invoke(network.ClientWorld, new[] { spawnedEvent, spawned });
 
-                // Made by that first frame, each champion spawns at once, then again once the frame has set it where the server has it.
+                // The first frame came while the match waited (a match that has started takes no one): each champion, made
+                // by a later frame, spawns once, as it is made.
                 Assert.Equal(1, firstFrames);
-                Assert.All(match.Players.Where(player => player.CharacterObject != null), player => Assert.Collection(heard.Where(h => h.Item1.GameObject == player.CharacterObject),
-                    made => Assert.Equal(Vector3.Zero, made.Item2),
-                    inStep => Assert.InRange(inStep.Item2.X, 5f, 17f)));
+                Assert.All(match.Players.Where(player => player.CharacterObject != null), player => Assert.Single(heard, h => h.Item1.GameObject == player.CharacterObject));
                 Assert.All(match.Players.Where(player => player.CharacterObject != null), player => Assert.Equal("Knight", player.Character.HeroID));
                 server.Destroy();
                 client.Destroy();
@@ -230,16 +228,14 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// The server's match level started, its champions made, and a client's match (its client not yet connected, its
-        /// synchronization the game's, as Data/MatchClient.level's).
+        /// The server's match level, which its connected client joins as it waits for its players, and the client's match
+        /// (its synchronization the game's, as Data/MatchClient.level's).
         /// </summary>
-        MultiplayerComponent StartedMatchAndAClientsMatch(ServerAndClient network, out GameObject server, out GameObject client)
+        MultiplayerComponent MatchAndAClientsMatch(ServerAndClient network, out GameObject server, out GameObject client)
         {
             network.Client.GameObject.GetComponent<SynchronizationComponent>().Destroy();
             network.Client.GameObject.AddComponent(new GameSynchronizationComponent());
             server = MatchLevel(network.ServerWorld);
-            var serverMatch = server.GetComponent<MultiplayerComponent>();
-            fixture.RunFramesUntil(() => serverMatch.IsGameStarted && serverMatch.Players.All(player => player.CharacterObject != null), 1000);
             var places = new List<MultiplayerComponent.TeamInfos> { new MultiplayerComponent.TeamInfos { NumberOfPlayers = 2 }, new MultiplayerComponent.TeamInfos { NumberOfPlayers = 2 } };
             var match = new MultiplayerComponent { MultiplayerTeamsInfo = places };
             client = new GameObject("Match", match) { Parent = network.ClientWorld.LevelComponents };
