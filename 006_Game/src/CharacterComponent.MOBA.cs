@@ -78,7 +78,6 @@ namespace Game
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                MultiplayerComponent multiplayer = MultiplayerComponent.Get();
                 IEnumerable<PlayerComponent> players = multiplayer != null ? multiplayer.Players : null;
                 return players != null ? players.FirstOrDefault(p => p != null && p.CharacterObject == GameObject) : null;
             }

@@ -298,6 +298,34 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AChampionKilledOnTheMatchServerWhileAClientPlaysInTheSameProgramGivesItsKillerTheChampionGold()
+        {
+            // The match server's shipped level listening, then a client run's (Data/MatchClient.level), which joins it.
+            var match = GameJoin.ServerMatch(fixture, "MatchServer.level", out World server, out GameObject level);
+            fixture.RunFrames(1);
+            string file = GameApplication.FindDataFile("MatchClient.level");
+            GameObject client;
+            using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
+                client = fixture.World.Instantiate(World.ReadTemplate(stream, file), fixture.World.LevelComponents);
+            var mine = client.Find("Match").GetComponent<MultiplayerComponent>();
+            try
+            {
+                fixture.RunFramesUntil(() => mine.IsGameStarted && mine.Players.Count() == 4 && mine.Players.All(player => player.Character != null), 1000);
+                // A champion of the server's match dies by the other side's: its match player's level counts, as on a server alone.
+                PlayerComponent killer = match.Players.First(), dead = match.Players.First(player => player.Faction != killer.Faction);
+                int gold = killer.Gold;
+                dead.Character.Health.ApplyDamage(new Damage { Amount = 1e6f, Inflictor = killer.CharacterObject });
+                Assert.Equal(gold + 250, killer.Gold);
+            }
+            finally
+            {
+                client.Destroy();
+                fixture.RunFrames(2);
+                GameJoin.EndServerMatch(fixture, server, level);
+            }
+        }
+
+        [Fact]
         public void OnAMatchClientTheHudsHealthBarsTellTheFollowedChampionsAlliesFromItsEnemies()
         {
             // The match server's shipped level listening, then a client run's (Data/MatchClient.level), which joins it.
