@@ -177,6 +177,9 @@ namespace UserInterface.Tests
         public void AChampionTappedInTheWalletJoinsTheProfilesHeroes()
         {
             PlayerProfileComponent profile = GameApplication.Instance.GameDefinition.GetComponent<PlayerProfileComponent>(true);
+            // An Archer another test gave the player is out of the profile while the wallet offers it.
+            List<HeroDef> held = profile.Heroes.FindAll(hero => hero.HeroID == "Archer");
+            profile.Heroes.RemoveAll(held.Contains);
             GameObject level = new UIStartTests(fixture).LoadMenuLevel();
             try
             {
@@ -194,6 +197,7 @@ namespace UserInterface.Tests
             finally
             {
                 profile.Heroes.RemoveAll(hero => hero.HeroID == "Archer");
+                profile.Heroes.AddRange(held);
                 level.Destroy();
                 fixture.RunFrames(1);
             }
