@@ -97,13 +97,21 @@ namespace UserInterface
         }
 
         /// <summary>
-        /// The match started: the MOBA HUD takes the MOBA loading screen's place.
+        /// The match started: the MOBA HUD takes the MOBA loading screen's place, or shows over
+        /// the top menu (the level's loading screen, which leaves by itself).
         /// </summary>
         [M(O.NoInlining)]
         private void MatchStartedHandler(object sender, System.EventArgs e)
         {
             ((Game.MultiplayerComponent)sender).OnStartMultiplayerGame -= MatchStartedHandler;
-            MenuStack.Switch(typeof(UserInterface.Menus.HUD.MobaHUD));
+            if (MenuStack.Top is UserInterface.Menus.Loading.MobaLoadingScreen)
+            {
+                MenuStack.Switch(typeof(UserInterface.Menus.HUD.MobaHUD));
+            }
+            else
+            {
+                MenuStack.Push(typeof(UserInterface.Menus.HUD.MobaHUD));
+            }
         }
 
         /// <summary>

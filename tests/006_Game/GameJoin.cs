@@ -64,6 +64,17 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// A client run's level (Data/MatchClient.level), made in the program's world as the launcher loads it: its client joins
+        /// the match server that listens.
+        /// </summary>
+        public static GameObject MatchClient(EngineFixture fixture)
+        {
+            string file = GameApplication.FindDataFile("MatchClient.level");
+            using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
+                return fixture.World.Instantiate(World.ReadTemplate(stream, file), fixture.World.LevelComponents);
+        }
+
+        /// <summary>
         /// A server world, added to the program's, with the shipped server level of that file loaded as a server run
         /// loads it; its match (the level's "Match") waits 100 ms at each phase. EndServerMatch takes them away.
         /// </summary>

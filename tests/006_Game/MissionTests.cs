@@ -27,6 +27,19 @@ namespace Game.Tests
             game = GameJoin.Game(fixture);
         }
 
+        /// <summary>
+        /// The loaded mission's fight manager, and its fight's result once it has ended ("VICTORY" for the party's win).
+        /// </summary>
+        Func<string> FightResult(string mission, out Component fight)
+        {
+            fight = fixture.World.Root.Children.Single(level => level.Name == mission).Find("Gameplay").Components.First(c => c.GetType().Name == "FightManagerComponent");
+            string winner = null;
+            EventHandler<EventArgs> over = (sender, e) => winner = e.GetType().GetProperty("FightResult").GetValue(e).ToString();
+            var overEvent = fight.GetType().GetEvent("FightOverEvent");
+            overEvent.AddEventHandler(fight, Delegate.CreateDelegate(overEvent.EventHandlerType, over, over.GetType().GetMethod("Invoke")));
+            return () => winner;
+        }
+
         [Fact]
         public void AMissionPlayedToItsEndGivesTheProfileItsExperienceCurrenciesAndALootRolledFromItsTable()
         {
@@ -87,11 +100,7 @@ namespace Game.Tests
             {
                 fixture.World.LoadLevel("mission2");
                 fixture.RunFrames(1);
-                Component fight = fixture.World.Root.Children.Single(level => level.Name == "mission2").Find("Gameplay").Components.First(c => c.GetType().Name == "FightManagerComponent");
-                string winner = null;
-                EventHandler<EventArgs> over = (sender, e) => winner = e.GetType().GetProperty("FightResult").GetValue(e).ToString();
-                var overEvent = fight.GetType().GetEvent("FightOverEvent");
-                overEvent.AddEventHandler(fight, Delegate.CreateDelegate(overEvent.EventHandlerType, over, over.GetType().GetMethod("Invoke")));
+                Func<string> winner = FightResult("mission2", out Component fight);
                 List<CharacterComponent> Side(string name) => fixture.World.Root.GetComponentsInChildren<CharacterComponent>().Where(c => c.Faction?.GameObject.Name == name && c.Health.Alive).ToList();
                 Assert.Equal(new[] { "PlayerKnight", "AIKnight" }, Side("HEROES").Select(c => c.GameObject.Name));
                 Assert.Equal(new[] { "AIKnight", "Boss" }, Side("Foes").Select(c => c.GameObject.Name).OrderBy(name => name));
@@ -107,8 +116,8 @@ namespace Game.Tests
 
                 Kill(boss);
                 Kill(next);
-                Online.Until(fixture, () => winner != null);
-                Assert.Equal("VICTORY", winner);
+                Online.Until(fixture, () => winner() != null);
+                Assert.Equal("VICTORY", winner());
             }
             finally
             {
@@ -164,11 +173,7 @@ namespace Game.Tests
             try
             {
                 fixture.World.LoadLevel("mission3");
-                Component fight = fixture.World.Root.Children.Single(level => level.Name == "mission3").Find("Gameplay").Components.First(c => c.GetType().Name == "FightManagerComponent");
-                string winner = null;
-                EventHandler<EventArgs> over = (sender, e) => winner = e.GetType().GetProperty("FightResult").GetValue(e).ToString();
-                var overEvent = fight.GetType().GetEvent("FightOverEvent");
-                overEvent.AddEventHandler(fight, Delegate.CreateDelegate(overEvent.EventHandlerType, over, over.GetType().GetMethod("Invoke")));
+                Func<string> winner = FightResult("mission3", out Component fight);
                 List<CharacterComponent> Foes() => fixture.World.Root.GetComponentsInChildren<CharacterComponent>().Where(c => c.Faction?.GameObject.Name == "Foes" && c.Health.Alive).ToList();
                 Online.Until(fixture, () => Foes().Count == 1);
                 CharacterComponent first = Foes().Single();
@@ -182,8 +187,8 @@ namespace Game.Tests
                 Assert.False((bool)fight.GetType().GetProperty("FightOver").GetValue(fight));
 
                 Kill(Foes().Single());
-                Online.Until(fixture, () => winner != null);
-                Assert.Equal("VICTORY", winner);
+                Online.Until(fixture, () => winner() != null);
+                Assert.Equal("VICTORY", winner());
             }
             finally
             {
@@ -202,13 +207,9 @@ namespace Game.Tests
             try
             {
                 fixture.World.LoadLevel("mission3");
-                Component fight = fixture.World.Root.Children.Single(level => level.Name == "mission3").Find("Gameplay").Components.First(c => c.GetType().Name == "FightManagerComponent");
-                string winner = null;
-                EventHandler<EventArgs> over = (sender, e) => winner = e.GetType().GetProperty("FightResult").GetValue(e).ToString();
-                var overEvent = fight.GetType().GetEvent("FightOverEvent");
-                overEvent.AddEventHandler(fight, Delegate.CreateDelegate(overEvent.EventHandlerType, over, over.GetType().GetMethod("Invoke")));
-                Online.Until(fixture, () => winner != null);
-                Assert.Equal("VICTORY", winner);
+                Func<string> winner = FightResult("mission3", out _);
+                Online.Until(fixture, () => winner() != null);
+                Assert.Equal("VICTORY", winner());
             }
             finally
             {

@@ -265,10 +265,7 @@ namespace Game.Tests
             // The match server's shipped level listening, then a client run's (Data/MatchClient.level), which joins it.
             var match = GameJoin.ServerMatch(fixture, "MatchServer.level", out World server, out GameObject level);
             fixture.RunFrames(1);
-            string file = GameApplication.FindDataFile("MatchClient.level");
-            GameObject client;
-            using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
-                client = fixture.World.Instantiate(World.ReadTemplate(stream, file), fixture.World.LevelComponents);
+            GameObject client = GameJoin.MatchClient(fixture);
             var mine = client.Find("Match").GetComponent<MultiplayerComponent>();
             // Each side's minion, on the server and its copy on the client.
             List<string> Minions(World world) => world.Root.GetComponentsInChildren<CharacterComponent>(true).Where(c => c.CharacterType == CharacterType.TeamMinion).Select(c => c.Faction?.GameObject.Name).OrderBy(name => name).ToList();
@@ -303,10 +300,7 @@ namespace Game.Tests
             // The match server's shipped level listening, then a client run's (Data/MatchClient.level), which joins it.
             var match = GameJoin.ServerMatch(fixture, "MatchServer.level", out World server, out GameObject level);
             fixture.RunFrames(1);
-            string file = GameApplication.FindDataFile("MatchClient.level");
-            GameObject client;
-            using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
-                client = fixture.World.Instantiate(World.ReadTemplate(stream, file), fixture.World.LevelComponents);
+            GameObject client = GameJoin.MatchClient(fixture);
             var mine = client.Find("Match").GetComponent<MultiplayerComponent>();
             try
             {
@@ -332,10 +326,7 @@ namespace Game.Tests
             var match = GameJoin.ServerMatch(fixture, "MatchServer.level", out World server, out GameObject level);
             fixture.App.World = fixture.World;
             fixture.RunFrames(1);
-            string file = GameApplication.FindDataFile("MatchClient.level");
-            GameObject client;
-            using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
-                client = fixture.World.Instantiate(World.ReadTemplate(stream, file), fixture.World.LevelComponents);
+            GameObject client = GameJoin.MatchClient(fixture);
             var mine = client.Find("Match").GetComponent<MultiplayerComponent>();
             // The role each bar is sent with, of which the HUD makes an enemy's bar or one of the player's side.
             var roles = new Dictionary<GameObject, CharacterRole>();
@@ -391,9 +382,7 @@ namespace Game.Tests
             try
             {
                 MultiplayerComponent teammate = OtherClient(teammateWorld, () => match.Players.Count() == 1, teammateHeard);
-                string file = GameApplication.FindDataFile("MatchClient.level");
-                using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
-                    client = fixture.World.Instantiate(World.ReadTemplate(stream, file), fixture.World.LevelComponents);
+                client = GameJoin.MatchClient(fixture);
                 fixture.RunFramesUntil(() => match.Players.Count() == 2, 400);
                 MultiplayerComponent enemy = OtherClient(enemyWorld, () => match.Players.Count() == 3, enemyHeard);
                 match.CurrentLobbyStateEndTime = DateTime.UtcNow;

@@ -102,9 +102,7 @@ namespace Game.Tests
                 fixture.RunFramesUntil(() => match.IsGameStarted, 1000);
                 var logged = global::Tests.Logs.LogFacadeTests.Capture("could not connect", () =>
                 {
-                    string file = GameApplication.FindDataFile("MatchClient.level");
-                    using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
-                        client = fixture.World.Instantiate(World.ReadTemplate(stream, file), fixture.World.LevelComponents);
+                    client = GameJoin.MatchClient(fixture);
                     bool refused = false;
                     fixture.World.Client.ConnectionFailed += (sender, e) => refused = true;
                     fixture.RunFramesUntil(() => refused, 400);

@@ -82,9 +82,7 @@ namespace Game.Tests
             try
             {
                 fixture.RunFrames(1);
-                string file = GameApplication.FindDataFile("MatchClient.level");
-                using (var stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
-                    client = fixture.World.Instantiate(World.ReadTemplate(stream, file), fixture.World.LevelComponents);
+                client = GameJoin.MatchClient(fixture);
                 fixture.RunFramesUntil(() => match.IsGameStarted && match.Players.All(player => player.CharacterObject != null), 1000);
                 PlayerComponent player = match.Players.Single(p => !p.IsBot);
                 Assert.Null(player.Profile);

@@ -39,6 +39,18 @@ namespace UserInterface.Tests
         }
 
         /// <summary>
+        /// The screen a champion level-up quest's go on that hero opens (the power-up).
+        /// </summary>
+        MenuBase PowerUpFromQuest(HeroDef hero)
+        {
+            fixture.RunFrames(2);
+            var quests = (QuestBridge)RootManager.Instance.BridgesByType[typeof(QuestBridge)];
+            quests.MissionRedirection(new QuestVO { Action = QuestActionType.Daily_championLevelUp, Param = hero.UniqueID });
+            fixture.RunFrames(2);
+            return RootManager.Instance.CurrentMenu;
+        }
+
+        /// <summary>
         /// A champion level-up quest's go opens the power-up screen on the Knight; the Archer tapped
         /// in its champion list is refused short of the power-up's gold (the out-of-stock alert),
         /// and paid, once confirmed on the alert, is taken for its gold: the Knight takes its
@@ -56,11 +68,7 @@ namespace UserInterface.Tests
             GameObject menus = new UIStartTests(fixture).LoadMenuLevel();
             try
             {
-                fixture.RunFrames(2);
-                var quests = (QuestBridge)RootManager.Instance.BridgesByType[typeof(QuestBridge)];
-                quests.MissionRedirection(new QuestVO { Action = QuestActionType.Daily_championLevelUp, Param = knight.UniqueID });
-                fixture.RunFrames(2);
-                MenuBase powerUp = RootManager.Instance.CurrentMenu;
+                MenuBase powerUp = PowerUpFromQuest(knight);
                 Assert.Equal("PowerUp", powerUp.GetType().Name);
                 var list = powerUp.GetChildByName<Sprite>("mc_controls").GetChildByName<ListBase>("Champions_LV");
                 var material = list.GetItems().OfType<ChampionSelectorItem>().Single(item => item.Champion?.UniqueID == archer.UniqueID);
@@ -104,11 +112,7 @@ namespace UserInterface.Tests
             GameObject menus = new UIStartTests(fixture).LoadMenuLevel();
             try
             {
-                fixture.RunFrames(2);
-                var quests = (QuestBridge)RootManager.Instance.BridgesByType[typeof(QuestBridge)];
-                quests.MissionRedirection(new QuestVO { Action = QuestActionType.Daily_championLevelUp, Param = knight.UniqueID });
-                fixture.RunFrames(2);
-                var controls = RootManager.Instance.CurrentMenu.GetChildByName<Sprite>("mc_controls");
+                var controls = PowerUpFromQuest(knight).GetChildByName<Sprite>("mc_controls");
                 Touches.TapPlaced(fixture, controls.GetChildByName("Action_Btn"), 88, 88.0);
 
                 var stats = controls.GetChildByName<ListBase>("Stats_LV");
