@@ -2242,7 +2242,7 @@ namespace Game
 		/// A new hero of that id, with the next unique id, joins the player's collection, to be
 		/// saved (null when the champions table has no such hero).
 		/// </summary>
-		internal HeroDef AddHeroById(string heroId)
+		public HeroDef AddHeroById(string heroId)
 		{
 			HeroData data = GameDatabase.Heroes.FirstOrDefault(h => h.HeroID == heroId);
 			if (data == null || Heroes == null)

@@ -44,15 +44,12 @@ namespace UserInterface.Menus.Wallet
         }
 
         /// <summary>
-        /// A tap on a champion takes it into the profile: its new definition joins the profile's
-        /// heroes with the next unique id and is acquired, as the game's hero rewards give one.
+        /// A tap on a champion takes it into the profile: a new hero of its id joins the profile's
+        /// heroes, as the game's hero rewards give one.
         /// </summary>
         private void ChampionsItemTapHandler(object sender, ListViewItemEventArgs e)
         {
-            HeroDef hero = ((ChampionsVO)e.Data).HeroData.HeroDef;
-            hero.UniqueID = ++_playerProfile.PlayerProfile.InventoryInstanceGenerator;
-            _playerProfile.PlayerProfile.Heroes.Add(hero);
-            _playerProfile.PlayerProfile.AcquireHero(hero, DateTime.UtcNow);
+            _playerProfile.PlayerProfile.AddHeroById(((ChampionsVO)e.Data).HeroData.HeroID);
             RefreshChampionList();
         }
     }
