@@ -337,8 +337,8 @@ namespace Ixtarex.Engine
 
         /// <summary>
         /// The server learns who the client is (its slot, credential, federation id and device
-        /// token) from its first (lobby) message; false when the link has no open socket to send
-        /// it on.
+        /// token, and the room the link joined with that room's users) from its first (lobby) message;
+        /// false when the link has no open socket to send it on.
         /// </summary>
         private bool TryInitUser(string deviceToken)
         {
@@ -350,6 +350,7 @@ namespace Ixtarex.Engine
                 { "credential", GameApplication.Instance?.Args?.Credential },
                 { "fedId", Owner?.Authentication?.Session?.FedId.FormattedCredential },
                 { "deviceToken", deviceToken },
+                { "room", Room == null ? null : new JObject { { "id", Room.Id }, { "users", JArray.FromObject(Room.Members) } } },
             };
             ControllerSocket.Send(new ArraySegment<byte>(System.Text.Encoding.UTF8.GetBytes(clientData.ToString(Newtonsoft.Json.Formatting.None))), MessageReader.FormattedMessageType.Anubis);
             return true;

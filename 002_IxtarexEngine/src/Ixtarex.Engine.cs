@@ -125,13 +125,21 @@ namespace Ixtarex.Engine
     public static void OnClientConnected(Newtonsoft.Json.Linq.JObject clientData, ITcpSocket socket)
     {
       // The client joins the world of the slot it names (the one registered first when it names
-      // none), in that world's own update.
+      // none), in that world's own update. The room it joined with (its users as it knew them) is
+      // that slot's room.
       string slot = (string)clientData["slot"];
       World world;
       lock (slotInfos)
       {
         var found = slotInfos.FindIndex(info => slot == null || info.Slot == slot);
         world = found < 0 ? null : slotInfos[found].World;
+        if (found >= 0 && clientData["room"] is Newtonsoft.Json.Linq.JObject roomInfo)
+        {
+          OnRoomInfo(roomInfo);
+          var info = slotInfos[found];
+          info.RoomId = (string)roomInfo["id"];
+          slotInfos[found] = info;
+        }
       }
       if (world == null || world.Server == null)
       {
@@ -150,6 +158,23 @@ namespace Ixtarex.Engine
       var room = new Ixtarex.OnlinePlatform.Room(roomInfo);
       lock (roomInfos)
         roomInfos[room.Id ?? string.Empty] = room;
+    }
+
+    /// <summary>
+    /// The user of that federation id in the room of the world's slot, as its room info last gave it
+    /// (null when the room or the user is not known).
+    /// </summary>
+    public static Ixtarex.OnlinePlatform.RoomUser GetRoomUser(World world, Ixtarex.OnlinePlatform.Credential fedId)
+    {
+      Ixtarex.OnlinePlatform.Room room = null;
+      lock (slotInfos)
+      {
+        var found = slotInfos.FindIndex(info => info.World == world);
+        lock (roomInfos)
+          if (found >= 0 && slotInfos[found].RoomId != null)
+            roomInfos.TryGetValue(slotInfos[found].RoomId, out room);
+      }
+      return room?.Members.Find(user => user.FedId.Equals(fedId));
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -271,6 +296,10 @@ namespace Ixtarex.Engine
 
       public string RoomId
       {
+        get
+        {
+          return roomId;
+        }
         [MethodImpl(MethodImplOptions.NoInlining)]
         set
         {

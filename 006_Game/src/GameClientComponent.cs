@@ -1487,8 +1487,8 @@ namespace Game
 		public Room MatchRoom { get; set; }
 
 		/// <summary>
-		/// The team goes to the matchmaker as one: the player and every friend who accepted; the match
-		/// room it is given is kept (MatchRoom). True when the team opened the match room, which it then
+		/// The team goes to the matchmaker as one: the player (under its profile's name) and every friend who
+		/// accepted; the match room it is given is kept (MatchRoom). True when the team opened the match room, which it then
 		/// owns.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -1497,7 +1497,7 @@ namespace Game
 			Session session = Authentication.Session;
 			int joins = 1 + (invitedFriends?.Count(f => f.Status == GroupInviteFriendStatus.Accepted) ?? 0);
 			Room room = await session.GetService<MatchmakerService>().CreateClientHostedRoom(gameMatchmaking.ServerType, gameMatchmaking.Automatcher,
-				new RoomUser(session.Credential, session.FedId), joins: joins, team_room_id: teamId, ct: TeamCancellationToken);
+				new RoomUser(session.Credential, session.FedId, PlayerProfileComponent.Instance?.PlayerName), joins: joins, team_room_id: teamId, ct: TeamCancellationToken);
 			MatchRoom = room;
 			return room.MemberCount == joins;
 		}

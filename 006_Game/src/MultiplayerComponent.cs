@@ -1514,8 +1514,8 @@ namespace Game
         /// A connection is a human player of the match, made under the players' container and initialized with the
         /// connection's federation id and its profile: on a server that is played on (not headless) the program's own
         /// profile, when the connection is its player's, makes that player the match's own (MyPlayer). The match's
-        /// character selection gives it its default hero. A connection is taken only while the match waits for its players
-        /// and has a place left: one that comes later is closed.
+        /// character selection gives it its default hero, and its room's user info its name. A connection is taken only while
+        /// the match waits for its players and has a place left: one that comes later is closed.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void Server_ConnectionOpened(object sender, Connection connection)
@@ -1530,15 +1530,22 @@ namespace Game
             new GameObject("Player" + Players.Count(), player) { Parent = PlayersGameObjectContainer };
             PlayerProfileComponent profile = PlayerProfileComponent.Instance;
             player.InitHumanPlayer(connection.FedId, !World.Headless && profile != null && profile.FedId.Equals(connection.FedId) ? profile : null, GameManager.GameMode, connection, false);
+            SetPlayerInfoFromRoomUserInfo(player);
             if (player.IsLocalPlayer)
                 MyPlayer = player;
             ConnectPlayer(player);
         }
 
+        /// <summary>
+        /// A human player takes the name its program joined the match's room with (none when the server does not know
+        /// the room's user of its connection).
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void SetPlayerInfoFromRoomUserInfo(PlayerComponent player)
         {
-            
+            Ixtarex.OnlinePlatform.RoomUser roomUser = ServerManager.GetRoomUser(World, player.Connection.FedId);
+            if (roomUser != null)
+                player.PlayerName = roomUser.Name;
         }
 
         private bool startMatchWarningTriggered;

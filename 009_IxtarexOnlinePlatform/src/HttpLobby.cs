@@ -438,6 +438,10 @@ namespace Ixtarex.OnlinePlatform
 		[Browsable(true)]
 		public string Name
 		{
+			get
+			{
+				return (string)json["name"];
+			}
 			set
 			{
 				json["name"] = value;

@@ -520,6 +520,11 @@ namespace StandIn.Services
                     {
                         room["matchmake_score"] = body["score"];
                     }
+                    // The room lists its users as they joined it, each under the user info it joined with.
+                    if (call["what"] == "findorcreate" && body["user"] != null)
+                    {
+                        ((JArray)room["users"]).Add(body["user"]);
+                    }
                 }
                 return Reply.Json(new JObject { { "room", room } });
             });
@@ -950,7 +955,7 @@ namespace StandIn.Services
             var room = new JObject
             {
                 { "id", NextId("room-") }, { "name", type }, { "server_type", type }, { "capacity", body.Value<int?>("fill") ?? 10 },
-                { "member_count", body.Value<int?>("joins") ?? 1 },
+                { "member_count", body.Value<int?>("joins") ?? 1 }, { "users", new JArray() },
                 // Only a game server that registers its room (with its port) is behind it; no server is launched here for
                 // a room a client makes, which has no address.
                 { "controller_host", body["port"] != null ? (string)body["host_name"] ?? "127.0.0.1" : null }, { "controller_port", body.Value<int?>("port") },

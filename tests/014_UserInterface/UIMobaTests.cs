@@ -297,6 +297,36 @@ namespace UserInterface.Tests
         }
 
         /// <summary>
+        /// The program joined the match's room under its profile's name: the match server's player of its connection
+        /// takes that name, and a quick-chat message the player sends shows on its side's chat under it.
+        /// </summary>
+        [Fact]
+        public void TheMatchServersPlayerTakesTheNameItsProgramJoinedTheRoomWithWhichItsQuickChatShows()
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            string name = profile.PlayerName;
+            profile.PlayerName = "Vela";
+            try
+            {
+                PickTheKnightFromTheHub((server, knight) =>
+                {
+                    Assert.Equal("Vela", server.Players.Single(player => player.Connection != null).PlayerName);
+
+                    server.CurrentLobbyStateEndTime = DateTime.UtcNow;
+                    Online.Until(fixture, () => RootManager.Instance.MenuStack.Top is UserInterface.Menus.HUD.MobaHUD);
+                    var match = fixture.World.Root.GetComponent<MultiplayerComponent>(true);
+                    match.SendQuickChatMessage(GameApplication.Instance.GameDefinition.GetComponent<MOBADataComponent>(true).MOBAQuickChat[0].StringId);
+                    var sender = (UserInterface.Components.TextBase)RootManager.Instance.MinimizedChat.GetChildByName("tf_username");
+                    Online.Until(fixture, () => sender.Text == "Vela");
+                });
+            }
+            finally
+            {
+                profile.PlayerName = name;
+            }
+        }
+
+        /// <summary>
         /// A friend's invitation, received on the menu, becomes the procedure's request with the friend's invite and
         /// is queued on the multiplayer bridge; once the player accepted it (the room joined), the bridge takes
         /// it from the queue and, the friend's room being ready, retains the answer's request for the champion
