@@ -164,6 +164,7 @@ namespace Ixtarex.Engine
     /// The user of that federation id in the room of the world's slot, as its room info last gave it
     /// (null when the room or the user is not known).
     /// </summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
     public static Ixtarex.OnlinePlatform.RoomUser GetRoomUser(World world, Ixtarex.OnlinePlatform.Credential fedId)
     {
       Ixtarex.OnlinePlatform.Room room = null;
