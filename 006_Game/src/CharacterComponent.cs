@@ -1200,11 +1200,8 @@ namespace Game
                 if ((value != null) && (faction != value))
                 {
                     faction = value;
-                    // The character takes its role once it has its side; a health bar made for it before (on its
-                    // start) is made again, with its role and type.
-                    Role = MainCharacterManagerComponent.FindCharacterRole(GameObject);
-                    healthBars?.UnregisterCharacter(GameObject);
-                    healthBars?.RegisterCharacter(GameObject);
+                    // The character takes its role once it has its side.
+                    RefreshRole();
                     faction.RaiseEvent(FactionComponent.FactionChangedEvent, new FactionChangedEventArgs(this));
                 }
 
@@ -1215,6 +1212,17 @@ namespace Game
 
                 UpdateHealthBarVisiblity();
             }
+        }
+
+        /// <summary>
+        /// The character takes its role as the player sees it now; a health bar made for it before (on its start) is
+        /// made again, with its role and type.
+        /// </summary>
+        internal void RefreshRole()
+        {
+            Role = MainCharacterManagerComponent.FindCharacterRole(GameObject);
+            healthBars?.UnregisterCharacter(GameObject);
+            healthBars?.RegisterCharacter(GameObject);
         }
 
         /// <summary>

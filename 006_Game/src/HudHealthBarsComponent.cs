@@ -387,6 +387,11 @@ namespace Game
         /// </summary>
         private void MainCharacterManager_CharacterChangedEvent(object sender, MainCharacterChangedEventArgs e)
         {
+            // A character whose side came before there was a character to follow (a match client hears its champions'
+            // sides before its own champion) had no role as the player sees it: it takes it now.
+            foreach (CharacterComponent character in healthBarDatabase.Keys.Select(owner => owner.GetComponent<CharacterComponent>()).Where(character => character != null
+                && character.Role == CharacterRole.None && MainCharacterManagerComponent.FindCharacterRole(character.GameObject) != CharacterRole.None).ToList())
+                character.RefreshRole();
             if (e.CharacterFollowed != null && e.OldCharacter == null) // enter hub
             {
                 RegisterCharacter(e.CharacterFollowed.GameObject);
@@ -458,18 +463,19 @@ namespace Game
                 // Enemy bars need a Normal match and any preference other than NeverShow.
                 bool showEnemies = levelParameters?.ShowEnemyHPBars != HPBarVisibility.Never;
 
+                // A player character is the player's (its role) or a match player's, the only ones that carry a nickname.
+                PlayerComponent player = World.Root.GetComponent<MultiplayerComponent>(true)?.Players.FirstOrDefault(p => p.CharacterObject == updateInfo.Damageable.GameObject);
                 // A bar shows only when all three groups hold. First, the character has a faction,
                 // is not the camera owner, is a player character and is not of Boss type. Second,
                 // an opposite-faction enemy needs showEnemies on, any other character showAllies (so does every
                 // character while the camera follows none, its player's champion fallen). Third, the
                 // character is the most damaged entity or has at least one meter pending.
-                bool healthBarVisible = !(curDmg.Faction == null || ReferenceEquals(curDmg.GameObject, mainTopDownCamera.GameObject) || updateInfo.CharacterRole != CharacterRole.Player || updateInfo.HealthBarType == HealthBarType.Boss) &&
+                bool healthBarVisible = !(curDmg.Faction == null || ReferenceEquals(curDmg.GameObject, mainTopDownCamera.GameObject) || (updateInfo.CharacterRole != CharacterRole.Player && player == null) || updateInfo.HealthBarType == HealthBarType.Boss) &&
                                         (mainTopDownCamera.CommandCharacter?.Faction.IsHostile(curDmg.GameObject) == true ? showEnemies : showAllies) &&
                                         (!curDmg.Health.AtMax || (updateInfo.MetersToUpdate != null && updateInfo.MetersToUpdate.Count > 0));
 
-                // Only player characters carry a nickname, looked up by their ClientID; every
-                // other role sends an empty string.
-                string playerName = updateInfo.CharacterRole == CharacterRole.Player ? World.Root.GetComponent<MultiplayerComponent>(true)?.Players.FirstOrDefault(p => p.CharacterObject == updateInfo.Damageable.GameObject)?.PlayerName ?? "" : "";
+                // A character of no match player sends an empty string.
+                string playerName = player?.PlayerName ?? "";
                 // The args hold the live HealthBarUpdateInfo object, so listeners see later
                 // changes to it.
                 HealthBarInfoChangedEvent(this, new HealthBarInfoChangedEventArgs(owner, updateInfo, healthBarVisible, buffsVisible, playerName));

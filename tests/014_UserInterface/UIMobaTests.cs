@@ -253,7 +253,8 @@ namespace UserInterface.Tests
         /// From the hub, the MOBA's champion selection ends with the program on the match's client level, its client
         /// connected to the match server of the room the matchmaker gave (a server of the matchmaking's type that
         /// registered its room): once the match has started, the level's root shows the MOBA HUD, a MOBA health bar
-        /// for each champion, the player's own (the level's main character) among them.
+        /// for each champion, the player's own (the level's main character) among them, and the other side's hurt
+        /// champions' bars as enemies'.
         /// </summary>
         [Fact]
         public void TheChampionSelectionsEndTakesTheProgramToTheRegisteredMatchServerOnTheMatchLevelWhoseHudShowsItsChampion()
@@ -269,6 +270,17 @@ namespace UserInterface.Tests
                 var bars = (DisplayObjectContainer)RootManager.Instance.MenuStack.Top.GetChildByName("mc_healthBarsHolder");
                 Online.Until(fixture, () => bars.Children.Count() >= 4);
                 Assert.All(bars.Children, bar => Assert.Equal("MobaHUDHealthBar", bar.GetType().Name));
+
+                // The other side's champions, hurt on the server, show their bars on the client, enemies' bars.
+                var sent = new Dictionary<GameObject, HealthBarInfoChangedEventArgs>();
+                fixture.World.Root.Find("Arena/Hud").GetComponent<HudHealthBarsComponent>().HealthBarInfoChangedEvent += (sender, e) => sent[e.Owner] = e;
+                PlayerComponent mine = server.Players.Single(player => player.Connection != null);
+                foreach (PlayerComponent foe in server.Players.Where(player => player.Faction != mine.Faction))
+                    foe.CharacterObject.GetComponent<HealthComponent>().ApplyDamage(new Damage { Amount = 100 });
+                var foes = match.Players.Where(player => player.Faction != match.MyPlayer.Faction).Select(player => player.CharacterObject).ToList();
+                Assert.Equal(2, foes.Count);
+                Online.Until(fixture, () => foes.All(foe => sent.TryGetValue(foe, out var e) && e.HealthBarVisible && e.UpdateInfo.CharacterRole == CharacterRole.Enemy));
+                Assert.Equal(2, bars.Children.Count(bar => bar.Visible));
             });
         }
 
@@ -298,10 +310,11 @@ namespace UserInterface.Tests
 
         /// <summary>
         /// The program joined the match's room under its profile's name: the match server's player of its connection
-        /// takes that name, and a quick-chat message the player sends shows on its side's chat under it.
+        /// takes that name, a quick-chat message the player sends shows on its side's chat under it, and its MOBA bar
+        /// shows it.
         /// </summary>
         [Fact]
-        public void TheMatchServersPlayerTakesTheNameItsProgramJoinedTheRoomWithWhichItsQuickChatShows()
+        public void TheMatchServersPlayerTakesTheNameItsProgramJoinedTheRoomWithWhichItsQuickChatAndItsBarShowIt()
         {
             PlayerProfileComponent profile = PlayerProfileComponent.Instance;
             string name = profile.PlayerName;
@@ -318,6 +331,11 @@ namespace UserInterface.Tests
                     match.SendQuickChatMessage(GameApplication.Instance.GameDefinition.GetComponent<MOBADataComponent>(true).MOBAQuickChat[0].StringId);
                     var sender = (UserInterface.Components.TextBase)RootManager.Instance.MinimizedChat.GetChildByName("tf_username");
                     Online.Until(fixture, () => sender.Text == "Vela");
+                    var bars = (DisplayObjectContainer)RootManager.Instance.MenuStack.Top.GetChildByName("mc_healthBarsHolder");
+                    // The player's MOBA bar shows the name too, once its champion's health has changed.
+                    var health = server.Players.Single(player => player.Connection != null).CharacterObject.GetComponent<HealthComponent>();
+                    health.ApplyDamage(new Damage { Amount = health.Max / 4 });
+                    Online.Until(fixture, () => bars.Children.Any(bar => ((UserInterface.Components.TextBase)((Sprite)bar).GetChildByName("tf_playerName")).Text == "Vela"));
                 });
             }
             finally

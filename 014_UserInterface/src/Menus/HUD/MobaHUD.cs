@@ -713,8 +713,6 @@ namespace UserInterface.Menus.HUD
         protected override void HealthBarRegisterHandler(object sender, HealthBarRegisterEventArgs e)
         {
             base.HealthBarRegisterHandler(sender, e);
-            // A bar taken away (not new) has no bar left to name.
-            (this._healthBarsByGO.GetValueOrDefault(e.Owner) as MobaHUDHealthBar)?.PlayerName = e.PlayerName;
         }
         /// <summary>
         /// The MOBA HUD's bars are the MOBA's: each carries its player's name, level and experience.
@@ -726,6 +724,8 @@ namespace UserInterface.Menus.HUD
         protected override void HealthBarUpdateHandler(object sender, HealthBarInfoChangedEventArgs e)
         {
             base.HealthBarUpdateHandler(sender, e);
+            // The bar shows its player's name, which the update carries (none for a character of no player).
+            (this._healthBarsByGO.GetValueOrDefault(e.Owner) as MobaHUDHealthBar)?.PlayerName = e.PlayerName;
         }
         protected override void SkillUpdateHandler(object sender, HudComponent.SkillInfoUpdateEventArgs e)
         {

@@ -57,7 +57,10 @@ namespace UserInterface.Menus.HUD.Controls
             set { }
         }
 
-        public string PlayerName { [FastAccess(Name = "SetPlayerName")] set { } }
+        /// <summary>
+        /// The bar's player name, shown as every health bar shows it.
+        /// </summary>
+        public string PlayerName { [FastAccess(Name = "SetPlayerName")] set { _playerName = value; base.PlayerName = value; } }
 
         /// <summary>
         /// Takes the pool of combat texts, as HUDHealthBar does.
