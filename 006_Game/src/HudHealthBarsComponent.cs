@@ -464,7 +464,7 @@ namespace Game
                 bool showEnemies = levelParameters?.ShowEnemyHPBars != HPBarVisibility.Never;
 
                 // A player character is the player's (its role) or a match player's, the only ones that carry a nickname.
-                PlayerComponent player = World.Root.GetComponent<MultiplayerComponent>(true)?.Players.FirstOrDefault(p => p.CharacterObject == updateInfo.Damageable.GameObject);
+                PlayerComponent player = multiplayer?.Players.FirstOrDefault(p => p.CharacterObject == updateInfo.Damageable.GameObject);
                 // A bar shows only when all three groups hold. First, the character has a faction,
                 // is not the camera owner, is a player character and is not of Boss type. Second,
                 // an opposite-faction enemy needs showEnemies on, any other character showAllies (so does every
