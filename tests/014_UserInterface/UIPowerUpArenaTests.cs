@@ -128,6 +128,37 @@ namespace UserInterface.Tests
         }
 
         /// <summary>
+        /// The power-up screen the quest's go opens on the Knight, its button tapped with no
+        /// material and the alert confirmed: the profile refuses the power-up and its error result
+        /// shows, and the program goes on past the result's timer (no experience bar to play).
+        /// </summary>
+        [Fact]
+        public void APowerUpConfirmedWithNoMaterialShowsItsErrorResultAndTheProgramGoesOn()
+        {
+            GameApplication.Instance.GameDefinition.GetComponent<RewardCore>(true).SetHeroReward("Knight");
+            HeroDef knight = profile.Heroes.Last();
+            GameObject menus = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                var controls = PowerUpFromQuest(knight).GetChildByName<Sprite>("mc_controls");
+                Touches.TapPlaced(fixture, controls.GetChildByName("Action_Btn"), 90, 90.0);
+                Touches.TapPlaced(fixture, RootManager.Instance.ControlsByType[typeof(GenericAlert)].GetChildByName("btn_confirm"), 91, 91.0);
+                var result = RootManager.Instance.PopUpStack.Top;
+                Assert.Equal("PowerUpResult", result.GetType().Name);
+                var watch = System.Diagnostics.Stopwatch.StartNew();
+                while (watch.Elapsed.TotalSeconds < 5)
+                    fixture.RunFrames(1);
+                Assert.Same(result, RootManager.Instance.PopUpStack.Top);
+            }
+            finally
+            {
+                profile.Heroes.Remove(knight);
+                menus.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
         /// A rival who stored an arena defence and attacked the player is listed by the arena a PvP
         /// quest's go opens, among its opponents and its revenges, from the social profiles' arena
         /// matchers; its attack row tapped starts the player's attack with the player's arena team:

@@ -291,7 +291,8 @@ namespace UserInterface.Menus.PowerUp
                         tf_result.Visible = false;
 
                         AnimateChampion(MorphemeMessage.STOP);
-                        break;
+                        // The error result carries no original champion: no experience animation follows.
+                        return;
 
                     default:
                         break;
