@@ -402,5 +402,34 @@ namespace UserInterface.Tests
                 fixture.RunFrames(1);
             }
         }
+
+        /// <summary>
+        /// A match played from the menu ends won by the player's side: its HUD shows the result as a multiplayer one,
+        /// the victory with its mode and next buttons (one each, in its button holder) hidden.
+        /// </summary>
+        [Fact]
+        public void TheEndOfAMatchPlayedFromTheMenuShowsTheVictoryWithoutTheModeAndNextButtons()
+        {
+            PickTheKnightFromTheHub((server, knight) =>
+            {
+                server.CurrentLobbyStateEndTime = DateTime.UtcNow;
+                Online.Until(fixture, () => server.IsGameStarted && server.Players.All(player => player.CharacterObject != null));
+                // The server world, played again after the client's level came, made its HUD component the running one
+                // (HudComponent.Get(), which shows the match's result); a player's program holds no server world: the
+                // client world is played again as the server's was, its HUD component the running one.
+                fixture.World.PlayMode = PlayMode.Stop;
+                fixture.World.PlayMode = PlayMode.Play;
+                // The fight ends under the server world's context, as in its frame.
+                var context = SynchronizationContext.Current;
+                SynchronizationContext.SetSynchronizationContext(server.GameObject.World.Context);
+                GameJoin.Call(server.GameObject.Parent.Find("Fight").Components.Single(c => c.GetType().Name == "FightManagerComponent"), "EndFight", server.Players.Single(player => player.Connection != null).Faction, null);
+                SynchronizationContext.SetSynchronizationContext(context);
+                Online.Until(fixture, () => RootManager.Instance.MenuStack.Top is UserInterface.Menus.ActionResult.Victory);
+                var victory = (Sprite)RootManager.Instance.MenuStack.Top;
+                var buttons = new[] { victory, victory.GetChildByName<Sprite>("mc_buttonHolder") }.SelectMany(holder => holder.Children).Where(child => child.Name == "mc_modeBtn" || child.Name == "mc_nextBtn").ToList();
+                Assert.Equal(2, buttons.Count);
+                Assert.All(buttons, button => Assert.False(button.Visible));
+            });
+        }
     }
 }

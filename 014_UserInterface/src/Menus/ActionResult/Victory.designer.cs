@@ -9,10 +9,10 @@ namespace UserInterface.Menus.ActionResult
     /// </summary>
     public partial class Victory
     {
-        // Buttons
+        // Buttons (next and mode are the button holder's, where the screen shows or hides them)
         private BitmapBase mc_levelUpButton { get { return GetChildByName<BitmapBase>("mc_levelUpButton"); } }
-        private BitmapBase mc_nextBtn { get { return GetChildByName<BitmapBase>("mc_nextBtn"); } }
-        private BitmapBase mc_modeBtn { get { return GetChildByName<BitmapBase>("mc_modeBtn"); } }
+        private BitmapBase mc_nextBtn { get { return GetElement<BitmapBase>("mc_buttonHolder.mc_nextBtn"); } }
+        private BitmapBase mc_modeBtn { get { return GetElement<BitmapBase>("mc_buttonHolder.mc_modeBtn"); } }
         private BitmapBase mc_replayBtn { get { return GetChildByName<BitmapBase>("mc_replayBtn"); } }
         private BitmapBase mc_regroupBtn { get { return GetChildByName<BitmapBase>("mc_regroupBtn"); } }
         private BitmapBase mc_reportBtn { get { return GetChildByName<BitmapBase>("mc_reportBtn"); } }

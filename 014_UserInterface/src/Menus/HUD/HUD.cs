@@ -661,7 +661,8 @@ namespace UserInterface.Menus.HUD
 		private void ShowVictoryScreenDelayedCall(object param = null)
 		{
 			// The result screen comes over the HUD with the fight's result: the player's side won or
-			// not, the team it fought with, the stars the mission holds and the mission's result.
+			// not, whether it was a multiplayer one (a match's level, else the mission's type), the team
+			// it fought with, the stars the mission holds and the mission's result.
 			HudComponent.ResultScreenEventArgs e = param as HudComponent.ResultScreenEventArgs;
 			PlayerProfileComponent profile = Root.Profile;
 			MissionState state = profile.PreMissionState;
@@ -681,7 +682,7 @@ namespace UserInterface.Menus.HUD
 			Root.MenuStack.Push(typeof(UserInterface.Menus.ActionResult.Victory), new UserInterface.Menus.ActionResult.ResultScreenParams
 			{
 				IsWinner = e != null && e.GameResult == HudComponent.ResultScreenEventArgs.Result.Victory,
-				IsMultiPlayer = state != null && (state.LevelType == LevelType.Arena || state.LevelType == LevelType.MOBA),
+				IsMultiPlayer = GameApplication.Instance.World.Root.GetComponent<MultiplayerComponent>(true) != null || state != null && (state.LevelType == LevelType.Arena || state.LevelType == LevelType.MOBA),
 				Stars = mission?.StarsCount ?? 0,
 				TeamList = team,
 				MyTeamList = team,
