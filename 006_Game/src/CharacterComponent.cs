@@ -40,10 +40,20 @@ namespace Game
         float hitBoxRadius;
         float damageKnockbackResistance;
 
+        // Synchronized: a client's copy of a character made from the game's base character takes the server's hero,
+        // and with it its hero's stats
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.MANUAL)]
         public string HeroID
         {
             get { return heroID; }
-            set { heroID = value; }
+            set
+            {
+                if (heroID == value)
+                    return;
+                heroID = value;
+                if (Started && Stats != null)
+                    Stats.Init(Stats.ZeroBasedStar, Stats.ZeroBasedLevel);
+            }
         }
 
         string selectedAwakenedSelector;

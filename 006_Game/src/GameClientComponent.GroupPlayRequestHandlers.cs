@@ -147,13 +147,14 @@ namespace Game
 		}
 
 		/// <summary>
-		/// Tells the match server the champion the player picked.
+		/// The champion the player picked goes to its match room: its own user there carries it, as its name, and the
+		/// match server takes it from the room's users the link names as it opens.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SelectedChampionRequest(string heroId)
 		{
 			MultiplayerSelectedHeroId = heroId;
-			NativeSetMobaAvatarHero(heroId);
+			MatchRoom?.Members.Find(user => user.FedId.Equals(Authentication.Session.FedId))?.SetAttribute("selected_hero_id", MultiplayerSelectedHeroId);
 		}
 
 		/// <summary>

@@ -262,6 +262,24 @@ namespace Game
                 }
                 return character;
             }
+
+            /// <summary>
+            /// A character of that hero id as SpawnCharacter makes it: a hero of the champions table is the game's base
+            /// character taking the hero's id, its stats at the hero's star and level; any other id names its character
+            /// template itself.
+            /// </summary>
+            internal CharacterComponent SpawnHero(string heroId, Vector3 position, Quaternion rotation, int zeroBasedStar, int zeroBasedLevel, List<IStatModifier> attributeModifiers)
+            {
+                GameDatabase gameDatabase = GameApplication.Instance.GameDefinition.GetComponent<GameDatabase>(true);
+                HeroData heroData = gameDatabase.GetHeroDefinition(heroId);
+                CharacterComponent character = SpawnCharacter(heroId, heroData != null ? gameDatabase.BaseCharacterTemplate : null, position, rotation, zeroBasedLevel, attributeModifiers);
+                if (character != null && heroData != null)
+                {
+                    character.HeroID = heroData.HeroID;
+                    character.Stats.Init(zeroBasedStar, zeroBasedLevel);
+                }
+                return character;
+            }
         }
 
         /// <summary>

@@ -1170,13 +1170,18 @@ namespace Game
 
         /// <summary>
         /// The server makes the player's champion (the match's player template, else its selected
-        /// hero's) where the player's faction stands, at the hero's level, and gives it to the player.
+        /// hero's: a hero of the champions table as the game's base character taking the hero's id, any
+        /// other id as its template) where the player's faction stands, at the hero's level, and gives it
+        /// to the player.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void SpawnPlayerCharacter(PlayerComponent player)
         {
             GameObject place = player.Faction != null ? player.Faction.GameObject : GameObject;
-            CharacterComponent character = new GameManager.Gameplay(World).SpawnCharacter(player.SelectedHeroId, playerTemplate, place.WorldPosition, place.WorldRotation, System.Math.Max(player.SelectedHeroLevel - 1, 0), null);
+            GameManager.Gameplay gameplay = new GameManager.Gameplay(World);
+            int zeroBasedLevel = System.Math.Max(player.SelectedHeroLevel - 1, 0);
+            CharacterComponent character = playerTemplate != null ? gameplay.SpawnCharacter(player.SelectedHeroId, playerTemplate, place.WorldPosition, place.WorldRotation, zeroBasedLevel, null)
+                : gameplay.SpawnHero(player.SelectedHeroId, place.WorldPosition, place.WorldRotation, 0, zeroBasedLevel, null);
             if (character == null)
             {
                 Log.Error("Could not spawn the champion " + player.SelectedHeroId + " of " + player.GameObject.Name, "Multiplayer");
@@ -1537,15 +1542,18 @@ namespace Game
         }
 
         /// <summary>
-        /// A human player takes the name its program joined the match's room with (none when the server does not know
-        /// the room's user of its connection).
+        /// A human player takes the name its program joined the match's room with and the champion it picked there
+        /// (none when the server does not know the room's user of its connection: the match's default hero then).
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void SetPlayerInfoFromRoomUserInfo(PlayerComponent player)
         {
             Ixtarex.OnlinePlatform.RoomUser roomUser = ServerManager.GetRoomUser(World, player.Connection.FedId);
             if (roomUser != null)
+            {
                 player.PlayerName = roomUser.Name;
+                player.SelectedHeroId = (string)(roomUser["selected_hero_id"] as JToken);
+            }
         }
 
         private bool startMatchWarningTriggered;

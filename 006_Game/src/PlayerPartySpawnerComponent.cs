@@ -598,7 +598,7 @@ namespace Game
       {
         CharacterSpawnInfo characterSpawnInfo = spawnInfo[i];
         // A hero of the champions table is the game's base character taking the hero's id; a spawn
-        // info without one names its character template itself.
+        // info without one names its character template itself (GameplayManager.SpawnHero).
         HeroData heroData = gameDatabase.GetHeroDefinition(characterSpawnInfo.HeroID);
         Vector3 spawnPosition;
         Quaternion spawnRotation;
@@ -618,7 +618,7 @@ namespace Game
           PreparePlayerCharacter(characterSpawnInfo, spawnedCharacters.Count, out heroData, out GameObject spawnPoint, out spawnPosition, out spawnRotation);
         }
 
-        CharacterComponent character = GameManager.GameplayManager.SpawnCharacter(characterSpawnInfo.HeroID, heroData != null ? gameDatabase.BaseCharacterTemplate : null, spawnPosition, spawnRotation, characterSpawnInfo.ZeroBasedLevel, characterSpawnInfo.AttributeModifiers);
+        CharacterComponent character = GameManager.GameplayManager.SpawnHero(characterSpawnInfo.HeroID, spawnPosition, spawnRotation, characterSpawnInfo.ZeroBasedStar, characterSpawnInfo.ZeroBasedLevel, characterSpawnInfo.AttributeModifiers);
         if (character == null)
         {
           Log.Error("Could not spawn the party member " + characterSpawnInfo.HeroID);
@@ -626,11 +626,6 @@ namespace Game
         }
         characterSpawnInfo.Character = character;
         character.SpawnInfo = characterSpawnInfo;
-        if (heroData != null)
-        {
-          character.HeroID = heroData.HeroID;
-          character.Stats.Init(characterSpawnInfo.ZeroBasedStar, characterSpawnInfo.ZeroBasedLevel);
-        }
         // The member wears its spawn info's gear and takes its team leader's trait: their components read the spawn info.
         if (characterSpawnInfo.Gear != null)
           character.GameObject.AddComponent(new GearComponent());

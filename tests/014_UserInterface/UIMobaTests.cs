@@ -193,14 +193,22 @@ namespace UserInterface.Tests
         /// </summary>
         void PickTheKnightFromTheHub(Action<MultiplayerComponent, HeroDef> onTheMatchLevel)
         {
+            PickFromTheHub("Knight", onTheMatchLevel);
+        }
+
+        /// <summary>
+        /// As PickTheKnightFromTheHub, the champion of that hero id won and picked.
+        /// </summary>
+        void PickFromTheHub(string heroId, Action<MultiplayerComponent, HeroDef> onTheMatchLevel)
+        {
             var matchmaking = GameJoin.Game(fixture).GetComponent<GameMatchmakingComponent>();
             string shippedType = matchmaking.ServerType;
             string serverType = matchmaking.ServerType = "moba-" + Guid.NewGuid().ToString("N");
             Online.Session(fixture);
             WinAMobaMatch();
             var profile = PlayerProfileComponent.Instance;
-            GameApplication.Instance.GameDefinition.GetComponent<RewardCore>(true).SetHeroReward("Knight");
-            HeroDef knight = profile.Heroes.Last();
+            GameApplication.Instance.GameDefinition.GetComponent<RewardCore>(true).SetHeroReward(heroId);
+            HeroDef hero = profile.Heroes.Last();
             // The match server of the matchmaking's type, a world beside the program's: one program holds one running
             // match at a time, so the server's world stands still (its room registered) while the program is on its menu.
             // Its level is loaded as a server run loads it, at the place of the client's.
@@ -230,17 +238,17 @@ namespace UserInterface.Tests
                 fixture.RunFrames(2);
                 var selection = Assert.IsType<MobaChampionSelection>(RootManager.Instance.MenuStack.Top);
                 var list = (Ixtarex.Engine.UI.Controls.ListView)selection.GetChildByName("mc_heroSelectionList");
-                Touches.TapPlaced(fixture, list.GetItemAt(selection.Champions.FindIndex(vo => vo.UniqueID == knight.UniqueID)), 84, 152.0);
+                Touches.TapPlaced(fixture, list.GetItemAt(selection.Champions.FindIndex(vo => vo.UniqueID == hero.UniqueID)), 84, 152.0);
 
                 // The countdown's end: the match's client level, its client connected to the registered server.
                 Online.Until(fixture, () => fixture.World.CurrentLevelPath == GameApplication.FindDataFile("MatchClient.level"));
                 serverWorld.PlayMode = PlayMode.Play;
                 Online.Until(fixture, () => server.Players.Any(player => player.Connection != null));
-                onTheMatchLevel(server, knight);
+                onTheMatchLevel(server, hero);
             }
             finally
             {
-                profile.Heroes.Remove(knight);
+                profile.Heroes.Remove(hero);
                 ResetMobaRewards();
                 matchmaking.ServerType = shippedType;
                 fixture.World.LoadLevel(World.FIRST_LEVEL);
@@ -342,6 +350,26 @@ namespace UserInterface.Tests
             {
                 profile.PlayerName = name;
             }
+        }
+
+        /// <summary>
+        /// The Archer picked from the hub is the champion its player plays: on the match server and on the client its
+        /// character is the Archer, with the champions table's attack.
+        /// </summary>
+        [Fact]
+        public void TheChampionPickedFromTheHubIsTheOneItsPlayerPlaysOnTheServerAndTheClient()
+        {
+            PickFromTheHub("Archer", (server, archer) =>
+            {
+                server.CurrentLobbyStateEndTime = DateTime.UtcNow;
+                PlayerComponent mine = server.Players.Single(player => player.Connection != null);
+                Online.Until(fixture, () => mine.Character != null);
+                Assert.Equal("Archer", mine.Character.HeroID);
+                Assert.Equal(110, mine.Character.GetInitialBaseStats().Attack);
+                var match = fixture.World.Root.GetComponent<MultiplayerComponent>(true);
+                Online.Until(fixture, () => match.MyPlayer?.Character?.HeroID == "Archer");
+                Assert.Equal(110, match.MyPlayer.Character.GetInitialBaseStats().Attack);
+            });
         }
 
         /// <summary>

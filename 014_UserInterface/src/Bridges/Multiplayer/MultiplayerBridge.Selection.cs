@@ -38,14 +38,14 @@ namespace UserInterface.Bridges.Multiplayer
         }
 
         /// <summary>
-        /// The player picks the champion of that unique id, told to the match server once the player is
-        /// connected to its match; 0 takes the pick back.
+        /// The player picks the champion of that unique id, which goes to its match room through the client;
+        /// 0 takes the pick back.
         /// </summary>
         public void SelectUniqueMobaChampion(int uniqueID)
         {
             HeroDef hero = uniqueID != 0 ? PlayerProfile.Heroes.Find(h => h.UniqueID == uniqueID) : null;
             ChampionVO champion = hero != null ? new ChampionVO(hero) : new ChampionVO();
-            if (hero == null || MultiplayerComponent.Get() == null)
+            if (hero == null)
             {
                 currentPlayer.SelectedChampionVo = champion;
                 return;
