@@ -200,7 +200,9 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ProfileComponent_Initialized(object sender, EventArgs e)
         {
-            _ = LoadAsync();
+            // The login's callback comes on the HTTP client's thread: the profile loads on its world's
+            // thread, at its next frame, where the objects being made add their handlers.
+            World.Context.Post(state => _ = LoadAsync(), null);
 
             async Task LoadAsync()
             {
