@@ -142,6 +142,7 @@ namespace Game
         }
 
 
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.MANUAL)]
         public CharacterType CharacterType
         {
             get { return characterType; }

@@ -265,8 +265,9 @@ namespace Game
 
             /// <summary>
             /// A character of that hero id as SpawnCharacter makes it: a hero of the champions table is the game's base
-            /// character taking the hero's id, its stats at the hero's star and level; any other id names its character
-            /// template itself.
+            /// character taking the hero's id, its stats at the hero's star and level, and its skill list (its rows of the
+            /// skills table) below it, each skill the object of Skills/&lt;skill id&gt;.template where one ships; any other
+            /// id names its character template itself.
             /// </summary>
             internal CharacterComponent SpawnHero(string heroId, Vector3 position, Quaternion rotation, int zeroBasedStar, int zeroBasedLevel, List<IStatModifier> attributeModifiers)
             {
@@ -277,6 +278,14 @@ namespace Game
                 {
                     character.HeroID = heroData.HeroID;
                     character.Stats.Init(zeroBasedStar, zeroBasedLevel);
+                    foreach (KeyValuePair<string, SkillData> skill in gameDatabase.Skills.Where(entry => entry.Key.StartsWith(heroData.HeroID + "_")))
+                    {
+                        string file = GameApplication.FindDataFile("Skills/" + skill.Value.SkillID + ".template");
+                        if (file == null)
+                            continue;
+                        using (var stream = System.IO.File.OpenRead(file))
+                            world.Instantiate(World.ReadTemplate(stream, file), character.GameObject);
+                    }
                 }
                 return character;
             }

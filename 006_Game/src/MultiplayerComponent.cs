@@ -1165,7 +1165,9 @@ namespace Game
                 // Started in its spawn with no faction, the champion tells its spawn again: its faction takes it.
                 champion.BroadcastCharacterSpawnedEvent();
             }
-            World.Root.GetComponent<SynchronizationComponent>(true)?.AllowSynchronization(character, true);
+            // The champion goes to the clients with the skills it was given below it.
+            foreach (GameObject part in new[] { character }.Concat(character.Children))
+                World.Root.GetComponent<SynchronizationComponent>(true)?.AllowSynchronization(part, true);
         }
 
         /// <summary>

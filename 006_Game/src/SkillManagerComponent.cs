@@ -292,6 +292,7 @@ namespace Game
             IsInitialized = false;
             GameObject.AnyChildComponentAdded += OnChildComponentAdded;
             GameObject.AnyChildComponentRemoved += OnChildComponentRemoved;
+            GameObject.AnyChildGameObjectAdded += OnChildGameObjectAdded;
             // The parts the character's template already holds are filed as if added now.
             foreach (Ixtarex.Engine.Component part in GameObject.GetComponentsInChildren<Ixtarex.Engine.Component>(true))
                 AddSkillPart(part);
@@ -801,6 +802,16 @@ namespace Game
         private void OnChildComponentAdded(object sender, ComponentListItemArgs e)
         {
             AddSkillPart(e.Component);
+        }
+
+        /// <summary>
+        /// An object put below the character with its parts (a skill given to a hero, or a server's skill made on a
+        /// client) files them as if they were added now.
+        /// </summary>
+        private void OnChildGameObjectAdded(object sender, GameObjectListItemArgs e)
+        {
+            foreach (Ixtarex.Engine.Component part in e.GameObject.GetComponentsInChildren<Ixtarex.Engine.Component>(true))
+                AddSkillPart(part);
         }
 
         private void AddSkillPart(Ixtarex.Engine.Component component)

@@ -275,6 +275,10 @@ namespace UserInterface.Tests
                 Online.Until(fixture, () => match.MyPlayer?.CharacterObject != null);
                 Component manager = fixture.World.Root.Find("Arena/Hud").Components.Single(c => c.GetType().Name == "MainCharacterManagerComponent");
                 Assert.Same(match.MyPlayer.CharacterObject, ((CharacterComponent)manager.GetType().GetProperty("CharacterFollowed").GetValue(manager)).GameObject);
+                // The character followed holds the Knight's skills for the HUD's slots: its Slash and its Whirlwind at the
+                // skills table's slots.
+                var skills = match.MyPlayer.CharacterObject.GetComponent<SkillManagerComponent>().ActiveSkills;
+                Assert.Equal(new[] { "FirstSkill:Knight_Basic", "SecondSkill:Knight_Super" }, skills.Select(skill => skill.SkillHudPosition + ":" + skill.SkillID).OrderBy(slot => slot));
                 var bars = (DisplayObjectContainer)RootManager.Instance.MenuStack.Top.GetChildByName("mc_healthBarsHolder");
                 Online.Until(fixture, () => bars.Children.Count() >= 4);
                 Assert.All(bars.Children, bar => Assert.Equal("MobaHUDHealthBar", bar.GetType().Name));
@@ -369,6 +373,31 @@ namespace UserInterface.Tests
                 var match = fixture.World.Root.GetComponent<MultiplayerComponent>(true);
                 Online.Until(fixture, () => match.MyPlayer?.Character?.HeroID == "Archer");
                 Assert.Equal(110, match.MyPlayer.Character.GetInitialBaseStats().Attack);
+
+                // The Archer holds its skill list, its Volley at the skills table's slot, on the server and the client,
+                // where it is a champion too.
+                Assert.True(match.MyPlayer.Character.IsChampion);
+                foreach (CharacterComponent archerCharacter in new[] { mine.Character, match.MyPlayer.Character })
+                {
+                    Online.Until(fixture, () => archerCharacter.GameObject.GetComponent<SkillManagerComponent>().ActiveSkills.Any());
+                    SkillComponent skill = Assert.Single(archerCharacter.GameObject.GetComponent<SkillManagerComponent>().ActiveSkills);
+                    Assert.Equal(("Volley", "Archer_Basic", SkillComponent.SkillHudPositionId.FirstSkill), (skill.GameObject.Name, skill.SkillID, skill.SkillHudPosition));
+                }
+
+                // Cast on the server at the enemy champions in its range, the Volley hits one of them for its damage.
+                Online.Until(fixture, () => server.IsGameStarted && server.Players.All(player => player.CharacterObject != null));
+                var foes = server.Players.Where(player => player.Faction != mine.Faction).Select(player => player.Character).ToList();
+                foes.ForEach(foe => foe.GameObject.WorldPosition = mine.Character.GameObject.WorldPosition + new Vector3(3, 0, 0));
+                var health = foes.ToDictionary(foe => foe.GameObject, foe => foe.Health.Amount);
+                SkillComponent volley = mine.Character.GameObject.GetComponent<SkillManagerComponent>().ActiveSkills.Single();
+                GameObject damaged = null;
+                volley.OnSkillDamageDealt += (sender, e) => damaged ??= e.Receiver;
+                var context = SynchronizationContext.Current;
+                SynchronizationContext.SetSynchronizationContext(server.GameObject.World.Context);
+                volley.TriggerSkill(foes[0], new Vector3(3, 0, 0), new Vector3(1, 0, 0), true);
+                SynchronizationContext.SetSynchronizationContext(context);
+                Online.Until(fixture, () => damaged != null);
+                Assert.True(damaged.GetComponent<HealthComponent>().Amount < health[damaged]);
             });
         }
 
