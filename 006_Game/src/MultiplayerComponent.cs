@@ -1166,8 +1166,9 @@ namespace Game
                 champion.BroadcastCharacterSpawnedEvent();
             }
             // The champion goes to the clients with the skills it was given below it.
+            SynchronizationComponent synchronization = World.Root.GetComponent<SynchronizationComponent>(true);
             foreach (GameObject part in new[] { character }.Concat(character.Children))
-                World.Root.GetComponent<SynchronizationComponent>(true)?.AllowSynchronization(part, true);
+                synchronization?.AllowSynchronization(part, true);
         }
 
         /// <summary>
