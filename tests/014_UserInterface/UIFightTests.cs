@@ -130,6 +130,47 @@ namespace UserInterface.Tests
         }
 
         /// <summary>
+        /// On the launcher's mission level with a hero of the champions table as the profile's team (the Knight, which
+        /// plays as the base character with its skills from Data/Skills), that hero is the main character: a tap on the
+        /// HUD's first skill button aims its Slash and a second hits the foe ahead of it, and the foe's Slash hits the hero.
+        /// </summary>
+        [Fact]
+        public void OnTheMissionLevelAHeroOfTheTableInTheProfilesTeamHitsTheFoeFromTheHudsSkillButtonAndTheFoesSlashHitsIt()
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            LoadoutHeroCollection team = profile.CurrentTeam;
+            System.Action putHeroesBack = GameJoin.KeepHeroes(fixture);
+            GameApplication.Instance.GameDefinition.GetComponent<RewardCore>(true).SetHeroReward("Knight");
+            profile.CurrentTeam = new LoadoutHeroCollection { Champions = new System.Collections.Generic.List<HeroHolder> { new HeroHolder { Hero = profile.Heroes[profile.Heroes.Count - 1] } }, LeaderTraitIdx = -1 };
+            try
+            {
+                HUD hud = LoadMissionHud(out CharacterComponent knight);
+                var inputs = (Ixtarex.Engine.UI.Flash.Display.DisplayObjectContainer)hud.GetChildByName("mc_inputsHolder");
+                var button = Assert.IsType<HUDSkillButton>(inputs.GetChildByName("FirstSkillJoystick"));
+                (button.X, button.Y, button.Width, button.Height, button.MouseEnabled) = (1300, 600, 80, 80, true);
+                Assert.Equal(("BaseCharacter", "Knight"), (knight.GameObject.Name, knight.HeroID));
+                CharacterComponent foe = System.Linq.Enumerable.Single(fixture.World.Root.GetComponentsInChildren<CharacterComponent>(), c => c.Faction?.GameObject.Name == "Foes");
+                DamageReceivedEventArgs foesHit = null;
+                knight.Health.DamageReceivedEvent += (sender, e) => foesHit = e;
+                float health = foe.Health.Amount;
+                GameApplication.Instance.Args.Headless = false;
+                Touches.Tap(fixture, button, 38, 72.0);
+                Touches.Tap(fixture, button, 39, 73.0);
+                Assert.True(foe.Health.Amount < health);
+                Online.Until(fixture, () => foesHit != null);
+                Assert.Equal((foe.GameObject, "Slash"), (foesHit.Inflictor, foesHit.Skill.GameObject.Name));
+            }
+            finally
+            {
+                GameApplication.Instance.Args.Headless = true;
+                fixture.World.LoadLevel(World.FIRST_LEVEL);
+                fixture.RunFrames(1);
+                profile.CurrentTeam = team;
+                putHeroesBack();
+            }
+        }
+
+        /// <summary>
         /// On the launcher's mission level the knights are in before the HUD comes up: once it is ready it
         /// shows each one's health bar, and a hit on the player's knight lowers its bar.
         /// </summary>
