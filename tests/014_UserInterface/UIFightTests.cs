@@ -132,7 +132,8 @@ namespace UserInterface.Tests
         /// <summary>
         /// On the launcher's mission level with a hero of the champions table as the profile's team (the Knight, which
         /// plays as the base character with its skills from Data/Skills), that hero is the main character: a tap on the
-        /// HUD's first skill button aims its Slash and a second hits the foe ahead of it, and the foe's Slash hits the hero.
+        /// HUD's first skill button aims its Slash, once the right key has turned the hero toward the foe, and a second
+        /// hits the foe; the foe's Slash hits the hero.
         /// </summary>
         [Fact]
         public void OnTheMissionLevelAHeroOfTheTableInTheProfilesTeamHitsTheFoeFromTheHudsSkillButtonAndTheFoesSlashHitsIt()
@@ -153,6 +154,11 @@ namespace UserInterface.Tests
                 DamageReceivedEventArgs foesHit = null;
                 knight.Health.DamageReceivedEvent += (sender, e) => foesHit = e;
                 float health = foe.Health.Amount;
+                // The foe stands to the right of the party: the right key turns the hero toward it.
+                InputManager.KeyboardEvent(true, (int)Keyboard.Key.D);
+                fixture.RunFrames(2);
+                InputManager.KeyboardEvent(false, (int)Keyboard.Key.D);
+                fixture.RunFrames(1);
                 GameApplication.Instance.Args.Headless = false;
                 Touches.Tap(fixture, button, 38, 72.0);
                 Touches.Tap(fixture, button, 39, 73.0);
