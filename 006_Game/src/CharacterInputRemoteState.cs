@@ -8,6 +8,12 @@ namespace Game
 	public struct CharacterInputRemoteState : IFastAccess
 	{
 		/// <summary>
+		/// The player's move input (its character input's Move), X then Y.
+		/// </summary>
+		public float MoveInputX;
+		public float MoveInputY;
+
+		/// <summary>
 		/// Calling this through the interface boxes the struct, so changes land on the boxed copy.
 		/// </summary>
 		void IFastAccess.SetFastValue(int token, int level, object value)

@@ -160,6 +160,7 @@ namespace Game
 		{
 			character = GameObject.GetComponent<CharacterComponent>();
 			health = GameObject.GetComponent<HealthComponent>();
+			multiplayer = World.Root.GetComponent<MultiplayerComponent>(true);
 			applicationRole = new ApplicationRole(World);
 			IsOwner = applicationRole.IsMultiplayerServer;
 			if (IsOwner)
@@ -213,12 +214,19 @@ namespace Game
 
 		/// <summary>
 		/// A client applies the state the server sent: the move inputs and health ratio that changed,
-		/// then the position and rotation corrections.
+		/// then the position and rotation corrections. The client of the player's own champion (the
+		/// match's own player's character) first sends the server its input's move when it changes:
+		/// the server moves the champion, and its state comes back.
 		/// </summary>
 		public override void OnUpdate()
 		{
 			if (isOwner || currentRemoteState == null || character == null)
 				return;
+			if (multiplayer?.MyPlayer?.Character == character && character.Input.Move.Value != sentMoveInput)
+			{
+				sentMoveInput = character.Input.Move.Value;
+				new RemoteCallContext(this, false, "CharacterSynchronizationComponent.SynchronizeInputs").InvokeFor(ServerChannel.Instance, new CharacterInputRemoteState { MoveInputX = sentMoveInput.X, MoveInputY = sentMoveInput.Y });
+			}
 			if (needRemoteStateUpdate)
 			{
 				needRemoteStateUpdate = false;
@@ -267,11 +275,13 @@ namespace Game
 
 		/// <summary>
 		/// Remote-callable overload of SynchronizeInputs, taking a whole input state instead of a
-		/// Vector2. Peer defaults to null, so callers may leave it out.
+		/// Vector2. Peer defaults to null, so callers may leave it out. The server takes a player's
+		/// move input: its character moves by it.
 		/// </summary>
 		[Ixtarex.Engine.Remote(Ixtarex.Engine.RemoteAttribute.Permission.All, Ixtarex.Engine.RemoteAttribute.Permission.All, false, false)]
 		protected void SynchronizeInputs(CharacterInputRemoteState syncState, RemoteSource peer = null)
 		{
+			SynchronizeInputs(new Vector2(syncState.MoveInputX, syncState.MoveInputY));
 		}
 
 		private float currentSpeed;
@@ -291,6 +301,11 @@ namespace Game
 		private Dictionary<FactionComponent, int> characterVisibilityFlagForFactions;
 		private bool needRemoteStateUpdate;
 		private ApplicationRole applicationRole;
+
+		/// <summary>
+		/// The move input the client of the player's own champion last sent the server.
+		/// </summary>
+		private Vector2 sentMoveInput;
 
 		[Ixtarex.Templates.TemplateIgnore(true)]
 		[System.ComponentModel.Browsable(false)]

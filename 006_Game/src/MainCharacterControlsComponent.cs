@@ -400,10 +400,12 @@ namespace Game
         {
             navMesh = null;
 
-            // Reset runs before SetControlMode. SetControlMode dereferences characterFollowed, so
-            // stopping without a main character throws.
+            // Reset runs before SetControlMode, which sets the main character's preset: a level stopped
+            // before its main character came (a match client's, whose champion comes from the server)
+            // has none to set.
             Reset();
-            SetControlMode(ControlModeManager.ControlMode.Touch);
+            if (characterFollowed != null)
+                SetControlMode(ControlModeManager.ControlMode.Touch);
         }
 
         protected override void OnDestroy()

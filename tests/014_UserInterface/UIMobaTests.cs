@@ -321,6 +321,35 @@ namespace UserInterface.Tests
         }
 
         /// <summary>
+        /// In the match played from the menu, the right key (D) held walks the player's champion to the right on the
+        /// client, frame by frame and never back, and on the match server, which owns it: the client shows where the
+        /// server has it.
+        /// </summary>
+        [Fact]
+        public void TheRightKeyHeldInTheMatchWalksThePlayersChampionOnTheClientAndOnTheServer()
+        {
+            PickTheKnightFromTheHub((server, knight) =>
+            {
+                server.CurrentLobbyStateEndTime = DateTime.UtcNow;
+                var match = fixture.World.Root.GetComponent<MultiplayerComponent>(true);
+                Online.Until(fixture, () => RootManager.Instance.MenuStack.Top is UserInterface.Menus.HUD.MobaHUD && match.MyPlayer?.Character != null);
+                CharacterComponent champion = match.MyPlayer.Character, onTheServer = server.Players.Single(player => player.Connection != null).Character;
+                Vector3 start = champion.Position;
+                InputManager.KeyboardEvent(true, (int)Keyboard.Key.D);
+                for (int frame = 0; frame < 30; frame++)
+                {
+                    float x = champion.Position.X;
+                    fixture.RunFrames(1);
+                    Assert.True(champion.Position.X >= x);
+                }
+                InputManager.KeyboardEvent(false, (int)Keyboard.Key.D);
+                fixture.RunFrames(10);
+                Assert.True(champion.Position.X > start.X + 1f && System.Math.Abs(champion.Position.Z - start.Z) < 0.01f);
+                Assert.Equal(champion.Position.X, onTheServer.Position.X, 2);
+            });
+        }
+
+        /// <summary>
         /// The program joined the match's room under its profile's name: the match server's player of its connection
         /// takes that name, a quick-chat message the player sends shows on its side's chat under it, and its MOBA bar
         /// shows it.
