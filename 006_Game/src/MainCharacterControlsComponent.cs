@@ -401,10 +401,10 @@ namespace Game
             navMesh = null;
 
             // Reset runs before SetControlMode, which sets the main character's preset: a level stopped
-            // before its main character came (a match client's, whose champion comes from the server)
-            // has none to set.
+            // before its main character came or after it went (a match client's, whose champion comes
+            // from the server and goes with it) has none to set.
             Reset();
-            if (characterFollowed != null)
+            if (characterFollowed?.GameObject != null)
                 SetControlMode(ControlModeManager.ControlMode.Touch);
         }
 
