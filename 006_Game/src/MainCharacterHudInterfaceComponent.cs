@@ -69,12 +69,13 @@ namespace Game
         }
 
         /// <summary>
-        /// Follows the level's main character: each new one's skills go to the running HUD.
+        /// Follows the level's main character: each new one's skills go to its world's HUD, the one the HUD's menu listens
+        /// on (a match server's world beside the client's in the same program has its own).
         /// </summary>
         public override void OnStart()
         {
             manager = World.Root.GetComponent<MainCharacterManagerComponent>(true);
-            hud = HudComponent.Get();
+            hud = World.Root.GetComponent<HudComponent>(true);
             if (manager != null)
                 manager.CharacterChangedEvent += OnMainCharacterChanged;
             if (hud != null)

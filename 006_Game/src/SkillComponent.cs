@@ -1877,6 +1877,13 @@ namespace Game
 		private void SendSkillParams(ITargetable target, Vector3 offset, Vector3 dir, bool skillActivation,
             bool isPlayerSelection, RemoteSource source = null)
         {
+			// A client's parameters go to the server, which runs them there.
+			if (new ApplicationRole(World).IsClientMultiplayer)
+			{
+				InvokeRemote(nameof(SendSkillParams), Player.Server, target, offset, dir, skillActivation, isPlayerSelection);
+				return;
+			}
+
 			if (charComp == null) //Can happen randomly
 			{
 				Log.Error("SendSkillParams: CharComponent is null, exiting, trying to find out what the bug was");
@@ -1909,8 +1916,11 @@ namespace Game
 				UpdateCharge();
 			}
 
-			// The execution goes to every connection (none offline); this instance runs its own in TriggerSkill.
+			// The execution goes to every connection (none offline); this instance runs its own in TriggerSkill, the server
+			// its own of a client's parameters here.
 			if (World.Synchronization != null) new RemoteCallContext(this, false, "SkillComponent.ExecuteSkill").Invoke(target, offset, dir);
+			if (source != null)
+				ExecuteSkill(target, offset, dir);
 		}
 
 		private void ChannelingInteraction(ITargetable target, Vector3 offset, Vector3 dir)

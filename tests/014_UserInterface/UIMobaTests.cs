@@ -358,7 +358,8 @@ namespace UserInterface.Tests
 
         /// <summary>
         /// The Archer picked from the hub is the champion its player plays: on the match server and on the client its
-        /// character is the Archer, with the champions table's attack.
+        /// character is the Archer, with the champions table's attack, and the client's MobaHUD shows its Volley's button,
+        /// whose taps cast the Volley on the server.
         /// </summary>
         [Fact]
         public void TheChampionPickedFromTheHubIsTheOneItsPlayerPlaysOnTheServerAndTheClient()
@@ -384,18 +385,34 @@ namespace UserInterface.Tests
                     Assert.Equal(("Volley", "Archer_Basic", SkillComponent.SkillHudPositionId.FirstSkill), (skill.GameObject.Name, skill.SkillID, skill.SkillHudPosition));
                 }
 
-                // Cast on the server at the enemy champions in its range, the Volley hits one of them for its damage.
+                // The MobaHUD shows the Volley's button at its slot. A tap aims the Volley (a device's run), a second casts it
+                // from the client: on the server, at the enemy champions in its range (rooted, so its arrow finds them), it hits
+                // one of them for its damage.
+                Online.Until(fixture, () => RootManager.Instance.MenuStack.Top is UserInterface.Menus.HUD.MobaHUD);
+                var inputs = (DisplayObjectContainer)RootManager.Instance.MenuStack.Top.GetChildByName("mc_inputsHolder");
+                Online.Until(fixture, () => inputs.GetChildByName("FirstSkillJoystick") != null);
+                var button = Assert.IsType<UserInterface.Menus.HUD.Controls.HUDSkillButton>(inputs.GetChildByName("FirstSkillJoystick"));
+                Assert.Equal("Archer_Basic", button.SkillID);
                 Online.Until(fixture, () => server.IsGameStarted && server.Players.All(player => player.CharacterObject != null));
                 var foes = server.Players.Where(player => player.Faction != mine.Faction).Select(player => player.Character).ToList();
-                foes.ForEach(foe => foe.GameObject.WorldPosition = mine.Character.GameObject.WorldPosition + new Vector3(3, 0, 0));
+                foreach (CharacterComponent foe in foes)
+                {
+                    foe.GameObject.WorldPosition = mine.Character.GameObject.WorldPosition + new Vector3(3, 0, 0);
+                    foe.Buff.BroadcastAddBuffToInstance("Root", 5f, null);
+                }
                 var health = foes.ToDictionary(foe => foe.GameObject, foe => foe.Health.Amount);
-                SkillComponent volley = mine.Character.GameObject.GetComponent<SkillManagerComponent>().ActiveSkills.Single();
                 GameObject damaged = null;
-                volley.OnSkillDamageDealt += (sender, e) => damaged ??= e.Receiver;
-                var context = SynchronizationContext.Current;
-                SynchronizationContext.SetSynchronizationContext(server.GameObject.World.Context);
-                volley.TriggerSkill(foes[0], new Vector3(3, 0, 0), new Vector3(1, 0, 0), true);
-                SynchronizationContext.SetSynchronizationContext(context);
+                mine.Character.GameObject.GetComponent<SkillManagerComponent>().ActiveSkills.Single().OnSkillDamageDealt += (sender, e) => damaged ??= e.Receiver;
+                try
+                {
+                    GameApplication.Instance.Args.Headless = false;
+                    Touches.TapPlaced(fixture, button, 85, 153.0);
+                    Touches.TapPlaced(fixture, button, 86, 154.0);
+                }
+                finally
+                {
+                    GameApplication.Instance.Args.Headless = true;
+                }
                 Online.Until(fixture, () => damaged != null);
                 Assert.True(damaged.GetComponent<HealthComponent>().Amount < health[damaged]);
             });
