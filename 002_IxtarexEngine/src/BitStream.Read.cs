@@ -404,11 +404,16 @@ namespace Ixtarex.Engine
         {
             public override object Read(BitStream stream, Type type, int bits)
             {
-                // Ids are this process's own; across the network an object is named by its path,
-                // and by its id only when it has none.
+                // Ids are this process's own; across the network a synchronized object is named by its network id (a
+                // path may name several, such as the match's champions of one template), any other by its path, and by
+                // its id only when it has none.
                 int id = stream.ReadInt();
                 string path = stream.Read<string>();
+                int networkId = stream.ReadInt();
                 var world = stream.context?.World;
+                GameObject synchronized = networkId != 0 ? world?.Synchronization?.GameObjectOf(networkId) : null;
+                if (synchronized != null)
+                    return new UnresolvedGameObject(synchronized);
                 return string.IsNullOrEmpty(path) ? new UnresolvedGameObject(world, id) : new UnresolvedGameObject(world, path);
             }
         }

@@ -1959,7 +1959,8 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
-        /// A reference to an object: the id, then the path ("" when the object is named by id).
+        /// A reference to an object: the id, then the path ("" when the object is named by id), then its network id in
+        /// the world's synchronization (0 when it is not synchronized).
         /// </summary>
         public partial class GameObjectReferenceSerializer : Serializer
         {
@@ -1968,6 +1969,7 @@ namespace Ixtarex.Engine
                 var unresolved = (UnresolvedGameObject)value;
                 stream.Write(unresolved.Id, IntSerializer.IntBitSize);
                 stream.Write(unresolved.Path ?? string.Empty);
+                stream.Write(stream.context?.World?.Synchronization?.NetworkIdOf(unresolved.Resolve()) ?? 0, IntSerializer.IntBitSize);
             }
         }
 

@@ -60,6 +60,24 @@ namespace Ixtarex.Engine
 			return objectsMadeBySynchronization.Contains(gameObject);
 		}
 
+		/// <summary>
+		/// The network id of a synchronized object (0: none).
+		/// </summary>
+		internal int NetworkIdOf(GameObject gameObject)
+		{
+			int id;
+			return gameObject != null && byGameObject.TryGetValue(gameObject, out id) ? id : 0;
+		}
+
+		/// <summary>
+		/// The synchronized object of that network id (null: none).
+		/// </summary>
+		internal GameObject GameObjectOf(int networkId)
+		{
+			GameObject gameObject;
+			return byId.TryGetValue(networkId, out gameObject) ? gameObject : null;
+		}
+
 		internal int DefaultInvokeTimeout
 		{
 			get { return defaultInvokeTimeoutMS; }

@@ -1917,10 +1917,13 @@ namespace Game
 			}
 
 			// The execution goes to every connection (none offline); this instance runs its own in TriggerSkill, the server
-			// its own of a client's parameters here.
+			// its own of a client's parameters here, at the client's target.
 			if (World.Synchronization != null) new RemoteCallContext(this, false, "SkillComponent.ExecuteSkill").Invoke(target, offset, dir);
 			if (source != null)
+			{
+				targetCharacter = target;
 				ExecuteSkill(target, offset, dir);
+			}
 		}
 
 		private void ChannelingInteraction(ITargetable target, Vector3 offset, Vector3 dir)

@@ -358,8 +358,7 @@ namespace UserInterface.Tests
 
         /// <summary>
         /// The Archer picked from the hub is the champion its player plays: on the match server and on the client its
-        /// character is the Archer, with the champions table's attack, and the client's MobaHUD shows its Volley's button,
-        /// whose taps cast the Volley on the server.
+        /// character is the Archer, with the champions table's attack.
         /// </summary>
         [Fact]
         public void TheChampionPickedFromTheHubIsTheOneItsPlayerPlaysOnTheServerAndTheClient()
@@ -385,24 +384,51 @@ namespace UserInterface.Tests
                     Assert.Equal(("Volley", "Archer_Basic", SkillComponent.SkillHudPositionId.FirstSkill), (skill.GameObject.Name, skill.SkillID, skill.SkillHudPosition));
                 }
 
-                // The MobaHUD shows the Volley's button at its slot. A tap aims the Volley (a device's run), a second casts it
-                // from the client: on the server, at the enemy champions in its range (rooted, so its arrow finds them), it hits
-                // one of them for its damage.
-                Online.Until(fixture, () => RootManager.Instance.MenuStack.Top is UserInterface.Menus.HUD.MobaHUD);
-                var inputs = (DisplayObjectContainer)RootManager.Instance.MenuStack.Top.GetChildByName("mc_inputsHolder");
-                Online.Until(fixture, () => inputs.GetChildByName("FirstSkillJoystick") != null);
-                var button = Assert.IsType<UserInterface.Menus.HUD.Controls.HUDSkillButton>(inputs.GetChildByName("FirstSkillJoystick"));
-                Assert.Equal("Archer_Basic", button.SkillID);
+                // Cast on the server at the enemy champions in its range, the Volley hits one of them for its damage.
                 Online.Until(fixture, () => server.IsGameStarted && server.Players.All(player => player.CharacterObject != null));
                 var foes = server.Players.Where(player => player.Faction != mine.Faction).Select(player => player.Character).ToList();
-                foreach (CharacterComponent foe in foes)
-                {
-                    foe.GameObject.WorldPosition = mine.Character.GameObject.WorldPosition + new Vector3(3, 0, 0);
-                    foe.Buff.BroadcastAddBuffToInstance("Root", 5f, null);
-                }
+                foes.ForEach(foe => foe.GameObject.WorldPosition = mine.Character.GameObject.WorldPosition + new Vector3(3, 0, 0));
                 var health = foes.ToDictionary(foe => foe.GameObject, foe => foe.Health.Amount);
+                SkillComponent volley = mine.Character.GameObject.GetComponent<SkillManagerComponent>().ActiveSkills.Single();
                 GameObject damaged = null;
-                mine.Character.GameObject.GetComponent<SkillManagerComponent>().ActiveSkills.Single().OnSkillDamageDealt += (sender, e) => damaged ??= e.Receiver;
+                volley.OnSkillDamageDealt += (sender, e) => damaged ??= e.Receiver;
+                var context = SynchronizationContext.Current;
+                SynchronizationContext.SetSynchronizationContext(server.GameObject.World.Context);
+                volley.TriggerSkill(foes[0], new Vector3(3, 0, 0), new Vector3(1, 0, 0), true);
+                SynchronizationContext.SetSynchronizationContext(context);
+                Online.Until(fixture, () => damaged != null);
+                Assert.True(damaged.GetComponent<HealthComponent>().Amount < health[damaged]);
+            });
+        }
+
+        /// <summary>
+        /// On the client of a match the Knight picked from the hub plays, the MobaHUD shows its Slash's and Whirlwind's
+        /// buttons at their slots; a tap on the Slash's aims it (a device's run) and a second casts it from the client: on
+        /// the server, at the enemy champion the client aimed at in its range, in front of the Knight, which loses health.
+        /// </summary>
+        [Fact]
+        public void ATapOnTheMobaHudsSkillButtonCastsTheClientsSkillOnTheServerAtTheEnemyItAims()
+        {
+            PickTheKnightFromTheHub((server, knight) =>
+            {
+                server.CurrentLobbyStateEndTime = DateTime.UtcNow;
+                Online.Until(fixture, () => RootManager.Instance.MenuStack.Top is UserInterface.Menus.HUD.MobaHUD);
+                var inputs = (DisplayObjectContainer)RootManager.Instance.MenuStack.Top.GetChildByName("mc_inputsHolder");
+                Online.Until(fixture, () => inputs.GetChildByName("SecondSkillJoystick") != null);
+                var button = Assert.IsType<UserInterface.Menus.HUD.Controls.HUDSkillButton>(inputs.GetChildByName("FirstSkillJoystick"));
+                Assert.Equal(("Knight_Basic", "Knight_Super"), (button.SkillID, ((UserInterface.Menus.HUD.Controls.HUDSkillButton)inputs.GetChildByName("SecondSkillJoystick")).SkillID));
+
+                // An enemy champion stands rooted in front of the Knight, on the server and then on the client.
+                Online.Until(fixture, () => server.IsGameStarted && server.Players.All(player => player.CharacterObject != null));
+                PlayerComponent mine = server.Players.Single(player => player.Connection != null);
+                CharacterComponent foe = server.Players.First(player => player.Faction != mine.Faction).Character;
+                foe.GameObject.WorldPosition = mine.CharacterObject.WorldPosition + mine.CharacterObject.WorldRotation * Vector3.Front * 1.5f;
+                foe.Buff.BroadcastAddBuffToInstance("Root", 5f, null);
+                var match = fixture.World.Root.GetComponent<MultiplayerComponent>(true);
+                Online.Until(fixture, () => match.Players.Any(player => player.Faction != match.MyPlayer.Faction && player.CharacterObject.WorldPosition == foe.GameObject.WorldPosition));
+                float health = foe.Health.Amount;
+                GameObject damaged = null;
+                mine.CharacterObject.GetComponent<SkillManagerComponent>().ActiveSkills.Single(skill => skill.SkillID == "Knight_Basic").OnSkillDamageDealt += (sender, e) => damaged ??= e.Receiver;
                 try
                 {
                     GameApplication.Instance.Args.Headless = false;
@@ -414,7 +440,8 @@ namespace UserInterface.Tests
                     GameApplication.Instance.Args.Headless = true;
                 }
                 Online.Until(fixture, () => damaged != null);
-                Assert.True(damaged.GetComponent<HealthComponent>().Amount < health[damaged]);
+                Assert.Same(foe.GameObject, damaged);
+                Assert.True(foe.Health.Amount < health);
             });
         }
 
