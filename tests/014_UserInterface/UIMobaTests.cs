@@ -431,6 +431,50 @@ namespace UserInterface.Tests
         }
 
         /// <summary>
+        /// On the client of a match the Knight picked from the hub plays, the MobaHUD shows its Slash's and Whirlwind's
+        /// buttons at their slots; a tap on the Slash's aims it (a device's run) and a second casts it from the client: on
+        /// the server, at the enemy champion the client aimed at in its range, in front of the Knight, which loses health.
+        /// </summary>
+        [Fact]
+        public void ATapOnTheMobaHudsSkillButtonCastsTheClientsSkillOnTheServerAtTheEnemyItAims()
+        {
+            PickTheKnightFromTheHub((server, knight) =>
+            {
+                server.CurrentLobbyStateEndTime = DateTime.UtcNow;
+                Online.Until(fixture, () => RootManager.Instance.MenuStack.Top is UserInterface.Menus.HUD.MobaHUD);
+                var inputs = (DisplayObjectContainer)RootManager.Instance.MenuStack.Top.GetChildByName("mc_inputsHolder");
+                Online.Until(fixture, () => inputs.GetChildByName("SecondSkillJoystick") != null);
+                var button = Assert.IsType<UserInterface.Menus.HUD.Controls.HUDSkillButton>(inputs.GetChildByName("FirstSkillJoystick"));
+                Assert.Equal(("Knight_Basic", "Knight_Super"), (button.SkillID, ((UserInterface.Menus.HUD.Controls.HUDSkillButton)inputs.GetChildByName("SecondSkillJoystick")).SkillID));
+
+                // An enemy champion stands rooted in front of the Knight, on the server and then on the client.
+                Online.Until(fixture, () => server.IsGameStarted && server.Players.All(player => player.CharacterObject != null));
+                PlayerComponent mine = server.Players.Single(player => player.Connection != null);
+                CharacterComponent foe = server.Players.First(player => player.Faction != mine.Faction).Character;
+                foe.GameObject.WorldPosition = mine.CharacterObject.WorldPosition + mine.CharacterObject.WorldRotation * Vector3.Front * 1.5f;
+                foe.Buff.BroadcastAddBuffToInstance("Root", 5f, null);
+                var match = fixture.World.Root.GetComponent<MultiplayerComponent>(true);
+                Online.Until(fixture, () => match.Players.Any(player => player.Faction != match.MyPlayer.Faction && player.CharacterObject.WorldPosition == foe.GameObject.WorldPosition));
+                float health = foe.Health.Amount;
+                GameObject damaged = null;
+                mine.CharacterObject.GetComponent<SkillManagerComponent>().ActiveSkills.Single(skill => skill.SkillID == "Knight_Basic").OnSkillDamageDealt += (sender, e) => damaged ??= e.Receiver;
+                try
+                {
+                    GameApplication.Instance.Args.Headless = false;
+                    Touches.TapPlaced(fixture, button, 85, 153.0);
+                    Touches.TapPlaced(fixture, button, 86, 154.0);
+                }
+                finally
+                {
+                    GameApplication.Instance.Args.Headless = true;
+                }
+                Online.Until(fixture, () => damaged != null);
+                Assert.Same(foe.GameObject, damaged);
+                Assert.True(foe.Health.Amount < health);
+            });
+        }
+
+        /// <summary>
         /// A friend's invitation, received on the menu, becomes the procedure's request with the friend's invite and
         /// is queued on the multiplayer bridge; once the player accepted it (the room joined), the bridge takes
         /// it from the queue and, the friend's room being ready, retains the answer's request for the champion
