@@ -76,9 +76,9 @@ namespace Ixtarex.Templates
 		/// <param name="template">The template.</param>
 		public void ReleaseTemplate(TObject template)
 		{
-			// Result blocks on entries still loading. Only the first entry holding this instance
+			// Only completed entries are checked. Only the first entry holding this instance
 			// is removed.
-			var t = templates.FirstOrDefault((item) => item.Value.Result == template);
+			var t = templates.FirstOrDefault((item) => item.Value.Status == TaskStatus.RanToCompletion && item.Value.Result == template);
 
 			// A default pair has a null key and value, which marks no match.
 			if (!t.Equals(default(KeyValuePair<string, Task<TObject>>)))
