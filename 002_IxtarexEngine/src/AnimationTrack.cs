@@ -21,8 +21,8 @@ namespace Ixtarex.Engine
         private IEnumerable<PropertyReference> properties;
         private string propertyName;
         /// <summary>
-        /// Starts true so the first Update resolves the property. No shown code sets it back, so
-        /// later PropertyName changes are not re-read.
+        /// Starts true so the first Update resolves the property. Later PropertyName changes are
+        /// re-read when they differ from the last resolved name.
         /// </summary>
         private bool dirty = true;
 
@@ -32,7 +32,7 @@ namespace Ixtarex.Engine
 
         public void Update(AnimationComponent component, Time time)
         {
-            if (dirty)
+            if (dirty || propertyName != PropertyName)
             {
                 ParsePropertyName(component);
 
