@@ -215,6 +215,10 @@ namespace Ixtarex.Engine
 		public override void OnDeactivate()
 		{
 			base.OnDeactivate();
+			if(Game != null)
+			{
+				Game.DataChanged -= Game_DataChanged;
+			}
 			ResetRootContext_private();
 			// The context is reset first. The time scale then becomes 0 if the component was never
 			// started, otherwise TimeScale.
@@ -347,8 +351,8 @@ namespace Ixtarex.Engine
 		
 		private void UpdateAnimationFilter()
 		{
-			// A null list resets the filter. Otherwise each listed target is added to the ignore
-			// set.
+			// A null list resets the filter. Otherwise the filter is reset and each listed target
+			// is added to the ignore set.
 			animationFilterIsDirty = false;
 
 	        if (ignoredTargets == null)
@@ -357,6 +361,7 @@ namespace Ixtarex.Engine
 	            return;
 	        }
 
+	        ResetAnimationFilter_private();
 	        foreach (var name in ignoredTargets)
 	        {
 	            IgnoreTarget_private(name);
@@ -774,7 +779,7 @@ namespace Ixtarex.Engine
 						
 						// ToList copies the sequence, so later changes to the caller's collection
 						// do not reach the component.
-						Dictionaries = (value as IEnumerable<string>).ToList();
+						Dictionaries = value == null ? null : (value as IEnumerable<string>).ToList();
 					}
 					break;
 				case 0x99db:
@@ -789,7 +794,7 @@ namespace Ixtarex.Engine
 							break;
 						}
 						
-						IgnoredTargets = (value as IEnumerable<string>).ToList();
+						IgnoredTargets = value == null ? null : (value as IEnumerable<string>).ToList();
 					}
 					break;
 				default:
