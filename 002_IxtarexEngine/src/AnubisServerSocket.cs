@@ -100,32 +100,34 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         void Socket_Disconnected(object sender, EventArgs e)
         {
-            // Re-raised with the inner socket as sender, not this wrapper. The delegate is invoked
-            // without a null check. A handler must be attached before the inner socket raises
-            // this, or a NullReferenceException is thrown. The same applies to the other forwarded
-            // events.
-            Disconnected(sender, e);
+            // Re-raised with the inner socket as sender, not this wrapper. Each forwarded event is
+            // invoked only when a handler is attached.
+            if (Disconnected != null)
+                Disconnected(sender, e);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         void Socket_DisconnectionDetected(object sender, EventArgs e)
         {
             // The flag is cleared only after subscribers have run.
-            DisconnectionDetected(sender, e);
+            if (DisconnectionDetected != null)
+                DisconnectionDetected(sender, e);
             this.ConnectedToClient = false;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         void Socket_SendBufferEmpty(object sender, EventArgs e)
         {
-            SendBufferEmpty(sender, e);
+            if (SendBufferEmpty != null)
+                SendBufferEmpty(sender, e);
             this.ConnectedToClient = false;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         void Socket_DataReceived(object sender, ItemEventArgs<ArraySegment<byte>> e)
         {
-            DataReceived(sender, e);
+            if (DataReceived != null)
+                DataReceived(sender, e);
             this.ConnectedToClient = true;
         }
 
@@ -133,6 +135,8 @@ namespace Ixtarex.Engine
         void Socket_ControlMessageReceived(object sender, ItemEventArgs<ArraySegment<byte>> e)
         {
             this.ConnectedToClient = true;
+            if (ControlMessageReceived != null)
+                ControlMessageReceived(sender, e);
             this.ConnectedToClient = false;
 
         }
@@ -170,6 +174,13 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Dispose()
         {
+            this.socket.Disconnected -= new EventHandler(Socket_Disconnected);
+            this.socket.DisconnectionDetected -= new EventHandler(Socket_DisconnectionDetected);
+            this.socket.SendBufferEmpty -= new EventHandler(Socket_SendBufferEmpty);
+            this.socket.DataReceived -= new ItemEventHandler<ArraySegment<byte>>(Socket_DataReceived);
+            this.socket.ControlMessageReceived -= new ItemEventHandler<ArraySegment<byte>>(Socket_ControlMessageReceived);
+            this.socket.AnubisMessageReceived -= new ItemEventHandler<ArraySegment<byte>>(Socket_AnubisMessageReceived);
+            this.socket.Close();
         }
 
         #endregion
