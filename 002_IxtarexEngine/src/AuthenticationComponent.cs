@@ -576,13 +576,16 @@ namespace Ixtarex.Engine
         {
             // The linked token cancels when either the caller's ct or shortCTS is cancelled. Only
             // the federation call receives it; the later steps check ct directly.
-            CancellationTokenSource shortCTS = new CancellationTokenSource();
-            CancellationToken combineCT = CancellationTokenSource.CreateLinkedTokenSource(ct, shortCTS.Token).Token;
-
-            var federation = await Federation.FederateDevice(initialScope, combineCT, Log);
-            if (federation == null)
+            using (CancellationTokenSource shortCTS = new CancellationTokenSource())
+            using (CancellationTokenSource linkedCTS = CancellationTokenSource.CreateLinkedTokenSource(ct, shortCTS.Token))
             {
-                return ResultWithException.SetException(new System.Exception("Federation errored"));
+                CancellationToken combineCT = linkedCTS.Token;
+
+                var federation = await Federation.FederateDevice(initialScope, combineCT, Log);
+                if (federation == null)
+                {
+                    return ResultWithException.SetException(new System.Exception("Federation errored"));
+                }
             }
 
             // DeviceId takes no token, so cancellation is checked only after this await completes.
