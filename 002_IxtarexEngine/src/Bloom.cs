@@ -54,7 +54,7 @@ namespace Ixtarex.Engine
         List<RenderTarget> bloomBlurTargets1;
 
         /// <summary>
-        /// A blurCount of -1 or 0 takes the no-blur branch in Update and allocates no blur targets.
+        /// A blurCount of -1 or 0 takes the no-blur branch in Update and allocates a single level of blur targets.
         /// </summary>
         int blurCount = -1;
         int downscaleFactor = -1;
@@ -484,7 +484,7 @@ namespace Ixtarex.Engine
             if (bloomBlurTargets0.Count == 0)
             {
                 // allocate bloom buffers
-                for (int i = 0; i < blurCount; i++)
+                for (int i = 0; i < Math.Max(blurCount, 1); i++)
                 {
                     // Level i is the bright pass size shifted by i, e.g. 960x540 gives 240x135 at
                     // level 2.
@@ -507,7 +507,7 @@ namespace Ixtarex.Engine
                 // reset bloom data
                 brightPassTarget.UpdateDimensions(source.Width >> brightPassDownscaleFactor, source.Height >> brightPassDownscaleFactor);
 
-                for (int i = 0; i < blurCount; i++)
+                for (int i = 0; i < Math.Max(blurCount, 1); i++)
                 {
                     // Same sizes as at allocation: the source shifted by i plus the bright pass
                     // factor.
@@ -516,10 +516,10 @@ namespace Ixtarex.Engine
                 }
             }
 
-            Texture[] engineBloomBlurTargets0 = new Texture[blurCount];
-            Texture[] engineBloomBlurTargets1 = new Texture[blurCount];
+            Texture[] engineBloomBlurTargets0 = new Texture[Math.Max(blurCount, 1)];
+            Texture[] engineBloomBlurTargets1 = new Texture[Math.Max(blurCount, 1)];
 
-            for (int i = 0; i < blurCount; i++)
+            for (int i = 0; i < Math.Max(blurCount, 1); i++)
             {
                 engineBloomBlurTargets0[i] = bloomBlurTargets0[i].AttachedTexture;
                 engineBloomBlurTargets1[i] = bloomBlurTargets1[i].AttachedTexture;
@@ -535,13 +535,13 @@ namespace Ixtarex.Engine
                 if (blurCount > 0)
                 {
                     CorrectUv(brightPassMaterial, source.AttachedTexture, engineBrightPassTarget, (source.Width % 4 == 0) && (source.Height % 4 == 0));
-                    CorrectUv(downscaleMaterial, source.AttachedTexture, engineBloomBlurTargets1[0], (source.Width % 8 == 0) && (source.Height % 8 == 0));
+                    CorrectUv(downscaleMaterial, engineBrightPassTarget, engineBloomBlurTargets1[0], (source.Width % 8 == 0) && (source.Height % 8 == 0));
                     CorrectUv(blurHMaterial, engineBloomBlurTargets1[0], engineBloomBlurTargets0[0], ((source.Width >> brightPassDownscaleFactor) % 4 == 0) && ((source.Height >> brightPassDownscaleFactor) % 4 == 0));
                     CorrectUv(blurVMaterial, engineBloomBlurTargets0[0], engineBloomBlurTargets1[0], ((renderTargetWidth % 15) == 0) && ((renderTargetHeight % 15) == 0));
 
                     for (int i = 1; i < blurCount; i++)
                     {
-                        CorrectUv(downscaleMaterial, source.AttachedTexture, engineBloomBlurTargets1[i], false);
+                        CorrectUv(downscaleMaterial, engineBloomBlurTargets0[i - 1], engineBloomBlurTargets1[i], false);
                         CorrectUv(blurHMaterial, engineBloomBlurTargets1[i], engineBloomBlurTargets0[i], ((source.Width >> (i + brightPassDownscaleFactor)) % 4 == 0) && ((source.Height >> (i + brightPassDownscaleFactor)) % 4 == 0));
                         CorrectUv(blurVMaterial, engineBloomBlurTargets0[i], engineBloomBlurTargets1[i], ((renderTargetWidth >> i) % 15 == 0) && ((renderTargetHeight >> i) % 15 == 0));
                     }
