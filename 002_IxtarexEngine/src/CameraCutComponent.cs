@@ -28,11 +28,14 @@ namespace Ixtarex.Engine
 
                 if (cameraComponents != null)
                 {
-                    // Every key added here is this.Owner.Name. Dictionary.Add throws
-                    // ArgumentException if a second camera matches.
+                    // Every key added here starts from this.Owner.Name. A numeric suffix
+                    // keeps the keys unique when more than one camera matches.
                     foreach (var cameraComponentOnGameObject in cameraComponents.Where(component => component.Owner == this.Owner))
                     {
-                        dictionary.Add(cameraComponentOnGameObject.Owner.Name, cameraComponentOnGameObject);
+                        var key = cameraComponentOnGameObject.Owner.Name;
+                        for (int i = 2; dictionary.ContainsKey(key); i++)
+                            key = cameraComponentOnGameObject.Owner.Name + " (" + i + ")";
+                        dictionary.Add(key, cameraComponentOnGameObject);
                     }
                 }
 
