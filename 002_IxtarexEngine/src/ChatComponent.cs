@@ -196,6 +196,13 @@ namespace Ixtarex.Engine
         protected override void OnDestroy()
         {
             StopServer();
+
+            if (IsMasterInstance())
+            {
+                var chatService = Services.ChatService;
+                chatService.OnSuccess -= ChatComponent_ChatConnectionSuccess;
+                chatService.OnError -= ChatComponent_ChatConnectionError;
+            }
         }
 
         private void ChatComponent_ChatConnectionSuccess(object sender, EventArgs e)
