@@ -66,6 +66,11 @@ namespace Ixtarex.Engine
             }
 
             //UPDATE INFORMATION
+            if (managerRoot == null)
+            {
+                return;
+            }
+
             ClanComponent[] managedClanComponents = (ClanComponent[])managerRoot.GetComponentsInChildren(typeof(ClanComponent), true);
 
             if (managedClanComponents != null)
