@@ -395,6 +395,11 @@ namespace Ixtarex.Engine
             // The connection is closed before the rooms. Passing false to StopAndCloseRoom or
             // StopAndCloseRoomUser selects the team room instead of the main room.
             connection.Close();
+            if (ControllerSocket != null)
+            {
+                ControllerSocket.DisconnectSync();
+                ControllerSocket = null;
+            }
             Ephemeral = false;
 
             if (IsRoomOwner)
