@@ -95,8 +95,8 @@ namespace Ixtarex.Engine
 		static System.Threading.ThreadLocal<SceneNodeUID[]> nodeHandles = new System.Threading.ThreadLocal<SceneNodeUID[]>(() => new SceneNodeUID[10]);
 		const int workBufferSize = 4096;
 		/// <summary>
-		/// One static buffer is shared by all instances and threads, and every Children enumeration
-		/// overwrites it.
+		/// Static buffer of workBufferSize entries. Children allocates its own buffer of this size
+		/// for each enumeration.
 		/// </summary>
 		static readonly ColladaDatabaseNode[] workBuffer = new ColladaDatabaseNode[workBufferSize];
 
@@ -141,6 +141,7 @@ namespace Ixtarex.Engine
 			get
 			{
 				var count = 0;
+				var workBuffer = new ColladaDatabaseNode[workBufferSize];
 				var root = new ColladaDatabaseNode();
 				// Only one root child is requested, and the children listed afterwards are that
 				// node's children.
@@ -148,7 +149,7 @@ namespace Ixtarex.Engine
 				// A database without root children yields an empty sequence.
 				if (count == 0) yield break;
 				root = workBuffer[0];
-				int max = count;
+				int max = workBufferSize;
 				int num = 0;
 				// Chunks are written at offset num and capped by the remaining count. The loop
 				// stops when the native call returns 0 or max entries are collected.
@@ -196,7 +197,7 @@ namespace Ixtarex.Engine
 
 		/// <summary>
 		/// Disposing is raised on every call. The native destruct runs only when autoDestroy is
-		/// false, and self is zeroed after it runs.
+		/// true, and self is zeroed after it runs.
 		/// </summary>
 		void IDisposable.Dispose()
 		{
@@ -206,7 +207,7 @@ namespace Ixtarex.Engine
 			if (disposed) return;
 
 			Dispose2(true);
-			if (!autoDestroy)
+			if (autoDestroy)
 				CloseHandle();
 
 			disposed = true;
