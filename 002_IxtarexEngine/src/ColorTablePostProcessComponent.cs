@@ -5,8 +5,8 @@ using Ixtarex.Util;
 namespace Ixtarex.Engine
 {
     /// <summary>
-    /// Post effect that draws the source through each colour table's texture, as one pass, and only
-    /// while the global switch is on and there are tables.
+    /// Post effect that draws the source through the last colour table's texture, as one pass, and
+    /// only while the global switch is on and there are tables.
     /// </summary>
     [Component("Graphics/Post Process/Color table Post Process")]
     public class ColorTablePostProcessComponent : Component, IPostProcess
@@ -40,8 +40,9 @@ namespace Ixtarex.Engine
         {
             if(!PostProcessEnabled) return;
             renderInfo.GraphicsDevice.PopRenderTarget();
-            foreach(var colorTable in ColorTables) {
-                renderInfo.GraphicsDevice.PushRenderTarget(target);
+            renderInfo.GraphicsDevice.PushRenderTarget(target);
+            var colorTable = ColorTables.LastOrDefault();
+            if(colorTable != null) {
                 colorTableMaterial.SetParameter("ColorTable", colorTable.Texture, null, "mediump");
                 renderInfo.GraphicsDevice.PostProcess(source, colorTableMaterial, 0);
             }
