@@ -78,7 +78,8 @@ namespace Ixtarex.Engine
         public void LoadLevelFromStream(byte[] data, CancellationToken ct, RemoteSource context = null)
         {
             GameInstance instance;
-            Game.Instance.TryGetInstance(this.InstanceId, out instance);
+            if (!Game.Instance.TryGetInstance(this.InstanceId, out instance))
+                return;
 
             instance.LoadBinaryLevel(data);
         }
