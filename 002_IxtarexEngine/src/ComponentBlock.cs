@@ -115,12 +115,12 @@ namespace Ixtarex.Engine
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get {
-                var scriptableAttribute = typeof(IScriptable);
+                var scriptableAttribute = typeof(ScriptableAttribute);
                 // Keys are full type names, which are unique within one assembly, so ToDictionary
                 // cannot hit a duplicate key. Every value is null.
                 return Assembly.GetExecutingAssembly().GetTypes()
-                    .Where(e => e.GetCustomAttributesData().Any(a1 => a1.AttributeType.BaseType == scriptableAttribute))
-                    .Where(e => scriptableAttribute.IsAssignableFrom(e) && e.IsClass && !e.IsAbstract && e.Namespace != null)
+                    .Where(e => e.GetCustomAttributesData().Any(a1 => scriptableAttribute.IsAssignableFrom(a1.AttributeType)))
+                    .Where(e => typeof(Component).IsAssignableFrom(e) && e.IsClass && !e.IsAbstract && e.Namespace != null)
                     .ToDictionary(k => k.FullName, v => (object)null);
             }
         }
