@@ -63,8 +63,16 @@ namespace Ixtarex.Engine
         /// </summary>
         override protected void OnDestroy()
         {
-            // Cleared first so native callbacks arriving during or after disposal are ignored.
-            instance = null;
+            // Cleared first, unless a newer component holds it, so native callbacks arriving during
+            // or after disposal are ignored.
+            if (instance == this)
+                instance = null;
+
+            Application.AppFocusLost -= GameApplication_AppFocusLost;
+            Application.AppFocusGained -= GameApplication_AppFocusGained;
+
+            VoxManager.UserMusicStateChanged -= VoxManager_UserMusicStateChanged;
+
             Dispose();
         }
 
