@@ -75,7 +75,10 @@ namespace Ixtarex.Engine
             DlcComponent instance;
             // Reports for an id that has been unregistered, for example after disposal, are
             // silently dropped.
-            if (instances.TryGetValue(instanceId, out instance))
+            bool found;
+            lock (instances)
+                found = instances.TryGetValue(instanceId, out instance);
+            if (found)
                 instance.OnGenericEvent(type, json);
         }
 
@@ -383,7 +386,7 @@ namespace Ixtarex.Engine
             EventHandler<DownloadException> onError = (_, args) =>
             {
                 // With an empty tag, an error for any tag fails the wait.
-                if (tag == "" || args.Tag == tag) tcs.SetException(args);
+                if (tag == "" || args.Tag == tag) tcs.TrySetException(args);
             };
 
             DlcDownloadComplete += onComplete;
@@ -450,6 +453,7 @@ namespace Ixtarex.Engine
                         DlcNeedsEnterForeground(this, JObject.Parse(json).Value<string>("tag"));
                         break;
                     case EventType_private.DlcReady:
+                        DlcDownloadComplete?.Invoke(this, JObject.Parse(json).Value<string>("tag"));
                         DlcAllFilesDownloaded(this, JObject.Parse(json).Value<string>("tag"));
                         break;
                     case EventType_private.DlcCanEnterBackground:
