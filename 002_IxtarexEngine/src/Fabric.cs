@@ -173,6 +173,8 @@ namespace Ixtarex.Engine
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
 		protected void InitSelf(IntPtr _self, bool autoDestroy = true)
 		{
+			self = _self;
+			this.autoDestroy = autoDestroy;
 		}
 		
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
@@ -241,7 +243,7 @@ namespace Ixtarex.Engine
 		public bool IsInitialized
 		{
 			[MethodImplAttribute(MethodImplOptions.NoInlining)]
-			get;
+			get { return Fabric_GetIsInitialized(self); }
 		}
 	}
 }
