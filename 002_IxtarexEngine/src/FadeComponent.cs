@@ -52,6 +52,7 @@ namespace Ixtarex.Engine
         private float pulseTotalProgress = 0.0f;
         private float pulseFreqProgress = 0.0f;
         private float blinkOffProgress = 0.0f;
+        private float blinkOffDuration = 0.2f;
         private bool isCurrentPulseHigh = false;
         private bool isPulse = false;
         private bool isInBlinkOff = false;
@@ -358,6 +359,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Blink(float speed, float duration = -1, float offDuration = 0.2f)
         {
+            blinkOffDuration = offDuration;
             // Unlike Pulse, a blink starts with a 0.2 s transition up to full opacity.
             if (!InPulse)
             {
@@ -413,9 +415,10 @@ namespace Ixtarex.Engine
             {
                 // in blink off (not pulsing)
                 blinkOffProgress += Time.DeltaTime;
-                // The off period uses fadeDuration as its length.
-                if (blinkOffProgress >= fadeDuration)
+                // The off period uses blinkOffDuration as its length.
+                if (blinkOffProgress >= blinkOffDuration)
                 {
+                    blinkOffProgress = 0.0f;
                     isInBlinkOff = false;
                     InFade = false;
                     PulseInFade = true;
