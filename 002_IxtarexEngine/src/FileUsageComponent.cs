@@ -229,11 +229,13 @@ namespace Ixtarex.Engine
 			Thread traverseThread;
 			traverseThread = new Thread(new ThreadStart(() =>
 			{
-				ProcessCSSource(@".\Main\source\");
+				foreach (var file in Directory.EnumerateFiles(@".\Main\source\", "*.cs", SearchOption.AllDirectories))
+					ProcessCSSource(file);
 				Console.WriteLine("FileUsageComponent finished searching game source");
 
 			}));
 			traverseThread.Name = "FileUsageComponent traverse";
+			traverseThread.Start();
 		}
 
 		/// <summary>
