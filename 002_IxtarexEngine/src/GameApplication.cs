@@ -1348,7 +1348,7 @@ namespace Ixtarex.Engine
 		/// call it long after that registration call has returned.
 		/// </summary>
 		private static SignalTaskFunction _SignalTaskDelegate;
-		[MonoTouch.MonoPInvokeCallback(typeof(AppFocusGainedFunction))]
+		[MonoTouch.MonoPInvokeCallback(typeof(SignalTaskFunction))]
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private static void _SignalTask()
 		{
