@@ -88,9 +88,11 @@ namespace Ixtarex.Engine
                     combo.OnKeyRelease(key);
             }
 
-            // Then the listeners of the key presses hear it.
+            // Then the listeners of the key presses and releases hear it.
             if (pressed)
                 KeyPressedEvent?.Invoke(key);
+            else
+                KeyReleasedEvent?.Invoke(key);
 
             // A key is queued only while both flags are clear. A press and release within one
             // update therefore queues it once.
@@ -141,17 +143,15 @@ namespace Ixtarex.Engine
                 sequence[0] = key;
 
                 for (int i = 0; i < keys.Length; ++i)
-                {
                     sequence[i + 1] = keys[i];
 
-                    foreach (KeyCombo otherCombo in keyCombos)
-                        if (otherCombo.Keys.ScrambledEquals(sequence))
-                        {
-                            otherCombo.PressEvent += listener;
+                foreach (KeyCombo otherCombo in keyCombos)
+                    if (otherCombo.Keys.ScrambledEquals(sequence))
+                    {
+                        otherCombo.PressEvent += listener;
 
-                            return;
-                        }
-                }
+                        return;
+                    }
 
                 // Reached only when no existing combo matched. The new combo owns the freshly
                 // built sequence array.
@@ -214,17 +214,15 @@ namespace Ixtarex.Engine
                 sequence[0] = key;
 
                 for (int i = 0; i < keys.Length; ++i)
-                {
                     sequence[i + 1] = keys[i];
 
-                    foreach (KeyCombo otherCombo in keyCombos)
-                        if (otherCombo.Keys.ScrambledEquals(sequence))
-                        {
-                            otherCombo.ReleaseEvent += listener;
+                foreach (KeyCombo otherCombo in keyCombos)
+                    if (otherCombo.Keys.ScrambledEquals(sequence))
+                    {
+                        otherCombo.ReleaseEvent += listener;
 
-                            return;
-                        }
-                }
+                        return;
+                    }
 
                 KeyCombo combo = new KeyCombo(sequence);
 
