@@ -90,6 +90,7 @@ namespace Ixtarex.Engine
         {
             this.self = _self;
             this.autoDestroy = autoDestroy;
+            CloseHandle();
         }
         
         #region Methods
