@@ -8,6 +8,7 @@ namespace Ixtarex.Engine
         One,
         SourceAlpha,
         InverseSourceAlpha,
+        InverseSourceColor,
         // The materials' own spelling of the same two.
         SrcAlpha = SourceAlpha,
         InverseSrcAlpha = InverseSourceAlpha

@@ -71,7 +71,7 @@ namespace Ixtarex.Engine.Graphics
         /// </summary>
         public static BlendStates Screen
         {
-            get { return new BlendStates(Blend.SourceAlpha, Blend.InverseSourceAlpha); }
+            get { return new BlendStates(Blend.One, Blend.InverseSourceColor); }
         }
         #endregion
 
