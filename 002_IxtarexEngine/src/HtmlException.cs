@@ -17,11 +17,13 @@ namespace Ixtarex.Engine
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public HtmlException(string message)
+            : base(message)
         {
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public HtmlException(string message, Exception innerException)
+            : base(message, innerException)
         {
         }
     }
