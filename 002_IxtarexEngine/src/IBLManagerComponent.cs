@@ -85,12 +85,17 @@ namespace Ixtarex.Engine
                     envMapBlendMode = EnvMapBlendMode.OnePassPerMipmapLevel;
                 else
                 {
+                    envMapBlendMaterial?.Dispose();
                     envMapBlendMaterial = new Material("envmap_blend.material_set",
                         new string[] { $"BlendEnvMipmap{1 + K}", $"BlendEnvMap{2}" });
                     if (envMapBlendMaterial != null && envMapBlendMaterial.HasTech($"BlendEnvMipmap{2 + K}"))
                         envMapBlendMode = EnvMapBlendMode.TwoPassPerMipmapLevel;
                     else
+                    {
+                        envMapBlendMaterial?.Dispose();
+                        envMapBlendMaterial = null;
                         return;
+                    }
                 }
 
                 posFacesTechMod = new TechniqueModifier(envMapBlendMaterial, "POSITIVE_FACES");
