@@ -1632,7 +1632,7 @@ namespace Ixtarex.Engine
 						Current = new PriceData((float)itemData["current"]["price"], (string)itemData["current"]["display_price"], (string)itemData["current"]["content_id"]);
 						Old = itemData["old"] == null
 							  ? null
-							  : new PriceData((float)itemData["old"]["price"], (string)itemData["old"]["display_price"], (string)itemData["current"]["content_id"]);
+							  : new PriceData((float)itemData["old"]["price"], (string)itemData["old"]["display_price"], (string)itemData["old"]["content_id"]);
 						Variation = itemData["variation"] == null ? null : (float?)itemData["variation"];
 					}
 
