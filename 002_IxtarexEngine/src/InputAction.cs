@@ -155,8 +155,8 @@ namespace Ixtarex.Engine
 		{
 			set
 			{
-				// Muting saves and clears the current value. Unmuting only clears the flag and
-				// does not write the saved state back.
+				// Muting saves and clears the current value. Unmuting clears the flag and stages
+				// the saved state for the next commit.
 				if (value != muted)
 				{
 					muted = value;
@@ -168,6 +168,11 @@ namespace Ixtarex.Engine
 						this.value.Reset();
 						pendingValue.Reset();
 						pendingCommit = false;
+					}
+					else
+					{
+						pendingValue = mutedValue;
+						pendingCommit = true;
 					}
 				}
 			}
@@ -239,11 +244,11 @@ namespace Ixtarex.Engine
 			if (length > MathF.Epsilon)
 			{
 				temp.Normalize();
-				// Both Min arguments are equal, so max works out to the length and factor is 1.
-				// The result is the unit direction: (1,1) gives about (0.707, 0.707).
+				// Both Min arguments are equal, so max works out to the length, and factor keeps it up
+				// to 1: (0.5,0) stays (0.5,0), and (1,1) gives about (0.707, 0.707).
 				float max = MathF.Abs(temp.X) * MathF.Min(MathF.Abs(xPositive.Value.Value - xNegative.Value.Value), System.Math.Abs(xNegative.Value.Value - xPositive.Value.Value));
 				max += MathF.Abs(temp.Y) * MathF.Min(MathF.Abs(yPositive.Value.Value - yNegative.Value.Value), System.Math.Abs(yNegative.Value.Value - yPositive.Value.Value));
-				float factor = MathF.Min(length, max) / length;
+				float factor = MathF.Min(max, 1.0f);
 				Value = new Vector2(temp.X * factor, temp.Y * factor);
 			}
 			else
