@@ -197,13 +197,14 @@ namespace Ixtarex.Engine.Irradiance
                     Z = reader.ReadSingle()
                 };
 
+                var point = new IrradiancePoint { DominantDirection = direction };
                 if (loadDominant)
                 {
                     for (var y = 0; y < Order; ++y)
                     {
                         for (var x = 0; x < Order; ++x)
                         {
-                            direction = new Vector3
+                            point.DominantA[y, x] = new Vector3
                             {
                                 X = reader.ReadSingle(),
                                 Y = reader.ReadSingle(),
@@ -223,7 +224,7 @@ namespace Ixtarex.Engine.Irradiance
                 }
 
                 // Going through the property runs Recell on the module's current points.
-                module.GlobalPoint = new IrradiancePoint { DominantDirection = direction };
+                module.GlobalPoint = point;
             }
         }
 
