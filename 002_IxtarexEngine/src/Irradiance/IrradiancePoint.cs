@@ -234,7 +234,7 @@ namespace Ixtarex.Engine.Irradiance
 			if(order == 0) end += (order+1)*(order+1);
 
 			int arrIndex = 0;
-			for(int i = start; i < end; i+= order*order) {
+			for(int i = start; i < end; i+= Math.Max(1, order*order)) {
 				array[arrIndex++] = data[i];
 			}
 		}
@@ -371,9 +371,9 @@ namespace Ixtarex.Engine.Irradiance
 			{
 				if (data == null)
 				{
-					// Allocates Order*Order*Order*Channels floats, which is 81 for order 3 and
+					// Allocates Order*Order*Channels floats, which is 27 for order 3 and
 					// three channels.
-					data = new float[Order * Order * Order * Channels];
+					data = new float[Order * Order * Channels];
 				}
 				data[index] = value;
 			}
@@ -400,7 +400,7 @@ namespace Ixtarex.Engine.Irradiance
 			{
 				if (data == null)
 				{
-					data = new float[Order * Order * Order * Channels];
+					data = new float[Order * Order * Channels];
 				}
 				// Overwrites the first Channels coefficients.
 				Array.Copy(value.ToArray(), data, Channels);
@@ -415,7 +415,7 @@ namespace Ixtarex.Engine.Irradiance
 			{
 				if (data == null)
 				{
-					data = new float[Order * Order * Order * Channels];
+					data = new float[Order * Order * Channels];
 				}
 				// Overwrites coefficients 3 to 5.
 				data[3] = value.X;
