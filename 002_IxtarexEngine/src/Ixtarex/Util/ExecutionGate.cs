@@ -60,9 +60,13 @@ namespace Ixtarex.Util
                 if (this.Gate == null)
                     return;
 
-                // The delay finishes only when ct is cancelled. WhenAny does not rethrow, so the
-                // next line turns cancellation into an exception.
-                await Task.WhenAny(this.Gate.WaitForOpen(), Task.Delay(Timeout.Infinite, ct));
+                // The delay finishes when ct is cancelled or once the wait is over. WhenAny does
+                // not rethrow, so the last line turns cancellation into an exception.
+                using (var linked = CancellationTokenSource.CreateLinkedTokenSource(ct))
+                {
+                    await Task.WhenAny(this.Gate.WaitForOpen(), Task.Delay(Timeout.Infinite, linked.Token));
+                    linked.Cancel();
+                }
                 ct.ThrowIfCancellationRequested();
             }
 
