@@ -395,13 +395,13 @@ namespace Ixtarex.Engine
     public void Dispatch(Time dt)
     {
       // Changes are compared by key and state together, so repeats within one frame collapse while
-      // first-seen order is kept. Example: A down, A up, A down gives A down, A up, because the
-      // second A down is already queued.
+      // first-seen order is kept. A change that matches the key's current state is always kept,
+      // so the last change delivered for a key is its held state.
       this.uniqueChangeQueue.Clear();
       while (this.keyChangeQueue.Count > 0)
       {
         KeyChange change = this.keyChangeQueue.Dequeue();
-        if (this.uniqueChangeQueue.Contains(change) == false)
+        if (this.uniqueChangeQueue.Contains(change) == false || change.IsDown == this.keyIsDown[(int)change.Key])
         {
           this.uniqueChangeQueue.Enqueue(change);
         }
@@ -579,6 +579,7 @@ namespace Ixtarex.Engine
 
     public void Dispose()
     {
+      this.Dispose2(true);
       this.CloseHandle();
       GC.SuppressFinalize(this);
     }
