@@ -49,6 +49,7 @@ namespace Ixtarex.Engine
             Track = kf.Track;
             TimeBegin = kf.TimeBegin;
             Value = kf.Value;
+            IsClip = kf.IsClip;
             PreviousKeyframe = kf.PreviousKeyframe;
             NextKeyframe = kf.NextKeyframe;
         }
