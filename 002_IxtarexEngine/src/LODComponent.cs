@@ -111,7 +111,7 @@ namespace Ixtarex.Engine
                 if (lodPreset != value)
                 {
                     lodPreset = value;
-                    presetDirty = false;
+                    presetDirty = true;
                 }
             }
         }
@@ -144,7 +144,7 @@ namespace Ixtarex.Engine
                         skip = customLods.Count;
                     }
 
-                    skipChild = childLod <= skip;
+                    skipChild = childLod < skip;
                 }
                 else
                 {

@@ -50,6 +50,20 @@ namespace Ixtarex.Engine.Tests
         }
 
         [Fact]
+        public void TheNearestLodKeepsItsMeshWhenThePresetSkipsNone()
+        {
+            var tree = RenderTemplates.Create(fixture.World, @"{ ""Name"": ""Rock"",
+                ""Components"": [ { ""$entries"": [ ""LODComponent|TypeName"" ] } ],
+                ""Children"": [ { ""Name"": ""0"", ""Components"": [ { ""$entries"": [ ""MeshComponent|TypeName"" ] } ] },
+                    { ""Name"": ""1"", ""Components"": [ { ""$entries"": [ ""MeshComponent|TypeName"" ] } ] } ] }");
+            fixture.RunFrames(1);
+
+            Assert.NotNull(tree.Find("0").GetComponent<MeshComponent>());
+            Assert.NotNull(tree.Find("1").GetComponent<MeshComponent>());
+            tree.Destroy();
+        }
+
+        [Fact]
         public void BlobShadowUnderTheCameraIsLaidOnTheNavMeshAsAnOctagonAroundItsCentre()
         {
             string baked = NavMeshFiles.WriteFlatSquare("BlobFloor");
