@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace Ixtarex.Engine
 {
@@ -199,8 +200,8 @@ namespace Ixtarex.Engine
             }
             else if (isNamedParam)
             {
-                // Parses with the current culture, so the decimal separator depends on the device.
-                if (float.TryParse(fullId, out float num))
+                // Parses with the invariant culture, so '.' is the decimal separator on every device.
+                if (float.TryParse(fullId, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out float num))
                 {
                     this.number = num;
                     isNumber = true;
@@ -223,7 +224,7 @@ namespace Ixtarex.Engine
                     if (lastCharacter)
                     {
                         isNumber = true;
-                        if (float.TryParse(fullId, out float num))
+                        if (float.TryParse(fullId, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out float num))
                         {
                             this.number = num;
                             // Table and string ids are cleared only when the parse succeeds.
