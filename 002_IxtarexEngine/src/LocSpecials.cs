@@ -7,7 +7,7 @@ namespace Ixtarex.Engine
 		/// <summary>
 		/// Matches one whitespace character directly followed by a character from the class.
 		/// </summary>
-		public const string Pattern = @"\s[!?:;%$-+]";
+		public const string Pattern = @"\s[!?:;%$\-+]";
 
 		/// <summary>
 		/// Built once per type and shared by all instances. Compiled costs more on first use and
@@ -37,7 +37,7 @@ namespace Ixtarex.Engine
 		public const char Comma = '，';
 		public const char ExclamationMark = '！';
 
-		public const string Pattern = @"\s[!?:;%$-+]";
+		public const string Pattern = @"\s[!?:;%$\-+]";
 
 		private static Regex Regex = new Regex(Pattern, RegexOptions.Compiled);
 
