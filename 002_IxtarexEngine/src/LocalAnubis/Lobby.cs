@@ -274,7 +274,14 @@ namespace Ixtarex.Engine.LocalAnubis
 							connectionContext: null,
 							serverType: ServerType.Round
 						);
-						var response = await launch;
+						try
+						{
+							await launch;
+						}
+						catch (Exception)
+						{
+							// Fault and cancellation are inspected on the task below.
+						}
 						// Any fault, cancellation, transport error or local status in the result
 						// counts as a failed launch.
 						if (launch.IsFaulted || launch.IsCanceled || launch.Result.Error != null || LobbyMessages.GetLocalStatus(launch.Result.Result) != null)
@@ -286,7 +293,7 @@ namespace Ixtarex.Engine.LocalAnubis
 							// The room's players join the game server at the address the launcher answers.
 							foreach (var userContext in users)
 							{
-								SendUsingContextType(userContext, response.Result);
+								SendUsingContextType(userContext, launch.Result.Result);
 							}
 						}
 
@@ -330,12 +337,20 @@ namespace Ixtarex.Engine.LocalAnubis
 					user_ip = forIp
 				}
 			}.ToJObject();
-			var tasks = AsyncConnectors.SendWith(messageJson: messageJson, serverAddress: joinAddress, serverType: ServerType.Round, alternateDataTransportPreferences: TransportPreferences.OnlyJsonRpc);
-			var response = (await tasks.ToTask()).Result;
-			// Any result other than "success" is logged as a failure for that IP.
-			if (response["body"]["result"].Str() != "success")
+			try
+			{
+				var tasks = AsyncConnectors.SendWith(messageJson: messageJson, serverAddress: joinAddress, serverType: ServerType.Round, alternateDataTransportPreferences: TransportPreferences.OnlyJsonRpc);
+				var response = (await tasks.ToTask()).Result;
+				// Any result other than "success" is logged as a failure for that IP.
+				if (response["body"]["result"].Str() != "success")
+				{
+					Log.Error("LauncherRunServer failed for " + forIp);
+				}
+			}
+			catch (Exception e)
 			{
 				Log.Error("LauncherRunServer failed for " + forIp);
+				Log.Error(e);
 			}
 		}
     }
