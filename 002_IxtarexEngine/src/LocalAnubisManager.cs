@@ -95,9 +95,16 @@ namespace Ixtarex.Engine
 
                 var binReader = new BinaryReader(serverInfosData);
                 // The file holds one length-prefixed string in the form BinaryWriter.Write(string)
-                // produces. An empty file throws EndOfStreamException, and with no file _userId
-                // stays null.
-                _userId = binReader.ReadString();
+                // produces. An empty or truncated file, like no file, leaves _userId
+                // null.
+                try
+                {
+                    _userId = binReader.ReadString();
+                }
+                catch (EndOfStreamException)
+                {
+                    _userId = null;
+                }
                 binReader.Dispose();
 
                 serverInfosData.Dispose();
