@@ -123,7 +123,10 @@ namespace Ixtarex.Engine
             DefaultCulture = new Culture(DefaultLanguageCode);
 
             if (_SupportedLanguages == null)
+            {
                 Log.Error(LogCategory, "SupportedLanguages must be specified");
+                _SupportedLanguages = new List<string> { DefaultLanguageCode };
+            }
             if (_SupportedLanguages.Count == 0)
                 Log.Error(LogCategory, "At least one SupportedLanguages must be specified");
 
@@ -435,9 +438,9 @@ namespace Ixtarex.Engine
 
             LanguageInfo currentLanguageInfo = LocalizationManager.Platform.CurrentLanguageInfo;
             JObject jsObj = JObject.Parse(JSCode); // Load the json file (throws error if invalid).
-            // List order is priority: "Default" is tried first and wins over any language-specific
-            // set. Example: Characters {"Default": A, "ja": B} picks A even on a Japanese device.
-            List<string> lookupKeys = new List<string> { "Default", currentLanguageInfo.Code, currentLanguageInfo.ISO3Code, currentLanguageInfo.Name, currentLanguageInfo.LocalizedName };
+            // List order is priority: language-specific sets are tried first and "Default" is the
+            // fallback. Example: Characters {"Default": A, "ja": B} picks B on a Japanese device.
+            List<string> lookupKeys = new List<string> { currentLanguageInfo.Code, currentLanguageInfo.ISO3Code, currentLanguageInfo.Name, currentLanguageInfo.LocalizedName, "Default" };
 
             // Load the definitions of all fonts defined in the file.
             JArray jsFonts = (JArray)jsObj["Fonts"];
