@@ -77,18 +77,22 @@ namespace Ixtarex.Engine
 		/// </summary>
 		public event Action DataChanged
         {
-            // Each subscription also hooks the application-wide DataChanged, and each
-            // unsubscription removes one such hook, so every add must be paired with a remove.
+            // The first subscription hooks the application-wide DataChanged once, and removing the
+            // last handler unhooks it, so every add must be paired with a remove.
             // Otherwise the application keeps this material reachable and keeps calling it.
             add
             {
+                bool hook = dataChangedHandlers == null;
                 dataChanged += value;
-                GameApplication.Instance.DataChanged += GameApplication_DataChanged;
+                if (hook && dataChangedHandlers != null)
+                    GameApplication.Instance.DataChanged += GameApplication_DataChanged;
             }
             remove
             {
+                bool hooked = dataChangedHandlers != null;
                 dataChanged -= value;
-                GameApplication.Instance.DataChanged -= GameApplication_DataChanged;
+                if (hooked && dataChangedHandlers == null)
+                    GameApplication.Instance.DataChanged -= GameApplication_DataChanged;
             }
         }
 
@@ -1109,12 +1113,12 @@ namespace Ixtarex.Engine
                     case BlendMode.OPAQUE:
                         BlendEnabled = false;
                         break;
-                    // Result = src * srcAlpha + dst * (1 - srcAlpha). For example, with srcAlpha
-                    // 0.25 a pixel ends up as 0.25 * src + 0.75 * dst.
+                    // Result = src + dst * (1 - srcAlpha). For example, with srcAlpha
+                    // 0.25 a pixel ends up as src + 0.75 * dst.
                     case BlendMode.NORMAL:
                         BlendEnabled = true;
                         BlendFunction = BlendFunction.BF_ADD;
-                        SourceBlend = Blend.SrcAlpha;
+                        SourceBlend = Blend.One;
                         DestBlend = Blend.InverseSrcAlpha;
                         break;
                     // Result = src + dst. Source alpha is ignored, so 0.6 added to 0.5 gives 1.1
@@ -1188,9 +1192,9 @@ namespace Ixtarex.Engine
                         StencilMask = 255;
                         StencilFuncMask = 255;
                         StencilFuncRef = 1;
-                        StencilOpFail = StencilOperation.Replace;
+                        StencilOpFail = StencilOperation.Keep;
                         StencilOpZPass = StencilOperation.Keep;
-                        StencilOpZFail = StencilOperation.Keep;
+                        StencilOpZFail = StencilOperation.Replace;
                         break;
                 }
             }
@@ -1599,12 +1603,6 @@ namespace Ixtarex.Engine
                         }
                     }
                 }
-                // Free any unmanaged objects here.
-                if (autoRelease)
-                {
-                    Material_Release(Handle);
-                    autoRelease = false;
-                }
                 // The flag is set before the Disposing handlers run, so a handler that calls
                 // Dispose again returns at once.
                 disposed = true;
@@ -1616,6 +1614,13 @@ namespace Ixtarex.Engine
 					this.disposing?.Invoke();
 					this.disposing = null;
 				}
+
+                // Free any unmanaged objects here.
+                if (autoRelease)
+                {
+                    Material_Release(Handle);
+                    autoRelease = false;
+                }
 
                 // Destruction comes after the release and the handlers, so they can still use the
                 // native object.
