@@ -332,7 +332,9 @@ namespace Ixtarex.Engine
 					// Rebinds only when this component is the mesh's override.
 					if (meshGeometryComponent.MaterialOverride == this)
 					{
+						applyMaterialOnCreate = false;
 						meshGeometryComponent.MaterialOverride.BindToNode(meshGeometryComponent.Self);
+						applyMaterialOnCreate = true;
 					}
 				}
 				else
