@@ -34,7 +34,7 @@ namespace Ixtarex.Engine
 				// Ixtarex.Sequences.ScriptableAttribute
 				case 0x06000034: this.fileName = (string)value; break;
 				// Two tokens write the same field.
-				case 0x0600007: case 0x0600001A: this.advanced = (bool)value; break;
+				case 0x06000007: case 0x0600001A: this.advanced = (bool)value; break;
 				case 0x06000005: this.PropertyProviderChangedManaged = (System.EventHandler)value; break;
 				// Like the public setter, this applies the technique at once whenever a material
 				// is already loaded.
