@@ -73,6 +73,10 @@ namespace Ixtarex.Engine
         {
             this.self = _self;
             this.autoDestroy = autoDestroy;
+            if ( autoDestroy )
+            {
+                this.CloseHandle();
+            }
         }
         
         #region Methods
