@@ -29,19 +29,19 @@ namespace Ixtarex.Engine
 		}
 
 		/// <summary>
-		/// StackTrace, Data and Source are overridden, so they may not match the base Exception's
-		/// values.
+		/// StackTrace and Data hand on the base Exception's values; Source is overridden, so it
+		/// may not match the base Exception's value.
 		/// </summary>
 		public override string StackTrace
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return base.StackTrace; }
 		}
 
 		public override IDictionary Data
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return base.Data; }
 		}
 
 		public override string Source
