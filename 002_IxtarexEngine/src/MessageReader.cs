@@ -64,6 +64,7 @@ namespace Ixtarex.Engine
             {
                 // Allocates a new empty buffer. Bytes already buffered are not carried over.
                 readBuffer = new byte[value];
+                offset = 0;
             }
         }
 
@@ -122,12 +123,17 @@ namespace Ixtarex.Engine
                 {
                     // Search for the formatted type header from the beginning. Discard any data before the MagicNumber to re-synchronise the stream.
                     var syncOffset = Array.FindIndex(readBuffer, 0, offset, x => x == FormattedMessageMagicNumber);
+                    if (syncOffset < 0)
+                    {
+                        syncOffset = offset;
+                    }
                     // Bytes before the first magic byte are dropped so that the header starts at
                     // index 0.
                     if (syncOffset != 0)
                     {
                         Console.WriteLine($"MessageReader: out of sync.");
                         MessageBuffer.Discard(readBuffer, ref offset, syncOffset);
+                        continue;
                     }
 
                     var messageType = (FormattedMessageType)readBuffer[FormattedMessageTypeOffset];
