@@ -18,7 +18,7 @@ namespace Ixtarex.Engine
             {
                 // When the base supplies no root, a GameObject named "Messaging" is created and
                 // kept in root.
-                return base.ManagerRoot ?? (root = new GameObject("Messaging"));
+                return base.ManagerRoot ?? root ?? (root = new GameObject("Messaging"));
             }
         }
 
