@@ -114,6 +114,7 @@ namespace Ixtarex.Engine
                     };
                     bindingRecords.Add(bindingRecord);
                 }
+                mouse.RemoveListener(InputSources[input], bindingRecord.ActionListeners[input]);
                 // The record keeps the action so UnbindAll can later remove it from the mouse.
                 bindingRecord.ActionListeners[input] = action;
                 
