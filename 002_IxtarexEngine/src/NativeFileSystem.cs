@@ -45,6 +45,7 @@ namespace Ixtarex.Engine
         {
             this.self = _self;
             this.autoDestroy = autoDestroy;
+            this.CloseHandle();
         }
         
         #region Methods
