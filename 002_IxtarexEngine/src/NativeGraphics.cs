@@ -72,7 +72,7 @@ namespace Ixtarex.Engine
 
 		protected event Action Disposing;
 
-		private bool autoDestroy;
+		private bool autoDestroy = true;
 
 		private bool disposed;
 
@@ -105,6 +105,7 @@ namespace Ixtarex.Engine
 			if (this.autoDestroy)
 			{
 				this.autoDestroy = false;
+				NativeGraphics.NativeGraphics_Destruct(this.self);
 			}
 		}
 
@@ -125,9 +126,8 @@ namespace Ixtarex.Engine
 			{
 				return;
 			}
-			this.CloseHandle();
 			// This must run before self is cleared, because it needs the pointer.
-			NativeGraphics.NativeGraphics_Destruct(this.self);
+			this.CloseHandle();
 			this.self = IntPtr.Zero;
 			GC.SuppressFinalize(this);
 			this.disposed = true;
