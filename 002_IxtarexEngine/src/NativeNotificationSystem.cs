@@ -517,6 +517,7 @@ namespace Ixtarex.Engine
             {
                 _deviceTokenReceived -= value;
                 _PInvokeHelpers.InvokeOnMainThread(this, () => {
+                    if (_deviceTokenReceived != null) { return; }
                     Console.Log("NativeNotificationSystem.SetDeviceTokenReceivedCallback");
                     NativeNotificationSystem_SetDeviceTokenReceivedCallback(self, null);
                     DeviceTokenReceivedDelegate = null;
@@ -550,6 +551,7 @@ namespace Ixtarex.Engine
             {
                 _notificationReceived -= value;
                 _PInvokeHelpers.InvokeOnMainThread(this, () => {
+                    if (_notificationReceived != null) { return; }
                     Console.Log("NativeNotificationSystem.SetNotificationReceivedCallback");
                     NativeNotificationSystem_SetNotificationReceivedCallback(self, null);
                     NotificationReceivedDelegate = null;
@@ -574,6 +576,7 @@ namespace Ixtarex.Engine
             {
                 _alertWasDismissed -= value;
                 _PInvokeHelpers.InvokeOnMainThread(this, () => {
+                    if (_alertWasDismissed != null) { return; }
                     Console.Log("NativeNotificationSystem.SetAlertWasDismissedCallback");
                     NativeNotificationSystem_SetAlertWasDismissedCallback(self, null);
                     AlertWasDismissedDelegate = null;
