@@ -239,9 +239,8 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
-        /// DirtyDataLoaded is captured before Load. The last line overwrites hasBuildData with
-        /// !isBuilding, so afterwards HasBuildData reports "no build in progress" rather than
-        /// whether data was found.
+        /// DirtyDataLoaded is captured before Load. The last line keeps hasBuildData only when
+        /// data was found and no build is in progress.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnStart()
@@ -256,7 +255,7 @@ namespace Ixtarex.Engine
  
             }
 
-            hasBuildData = !isBuilding;
+            hasBuildData = hasBuildData && !isBuilding;
         }
 
         /// <summary>
@@ -477,7 +476,7 @@ namespace Ixtarex.Engine
         /// <summary>
         /// Searches the scene root, the config component and the config (not this object's root)
         /// and takes the first LevelWalkableMesh. If none has one, FirstOrDefault yields null and
-        /// reading WalkableObjects throws NullReferenceException.
+        /// the result is null.
         /// </summary>
         IEnumerable<MeshComponent> GetWalkableMeshes
         {
@@ -489,7 +488,7 @@ namespace Ixtarex.Engine
                     this.ConfigComponent != null ? this.ConfigComponent.GameObject : null,
                     this.Config != null? this.Config.GameObject: null}
                   .Where(p => p != null && p.GetComponent<LevelWalkableMesh>() != null)
-                  .Select(p => p.GetComponent<LevelWalkableMesh>())).FirstOrDefault()).WalkableObjects;
+                  .Select(p => p.GetComponent<LevelWalkableMesh>())).FirstOrDefault())?.WalkableObjects;
 
                 
             }
