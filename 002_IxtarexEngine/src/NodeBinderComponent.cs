@@ -161,6 +161,8 @@ namespace Ixtarex.Engine
                 {
                     binding = bindings[i];
                     nodeBindingNotFound = false;
+                    while (binding.Bindings.Count < numBindingData)
+                        binding.Bindings.Add(default(BindingData));
                 }
                 else
                 {
@@ -179,9 +181,9 @@ namespace Ixtarex.Engine
                 {
                     BindingData bindingData;
 
-                    // A cached entry reuses the anchor found earlier; anchors are looked up only
-                    // when the entry is first built.
-                    if (!nodeBindingNotFound)
+                    // A cached entry reuses the anchor found earlier; a slot without an anchor is
+                    // looked up again.
+                    if (!nodeBindingNotFound && binding.Bindings[j].Anchor != null)
                     {
                         bindingData = binding.Bindings[j];
                     }
@@ -202,8 +204,7 @@ namespace Ixtarex.Engine
 
                     var active = NodeBinderComponent_GetBindingDataActive_private(self, i, j);
                     // An inactive zero-weight binding is stored as default, dropping its anchor; a
-                    // cached entry reads that slot back, so the anchor stays null until the cache
-                    // is rebuilt.
+                    // cached slot without an anchor is looked up again.
                     if (!active && bindingData.Weight == 0)
                         binding.Bindings[j] = default(BindingData);
                     else
@@ -214,7 +215,8 @@ namespace Ixtarex.Engine
                     bindings.Add(binding);
             }
 
-            savedParent = GameObject.Parent;
+            if (!savedParent)
+                savedParent = GameObject.Parent;
             GameObject.Parent = rootOverride;
 
             foreach (var o in bindings)
@@ -325,10 +327,11 @@ namespace Ixtarex.Engine
         {
             if (disposed)
                 return;
+            var handle = self;
             if (autoDestroy && DisposingHandle != null)
                 DisposingHandle();
-            if (IntPtr.Zero != self && autoDestroy)
-                NodeBinderComponent_Destruct(self);
+            if (IntPtr.Zero != handle && autoDestroy)
+                NodeBinderComponent_Destruct(handle);
             self = IntPtr.Zero;
 
             disposed = true;
