@@ -42,7 +42,7 @@ namespace Ixtarex.Engine
             // Removing an unknown key is a no-op and leaves the cache alone.
             if (!Entries.Remove(masterKey))
                 return;
-            ResultCache.RemoveQueryKey(masterKey);
+            ResultCache.RemoveResultKey(masterKey);
         }
 
         /// <summary>
