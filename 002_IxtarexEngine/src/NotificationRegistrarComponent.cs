@@ -31,6 +31,7 @@ namespace Ixtarex.Engine
 
         public override void OnStop()
         {
+            ControlMessageReceived -= NotificationComponent_ControlMessageReceived;
             base.OnStop();
         }
 
