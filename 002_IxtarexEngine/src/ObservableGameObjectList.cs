@@ -434,6 +434,10 @@ namespace Ixtarex.Engine
 						item.UnregisterUnlockedReferenceChange();
 					}
 				}
+				else if (data != null)
+				{
+					data.UnregisterUnlockedReferenceChange();
+				}
 			}
 		}
 
