@@ -137,7 +137,7 @@ namespace Ixtarex.Engine
                 );
                 this.matProviders.ForEach(delegate (IMaterialProvider mp)
                 {
-                    mp.setMaterialFloat(this.Shader, this.Uniform, this.transitionSpeed);
+                    mp.setMaterialFloat(this.Shader, this.Uniform, this.opacity);
                 }
                 );
                 this.initialized = true;
