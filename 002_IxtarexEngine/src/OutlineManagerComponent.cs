@@ -52,6 +52,7 @@ namespace Ixtarex.Engine
 
       public Color Color { set
         {
+          color = value;
           IsDirty = true;
         }
       }
@@ -74,6 +75,7 @@ namespace Ixtarex.Engine
         }
       }
 
+      Color color;
       bool depthTestEnabled;
       float width;
       bool isDirty;
