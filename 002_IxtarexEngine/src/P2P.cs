@@ -104,6 +104,8 @@ namespace Ixtarex.Engine
                 DiscoveredEventRemoved();
                 Task task = Task.Factory.StartNew(async ()=>
                     {                     
+                        try
+                        {
                         discoveringSocket = new UdpClient(port);
                         while (true)
                         {
@@ -121,6 +123,12 @@ namespace Ixtarex.Engine
                             if(_OnDiscovering != null)
                                 _OnDiscovering(discoveringSocket, receivedResult.RemoteEndPoint);                         
                         }
+                        }
+                        catch (Exception e)
+                        {
+                            if (!ct.IsCancellationRequested)
+                                Log.Error(e);
+                        }
                     },ct);
             }
         }
@@ -137,6 +145,8 @@ namespace Ixtarex.Engine
 
                 Task task = Task.Factory.StartNew(async () =>
                 {
+                    try
+                    {
                     discoveredSocket = new UdpClient(port);
 
                     while (true)
@@ -150,6 +160,12 @@ namespace Ixtarex.Engine
 
                         if(_OnRoomDiscovered != null)
                             _OnRoomDiscovered(P2PRooms.GetRoom(receivedResult.Buffer));                         
+                    }
+                    }
+                    catch (Exception e)
+                    {
+                        if (!ct.IsCancellationRequested)
+                            Log.Error(e);
                     }
                 }, ct);
             }
