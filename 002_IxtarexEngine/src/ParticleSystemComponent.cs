@@ -118,8 +118,9 @@ namespace Ixtarex.Engine
             // SetNode returns the list to keep, so the field is reassigned.
             materials = SetNode(materials, node);
             // Listeners get the new list through ParticleAPI.instance. The handlers added through
-            // this component's OnMaterialsChanged are not raised here.
+            // this component's OnMaterialsChanged are raised as well.
             ParticleAPI.instance._OnMaterialsChanged?.Invoke(materials);
+            _OnMaterialsChanged?.Invoke(this, EventArgs.Empty);
         }
 
         /// <summary>
