@@ -224,7 +224,7 @@ public class PathsSettingsComponent : AbstractSettingsComponent
     set { localizationDefaultFolder = value; }
   }
   [System.ComponentModel.Category("Localization")]
-  [AbstractSettingsComponent.ExportSettingsAttribute(ExporterSettingsComponent.FileType.Json, ExporterSettingsComponent.FileId.Glue, new string[] { "localization", "dataFolder" })]
+  [AbstractSettingsComponent.ExportSettingsAttribute(ExporterSettingsComponent.FileType.Json, ExporterSettingsComponent.FileId.Glue, new string[] { "localization", "fileName" })]
   public string LocalizationFileName {
     set { localizationFileName = value; }
   }
