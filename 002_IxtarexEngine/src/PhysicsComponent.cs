@@ -250,7 +250,8 @@ namespace Ixtarex.Engine {
 				// is left running, so WaitDeferred must be called before the world is touched
 				// again.
 				DeferredTask = ThreadPool.CreateAndStart(() => {
-					PhysicsComponent_UpdateStep_private(self, dt);
+					for (int i = 0; i < count; i++)
+						PhysicsComponent_UpdateStep_private(self, dt);
 				});
 
 				parallelWork();
@@ -260,7 +261,8 @@ namespace Ixtarex.Engine {
 				// Same overlap as the deferred path, but the step is finished before returning.
 				// parallelWork is invoked unconditionally, so it must be set before any update.
 				var task = ThreadPool.CreateAndStart(() => {
-					PhysicsComponent_UpdateStep_private(self, dt);
+					for (int i = 0; i < count; i++)
+						PhysicsComponent_UpdateStep_private(self, dt);
 				});
 
 				parallelWork();
@@ -468,6 +470,7 @@ namespace Ixtarex.Engine {
 
 		protected virtual void Dispose2(bool disposing) {
 			if (self != IntPtr.Zero) {
+				WaitDeferred();
 				PhysicsComponent_Destruct(self);
 				// Zeroing the handle makes a repeated Dispose or CloseHandle skip the native
 				// destructor.
