@@ -112,10 +112,10 @@ namespace Ixtarex.Engine
 							{
 								temp.Stop(0);
 							}
-
-							this.emitter = temp;
-							switchEmitter = true;
 						}
+
+						this.emitter = temp;
+						switchEmitter = true;
 					}
 				}
 			}
@@ -194,6 +194,7 @@ namespace Ixtarex.Engine
 			// Probably the sound emitter was removed from the level, and at the next run step we
 			// might want to replace it with another emitter, since this type of blocks usually
 			// creates a new emitter when there's none provided.
+			UnregisterFromEmitter();
 			this.emitter = null;
 
 			// If the sound was still marked running, this goes through the full stop; otherwise it
