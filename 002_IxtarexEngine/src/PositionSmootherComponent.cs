@@ -83,8 +83,9 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual void Dispose2(System.Boolean disposing)
         {
+            if (disposed) return;
             // Skips the native destructor when no native object was ever constructed.
-            if (self != IntPtr.Zero) PositionSmootherComponent_Destruct(self);
+            if (self != IntPtr.Zero) { PositionSmootherComponent_Destruct(self); self = IntPtr.Zero; }
             // Each pass removes the first handler in the invocation list. The loop ends when the
             // event becomes null.
             while (Disposing != null)
@@ -95,7 +96,7 @@ namespace Ixtarex.Engine
             VectorComponent.FreeTempVec3();
             VectorComponent.FreeTempVec4();
             VectorComponent.FreeTempColor();
-
+            disposed = true;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
