@@ -54,6 +54,16 @@ namespace Ixtarex.Engine
         public void Dispose()
         {
             if (proxyBox != null) proxyBox.Changed -= ProxyBoxChanged;
+            if (gameObjects != null)
+            {
+                for (int i = 0; i < gameObjects.Count; i++)
+                {
+                    using (var meshes = gameObjects[i].GetAllMeshes())
+                    {
+                        meshes.Do(m => { if (m.Material != null) m.Material.DataChanged -= Material_DataChanged; });
+                    }
+                }
+            }
         }
 
         private void ProxyBoxChanged(object sender, EventArgs e)
@@ -404,7 +414,7 @@ namespace Ixtarex.Engine
                     var tracksForParam = colorOrParameter.Select(x => x.ToList()).ToList()[i];
 
                     MaterialAnimationParameterHelper.ParameterValueType pType = MaterialAnimationParameterHelper.ParameterValueType.Other;
-                    if (tracksForParam.FirstOrDefault().Parameter != null)
+                    if (tracksForParam.Count >= 4)
                         pType = MaterialAnimationParameterHelper.ParameterValueType.Vector4;
                     else if (tracksForParam.FirstOrDefault().Channel == MaterialAnimationTrack.ChannelMode.Red || tracksForParam.FirstOrDefault().Channel == MaterialAnimationTrack.ChannelMode.Green || tracksForParam.FirstOrDefault().Channel == MaterialAnimationTrack.ChannelMode.Blue)
                         pType = MaterialAnimationParameterHelper.ParameterValueType.Vector3;
