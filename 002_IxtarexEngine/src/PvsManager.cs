@@ -51,6 +51,7 @@ namespace Ixtarex.Engine
             {
                 this.Type = objectType;
                 this.Box = new AxisBox3(axisBoxP1, axisBoxP2);
+                this.index = index;
                 visible = false;
             }
 
@@ -343,6 +344,11 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual void Dispose2(bool disposing)
         {
+            if (disposed) return;
+            disposed = true;
+            this.disposing?.Invoke();
+            if (autoDestroy && self != 0) PvsManager_Destruct(self);
+            self = 0;
         }
         #endregion
 
@@ -398,9 +404,9 @@ namespace Ixtarex.Engine
         protected void GetAllObjectsVisibility_private(nint array)
         {
             int capacity = PvsManager_GetTotalObjectsCount(self);
-            for (int i = 0; i < capacity; i++)
+            if (capacity > 0)
             {
-                array = PvsManager_GetAllObjectsVisibility_private0(self);
+                PvsManager_GetAllObjectsVisibility_private(self, array);
             }
         }
 
