@@ -503,12 +503,13 @@ namespace Ixtarex.Engine
         {
             // Skips the native destructor when OnStart never constructed a native object, as
             // happens off iOS.
-            if (self != IntPtr.Zero) QAAutomationComponent_Destruct(self);
-            // Each pass removes the first handler in the invocation list until none remain.
+            if (self != IntPtr.Zero) { QAAutomationComponent_Destruct(self); self = IntPtr.Zero; }
+            // Each pass removes and then invokes the first handler in the invocation list until none remain.
             while (Disposing != null)
             {
                 Delegate d = Disposing.GetInvocationList()[0];
                 Disposing -= (System.Action)d;
+                ((System.Action)d)();
             }
             VectorComponent.FreeTempVec3();
             VectorComponent.FreeTempVec4();
