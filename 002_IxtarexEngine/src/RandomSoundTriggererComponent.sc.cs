@@ -125,9 +125,10 @@ namespace Ixtarex.Engine
 				waitingTime -= World.DeltaTime.Seconds;
 				if( waitingTime < 0.0f )
 				{
-					PlayNext();
-					// The next countdown starts only once the played emitter is disposed.
+					// The next countdown starts once the played emitter is disposed, or at once if
+					// nothing was played.
 					waiting = false;
+					PlayNext();
 				}
 			}
 		}
@@ -184,7 +185,7 @@ namespace Ixtarex.Engine
 				}
 			}
 
-			// emitter is null when nothing was picked, and Play then does nothing.
+			// emitter is null when nothing was picked, and Play then starts a new delay.
 			Play( emitter );
 		}
 
@@ -194,7 +195,10 @@ namespace Ixtarex.Engine
 		private void Play( SoundEmitter emitter )
 		{
 			if( emitter == null )
+			{
+				Emitter_Disposed( null );
 				return;
+			}
 
 			emitter.Volume = 1.0f;
 			emitter.Loop = 0;
