@@ -416,7 +416,10 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal override void RecreateInternalRigidBody()
         {
-            RigidBodyComponent_Construct(GameObjectNativeReference.Self);
+            var newSelf = RigidBodyComponent_Construct(GameObjectNativeReference.Self);
+            if (self != IntPtr.Zero)
+                CloseHandle();
+            InitSelf(newSelf, autoDestroy);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -647,6 +650,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         void IDisposable.Dispose()
         {
+            Dispose2(true);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
