@@ -247,7 +247,10 @@ namespace Ixtarex.Engine
             if (self != IntPtr.Zero)
             {
                 // The handle is zeroed after destruction, so later reads of Self see IntPtr.Zero.
-                SceneNodeComponent_Destruct(self);
+                if (autoDestroy)
+                {
+                    SceneNodeComponent_Destruct(self);
+                }
 
                 self = IntPtr.Zero;
             }
