@@ -31,18 +31,30 @@ namespace Ixtarex.Engine
                     {
                         // Truncating first keeps bytes from a longer earlier value from trailing
                         // after the new data.
-                        stream.SetLength(0);
-                        BinarySerializer serializer = new BinarySerializer(new BinaryWriter(stream));
-                        serializer.Serialize(value);
-                        stream.Dispose();
+                        try
+                        {
+                            stream.SetLength(0);
+                            BinarySerializer serializer = new BinarySerializer(new BinaryWriter(stream));
+                            serializer.Serialize(value);
+                        }
+                        finally
+                        {
+                            stream.Dispose();
+                        }
                     }
                     else
                     {
                         // New entries start with size 0 and the Late lifespan.
                         Stream s = Ixtarex.OnlinePlatform.Detail.OnlineBridge.CachingBridge.CreateCache_(Ixtarex.Util.CacheType.World, ID, 0, Ixtarex.Util.CacheLifespan.Late);
-                        BinarySerializer serializer = new BinarySerializer(new BinaryWriter(s));
-                        serializer.Serialize(value);
-                        s.Dispose();
+                        try
+                        {
+                            BinarySerializer serializer = new BinarySerializer(new BinaryWriter(s));
+                            serializer.Serialize(value);
+                        }
+                        finally
+                        {
+                            s.Dispose();
+                        }
                     }
                 }
                 else
@@ -94,7 +106,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ServerData(World world, object data, int ID)
         {
-            globalId = ID;
+            this.ID = ID;
             World = world;
             this.Data = data;
         }
