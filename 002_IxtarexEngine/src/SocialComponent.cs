@@ -584,7 +584,7 @@ namespace Ixtarex.Engine
         {
           UserName = f.Name,
           OnlinePlatformCredential = credential.ToString(),
-          SnsCredential = credential.ToString(),
+          SnsCredential = f.Credential.ToString(),
           NetworkID = sns
         }));
       }
@@ -606,6 +606,13 @@ namespace Ixtarex.Engine
 
       readonly string name;
 
+      public Credential Credential
+      {
+        [MethodImpl(MethodImplOptions.NoInlining)] get { return credential; }
+      }
+
+      readonly Credential credential;
+
       [MethodImpl(MethodImplOptions.NoInlining)]
       public Friend() { }
 
@@ -613,6 +620,7 @@ namespace Ixtarex.Engine
       public Friend(string name, Credential credential)
       {
         this.name = name;
+        this.credential = credential;
       }
     }
 
