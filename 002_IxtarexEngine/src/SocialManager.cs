@@ -54,7 +54,7 @@ namespace Ixtarex.Engine
             // When this branch runs, every SocialComponent below this manager, inactive ones
             // included, is released before the base handles the change. Other property changes go
             // straight to the base.
-            if (ReferenceEquals(propertyName, management) && !hasUpdate)
+            if (propertyName == nameof(Management) && !hasUpdate)
             {
                 if (management == ManagementType.Edition)
                     foreach (SocialComponent component in GetComponentsInChildren(typeof(SocialComponent), true))
@@ -90,6 +90,9 @@ namespace Ixtarex.Engine
             }
 
             //UPDATE INFORMATION
+            if (managerRoot == null)
+                return;
+
             SocialBaseComponent[] managedSocialComponents = (SocialBaseComponent[])managerRoot.GetComponentsInChildren(typeof(SocialComponent), true);
 
             if (managedSocialComponents != null)
