@@ -46,8 +46,8 @@ namespace Ixtarex.Engine
 
 		void SoundEmitter_StateChanged( object sender, SoundEmitter.SoundEmitterStateChangeEventArgs e )
 		{
-			// Any transition out of STARTING clears mustDispose.
-			if( e.oldState == SoundEmitter.SoundEmitterStateType.STARTING )
+			// A transition from STARTING straight to STOPPED clears mustDispose.
+			if( e.oldState == SoundEmitter.SoundEmitterStateType.STARTING && SoundEmitter.State == SoundEmitter.SoundEmitterStateType.STOPPED )
 				mustDispose = false;
 
 			currentState = SoundEmitter.State;
@@ -82,6 +82,9 @@ namespace Ixtarex.Engine
 			// An emitter still STARTING is not flagged for stopping here.
 			if( SoundEmitter.State != SoundEmitter.SoundEmitterStateType.STARTING )
 				mustDispose = true;
+
+			SoundEmitter.StateChanged -= SoundEmitter_StateChanged;
+			SoundEmitter.Disposed -= SoundEmitter_Disposed;
 		}
 
 		public override void OnPostUpdate()
