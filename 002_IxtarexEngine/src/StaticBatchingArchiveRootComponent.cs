@@ -54,7 +54,9 @@ namespace Ixtarex.Engine
                 {
                     if (c is AnimationComponent)
                     {
-                        result.Add(g.GetComponent<MeshComponent>());
+                        var mesh = g.GetComponent<MeshComponent>();
+                        if (mesh != null)
+                            result.Add(mesh);
                         break;
                     }
                 }
