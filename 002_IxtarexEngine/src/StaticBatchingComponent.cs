@@ -495,8 +495,9 @@ namespace Ixtarex.Engine
 		{
 			get
 			{
-				// A missing path or missing baked file counts as dirty.
-				if( staticGeoFilePath == null || !File.Exists( EditorUtils.GetAssetPath() + staticGeoFilePath ) )
+				// A missing path, missing baked file or unread root list counts as dirty.
+				if( staticGeoFilePath == null || !File.Exists( EditorUtils.GetAssetPath() + staticGeoFilePath ) ||
+					BatchedColladaRoots == null )
 					return true;
 
 				// Write times are compared in UTC. A source written more than 1 ms after the baked
@@ -535,9 +536,14 @@ namespace Ixtarex.Engine
 		{
 			set
 			{
-				// Per-frame updates stop first, then batches are loaded before the original meshes
-				// are hidden. The assigned value itself is not read.
+				// Per-frame updates stop first. Unbatched shows the original meshes again; any other
+				// value loads batches before the original meshes are hidden.
 				ShouldBeUpdated = false;
+				if( value == RenderingLayers.Unbatched )
+				{
+					SetMeshSceneNodesVisibility( true );
+					return;
+				}
 				LoadBatches();
 				SetMeshSceneNodesVisibility( false );
 			}
@@ -564,12 +570,13 @@ namespace Ixtarex.Engine
 		[Verb("Load")]
 		public void LoadBatches()
 		{
-			// Dispose frees each node's materials but leaves the entries in the list. The file is
-			// reread and materials rebuilt only when BatchSceneNodes is empty.
+			// Dispose frees each node's materials and the entries are then removed, so the file is
+			// reread and materials rebuilt.
 			for( int i = 0 ; i < BatchSceneNodes.Count; ++i )
 			{
 				BatchSceneNodes[i].Dispose();
 			}
+			BatchSceneNodes.Clear();
 
 			if( BatchSceneNodes.Count == 0 )
 			{
@@ -651,6 +658,7 @@ namespace Ixtarex.Engine
 					infos.BatchSceneNodeIdx < BatchSceneNodes.Count )
 				{
 					UnresolvedSegments.Remove( meshComponent );
+					Segments[meshComponent] = infos;
 				}
 
 				// && binds tighter than ||, so this reads (infos == null && !found) || idx >=
