@@ -122,8 +122,7 @@ namespace Ixtarex.Engine
         {
             this.hashSet = new HashSet<T>();
             this.CheckType();
-            // Attached after the set is filled, so items passed to a constructor raise no event
-            // and get no property-changed subscription.
+            // Attached after the set is filled, so items passed to a constructor raise no event.
             this.CollectionChanged += this.SynchronizationFriendlySet_CollectionChanged;
         }
         public SynchronizationFriendlyHashSet(IEqualityComparer<T> comparer)
@@ -139,6 +138,7 @@ namespace Ixtarex.Engine
             this.hashSet = new HashSet<T>(collection);
             this.CheckType();
             this.CollectionChanged += this.SynchronizationFriendlySet_CollectionChanged;
+            this.Subscribe(this.hashSet.Where(x => x != null).ToArray());
         }
         public SynchronizationFriendlyHashSet(IEnumerable<T> collection, IEqualityComparer<T> comparer)
             : base()
@@ -146,6 +146,7 @@ namespace Ixtarex.Engine
             this.hashSet = new HashSet<T>(collection, comparer);
             this.CheckType();
             this.CollectionChanged += this.SynchronizationFriendlySet_CollectionChanged;
+            this.Subscribe(this.hashSet.Where(x => x != null).ToArray());
         }
         #endregion
         #region ISet<T>
@@ -206,19 +207,19 @@ namespace Ixtarex.Engine
         /// </summary>
         public void ExceptWith(IEnumerable<T> other)
         {
-            this.hashSet.ExceptWith(other);
+            this.ApplySetOperation(this.hashSet.ExceptWith, other);
             this.OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
         }
 
         public void IntersectWith(IEnumerable<T> other)
         {
-            this.hashSet.IntersectWith(other);
+            this.ApplySetOperation(this.hashSet.IntersectWith, other);
             this.OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
         }
 
         public void SymmetricExceptWith(IEnumerable<T> other)
         {
-            this.hashSet.SymmetricExceptWith(other);
+            this.ApplySetOperation(this.hashSet.SymmetricExceptWith, other);
             this.OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
         }
 
@@ -233,9 +234,18 @@ namespace Ixtarex.Engine
 
         public void UnionWith(IEnumerable<T> other)
         {
-            this.hashSet.UnionWith(other);
+            this.ApplySetOperation(this.hashSet.UnionWith, other);
             this.OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
         }
+
+        private void ApplySetOperation(Action<IEnumerable<T>> operation, IEnumerable<T> other)
+        {
+            var before = new HashSet<T>(this.hashSet, this.hashSet.Comparer);
+            operation(other);
+            this.Unsubscribe(before.Where(x => x != null && !this.hashSet.Contains(x)).ToArray());
+            this.Subscribe(this.hashSet.Where(x => x != null && !before.Contains(x)).ToArray());
+        }
+
         /// <summary>
         /// An item already in the set changes nothing and raises no event.
         /// </summary>
