@@ -153,8 +153,6 @@ namespace Ixtarex.Engine
                 var oldValue = this.list[index];
                 this.list[index] = value;
                 this.InstanceRemoved(oldValue);
-                this.Unsubscribe(new T[] { oldValue });
-                this.Subscribe(new T[] { value });
                 // The Replace event carries the new item first and the old item second, matching
                 // the (action, newItem, oldItem) constructor.
                 this.OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Replace, this.list[index], oldValue));
@@ -233,7 +231,6 @@ namespace Ixtarex.Engine
         {
             this.list.Add(item);
             this.InstanceAdded(item);
-            this.Subscribe(new T[] { item });
             this.OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, item));
         }
         /// <summary>
@@ -244,7 +241,6 @@ namespace Ixtarex.Engine
         {
             this.list.AddRange(collection);
             this.InstanceAddedRange(collection);
-            this.Subscribe(collection.ToArray());
             this.OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, collection.ToArray()));
         }
         public void Clear()
@@ -313,21 +309,23 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
-        /// Goes straight to the inner list. No Instance call, subscription or CollectionChanged
-        /// event follows.
+        /// Casts the value to T and goes through Insert(int, T), so it is tracked and reported.
         /// </summary>
         public void Insert(int index, object value)
         {
-            ((IList)this.list).Insert(index, value);
+            this.Insert(index, (T)value);
         }
 
         /// <summary>
-        /// Like Insert(int, object), this removal goes straight to the inner list and is not
-        /// reported.
+        /// Like Insert(int, object), this removal goes through the generic path and is reported.
         /// </summary>
         public void Remove(object value)
         {
-            ((IList)this.list).Remove(value);
+            int index = ((IList)this.list).IndexOf(value);
+            if(index >= 0)
+            {
+                this.RemoveAt(index);
+            }
         }
        
         public void CopyTo(Array array, int index)
@@ -362,7 +360,6 @@ namespace Ixtarex.Engine
         {
             this.list.Insert(index, item);
             this.InstanceAdded(item);
-            this.Subscribe(new T[] { item });
             this.OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, item));
         }
         /// <summary>
