@@ -117,8 +117,7 @@ namespace Ixtarex.Engine
         {
             this.list = new List<T>();
             this.CheckType();
-            // Attached after the list is filled, so items passed to a constructor raise no event
-            // and get no subscription.
+            // Attached after the list is filled, so items passed to a constructor raise no event.
             this.CollectionChanged += this.SynchronizationFriendlyList_CollectionChanged;
         }
 
@@ -136,6 +135,7 @@ namespace Ixtarex.Engine
             this.list = new List<T>(collection);
             this.CheckType();
             this.CollectionChanged += this.SynchronizationFriendlyList_CollectionChanged;
+            this.Subscribe(this.list.Where(x => x != null).ToArray());
         }
         #endregion
         #region IList<T>

@@ -108,8 +108,7 @@ namespace Ixtarex.Engine
         {
             this.sortedSet = new SortedSet<T>();
             this.CheckType();
-            // Attached after the set is filled, so constructor items raise no event and get no
-            // subscription.
+            // Attached after the set is filled, so constructor items raise no event.
             this.CollectionChanged += this.SynchronizationFriendlySortedSet_CollectionChanged;
         }
         public SynchronizationFriendlySortedSet(IComparer<T> comparer)
@@ -125,6 +124,7 @@ namespace Ixtarex.Engine
             this.sortedSet = new SortedSet<T>(collection);
             this.CheckType();
             this.CollectionChanged += this.SynchronizationFriendlySortedSet_CollectionChanged;
+            this.Subscribe(this.sortedSet.Where(x => x != null).ToArray());
         }
         public SynchronizationFriendlySortedSet(IEnumerable<T> collection, IComparer<T> comparer)
             : base()
@@ -132,6 +132,7 @@ namespace Ixtarex.Engine
             this.sortedSet = new SortedSet<T>(collection, comparer);
             this.CheckType();
             this.CollectionChanged += this.SynchronizationFriendlySortedSet_CollectionChanged;
+            this.Subscribe(this.sortedSet.Where(x => x != null).ToArray());
         }
         protected override void OnCollectionElementPropertyChanged(object element, System.ComponentModel.PropertyChangedEventArgs e)
         {
@@ -220,13 +221,13 @@ namespace Ixtarex.Engine
         /// </summary>
         public void ExceptWith(IEnumerable<T> other)
         {
-            this.sortedSet.ExceptWith(other);
+            this.ApplySetOperation(this.sortedSet.ExceptWith, other);
             this.OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
         }
 
         public void IntersectWith(IEnumerable<T> other)
         {
-            this.sortedSet.IntersectWith(other);
+            this.ApplySetOperation(this.sortedSet.IntersectWith, other);
             this.OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
         }
         private void ClearItems()
@@ -244,14 +245,22 @@ namespace Ixtarex.Engine
 
         public void SymmetricExceptWith(IEnumerable<T> other)
         {
-            this.sortedSet.SymmetricExceptWith(other);
+            this.ApplySetOperation(this.sortedSet.SymmetricExceptWith, other);
             this.OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
         }
 
         public void UnionWith(IEnumerable<T> other)
         {
-            this.sortedSet.UnionWith(other);
+            this.ApplySetOperation(this.sortedSet.UnionWith, other);
             this.OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
+        }
+
+        private void ApplySetOperation(Action<IEnumerable<T>> operation, IEnumerable<T> other)
+        {
+            var before = new SortedSet<T>(this.sortedSet, this.sortedSet.Comparer);
+            operation(other);
+            this.Unsubscribe(before.Where(x => x != null && !this.sortedSet.Contains(x)).ToArray());
+            this.Subscribe(this.sortedSet.Where(x => x != null && !before.Contains(x)).ToArray());
         }
         #endregion
         #region ISerializableCollection
