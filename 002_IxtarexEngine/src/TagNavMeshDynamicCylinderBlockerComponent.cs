@@ -76,6 +76,10 @@ namespace Ixtarex.Engine
         public override void OnDeactivate()
         {
             RemoveObstacle();
+            if (navMeshComponent != null)
+            {
+                navMeshComponent.OnBakedNavMesh -= OnBakedNavMesh;
+            }
         }
 
         private void AddObstacle(bool checkStarted = true)
