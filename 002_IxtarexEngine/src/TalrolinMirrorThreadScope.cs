@@ -7,7 +7,7 @@ namespace Ixtarex.Engine
     
     /// <summary>
     /// The constructor creates the native object at once through ConstructNative, which passes
-    /// autoDestroy false, so by default disposal does not destroy it.
+    /// autoDestroy true and attaches the destroy handler, so by default disposal destroys it.
     /// </summary>
     public unsafe class TalrolinMirrorThreadScope : IDisposable, INativeReference
     {
@@ -130,7 +130,8 @@ namespace Ixtarex.Engine
         protected virtual void ConstructNative()
         {
             var ret = TalrolinMirrorThreadScope_Construct();
-            this.InitSelf(ret, false);
+            this.InitSelf(ret, true);
+            this.CloseHandle();
         }
         
         #endregion
