@@ -21,7 +21,11 @@ namespace Ixtarex.Engine
 		}
 		public void Update()
 		{
-			// Target must be set first; with no target, the member access throws on every update.
+			// With no target set, the update does nothing.
+			if (this._target == null)
+			{
+				return;
+			}
 			this.LookAt(this._target.Transform.Position);
 		}
 
