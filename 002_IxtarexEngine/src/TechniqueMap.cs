@@ -26,8 +26,8 @@ namespace Ixtarex.Engine
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public TechniqueMap(TechniqueMap map)
 		{
-			// New list holding the same rule instances.
-			Rules = new List<TechniqueMapRule>(map.Rules);
+			// New list holding copies of the rule instances.
+			Rules = map.Rules.ConvertAll(rule => new TechniqueMapRule(rule));
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

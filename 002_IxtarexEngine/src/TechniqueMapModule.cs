@@ -33,8 +33,7 @@ namespace Ixtarex.Engine
 		public TechniqueMapModule(TechniqueMapModule module)
 		{
 			Maps = new Dictionary<string, TechniqueMap>();
-			// Each map gets its own rule list, but the rule objects are the same instances as in
-			// the source module.
+			// Each map gets its own rule list, holding copies of the source module's rules.
 			foreach (var map in module.Maps)
 				Templates.Element.TryAdd(Maps, map.Key, new TechniqueMap(map.Value));
 		}
