@@ -512,8 +512,8 @@ namespace Ixtarex.Engine
         protected void InitHandle(System.IntPtr glitchTexture, bool autoRelease)
         {
             // self takes whatever the resource handle returns, not glitchTexture itself, while
-            // nativeTexture keeps the raw pointer. Handle-based members use the first, and
-            // GenerateMipMaps uses the second.
+            // nativeTexture keeps the raw pointer. Handle-based members, GenerateMipMaps
+            // included, use the first.
             self = resourceHandle.InitGlichResource(glitchTexture, autoRelease);
             nativeTexture = glitchTexture;
         }
@@ -622,9 +622,9 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void GenerateMipMaps()
         {
-            // This passes nativeTexture, the raw pointer from InitHandle, rather than Handle. It
-            // behaves the same as GenerateMipMaps_private(nativeTexture).
-            Texture_GenerateMipMaps_private(nativeTexture);
+            // This passes Handle, like the other instance members. It behaves the same as
+            // GenerateMipMaps_private(Handle).
+            Texture_GenerateMipMaps_private(Handle);
         }
 
         /// <summary>
