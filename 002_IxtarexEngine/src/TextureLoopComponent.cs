@@ -24,6 +24,7 @@ namespace Ixtarex.Engine
         private int currentFrameIndex;
         private int nextFrameIndex;
         private float frameFactor;
+        private System.Action<GameApplication.DataChangedEventArgs> dataChanged;
         private static Regex regex = new Regex(@"^texture(\d+).tga$");
 
         /// <summary>
@@ -46,19 +47,22 @@ namespace Ixtarex.Engine
             set
             {
                 textureFileName = value;
-                // Only in the editor are material providers collected and parameters refreshed
-                // when the parent's data changes; elsewhere only the textures load.
+                // Only in the editor are parameters refreshed, also when the parent's data
+                // changes; elsewhere only the textures load.
                 if (Editor.Mode)
                 {
-                    materialProviders = parent.GetComponentsInDescendants<IMaterialProvider>();
                     LoadTextures(textureFileName);
                     UpdateParameters();
 
-                    parent.DataChanged += (data) =>
+                    if (dataChanged == null)
                     {
-                        LoadTextures(textureFileName);
-                        UpdateParameters();
-                    };
+                        dataChanged = (data) =>
+                        {
+                            LoadTextures(textureFileName);
+                            UpdateParameters();
+                        };
+                        parent.DataChanged += dataChanged;
+                    }
                 }
                 else
                 {
@@ -72,6 +76,16 @@ namespace Ixtarex.Engine
         /// give 1/120.
         /// </summary>
         public Time Length { set { frameFactor = Time.frame / value; } }
+
+        /// <summary>
+        /// The materials below the object are the ones given the frames.
+        /// </summary>
+        protected override void OnCreate()
+        {
+            base.OnCreate();
+            materialProviders = parent.GetComponentsInDescendants<IMaterialProvider>();
+        }
+
         public override void OnEditorUpdate()
         {
             Update(Time.frame / 3);
@@ -84,6 +98,16 @@ namespace Ixtarex.Engine
 
         protected override void OnDestroy()
         {
+            if (dataChanged != null)
+                parent.DataChanged -= dataChanged;
+            if (textures != null)
+            {
+                foreach (var texture in textures)
+                {
+                    if (texture != null)
+                        texture.Dispose();
+                }
+            }
             UpdateParameters();
         }
 
@@ -105,8 +129,8 @@ namespace Ixtarex.Engine
             }
             nextFrameIndex = currentFrameIndex + 1;
             if (textures != null && nextFrameIndex >= textures.Count) nextFrameIndex = 0;
-            // Shares the remaining count with the first search, so both searches together check at
-            // most Count slots.
+            // Restarts the count for the second search, so it too checks at most Count slots.
+            l = textures != null ? textures.Count : 0;
             while (l > 0 && textures[nextFrameIndex] == null)
             {
                 if (++nextFrameIndex >= textures.Count) nextFrameIndex = 0;
