@@ -88,7 +88,7 @@ namespace Ixtarex.Engine
 
             // The wrapper resolves the promise right after the action returns, so the caller only
             // waits for the action itself.
-            var handle = new Handle((IPromise promise, CancellationToken execToken) => { action(); promise.Resolve(); });
+            var handle = new Handle((IPromise promise, CancellationToken execToken) => { try { action(); } catch (Exception e) { ((Handle)promise).Reject(e); return; } promise.Resolve(); });
             lock (ActionsToInvoke)
                 ActionsToInvoke.Enqueue(handle);
             await handle.WaitForExecution(waitToken);
@@ -103,7 +103,7 @@ namespace Ixtarex.Engine
                 return;
             }
 
-            var handle = new Handle((IPromise promise, CancellationToken execToken) => { action(execToken); promise.Resolve(); });
+            var handle = new Handle((IPromise promise, CancellationToken execToken) => { try { action(execToken); } catch (Exception e) { ((Handle)promise).Reject(e); return; } promise.Resolve(); });
             lock (ActionsToInvoke)
                 ActionsToInvoke.Enqueue(handle);
             await handle.WaitForExecution(waitToken);
@@ -142,27 +142,27 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void HandleTask(Func<CancellationToken, Task> task, IPromise promise, CancellationToken token)
         {
-            // The promise is resolved when the task ends, whatever its final state.
-            task(token).ContinueWith(t => { promise.Resolve(); });
+            // The promise is resolved when the task ends, or rejected if it faults or is cancelled.
+            task(token).ContinueWith(t => { if (t.Status == TaskStatus.RanToCompletion) promise.Resolve(); else ((Handle)promise).Reject(t.IsCanceled ? null : t.Exception.InnerException); });
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void HandleTask(Func<Task> task, IPromise promise, CancellationToken token)
         {
-            // The promise is resolved when the task ends, whatever its final state.
-            task().ContinueWith(t => { promise.Resolve(); });
+            // The promise is resolved when the task ends, or rejected if it faults or is cancelled.
+            task().ContinueWith(t => { if (t.Status == TaskStatus.RanToCompletion) promise.Resolve(); else ((Handle)promise).Reject(t.IsCanceled ? null : t.Exception.InnerException); });
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void HandleTask<T>(Func<CancellationToken, Task<T>> taskExecutionFunc, IPromise<T> promise, CancellationToken token)
         {
-            taskExecutionFunc(token).ContinueWith(t => { promise.Resolve(t.Result); });
+            taskExecutionFunc(token).ContinueWith(t => { if (t.Status == TaskStatus.RanToCompletion) promise.Resolve(t.Result); else ((Handle<T>)promise).Reject(t.IsCanceled ? null : t.Exception.InnerException); });
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void HandleTask<T>(Func<Task<T>> taskExecutionFunc, IPromise<T> promise, CancellationToken token)
         {
-            taskExecutionFunc().ContinueWith(t => { promise.Resolve(t.Result); });
+            taskExecutionFunc().ContinueWith(t => { if (t.Status == TaskStatus.RanToCompletion) promise.Resolve(t.Result); else ((Handle<T>)promise).Reject(t.IsCanceled ? null : t.Exception.InnerException); });
         }
 
         public async Task<T> WaitForExecution<T>(Func<CancellationToken, Task<T>> task, CancellationToken waitToken)
@@ -222,7 +222,7 @@ namespace Ixtarex.Engine
                 waitToken.ThrowIfCancellationRequested();
             }
 
-            var handle = new Handle<T>((IPromise<T> promise, CancellationToken execTask) => { T result = func(execTask); promise.Resolve(result); });
+            var handle = new Handle<T>((IPromise<T> promise, CancellationToken execTask) => { T result; try { result = func(execTask); } catch (Exception e) { ((Handle<T>)promise).Reject(e); return; } promise.Resolve(result); });
             lock (ActionsToInvoke)
                 ActionsToInvoke.Enqueue(handle);
 
@@ -243,7 +243,7 @@ namespace Ixtarex.Engine
                 waitToken.ThrowIfCancellationRequested();
             }
 
-            var handle = new Handle<T>((IPromise<T> promise, CancellationToken execTask) => { T result = func(); promise.Resolve(result); });
+            var handle = new Handle<T>((IPromise<T> promise, CancellationToken execTask) => { T result; try { result = func(); } catch (Exception e) { ((Handle<T>)promise).Reject(e); return; } promise.Resolve(result); });
             lock (ActionsToInvoke)
                 ActionsToInvoke.Enqueue(handle);
 
@@ -352,10 +352,15 @@ namespace Ixtarex.Engine
 
             public async Task WaitForExecution(CancellationToken ct)
             {
-                // The delay never ends by itself and finishes only when ct is cancelled.
+                // The delay never ends by itself; it finishes when ct is cancelled or once the wait is over.
                 // Cancelling stops only this wait; the handle stays queued and still runs on the
                 // next ExecuteInvokes.
-                Task finished = await Task.WhenAny(WaitSource.Task, Task.Delay(Timeout.Infinite, ct));
+                Task finished;
+                using (var waitCts = CancellationTokenSource.CreateLinkedTokenSource(ct))
+                {
+                    finished = await Task.WhenAny(WaitSource.Task, Task.Delay(Timeout.Infinite, waitCts.Token));
+                    waitCts.Cancel();
+                }
                 if (finished != WaitSource.Task)
                     ct.ThrowIfCancellationRequested();
 
@@ -368,6 +373,17 @@ namespace Ixtarex.Engine
                 // SetResult throws InvalidOperationException on a second call, so each promise
                 // must be resolved exactly once.
                 WaitSource.SetResult(true);
+                IsResolved = true;
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            internal void Reject(Exception error)
+            {
+                // A null error marks the work as cancelled.
+                if (error == null)
+                    WaitSource.SetCanceled();
+                else
+                    WaitSource.SetException(error);
                 IsResolved = true;
             }
 
@@ -436,7 +452,12 @@ namespace Ixtarex.Engine
 
             public async Task<T> WaitForExecution(CancellationToken ct)
             {
-                Task finished = await Task.WhenAny(WaitSource.Task, Task.Delay(Timeout.Infinite, ct));
+                Task finished;
+                using (var waitCts = CancellationTokenSource.CreateLinkedTokenSource(ct))
+                {
+                    finished = await Task.WhenAny(WaitSource.Task, Task.Delay(Timeout.Infinite, waitCts.Token));
+                    waitCts.Cancel();
+                }
                 if (finished != WaitSource.Task)
                     ct.ThrowIfCancellationRequested();
 
@@ -452,6 +473,17 @@ namespace Ixtarex.Engine
                 // once.
                 WaitSource.SetResult(result);
 
+                IsResolved = true;
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            internal void Reject(Exception error)
+            {
+                // A null error marks the work as cancelled.
+                if (error == null)
+                    WaitSource.SetCanceled();
+                else
+                    WaitSource.SetException(error);
                 IsResolved = true;
             }
 
