@@ -84,7 +84,7 @@ namespace Ixtarex.Engine
                   }
                 } 
                 
-                if(itemNotFound)
+                if(itemNotFound && !triggerOncePerTarget)
                     targetsAlreadyTriggeredEntered.Remove(target);
 
 
