@@ -63,7 +63,7 @@ namespace Ixtarex.Engine.UI.Controls
 	public partial class ImageLoader : Control, IFastAccess
 	{
 		/// <summary>
-		/// Only SHOW_ALL computes a size in Resize; NO_SCALE leaves the bitmap exactly as loaded.
+		/// SHOW_ALL, EXACT_FIT and NO_BORDER compute a size in Resize; NO_SCALE leaves the bitmap exactly as loaded.
 		/// </summary>
 		public enum ScaleModes
 		{
@@ -241,11 +241,16 @@ namespace Ixtarex.Engine.UI.Controls
 			{
 				case ScaleModes.EXACT_FIT:
 				{
+					width = bounds.Width;
+					height = bounds.Height;
 					break;
 				}
 
 				case ScaleModes.NO_BORDER:
 				{
+					float scale = System.Math.Max(bounds.Width / bitmap.Width, bounds.Height / bitmap.Height);
+					width = bitmap.Width * scale;
+					height = bitmap.Height * scale;
 					break;
 				}
 
