@@ -98,9 +98,8 @@ namespace Ixtarex.Engine.Tests.UI
             InputManager.TouchPressEvent(true, 6, 1250, 130);
             InputManager.TouchPressEvent(false, 6, 1250, 130);
             fixture.RunFrames(1);
-            // The list raises its select for each item it takes off too (0 and 1, scrolled out),
-            // then for the item tapped.
-            Assert.Equal(new[] { 0, 1, 3 }, selected);
+            // Only the item tapped is selected: the items scrolled out (0 and 1) are not.
+            Assert.Equal(new[] { 3 }, selected);
             Assert.Equal(new[] { 3 }, tapped);
             Assert.True(((FdkItemRenderer)shown[3]).Selected);
             movie.GameObject.Destroy();

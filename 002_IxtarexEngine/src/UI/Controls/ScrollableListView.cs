@@ -649,7 +649,6 @@ namespace Ixtarex.Engine.UI.Controls
 			var obj = holder.RemoveChildAt(index) as ListItem;
 			if (obj != null)
 			{
-				itemSelect?.Invoke(this, new Flash.Display.TouchEventArgs(Stage, Flash.Display.TouchEventType.Select, null, obj));
 				int index1 = Strategy.ItemIndexByChildIndex(index);
 				var selIndex = selectedIndexes.IndexOf(index1);
 				if (selIndex >= 0)
@@ -684,7 +683,7 @@ namespace Ixtarex.Engine.UI.Controls
 			if (!Strategy.IsItemSelectable(index))
 				return;
 
-			if (!(this is INestedScroller) && index < Strategy.FirstMainItemIndex || index > Strategy.LastMainItemIndex)
+			if (!(this is INestedScroller) && (index < Strategy.FirstMainItemIndex || index > Strategy.LastMainItemIndex))
 				return;
 
 			int selectIndex = selectedIndexes.IndexOf(index);
@@ -803,7 +802,7 @@ namespace Ixtarex.Engine.UI.Controls
 
 		protected void UpdateSelectedItemByIndex(int index)
 		{
-			if (index < 0 || index >= holder.NumChildren)
+			if (Strategy.OutOfBounds(index))
 				return;
 
 			foreach (var t in holder.Children)
@@ -1348,6 +1347,7 @@ namespace Ixtarex.Engine.UI.Controls
 					listItem.Skin.ItemData = args;
 					listItem.Skin.ComposeByState();
 					holder.AddChildAt(listItem, i);
+					itemCreated?.Invoke(this, new ItemCreatedEventArgs(index, Strategy.ItemIndexByChildIndex(i), listItem));
 				}
 				else
 				{
@@ -1368,10 +1368,8 @@ namespace Ixtarex.Engine.UI.Controls
 						if (null == listItem)
 						{
 							int itemIndex = holder.GetChildIndex(oldListItem);
-							// The event args are built before removal because the child index is
-							// read from holder. The new item's itemCreated is raised before the
-							// old item's itemDisposed.
-							ItemDisposedEventArgs item = new ItemDisposedEventArgs(index, Strategy.ItemIndexByChildIndex(itemIndex), oldListItem);
+							// RemoveDisplayItem raises the old item's itemDisposed before the new
+							// item's itemCreated.
 							RemoveDisplayItem(itemIndex);
 							listItem = CreateItemFunction(index, args) as ListItem;
 
@@ -1386,7 +1384,6 @@ namespace Ixtarex.Engine.UI.Controls
 
 							holder.AddChildAt(listItem, i);
 							itemCreated?.Invoke(this, new ItemCreatedEventArgs(index, Strategy.ItemIndexByChildIndex(i), listItem));
-							itemDisposed?.Invoke(this, item);
 						}
 					}
 
