@@ -69,11 +69,10 @@ namespace Ixtarex.Engine.UI.Controls
             for (int i = this.GetNumChildren() - 1; i >= 0; --i)
             {
                 DisplayObject child = this.GetChildAt(i);
-				if (IsMyChild(e.Target))
+				if (child == e.Target)
                 {
                     this.captureInputs = true;
                     e.Capture();
-                    System.Diagnostics.Debugger.Break();
 
                     float position = child.X;
                     if (position < minPos)
