@@ -32,6 +32,23 @@ namespace Ixtarex.Engine.Tests.Flash
         }
 
         [Fact]
+        public void AVideoClosedInTheFrameItIsGivenItsFileLoadsNothing()
+        {
+            var video = new Video(320, 240);
+            VideoErrorEventArgs.ErrorCode? error = null;
+            video.InitializationError += (sender, e) => error = e.Code;
+            stage.AddChild(video);
+
+            // Its screen closes before the next frame, which runs the load the file queued.
+            video.File = "Videos/Intro.mp4";
+            stage.RemoveChild(video);
+            video.Dispose();
+            fixture.RunFrames(2);
+
+            Assert.Null(error);
+        }
+
+        [Fact]
         public void AWorldDisplayShowsItsStagesWorld()
         {
             var display = new WorldDisplay { Ortho = true, CameraScale = 2 };
