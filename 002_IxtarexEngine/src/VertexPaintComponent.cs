@@ -86,14 +86,15 @@ namespace Ixtarex.Engine
 					Engine.IO.Endian.BigEndianToNative( ref numMesh );
 
 					//construct color list
-					uint numColor = 0;
 					// Colors of all meshes are flattened in file order. Each mesh block is a count
 					// followed by that many RGBA float quadruples.
 					List<Color> vcList = new List<Color>();
+					List<uint> meshColorNums = new List<uint>();
 					for( int m = 0; m < numMesh; m++ )
 					{
 						uint meshColorNum = br.ReadUInt32();
 						Engine.IO.Endian.BigEndianToNative( ref meshColorNum );
+						meshColorNums.Add( meshColorNum );
 						for( int nc = 0; nc < meshColorNum; nc++ )
 						{
 							float r = br.ReadSingle();
@@ -107,15 +108,15 @@ namespace Ixtarex.Engine
 							Engine.IO.Endian.BigEndianToNative( ref a );
 
 							vcList.Add( new Color( r, g, b, a ) );
-							++numColor;  //just for color count check
 						}
 					}
 
 					uint nextVertexColorStartIndex = 0;
+					int nextMeshBlock = 0;
 					foreach( MeshComponent mc in paintedMesh )
 					{
 						//ignore mesh not exist in vertex color
-						if( mc.VertexColors != null && mc.VertexCount != vcList.Count )
+						if( nextVertexColorStartIndex + mc.VertexCount > vcList.Count )
 						{
 							Console.WriteLine( "Warning {0} does not match vertexcolor count!", mc.gameObject.Name );
 							continue;
@@ -123,11 +124,10 @@ namespace Ixtarex.Engine
 
 						uint vertexCount = (uint)mc.VertexCount;
 
-						// numColor is the total across all meshes in the file, not this mesh's
-						// share.
-						if( vertexCount != numColor )
+						// Each painted mesh has its own block in the file, in the order Save wrote them.
+						if( nextMeshBlock < meshColorNums.Count && vertexCount != meshColorNums[nextMeshBlock] )
 						{
-							Log.Assert( false, string.Format( "vertexs count from vc file {0} does not match v count of mesh {1}!", numColor, vertexCount ) );
+							Log.Assert( false, string.Format( "vertexs count from vc file {0} does not match v count of mesh {1}!", meshColorNums[nextMeshBlock], vertexCount ) );
 						}
 
 						//force to remove existing vertex color
@@ -145,6 +145,7 @@ namespace Ixtarex.Engine
 							mc.VertexColors[i] = color;
 						}
 						nextVertexColorStartIndex += vertexCount;
+						++nextMeshBlock;
 						// Flags the mesh so the new colors are uploaded to the GPU.
 						mc.GPUResourceDirty = true;
 					}
