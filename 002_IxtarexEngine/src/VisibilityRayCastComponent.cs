@@ -110,7 +110,7 @@ namespace Ixtarex.Engine
 
         private void UpdateValueInfo(ValueInfo info, Time delta)
         {
-            bool refreshValue = initialized || info.Dirty != info.Visible;
+            bool refreshValue = initialized || info.Dirty;
             if (refreshValue)
             {
                 float value = info.Visible ? visibleValue : hiddenValue;
