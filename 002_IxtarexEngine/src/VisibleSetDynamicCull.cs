@@ -47,8 +47,8 @@ namespace Ixtarex.Engine
         private BoundedCacheBehavior componentCacheBehavior = BoundedCacheBehavior.DynamicCache;
         public BoundedCacheBehavior ComponentCacheBehavior 
         { 
-            // Any change to a value other than DynamicCache nulls both lists and detaches every
-            // sub IBounded from PvsManager.
+            // A change to NoCache nulls both lists and detaches every sub IBounded from
+            // PvsManager.
             set
             {
                 if (componentCacheBehavior == value)
@@ -56,7 +56,7 @@ namespace Ixtarex.Engine
                 
                 componentCacheBehavior = value;
 
-                if (componentCacheBehavior != BoundedCacheBehavior.DynamicCache) 
+                if (componentCacheBehavior == BoundedCacheBehavior.NoCache) 
                 {
                     CleanComponentCache ();
                 }
