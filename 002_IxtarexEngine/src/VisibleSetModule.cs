@@ -205,19 +205,19 @@ namespace Ixtarex.Engine
         public bool GeometryEnabled
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { disableVisibilityGeometry = value; }
+            set { disableVisibilityGeometry = !value; }
         }
 
         public bool CharactersEnabled
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { disableVisibilityCharacters = value; }
+            set { disableVisibilityCharacters = !value; }
         }
 
         public bool DynamicsEnabled
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { disableVisibilityDynamics = value; }
+            set { disableVisibilityDynamics = !value; }
         }
 
         public float CharacterHeight
