@@ -420,18 +420,19 @@ namespace Ixtarex.Engine
 			public void Update()
 			{
 				int dataSize = 0;
+				int[] readSize = new int[1];
 				while (VoxManager_GetCaptureData_private(handle,
 					Marshal.UnsafeAddrOfPinnedArrayElement(bytes, 0),
-					Marshal.UnsafeAddrOfPinnedArrayElement(bytes, 2)))
+					Marshal.UnsafeAddrOfPinnedArrayElement(readSize, 0)))
 				{
-					if (dataSize + 2 <= bytes.Length)
+					if (dataSize + readSize[0] <= bytes.Length)
 					{
-						writer.Add(bytes, dataSize, 2);
-						dataSize += 2;
+						writer.Add(bytes, 0, readSize[0]);
+						dataSize += readSize[0];
 					}
 					else
 					{
-						writer.Add(bytes, dataSize, 2);
+						writer.Add(bytes, 0, readSize[0]);
 						writer.Finish(audioFormat);
 						audioFormat = writer.Start();
 						dataSize = 0;
@@ -609,7 +610,7 @@ namespace Ixtarex.Engine
 			var text = FarResource.Read(packName);
 			VoxLog.Log(VoxLog.Level.kInfo, String.Format("{0} Loaded", packName));
 
-			foreach (string fileName in packName.Split(' '))
+			foreach (string fileName in text.Split(' '))
 			{
 				const string wavExtension = ".wav";
 				if (fileName.EndsWith(wavExtension))
