@@ -135,8 +135,11 @@ namespace Ixtarex.Engine
         static Watchdog()
         {
             WatchdogTimedOutDelegate = new OnWatchdogTimedOutFunction(WatchdogTimedOut);
-            NetworkTimer = new WatchdogTimer(DefaultNetworkTimerSeconds);
-            GameLoopTimer = new WatchdogTimer(DefaultGameLoopTimerSeconds);
+            SetWatchdogTimedOutCallback_private(WatchdogTimedOutDelegate);
+            NetworkTimer = new WatchdogTimer(1);
+            CreateTimer_private(NetworkTimer.Id, DefaultNetworkTimerSeconds);
+            GameLoopTimer = new WatchdogTimer(2);
+            CreateTimer_private(GameLoopTimer.Id, DefaultGameLoopTimerSeconds);
         }
 
         #endregion
