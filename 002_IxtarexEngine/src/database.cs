@@ -381,10 +381,7 @@ namespace Ixtarex.Engine
                         if (ReferenceEquals(this.Rows[startRow], null))
                         {
                             this.Rows[startRow] = new object[this.Fields.Length];
-                            for (int i = 0; i < tableChanger.AddedOrUpdatedColumnValues.Count; i++)
-                            {
-                                this.Rows[startRow][columnIndex] = tableChanger.AddedOrUpdatedColumnValues.Values.ElementAt<object>(i);
-                            }
+                            this.Rows[startRow][columnIndex] = tableChanger.AddedOrUpdatedColumnValues[columnIndex];
                         }
                         else
                         {
