@@ -135,6 +135,8 @@ namespace Ixtarex.Util
 
 
             DownloadSpeed = 0;
+            downloadedSizeSinceLastTimeUpdate = 0;
+            lastTimeUpdatedDlSpeed = DateTime.Now;
             OnDownloadStart();
         }
 
@@ -146,17 +148,19 @@ namespace Ixtarex.Util
             DownloadedSize += bytesRead;
             downloadedSizeSinceLastTimeUpdate += bytesRead;
 
-            // lastTimeUpdatedDlSpeed starts at the default DateTime, so the first chunk always
-            // triggers an update.
-            if ((DateTime.Now - lastTimeUpdatedDlSpeed).TotalMilliseconds >= UpdateDlSpeedTickMs)
+            // lastTimeUpdatedDlSpeed is set when the request starts, so the first update measures
+            // from then.
+            DateTime now = DateTime.Now;
+            double elapsedMs = (now - lastTimeUpdatedDlSpeed).TotalMilliseconds;
+            if (elapsedMs >= UpdateDlSpeedTickMs)
             {
-                // Since in a 500ms interval we have received (bytesDownloadedSinceLastTimeUpdate) bytes
-                // In 1000ms interval we would have receigved (1000 * bytesDownloadedSinceLastTimeUpdate) / 500
+                // Since in an elapsedMs interval we have received (bytesDownloadedSinceLastTimeUpdate) bytes
+                // In 1000ms interval we would have receigved (1000 * bytesDownloadedSinceLastTimeUpdate) / elapsedMs
                 // DownloadSpeed is measured in Kb / second
-                DownloadSpeed = (float)((1000 * downloadedSizeSinceLastTimeUpdate) / UpdateDlSpeedTickMs) / 1024;
+                DownloadSpeed = (float)((1000 * downloadedSizeSinceLastTimeUpdate) / elapsedMs / 1024);
 
                 downloadedSizeSinceLastTimeUpdate = 0;
-                lastTimeUpdatedDlSpeed = DateTime.Now;
+                lastTimeUpdatedDlSpeed = now;
             }
         }
 
