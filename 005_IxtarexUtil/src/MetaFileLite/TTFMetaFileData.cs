@@ -9,7 +9,7 @@ namespace Ixtarex.Util.MetaFileLite {
         //Property associated with size information in bin file
         MetaFileHeader _Header;
         /// <summary>
-        /// Write-only. The header can be set but not read back through this class.
+        /// The header can be set and read back through this class.
         /// </summary>
         public MetaFileHeader Header {
             set { _Header = value; }
