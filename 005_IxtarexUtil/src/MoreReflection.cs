@@ -19,7 +19,7 @@ namespace Ixtarex.Util {
             shortAssemblyQualifiedName = new ConcurrentDictionary<Type, string>();
             // Full name plus the short assembly name, for example "System.String, mscorlib" for
             // typeof(string).
-            getShortAssemblyQualifiedName = qq => qq.FullName + ", " + qq.Assembly.GetName().Name;
+            getShortAssemblyQualifiedName = qq => qq.FullName == null ? null : qq.FullName + ", " + qq.Assembly.GetName().Name;
             getTypeCache = new ConcurrentDictionary<string, Type>();
         }
 
@@ -125,14 +125,15 @@ namespace Ixtarex.Util {
         private static FieldOrPropertyCacheForType AddFieldOrPropertiesCache(Type type, BindingFlags bindingFlags) {
             var result = new FieldOrPropertyCacheForType();
             // Special-name members are left out.
-            result.AllProperties = type
-                .GetProperties()
+            result.AllProperties = (bindingFlags == default(BindingFlags) ? type.GetProperties() : type.GetProperties(bindingFlags))
                 .Where(qq => !qq.IsSpecialName)
                 .Select(FieldOrPropertyInfo.GetFieldOrPropertyFrom)
-                .Concat(type.GetFields().Where(qq => qq.IsPublic && !qq.IsPrivate && !qq.IsSpecialName).Select(FieldOrPropertyInfo.GetFieldOrPropertyFrom))
+                .Concat((bindingFlags == default(BindingFlags) ? type.GetFields() : type.GetFields(bindingFlags)).Where(qq => (bindingFlags != default(BindingFlags) || (qq.IsPublic && !qq.IsPrivate)) && !qq.IsSpecialName).Select(FieldOrPropertyInfo.GetFieldOrPropertyFrom))
+                .GroupBy(qq => qq.Name).Select(qq => qq.First())
                 .ToList()
             ;
-            // ToDictionary throws ArgumentException if two collected members share a name.
+            // A member hidden by one of the same name (a base's field that a derived class
+            // declares again) is left out, so ToDictionary meets each name once.
             result.PropertyByName = result.AllProperties.ToDictionary(qq => qq.Name);
 
             return result;
