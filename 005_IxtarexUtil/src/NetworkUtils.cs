@@ -18,7 +18,7 @@ namespace Ixtarex.Util
             {
                 try
                 {
-                    HttpClient client = new HttpClient();
+                    using HttpClient client = new HttpClient();
                     string url = InternetCheckUrl;
 
                     // ResponseHeadersRead completes once the headers arrive, so the page body is
