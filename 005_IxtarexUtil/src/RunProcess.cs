@@ -95,7 +95,14 @@ namespace Ixtarex.Util
         {
             RecursiveKill(process.Id);
 
-            process.Kill();
+            try
+            {
+                process.Kill();
+            }
+            catch (InvalidOperationException)
+            {
+                // Process already exited.
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
