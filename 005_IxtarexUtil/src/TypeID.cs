@@ -83,7 +83,9 @@ namespace Ixtarex.Util {
             enabledAssemblies = new HashSet<Assembly>();
 
             EnableAssembly(typeof(int).GetTypeInfo().Assembly);
-            EnableAssembly(Assembly.GetEntryAssembly());
+            Assembly entryAssembly = Assembly.GetEntryAssembly();
+            if (entryAssembly != null)
+                EnableAssembly(entryAssembly);
 
             EnableType(typeof(List<>), false);
         }
