@@ -402,12 +402,18 @@ namespace Game
             if (skillRequested == null || (int)skill.SkillHudPosition != (int)skillRequested.SkillHudPosition)
             {
                 if (skillRequested != null)
+                {
                     this.fire(ref skillRequested.OnSkillHidden, this, EventArgs.Empty);
+                    skillRequested.OnSkillLockingCancelled -= OnSkillCanceled;
+                    skillRequested.OnSkillFinished -= OnSkillFinished;
+                }
 
                 skillRequested = skill;
                 this.fire(ref skillRequested.OnSkillRequestedByPlayer, this, System.EventArgs.Empty);
-                skillRequested.OnSkillLockingCancelled += OnSkillCanceled;
-                skillRequested.OnSkillFinished += OnSkillFinished;
+                skill.OnSkillLockingCancelled -= OnSkillCanceled;
+                skill.OnSkillLockingCancelled += OnSkillCanceled;
+                skill.OnSkillFinished -= OnSkillFinished;
+                skill.OnSkillFinished += OnSkillFinished;
             }
         }
 
@@ -419,9 +425,10 @@ namespace Game
             {
                 return;
             }
-            this.fire(ref skillRequested.OnSkillLockingCancelled, this, EventArgs.Empty);
-            skillRequested.OnSkillLockingCancelled -= OnSkillCanceled;
-            skillRequested.OnSkillFinished -= OnSkillFinished;
+            var requested = skillRequested;
+            this.fire(ref requested.OnSkillLockingCancelled, this, EventArgs.Empty);
+            requested.OnSkillLockingCancelled -= OnSkillCanceled;
+            requested.OnSkillFinished -= OnSkillFinished;
             skillRequested = null;            
         }
 
