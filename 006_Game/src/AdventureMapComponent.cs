@@ -312,7 +312,6 @@ namespace Game
                                         missionNodeData = AddMissionData(row, missionId, missionAssetFileName, missionNodeData);
                                         missionNodeData = AddMissionAssetData(row, missionAssetFileName, missionNodeData);
                                         missionNodesDataList.Add(missionNodeData);
-                                        nodeIndex = 2;
                                         break;
 
                                     case 2:
