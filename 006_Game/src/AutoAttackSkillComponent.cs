@@ -223,7 +223,8 @@ namespace Game
 		{
 			if (select)
 			{
-                ActivateAutoAttack(false, isPlayerSelection, isPlayerSelection, characterTypeTargetFilterOverride);
+                if (!IsAutoAttacking)
+                    ActivateAutoAttack(false, isPlayerSelection, isPlayerSelection, characterTypeTargetFilterOverride);
 			}
 			else 
 			{
