@@ -142,7 +142,7 @@ namespace Game
                 // quietly.
                 await clientTask.ConnectAsync("127.0.0.1", 8001);
             }
-            catch (Exception e) { return; }
+            catch (Exception e) { clientTask.Close(); return; }
 
             var stream = clientTask.GetStream();
             var reader = new StreamReader(stream);
@@ -155,6 +155,8 @@ namespace Game
                 if (line == null)
                     break;
             }
+            reader.Dispose();
+            clientTask.Close();
 
         }
     }
