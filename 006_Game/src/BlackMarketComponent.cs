@@ -138,6 +138,7 @@ namespace Game
             if (database == null)
                 return;
 
+            BlackMarketSlotUpgradeCost.Clear();
             SlotCost currentSlotCost = new SlotCost();
             // Row 0 is never read. Reading stops at the first empty row, so rows after a gap are
             // ignored.
@@ -164,9 +165,12 @@ namespace Game
             // describes one loot entry.
             if (database.SubTables != null)
             {
+                blackMarketDefinitions = new List<BlackMarketDef>();
                 foreach (var asd in database.SubTables)
                 {
                     BlackMarketDef tempDef = new BlackMarketDef();
+                    List<LootTableData> lootEntries = new List<LootTableData>();
+                    tempDef.LootTable = lootEntries;
                     Database.SubTable table = asd.Value;
                     for (int i = 0; i < table.Rows.Count; i++)
                     {
@@ -185,8 +189,10 @@ namespace Game
                             newLootTable.Count = (int)table.Rows[i]["count"];
                             newLootTable.Probability = (int)table.Rows[i]["probability"];
                             newLootTable.Weight = (int)table.Rows[i]["weight"];
+                            lootEntries.Add(newLootTable);
                         }
                     }
+                    blackMarketDefinitions.Add(tempDef);
                 }
             }
         }
