@@ -95,12 +95,13 @@ namespace Game
             int pass)
         {
             // ActiveBloom is read once per call because its getter can change static state.
+            int blurCount = BlurCount;
             if (ActiveBloom)
             {
                 // Passes below 2 × BlurCount − 2 are the bright and blur passes; with BlurCount
                 // 10, passes 0 to 17 blur and pass 18 onward composite. With BlurCount 1 the limit
                 // is 0, so every pass composites.
-                if (pass < ((BlurCount * 2) - 2))
+                if (pass < ((blurCount * 2) - 2))
                 {
                     if (pass == 0)
                     {
@@ -113,18 +114,18 @@ namespace Game
                     else
                     {
                         // Guards the divisions by BlurCount below.
-                        if (BlurCount <= 0)
+                        if (blurCount <= 0)
                         {
                             return;
                         }
                         Vector3 vec = new Vector3();
                         // The size scales by (pass + 2) / BlurCount: a 1280-wide source with
                         // BlurCount 10 at pass 1 gives 1280 / (10 / 3) = 384.
-                        vec.X = source.Width / (BlurCount / (float)(pass + 2));
-                        vec.Y = source.Height / (BlurCount / (float)(pass + 2));
+                        vec.X = source.Width / (blurCount / (float)(pass + 2));
+                        vec.Y = source.Height / (blurCount / (float)(pass + 2));
                         // Inverse of that size, the texel step of this pass, drawn at once.
                         Vector2 oInvTextureSize = new Vector2(1.0f / vec.X, 1.0f / vec.Y);
-                        if (BlurCount > 3 && BlurCount <= 8)
+                        if (blurCount > 3 && blurCount <= 8)
                         {
                             mainMaterial.SetParameter("InvTextureSize", oInvTextureSize);
                             mainMaterial.SetParameter("Source0", source.AttachedTexture);
