@@ -122,7 +122,7 @@ namespace Game
         
         public class BossIntroFinishedEventArgs: EventArgs
         {
-            public WaveSpawnDescriptor SpawnDescriptor { private get; set; }
+            public WaveSpawnDescriptor SpawnDescriptor { get; set; }
         }
     }
 }
