@@ -26,7 +26,13 @@ namespace Game
             }
         }
 
-        public void Remove( String id ) => _captchas.RemoveAll( c => c.Id == id );
+        public void Remove( String id )
+        {
+            lock ( _captchas )
+            {
+                _captchas.RemoveAll( c => c.Id == id );
+            }
+        }
 
         /// <summary>
         /// The captcha kept under that id, or null.
