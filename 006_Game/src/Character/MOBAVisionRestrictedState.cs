@@ -41,6 +41,7 @@ namespace Game.Character
 			{
 				// Any positive value counts as restricted; zero or a negative value lifts the
 				// restriction.
+				visionRange = value;
 				visionRestricted = value > 0;
 				if (visionRestricted)
 				{
