@@ -54,7 +54,7 @@ namespace Game
                     }
 
                     modeCriteria.Add("RedTeamSkin");
-                    criterias = GetCriterias(MOBASkinType.RedTeamSkin, modeCriteria);
+                    criterias = characterManager != null ? criterias.Concat(GetCriterias(MOBASkinType.RedTeamSkin, modeCriteria)) : GetCriterias(MOBASkinType.RedTeamSkin, modeCriteria);
                     // modeCriteria is reused after being passed on. If GetCriterias keeps the list
                     // instead of copying it, these Clear and Add calls change what it yields.
                     modeCriteria.Clear();
