@@ -235,7 +235,7 @@ namespace Game
 				// current at once. Otherwise it may be kept as the single pending next state.
 				if (nextState.HasToSwitchState(currentState))
 					CurrentState = nextState;
-				else if (nextState.HasToSwitchState(nextState))
+				else if (nextState.HasToSwitchState(this.nextState))
 					this.nextState = nextState;
 			}
 			else {
