@@ -358,13 +358,13 @@ namespace Game.Data
                                 }
                             case GearStatsType.HealthLeech_Flat:
                                 {
-                                    this.bonusLeech = false;
+                                    this.bonusLeech = true;
 
                                     break;
                                 }
                             case GearStatsType.StunRate_Flat:
                                 {
-                                    this.bonusStun = false;
+                                    this.bonusStun = true;
 
                                     break;
                                 }
