@@ -23,8 +23,8 @@ namespace Game.Data
 
         public List<DataType> List
         {
-            // Only the first table's rows are returned. With no tables left, indexing [0] throws.
-            get { return tables[0].ToList(); }
+            // Rows of every held table are returned in list order. With no tables it is empty.
+            get { return list.ToList(); }
         }
 
         private IEnumerable<DataType> list
