@@ -107,7 +107,7 @@ namespace Game
 
         public override void OnActivate()
         {
-            UpdateDebugText();
+            UpdateDebugText(true);
         }
 
         public override void OnDeactivate()
