@@ -49,7 +49,7 @@ namespace Game
                         }
 
                         // Per-character handlers are removed in OnCharacterRemovedFromTheFaction.
-                        // OnStop removes only the faction handlers.
+                        // OnStop removes them from current members as well.
                         character.Buff.OnBuffAdded += this.OnBuffAdded;
                         character.Buff.OnBuffRemoved += this.OnBuffRemoved;
                         character.Health.DeathEvent += this.OnDeath;
@@ -65,6 +65,14 @@ namespace Game
 
         public override void OnStop()
         {
+            foreach (var character in World.Root.GetComponentsInChildren<CharacterComponent>(true))
+            {
+                if (character.Faction == this.faction)
+                {
+                    this.OnCharacterRemovedFromTheFaction(this, character);
+                }
+            }
+
             this.faction.BuffAdded -= this.OnBuffAdded;
             this.faction.BuffRemoved -= this.OnBuffRemoved;
             this.faction.OnCharacterAdded -= this.OnCharacterAddedToTheFaction;
