@@ -28,10 +28,10 @@ namespace Game
                     }
                     else
                     { 
-                        // A static override is shifted by the slider value minus the previous
-                        // speed rather than replaced. For example, previous 1 and slider 1.5 raise
+                        // A static override is shifted by the new combined speed minus the previous
+                        // speed rather than replaced. For example, previous 1 and new 1.5 raise
                         // it by 0.5.
-                        GameObjectInfos[gameObject.Value].StaticMovementOverride += value - prevMvtSpeed;
+                        GameObjectInfos[gameObject.Value].StaticMovementOverride += GameObjectInfos[gameObject.Value].MovementSpeed.Value - prevMvtSpeed;
                         gameObject.Value.Parameters.Pop();
                         gameObject.Value.Parameters.Push("speed", GameObjectInfos[gameObject.Value].StaticMovementOverride.Value);
                     }
