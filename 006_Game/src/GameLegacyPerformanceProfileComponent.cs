@@ -61,7 +61,7 @@ namespace Game
                             }
                             else
                             {
-                                Genration5PerformanceLevelValues["mipmapLevel"] = 1;
+                                Genration5PerformanceLevelValues["mipmapLevel"] = defaultPerformanceLevel.Values["mipmapLevel"];
                             }
                             // Current profile, default profile and render limit all get the same
                             // level, so later comparisons see them in step.
