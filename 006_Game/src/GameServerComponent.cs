@@ -281,9 +281,9 @@ namespace Game
                 // the client.
                 var room = client.Room;
                 var world = client.HomeWorld;
-                // The release runs only while ProfileReleased is false, and the flag is set right
-                // after RemoveClient, so a second close reaching this point skips the dispose and
-                // the room update.
+                // ProfileReleased is cleared for each client being closed and set right after
+                // RemoveClient, so it records the release of this client only.
+                ProfileReleased = false;
                 if (!ProfileReleased)
                 {
                     client.Dispose();
