@@ -9,6 +9,7 @@ using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.Globalization;
 using System.Linq;
 using System.Net.Http;
 using System.Net.Http.Headers;
@@ -351,9 +352,9 @@ namespace Game
                 }
                 return;
             }
-            // The task is not passed to TryCall, because CallAddFriendAsync invokes the callback
-            // itself on every path.
-            CallAddFriendAsync(ct, targetCredential, connectionType, requesterCredential, requiredApproval, alertKairos, callback, trackingSource);
+            // The task is passed to TryCall, which invokes the callback, so CallAddFriendAsync is
+            // given no callback of its own.
+            TryCall(CallAddFriendAsync(ct, targetCredential, connectionType, requesterCredential, requiredApproval, alertKairos, null, trackingSource), callback);
         }
 
         async Task<SocialRequestResponse> CallAddFriendAsync(CancellationToken ct, Credential targetCredential, string connectionType, 
@@ -426,9 +427,8 @@ namespace Game
                             break;
                         case http_code.SERVICE_UNAVAILABLE:
                             // Under SERVICE_UNAVAILABLE the error code is read from the
-                            // InviteSendingStart response, while the status comes from
-                            // CheckInviteSendingResult.
-                            switch (response.GetResponseEntity(0).error_code)
+                            // CheckInviteSendingResult response, as is the status.
+                            switch (inviteResult.GetResponseEntity(0).error_code)
                             {
                                 case "ERR_USER_MAX_REQUEST_REACHED":
                                     responseObject.DisplayTitleText = string.Empty;
@@ -535,7 +535,7 @@ namespace Game
         public void DeleteFriend(Credential targetCredential, string connectionType = "friend", Credential? requesterCredential = null, bool requiredApproval = true, bool alertKairos = false, Action<SocialRequestResponse> callback = null)
         {
             var ct = SetupCall();
-            CallDeleteFriendAsync(ct, targetCredential, connectionType, requesterCredential, requiredApproval, alertKairos, callback);
+            TryCall(CallDeleteFriendAsync(ct, targetCredential, connectionType, requesterCredential, requiredApproval, alertKairos, null), callback);
         }
 
         async Task<SocialRequestResponse> CallDeleteFriendAsync(CancellationToken ct, Credential targetCredential, string connectionType, 
@@ -667,7 +667,7 @@ namespace Game
 
         public void UpdateLocation(double longitude, double latitude, Action<UpdateLocationResponse> callback)
         {
-            CallUpdateLocationAsync(SetupCall(), longitude, latitude, callback);
+            TryCall(CallUpdateLocationAsync(SetupCall(), longitude, latitude, null), callback);
         }
         bool IsRefreshing;
         /// <summary>
@@ -678,8 +678,8 @@ namespace Game
         {
             var responseObject = new UpdateLocationResponse { };
             // A second call made while an update is in flight is not sent to the server. Its
-            // callback gets a response whose status was never set. The flag is cleared only after
-            // the server status has been mapped.
+            // callback gets a response whose status was never set. The flag is cleared once the
+            // server call ends, whether it completes or fails.
             if (IsRefreshing)
             {
                 if (callback != null)
@@ -690,6 +690,8 @@ namespace Game
             }
 
             IsRefreshing = true;
+            try
+            {
 
             var response = await SocialService.ConnectionOf(Session).UpdateGeolocation(ct, longitude, latitude);
             switch (response.status)
@@ -705,7 +707,11 @@ namespace Game
                     responseObject.status = UpdateLocationStatus.NETWORKERROR;
                     break;
             }
-            IsRefreshing = false;
+            }
+            finally
+            {
+                IsRefreshing = false;
+            }
 
             if (callback != null)
             {
@@ -825,10 +831,10 @@ namespace Game
 
         async Task<List<ExtraSocialData>> GetFriendByAliasAsync(CancellationToken ct, string alias)
         {
-            // The alias is escaped and quoted the same way as the name, but has a trailing "*"
-            // instead of surrounding ".*". A null alias is treated as empty.
+            // The alias is escaped and quoted the same way as the name, but is anchored with "^"
+            // and has only a trailing ".*". A null alias is treated as empty.
             var matcher = @"{
-                'alias' : { '$regex' : " + JsonConvert.ToString(Regex.Escape(alias ?? string.Empty) + "*", '\'') + @" }
+                'alias' : { '$regex' : " + JsonConvert.ToString("^" + Regex.Escape(alias ?? string.Empty) + ".*", '\'') + @" }
                 }";
 
             var socialData = await GetFriendByMatcherAsync(ct, matcher);
@@ -840,7 +846,7 @@ namespace Game
             var matcher = @"{
                 'device_geo_location' : {
                     '$geoNear' : {
-                        '$geometry' : { 'type': 'Point', 'coordinates' : [ " + Cred.longitude + "," + Cred.latitude + @" ] },
+                        '$geometry' : { 'type': 'Point', 'coordinates' : [ " + Convert.ToString(Cred.longitude, CultureInfo.InvariantCulture) + "," + Convert.ToString(Cred.latitude, CultureInfo.InvariantCulture) + @" ] },
                         '$maxDistance' : " + distance + @",
                         '$minDistance' : 0
                     }

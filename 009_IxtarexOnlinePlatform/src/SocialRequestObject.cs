@@ -70,6 +70,10 @@ namespace Ixtarex.OnlinePlatform
             [JsonProperty(PropertyName = "sub_status", NullValueHandling = NullValueHandling.Ignore)]
             public string sub_status { get; set; }
 
+            // Why a sent invite's outcome failed ("ERR_USER_MAX_REQUEST_REACHED", ...).
+            [JsonProperty(PropertyName = "error_code", NullValueHandling = NullValueHandling.Ignore)]
+            public string error_code { get; set; }
+
             /// <summary>
             /// Made by the deserializer for a received request, by the game for one it sends.
             /// </summary>

@@ -127,6 +127,43 @@ namespace UserInterface.Tests
         }
 
         /// <summary>
+        /// The social screen's search lists the player whose name starts with the typed text, not
+        /// one whose name is that text without its last letter.
+        /// </summary>
+        [Fact]
+        public void TheSocialScreensSearchListsOnlyThePlayersWhoseNameStartsWithTheTypedText()
+        {
+            fixture.World.Context.Enabled = false;
+            fixture.World.Context.Enabled = true;
+            var name = "Wren" + Guid.NewGuid().ToString("N").Substring(0, 6);
+            var shorter = Online.OtherPlayer(fixture, "wren");
+            var longer = Online.OtherPlayer(fixture, "wrenn");
+            Online.Run(fixture, shorter.GetService<Ixtarex.OnlinePlatform.SocialProfileService>().SocialUpdateName(name, "en", "FR"));
+            Online.Run(fixture, longer.GetService<Ixtarex.OnlinePlatform.SocialProfileService>().SocialUpdateName(name + "n", "en", "FR"));
+            GameObject level = null;
+            try
+            {
+                level = new UIStartTests(fixture).LoadMenuLevel();
+                fixture.RunFrames(2);
+                RootManager.Instance.MenuStack.Push(typeof(RootMeta).Assembly.GetType("UserInterface.Menus.Social.Social"));
+                fixture.RunFrames(1);
+                var screen = (Sprite)RootManager.Instance.MenuStack.Top;
+                ((TextBase)screen.GetChildByName("tf_input")).Text = name + "n";
+                Tap(screen.GetChildByName("btn_search"), 56, 76.0, 300);
+                var rows = (Sprite)((Sprite)screen.GetChildByName("list_social")).GetChildAt(0);
+                Func<string[]> listed = () => Enumerable.Range(0, rows.NumChildren).Select(i => ((TextBase)((Sprite)rows.GetChildAt(i)).GetChildByName("tf_userName")).Text).ToArray();
+                Online.Until(fixture, () => listed().Contains(name + "n"));
+
+                Assert.Equal(new[] { name + "n" }, listed());
+            }
+            finally
+            {
+                level?.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
         /// A tap on the minimized chat opens the chat; a message typed there and sent reaches the
         /// global channel (another player hears it) and shows in the chat's list.
         /// </summary>
