@@ -283,6 +283,8 @@ namespace Game
 							// keeps its 5 inner characters. A token shorter than 2 characters
 							// throws.
 							strSplit[i] = strSplit[i].Substring(1, strSplit[i].Length - 2);	// Remove brackets
+							if (strSplit[i].Length == 0)
+								break;
 
 							GearStatsType statType;
 							int statValue;
