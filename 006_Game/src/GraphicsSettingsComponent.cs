@@ -219,8 +219,7 @@ namespace Game
                     {
                         foreach (var kvp in new Dictionary<string, ObjectRValue<object>>(this.EPMDefaults.Value[(string)key2.Value].Value))
                         {
-                            value[key2.Member2 + "." + kvp.Key].Value = kvp.Value;
-                            break;
+                            value[key2.Member2 + "." + kvp.Key].Value = kvp.Value.Value;
                         }
                         foreach (KeyValuePair<string, ObjectRValue<object>> kvp in value)
                         {
@@ -237,7 +236,7 @@ namespace Game
                 var fromCpuAndRam = OSDetector.GetPerformanceProfileFromCPUAndRAM(sysInfoCpu, (uint)sysInfoFreq, (int)(PlatformInfo.PhysicalMemory / (1024 * 1024)));
                 foreach (KeyValuePair<string, ObjectRValue<object>> keyValuePair in new Dictionary<string, ObjectRValue<object>>(this.EPMDefaults.Value[fromCpuAndRam].Value))
                 {
-                    value[keyValuePair.Key].Value = keyValuePair.Value;
+                    value[keyValuePair.Key].Value = keyValuePair.Value.Value;
                 }
                 foreach (KeyValuePair<string, ObjectRValue<object>> keyValuePair in value)
                 {
@@ -255,7 +254,7 @@ namespace Game
                 {
                     foreach (KeyValuePair<string, ObjectRValue<object>> keyValuePair in new Dictionary<string, ObjectRValue<object>>(this.EPMDefaults.Value["Generic"].Value))
                     {
-                        value[keyValuePair.Key].Value = keyValuePair.Value;
+                        value[keyValuePair.Key].Value = keyValuePair.Value.Value;
                     }
                 }
                 else
@@ -368,7 +367,7 @@ namespace Game
                 this.ApplyPerformanceOption(keyValuePair.Key, keyValuePair.Value);
             }
             var fullScreen = (bool)this.UserGraphicSettings["StretchFilling"];
-            var f = ((double)this.UserGraphicSettings["Resolution"]);
+            var f = Convert.ToDouble(this.UserGraphicSettings["Resolution"]);
             isFullscreen = fullScreen == false;
             MainWindow.SetClientSize((int)((Convert.ToDouble(this.DevicePhysicalPixelWidth) * f)), (int)((Convert.ToDouble(this.DevicePhysicalPixelHeight) * f)), this.isFullscreen);
         }
