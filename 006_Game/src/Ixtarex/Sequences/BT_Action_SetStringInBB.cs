@@ -30,9 +30,9 @@ namespace Ixtarex.Sequences
 
         public override void Run(Connection input, IScriptContext context, RunResult result)
         {
-            // An unset key or an empty Value fails without writing anything. Use UnsetKey to clear
-            // a key.
-            if ((key == Game.BlackBoardComponent.Keys.None) || (value_s == ""))
+            // An unset key, an empty Value or an owner without a blackboard fails without writing
+            // anything. Use UnsetKey to clear a key.
+            if ((key == Game.BlackBoardComponent.Keys.None) || (value_s == "") || (BB == null))
             {
                 result.HandleResult(false, null, null);
                 return;

@@ -30,8 +30,9 @@ namespace Ixtarex.Sequences
 
         public override void Run(Connection input, IScriptContext context, RunResult result)
         {
-            // C# == on strings compares their contents. A mismatch logs a warning and fails.
-            if (BB.GetString(key) == value_s)
+            // C# == on strings compares their contents. A mismatch, or an owner without a
+            // blackboard, logs a warning and fails.
+            if ((BB != null) && (BB.GetString(key) == value_s))
             {
                 result.HandleResult();
                 return;

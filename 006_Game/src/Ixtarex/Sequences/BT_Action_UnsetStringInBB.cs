@@ -25,8 +25,9 @@ namespace Ixtarex.Sequences
 
         public override void Run(Connection input, IScriptContext context, RunResult result)
         {
-            // Clears any key by setting it to null, not only string keys.
-            if (key == Game.BlackBoardComponent.Keys.None)
+            // Clears any key by setting it to null, not only string keys. An owner without a
+            // blackboard fails.
+            if ((key == Game.BlackBoardComponent.Keys.None) || (BB == null))
             {
                 result.HandleResult(false, null, null);
                 return;
