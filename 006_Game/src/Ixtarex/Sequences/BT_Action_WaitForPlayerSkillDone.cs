@@ -22,7 +22,7 @@ namespace Ixtarex.Sequences
         }
 
         /// <summary>
-        /// Every path ends in failure, so a parent keeps running this block.
+        /// Fails while the skill is casting, so a parent keeps running this block; succeeds once it is done.
         /// </summary>
         public override void Run(Connection input, IScriptContext context, RunResult result)
         {
@@ -53,7 +53,7 @@ namespace Ixtarex.Sequences
                 }
             }
 
-            result.HandleResult(false, null, null);
+            result.HandleResult(!playerSkillCasting, null, null);
         }
     }
 }
