@@ -69,6 +69,16 @@ namespace Game
             listeners.TryGetValue(message, out current);
             listeners[message] = current + listener;
         }
+
+        /// <summary>
+        /// Stops calling the listener for messages of that name.
+        /// </summary>
+        public static void RemoveListener(string message, Action listener)
+        {
+            Action current;
+            if (listeners.TryGetValue(message, out current))
+                listeners[message] = current - listener;
+        }
     }
 
     /// <summary>

@@ -63,6 +63,8 @@ namespace Game
             GameObject.AnyChildComponentAdded -= GameObject_AnyChildComponentAdded;
             GameObject.AnyChildComponentRemoved -= GameObject_AnyChildComponentRemoved;
 
+            EventManager.RemoveListener(Constants.ON_AMBIENCE_CHANGED, reset);
+
             // meshes stays null until EnabledMeshes has run.
             if (meshes != null)
             {
