@@ -38,9 +38,9 @@ namespace Game
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void LoadFolder(DirectoryInfo directory, ref List<string> files)
         {
-            // Files are collected only when includeSubfolders is set, and never from a root
-            // directory such as C:\, whose Parent is null.
-            if (directory.Parent != null && includeSubfolders)
+            // Files are never collected from a root directory such as C:\, whose Parent is
+            // null.
+            if (directory.Parent != null)
             {
                 // add files
                 DirectoryInfo directoryOb = new DirectoryInfo(directory.FullName);
@@ -55,8 +55,9 @@ namespace Game
             }
 
             // and sub folders
+            if (includeSubfolders)
             {
-                // This recursion runs whether or not includeSubfolders is set. GetFiles or
+                // This recursion runs only when includeSubfolders is set. GetFiles or
                 // GetDirectories throws on a folder that cannot be read, and the exception ends
                 // the whole walk.
                 foreach (var d in directory.GetDirectories())
