@@ -8,6 +8,7 @@ namespace Game
         private GameObject targetObject;
 
         private float transitionProgress;
+        private float transitionDuration;
 
         private bool transitionToTargetStarted;
         private bool transitionFromTargetStarted;
@@ -28,16 +29,19 @@ namespace Game
         {
             base.PreUpdate(dt);
                       
-            // Progress gains twice dt per call, so it passes 1 after half a unit of accumulated
-            // time; then Done fires and the to-target turn stops.
+            // Progress gains dt divided by the duration per call, so it passes 1 after the given
+            // duration of accumulated time; then Done fires and the to-target turn stops.
             if (transitionToTargetStarted)
             {
-                transitionProgress += dt * 2;
+                transitionProgress += dt / transitionDuration;
                 if (transitionProgress > 1.0f)
                 {
                     transitionProgress = 1.0f;
                     transitionToTargetStarted = false;
-                    if (Done != null) Done();
+                    // Done is cleared before it runs, so each callback runs once.
+                    Action callback = Done;
+                    Done = null;
+                    if (callback != null) callback();
                 }
 
                 // Start and end rotations are recomputed every call from the camera's current
@@ -48,12 +52,15 @@ namespace Game
 
             if (transitionFromTargetStarted)
             {
-                transitionProgress += dt * 2;
+                transitionProgress += dt / transitionDuration;
                 if (transitionProgress > 1.0f)
                 {
                     transitionProgress = 1.0f;
                     transitionFromTargetStarted = false;
-                    if (Done != null) Done();
+                    // Done is cleared before it runs, so each callback runs once.
+                    Action callback = Done;
+                    Done = null;
+                    if (callback != null) callback();
                 }
                 camera.GameObject.LocalRotation = Quaternion.Slerp(transitionFinalRotation, transitionFinalRotation, transitionProgress);
             }
@@ -90,9 +97,11 @@ namespace Game
         {
             this.targetObject = target;
 
-            // Done is never cleared, so callbacks accumulate across calls.
+            // Callbacks of starts that have not completed yet run with this one's completion.
             Done += done;
 
+            transitionDuration = duration;
+            transitionProgress = 0.0f;
             transitionToTargetStarted = true;
         }
 
@@ -100,6 +109,8 @@ namespace Game
         {
             transitionFinalRotation = camera.GameObject.LocalRotation;
             Done += done;
+            transitionDuration = duration;
+            transitionProgress = 0.0f;
             transitionToTargetStarted = false;
             transitionFromTargetStarted = true;
         }

@@ -178,9 +178,10 @@ namespace Game
                         camera.GameObject.LocalRotation = transitionStartRotation;
                     }
                     TransitionInProgress = false;
-                    // Done is never cleared, so callbacks added by earlier starts run again on
-                    // every completion.
-                    if (Done != null) Done();
+                    // Done is cleared before it runs, so each callback runs once.
+                    Action callback = Done;
+                    Done = null;
+                    if (callback != null) callback();
                 }
             }
         }
@@ -262,7 +263,10 @@ namespace Game
                         camera.GameObject.LocalRotation = transitionStartRotation;
                     }
                     TransitionInProgress = false;
-                    if (Done != null) Done();
+                    // Done is cleared before it runs, so each callback runs once.
+                    Action callback = Done;
+                    Done = null;
+                    if (callback != null) callback();
                 }
             }
         }

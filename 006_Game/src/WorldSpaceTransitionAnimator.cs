@@ -139,8 +139,10 @@ namespace Game
                         camera.GameObject.WorldRotation = targetObject.WorldRotation * transitionStartRotation;
                     }
                     TransitionInProgress = false;
-                    // Done is never cleared, so earlier callbacks fire again on each completion.
-                    if (Done != null) Done();
+                    // Done is cleared before it runs, so each callback runs once.
+                    Action callback = Done;
+                    Done = null;
+                    if (callback != null) callback();
                 }
             }
         }
@@ -187,7 +189,10 @@ namespace Game
                         camera.GameObject.LocalRotation = transitionStartRotation;
                     }
                     TransitionInProgress = false;
-                    if (Done != null) Done();
+                    // Done is cleared before it runs, so each callback runs once.
+                    Action callback = Done;
+                    Done = null;
+                    if (callback != null) callback();
                 }
             }
         }
