@@ -98,10 +98,8 @@ namespace Game
             {
                 set
                 {
-                    // Compared against the static CurrencyType, which every reward entry shares.
-                    // So this matches only rewards whose type equals the CurrencyType of the last
-                    // RewardData row loaded.
-                    if (RewardType != CurrencyType)
+                    // Compared against the CurrencyType read from this reward's own RewardData row.
+                    if (RewardType != RowCurrencyType)
                         return;
 
                     for (int i = 0; i < PlayerLevelRewards.Count; i++)
@@ -130,6 +128,7 @@ namespace Game
             private int mRewardLevel2;
             public int ChosenXPAmount;
             public int ChosenSoftAmount;
+            internal string RowCurrencyType;
 
             /// <summary>
             /// Read by the Elo and PvPCurrency setters, so it must be set before either of them.
@@ -421,6 +420,7 @@ namespace Game
 
                     mobaReward.RewardType = entry.GetValue<string>("RewardData.RewardType");
                     MobaRewardData.CurrencyType = entry.GetValue<string>("RewardData.CurrencyType");
+                    mobaReward.RowCurrencyType = entry.GetValue<string>("RewardData.CurrencyType");
                     MobaRewardData.CurrencyType2 = entry.GetValue<string>("RewardData.CurrencyType2");
                     List<PlayerLevelReward> playerLevelRewards = new List<PlayerLevelReward>();
 
