@@ -51,11 +51,11 @@ namespace Game
         
         public int MOBALevel
         {
-            // Stores the level and notifies listeners only; the increments keep the level seen by
-            // the last Setup call.
+            // Stores the level, recomputes the increments, and notifies listeners.
             set
             {
                 _mobaLevel = value;
+                UpdatePerLevelIncrements();
                 StatModifierChanged?.Invoke(this, System.EventArgs.Empty);
             }
         }
