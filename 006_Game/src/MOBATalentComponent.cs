@@ -86,6 +86,21 @@ namespace Game
                 // Unsubscribing stops the synced set from calling into a destroyed component.
                 ChosenTalentNames.CollectionChanged -= ChosenTalentNamesChanged;
             }
+            UnsubscribeFightEvents();
+        }
+
+        private void UnsubscribeFightEvents()
+        {
+            if (multiplayer != null)
+            {
+                multiplayer.OnMultiplayerFirstFrameProcessed -= FirstSynchronizationFrameProcessed;
+            }
+            if (player != null)
+            {
+                player.HumanPlayerConnectionStatusChangedEvent -= HumanPlayerConnectionStatusChanged;
+                player.CharacterChangedEvent -= PlayerCharacterChanged;
+                player.PropertyChanged -= PlayerPropertyChanged;
+            }
         }
         System.Collections.Generic.List<PendingTalentChoice> pendingTalentChoices;
         private CancellationTokenSource disconnectedPlayerCancellationTokenSource;
@@ -99,7 +114,7 @@ namespace Game
         void CheckForNewTalents()
         {
             int playerLevel = player.Level;
-            if (playerLevel != ChosenTalentNames.Count)
+            if (playerLevel > ChosenTalentNames.Count)
             {
                 player.NumPendingTalentLevels += playerLevel - ChosenTalentNames.Count;
                 for (int level = ChosenTalentNames.Count + 1; level <= playerLevel; ++level)
@@ -230,6 +245,7 @@ namespace Game
         /// </summary>
         void FightStartedEvent(object sender, FightStartEventArgs e)
         {
+            UnsubscribeFightEvents();
             currentCharacter = player.Character.GetComponent<CharacterComponent>();
             multiplayer = World.Root.GetComponent<MultiplayerComponent>(true);
             gameDatabase = World.Root.GetComponent<GameDatabase>(true);
