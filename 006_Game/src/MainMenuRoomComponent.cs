@@ -345,7 +345,19 @@ namespace Game
         {
             using (var cts = new CancellationTokenSource())
             {
-                await SpawnCharacterAtImplementation(position, heroID, cts.Token, messageToSend, outfitID, outfitLevel, characterRole);
+                var task = SpawnCharacterAtImplementation(position, heroID, cts.Token, messageToSend, outfitID, outfitLevel, characterRole);
+                cancellationTokenSources[position] = cts;
+                try
+                {
+                    await task;
+                }
+                finally
+                {
+                    if (cancellationTokenSources[position] == cts)
+                    {
+                        cancellationTokenSources[position] = null;
+                    }
+                }
             }
         }
 
@@ -367,7 +379,19 @@ namespace Game
         {
             using (var cts = new CancellationTokenSource())
             {
-                return await SpawnCharacterAtImplementation(position, heroID, cts.Token, messageToSend, outfitID, outfitLevel, characterRole);
+                var task = SpawnCharacterAtImplementation(position, heroID, cts.Token, messageToSend, outfitID, outfitLevel, characterRole);
+                cancellationTokenSources[position] = cts;
+                try
+                {
+                    return await task;
+                }
+                finally
+                {
+                    if (cancellationTokenSources[position] == cts)
+                    {
+                        cancellationTokenSources[position] = null;
+                    }
+                }
             }
         }
 
