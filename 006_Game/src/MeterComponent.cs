@@ -361,6 +361,7 @@ namespace Game
 		public override void OnStop()
 		{
 			// Remove delegates that have been added for the event
+			GameObject.GetComponent<HealthComponent>().DeathEvent -= CharacterDeathEvent;
 
 			//Meters do nothing on the client, it's driven by server events
 			if (applicationRole.IsMultiplayerServer)
@@ -433,7 +434,7 @@ namespace Game
 				StopDepleting();
 
 			//Update the depleting state of other actors since the Meter component updates the depleting in OnUpdate
-			if (valueToAddAfterCancel < 0)
+			if (valueToAddAfterCancel < 0 && CurrentValue <= 0)
 				StopDepleting();
 
 			//Update any related events
@@ -462,8 +463,8 @@ namespace Game
 		/// </summary>
 		public void Consume()
 		{
-			//If CurrentValue is less than 0 then don't reset it to Zero. This is indicating that the skill was cancelled midway through (course correct) and not fully completed.
-			bool success = CurrentValue >= 0;
+			//If CurrentValue is 0 or less then don't reset it to Zero. This is indicating that the skill was cancelled midway through (course correct) and not fully completed.
+			bool success = CurrentValue > 0;
 
 			//Send notification to subscribers
 			if (MeterConsumedEvent != null)
@@ -486,7 +487,8 @@ namespace Game
 
 			// After a successful consume Clear has already set fills to 0, so that is the count
 			// sent.
-			BroadcastConsume(success, CurrentNumberOfFills);
+			if (applicationRole.IsMultiplayerServer)
+				InvokeRemote(nameof(BroadcastConsume), Player.Remote, success, CurrentNumberOfFills);
 		}
 
 		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
@@ -517,7 +519,8 @@ namespace Game
 					CurrentNumberOfFillsChangedEvent(previousNumberOfFills, CurrentNumberOfFills);
 			}
 
-			BroadcastClear();
+			if (applicationRole.IsMultiplayerServer)
+				InvokeRemote(nameof(BroadcastClear), Player.Remote);
 		}
 
 		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
