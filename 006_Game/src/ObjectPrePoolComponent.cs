@@ -115,12 +115,11 @@ namespace Game
                     
                     t.Start();
 
-                    // This is reached only when more than 498 templates remain, at i = 498. It
-                    // waits for that batch, then sets i so the increment brings it back to 0.
-                    if (i + numberOfOperationsPerFrame >= numberOfZoneOperations)
+                    // This is reached each time i + 2 reaches a multiple of 500. It waits for that
+                    // batch before further tasks are started.
+                    if ((i + numberOfOperationsPerFrame) % numberOfZoneOperations == 0)
                     {
                         t.Wait();
-                        i = -numberOfOperationsPerFrame;
                     }
                 }                    
             }, null);
@@ -150,7 +149,7 @@ namespace Game
         /// </summary>
         static void FillVFXToPrePool(GameObject element, bool awakened, PrePoolInfo info, List<string> vfxToPrePool)
         {
-            var componentName = maximumVFXInstance == 0 ? typeof(PrePoolableComponent).Name : null;
+            var componentName = maximumVFXInstance != 0 ? typeof(PrePoolableComponent).Name : null;
 
             foreach (var c in element.Parent.Components.Where(c => (c.GetType().Name == componentName && c.GetType().IsAssignableFrom(typeof(PrePoolableComponent)))))
             {
