@@ -27,10 +27,10 @@ namespace Game.Output
             enemies = r.enemies.Select(x => new EnemyDescription(x));
         }
 
-        public string Result { get; }
+        public string Result { get => result.ToString(); }
         public string Reason { get => reason; private set => reason = value; }
-        public int Time { get; }
-        public List<EnemyDescription> Enemies { get; }
+        public int Time { get => (int)time.TotalMilliseconds; }
+        public List<EnemyDescription> Enemies { get => enemies.ToList(); }
     }
 
     public class EnemyDescription
