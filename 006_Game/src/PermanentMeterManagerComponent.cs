@@ -29,7 +29,8 @@ namespace Game
 			Dictionary<string, MeterComponent.MeterState> savedStateList;
 			if(savedMeters.TryGetValue(spawnInfo, out savedStateList))
 			{
-				savedStateList[meterState.MeterName] = meterState;
+				if (meterState != null && meterState.MeterName != null)
+					savedStateList[meterState.MeterName] = meterState;
 			}
 			else if (meterState != null && meterState.MeterName != null)
 			{
