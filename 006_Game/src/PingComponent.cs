@@ -19,6 +19,7 @@ namespace Game
             public readonly MOBAPingType PingType;
             public readonly PlayerComponent FromPlayer;
             public readonly string ExtraInfo;
+            public readonly Vector2 Position;
 
             /// <summary>
             /// The latency, in milliseconds, of the connection the ping came over as it arrived.
@@ -28,6 +29,7 @@ namespace Game
             public MOBAPingEventArgs(MOBAPingType type, Vector2 position, string extraInfo, PlayerComponent from)
             {
                 PingType = type; 
+                Position = position;
                 FromPlayer = from;
                 ExtraInfo = extraInfo;
             }
@@ -200,11 +202,11 @@ namespace Game
                     {
                         continue;
                     }
-                    // Under Whitelist, delivery is skipped when the receiving player is in the
+                    // Under Whitelist, delivery is skipped when the sending player is in the
                     // muted list.
                     if (pingOption[type] == PingOption.Whitelist)
                     {
-                        if (mutedPlayers.Count > 0 && mutedPlayers.Contains(player))
+                        if (mutedPlayers.Count > 0 && mutedPlayers.Contains(from))
                         {
                             continue;
                         }
