@@ -428,8 +428,8 @@ namespace Game
             // add these up
             for (var i = 0; i < Total.Length; i++)
             {
-                // Only Base, Saved and Boost are summed into Total.
-                Total[i] = Base[i] + Saved[i] + Boost[i];
+                // Base, Saved, Research and Boost are summed into Total.
+                Total[i] = Base[i] + Saved[i] + (Research != null ? Research[i] : 0) + Boost[i];
             }
         }
     }
