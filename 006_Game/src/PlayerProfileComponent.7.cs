@@ -294,8 +294,10 @@ namespace Game
 
 			ChatHistoryInfo chatHistoryInfo = savedChatSection.chatHistories.FirstOrDefault(c => c.playerFedId == fedID);
 			// At most one history is kept per fedID. Adding an existing one does nothing.
-			if(chatHistoryInfo == null)
+			if(addItem && chatHistoryInfo == null)
 				savedChatSection.chatHistories.Add(new ChatHistoryInfo(fedID));
+			else if(!addItem && chatHistoryInfo != null)
+				savedChatSection.chatHistories.Remove(chatHistoryInfo);
 		}
 
 		SavedChatsInfo savedChatSection;
@@ -723,7 +725,7 @@ namespace Game
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
 		public void NotifyFinishedTutorial(object sender, TutorialEventArgs e)
         {
-            FinishedTutorial = e.IsSkipped;
+            FinishedTutorial = true;
             if (TutorialFinishedEvent != null)
                 TutorialFinishedEvent(this, null); // notify event listeners
         }
@@ -1007,7 +1009,10 @@ namespace Game
                 {
                     CrmMatchersManager.MatchersToSave value = CrmMatchersManager.Self.GetValue(token["name"].ToString());
                     if (value == null)
+                    {
+                        i++;
                         continue;
+                    }
 
 					switch (token["name"].ToString())
 					{
@@ -1525,7 +1530,9 @@ namespace Game
 			// follows.
 			if (changeDatacenter != null)
 			{
-				SetDatacenter(changeDatacenter);//do server change if sv has ordered us to
+				string pendingDatacenter = changeDatacenter;
+				changeDatacenter = null;
+				SetDatacenter(pendingDatacenter);//do server change if sv has ordered us to
 			}
 
 
@@ -1584,7 +1591,9 @@ namespace Game
             // additional code not handled by the default code here
 			if ((changeDatacenter != null) && (saveHelper.OnlineSystemName != profileStorageHelper.systemName || saveHelper.OnlineStorageName != changeDatacenter)) //if we save online we will change the saveHelper
             {
-                SetDatacenter(changeDatacenter);//do server change if sv has ordered us to
+                string pendingDatacenter = changeDatacenter;
+                changeDatacenter = null;
+                SetDatacenter(pendingDatacenter);//do server change if sv has ordered us to
                 changeDatacenter = null;
             }
 
