@@ -20,8 +20,8 @@ namespace Game
 		public override void Give(PlayerProfileComponent player, List<HeroDef> heroes = null, bool isBonusAllowed = false, InboxMessage msg = null, bool isAutoClaim = false)
 		{
 			// remove 2 years from rebirth number - minimum age = 15, each rebirth = 2 years
-			player.PlayerStats.RebirthCount -= 2;
-			// Example: a count of 1 drops to -1 and is floored at 0.
+			player.PlayerStats.RebirthCount -= 1;
+			// Example: a count of 0 drops to -1 and is floored at 0.
 			if (player.PlayerStats.RebirthCount < 0)
 			{
 				player.PlayerStats.RebirthCount = 0;
