@@ -55,9 +55,11 @@ class EnumSwitchBlock : ActionBlock
             else
             {
                 // Enum.GetValues also returns aliases. Two names with the same value make equal
-                // keys, and Dictionary.Add throws ArgumentException on the second.
+                // keys, so only the first of them gets an output.
                 foreach (var enumValue in Enum.GetValues(enumType))
                 {
+                    if (outConnections.ContainsKey((Enum)enumValue))
+                        continue;
                     outConnections.Add((Enum)enumValue, new Connection(
                             $"Output {enumValue}",
                             "Output",
