@@ -31,6 +31,7 @@ namespace Game.SequenceBlocks
         /// </summary>
         public SkillComboSwitchBlock()
         {
+            this.CountChanged += IncrementalSwitchBlock_Changed;
         }
 
         /// <summary>
@@ -121,8 +122,13 @@ namespace Game.SequenceBlocks
             }
             set
             {
-                // Only stores the value; the ports change only when OnCountChanged runs.
+                // Stores the value and raises CountChanged; the ports change when OnCountChanged runs.
                 count = value;
+                EventHandler<EventArgs> handler = countChanged;
+                if (handler != null)
+                {
+                    handler(this, EventArgs.Empty);
+                }
             }
         }
     
