@@ -227,6 +227,8 @@ namespace Game.SequenceBlocks
             [PlatformAOTOptimization(PreventInlining = true)]
             set
             {
+                methodName = value;
+
                 // Reads the field methodName, so it must already hold the new name. skillSound
                 // must be set, since its runtime type is searched, and that search finds methods
                 // of a derived type. GetMethod returns null for an unknown name and throws
