@@ -35,10 +35,10 @@ namespace Game
         public class VariableNeedInitializationEventArgs : System.EventArgs
         {
             /// <summary>
-            /// Write-only from outside; handlers receive the name but this class exposes no getter.
+            /// The name of the variable that needs initialization.
             /// </summary>
             string _variableName;
-            public string VariableName { set { _variableName = value; } }
+            public string VariableName { get { return _variableName; } set { _variableName = value; } }
         }
 
         private EventHandler<VariableNeedInitializationEventArgs> OnVariableNeedInitializationEvent;
