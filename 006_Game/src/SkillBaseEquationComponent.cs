@@ -43,9 +43,9 @@ namespace Game
             }
         }
 		
-		public static void CheckSkillValueSetup<T>(string key) where T : SkillBaseEquationComponent
+		public static void CheckSkillValueSetup(Type skillType, string key)
 		{
-            string typeName = typeof(T).Name;
+            string typeName = skillType.Name;
 
 #if ENABLE_DESIGN_LOGS
 			/*
@@ -62,7 +62,14 @@ namespace Game
                     continue;
 
                 // has valid equation?
-                IEnumerable<string> validEquationValues = GetValidEquationValues<T>();
+                IEnumerable<string> validEquationValues = skillTemplate.GetObjectList("Equations")?
+                    .Where((node) =>
+                    {
+                        TName nodeKey = MorphemeUtils.GetEquationFromSkillValueMember(node.Name);
+                        TStruct value = node.AsStruct;
+                        return nodeKey != null && value != null && typeName == value.GetMember("Key");
+                    })
+                    .Select((node) => node.Name) ?? Enumerable.Empty<string>();
                 if (!validEquationValues.Any())
                 {
                     // collect valid valueX members for log purpose
@@ -129,7 +136,7 @@ namespace Game
 
         protected override void OnDestroy()
 		{
-            SkillBaseEquationComponentUtil.CheckSkillValueSetup<SkillBaseEquationComponent>("Value.");
+            SkillBaseEquationComponentUtil.CheckSkillValueSetup(GetType(), "Value.");
             gameDatabase.CombatEquationsChanged -= OnCombatEquationsChanged;
         }
 
