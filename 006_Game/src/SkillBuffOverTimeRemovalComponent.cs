@@ -41,7 +41,7 @@ namespace Game
 		{
 			// If the ID is not in the database, buffData stays unset and both apply methods do
 			// nothing.
-			if (BuffOverTimeID_Values.TryGetValue(buffID, out var buffDataPath))
+			if (buffID != null && BuffOverTimeID_Values.TryGetValue(buffID, out var buffDataPath))
 			{
 				buffData = gameDatabase.Buffs.Find(buff => buff.Id == buffDataPath);
 			}
