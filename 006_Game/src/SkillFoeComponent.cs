@@ -70,6 +70,7 @@ namespace Game
 			// previous foe had died.
 			if(HasFoe)
 			{
+				foeComponent.FoeDeathEvent -= OnFoeDeath;
 				PerformPath(SkillEffectComponent.SkillPathActions.OnFoeDeath);
 			}
 
@@ -104,6 +105,7 @@ namespace Game
 		/// <param name="e">E.</param>
 		void OnFoeDeath(object sender, FoeDeathEventArgs e)
 		{
+			FoeComponent deadFoe = foeComponent;
 			// The skill path runs before external FoeDeathEvent subscribers are notified.
 			PerformPath(SkillEffectComponent.SkillPathActions.OnFoeDeath);
 
@@ -111,7 +113,7 @@ namespace Game
 				foeDeathHandler(sender, e);
 
 			// The handler detaches but keeps the reference, so HasFoe stays true after the death.
-			foeComponent.FoeDeathEvent -= OnFoeDeath;
+			deadFoe.FoeDeathEvent -= OnFoeDeath;
 		}
 	}
 }
