@@ -302,6 +302,7 @@ namespace Game
 
             previousUsableState = new Dictionary<SkillComponent.SkillHudPositionId, bool>();
             currentUsableState = new Dictionary<SkillComponent.SkillHudPositionId, bool>();
+            startNextSkillCancellationToken = new StartSkillCancellationToken();
         }
 
         public override void OnStart()
@@ -1143,7 +1144,7 @@ namespace Game
 
             if (hasChanged)
             {
-                previousUsableState = previousState;
+                previousUsableState = currentUsableState.ToDictionary(entry => entry.Key, entry => entry.Value && (isAuthorizedToUseSkillDelegate == null || isAuthorizedToUseSkillDelegate(entry.Key)));
             }
         }
 
