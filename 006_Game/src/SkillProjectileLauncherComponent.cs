@@ -1066,6 +1066,9 @@ namespace Game
                     //Create the search template filter.
                     templateStrFilter = randomProjectileTemplates[templateIdx].Substring(randomProjectileTemplates[templateIdx].LastIndexOf('/') + 1);
 
+                    //Get any prespawned prefab for this template.
+                    listPrefabs = TemplateManager.Default.Templates.Select(t => t.Name.Name).Where(name => name != null && name.Contains(templateStrFilter)).ToList();
+
                     //Loop through each prefab.
                     for (int i = 0; i < listPrefabs.Count; i++)
                     {
