@@ -68,7 +68,7 @@ namespace Game
             }
 
             ScaleBone();
-            currentState = State.Holding;
+            currentState = currentState == State.FromScale ? State.None : State.Holding;
         }
 
         private void ScaleBone()
