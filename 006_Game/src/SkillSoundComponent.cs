@@ -90,7 +90,7 @@ namespace Game
 		/// </summary>
 		Dictionary<Tuple<string, GameObject>, SoundEmitter> loopingSoundEmitters = new Dictionary<Tuple<string, GameObject>, SoundEmitter>();
 		/// <summary>
-		/// Filled on the first culled play and keyed by the names in allSounds.
+		/// Filled on the first culled play after sounds are assigned and keyed by the labels in allSounds.
 		/// </summary>
 		Dictionary<string, DistanceAnd3D> distancesAnd3D = new Dictionary<string, DistanceAnd3D>();
 
@@ -115,6 +115,7 @@ namespace Game
 				if (allSounds == null)
 					allSounds = new Dictionary<string, string>();
 				allSounds.Clear();
+				distancesAnd3D.Clear();
 
 				foreach (var nameAndLabel in value)
 					allSounds.Add(nameAndLabel.mName, nameAndLabel.mSoundLabel);
@@ -726,8 +727,7 @@ namespace Game
 			// Different sound distances depending on SKill and target dimensionality
 			if(distancesAnd3D.Count == 0)
 			{
-				// The cache is built only once, when it is empty, so sounds assigned afterwards
-				// get no entry.
+				// The cache is built when it is empty; assigning sounds empties it so it is rebuilt.
 				foreach(var sound in allSounds)
 				{
 					var name = sound.Key;
@@ -751,28 +751,28 @@ namespace Game
 					if(foundAttributes.Count == 0)
 					{
 						// nothing was added/used default SkillSoundMethodAttribute
-						distancesAnd3D.Add(name, new DistanceAnd3D()
+						distancesAnd3D[sound.Value] = new DistanceAnd3D()
 						{
 							Is3D = SkillSoundMethodAttribute.Default.Is3D,
 							DistanceSq = SkillSoundMethodAttribute.Default.Distance * SkillSoundMethodAttribute.Default.Distance
-						});
+						};
 					}
 					else
 					{
 						var attribute = foundAttributes.First() as SkillSoundMethodAttribute;
 
-						distancesAnd3D.Add(name, new DistanceAnd3D()
+						distancesAnd3D[sound.Value] = new DistanceAnd3D()
 						{
 							Is3D = attribute.Is3D,
 							DistanceSq = attribute.Distance * attribute.Distance
-						});
+						};
 					}
 				}
 			}
 
 			DistanceAnd3D distance;
-			// The lookup uses the label, so only a label that is also a name in allSounds finds an
-			// entry. Any other label logs a warning and plays nothing.
+			// The lookup uses the label, which is how the cache is keyed. A label not in allSounds
+			// logs a warning and plays nothing.
 			if(distancesAnd3D.TryGetValue(soundLabel, out distance))
 			{
 				// Distance is measured from the character named by PlayerComponent.NickName. If
