@@ -57,6 +57,14 @@ namespace Game
         private float modifiedShieldMultiplier;
         private bool skillUpsApplied;
         private Ixtarex.Engine.Database database;
+        private SkillComponent modifiedSkillComponent;
+        private float originalCooldown;
+        private float originalRange;
+        private float originalDamageMultiplier;
+        private float originalHealMultiplier;
+        private float originalShieldMultiplier;
+        private float originalVfxDurationMultiplier;
+        private float originalWalkDistanceMultiplier;
 
         public void ApplySkillUp()
         {
@@ -90,8 +98,8 @@ namespace Game
                 skillUpList = abilities.ReadSkillups(abilityBonusTable, skillUpList);
             }
 
-            // The "Abilities" database is read at most once per use of this component; Cleanup
-            // clears it for the next one.
+            // The "Abilities" database is read at most once per application; RevertSkillUp and
+            // Cleanup clear it for the next one.
             if (database == null)
             {
                 Database abilitiesDatabase = Database.Get("Abilities");
@@ -100,6 +108,18 @@ namespace Game
                     skillUpList = AbilitiesComponent.ReadSkillups(abilitiesDatabase, skillUpList);
                     database = abilitiesDatabase;
                 }
+            }
+
+            modifiedSkillComponent = GameObject.GetComponent<SkillComponent>();
+            if (modifiedSkillComponent != null)
+            {
+                originalCooldown = modifiedSkillComponent.Cooldown;
+                originalRange = modifiedSkillComponent.Range;
+                originalDamageMultiplier = modifiedSkillComponent.DamageMultiplier;
+                originalHealMultiplier = modifiedSkillComponent.HealMultiplier;
+                originalShieldMultiplier = modifiedSkillComponent.ShieldMultiplier;
+                originalVfxDurationMultiplier = modifiedSkillComponent.VFXDurationMultiplier;
+                originalWalkDistanceMultiplier = modifiedSkillComponent.WalkDistanceMultiplier;
             }
 
             // Additive skill-ups run before multiplicative ones. For example, cooldown 10 with +2
@@ -119,8 +139,8 @@ namespace Game
         }
 
         /// <summary>
-        /// Only clears the applied flag; values already written to the SkillComponent stay as they
-        /// are, and a later ApplySkillUp applies the bonuses again on top of them.
+        /// Restores the SkillComponent values saved before ApplySkillUp and clears the applied flag,
+        /// so a later ApplySkillUp starts again from those values.
         /// </summary>
         public void RevertSkillUp()
         {
@@ -129,6 +149,19 @@ namespace Game
                 return;
             }
 
+            if (modifiedSkillComponent != null)
+            {
+                modifiedSkillComponent.Cooldown = originalCooldown;
+                modifiedSkillComponent.Range = originalRange;
+                modifiedSkillComponent.DamageMultiplier = originalDamageMultiplier;
+                modifiedSkillComponent.HealMultiplier = originalHealMultiplier;
+                modifiedSkillComponent.ShieldMultiplier = originalShieldMultiplier;
+                modifiedSkillComponent.VFXDurationMultiplier = originalVfxDurationMultiplier;
+                modifiedSkillComponent.WalkDistanceMultiplier = originalWalkDistanceMultiplier;
+                modifiedSkillComponent = null;
+            }
+
+            database = null;
             skillUpsApplied = false;
         }
 
@@ -179,11 +212,12 @@ namespace Game
         }
 
         /// <summary>
-        /// Resets state for reuse. The SkillComponent values changed by ApplySkillUp are not
-        /// touched here.
+        /// Resets state for reuse. The SkillComponent values changed by ApplySkillUp are restored
+        /// first.
         /// </summary>
         void IRecyclableCharacterComponent.Cleanup()
         {
+            RevertSkillUp();
             skillUps = null;
             _level = 1;
             modifiedDamageMultiplier = 0;
