@@ -106,11 +106,13 @@ namespace Game
                         }
                     }
 
-                    // The awakened selector takes priority. This path returns before base.OnStart
-                    // is called.
+                    // The awakened selector takes priority. This path calls base.OnStart
+                    // and returns.
                     if (!String.IsNullOrWhiteSpace(character.SelectedAwakenedSelector) && useAutomaticAwakenedTemplateSelection)
                     {
                         vfxTemplate = character.SelectedAwakenedSelector;
+                        AddObservedProperties(character);
+                        base.OnStart();
                         return;
                     }
 
