@@ -28,7 +28,7 @@ namespace Game
 		/// </summary>
 		void add(SocialDataObject item)
 		{
-			if (!this.Contains(item))
+			if (!this.Exists(delegate (SocialDataObject obj) { return obj.Name == item.Name; }))
 			{
 				base.Add(item);
 			}
