@@ -301,6 +301,7 @@ return currentNode == null? new List<NeutralPathNodeComponent>(0): currentNode.N
             // Reset so a reactivated room starts outside the leaderboard section. Every event
             // subscriber is dropped here too.
             socialCharacterSpawnedThisFrame = false;
+            ExitMOBALeaderboardSection();
             inLeaderboardSection = false;
             enteredLeaderboardSectionEvent = null;
             enteredSocialHubEvent = null;
@@ -436,6 +437,7 @@ return currentNode == null? new List<NeutralPathNodeComponent>(0): currentNode.N
             // Any cinematic character group is destroyed before waiting on Game.rbc.
             GameObject.Find("Characters_Cinematic")?.DestroyObject();
             await Game.rbc(ct);
+            if (!inLeaderboardSection) return;
 
             List<SocialHUBLeaderboardNameComponent> nameComponents = new List<SocialHUBLeaderboardNameComponent>();
             // Matches every object whose name starts with the event type and an underscore.
@@ -518,8 +520,8 @@ x.UnloadName();
             // Unload runs before load so the previous names are released. Load is async, so the
             // flag is set before it finishes.
             UnloadEventLeaderboardCharacters();
-            LoadEventLeaderboardCharacters();
             inLeaderboardSection = true;
+            LoadEventLeaderboardCharacters();
         }
 
         [Scriptable]
@@ -834,10 +836,11 @@ using (IDisposable scope = new CallScope())
         {
             // fill each character list with player profile data
             var count = Math.Min(nodeLists[j].Count, uids.Count / 2);
+            var offset = j * (uids.Count / 2);
             for (var i = 0; i < count; i++)
             {
                 // Create Character GameObject
-                var characterGO = cud.FindFirstChildByName(leaderboardEventType + "_" + data[i].PlayerName + SocialHUBLeaderboardNameComponent.separator + uids[i][Navigator.c].ID);
+                var characterGO = cud.FindFirstChildByName(leaderboardEventType + "_" + data[offset + i].PlayerName + SocialHUBLeaderboardNameComponent.separator + uids[offset + i][Navigator.c].ID);
                 if (characterGO == null)
                 {
                     Log.Info("null");
@@ -845,14 +848,14 @@ using (IDisposable scope = new CallScope())
                 }
 
                 // add the data from the first player profile to the character
-                AddSocialCharacter(characterGO, data[i].PlayerName);
+                AddSocialCharacter(characterGO, data[offset + i].PlayerName);
                 // move character to its special place
                 characterGO.Parent.Enabled = true;
                 // The node slot is replaced by the character's own "Default" node.
                 nodeLists[j][i] = characterGO.GetComponentInChildren<NeutralPathNodeComponent>("Default");
                 var nameComponent = characterGO.AddComponent<SocialHUBLeaderboardNameComponent>();
                 nameComponent.NameDisplayTemplate = nameDisplayTemplate;
-                nameComponent.SetName(data[i]);
+                nameComponent.SetName(data[offset + i]);
                 nameComponent.LoadName(uid, eventLeaderboardId);
 
                 characterGO.Enabled = true;
