@@ -62,12 +62,13 @@ namespace Game
             controlModeManager = World.Root.GetComponent<ControlModeManager>(true);
 
             fightManager.FightOverEvent += OnFightOver;
-            fightManager.FightStartEvent += (_sender, _args) => NotifyComponents();
+            fightManager.FightStartEvent += OnFightStart;
         }
 
         public override void OnStop()
         {
             fightManager.FightOverEvent -= OnFightOver;
+            fightManager.FightStartEvent -= OnFightStart;
             // Stopping runs the normal exit, so material values are reset before the component
             // goes away.
             ExitTacticalMode();
@@ -137,6 +138,11 @@ namespace Game
         public void PauseInTacticalMode()
         {
             gameInputManager.EnableInput = false;
+        }
+
+        private void OnFightStart(object sender, EventArgs e)
+        {
+            NotifyComponents();
         }
 
         void NotifyComponents()
