@@ -29,6 +29,11 @@ namespace Game
 		/// </summary>
 		protected override void OnDestroy()
 		{
+			if (this.currentProcess != null)
+			{
+				this.currentProcess.Dispose();
+				this.currentProcess = null;
+			}
 		}
 
 		private void ProfileLoaded(IRoutedEventNode sender, ProfileComponent.ProfileEventArgs e)
