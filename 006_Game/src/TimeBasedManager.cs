@@ -100,19 +100,19 @@ namespace Game
 				if (timeEvent.NextTrigger <= World.CurrentDateTime)
 				{
 					// Even with no subscriber, a due event is still advanced or removed.
+					// Counts the elapsed periods, including the trigger itself. With Period 10
+					// s and 25 s overdue, count is 3.
+					int count = timeEvent.Period.HasValue ? (int)((World.CurrentDateTime - timeEvent.NextTrigger).Ticks / timeEvent.Period.Value.Ticks) + 1 : 1;
 					if (this.onEventTriggered != null)
 					{
-						// Counts the elapsed periods, including the trigger itself. With Period 10
-						// s and 25 s overdue, count is 3.
-						int count = (int)((World.CurrentDateTime - timeEvent.NextTrigger).Ticks / timeEvent.Period.Value.Ticks) + 1;
 						this.onEventTriggered(timeEvent, count);
 					}
 
 					if (timeEvent.IsRecurring)
 					{
-						// Only one Period is added per check, so an event overdue by several
-						// periods stays due on the following checks.
-						timeEvent.NextTrigger = timeEvent.NextTrigger.Add(timeEvent.Period.Value);
+						// One Period is added per elapsed period, so the next trigger lies
+						// in the future after this check.
+						timeEvent.NextTrigger = timeEvent.NextTrigger.AddTicks(timeEvent.Period.Value.Ticks * count);
 					}
 					else
 					{
