@@ -133,15 +133,15 @@ namespace Game
 						this.userRefreshAccessToken = secondPair[1];
 					}
 					string code = "";
-					if (!string.IsNullOrEmpty(this.userRefreshAccessToken))
-					{
-						code = this.userRefreshAccessToken;
-					}
-					else
+					if (!string.IsNullOrEmpty(this.userAccessToken))
 					{
 						code = this.userAccessToken;
 					}
-					this.ExchagneAccessCode(code, this.twitchLoginEvent);
+					else
+					{
+						code = this.userRefreshAccessToken;
+					}
+					this.ExchagneAccessCode(code, this.twitchLoginEvent).ContinueWith(t => System.Diagnostics.Debug.WriteLine(t.Exception), TaskContinuationOptions.OnlyOnFaulted);
 				}
 			}
 		}
@@ -190,7 +190,7 @@ namespace Game
 		{
 			if (result == SnsResult.Success)
 			{
-				this.FetchUserInfo(this.userAccessToken);
+				this.FetchUserInfo(this.userAccessToken).ContinueWith(t => System.Diagnostics.Debug.WriteLine(t.Exception), TaskContinuationOptions.OnlyOnFaulted);
 			}
 			if (this.twitchLoginEvent != null)
 			{
@@ -313,6 +313,7 @@ namespace Game
 				httpWebRequest.Method = "POST";
 				Stream requestStream = await httpWebRequest.GetRequestStreamAsync();
 				await requestStream.WriteAsync(bytes, 0, bytes.Length);
+				requestStream.Close();
 				WebResponse responseTask = await httpWebRequest.GetResponseAsync();
 				HttpWebResponse httpWebResponse = responseTask as HttpWebResponse;
 				TwitchUserInfo result;
@@ -449,6 +450,7 @@ namespace Game
 				
 				Stream requestStream = await httpWebRequest.GetRequestStreamAsync();
 				await requestStream.WriteAsync(bytes, 0, bytes.Length);
+				requestStream.Close();
 				
 				WebResponse responseTask = await httpWebRequest.GetResponseAsync();
 				
@@ -550,6 +552,7 @@ namespace Game
 			}
 			catch (Exception ex)
 			{
+				this.TwitchGoodsFetch = false;
 				System.Diagnostics.Debug.WriteLine(ex);
 			}
 		}
@@ -581,11 +584,13 @@ namespace Game
 			byte[] bytes = Encoding.UTF8.GetBytes(postValue);
 			Stream requestStream = await httpWebRequest.GetRequestStreamAsync();
 			await requestStream.WriteAsync(bytes, 0, bytes.Length);
+			requestStream.Close();
 			WebResponse responseTask = await httpWebRequest.GetResponseAsync();
 			HttpWebResponse httpWebResponse = (HttpWebResponse)responseTask;
 			string statusCode = ((int)httpWebResponse.StatusCode).ToString();
 			if (statusCode != "200")
 			{
+				httpWebResponse.Close();
 				result = false;
 			}
 			else
