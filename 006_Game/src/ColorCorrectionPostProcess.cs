@@ -49,8 +49,8 @@ namespace Game
         {
             if (pass == 0)
             {  
-                // With no material or no target, the effect is not drawn.
-                if (mainMaterial == null || target == null)
+                // With the colour correction off, no material or no target, the effect is not drawn.
+                if (!ColorCorrectionEnabled || mainMaterial == null || target == null)
                 {
                 }
                 else 

@@ -54,8 +54,8 @@ namespace Game
             // Only pass 0 draws; PostProcessPassCount is 1, so no other pass is expected.
             if (pass == 0)
             {
-                // With no material or no target, the effect is not drawn.
-                if (mainMaterial == null || target == null)
+                // With the vignette off, no material or no target, the effect is not drawn.
+                if (!VignetteEnabled || mainMaterial == null || target == null)
                 {
                 }
                 else 
