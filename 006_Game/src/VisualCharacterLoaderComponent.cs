@@ -176,6 +176,8 @@ class VisualCharacterLoaderComponent : Component
 
             CreateVisualCharacter();
 
+            UpdateVisualPosition();
+
             // This must come after CreateVisualCharacter, because meshes are cached there. The
             // call does nothing while meshes is null.
             SetComputeBoundingBoxFromBones(true);
@@ -256,6 +258,7 @@ class VisualCharacterLoaderComponent : Component
         visual?.Destroy();
         templatePath = path;
         CreateVisualCharacter();
+        UpdateVisualPosition();
         SetComputeBoundingBoxFromBones(true);
 
         if (visual != null)
@@ -322,6 +325,8 @@ class VisualCharacterLoaderComponent : Component
 
             for (int i = 0; i < meshes.Length; ++i)
             {
+                value = false;
+
                 if (hasChinaVersion == false)
                 {
                     value = meshes[i].DisableRenderChina;
