@@ -364,10 +364,10 @@ namespace Game
 
 			// In a first implementation, there was only "tagged" pawns.
 			// We now track all pawns and not only the tagged one
-			this.averageHealthRatio *= this.totalTaggedPawn;
+			this.averageHealthRatio *= this.WavePawns.Count - 1;
 			this.averageHealthRatio += 1;
-			this.totalTaggedPawn = this.WavePawns.Count;
-			this.averageHealthRatio /= this.totalTaggedPawn;
+			this.totalTaggedPawn++;
+			this.averageHealthRatio /= this.WavePawns.Count;
 
 			// We can register the pawn death only when we have the final total tagged pawn
 			HealthComponent healthComp;
@@ -396,12 +396,12 @@ namespace Game
 			//We can decrease the hp calculated earlier in function of the pawn received the fatal damage
 			var percentageHp = 0;
 
-			this.averageHealthRatio *= this.totalTaggedPawn;
+			this.averageHealthRatio *= this.WavePawns.Count;
 			this.averageHealthRatio -= percentageHp;
 			// The pawn is still in WavePawns at this point (it is removed below), so Count - 1 is
 			// the number left after this death.
-			this.totalTaggedPawn = this.WavePawns.Count - 1;
-			this.averageHealthRatio /= this.totalTaggedPawn;
+			int remainingPawns = this.WavePawns.Count - 1;
+			this.averageHealthRatio = remainingPawns > 0 ? this.averageHealthRatio / remainingPawns : 0;
 
 			this.currentPawnDeathCount++;
 
