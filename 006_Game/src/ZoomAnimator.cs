@@ -132,11 +132,13 @@ namespace Game
                             {
                                 IsDone = true;
                             }
-                            // Done is only ever added to, so every callback passed to Zoom,
-                            // ZoomOut or UnZoom runs again on each later completion.
-                            if (Done != null)
+                            // Done is cleared before it runs, so each callback passed to Zoom,
+                            // ZoomOut or UnZoom runs once.
+                            Action callback = Done;
+                            Done = null;
+                            if (callback != null)
                             {
-                                Done();
+                                callback();
                             }
                         }
                         else
@@ -163,9 +165,11 @@ namespace Game
                             {
                                 IsDone = true;
                             }
-                            if (Done != null)
+                            Action callback = Done;
+                            Done = null;
+                            if (callback != null)
                             {
-                                Done();
+                                callback();
                             }
                         }
                         else
