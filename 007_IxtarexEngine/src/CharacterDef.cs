@@ -201,9 +201,9 @@ namespace Ixtarex.Engine
             this.filePath = filePath;
             this.loadAllAnimations = loadAllAnimations;
             
-            // Every construction re-registers using the current static open and close delegates
-            // and null getters, replacing any getters set through SetNativeCallbacks.
-            CharacterDef_SetNativeCallbacks(OpenAnimFileFuncDelegate, null, null, CloseAnimFileFuncDelegate);
+            // Every construction re-registers using the current static delegates, keeping any
+            // getters set through SetNativeCallbacks.
+            CharacterDef_SetNativeCallbacks(OpenAnimFileFuncDelegate, GetAnimFileSizeFuncDelegate, GetAnimFileFuncDelegate, CloseAnimFileFuncDelegate);
 
             // filePath and loadAllAnimations must be assigned first, because InitSelf reads both.
             InitSelf(nativeCharacterDef, true);
@@ -247,7 +247,7 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
-        /// The count is added before the native load, and the load's result is not checked; a null
+        /// The count is added only after the native load succeeds; a null
         /// rigName throws from the dictionary.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -261,8 +261,8 @@ namespace Ixtarex.Engine
             }
             else
             {
-                loadedRigs.Add(rigName, 1);
-                CharacterDef_LoadAnimationsForRigName_private(self, rigName, filePath);
+                if (CharacterDef_LoadAnimationsForRigName_private(self, rigName, filePath))
+                    loadedRigs.Add(rigName, 1);
             }
         }
 
