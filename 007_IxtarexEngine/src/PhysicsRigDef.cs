@@ -94,7 +94,7 @@ namespace Ixtarex.Engine
         /// </summary>
         internal PhysicsRigDef(IntPtr nativePhysicsRigDef)
         {
-            self = PhysicsRigDef_Construct(nativePhysicsRigDef);
+            InitSelf(PhysicsRigDef_Construct(nativePhysicsRigDef));
         }
 
 		/// <summary>
