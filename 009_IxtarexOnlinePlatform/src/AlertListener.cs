@@ -142,9 +142,11 @@ namespace Ixtarex.OnlinePlatform {
                     streamReader = null;
                 }
             } catch(Exception e) {
-                // Debug.WriteLine is compiled only into DEBUG builds, so in release builds nothing
-                // is logged.
-                System.Diagnostics.Debug.WriteLine("AlertListener error: " + e.Message, "DebugOut");
+                // Logged through the Log facade, which release builds keep, so the end of the watch
+                // is seen there too; a stop asked for through the token is not an error.
+                if(!ct.IsCancellationRequested) {
+                    Log.Warning("AlertListener stopped listening: " + e.Message, "Online", exception: e);
+                }
                 if(streamReader != null) {
                     streamReader.Dispose();
                 }
