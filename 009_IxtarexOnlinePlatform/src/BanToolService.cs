@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
@@ -87,9 +88,9 @@ namespace Ixtarex.OnlinePlatform
             requestMessage.AddQueryParameterString("action", action);
             // A null DateTime? or int? turns into an empty string through ToString(), not null, so
             // whether an empty parameter is sent depends on AddQueryParameterString. Non-null
-            // dates follow the current thread culture format.
-            requestMessage.AddQueryParameterString("startDate", startDate.ToString());
-            requestMessage.AddQueryParameterString("endDate", endDate.ToString());
+            // dates follow the invariant culture format.
+            requestMessage.AddQueryParameterString("startDate", startDate?.ToString(CultureInfo.InvariantCulture) ?? string.Empty);
+            requestMessage.AddQueryParameterString("endDate", endDate?.ToString(CultureInfo.InvariantCulture) ?? string.Empty);
             requestMessage.AddQueryParameterString("pageLimit", pageLimit.ToString());
             requestMessage.AddQueryParameterListString("campaignAccountsType", campaignAccountsType);
 
