@@ -561,17 +561,17 @@ namespace Ixtarex.OnlinePlatform
 		/// </summary>
 		/// <param name="room">Room to copy from.</param>
 		private void MergeRooms(ChatRoom room) {
-			// Fields are copied directly, bypassing the setters. The old room's values replace
-			// whatever this instance parsed from its own server data.
-			this.commandUri = room.commandUri;
-			this.listenUri = room.listenUri;
-			this.status = room.status;
-			this.maxSendQuotaPerPeriod = room.maxSendQuotaPerPeriod;
-			this.sendQuotaPeriodInSeconds = room.sendQuotaPeriodInSeconds;
-			this.reconnectKey = room.reconnectKey;
-			this.currentNumberOfMembers = room.currentNumberOfMembers;
-			this.messageOfTheDay = room.messageOfTheDay;
-			this.language = room.language;
+			// Fields are copied directly, bypassing the setters. Values this instance parsed from
+			// its own server data are kept; the old room's values fill only those left unset.
+			this.commandUri = this.commandUri ?? room.commandUri;
+			this.listenUri = this.listenUri ?? room.listenUri;
+			this.status = this.status ?? room.status;
+			this.maxSendQuotaPerPeriod = this.maxSendQuotaPerPeriod != 0 ? this.maxSendQuotaPerPeriod : room.maxSendQuotaPerPeriod;
+			this.sendQuotaPeriodInSeconds = this.sendQuotaPeriodInSeconds != 0 ? this.sendQuotaPeriodInSeconds : room.sendQuotaPeriodInSeconds;
+			this.reconnectKey = this.reconnectKey ?? room.reconnectKey;
+			this.currentNumberOfMembers = this.currentNumberOfMembers != 0 ? this.currentNumberOfMembers : room.currentNumberOfMembers;
+			this.messageOfTheDay = this.messageOfTheDay ?? room.messageOfTheDay;
+			this.language = this.language ?? room.language;
 
 			this.channelName = room.channelName;
 			this.connectedAt = room.connectedAt;
