@@ -25,15 +25,15 @@ namespace Ixtarex.OnlinePlatform
 			HttpRequestMessage request, CancellationToken ct)
 		{
 			FedRequestMessage fedrequest = request as FedRequestMessage;
-			CancellationTokenSource cts = null;
+			// The linked token cancels when either the whole action or the caller cancels. It is
+			// disposed when the send ends, so its registration on the whole action's token goes too.
+			using CancellationTokenSource cts = fedrequest != null ? CancellationTokenSource.CreateLinkedTokenSource(fedrequest.CancellationToken, ct) : null;
 			Stopwatch stopwatch = null;
 
 			// Only FedRequestMessage gets the linked token, the lazily built URI and the request
 			// log line. Other requests pass straight through.
 			if (fedrequest != null)
 			{
-				// The linked token cancels when either the whole action or the caller cancels.
-				cts = CancellationTokenSource.CreateLinkedTokenSource(fedrequest.CancellationToken, ct);
 				stopwatch = fedrequest.Stopwatch;
 
 				// The URI is built on the first send and then reused on every retry.
