@@ -198,7 +198,14 @@ namespace Ixtarex.OnlinePlatform
             this.parameters.Clear();
             // Cancelled before disposal so anything waiting on CancellationToken sees the
             // cancellation.
-            this.cts.Cancel();
+            try
+            {
+                this.cts.Cancel();
+            }
+            catch (ObjectDisposedException)
+            {
+                /* no-op */
+            }
             this.cts.Dispose();
 
             this.boundedRequests.ForEach(x => x.Dispose());
