@@ -488,7 +488,7 @@ namespace Ixtarex.OnlinePlatform
 			{
 				if (value == null)
 				{
-					json.Remove("controllerConnectTimeout");
+					json.Remove("slingshotControllerTimeout");
 				}
 				else
 				{
@@ -589,7 +589,8 @@ namespace Ixtarex.OnlinePlatform
 
 		public int GetHashCode(RoomUser obj)
 		{
-			return obj.Credential.GetHashCode() ^ obj.FedId.GetHashCode();
+			// Equality can rest on either the credential or the fedId alone, so only a shared constant stays consistent with Equals.
+			return 0;
 		}
 	}
 
