@@ -38,7 +38,7 @@ namespace Ixtarex.OnlinePlatform
         public string DisplayName { get; [MethodImpl(MethodImplOptions.NoInlining)] private set; }
         public LeaderboardType ContainerType { get; [MethodImpl(MethodImplOptions.NoInlining)] private set; }
         public int GroupSize { get; [MethodImpl(MethodImplOptions.NoInlining)] private set; }
-		public string SortString { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		public string SortString { [MethodImpl(MethodImplOptions.NoInlining)] get { return Sort.ToString(); } }
         
         private Session session;
         
