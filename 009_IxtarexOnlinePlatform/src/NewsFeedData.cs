@@ -46,8 +46,8 @@ namespace Ixtarex.OnlinePlatform
                     AssetName = newFeedsItem.GetAsOrDefault<string>("image"),
                     Title = newFeedsItem.GetAsOrDefault<string>("title"),
                     Id = newFeedsItem.GetAsOrDefault<string>("id"),
-                    CreationDate = DateTime.Parse(newFeedsItem.GetAsOrDefault<string>("creationdate")),
-                    EndDate = DateTime.Parse(newFeedsItem.GetAsOrDefault<string>("enddate")),
+                    CreationDate = Convert.ToDateTime(newFeedsItem.GetAsOrDefault<string>("creationdate")),
+                    EndDate = Convert.ToDateTime(newFeedsItem.GetAsOrDefault<string>("enddate")),
                 };
             }).Where((item) => !item.EndDate.Equals(new DateTime())).OrderByDescending((item) => item.CreationDate).ToList<NewsFeedItem>();
         }
