@@ -120,7 +120,7 @@ namespace Ixtarex.OnlinePlatform
             if (jsonPointCut != null)
             {
                 // Builds one PointCutCondition per array entry, in array order.
-                Conditions = jsonPointCut.GetAsOrDefault<JArray>("Conditions").Select((condition) => new PointCutCondition(condition)).ToList<PointCutCondition>();
+                Conditions = jsonPointCut.GetAsOrDefault<JArray>("Conditions")?.Select((condition) => new PointCutCondition(condition)).ToList<PointCutCondition>();
                 // Name is read from the "Description" key, not from "Name".
                 Name = jsonPointCut.GetAsOrDefault<string>("Description");
                 AdsLocation = jsonPointCut.GetAsOrDefault<string>("AdsLocation");
@@ -294,12 +294,12 @@ namespace Ixtarex.OnlinePlatform
             {
                 // An entry that is not an object becomes null through the as-cast. It then yields
                 // a limit with Max 0 and a zero Interval instead of failing.
-                Limits = jsonPtCutAction.GetAsOrDefault<JArray>("Limits").Select((jsonLimit) => new PointCutLimit(jsonLimit as JObject)).ToList<PointCutLimit>();
+                Limits = jsonPtCutAction.GetAsOrDefault<JArray>("Limits")?.Select((jsonLimit) => new PointCutLimit(jsonLimit as JObject)).ToList<PointCutLimit>();
                 FatigueGroup = jsonPtCutAction.GetAsOrDefault<string>("FatigueGroup");
                 PriorityGroup = jsonPtCutAction.GetAsOrDefault<string>("PriorityGroup");
                 // Likewise, an entry that is not an object yields a group whose Conditions, Name
                 // and AdsLocation are null.
-                Conditions = jsonPtCutAction.GetAsOrDefault<JArray>("Conditions").Select((jsonPointCut) => new PointCutActionConditions(jsonPointCut as JObject)).ToList<PointCutActionConditions>();
+                Conditions = jsonPtCutAction.GetAsOrDefault<JArray>("Conditions")?.Select((jsonPointCut) => new PointCutActionConditions(jsonPointCut as JObject)).ToList<PointCutActionConditions>();
                 this.Type = jsonPtCutAction.GetAsOrDefault<string>("Type");
                 this.Id = jsonPtCutAction.GetAsOrDefault<string>("ID");
                 // A missing "Frequency" reads as 1.0, while a null object leaves it at 0 from
