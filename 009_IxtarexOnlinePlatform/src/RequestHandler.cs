@@ -99,7 +99,14 @@ namespace Ixtarex.OnlinePlatform
 					{
 						((FedRequestMessage)request).AllowResend();
 					}
-					response = await httpclient.SendAsync(request, option, ct);
+					HttpResponseMessage newResponse = await httpclient.SendAsync(request, option, ct);
+
+					if (response != null)
+					{
+						response.Dispose();
+					}
+
+					response = newResponse;
 
 					needsRetry = false;
 
