@@ -263,9 +263,9 @@ namespace Ixtarex.OnlinePlatform
                 }
                 else
                 {
-                    // A key that fails validation is still added, with a null value, so it
-                    // replaces any earlier value under that key.
-                    this[param.Key] = new RequestValue(null);
+                    // A key that fails validation is skipped, so any earlier value under that
+                    // key is kept.
+                    continue;
                 }
             }
         }
