@@ -14,7 +14,7 @@ namespace Ixtarex.OnlinePlatform
     /// </summary>
     public class Room
     {
-        private JObject json;
+        private JObject json = new JObject();
         private DateTime lastActivityTime;
 
         [Browsable(false)]
