@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using System.Runtime.Serialization;
 using Newtonsoft.Json;
 
 namespace Ixtarex.OnlinePlatform
@@ -83,9 +84,11 @@ namespace Ixtarex.OnlinePlatform
         public Dictionary<string, string> Attributes { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] private set; }
 
         /// <summary>
-        /// From is computed once here, from credential's value at construction time. Later
-        /// assignments to Credential do not update it.
+        /// From is computed here and again once deserialization completes, from credential's
+        /// value at that time. Later assignments to Credential do not update it.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)] internal SocialConnection() { from = CredentialTypeList.List.Value.FirstOrDefault(y => y.Type == "gl").From(credential); }
+        [OnDeserialized]
+        private void OnDeserialized(StreamingContext context) { from = CredentialTypeList.List.Value.FirstOrDefault(y => y.Type == "gl").From(credential); }
     }
 }
