@@ -108,6 +108,7 @@ namespace Ixtarex.OnlinePlatform
 
                 foreach (var platformStr in platforms)
                 {
+                    platform = new SocialEvent.Platform();
                     List<string> platformLangs = new List<string>();
                     JsonResponse platformresponse;
                     DateTime startdate;
@@ -123,14 +124,14 @@ namespace Ixtarex.OnlinePlatform
                             // decides which result slot receives it in the switch below.
                             platform.platform = JsonResponse.Conv.ToSimpleObject<SocialEvent.Platform.EnumPlatform>(platformresponse.getString("platform", true));
                             //start_date
-                            startdate = platformresponse.getDateTime("start_date", true);
+                            platform.start_date = startdate = platformresponse.getDateTime("start_date", true);
                             //end_date
                             if (!String.IsNullOrEmpty(platformresponse.getString("end_date", true)))
                             {
                                 // end_date is optional. duration is set only when a non-empty
-                                // end_date is present and otherwise keeps its previous value.
+                                // end_date is present and otherwise stays zero.
                                 enddate = platformresponse.getDateTime("end_date", true);
-                                platform.duration = platform.start_date - enddate;
+                                platform.duration = enddate - platform.start_date;
 
                             }
                             platform.current = platformresponse.getBool("current", false);
@@ -138,18 +139,19 @@ namespace Ixtarex.OnlinePlatform
                             // other platforms read language_code directly from the platform
                             // object.
                             JsonResponse languageCodes = platformresponse.getJsonResponse("language_codes", false);
-                            platformLangs = languageCodes.getStringList("language_code", true);
+                            if (languageCodes != null)
+                                platformLangs = languageCodes.getStringList("language_code", true);
                             break;
                         case "android":
                             platformresponse = response.getJsonResponse("android", true);
                             platform.platform = JsonResponse.Conv.ToSimpleObject<SocialEvent.Platform.EnumPlatform>(platformresponse.getString("platform", true));
                             //start_date
-                            startdate = platformresponse.getDateTime("start_date", true);
+                            platform.start_date = startdate = platformresponse.getDateTime("start_date", true);
                             //end_date
                             if (!String.IsNullOrEmpty(platformresponse.getString("end_date", true)))
                             {
                                 enddate = platformresponse.getDateTime("end_date", true);
-                                platform.duration = platform.start_date - enddate;
+                                platform.duration = enddate - platform.start_date;
 
                             }
                             platform.current = platformresponse.getBool("current", false);
@@ -159,12 +161,12 @@ namespace Ixtarex.OnlinePlatform
                             platformresponse = response.getJsonResponse("pc", true);
                             platform.platform = JsonResponse.Conv.ToSimpleObject<SocialEvent.Platform.EnumPlatform>(platformresponse.getString("platform", true));
                             //start_date
-                            startdate = platformresponse.getDateTime("start_date", true);
+                            platform.start_date = startdate = platformresponse.getDateTime("start_date", true);
                             //end_date
                             if (!String.IsNullOrEmpty(platformresponse.getString("end_date", true)))
                             {
                                 enddate = platformresponse.getDateTime("end_date", true);
-                                platform.duration = platform.start_date - enddate;
+                                platform.duration = enddate - platform.start_date;
 
                             }
                             platform.current = platformresponse.getBool("current", false);
@@ -176,12 +178,12 @@ namespace Ixtarex.OnlinePlatform
                             platformresponse = response.getJsonResponse("android", true);
                             platform.platform = JsonResponse.Conv.ToSimpleObject<SocialEvent.Platform.EnumPlatform>(platformresponse.getString("platform", true));
                             //start_date
-                            startdate = platformresponse.getDateTime("start_date", true);
+                            platform.start_date = startdate = platformresponse.getDateTime("start_date", true);
                             //end_date
                             if (!String.IsNullOrEmpty(platformresponse.getString("end_date", true)))
                             {
                                 enddate = platformresponse.getDateTime("end_date", true);
-                                platform.duration = platform.start_date - enddate;
+                                platform.duration = enddate - platform.start_date;
 
                             }
                             platform.current = platformresponse.getBool("current", false);
