@@ -68,7 +68,7 @@ iapCategoryKeys=((JArray)results["categories"])?.ToStringArray();if(iapCategoryK
 categoryKey in iapCategoryKeys){if(!iapStoreData.Categories.TryGetValue(categoryKey,out IapStorePack
 pack)){pack=new
 IapStorePack();iapStoreData.Categories[categoryKey]=pack;}pack.AddProduct(product);}}{iapStoreData.Products[jIapProduct.Key]=product;}}foreach(var
-jIapCategory in jIap["categories"]as JObject){var
+jIapCategory in (jIap["categories"]as JObject)??new JObject()){var
 categoryResult=(JObject)jIapCategory.Value;string
 JTokenConverter(JToken item)=>(string)item;var items=(categoryResult["items"]as
 JArray)?.ConvertToList<string>(JTokenConverter);if(iapStoreData.Categories.TryGetValue(jIapCategory.Key,out
