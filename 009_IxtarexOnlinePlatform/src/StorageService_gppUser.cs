@@ -100,7 +100,7 @@ namespace Ixtarex.OnlinePlatform
         /// <param name="ct">CancellationToken</param>
         public async Task removePlistEntry (string selector, string scope, Credential credential, CancellationToken ct = default (CancellationToken))
         {
-            FedRequestMessage message = FedRequestMessage.createFedMessageV2WithHeader (HttpMethod.Delete, this, "/plist/" + getGPPUserId (credential) + "/" + getFullScopeName (credential, scope), credential);
+            FedRequestMessage message = FedRequestMessage.createFedMessageV2WithHeader (HttpMethod.Delete, this, "/plist/" + getGPPUserId (credential) + "/" + getFullScopeName (credential, scope) + "/values/" + selector, credential);
             HttpResponseMessage httpResponseMessage = await request (message, ct);
             if (!httpResponseMessage.IsSuccessStatusCode)
             {
@@ -306,7 +306,7 @@ namespace Ixtarex.OnlinePlatform
             }
             
             // The visibility value sent is always "protected".
-            return await request (HttpMethod.Patch, "blob//" + Auth.getGppId () + "//" + fullScopeName + "//" + key, "visibility", "protected", scope, Auth.getCredential (), null, null, operation, ct);
+            return await request (HttpMethod.Patch, "blob/" + Auth.getGppId () + "/" + fullScopeName + "/" + key, "visibility", "protected", scope, Auth.getCredential (), null, null, operation, ct);
         }
 
         /// <summary>
