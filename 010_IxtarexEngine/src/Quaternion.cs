@@ -199,9 +199,9 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ToEuler(out Angle x, out Angle y, out Angle z)
         {
-            // The products below are divided by the length, so non-unit quaternions can be read. A
+            // The products below are divided by the squared length, so non-unit quaternions can be read. A
             // zero-length quaternion skips that and returns all three angles as 0.
-            var s = this.Length;
+            var s = this.LengthSq;
 
 
             if (s != 0)
