@@ -51,8 +51,8 @@ namespace Ixtarex.Engine
             {
                 this.mDuration = value;
                 this.UpdateEaseInCoefficients();
-                // The ease-out update runs after the ease-in one, so its assignment to transition
-                // is the one Value uses.
+                // The ease-out update runs after the ease-in one, so a Quadratic ease-out assignment
+                // to transition is the one Value uses.
                 this.UpdateEaseOutCoefficients();
             }
         }
@@ -94,7 +94,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                // Both updates rerun here, so the ease-out choice again ends up in transition.
+                // Both updates rerun here, so the same choice again ends up in transition.
                 this._currentTime = value;
                 this.UpdateEaseInCoefficients();
                 this.UpdateEaseOutCoefficients();
@@ -107,8 +107,8 @@ namespace Ixtarex.Engine
         public Transition(float duration = 1f, float startValue = 0f, float endValue = 1f, Transition.Smoothing easeIn = Transition.Smoothing.None, Transition.Smoothing easeOut = Transition.Smoothing.None, float startDelay = 0f)
         {
             // Duration goes first and installs a delegate before EaseIn and EaseOut are set.
-            // EaseOut is set last, so it decides the curve: easeIn Quadratic with easeOut None
-            // still blends linearly.
+            // EaseOut is set last, so a Quadratic easeOut decides the curve; easeOut None keeps
+            // the easeIn choice.
             this.Duration = duration;
             this.StartValue = startValue;
             this.EndValue = endValue;
@@ -156,7 +156,8 @@ namespace Ixtarex.Engine
             switch (this._easeOutParam)
             {
                 case Transition.Smoothing.None:
-                    this.transition = this.Linear;
+                    if (this._easeInParam == Transition.Smoothing.None)
+                        this.transition = this.Linear;
                     break;
                 case Transition.Smoothing.Quadratic:
                     this.transition = this.EaseOutQuadratic;

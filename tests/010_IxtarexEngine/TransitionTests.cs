@@ -30,7 +30,7 @@ namespace Tests.Engine.Math
             easeInOnly.CurrentTime = 1f;
 
             Assert.Equal(7.5f, easeOut.Value);
-            Assert.Equal(5f, easeInOnly.Value);
+            Assert.Equal(2.5f, easeInOnly.Value);
             Assert.Equal(Transition.Smoothing.Quadratic, easeOut.EaseOut);
         }
     }
