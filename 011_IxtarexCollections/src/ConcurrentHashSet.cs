@@ -27,9 +27,9 @@ namespace Ixtarex.Collections
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public ConcurrentHashSet(IEnumerable<T> range)
 		{
-			// Each item becomes a key; a range that holds the same item twice makes the
-			// ConcurrentDictionary constructor throw ArgumentException.
-			this.dictionary = new ConcurrentDictionary<T, bool>(range.Select(item => new KeyValuePair<T, bool>(item, false)));
+			// Each distinct item becomes a key; an item that appears more than once in the
+			// range is stored only once.
+			this.dictionary = new ConcurrentDictionary<T, bool>(range.Distinct().Select(item => new KeyValuePair<T, bool>(item, false)));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
