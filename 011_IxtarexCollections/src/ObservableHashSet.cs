@@ -55,9 +55,10 @@ namespace Ixtarex.Collections
 			IEnumerable<T> itemsToRemove = this.Except(new T[] { item });
 
 			// The copy is taken before the Clear. Example: {A, B} replaced with C raises
-			// ItemRemoved for A, B and C, then ItemAdded for C.
+			// ItemRemoved for A and B, then ItemAdded for C.
 			HashSet<T> hashSet = new HashSet<T>(itemsToRemove);
-			hashSet.Add(item);
+			if (this.set.Contains(item))
+				hashSet.Add(item);
 
 			foreach (var i in hashSet)
 				this.OnItemRemoved(i);
