@@ -121,7 +121,7 @@ namespace Ixtarex.Collections
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public ObservableList(int capacity)
 		{
-			this.list = new List<T>();
+			this.list = new List<T>(capacity);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
