@@ -90,7 +90,7 @@ namespace Ixtarex.Collections
         public OrderedSet(IEnumerable<T> items, ITrackingComparer<T> comparer = null)
         {
             
-            this.comparer = comparer;
+            this.comparer = comparer ?? new TrackingComparer<T>();
             components = new SortedSet<T>(items, this.comparer);
             list = new LinkedList<T>(components);
             this.list.Sort(this.comparer);
@@ -140,6 +140,8 @@ namespace Ixtarex.Collections
         {
             components.Clear();
             list.Clear();
+            nextNodes.Clear();
+            previousNodes.Clear();
             componentNodes.Clear();
         }
 
