@@ -63,11 +63,15 @@ namespace Ixtarex.Sequences
                 children.AddRange(newList[0].Links.Select(l => l.Input));
 
                 // Each step appends the front connection's linked inputs before removing it.
-                // Cyclic links never end this loop, and an input reached twice is added twice.
+                // A connection already in the list is skipped, so each is added and walked once.
+                HashSet<Connection> seen = new HashSet<Connection>(newList);
                 while (children.Count > 0)
                 {
-                    newList.Add(children[0]);
-                    children.AddRange(children[0].Links.Select(l => l.Input));
+                    if (seen.Add(children[0]))
+                    {
+                        newList.Add(children[0]);
+                        children.AddRange(children[0].Links.Select(l => l.Input));
+                    }
                     children.RemoveAt(0);
                 }
             }
