@@ -48,6 +48,7 @@ namespace Ixtarex.Sequences
         {
             expressionResolver = new Eval(init);
             expressionResolver.Expression = expressionString;
+            Changed -= ExpressionBlock_Changed;
             Changed += ExpressionBlock_Changed;
             expressionResolver.ProcessSymbol += expressionResolver_ProcessSymbol;
             // Definition may be null; then no parameter variables are declared.

@@ -33,6 +33,7 @@ namespace Ixtarex.Sequences
         public override void Init(IScriptContext context)
         {
             Init();
+            VectorChanged -= Vector3Block_VectorChanged;
             if (context.GetScript().DefaultConnection != getConnection)
                 VectorChanged += Vector3Block_VectorChanged;
             OnVectorChanged();
