@@ -61,9 +61,9 @@ namespace Ixtarex.Sequences
 
 		public override void Run(Connection input, IScriptContext context, RunResult result)
 		{
-			// currentCount takes count + 1 positions, from 0 to count. With count 1, runs after
-			// Init give 1, 0, 1, 0; with count 2 they give 1, 2, 0, 1.
-			if (currentCount >= count)
+			// currentCount takes count positions, from 0 to count - 1. With count 1, runs after
+			// Init give 0, 0, 0, 0; with count 2 they give 1, 0, 1, 0.
+			if (currentCount >= count - 1)
 				currentCount = 0;
 			else
 				currentCount++;
