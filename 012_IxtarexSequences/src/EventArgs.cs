@@ -168,8 +168,7 @@ namespace Ixtarex.Sequences
     }
 
     /// <summary>
-    /// Identifies a link by its Id string, not by reference. Context is null when raised from
-    /// OnLinkUsed.
+    /// Identifies a link by its Id string, not by reference.
     /// </summary>
     public class LinkUsedEventArg : EventArgs
     {

@@ -22,9 +22,9 @@ namespace Ixtarex.Sequences
     private LinkUsedEventHandler m_LinkUnused;
 
     /// <summary>
-    /// Starts at 0. Only registering a name that already has a context increments it.
+    /// Starts at 1 for the registration that creates it. Registering a name that already has a context increments it.
     /// </summary>
-    private int refCount = 0;
+    private int refCount = 1;
 
     /// <summary>
     /// Shared by all threads and keyed by sequence file name.
@@ -46,6 +46,11 @@ namespace Ixtarex.Sequences
       {
         context = new SequenceDebugContext();
         SequenceDebugContextDict.TryAdd(newName, context);
+      }
+      SequenceDebugContext oldContext;
+      if (oldName != null && SequenceDebugContextDict.TryGetValue(oldName, out oldContext))
+      {
+          oldContext.RemoveRef();
       }
     }
 
@@ -170,9 +175,9 @@ namespace Ixtarex.Sequences
     {
       if (this.m_LinkUsed != null)
       {
-        // Only link.Id is passed, so link must not be null. Used-link events carry a null context,
-        // while unused-link events pass the caller's context.
-        this.m_LinkUsed(this, new LinkUsedEventArg(link.Id, null));
+        // Only link.Id is passed, so link must not be null. Used-link and unused-link events
+        // pass the caller's context.
+        this.m_LinkUsed(this, new LinkUsedEventArg(link.Id, context));
       }
     }
 
