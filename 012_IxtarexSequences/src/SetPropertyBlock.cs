@@ -73,11 +73,12 @@ namespace Ixtarex.Sequences
 			// Only a throwing attempt counts as tried.
 			hasTriedToResolve = throwException;
 
-			// Without an instance name, obj and property are left as they are.
+			// Without an instance name, obj is left as it is and the property is looked up on the
+			// named class.
 			if (instanceName == null || instanceName.Value == null)
 			{
 				string typeName = (className.Value ?? typeof(object).FullName);
-                Type type = this.GetType();
+                Type type = Utility.FindType(typeName);
 
 				if (type == null)
 				{
@@ -89,6 +90,8 @@ namespace Ixtarex.Sequences
 				else
 				{
 					classType = type;
+					if (propertyName != null && propertyName.Value != null)
+						property = type.GetAllFieldsOrProperties().FirstOrDefault(f => f.Name == propertyName.Value);
 				}
 			}
 			else
