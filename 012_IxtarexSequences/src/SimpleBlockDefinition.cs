@@ -108,11 +108,7 @@ namespace Ixtarex.Sequences
 
             foreach (MethodInfo m in ClassType.GetMethods())
             {
-                if (m.IsStatic)
-                {
-                    needInstance = false;
-                }
-                else
+                if (!m.IsStatic && m.GetCustomAttributes(typeof(BlockEntryAttribute), false).Any())
                 {
                     needInstance = true;
                 }
