@@ -68,76 +68,80 @@ namespace Ixtarex.Sequences
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ChangeState(string newState)
         {
-            // A nested call made from a handler is dropped, not queued. If a handler throws, the
-            // flag stays set and every later call returns here.
+            // A nested call made from a handler is dropped, not queued. The flag is cleared even
+            // if a handler throws.
             if (isChangingState)
                 return;
 
             isChangingState = true;
+            try
+            {
+                string oldState = State;
 
-            string oldState = State;
+                if (this.ChangingState != null)
+                    this.ChangingState(this, new StateChangedEventArgs(oldState, newState));
 
-            if (this.ChangingState != null)
-                this.ChangingState(this, new StateChangedEventArgs(oldState, newState));
+                OnChangingState(oldState, newState);
 
-            OnChangingState(oldState, newState);
+                // Only StateListener targets with an entry for the old state run. The ExitState event
+                // is never raised as a whole.
+                var exitMethod = ExitState != null ? ExitState.GetInvocationList() : new Delegate[0];
 
-            // Only StateListener targets with an entry for the old state run. The ExitState event
-            // is never raised as a whole.
-            var exitMethod = ExitState != null ? ExitState.GetInvocationList() : new Delegate[0];
-
-                foreach (var i in exitMethod)
-                {
-                    if (i.Target is StateListener)
+                    foreach (var i in exitMethod)
                     {
-                        if (oldState != null && (i.Target as StateListener).stateMethodMap.ContainsKey(oldState))
+                        if (i.Target is StateListener)
                         {
-                            StateChangedEventArgs eventArgs = new StateChangedEventArgs(oldState, newState);
-                            (i.Target as StateListener).stateMethodMap[oldState].ExitState(this, eventArgs);
+                            if (oldState != null && (i.Target as StateListener).stateMethodMap.ContainsKey(oldState))
+                            {
+                                StateChangedEventArgs eventArgs = new StateChangedEventArgs(oldState, newState);
+                                (i.Target as StateListener).stateMethodMap[oldState].ExitState(this, eventArgs);
+                            }
                         }
                     }
-                }
 
-            // Set between the two phases, so exit handlers still see the old State and enter
-            // handlers see the new one.
-            State = newState;
+                // Set between the two phases, so exit handlers still see the old State and enter
+                // handlers see the new one.
+                State = newState;
 
-            var enterMethod = EnterState != null ? EnterState.GetInvocationList() : new Delegate[0];
+                var enterMethod = EnterState != null ? EnterState.GetInvocationList() : new Delegate[0];
 
-                foreach (var i in enterMethod)
-                {
-                    if (i.Target is StateListener)
+                    foreach (var i in enterMethod)
                     {
-                        if (state != null && (i.Target as StateListener).stateMethodMap.ContainsKey(state))
+                        if (i.Target is StateListener)
                         {
-                            StateChangedEventArgs eventArgs = new StateChangedEventArgs(oldState, newState);
-                            (i.Target as StateListener).stateMethodMap[state].EnterState(this, eventArgs);
+                            if (state != null && (i.Target as StateListener).stateMethodMap.ContainsKey(state))
+                            {
+                                StateChangedEventArgs eventArgs = new StateChangedEventArgs(oldState, newState);
+                                (i.Target as StateListener).stateMethodMap[state].EnterState(this, eventArgs);
+                            }
                         }
                     }
-                }
 
-            var postEnterMethod = PostEnterState != null ? PostEnterState.GetInvocationList() : new Delegate[0];
+                var postEnterMethod = PostEnterState != null ? PostEnterState.GetInvocationList() : new Delegate[0];
 
-                foreach (var i in postEnterMethod)
-                {
-                    if (i.Target is StateListener)
+                    foreach (var i in postEnterMethod)
                     {
-                        if (state != null && (i.Target as StateListener).stateMethodMap.ContainsKey(state))
+                        if (i.Target is StateListener)
                         {
-                            StateChangedEventArgs eventArgs = new StateChangedEventArgs(oldState, newState);
-                            (i.Target as StateListener).stateMethodMap[state].PostEnterState(this, eventArgs);
+                            if (state != null && (i.Target as StateListener).stateMethodMap.ContainsKey(state))
+                            {
+                                StateChangedEventArgs eventArgs = new StateChangedEventArgs(oldState, newState);
+                                (i.Target as StateListener).stateMethodMap[state].PostEnterState(this, eventArgs);
+                            }
                         }
                     }
-                }
 
-            // Every EnterState subscriber is invoked here, StateListener ones included, after
-            // their per-state handlers.
-            if (this.EnterState != null)
-                this.EnterState(this, new StateChangedEventArgs(oldState, newState));
+                // Every EnterState subscriber is invoked here, StateListener ones included, after
+                // their per-state handlers.
+                if (this.EnterState != null)
+                    this.EnterState(this, new StateChangedEventArgs(oldState, newState));
 
-            OnEnterState(oldState, newState);
-
-            isChangingState = false;
+                OnEnterState(oldState, newState);
+            }
+            finally
+            {
+                isChangingState = false;
+            }
         }
 
         /// <summary>
