@@ -71,7 +71,7 @@ namespace Ixtarex.Sequences
             AbstractSequenceProperty<object> p1 = context.GetValue(valueToCompareConnection) as AbstractSequenceProperty<object>;
             if (p1 != null)
             {
-                if (p1.Type != null)
+                if (p1.Type != null && outConnections != null)
                     foreach (Connection connection in outConnections)
                     {
                         AbstractSequenceProperty<object> p2 = FindConnection(connection).GetProperty(context) as AbstractSequenceProperty<object>;
