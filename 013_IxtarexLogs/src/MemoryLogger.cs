@@ -12,7 +12,10 @@ namespace Ixtarex.Logs
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
-				return entries;
+				lock (entries)
+				{
+					return new List<LogEntry>(entries);
+				}
 			}
 		}
 
