@@ -43,12 +43,16 @@ namespace UserInterface.Bridges.Inbox
 			InboxComponent.Instance.ClaimMessageWithCategory(messageId, (InboxMessage.Category)categoryIndex, delegate(ClaimInboxMessageResponse response)
 			{
 				InboxMessage message = InboxComponent.Instance.GetMessageByIdAndCategory(messageId, (InboxMessage.Category)categoryIndex);
-				// Local claimed flags are set whenever the message still exists, whatever the
-				// result. The handler is called only on SUCCESS.
-				if (message != null)
+				// Local claimed flags are set on SUCCESS when the message still exists. The handler
+				// is called only on SUCCESS.
+				if (message != null && response.Status == UserInterfaceRequestResponse.RequestStatus.Success)
 				{
 					message.IsClaimed = true;
-					this.messages[categoryIndex].Find((MessageVO x) => x.Id == message.Id).IsClaimed = true;
+					MessageVO messageVO = this.messages[categoryIndex].Find((MessageVO x) => x.Id == message.Id);
+					if (messageVO != null)
+					{
+						messageVO.IsClaimed = true;
+					}
 				}
 				if (response.Status == UserInterfaceRequestResponse.RequestStatus.Success)
 				{
@@ -109,7 +113,11 @@ namespace UserInterface.Bridges.Inbox
 								if (message != null)
 								{
 									message.IsClaimed = true;
-									this.messages[i].Find((MessageVO x) => x.Id == message.Id).IsClaimed = true;
+									MessageVO messageVO = this.messages[i].Find((MessageVO x) => x.Id == message.Id);
+									if (messageVO != null)
+									{
+										messageVO.IsClaimed = true;
+									}
 								}
 							}
 						}
@@ -141,9 +149,8 @@ namespace UserInterface.Bridges.Inbox
 					{
 						if (toggleCategoryIndex == 0 || (int)category == toggleCategoryIndex)
 						{
-							// View objects are looked up only in the list at the toggle index,
-							// even when index 0 covers every category.
-							MessageVO msg = (from x in this.messages[toggleCategoryIndex]
+							// View objects are looked up in the list of the message's category.
+							MessageVO msg = (from x in this.messages[(int)category]
 							where x.Id == inboxMessage.Id
 							select x).FirstOrDefault<MessageVO>();
 							inboxMessage.IsRead = true;
