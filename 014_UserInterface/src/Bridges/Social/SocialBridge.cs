@@ -73,9 +73,10 @@ namespace UserInterface.Bridges.Social
                     ErrorMessage = ""
                 };
                 // Every queued callback gets the same NO_ERROR response exactly once, because the
-                // list is cleared afterwards.
-                onRefreshCallbacks.ForEach(x => x(obj));
+                // list is cleared before they run.
+                List<Action<UserInterfaceRequestResponse>> callbacks = onRefreshCallbacks.ToList();
                 onRefreshCallbacks.Clear();
+                callbacks.ForEach(x => x(obj));
             }
         }
 
