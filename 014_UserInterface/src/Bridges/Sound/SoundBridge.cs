@@ -235,7 +235,7 @@ namespace UserInterface.Bridges.Sound
             for (var i = lst.Count - 1; i >= 0; --i)
             {
                 var musicLabel = lst[i];
-                StopMusic(musicLabel, true);
+                StopMusic(musicLabel, false);
             }
             // PlayMusic removes this entry and adds it again, so the state appears once, at the
             // top.
