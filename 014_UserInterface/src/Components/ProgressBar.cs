@@ -317,6 +317,11 @@ namespace UserInterface.Components
         /// </summary>
         protected void RefreshFill()
         {
+            if (mc_fill == null)
+            {
+                return;
+            }
+
             if (_useMask && mc_mask == null)
             {
                 Ixtarex.Log.Warning("Mask is not available, use AddMask() first.");
@@ -406,7 +411,7 @@ namespace UserInterface.Components
 
             // Keep fill width synchronized with background
             //
-            else if (mc_background != null)
+            else if (mc_background != null && mc_fill != null)
             {
                 // Unmasked, the percent has no visual effect; the fill is always shown at full
                 // width.
