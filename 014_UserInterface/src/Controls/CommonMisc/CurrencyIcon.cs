@@ -33,6 +33,7 @@ namespace UserInterface.Controls.CommonMisc
 
         string _iconPath;
         string _currency;
+        int _loadVersion;
 
 
         public CurrencyIcon()
@@ -66,11 +67,14 @@ namespace UserInterface.Controls.CommonMisc
         /// </summary>
         async void LoadCurrency()
         {
+            var version = ++_loadVersion;
             if (!string.IsNullOrEmpty(_currency))
             {
                 try
                 {
                     var img = await Services.ImageFetcher.FetchImage(LocalizationHelper.GetCurrencyIconPath(_currency)).SetPriority(ImageLoadingPriority.High).SetResourcePriority(0);
+                    if (version != _loadVersion)
+                        return;
                     // Size is read before removing children so the new image takes the previous
                     // size. A zero width or height is left as loaded.
                     var w = Width;
@@ -92,6 +96,8 @@ namespace UserInterface.Controls.CommonMisc
                 try
                 {
                     var img = await Services.ImageFetcher.FetchImage(_iconPath).SetPriority(ImageLoadingPriority.High).SetResourcePriority(0);
+                    if (version != _loadVersion)
+                        return;
                     // The IconPath image keeps its loaded size.
                     RemoveAllChildren();
                     AddChild(img.Sprite);
