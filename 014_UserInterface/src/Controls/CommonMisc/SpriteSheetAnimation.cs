@@ -36,6 +36,7 @@ namespace UserInterface.Controls.CommonMisc
         float cellWidth;
         float cellHeight;
         int _currentFrame;
+        int _startFrame;
         int _rows;
         int _cols;
         int _maxFrame;
@@ -91,6 +92,7 @@ namespace UserInterface.Controls.CommonMisc
             if (frame >= _maxFrame)
                 frame = 0;
 
+            Stop();
             _currentFrame = frame;
 
             DrawFrame(_currentFrame);
@@ -108,6 +110,8 @@ namespace UserInterface.Controls.CommonMisc
         public void Play()
         {
 
+            Stop();
+            _startFrame = _currentFrame;
             // One loop lasts _maxFrame * _timeInterval, e.g. 12 frames at 30 gives 360.
             tween = TweenFactory.GetTweenDela(0, _maxFrame * _timeInterval, OnUpdate, null);
             tween.IsLoop = true;
@@ -124,7 +128,7 @@ namespace UserInterface.Controls.CommonMisc
 
             // Offset from the elapsed position, wrapped at both ends: past the end goes to 0 and
             // below 0 goes to the last frame.
-            int frame = _currentFrame + _factor * ((int)(tween.Position / _timeInterval));
+            int frame = _startFrame + _factor * ((int)(tween.Position / _timeInterval));
             if (frame >= _maxFrame)
                 frame = 0;
             else if (frame < 0)
