@@ -168,7 +168,10 @@ namespace UserInterface.Controls.SkillIcon
             // 
             // Load icon
             //            
-            if (this.ActionObject != null)
+            if (iconPath == null)
+                iconPath = string.IsNullOrEmpty(_iconPath) ? _defaultIcon : _iconPath;
+
+            if (this.ActionObject != null && !string.IsNullOrEmpty(iconPath))
             {
                 ImageLoadingResult result;
 
