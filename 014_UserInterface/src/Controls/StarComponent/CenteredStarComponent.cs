@@ -67,6 +67,8 @@ namespace UserInterface.Controls.StarComponent
 					throw new ArgumentException(Global.TYPE_MISS_MATCH_ERROR);
 
 				_starList = new List<BitmapBase>(value);
+				_star1 = _starList[0];
+				SetStarIcons();
 				SetTier();
 			}
 		}
