@@ -205,10 +205,10 @@ namespace UserInterface.Managers
 
 			if (redirection.Delay > 0)
 			{
-				var w = new Waiter(redirection.Delay, null, RootManager.Instance.Stage.AddChild);
+				var w = new Waiter(redirection.Delay, this, RootManager.Instance.Stage.AddChild);
 			}
 			else
-				AddChild(this);
+				RootManager.Instance.Stage.AddChild(this);
 		}
 
 		private void StageTouchHandler(object sender, TouchEventArgs touchEvent)
@@ -309,6 +309,9 @@ namespace UserInterface.Managers
 			{
 				CurrentTarget.RemoveForwardEventListener(CurrentTarget.TargetEvent, ConditionClickTarget);
 			}
+
+			RootManager.Instance.Stage.TouchEnd -= StageTouchHandler;
+			RootManager.Instance.Stage.TouchMove -= StageTouchMoveHandler;
 
 			mc_highlight.AttachTarget(null);
 			mc_highlight.SwapOut();
