@@ -388,10 +388,10 @@ namespace UserInterface.Menus.ActionResult
             MenuBase._E7();
             string appId = ". $[AppID]";
 
-            // The two Replace calls run in order, so a "1" inside the mission name is also
-            // replaced by appId.
-            string text = lp.ep.gb("UI_ACTION_BATTLE").Replace("0", this._resultScreenArgs.Mission.name);
-            text = text.Replace("1", appId);
+            // The two Replace calls run in order; appId goes in first, so the mission name is
+            // inserted last and kept as it is.
+            string text = lp.ep.gb("UI_ACTION_BATTLE").Replace("1", appId);
+            text = text.Replace("0", this._resultScreenArgs.Mission.name);
 
             this.ShareImageOnDevice(GameManager.EZsm(), text, lp.ep.gb("FB_SHARE_MESSAGE"));
         }
@@ -717,7 +717,7 @@ namespace UserInterface.Menus.ActionResult
                                 new TweenLiteOptions().Scale(new Vec3D(1, 1, 1)));
 
                             this.tween.ManualUpdate = false;
-                            localBoundary = this.tf_decoMissionName.LocalBounds.Width;
+                            localBoundary = this.tf_decoDefeat.LocalBounds.Width;
                             this.tf_decoMissionName.AutoSize = true;
                             this.tf_decoMissionName.Text = this._resultScreenArgs.Mission.name;
                             this.tf_decoMissionName.Visibility = true;
