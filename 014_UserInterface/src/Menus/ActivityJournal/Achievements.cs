@@ -222,11 +222,11 @@ namespace UserInterface.Menus.ActivityJournal
 			dataList_List.Data = questData.quests;
 
 			//all quests are complete
-			if (questData.completedCount >= questData.quests.Count)
+			if (questData.quests.Count > 0 && questData.completedCount >= questData.quests.Count)
 			{
 				// When completedCount equals the entry count, this is the last entry; for example,
 				// 8 of 8 complete shows quests[7].
-				item_completeAll.MissionVO = questData.quests[questData.completedCount - 1];
+				item_completeAll.MissionVO = questData.quests[questData.quests.Count - 1];
 				item_completeAll.Show();
 				dataList_List.Visible = false;
 			}
