@@ -214,11 +214,10 @@ namespace UserInterface.Menus.ActivityJournal
 			dataList_List.Data = questData.quests;
 
 			//all quests are complete
-			if (questData.completedCount >= questData.quests.Count)
+			if (questData.quests.Count > 0 && questData.completedCount >= questData.quests.Count)
 			{
-				// When completedCount equals the quest count, this is the last quest; for example,
-				// 5 of 5 complete shows quests[4].
-				item_completeAll.MissionVO = questData.quests[questData.completedCount - 1];
+				// This is the last quest; for example, 5 of 5 complete shows quests[4].
+				item_completeAll.MissionVO = questData.quests[questData.quests.Count - 1];
 				item_completeAll.Show();
 				dataList_List.Visible = false;
 			}
