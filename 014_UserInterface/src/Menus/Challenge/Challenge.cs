@@ -377,9 +377,9 @@ namespace UserInterface.Menus.Challenge
             var _chapterNumber = _challengeBridge.ChallengeVOList.Count;
             var _chapterIteration = _challengeBridge.ChallengeVOList[_chapterNumber - 1].Count;
             // The mission count comes from the last chapter, and the loop runs from chapters times
-            // missions down to 0 inclusive. With 3 chapters of 5 it sends 16 requests, for indices
-            // 15 to 0.
-            for (int index = (_chapterNumber * _chapterIteration); index >= 0; --index)
+            // missions minus one down to 0 inclusive. With 3 chapters of 5 it sends 15 requests,
+            // for indices 14 to 0.
+            for (int index = (_chapterNumber * _chapterIteration) - 1; index >= 0; --index)
             {
                 var selectedChapter = index / _chapterIteration;
                 var selectedMission = index % _chapterIteration;
