@@ -74,6 +74,7 @@ namespace UserInterface.Menus.Debug
             {
                 case DisplayModes.BlackOnWhite:
                     this.tf_testEncode.TextColor = 0x0;
+                    this.tf_testEncode.Filters = null;
                     this.tf_testEncoded.TextColor = 0x0;
                     break;
 
