@@ -260,7 +260,7 @@ namespace UserInterface.Menus.GuildWar.Controls
 				bool canFuse = true;
 				for (int i = 0; i < this.champsList.ItemsCount; ++i)
 				{
-					var item = this.champsList.GetItem (this.defenseTeamLeaderIndex * this.champsList.ItemsCount / 5 + i) as DefenseTeamItem;
+					var item = this.champsList.GetItem ((this.defenseTeamLeaderIndex * this.champsList.ItemsCount / 5 + i) % this.champsList.ItemsCount) as DefenseTeamItem;
 					var championInSlot = item.ChampionData as ChampionVO;
 					if (championInSlot == null)
 						continue;
@@ -301,9 +301,9 @@ namespace UserInterface.Menus.GuildWar.Controls
 						for (int j = 0; j < this.champsList.ItemsCount; ++j)
 						{
 							if(this.champsList.ItemsCount != 5)
-								j = j < this.champsList.ItemsCount - 1 ? j : 4;
+								j = j < this.champsList.ItemsCount - 1 ? j : this.champsList.ItemsCount - 1;
 							var tempItem = (DefenseTeamItem)champsList.GetItem(j);
-							var championInSlot = item.ChampionData as ChampionVO;
+							var championInSlot = tempItem.ChampionData as ChampionVO;
 							if (championInSlot == null || championInSlot.AvatarID == 0)
 								continue;
 
@@ -317,9 +317,10 @@ namespace UserInterface.Menus.GuildWar.Controls
 								// if this slot is already used, then move to next
 								for (int t = 0; t < this.champsList.ItemsCount; ++t)
 								{
-									if (tempItem.ChampionData != null)
+									var slotItem = (DefenseTeamItem)champsList.GetItem(t);
+									if (slotItem.ChampionData != null)
 									{
-										var championInSlot2 = (ChampionVO) tempItem.ChampionData;
+										var championInSlot2 = (ChampionVO) slotItem.ChampionData;
 
 										if (
 											championInSlot2.AvatarID == 0 //the champion in slot is the selected one
@@ -374,7 +375,7 @@ namespace UserInterface.Menus.GuildWar.Controls
 			if (this.champsList.ItemsCount > 0 &&
 				this.defenseTeamLeaderIndex > 0 &&
 				((DefenseTeamItem)this.champsList.GetItem (this.defenseTeamLeaderIndex * this.champsList.ItemsCount / 5)).ChampionData == null) {
-				for (int i = this.defenseTeamLeaderIndex * 2; i >= 0; i--) {
+				for (int i = Math.Min (this.defenseTeamLeaderIndex * 2, this.champsList.ItemsCount - 1); i >= 0; i--) {
 					var currentItem = (DefenseTeamItem)this.champsList.GetItem (i);
 
 					if (currentItem.ChampionData != null)
@@ -384,7 +385,7 @@ namespace UserInterface.Menus.GuildWar.Controls
 					}
 				}
 			}else{
-				ChampionVO champion = ((ChampionVO)((DefenseTeamItem)this.champsList.GetItem (this.defenseTeamLeaderIndex)).ChampionData);
+				ChampionVO champion = ((ChampionVO)((DefenseTeamItem)this.champsList.GetItem (this.defenseTeamLeaderIndex * this.champsList.ItemsCount / 5)).ChampionData);
 				string skillText;
 
 				// Inserts a line break after the sixth character, so the description must be at
