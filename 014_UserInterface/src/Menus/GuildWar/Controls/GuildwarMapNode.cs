@@ -174,11 +174,10 @@ namespace UserInterface.Menus.GuildWar.Controls
                 }
                 else if (value.attackerId == null)
                 {
-                    // An instance that is not running is reused. A new one is created only when
-                    // the pool is empty or every instance is started, so repeated assignments do
-                    // not keep adding effects.
-                    this.selectedVFX = null;
-                    if (this.list_vfxInstances.Count >= 1)
+                    // The current instance is kept. Otherwise an instance that is not running is
+                    // reused. A new one is created only when the pool is empty or every instance
+                    // is started, so repeated assignments do not keep adding effects.
+                    if (this.selectedVFX == null && this.list_vfxInstances.Count >= 1)
                     {
                         for (int i = 0; i < this.list_vfxInstances.Count; i++)
                         {
