@@ -46,7 +46,7 @@ namespace UserInterface.Menus.GuildWar.Controls
 				}
 
 				// Bubble text make be different size than shield text
-				if (mc_rewardHolder.Visible && item.Height != mc_Backgound.Height)
+				if (mc_rewardHolder.Visible && item != null && item.Height != mc_Backgound.Height)
 				{
 					// Set the height to be at least as the resources item
 					item.Height = mc_Backgound.Height;
