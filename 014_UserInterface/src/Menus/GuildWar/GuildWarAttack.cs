@@ -60,6 +60,7 @@ namespace UserInterface.Menus.GuildWar {
 		}
 
 		protected override void RegisterFocusedListeners() {
+			PlayerProfileComponent.PrematuredEndMatchupCallback = DEBUG_OnEndMatchupCallback;
 		}
 
 		protected override void UnregisterFocusedListeners() {
