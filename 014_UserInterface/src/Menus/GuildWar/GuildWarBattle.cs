@@ -28,13 +28,13 @@ namespace UserInterface.Menus.GuildWar
     internal class GuildWarBattle : MenuBase
     {
         /// <summary>
-        /// Set to 0 in Init and shown against gwMaxDefenseGroup1 in RefreshCapacities.
+        /// Set to 0 in Init, then recomputed and shown against gwMaxDefenseGroup1 in RefreshCapacities.
         /// </summary>
         public int R1TotalLeaders
         { get; private set; }
 
         /// <summary>
-        /// Set to 0 in Init and shown against gwMaxDefenseGroup2 in RefreshCapacities.
+        /// Set to 0 in Init, then recomputed and shown against gwMaxDefenseGroup2 in RefreshCapacities.
         /// </summary>
         public int R2TotalLeaders
         { get; private set; }
@@ -165,6 +165,8 @@ namespace UserInterface.Menus.GuildWar
             this.list_attackTeamR1.TeamList.HoldHandler = null;
             this.list_attackTeamR2.OpponentList.HoldHandler = null;
             this.list_attackTeamR2.TeamList.HoldHandler = null;
+            this.list_attackTeamR1.TeamList.TouchEndHandler = null;
+            this.list_attackTeamR2.TeamList.TouchEndHandler = null;
             this.list_attackTeamR1.SetOptimalBtn.SetTouchEndHandler(null);
             this.list_attackTeamR2.SetOptimalBtn.SetTouchEndHandler(null);
             base.UnregisterFocusedListeners();
@@ -224,9 +226,21 @@ namespace UserInterface.Menus.GuildWar
         /// </summary>
         private void RefreshCapacities()
         {
+            this.R1TotalLeaders = this.SelectedTeamLeadership(this.list_attackTeamR1);
+            this.R2TotalLeaders = this.SelectedTeamLeadership(this.list_attackTeamR2);
             this.list_attackTeamR1.RemainingText = this.LocalizedCommonText("GO_LEADERS_IN_USE") + " : " + this.R1TotalLeaders.ToString() + " / " + InstanceBundle.gameInit().gwMaxDefenseGroup1;
             this.list_attackTeamR2.RemainingText = this.LocalizedCommonText("GO_LEADERS_IN_USE") + " : " + this.R2TotalLeaders.ToString() + " / " + InstanceBundle.gameInit().gwMaxDefenseGroup2;
             return;
+        }
+
+        private int SelectedTeamLeadership(AttackTeam attackTeam)
+        {
+            int total = 0;
+            foreach (ListViewItem listViewItem in attackTeam.TeamList.DataProvider.ToList().FindAll(entry => entry.itemSelected))
+            {
+                total += ChampionUtil.GetChampionLeadership(listViewItem.value as ChampionVO, (ChampionDesignInitVO)InstanceBundle.gameInit().champDesign, 0);
+            }
+            return total;
         }
         /// <summary>
         /// Opponent list index 0 feeds round 1 and index 1 feeds round 2.
@@ -355,7 +369,7 @@ namespace UserInterface.Menus.GuildWar
         {
             // Any target other than the round 2 button's linkageId is treated as round 1.
             bool isR2 = (touchEvent.Target == this.list_attackTeamR2.SetOptimalBtn.linkageId);
-            List<ChampionVO> list = GuildWarController.Instance.OpponentList(isR2 ? 1 : 0);
+            List<ChampionVO> list = (isR2 ? this.list_attackTeamR2 : this.list_attackTeamR1).TeamList.DataProvider.ToList().FindAll(listViewItem => listViewItem.itemSelected).Select(listViewItem => listViewItem.value as ChampionVO).ToList();
             this.matchupTime = GuildWarController.Instance.MatchupTime;
             DateTime currentTime = TimeUtil.CurrentTime;
             // Once the matchup time has passed, a popup reports the largest non-zero unit of
@@ -402,7 +416,7 @@ namespace UserInterface.Menus.GuildWar
         int totalLeadership = 0;
         List<ChampionVO> source = new global::System.Collections.Generic.List<ChampionVO>();
         global::System.Collections.Generic.List<int> list2 = new global::System.Collections.Generic.List<int>();
-        // Sums leadership over the touched team's opponent list. Entries are skipped when Id is
+        // Sums leadership over the touched team's selected champions. Entries are skipped when Id is
         // -1, when they are not joined, when rarity is 0 or below unless it is exactly -1, or when
         // they are disabled unless Klass is -1.
         for (int i = 0; i < list.Count; i++)
@@ -503,8 +517,8 @@ namespace UserInterface.Menus.GuildWar
         }
         if (!allKlassVisible)
         {
-            // Choosing OK on this warning goes through BattleValidationCallback straight to
-            // ConfirmationCallBack, so the stamina check below does not run on that path.
+            // Choosing OK on this warning goes through BattleValidationCallback, which runs the
+            // same stamina check before ConfirmationCallBack.
             Controller.GenericPopup(ModalTextKey.GW_MISSING_PRIMARY_CLASS, new GenericPopup.ButtonCallBack(this.BattleValidationCallback), false, GenericPopup.GenericButtonType.OkCancel, GenericPopup.GenericPopupType.GenericPopup, null);
             return;
         }
@@ -526,6 +540,11 @@ namespace UserInterface.Menus.GuildWar
     {
         if (args == PopUpAnswer.OK)
         {
+            if (!PlayerProfileController.Instance.StaminaControllerInstance.IsFull())
+            {
+                Controller.GenericPopup(ModalTextKey.GW_STAMINA_NOT_FULL, new GenericPopup.ButtonCallBack(this.ConfirmationCallBack), true, GenericPopup.GenericButtonType.OkCancel, GenericPopup.GenericPopupType.GenericPopup, PlayerProfileController.Instance.StaminaControllerInstance.RenderTimeUntilFull());
+                return;
+            }
             this.ConfirmationCallBack(sender, args);
         }
     }
