@@ -267,11 +267,9 @@ namespace UserInterface.Menus.GuildWar
             string imagePath = HUDHelpAndPopupBridge.GetPopupCardImagePath(listDetail.Model.ImageName);
             string upperText = LocalizationController.Instance.GetLocalizedCommonText(listDetail.GetDefaultProfile().Name);
             RaceVO raceVO = listDetail.Model.Race;
-            // The decimal digits of the hash code are parsed as hex: a hash of 120 becomes 0x120 =
-            // 288. The parse accepts only hashes from 0 to 99999999; a minus sign or a ninth digit
-            // throws.
-            string text = raceVO.Color.GetHashCode().ToString();
-            string text2 = raceVO.Name.GetHashCode().ToString();
+            // The hash values are written and parsed as hex, so the full 32-bit value is kept.
+            string text = raceVO.Color.GetHashCode().ToString("x");
+            string text2 = raceVO.Name.GetHashCode().ToString("x");
             uint num = Convert.ToUInt32(text, 16);
             uint num2 = Convert.ToUInt32(text2, 16);
             string localizedCommonText = LocalizationController.Instance.GetLocalizedCommonText(Converters.ConvertToString((ulong)listDetail.Factions[0].GetHashCode(), 16u, true));
@@ -293,7 +291,7 @@ namespace UserInterface.Menus.GuildWar
                 // themselves come from the profile chosen by GetChampionRarity.
                 ChampionDetailVO defaultProfile = listDetail.GetDefaultProfile();
                 TraitVO trait = current;
-                PopUpLineItemData item2 = new PopUpLineItemData(RenderUtil.GetTraitColor(TraitColorType.Name, default(BattleFactionColor), BattleColor.undefined, PopUpLineItemType.General, trait, defaultProfile.Rarity), LocalizationController.Instance.GetLocalizedCommonText(current.Name), RenderUtil.GetTraitColor(TraitColorType.Description, default(BattleFactionColor), (BattleColor)Converters.ConvertToUInt32(current.Color.GetHashCode().ToString(), 16u, true), PopUpLineItemType.General, current, defaultProfile.Rarity), LocalizationController.Instance.GetLocalizedCommonText(current.Description), 15, null);
+                PopUpLineItemData item2 = new PopUpLineItemData(RenderUtil.GetTraitColor(TraitColorType.Name, default(BattleFactionColor), BattleColor.undefined, PopUpLineItemType.General, trait, defaultProfile.Rarity), LocalizationController.Instance.GetLocalizedCommonText(current.Name), RenderUtil.GetTraitColor(TraitColorType.Description, default(BattleFactionColor), (BattleColor)Converters.ConvertToUInt32(current.Color.GetHashCode().ToString("x"), 16u, true), PopUpLineItemType.General, current, defaultProfile.Rarity), LocalizationController.Instance.GetLocalizedCommonText(current.Description), 15, null);
                 list2.Add(item2);
             }
             // The popup height grows by 5 per trait line: 3 traits give 19 + 15 = 34.
@@ -311,8 +309,8 @@ namespace UserInterface.Menus.GuildWar
             string imagePath = HUDHelpAndPopupBridge.GetPopupCardImagePath(listDetail.Model.ImageName);
             string upperText = LocalizationController.Instance.GetLocalizedCommonText(listDetail.GetDefaultProfile().Name);
             RaceVO raceVO = listDetail.Model.Race;
-            string text = raceVO.Color.GetHashCode().ToString();
-            string text2 = raceVO.Name.GetHashCode().ToString();
+            string text = raceVO.Color.GetHashCode().ToString("x");
+            string text2 = raceVO.Name.GetHashCode().ToString("x");
             uint num = Convert.ToUInt32(text, 16);
             uint num2 = Convert.ToUInt32(text2, 16);
             string localizedCommonText = LocalizationController.Instance.GetLocalizedCommonText(Converters.ConvertToString((ulong)listDetail.Factions[0].GetHashCode(), 16u, true));
@@ -331,7 +329,7 @@ namespace UserInterface.Menus.GuildWar
             {
                 ChampionDetailVO defaultProfile = listDetail.GetDefaultProfile();
                 TraitVO trait = current;
-                PopUpLineItemData item2 = new PopUpLineItemData(RenderUtil.GetTraitColor(TraitColorType.Name, default(BattleFactionColor), BattleColor.undefined, PopUpLineItemType.General, trait, defaultProfile.Rarity), LocalizationController.Instance.GetLocalizedCommonText(current.Name), RenderUtil.GetTraitColor(TraitColorType.Description, default(BattleFactionColor), (BattleColor)Converters.ConvertToUInt32(current.Color.GetHashCode().ToString(), 16u, true), PopUpLineItemType.General, current, defaultProfile.Rarity), LocalizationController.Instance.GetLocalizedCommonText(current.Description), 15, null);
+                PopUpLineItemData item2 = new PopUpLineItemData(RenderUtil.GetTraitColor(TraitColorType.Name, default(BattleFactionColor), BattleColor.undefined, PopUpLineItemType.General, trait, defaultProfile.Rarity), LocalizationController.Instance.GetLocalizedCommonText(current.Name), RenderUtil.GetTraitColor(TraitColorType.Description, default(BattleFactionColor), (BattleColor)Converters.ConvertToUInt32(current.Color.GetHashCode().ToString("x"), 16u, true), PopUpLineItemType.General, current, defaultProfile.Rarity), LocalizationController.Instance.GetLocalizedCommonText(current.Description), 15, null);
                 list2.Add(item2);
             }
             uint streamingHeight = (uint)(19 + 5 * list2.Count);
@@ -790,8 +788,8 @@ namespace UserInterface.Menus.GuildWar
         string imagePath = HUDHelpAndPopupBridge.GetPopupCardImagePath(listDetail.Model.ImageName);
         string upperText = LocalizationController.Instance.GetLocalizedCommonText(listDetail.GetDefaultProfile().Name);
         RaceVO race = listDetail.Model.Race;
-        uint raceColor = Convert.ToUInt32(race.Color.GetHashCode().ToString(), 16);
-        uint raceNameLogoColor = Convert.ToUInt32(race.Name.GetHashCode().ToString(), 16);
+        uint raceColor = Convert.ToUInt32(race.Color.GetHashCode().ToString("x"), 16);
+        uint raceNameLogoColor = Convert.ToUInt32(race.Name.GetHashCode().ToString("x"), 16);
         string factionName = LocalizationController.Instance.GetLocalizedCommonText(global::System.Convert.ToString((long)listDetail.Factions[0].GetHashCode(), 16));
         string factionName2 = LocalizationController.Instance.GetLocalizedCommonText(global::System.Convert.ToString((long)listDetail.Factions[1].GetHashCode(), 16));
         ChampionDetailVO championDetailVO = listDetail.GetDefaultProfileByType(GetChampionRarity());
@@ -809,7 +807,7 @@ namespace UserInterface.Menus.GuildWar
             // Trait lines here use the profile that matches the rarity of the profile the traits
             // came from.
             ChampionDetailVO profile = listDetail.GetDefaultProfileByType(championDetailVO.Rarity);
-            PopUpLineItemData item2 = new PopUpLineItemData(RenderUtil.GetTraitColor(TraitColorType.Name, default(BattleFactionColor), BattleColor.undefined, PopUpLineItemType.General, current, profile.Rarity), LocalizationController.Instance.GetLocalizedCommonText(current.Name), RenderUtil.GetTraitColor(TraitColorType.Description, default(BattleFactionColor), (BattleColor)Convert.ToUInt32(current.Color.GetHashCode().ToString(), 16), PopUpLineItemType.General, current, profile.Rarity), LocalizationController.Instance.GetLocalizedCommonText(current.Description), 15, null);
+            PopUpLineItemData item2 = new PopUpLineItemData(RenderUtil.GetTraitColor(TraitColorType.Name, default(BattleFactionColor), BattleColor.undefined, PopUpLineItemType.General, current, profile.Rarity), LocalizationController.Instance.GetLocalizedCommonText(current.Name), RenderUtil.GetTraitColor(TraitColorType.Description, default(BattleFactionColor), (BattleColor)Convert.ToUInt32(current.Color.GetHashCode().ToString("x"), 16), PopUpLineItemType.General, current, profile.Rarity), LocalizationController.Instance.GetLocalizedCommonText(current.Description), 15, null);
             traitList.Add(item2);
         }
         // The popup height grows by 5 per trait line: 4 traits give 39.

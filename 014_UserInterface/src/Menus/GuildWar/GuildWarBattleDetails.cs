@@ -302,8 +302,8 @@ namespace UserInterface.Menus.GuildWar
             this.mc_resultImage.GotoAndStop("victory");
         }
         /// <summary>
-        /// Same detail popup, opened from a round result slot. The Dead title is used when the
-        /// entry has no Model.
+        /// Same detail popup, opened from a round result slot. An entry with no Model opens no
+        /// popup.
         /// </summary>
         private void TeamItemHoldHandler(object sender, ListViewItemEventArgs e)
         {
@@ -312,16 +312,16 @@ namespace UserInterface.Menus.GuildWar
             string title;
             if (listDetail.Model == null) {
                 title = LocalizationController.Instance.GetLocalizedCommonText("Dead");
+                return;
             } else {
                 title = listDetail.Model.Name;
             }
             string imagePath = HUDHelpAndPopupBridge.GetPopupCardImagePath(listDetail.Model.ImageName);
             string upperText = LocalizationController.Instance.GetLocalizedCommonText(listDetail.GetDefaultProfile().Name);
             RaceVO raceVO = listDetail.Model.Race;
-            string text = raceVO.Color.GetHashCode().ToString();
-            string text2 = raceVO.Name.GetHashCode().ToString();
-            // Decimal hash digits are parsed as hex: 120 gives 288. Hashes outside 0 to 99999999
-            // throw.
+            string text = raceVO.Color.GetHashCode().ToString("x");
+            string text2 = raceVO.Name.GetHashCode().ToString("x");
+            // The hash values are written and parsed as hex, so the full 32-bit value is kept.
             var raceColor = Convert.ToUInt32(text, 16);
             uint num2 = Convert.ToUInt32(text2, 16);
             string localizedCommonText = LocalizationController.Instance.GetLocalizedCommonText(global::System.Convert.ToString((long)listDetail.Factions[0].GetHashCode(), 16));
@@ -340,7 +340,7 @@ namespace UserInterface.Menus.GuildWar
             {
                 ChampionDetailVO profile = listDetail.GetDefaultProfileByType(championDetailVO.Rarity);
                 TraitVO trait = current;
-                PopUpLineItemData item2 = new PopUpLineItemData(RenderUtil.GetTraitColor(TraitColorType.Name, default(BattleFactionColor), BattleColor.undefined, PopUpLineItemType.General, trait, profile.Rarity), LocalizationController.Instance.GetLocalizedCommonText(current.Name), RenderUtil.GetTraitColor(TraitColorType.Description, default(BattleFactionColor), (BattleColor)Convert.ToUInt32(current.Color.GetHashCode().ToString(), 16), PopUpLineItemType.General, current, profile.Rarity), LocalizationController.Instance.GetLocalizedCommonText(current.Description), 15, null);
+                PopUpLineItemData item2 = new PopUpLineItemData(RenderUtil.GetTraitColor(TraitColorType.Name, default(BattleFactionColor), BattleColor.undefined, PopUpLineItemType.General, trait, profile.Rarity), LocalizationController.Instance.GetLocalizedCommonText(current.Name), RenderUtil.GetTraitColor(TraitColorType.Description, default(BattleFactionColor), (BattleColor)Convert.ToUInt32(current.Color.GetHashCode().ToString("x"), 16), PopUpLineItemType.General, current, profile.Rarity), LocalizationController.Instance.GetLocalizedCommonText(current.Description), 15, null);
                 list2.Add(item2);
             }
             // The popup height grows by 5 per trait line: 2 traits give 29.
