@@ -163,9 +163,9 @@ namespace UserInterface.Menus.Inbox.Controls
             TimeSpan timeStatsPass = _itemVO.ExpirationOfMessage - timeNow;
             var hours = timeStatsPass.Days * 24 + timeStatsPass.Hours;
      
-            // This needs both 24 hours or fewer and IsExpired. The IsExpired block below then
-            // replaces the text, so only the red background remains from this branch.
-            if (hours <= 24 && _itemVO.IsExpired)
+            // This applies at 24 hours or fewer, or once IsExpired. For an expired message the
+            // IsExpired block below then replaces the text, so only the red background remains.
+            if (hours <= 24 || _itemVO.IsExpired)
             {
                 tf_expire.Text = hours + " HOURS LEFT";
                 mc_background.GotoAndStop("Red");
@@ -173,21 +173,21 @@ namespace UserInterface.Menus.Inbox.Controls
 
             if (_itemVO.IsExpired)
             {
-                // When hours is not above zero, the minutes part of the same span is shown, which
-                // is always below one hour in size.
-                if (hours > 0)
+                // The span is negative here, so it is negated. When no whole hour has passed, the
+                // minutes part of the same span is shown, which is always below one hour in size.
+                if (hours < 0)
                 {
-                    tf_expire.Text = "EXPIRED " + hours + " hours ago";
+                    tf_expire.Text = "EXPIRED " + (-hours) + " hours ago";
                 }
                 else
                 {
-                    tf_expire.Text = "EXPIRED " + timeStatsPass.Minutes + " minutes ago";
+                    tf_expire.Text = "EXPIRED " + (-timeStatsPass.Minutes) + " minutes ago";
                 }
             }
 
-            if (!_itemVO.IsExpired)
+            if (!_itemVO.IsExpired && hours > 24)
             {
-                // One is added to the truncated hour count, so 5 h 40 min left shows 6 hours.
+                // One is added to the truncated hour count, so 29 h 40 min left shows 30 hours.
                 tf_expire.Text = "REMANING " + (hours + 1) + " hours";
                 tf_expire.TextColor = Colors.White;
             }
