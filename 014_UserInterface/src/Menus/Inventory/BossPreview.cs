@@ -26,6 +26,10 @@ namespace UserInterface.Menus.Inventory
 
         public ChampionVO ChampionVO
         {
+            get
+            {
+                return _championVo;
+            }
             set
             {
                 _championVo = value;
@@ -141,6 +145,7 @@ namespace UserInterface.Menus.Inventory
             {
                 return;
             }
+            ChampionVO = championParams.ChampionVO;
             // Cleared before the refresh.
             BackgroundType = BackgroundSpriteType.NONE;
 
