@@ -842,6 +842,7 @@ namespace UserInterface.Menus.Inventory
                            champ.FirstName,
                            Loc.Get("CHAMP_LORE_AND_BIO_CLASS_" + champ.RoleType.ToString().ToUpper()));
 
+            mc_modelHitzone.OnSlide -= ModelTouchMoveHandler;
             mc_modelHitzone.OnSlide += ModelTouchMoveHandler;
 
             // The lore popup is visible only for ENABLED champions, but SetChampionDef runs for
@@ -1061,9 +1062,8 @@ namespace UserInterface.Menus.Inventory
             }
 			ElementData outfitElementData = mc_championElement.Element;
 
-            // The key is the element's Loc.Element entry joined with the already formatted string,
-            // and it is formatted once more with count.
-            tf_outfitsCount.Text = Loc.Get(Loc.Element[outfitElementData] + outfitsString, count);
+            // The localized element label is shown in front of the already formatted string.
+            tf_outfitsCount.Text = Loc.Get(Loc.Element[outfitElementData]) + " " + outfitsString;
         }
 
         private void ProcessOutfitFilter()
@@ -1259,12 +1259,13 @@ namespace UserInterface.Menus.Inventory
                 });
             }
 
-            // The default outfit is always appended last. When this champion has no listed
-            // outfits, the first inventory entry whose key contains "_default" is added under the
-            // key "_default", with its CRM status copied.
-            if(outfitList.Count != 0)
+            // The default outfit is always appended last. When none of this champion's listed
+            // outfits is a default one, the first inventory entry whose key contains "_default" is
+            // added under the key "_default", with its CRM status copied.
+            var champDefault = outfitList.FirstOrDefault(k => k.Value.OutfitDefName.Contains("_default"));
+            if(champDefault.Key != null)
             {
-                outfitsToShow.Add(outfitList.First<KeyValuePair<string, OutfitDataComponent>>(k => k.Value.OutfitDefName.Contains("_default")));
+                outfitsToShow.Add(champDefault);
             }
             else
             {
