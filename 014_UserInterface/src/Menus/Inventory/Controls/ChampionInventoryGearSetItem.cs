@@ -36,7 +36,7 @@ namespace UserInterface.Menus.Inventory.Controls
 
         public SpriteSheetAnimation VfxInstance
         {
-            get;
+            get { return vfx_instance; }
         }
 
         private TextBase tf;
@@ -65,6 +65,7 @@ namespace UserInterface.Menus.Inventory.Controls
         {
             if (_gearSetType != Game.GearSetData.Type.NONE)
             {
+                vfx_instance = null;
                 foreach (SpriteSheetAnimation sheetAnim in _vfxInstances)
                 {
                     if (sheetAnim.ID == _gearSetType)
