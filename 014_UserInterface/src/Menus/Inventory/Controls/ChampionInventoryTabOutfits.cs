@@ -306,7 +306,7 @@ namespace UserInterface.Menus.Inventory.Controls
 
             tf_championName.SetVisible(true);
             mc_championElement.SetVisible(true);
-            tf_level.SetVisible(true);
+            if (tf_level != null) tf_level.SetVisible(true);
             tf_rarityType.SetVisible(true);
             mc_equipped.SetVisible(false);
             tf_equipped.SetVisible(false);
