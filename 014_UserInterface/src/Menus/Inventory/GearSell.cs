@@ -165,9 +165,11 @@ namespace UserInterface.Menus.Inventory
                     // through GetInventory and getChampionIcons too, even though they take no
                     // token.
                     CancellationToken ct = CancellationToken.None;
+                    System.Threading.CancellationTokenSource cts = null;
                     if(TimeOut != 0)
                     {
-                        ct = new System.Threading.CancellationTokenSource(TimeOut).Token;
+                        cts = new System.Threading.CancellationTokenSource(TimeOut);
+                        ct = cts.Token;
                     }
 
 
@@ -216,6 +218,11 @@ namespace UserInterface.Menus.Inventory
                                 DDNAAnalytic.SendGameEvent("EarnedGold", earnedGoldAnalyticsParameters);
                             }
                         }
+                    }
+
+                    if (cts != null)
+                    {
+                        cts.Dispose();
                     }
                 }
             }
