@@ -23,6 +23,8 @@ namespace UserInterface.Menus.Loading
         private TextBase tf_playerName;
         private TextBase tf_championName;
         private Sprite mc_portraitFrame;
+        private Bitmap championPortrait;
+        private float playerNameBaseX = float.NaN;
 
         /// <summary>
         /// Made by its screen, the item holds its symbol's children (MOBA_LOADING_LOADOUT_ITEM's).
@@ -53,16 +55,19 @@ namespace UserInterface.Menus.Loading
             Bitmap championPortraitBitmap = new Bitmap((await BitmapLoader.LoadImage(imgPath)).RawData);
             championPortraitBitmap.ScaleX = championPortraitBitmap.ScaleY = 1.2f;
             championPortraitBitmap.X = -15f;
+            if (championPortrait != null) mc_portraitFrame.RemoveChild(championPortrait);
+            championPortrait = championPortraitBitmap;
             mc_portraitFrame.AddChild(championPortraitBitmap);
         }
         
         /// <summary>
         /// Left is the blue side and right is the red side. The right portrait is mirrored and
-        /// rotated 10. The name offset is relative (+10 or -204), so each call moves it again.
+        /// rotated 10. The name offset (+10 or -204) is applied to the name's original position.
         /// </summary>
         public void RefreshDisplay(bool isLeft)
         {
             mc_bgFrame.GotoAndStop(isLeft ? "MOBA_LOADOUT_ITEM_BLUE" : "MOBA_LOADOUT_ITEM_RED");
+            if (float.IsNaN(playerNameBaseX)) playerNameBaseX = tf_playerName.X;
 
             if (isLeft)
             {
@@ -70,7 +75,7 @@ namespace UserInterface.Menus.Loading
                 mc_portraitFrame.X = 300;
 				tf_playerName.AlignTextMCName("right");
                 Alignment = TextFormatAlign.RIGHT;
-                tf_playerName.X += 10;
+                tf_playerName.X = playerNameBaseX + 10;
                 mc_portraitFrame.RotationZ = 0;
             }
             else
@@ -78,7 +83,7 @@ namespace UserInterface.Menus.Loading
                 mc_portraitFrame.ScaleX = -1;
                 mc_portraitFrame.X = 400;
                 Alignment = TextFormatAlign.LEFT;
-                tf_playerName.X -= 204;
+                tf_playerName.X = playerNameBaseX - 204;
                 mc_portraitFrame.RotationZ = 10;
             }
         }
