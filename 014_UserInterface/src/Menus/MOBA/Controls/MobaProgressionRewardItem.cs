@@ -341,6 +341,8 @@ namespace UserInterface.Menus.MOBA.Controls
 			if (tween_progress != null)
             {
                 tween_progress.SafeKill();
+                tween_progress = null;
+                mc_progressBar.tween_progress = null;
             }
             
             _progress = progress;
