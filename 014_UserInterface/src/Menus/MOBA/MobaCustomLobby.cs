@@ -175,13 +175,13 @@ namespace UserInterface.Menus.MOBA
         private void OnLobbyPlayerRemoved(Object sender, Credential e)
         {
             // player left
-            RoomInfoCallback(null);
+            _multiplayerBridge.GetRoomInfoRequest(null);
         }
 
         private void OnLobbyPlayerAddedOrChanged(Object sender, LobbyPlayerInfo e)
         {
             // player added or roles changed
-            RoomInfoCallback(null);
+            _multiplayerBridge.GetRoomInfoRequest(null);
         }
 
         protected override void UnregisterFocusedListeners()
