@@ -156,6 +156,7 @@ namespace UserInterface.Menus.Main.Controls
             this._currentIndex = 0;
 
             this.CancellationToken.Cancel();
+            this.CancellationToken = new TweenCancellationToken();
 
             var social_data = SocialHubService.Instance.SocialHubData;
             // True only when hub data has loaded and the flag equals 1.
@@ -469,6 +470,11 @@ namespace UserInterface.Menus.Main.Controls
                 _currentIndex = TotalCount - 1;
             }
 
+            if (_currentIndex >= TotalCount)
+            {
+                _currentIndex = 0;
+            }
+
             // A click is logged only while horizontal swipe is off.
             if (!mc_swipeZone.EnableHorizontalSwipe)
             {
@@ -589,6 +595,7 @@ namespace UserInterface.Menus.Main.Controls
             // Locked and hidden during the change. CompleteEventCycle shows the content again.
             mc_swipeZone.LockMaxHorizontalMove = true;
             mc_content.DispatchEvent(new TouchEventArgs(Ixtarex.Engine.UI.TouchEvent.HIDE_CONTENT));
+            CompleteEventCycle(null, isBackward);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
