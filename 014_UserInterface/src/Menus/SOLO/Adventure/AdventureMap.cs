@@ -162,15 +162,12 @@ namespace UserInterface.Menus.SOLO.Adventure
                 BackgroundPane.ScrollHorizontally = true;
                 BackgroundPane.ScrollVertically = true;
                 BackgroundPane.UnsafeSetField<bool>("currVerticalDrag", false);
-                // Puts the current mission node last. List.Sort is unstable, so other nodes may
-                // also change order, and with them the indices that UpdateSelection and
-                // DrawPathways use.
-                list_nodes.Sort(( x, y) => { 
-                    var a = x.IsCurrentMission ? 1 : 0;
-                    var b = y.IsCurrentMission ? 1 : 0;
-
-                return a.CompareTo(b);
-            });  
+                // Puts the current mission node last. OrderBy is stable, so other nodes keep
+                // their relative order, and the stored selection follows its node.
+                AdventureMapNode selectedNode = (currentlySelectedNode >= 0 && currentlySelectedNode < list_nodes.Count) ? list_nodes[currentlySelectedNode] : null;
+                list_nodes = list_nodes.OrderBy(x => x.IsCurrentMission ? 1 : 0).ToList();
+                if (selectedNode != null)
+                    currentlySelectedNode = list_nodes.IndexOf(selectedNode);
             }
 
             base.Show();
