@@ -159,6 +159,12 @@ namespace UserInterface.Menus.SOLO.Adventure
 				it.Dispose(); // auto remove from parent
 			list_vfxInstances.Clear ();
 
+			if (selectedVFX != null)
+			{
+				selectedVFX.Dispose ();
+				selectedVFX = null;
+			}
+
 			mc_discAnimationHolder = null;
 			mc_discHolder = null;
 			if (_vfxManager != null)
@@ -368,8 +374,8 @@ namespace UserInterface.Menus.SOLO.Adventure
 
 		/// <summary>
 		/// Only the vfxManager argument is used. The instance goes to selectedVFX and not to
-		/// list_vfxInstances, so HideVFXs, ShowVFXs, ReleaseVFX and Destroy never reach it, and a
-		/// second call replaces the reference.
+		/// list_vfxInstances, so HideVFXs, ShowVFXs and ReleaseVFX never reach it, and a second
+		/// call disposes the earlier instance before replacing the reference.
 		/// </summary>
 		public void PlayVFX(string filename, float posX, float posY, float scale, float rotationX, float rotationY, VFXManager vfxManager = null)
 		{
@@ -377,6 +383,8 @@ namespace UserInterface.Menus.SOLO.Adventure
 				return;
 
 			if (vfxManager != null) {
+				if (selectedVFX != null)
+					selectedVFX.Dispose ();
 				selectedVFX = vfxManager.AddVFX ("Resources/VFX/" + filename, null, VFXRenderMode.WorldSpace);
 				if (selectedVFX != null) {
 					selectedVFX.SetPosition (posX, posY);
