@@ -116,8 +116,12 @@ namespace UserInterface.Menus.SOLO.Controls
 		/// </summary>
 		public async void LoadImage(string filename)
 		{
-			// cancellationTokenSource must be non-null here. In this class only PlayVFX sets it,
-			// and removal clears it.
+			// PlayVFX replaces cancellationTokenSource and removal clears it, so it is created here
+			// when neither has left one in place.
+			if (cancellationTokenSource == null)
+			{
+				cancellationTokenSource = new CancellationTokenSource();
+			}
 			CancellationToken ct = cancellationTokenSource.Token;
 			int imgWidth = 1280;
 			int imgHeight = 720;
