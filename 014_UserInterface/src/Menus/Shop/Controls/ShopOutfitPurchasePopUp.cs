@@ -107,6 +107,7 @@ namespace UserInterface.Menus.Shop.Controls
         protected override void Destroy()
         {
             ReleaseVFX();
+            base.Destroy();
         }
 
         #endregion
