@@ -102,6 +102,7 @@ namespace UserInterface.Menus.Social
             touchEvent.StopPropaggation();
             SpriteButton SpBtn = (SpriteButton)sender;
             SpBtn.ClickHandler -= ValidateTouchEndHandler;
+            Platform.Instance().GetRedeemRequestManager().OnResponse -= OnRedeemRequestResponse;
             Platform.Instance().GetRedeemRequestManager().OnResponse += OnRedeemRequestResponse;
             Platform.Instance().GetRedeemRequestManager().SendRedeemRequest(tf_input.Text, true);
         }
