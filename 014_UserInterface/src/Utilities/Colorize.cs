@@ -45,29 +45,29 @@ namespace UserInterface.Utilities {
 			// This simplifies to -saturation.
 			float invSaturation = 1f - (1f + saturation);
 			
-			float r = ((lumR * invSaturation) + saturation) * rContrast;
+			float r = ((lumR * invSaturation) + (1f + saturation)) * rContrast;
 			float rl = ((lumR * invSaturation)) * rContrast;
 
-			float g = ((lumG * invSaturation) + saturation) * rContrast;
+			float g = ((lumG * invSaturation) + (1f + saturation)) * rContrast;
 			float gl = ((lumG * invSaturation)) * rContrast;
 
-			float b = ((lumB * invSaturation) + saturation) * rContrast;
+			float b = ((lumB * invSaturation) + (1f + saturation)) * rContrast;
 			float bl = ((lumB * invSaturation)) * rContrast;
 			
 			_rawMatrix[0]  = r;
-			_rawMatrix[1]  = rl;
-			_rawMatrix[2]  = rl;
+			_rawMatrix[1]  = gl;
+			_rawMatrix[2]  = bl;
 			_rawMatrix[3]  = 0;
 			// The offset is (-contrast/2 + brightness) * 255, the same for red, green and blue.
 			// For example, contrast 0.2 and brightness 0.1 give 0.
 			_rawMatrix[4]  = invContrastDivTwo * 255 + brightness * 255;
-			_rawMatrix[5]  = gl;
+			_rawMatrix[5]  = rl;
 			_rawMatrix[6]  = g;
-			_rawMatrix[7]  = gl;
+			_rawMatrix[7]  = bl;
 			_rawMatrix[8]  = 0;
 			_rawMatrix[9]  = invContrastDivTwo * 255 + brightness * 255;
-			_rawMatrix[10] = bl;
-			_rawMatrix[11] = bl;
+			_rawMatrix[10] = rl;
+			_rawMatrix[11] = gl;
 			_rawMatrix[12] = b;
 			_rawMatrix[13] = 0;
 			_rawMatrix[14] = invContrastDivTwo * 255 + brightness * 255;

@@ -856,17 +856,17 @@ namespace UserInterface.Utilities
 			float bl = ((lumB * invSaturation)) * rContrast;
 			
 			_rawMatrix[0]  = r;
-			_rawMatrix[1]  = rl;
-			_rawMatrix[2]  = rl;
+			_rawMatrix[1]  = gl;
+			_rawMatrix[2]  = bl;
 			_rawMatrix[3]  = 0;
 			_rawMatrix[4]  = invContrastDivTwo * 255 + brightness * 255;
-			_rawMatrix[5]  = gl;
+			_rawMatrix[5]  = rl;
 			_rawMatrix[6]  = g;
-			_rawMatrix[7]  = gl;
+			_rawMatrix[7]  = bl;
 			_rawMatrix[8]  = 0;
 			_rawMatrix[9]  = invContrastDivTwo * 255 + brightness * 255;
-			_rawMatrix[10] = bl;
-			_rawMatrix[11] = bl;
+			_rawMatrix[10] = rl;
+			_rawMatrix[11] = gl;
 			_rawMatrix[12] = b;
 			_rawMatrix[13] = 0;
 			_rawMatrix[14] = invContrastDivTwo * 255 + brightness * 255;
