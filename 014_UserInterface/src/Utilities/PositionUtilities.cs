@@ -113,12 +113,12 @@ namespace UserInterface.Utilities {
 				float totalW = textW + icon.Width + padding;
 				// Example: bounds X 0 width 200, text 80, icon 20, padding 10 give total 110, text
 				// at 45 and icon at 135.
-				float posXTf = ((bounds.X + (bounds.Width - totalW)) / 2) - posX;
+				float posXTf = (bounds.X + ((bounds.Width - totalW) / 2)) - posX;
 				float posXIcon = posXTf + (textW + padding);
 				tf.X = posXTf;
 				icon.X = posXIcon;
-				icon.Y = (bounds.Height - (icon.Height - tf.Y)) / 2;
-				tf.Y = (bounds.Height - (icon.Height - tf.Y)) / 2;
+				icon.Y = (bounds.Height - icon.Height) / 2;
+				tf.Y = (bounds.Height - tf.Height) / 2;
 			}
 		}
 	}
