@@ -20,7 +20,7 @@ namespace UserInterface.Utilities
             this.a = acceleration;
         }
         /// <summary>
-        /// A throw at an angle (radians) pulled by gravity (an acceleration) at its own angle;
+        /// A throw at an angle (degrees) pulled by gravity (an acceleration) at its own angle (radians);
         /// UpdateFactor moves it along.
         /// </summary>
         public Physics2DProp(float velocity, float angle, float gravity, float accelerationAngle)

@@ -351,8 +351,8 @@ namespace UserInterface.Utilities
 						// member order changes the result.
 						float velocity = physicsX?.Velocity ?? 0;
 						float gravity = physicsX?.Gravity ?? 0;
-						physicsX = new Physics2DProp (velocity, radians, gravity, radians);
-						physicsY = new Physics2DProp (velocity, radians, gravity, radians);
+						physicsX = new Physics2DProp (velocity, rotation, gravity, radians);
+						physicsY = new Physics2DProp (velocity, rotation, gravity, radians);
 						usePhysics2d = true;
 						continue;
 					}
@@ -374,8 +374,7 @@ namespace UserInterface.Utilities
 						physicsFriction = 1;
 						physicsTimeScale = 1;
 						float acceleration = (float) n.GetValue(vars);
-						float angle = physicsX?.AccelerationAngle ?? 0;
-						float radians = (float)(angle * (System.Math.PI / 180.0));
+						float radians = physicsX?.AccelerationAngle ?? 0;
 						// Acceleration and AccelerationAngle reset velocity and angle to 0.
 						physicsX = new Physics2DProp (0, 0f, acceleration, radians);
 						physicsY = new Physics2DProp (0, 0f, acceleration, radians);
@@ -570,7 +569,7 @@ namespace UserInterface.Utilities
 				CurrentTime += 1;
 			}
 			// Zero duration jumps straight to the end values.
-			float ratio = Duration > 0 ? (CurrentTime / this.Duration) : 1;
+			float ratio = Duration > 0 ? (CurrentTime / this.Duration) : ((useFrame || millis - startTime >= delay) ? 1 : 0);
 			if (ratio > 1) {
 				ratio = 1;
 			}
@@ -846,13 +845,13 @@ namespace UserInterface.Utilities
 			
 			float invSaturation = 1f - (1f + saturation);
 			
-			float r = ((lumR * invSaturation) + saturation) * rContrast;
+			float r = ((lumR * invSaturation) + (1f + saturation)) * rContrast;
 			float rl = ((lumR * invSaturation)) * rContrast;
 
-			float g = ((lumG * invSaturation) + saturation) * rContrast;
+			float g = ((lumG * invSaturation) + (1f + saturation)) * rContrast;
 			float gl = ((lumG * invSaturation)) * rContrast;
 
-			float b = ((lumB * invSaturation) + saturation) * rContrast;
+			float b = ((lumB * invSaturation) + (1f + saturation)) * rContrast;
 			float bl = ((lumB * invSaturation)) * rContrast;
 			
 			_rawMatrix[0]  = r;
