@@ -28,6 +28,7 @@ namespace UserInterface.Utilities
         {
             this.pi = pi;
             this.originalValue = v1;
+            this.factor = v2;
         }
     }
 }
