@@ -39,5 +39,19 @@ namespace Tests.OnlinePlatform
             Assert.Equal("7", await storage.getPlistV2(session.Credential, "settings", "volume"));
             await Assert.ThrowsAsync<RequestException>(() => storage.getPlistV2(session.Credential, "settings", "missing"));
         }
+
+        [Fact]
+        public async Task ARemovedPlistEntryGoesAndItsNeighbourStays()
+        {
+            var session = services.OpenSession();
+            var storage = session.GetService<StorageService>();
+
+            await storage.setPlistEntry("volume", "7", "sound", session.Credential);
+            await storage.setPlistEntry("music", "on", "sound", session.Credential);
+            await storage.removePlistEntry("music", "sound", session.Credential);
+
+            Assert.Equal("7", await storage.getPlistV2(session.Credential, "sound", "volume"));
+            await Assert.ThrowsAsync<RequestException>(() => storage.getPlistV2(session.Credential, "sound", "music"));
+        }
     }
 }
