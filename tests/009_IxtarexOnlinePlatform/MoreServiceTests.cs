@@ -118,6 +118,7 @@ namespace Tests.OnlinePlatform
             Assert.True(socialEvent.service_generated);
             Assert.Equal(SocialEvent.Platform.EnumPlatform.ios, socialEvent.ios.platform);
             Assert.True(socialEvent.ios.current);
+            Assert.Equal(TimeSpan.FromDays(1), socialEvent.ios.duration);
             Assert.Null(socialEvent.android);
             Assert.Equal(new[] { "banner.png" }, socialEvent.attachments);
 
