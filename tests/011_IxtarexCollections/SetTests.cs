@@ -141,6 +141,15 @@ namespace Tests.Collections
             set.Clear();
             Assert.Empty(set);
         }
+
+        [Fact]
+        public void ConcurrentHashSet_KeepsARepeatedItemOnce()
+        {
+            var set = new ConcurrentHashSet<int>(new[] { 2, 1, 2 });
+
+            Assert.Equal(2, set.Count);
+            Assert.Equal(new[] { 1, 2 }, set.OrderBy(i => i).ToArray());
+        }
     }
 
     static class EnumeratorExtensions
