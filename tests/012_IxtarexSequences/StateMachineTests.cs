@@ -35,5 +35,17 @@ namespace Tests.Sequences
 
             Assert.Equal("Walk", machine.State);
         }
+
+        [Fact]
+        public void AHandlerThatThrowsDoesNotStopLaterChanges()
+        {
+            var machine = new StateMachine();
+            machine.EnterState += (s, e) => { if (e.NewState == "Fall") throw new System.InvalidOperationException(); };
+
+            Assert.Throws<System.InvalidOperationException>(() => machine.ChangeState("Fall"));
+            machine.ChangeState("Walk");
+
+            Assert.Equal("Walk", machine.State);
+        }
     }
 }
