@@ -28,13 +28,13 @@ namespace UserInterface.Menus.GuildWar
     internal class GuildWarBattle : MenuBase
     {
         /// <summary>
-        /// Set to 0 in Init and shown against gwMaxDefenseGroup1 in RefreshCapacities.
+        /// Set to 0 in Init, then recomputed and shown against gwMaxDefenseGroup1 in RefreshCapacities.
         /// </summary>
         public int R1TotalLeaders
         { get; private set; }
 
         /// <summary>
-        /// Set to 0 in Init and shown against gwMaxDefenseGroup2 in RefreshCapacities.
+        /// Set to 0 in Init, then recomputed and shown against gwMaxDefenseGroup2 in RefreshCapacities.
         /// </summary>
         public int R2TotalLeaders
         { get; private set; }
@@ -165,6 +165,8 @@ namespace UserInterface.Menus.GuildWar
             this.list_attackTeamR1.TeamList.HoldHandler = null;
             this.list_attackTeamR2.OpponentList.HoldHandler = null;
             this.list_attackTeamR2.TeamList.HoldHandler = null;
+            this.list_attackTeamR1.TeamList.TouchEndHandler = null;
+            this.list_attackTeamR2.TeamList.TouchEndHandler = null;
             this.list_attackTeamR1.SetOptimalBtn.SetTouchEndHandler(null);
             this.list_attackTeamR2.SetOptimalBtn.SetTouchEndHandler(null);
             base.UnregisterFocusedListeners();
@@ -224,9 +226,21 @@ namespace UserInterface.Menus.GuildWar
         /// </summary>
         private void RefreshCapacities()
         {
+            this.R1TotalLeaders = this.SelectedTeamLeadership(this.list_attackTeamR1);
+            this.R2TotalLeaders = this.SelectedTeamLeadership(this.list_attackTeamR2);
             this.list_attackTeamR1.RemainingText = this.LocalizedCommonText("GO_LEADERS_IN_USE") + " : " + this.R1TotalLeaders.ToString() + " / " + InstanceBundle.gameInit().gwMaxDefenseGroup1;
             this.list_attackTeamR2.RemainingText = this.LocalizedCommonText("GO_LEADERS_IN_USE") + " : " + this.R2TotalLeaders.ToString() + " / " + InstanceBundle.gameInit().gwMaxDefenseGroup2;
             return;
+        }
+
+        private int SelectedTeamLeadership(AttackTeam attackTeam)
+        {
+            int total = 0;
+            foreach (ListViewItem listViewItem in attackTeam.TeamList.DataProvider.ToList().FindAll(entry => entry.itemSelected))
+            {
+                total += ChampionUtil.GetChampionLeadership(listViewItem.value as ChampionVO, (ChampionDesignInitVO)InstanceBundle.gameInit().champDesign, 0);
+            }
+            return total;
         }
         /// <summary>
         /// Opponent list index 0 feeds round 1 and index 1 feeds round 2.
@@ -253,11 +267,9 @@ namespace UserInterface.Menus.GuildWar
             string imagePath = HUDHelpAndPopupBridge.GetPopupCardImagePath(listDetail.Model.ImageName);
             string upperText = LocalizationController.Instance.GetLocalizedCommonText(listDetail.GetDefaultProfile().Name);
             RaceVO raceVO = listDetail.Model.Race;
-            // The decimal digits of the hash code are parsed as hex: a hash of 120 becomes 0x120 =
-            // 288. The parse accepts only hashes from 0 to 99999999; a minus sign or a ninth digit
-            // throws.
-            string text = raceVO.Color.GetHashCode().ToString();
-            string text2 = raceVO.Name.GetHashCode().ToString();
+            // The hash values are written and parsed as hex, so the full 32-bit value is kept.
+            string text = raceVO.Color.GetHashCode().ToString("x");
+            string text2 = raceVO.Name.GetHashCode().ToString("x");
             uint num = Convert.ToUInt32(text, 16);
             uint num2 = Convert.ToUInt32(text2, 16);
             string localizedCommonText = LocalizationController.Instance.GetLocalizedCommonText(Converters.ConvertToString((ulong)listDetail.Factions[0].GetHashCode(), 16u, true));
@@ -279,7 +291,7 @@ namespace UserInterface.Menus.GuildWar
                 // themselves come from the profile chosen by GetChampionRarity.
                 ChampionDetailVO defaultProfile = listDetail.GetDefaultProfile();
                 TraitVO trait = current;
-                PopUpLineItemData item2 = new PopUpLineItemData(RenderUtil.GetTraitColor(TraitColorType.Name, default(BattleFactionColor), BattleColor.undefined, PopUpLineItemType.General, trait, defaultProfile.Rarity), LocalizationController.Instance.GetLocalizedCommonText(current.Name), RenderUtil.GetTraitColor(TraitColorType.Description, default(BattleFactionColor), (BattleColor)Converters.ConvertToUInt32(current.Color.GetHashCode().ToString(), 16u, true), PopUpLineItemType.General, current, defaultProfile.Rarity), LocalizationController.Instance.GetLocalizedCommonText(current.Description), 15, null);
+                PopUpLineItemData item2 = new PopUpLineItemData(RenderUtil.GetTraitColor(TraitColorType.Name, default(BattleFactionColor), BattleColor.undefined, PopUpLineItemType.General, trait, defaultProfile.Rarity), LocalizationController.Instance.GetLocalizedCommonText(current.Name), RenderUtil.GetTraitColor(TraitColorType.Description, default(BattleFactionColor), (BattleColor)Converters.ConvertToUInt32(current.Color.GetHashCode().ToString("x"), 16u, true), PopUpLineItemType.General, current, defaultProfile.Rarity), LocalizationController.Instance.GetLocalizedCommonText(current.Description), 15, null);
                 list2.Add(item2);
             }
             // The popup height grows by 5 per trait line: 3 traits give 19 + 15 = 34.
@@ -297,8 +309,8 @@ namespace UserInterface.Menus.GuildWar
             string imagePath = HUDHelpAndPopupBridge.GetPopupCardImagePath(listDetail.Model.ImageName);
             string upperText = LocalizationController.Instance.GetLocalizedCommonText(listDetail.GetDefaultProfile().Name);
             RaceVO raceVO = listDetail.Model.Race;
-            string text = raceVO.Color.GetHashCode().ToString();
-            string text2 = raceVO.Name.GetHashCode().ToString();
+            string text = raceVO.Color.GetHashCode().ToString("x");
+            string text2 = raceVO.Name.GetHashCode().ToString("x");
             uint num = Convert.ToUInt32(text, 16);
             uint num2 = Convert.ToUInt32(text2, 16);
             string localizedCommonText = LocalizationController.Instance.GetLocalizedCommonText(Converters.ConvertToString((ulong)listDetail.Factions[0].GetHashCode(), 16u, true));
@@ -317,7 +329,7 @@ namespace UserInterface.Menus.GuildWar
             {
                 ChampionDetailVO defaultProfile = listDetail.GetDefaultProfile();
                 TraitVO trait = current;
-                PopUpLineItemData item2 = new PopUpLineItemData(RenderUtil.GetTraitColor(TraitColorType.Name, default(BattleFactionColor), BattleColor.undefined, PopUpLineItemType.General, trait, defaultProfile.Rarity), LocalizationController.Instance.GetLocalizedCommonText(current.Name), RenderUtil.GetTraitColor(TraitColorType.Description, default(BattleFactionColor), (BattleColor)Converters.ConvertToUInt32(current.Color.GetHashCode().ToString(), 16u, true), PopUpLineItemType.General, current, defaultProfile.Rarity), LocalizationController.Instance.GetLocalizedCommonText(current.Description), 15, null);
+                PopUpLineItemData item2 = new PopUpLineItemData(RenderUtil.GetTraitColor(TraitColorType.Name, default(BattleFactionColor), BattleColor.undefined, PopUpLineItemType.General, trait, defaultProfile.Rarity), LocalizationController.Instance.GetLocalizedCommonText(current.Name), RenderUtil.GetTraitColor(TraitColorType.Description, default(BattleFactionColor), (BattleColor)Converters.ConvertToUInt32(current.Color.GetHashCode().ToString("x"), 16u, true), PopUpLineItemType.General, current, defaultProfile.Rarity), LocalizationController.Instance.GetLocalizedCommonText(current.Description), 15, null);
                 list2.Add(item2);
             }
             uint streamingHeight = (uint)(19 + 5 * list2.Count);
@@ -355,7 +367,7 @@ namespace UserInterface.Menus.GuildWar
         {
             // Any target other than the round 2 button's linkageId is treated as round 1.
             bool isR2 = (touchEvent.Target == this.list_attackTeamR2.SetOptimalBtn.linkageId);
-            List<ChampionVO> list = GuildWarController.Instance.OpponentList(isR2 ? 1 : 0);
+            List<ChampionVO> list = (isR2 ? this.list_attackTeamR2 : this.list_attackTeamR1).TeamList.DataProvider.ToList().FindAll(listViewItem => listViewItem.itemSelected).Select(listViewItem => listViewItem.value as ChampionVO).ToList();
             this.matchupTime = GuildWarController.Instance.MatchupTime;
             DateTime currentTime = TimeUtil.CurrentTime;
             // Once the matchup time has passed, a popup reports the largest non-zero unit of
@@ -402,7 +414,7 @@ namespace UserInterface.Menus.GuildWar
         int totalLeadership = 0;
         List<ChampionVO> source = new global::System.Collections.Generic.List<ChampionVO>();
         global::System.Collections.Generic.List<int> list2 = new global::System.Collections.Generic.List<int>();
-        // Sums leadership over the touched team's opponent list. Entries are skipped when Id is
+        // Sums leadership over the touched team's selected champions. Entries are skipped when Id is
         // -1, when they are not joined, when rarity is 0 or below unless it is exactly -1, or when
         // they are disabled unless Klass is -1.
         for (int i = 0; i < list.Count; i++)
@@ -503,8 +515,8 @@ namespace UserInterface.Menus.GuildWar
         }
         if (!allKlassVisible)
         {
-            // Choosing OK on this warning goes through BattleValidationCallback straight to
-            // ConfirmationCallBack, so the stamina check below does not run on that path.
+            // Choosing OK on this warning goes through BattleValidationCallback, which runs the
+            // same stamina check before ConfirmationCallBack.
             Controller.GenericPopup(ModalTextKey.GW_MISSING_PRIMARY_CLASS, new GenericPopup.ButtonCallBack(this.BattleValidationCallback), false, GenericPopup.GenericButtonType.OkCancel, GenericPopup.GenericPopupType.GenericPopup, null);
             return;
         }
@@ -526,6 +538,11 @@ namespace UserInterface.Menus.GuildWar
     {
         if (args == PopUpAnswer.OK)
         {
+            if (!PlayerProfileController.Instance.StaminaControllerInstance.IsFull())
+            {
+                Controller.GenericPopup(ModalTextKey.GW_STAMINA_NOT_FULL, new GenericPopup.ButtonCallBack(this.ConfirmationCallBack), true, GenericPopup.GenericButtonType.OkCancel, GenericPopup.GenericPopupType.GenericPopup, PlayerProfileController.Instance.StaminaControllerInstance.RenderTimeUntilFull());
+                return;
+            }
             this.ConfirmationCallBack(sender, args);
         }
     }
@@ -771,8 +788,8 @@ namespace UserInterface.Menus.GuildWar
         string imagePath = HUDHelpAndPopupBridge.GetPopupCardImagePath(listDetail.Model.ImageName);
         string upperText = LocalizationController.Instance.GetLocalizedCommonText(listDetail.GetDefaultProfile().Name);
         RaceVO race = listDetail.Model.Race;
-        uint raceColor = Convert.ToUInt32(race.Color.GetHashCode().ToString(), 16);
-        uint raceNameLogoColor = Convert.ToUInt32(race.Name.GetHashCode().ToString(), 16);
+        uint raceColor = Convert.ToUInt32(race.Color.GetHashCode().ToString("x"), 16);
+        uint raceNameLogoColor = Convert.ToUInt32(race.Name.GetHashCode().ToString("x"), 16);
         string factionName = LocalizationController.Instance.GetLocalizedCommonText(global::System.Convert.ToString((long)listDetail.Factions[0].GetHashCode(), 16));
         string factionName2 = LocalizationController.Instance.GetLocalizedCommonText(global::System.Convert.ToString((long)listDetail.Factions[1].GetHashCode(), 16));
         ChampionDetailVO championDetailVO = listDetail.GetDefaultProfileByType(GetChampionRarity());
@@ -790,7 +807,7 @@ namespace UserInterface.Menus.GuildWar
             // Trait lines here use the profile that matches the rarity of the profile the traits
             // came from.
             ChampionDetailVO profile = listDetail.GetDefaultProfileByType(championDetailVO.Rarity);
-            PopUpLineItemData item2 = new PopUpLineItemData(RenderUtil.GetTraitColor(TraitColorType.Name, default(BattleFactionColor), BattleColor.undefined, PopUpLineItemType.General, current, profile.Rarity), LocalizationController.Instance.GetLocalizedCommonText(current.Name), RenderUtil.GetTraitColor(TraitColorType.Description, default(BattleFactionColor), (BattleColor)Convert.ToUInt32(current.Color.GetHashCode().ToString(), 16), PopUpLineItemType.General, current, profile.Rarity), LocalizationController.Instance.GetLocalizedCommonText(current.Description), 15, null);
+            PopUpLineItemData item2 = new PopUpLineItemData(RenderUtil.GetTraitColor(TraitColorType.Name, default(BattleFactionColor), BattleColor.undefined, PopUpLineItemType.General, current, profile.Rarity), LocalizationController.Instance.GetLocalizedCommonText(current.Name), RenderUtil.GetTraitColor(TraitColorType.Description, default(BattleFactionColor), (BattleColor)Convert.ToUInt32(current.Color.GetHashCode().ToString("x"), 16), PopUpLineItemType.General, current, profile.Rarity), LocalizationController.Instance.GetLocalizedCommonText(current.Description), 15, null);
             traitList.Add(item2);
         }
         // The popup height grows by 5 per trait line: 4 traits give 39.
