@@ -345,19 +345,7 @@ namespace Game
         {
             using (var cts = new CancellationTokenSource())
             {
-                var task = SpawnCharacterAtImplementation(position, heroID, cts.Token, messageToSend, outfitID, outfitLevel, characterRole);
-                cancellationTokenSources[position] = cts;
-                try
-                {
-                    await task;
-                }
-                finally
-                {
-                    if (cancellationTokenSources[position] == cts)
-                    {
-                        cancellationTokenSources[position] = null;
-                    }
-                }
+                await TrackSpawnAsync(position, cts, SpawnCharacterAtImplementation(position, heroID, cts.Token, messageToSend, outfitID, outfitLevel, characterRole));
             }
         }
 
@@ -379,18 +367,27 @@ namespace Game
         {
             using (var cts = new CancellationTokenSource())
             {
-                var task = SpawnCharacterAtImplementation(position, heroID, cts.Token, messageToSend, outfitID, outfitLevel, characterRole);
-                cancellationTokenSources[position] = cts;
-                try
+                return await TrackSpawnAsync(position, cts, SpawnCharacterAtImplementation(position, heroID, cts.Token, messageToSend, outfitID, outfitLevel, characterRole));
+            }
+        }
+
+        /// <summary>
+        /// Keeps cts in the position's slot while the spawn runs, so a later spawn there cancels
+        /// it; the slot is cleared when the spawn ends, unless a later one took it. The spawn is
+        /// started first, since it clears the slot of the one before.
+        /// </summary>
+        private async Task<GameObject> TrackSpawnAsync(int position, CancellationTokenSource cts, Task<GameObject> spawn)
+        {
+            cancellationTokenSources[position] = cts;
+            try
+            {
+                return await spawn;
+            }
+            finally
+            {
+                if (cancellationTokenSources[position] == cts)
                 {
-                    return await task;
-                }
-                finally
-                {
-                    if (cancellationTokenSources[position] == cts)
-                    {
-                        cancellationTokenSources[position] = null;
-                    }
+                    cancellationTokenSources[position] = null;
                 }
             }
         }
