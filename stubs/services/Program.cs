@@ -1,4 +1,4 @@
-// Runs the services stand-in alone, from the launcher's folder (its data names the game's starting profile under Data/): `cd 004_XamariniOSLauncher && dotnet run --project ../stubs/services -- ../stubs/services/services.json [port]`.
+// Runs the services stand-in alone, from the launcher's folder (its data names the game's starting profile under Data/): `cd XamariniOSLauncher && dotnet run --project ../stubs/services -- ../stubs/services/services.json [port]`.
 // Enter stops it; started in the background (no input), it serves until the process is ended.
 using System;
 using System.Threading;

@@ -2,7 +2,7 @@
 // chat (rooms relaying their messages to their listeners), matchmaker, lobby, holos-sessions, wall, storage, the game portal's customer care tickets, the BanTool and the analytics SDK's collect). A small HTTP server on
 // 127.0.0.1 that keeps its state in memory, starting from a JSON data file (services.json beside
 // it: datacenters, CRM sections by name, social events), and computes every reply from that state
-// and the requests it got; each reply carries a Date header, as the real services' did. It answers the paths that 009_IxtarexOnlinePlatform builds; the program
+// and the requests it got; each reply carries a Date header, as the real services' did. It answers the paths that Ixtarex.OnlinePlatform builds; the program
 // reaches it through the environment switcher URL given to Federation (the config's services map
 // points every service here), the NP_*_SERVICE_URL variables and BanToolApi.BanToolUrl.
 using System;
