@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 namespace Game
 {
 	/// <summary>
-	/// An alert the game asks the UI to show: a relay (014 shows alerts, 006 cannot call it). Show raises Showing with
+	/// An alert the game asks the UI to show: a relay (the UI shows alerts, the game cannot call it). Show raises Showing with
 	/// the alert; the UI that shows it gives the player's answer through Answer, which Show's task returns.
 	/// </summary>
 	public class AlertBuilder

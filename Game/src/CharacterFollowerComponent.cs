@@ -112,7 +112,7 @@ namespace Game
         protected AreaPermissionComponent areaPermission;
 
         /// <summary>
-        /// The follower's walk to its last destination (002's grid walker), null once it arrived or
+        /// The follower's walk to its last destination (the engine's grid walker), null once it arrived or
         /// found no way.
         /// </summary>
         PathfindingAgent navAgent;

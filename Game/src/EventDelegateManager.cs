@@ -5,7 +5,7 @@ using System.Runtime.CompilerServices;
 namespace Game
 {
 	/// <summary>
-	/// The daily-login calendar's notices to the user interface: a plain relay (006 can't call the
+	/// The daily-login calendar's notices to the user interface: a plain relay (the game can't call the
 	/// user interface) whose events the calendar screens subscribe to.
 	/// </summary>
 	public class EventDelegateManager

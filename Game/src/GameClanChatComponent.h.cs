@@ -56,7 +56,7 @@ namespace Game
             // clan means the player has no clan, so the chat is stopped.
             if (clan != null)
             {
-                // The clan's chat is the private room of its id (009's clan/chat/{clanId}).
+                // The clan's chat is the private room of its id (the online platform's clan/chat/{clanId}).
                 SetChatRoomInfo(clan.Id, false);
                 await StartChatWithCloud(ChatRoom);
             }

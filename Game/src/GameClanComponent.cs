@@ -1410,7 +1410,7 @@ namespace Game
                 outcome.ClanOperationResult = ClanOperationResult.InvalidRequest;
                 return outcome;
             }
-            // 009's clan field increment: the clan's "level" one up.
+            // The online platform's clan field increment: the clan's "level" one up.
             return await SendClanCommand(token => ClanService.UpdateClanDataAsync(Clan.Id, LEVEL_PROPNAME, 1, false, token), outcome, ct);
         }
 
@@ -3475,7 +3475,7 @@ namespace Game
     }
 
     /// <summary>
-    /// The profile a clan member was given by the game (009's ClanMember can't name the game's
+    /// The profile a clan member was given by the game (the online platform's ClanMember can't name the game's
     /// profile); null when none.
     /// </summary>
     public static class ClanMemberProfiles

@@ -253,7 +253,7 @@ namespace Game
         public static GameDatabase Instance { get; private set; }
 
         /// <summary>
-        /// The game's data file (002's tab format) that the tables are read from. Its first table is
+        /// The game's data file (the engine's tab format) that the tables are read from. Its first table is
         /// the skills table; the arena champions, the combat formulas and the arena combat
         /// equations are the groups "MOBA.", "Combat." and "MOBAEquations." of its tables.
         /// </summary>

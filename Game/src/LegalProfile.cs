@@ -3,7 +3,7 @@ namespace Game
 	/// <summary>
 	/// The player's legal restrictions, set by the server on the player's user details when the
 	/// profile is made and whenever they change: whether the player may buy in the app (IAB) and
-	/// may play MOBA matches. (002's Ixtarex.Engine.LegalProfile is the CRM's kind of legal group.)
+	/// may play MOBA matches. (Ixtarex.Engine.LegalProfile is the CRM's kind of legal group.)
 	/// </summary>
 	public class LegalProfile
 	{

@@ -2258,7 +2258,7 @@ namespace Game
 
 	/// <summary>
 	/// The game's rewards to the player asked by the game code: a hero given, and the reward screen
-	/// asked of the user interface (a plain relay it subscribes to; 006 can't call it).
+	/// asked of the user interface (a plain relay it subscribes to; the game can't call it).
 	/// </summary>
 	[Component("Meta/RewardCore", false)]
 	public class RewardCore : Component

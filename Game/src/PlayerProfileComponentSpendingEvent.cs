@@ -1175,7 +1175,7 @@ namespace Game
         }
 
         /// <summary>
-        /// A player request (009's FedRequestMessage): a POST of the request's data as JSON to
+        /// A player request (the online platform's FedRequestMessage): a POST of the request's data as JSON to
         /// /player/&lt;request type&gt;, resolved by the Federation that sends it.
         /// </summary>
         private static FedRequestMessage PlayerRequestMessage(RequestType type, object data)

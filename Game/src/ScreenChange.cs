@@ -7,7 +7,7 @@ namespace Game
 {
 	/// <summary>
 	/// The game's screen changes asked by the game code: a plain relay on the game definition's
-	/// object that the user interface subscribes to (006 can't call the user interface).
+	/// object that the user interface subscribes to (the game can't call the user interface).
 	/// </summary>
 	[Component("Meta/ScreenChange", false)]
 	public class ScreenChange : Component

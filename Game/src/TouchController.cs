@@ -3,7 +3,7 @@ using System;
 namespace Game
 {
     /// <summary>
-    /// The HUD's touch controls as the game drives them: a relay the UI (014) listens to (the game
+    /// The HUD's touch controls as the game drives them: a relay the UI listens to (the game
     /// can't call the UI, which references it).
     /// </summary>
     public class TouchController

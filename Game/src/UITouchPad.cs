@@ -3,7 +3,7 @@ using System;
 namespace Game
 {
     /// <summary>
-    /// The game's side of the HUD's touch pad: the game can't call the UI (014 references 006),
+    /// The game's side of the HUD's touch pad: the game can't call the UI (the UI references the game),
     /// so a button priority change is raised here with the call's arguments, for the UI to apply.
     /// </summary>
     static class UITouchPad

@@ -6,7 +6,7 @@ namespace Game
 {
 	/// <summary>
 	/// The game's requests to the user interface to go to a screen by name: a plain relay on the
-	/// game definition's object that the user interface subscribes to (006 can't call the user
+	/// game definition's object that the user interface subscribes to (the game can't call the user
 	/// interface).
 	/// </summary>
 	[Component("Meta/UserInterfaceManager", false)]

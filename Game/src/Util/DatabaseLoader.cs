@@ -102,7 +102,7 @@ namespace Game.Util
 
 		/// <summary>
 		/// The CRM's game parameters named after a table of the database are that table's changes
-		/// (002's CRM table changes: the row and the values of its columns); the tables are read
+		/// (the engine's CRM table changes: the row and the values of its columns); the tables are read
 		/// again with them, which raises TablesChanged.
 		/// </summary>
 		void ApplyCrmChanges(StandardCrm.Data data)
