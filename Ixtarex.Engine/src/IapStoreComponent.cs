@@ -28,7 +28,7 @@ using static Ixtarex.Engine.Math;
 
 namespace Ixtarex.Engine
 {
-	// Inside the namespace, so that HashSet<T> is the framework's before 011's (Ixtarex.Collections).
+	// Inside the namespace, so that HashSet<T> is the framework's before Ixtarex.Collections'.
 	using System.Collections.Generic;
 
 	[Component("Online Platform/Business/IAP Store", false)]

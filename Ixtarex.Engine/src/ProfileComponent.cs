@@ -95,7 +95,7 @@ namespace Ixtarex.Engine
         public static event RoutedEventHandler<ProfileEventArgs> LocalProfileLoadedEvent;
 
         /// <summary>
-        /// A field serialized in a database cell (a template in 001's JSON format) decoded: the
+        /// A field serialized in a database cell (a template in Ixtarex.Templates' JSON format) decoded: the
         /// template itself as a TObject, else the object it makes of type T. An empty cell gives
         /// null; a cell that does not decode is logged with the field's name and gives null.
         /// </summary>

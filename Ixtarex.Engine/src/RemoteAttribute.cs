@@ -85,7 +85,7 @@ namespace Ixtarex.Engine
       this.guaranteed = guaranteed;
     }
 
-		/// <summary>Sets the remote permissions by the first commit's other names: the allowed callers
+		/// <summary>Sets the remote permissions by their other names: the allowed callers
 		/// (callPermission) and callees (functionPermission); the call is reliable.</summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public RemoteAttribute(Permission callPermission, Permission functionPermission)

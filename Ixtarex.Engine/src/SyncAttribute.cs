@@ -37,7 +37,7 @@ namespace Ixtarex.Engine
       PropertyChanged,
       /// <summary> The engine finds the change itself, as StreamCompare does </summary>
       Automatic = StreamCompare,
-      /// <summary> The first commit's other names of these modes: set dirty by the setter (NotifySet),
+      /// <summary> The other names of these modes: set dirty by the setter (NotifySet),
       /// by hand (Manual) or found by the engine (StreamCompare)</summary>
       SetDirtyOnWrite = NotifySet,
       SET_DIRTY = NotifySet,

@@ -3,7 +3,7 @@ using System.Runtime.CompilerServices;
 namespace Ixtarex.Engine
 {
     /// <summary>
-    /// The running frame's time (Time is 010's, the frame the engine's, so they are written here).
+    /// The running frame's time (Time is Ixtarex.Engine.Math's, the frame the engine's, so they are written here).
     /// </summary>
     public static class TimeFrame
     {

@@ -28,7 +28,7 @@ namespace Ixtarex.Logs
 		private static readonly LogCategory game = new LogCategory("GAME");
 		/// <summary>
 		/// The categories Log keeps a per-category filter for, matched by name in
-		/// DisableLogLevelsForCategories; Core is the channel 009 logs on.
+		/// DisableLogLevelsForCategories; Core is the channel the online platform logs on.
 		/// </summary>
 		private static readonly LogCategory custom = new LogCategory("Custom");
 		private static readonly LogCategory ui = new LogCategory("UI");
