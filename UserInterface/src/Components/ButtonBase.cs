@@ -703,7 +703,7 @@ namespace UserInterface.Components
         }
 
         /// <summary>
-        /// Builds the press tween, stopped: 002's Tween takes the button's ScaleX/ScaleY to the press
+        /// Builds the press tween, stopped: the engine's Tween takes the button's ScaleX/ScaleY to the press
         /// scale when played and back when reverse played.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]

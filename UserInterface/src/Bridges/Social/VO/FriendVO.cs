@@ -64,7 +64,7 @@ namespace UserInterface.Bridges.Social.VO
         #region ranked data
 
         /// <summary>
-        /// No score until one is given, as 006's SocialDataObject starts its ArenaScore and MobaScore.
+        /// No score until one is given, as the game's SocialDataObject starts its ArenaScore and MobaScore.
         /// </summary>
         private static readonly int? DEFAULT_ARENA_RATING = null;
         private static readonly int? DEFAULT_MOBA_RATING = null;
