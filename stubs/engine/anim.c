@@ -1,5 +1,5 @@
 /* Stand-in for the native engine's animation runtime, audio engine and physics engine: the entry
- * points that 002's animation, audio and physics components call through DllImport("__Internal").
+ * points that Ixtarex.Engine's animation, audio and physics components call through DllImport("__Internal").
  * It hands out handles, keeps what is set through them and answers from that: an animator passes
  * the events raised on it back to managed code at its next update (an embedded animator's clip
  * ends at the world's next flush of animation callbacks), a sound emitter reports the

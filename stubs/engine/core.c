@@ -1,4 +1,4 @@
-/* Stand-in for the native engine's core, as 002 reaches it through DllImport("__Internal"): the main
+/* Stand-in for the native engine's core, as Ixtarex.Engine reaches it through DllImport("__Internal"): the main
  * loop, the application object, worlds, game objects, the game definition component and the log.
  * It draws nothing (GameApplication_IsNullDriver answers 1). Constructors hand out non-zero handles
  * and what is set through a handle is given back. The main loop calls the application's update

@@ -1,4 +1,4 @@
-/* Stand-in for the native engine's file layer and preferences store, as 002's data and file code
+/* Stand-in for the native engine's file layer and preferences store, as Ixtarex.Engine's data and file code
  * reaches them through DllImport("__Internal"): TALROLIN streams, the native file system, the file
  * system manager (search paths, opened-file reports), the zip search paths and the application
  * preferences.

@@ -1,5 +1,5 @@
 /* Stand-in for the native engine's Flash player, text and localization glue: the entry points that
- * 002's flash area calls through DllImport("__Internal"). It draws nothing and plays nothing: it hands
+ * Ixtarex.Engine's Flash code calls through DllImport("__Internal"). It draws nothing and plays nothing: it hands
  * out handles and gives back what was set through them. The SWF movies are art and absent, so every
  * movie loads as a blank placeholder (no characters, no symbols). ActionScript values are held here as
  * the player would hold them; touches come from the device feed below. */

@@ -1,4 +1,4 @@
-/* Stand-in for the native navigation mesh (the builder and its path queries), as 002's
+/* Stand-in for the native navigation mesh (the builder and its path queries), as Ixtarex.Engine's
  * NavMeshComponent and NavQueryComponent reach it through DllImport("__Internal"). It builds no nav
  * mesh from geometry: a nav mesh is the saved data it is given, in this stand-in's own form (a 32-bit
  * triangle count, then each triangle's three corners as x, y, z floats), and it gives that data back.

@@ -1,4 +1,4 @@
-/* Stand-in for the native engine's network layer, as 002 reaches it through DllImport("__Internal"):
+/* Stand-in for the native engine's network layer, as Ixtarex.Engine reaches it through DllImport("__Internal"):
  * - the network host (the EnetSocket_* entry points of EnetSocket). It hands every call on to
  *   Debian's ENet library (libenet), so a server and its clients really exchange UDP packets. A
  *   packet carries the managed channel id (a 32-bit number, 0xFFFFFFFF for the control channel) in
@@ -7,7 +7,7 @@
  *   server, is peer 0.
  * - the game server's listener (ServerManager_*): it accepts TCP clients on a port (or a unix
  *   socket at a path) on its own thread, reads each client's first framed lobby message (the
- *   header of 002's MessageReader: 0xbb, type 2, body length) and hands it, with the client's
+ *   header of Ixtarex.Engine's MessageReader: 0xbb, type 2, body length) and hands it, with the client's
  *   socket, to the managed side.
  * - the sockets the listener hands over (TcpNativeSocket_*), plain non-blocking BSD sockets. */
 #include <stdlib.h>

@@ -1,4 +1,4 @@
-/* Stand-in for the native side of 002's online components (DllImport("__Internal")): the device's
+/* Stand-in for the native side of Ixtarex.Engine's online components (DllImport("__Internal")): the device's
  * anonymous identity and infos, the online platform's native layer, the crash reporter (which keeps
  * what it is given), the ads library (which has no ad to show), the app store (which answers
  * unpaid), the device's notification system (which keeps the notifications scheduled on it) and the

@@ -1,4 +1,4 @@
-/* Stand-in for the native engine's renderer as 002's rendering code reaches it through
+/* Stand-in for the native engine's renderer as Ixtarex.Engine's rendering code reaches it through
  * DllImport("__Internal"): materials, textures, scene nodes, meshes, cameras, lights, technique maps
  * and the post-process render-target stack. It draws nothing. Constructors hand out non-zero handles;
  * every value set through a handle is kept and given back. There is no art: a material or texture

@@ -1,4 +1,4 @@
-/* Stand-in for the native engine's scene side as 002's renderB code reaches it through
+/* Stand-in for the native engine's scene side as Ixtarex.Engine's scene code reaches it through
  * DllImport("__Internal"): custom mesh parts (vertices, indices, colours and the bounding box worked
  * out from the positions), billboards, scene-node user data (layers, cull mode, usage), the Collada
  * databases (the node tree of a .dae file's visual scene, read from the file), the PVS manager and

@@ -1,5 +1,5 @@
 /* Stand-in for the native engine's input devices (keyboard, mouse, gamepad, the device's fingers)
- * and the menus' native side, as 002's uictl area reaches them through DllImport("__Internal").
+ * and the menus' native side, as Ixtarex.Engine's input and menu code reaches them through DllImport("__Internal").
  * There are no devices: the platform bridge of the input manager (InputManager_KeyboardEvent,
  * _MousePressEvent, _TouchPressEvent, _GamepadButtonEvent…) is what a device would call, and it
  * hands the input to the program through the same callbacks a device would (the keyboard's and

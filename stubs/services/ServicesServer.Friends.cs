@@ -1,5 +1,5 @@
 // The friends' connections and requests of the social service (NP_SOCIAL_PROFILE_SERVICE_URL) that
-// 009's SocialService calls, and the profiles search that its SocialProfileService calls. Part of the services stand-in (see ServicesServer.cs); every reply is
+// the online platform's SocialService calls, and the profiles search that its SocialProfileService calls. Part of the services stand-in (see ServicesServer.cs); every reply is
 // computed from the requests it got.
 using System;
 using System.Collections.Generic;

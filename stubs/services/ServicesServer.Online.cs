@@ -1,4 +1,4 @@
-// The services the engine's online components (002) reach beyond 009's own calls: the messaging
+// The services the engine's online components reach beyond the online platform's own calls: the messaging
 // inbox, tracking, clan membership, the lobby's game configs, coupons, the redeem service's bundles, the downloadable content and the territory rules. Part of the services
 // stand-in (see ServicesServer.cs); every reply is computed from the requests and the packs set.
 using System;
