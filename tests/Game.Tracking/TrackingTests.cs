@@ -12,7 +12,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The game's tracking (issue 34), on the game's definition joined to the program: its tracker
+    /// The game's tracking, on the game's definition joined to the program: its tracker
     /// (GameTrackingComponent) and the analytics SDK the game's parts record events with, both
     /// reaching the services stand-in.
     /// </summary>

@@ -11,7 +11,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Area G's jobs (issue 28): the AI's blackboard, the grid and areas, spawning and the level
+    /// The AI's blackboard, the grid and areas, spawning and the level
     /// rules, through the game's components on objects of the running level.
     /// </summary>
     [Collection(EngineCollection.Name)]

@@ -8,7 +8,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Issues 26 job 6 and 28 job 1: the main character driven by the device's input, through the
+    /// The main character driven by the device's input, through the
     /// engine's input manager and the game's main character controls.
     /// </summary>
     [Collection(EngineCollection.Name)]

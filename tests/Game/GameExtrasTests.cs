@@ -13,7 +13,7 @@ namespace Game.Tests
 {
     /// <summary>
     /// The game's co-op pre-pooling, balance sliders, voice-over, spread-out action and sequence
-    /// analyzer (issue 81): no level or code of the game starts them, so each is joined here as a
+    /// analyzer: no level or code of the game starts them, so each is joined here as a
     /// level's object would hold it, in the program the tests started.
     /// </summary>
     [Collection(EngineCollection.Name)]

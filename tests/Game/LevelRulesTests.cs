@@ -10,7 +10,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Issue 28's level rules (jobs 3-6) that no other test runs, through the game's components on
+    /// The level rules that no other test runs, through the game's components on
     /// objects of the running level.
     /// </summary>
     [Collection(EngineCollection.Name)]

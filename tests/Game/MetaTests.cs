@@ -13,7 +13,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The game's meta progression and economy (issue 24), on the game's definition joined to the
+    /// The game's meta progression and economy, on the game's definition joined to the
     /// program: the store, ads, the shop and gacha, achievements, missions, events and the inbox.
     /// </summary>
     [Collection(EngineCollection.Name)]

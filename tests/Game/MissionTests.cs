@@ -12,7 +12,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The game's meta progression past a start (issue 24): a mission played to its end, a time-limited
+    /// The game's meta progression past a start: a mission played to its end, a time-limited
     /// event's goals and milestones, the black market's offers.
     /// </summary>
     [Collection(EngineCollection.Name)]

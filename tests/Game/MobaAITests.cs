@@ -8,7 +8,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The MOBA's AI trees in the shipped levels (issue 84 items 1 and 2, issue 86 item 6): the towers and
+    /// The MOBA's AI trees in the shipped levels: the towers and
     /// minions of Data/MobaMatch.level, the minions' retreat on its floor and on the match server's level.
     /// </summary>
     [Collection(EngineCollection.Name)]

@@ -10,7 +10,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Issue 28's MOBA parts (job 5): the towers of the level and a champion's kill, through the
+    /// The MOBA's parts: the towers of the level and a champion's kill, through the
     /// game's components on objects of the running level and the match server.
     /// </summary>
     [Collection(EngineCollection.Name)]

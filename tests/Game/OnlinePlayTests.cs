@@ -7,7 +7,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Issue 86's online play: the match server on its shipped level, the match's end and the clan's cost.
+    /// The online play: the match server on its shipped level, the match's end and the clan's cost.
     /// </summary>
     [Collection(EngineCollection.Name)]
     public class OnlinePlayTests

@@ -8,7 +8,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The faults found running the game as a new player would (issue 83), each from the program's
+    /// The faults found running the game as a new player would, each from the program's
     /// start: the game's definition joined to it, its profile loaded from the services stand-in.
     /// </summary>
     [Collection(EngineCollection.Name)]

@@ -7,7 +7,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Issue 86's ratings: a match's end reaches its players' profiles and moves their MOBA score.
+    /// The ratings: a match's end reaches its players' profiles and moves their MOBA score.
     /// </summary>
     [Collection(EngineCollection.Name)]
     public class RatingsTests

@@ -9,7 +9,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The AI's spread-out action (issue 81): no shipped tree names it, so the test's tree runs it on
+    /// The AI's spread-out action: no shipped tree names it, so the test's tree runs it on
     /// the game's AI knights, as their own tree runs, in a shipped level.
     /// </summary>
     [Collection(EngineCollection.Name)]

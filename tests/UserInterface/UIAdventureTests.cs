@@ -16,7 +16,7 @@ using Xunit;
 namespace UserInterface.Tests
 {
     /// <summary>
-    /// The adventure (issue 33 job 1): the world map of a scenario shows its missions with the state
+    /// The adventure: the world map of a scenario shows its missions with the state
     /// the profile holds them in.
     /// </summary>
     [Collection(EngineCollection.Name)]

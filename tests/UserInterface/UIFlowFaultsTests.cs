@@ -17,7 +17,7 @@ using Xunit;
 namespace UserInterface.Tests
 {
     /// <summary>
-    /// The menus tapped through as a new user would (issue 85, items 1 to 4): the first screens, the
+    /// The menus tapped through as a new user would: the first screens, the
     /// pop-ups' and screens' ways back, the adventure's mission pop-up.
     /// </summary>
     [Collection(EngineCollection.Name)]

@@ -16,7 +16,7 @@ namespace UserInterface.Tests
 {
     /// <summary>
     /// The guild's info and member controls and the guild war screens on the launcher's menu level,
-    /// against the services stand-in's clans. No screen of the first commit places these controls, so
+    /// against the services stand-in's clans. No screen of the game places these controls, so
     /// each is made as the library makes a symbol.
     /// </summary>
     [Collection(EngineCollection.Name)]

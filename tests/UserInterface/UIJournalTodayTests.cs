@@ -16,7 +16,7 @@ namespace UserInterface.Tests
 {
     /// <summary>
     /// The journal's today pop-up and its bingo board on the launcher's menu level, against the
-    /// services stand-in's bingo event. No first-commit line opens the pop-up or places the board's
+    /// services stand-in's bingo event. No code of the game opens the pop-up or places the board's
     /// columns, so the pop-up is registered here and a column made as the library makes its symbol.
     /// </summary>
     [Collection(EngineCollection.Name)]

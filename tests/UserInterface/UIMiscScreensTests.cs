@@ -39,7 +39,7 @@ namespace UserInterface.Tests
         }
 
         /// <summary>
-        /// The graphics tab (no first-commit line places it: made as the loader makes its symbol, in
+        /// The graphics tab (no code of the game places it: made as the loader makes its symbol, in
         /// the settings screen) lists the presets; its preset arrow applies the next preset's values
         /// to the game's graphics settings, and its apply button saves them.
         /// </summary>
@@ -86,7 +86,7 @@ namespace UserInterface.Tests
         }
     
         /// <summary>
-        /// The age gate (no first-commit line opens it: pushed as a pop-up) refuses an impossible
+        /// The age gate (no code of the game opens it: pushed as a pop-up) refuses an impossible
         /// birthday on the root's alert; a possible one is sent to analytics with its age group.
         /// </summary>
         [Fact]
@@ -132,7 +132,7 @@ namespace UserInterface.Tests
         }
     
         /// <summary>
-        /// The redeem pop-up (no first-commit line opens it: pushed as a pop-up) sends a typed code
+        /// The redeem pop-up (no code of the game opens it: pushed as a pop-up) sends a typed code
         /// to the redeem service on its validate button: a good code is redeemed, the same code
         /// again refused.
         /// </summary>
@@ -224,7 +224,7 @@ namespace UserInterface.Tests
 
         /// <summary>
         /// A menu made as the loader makes its symbol, registered and pushed on the menu stack (no
-        /// first-commit line opens the debug screens).
+        /// code of the game opens the debug screens).
         /// </summary>
         static DisplayObject PushMenu(RootManager root, Type type, Action<DisplayObject> before = null)
         {
@@ -238,7 +238,7 @@ namespace UserInterface.Tests
         }
 
         /// <summary>
-        /// The debug menu's ShowDebugDisplayTexts switch (no first-commit line makes the container:
+        /// The debug menu's ShowDebugDisplayTexts switch (no code of the game makes the container:
         /// made as the loader makes its symbol, on the root) shows the debug display container over the
         /// game with the texts its debug display component holds, and hides it again.
         /// </summary>

@@ -18,7 +18,7 @@ using Xunit;
 namespace UserInterface.Tests
 {
     /// <summary>
-    /// The result of a mission (issue 80): the victory screen the HUD shows at a fight's end, with
+    /// The result of a mission: the victory screen the HUD shows at a fight's end, with
     /// the rewards the player received, and the way back to the hub.
     /// </summary>
     [Collection(EngineCollection.Name)]

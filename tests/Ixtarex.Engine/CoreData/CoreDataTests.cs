@@ -159,7 +159,7 @@ namespace Ixtarex.Engine.Tests.CoreData
             fixture.RunFrames(1);
             Log.Settings.Events.Error -= onError;
 
-            // A relative sequence path is read under the game's data path (GameApplication as 012's IGame).
+            // A relative sequence path is read under the game's data path (GameApplication as Ixtarex.Sequences' IGame).
             Assert.Contains(errors, message => message.Contains(Path.Combine(((IGame)fixture.App).GetDataPath(), "no/such.seq")));
             Assert.Contains(errors, message => message.Contains("no/such.tab"));
             Assert.Empty(table.Database.Tables);

@@ -11,7 +11,7 @@ using Xunit;
 namespace Ixtarex.Engine.Tests
 {
     /// <summary>
-    /// Issue 86's shared-hosted room: its players are told the address of the game server the local lobby started.
+    /// The shared-hosted room: its players are told the address of the game server the local lobby started.
     /// </summary>
     [Collection(EngineCollection.Name)]
     public class SharedRoomTests
