@@ -11,14 +11,14 @@ using Xunit;
 namespace UserInterface.Tests
 {
     /// <summary>
-    /// Jobs of the UI's first-commit code that later sessions had cut and that stand again.
+    /// The HUD's health bar on the mission level: the slots its buffs take and the mark of a stun.
     /// </summary>
     [Collection(EngineCollection.Name)]
-    public class UIRestoredTests
+    public class UIHealthBarBuffsTests
     {
         readonly EngineFixture fixture;
 
-        public UIRestoredTests(EngineFixture fixture)
+        public UIHealthBarBuffsTests(EngineFixture fixture)
         {
             this.fixture = fixture;
             GameJoin.Game(fixture);

@@ -6,15 +6,15 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Jobs that run through first-commit code brought back by the sweep of the 006 files (issue 82).
+    /// The achievements' debug claim-all, on the game's definition joined to the program.
     /// </summary>
     [Collection(EngineCollection.Name)]
-    public class RestoredSweepTests
+    public class DebugClaimAllTests
     {
         readonly EngineFixture fixture;
         readonly GameObject game;
 
-        public RestoredSweepTests(EngineFixture fixture)
+        public DebugClaimAllTests(EngineFixture fixture)
         {
             this.fixture = fixture;
             game = GameJoin.Game(fixture);

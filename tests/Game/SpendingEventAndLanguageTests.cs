@@ -7,15 +7,15 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// First-commit game code that stands again (issue 82), run as the program joins it.
+    /// A spending event after a match's end, and a language change reported to analytics, run as the program joins them.
     /// </summary>
     [Collection(EngineCollection.Name)]
-    public class RestoredTests
+    public class SpendingEventAndLanguageTests
     {
         readonly EngineFixture fixture;
         readonly GameObject game;
 
-        public RestoredTests(EngineFixture fixture)
+        public SpendingEventAndLanguageTests(EngineFixture fixture)
         {
             this.fixture = fixture;
             game = GameJoin.Game(fixture);
