@@ -443,7 +443,7 @@ namespace Ixtarex.Engine
 
         public delegate void OpenSessionHandler(AuthenticationComponent sender, Session session);
 
-        public event OpenSessionHandler OpenSessionSucceded;
+        public event OpenSessionHandler OpenSessionSucceeded;
         public event EventHandler<Exception> OpenSessionFailed;
 
         public event EventHandler<TaskCompletionSource<bool>> WillLinkAccount;
@@ -629,7 +629,7 @@ namespace Ixtarex.Engine
         /// <summary>
         /// Logs in through the world's federation: the credential given on the command line, else
         /// the device's anonymous one. A refused login (OpenSessionFailed raised) or a banned
-        /// player's session gives null; otherwise the session is kept and OpenSessionSucceded raised.
+        /// player's session gives null; otherwise the session is kept and OpenSessionSucceeded raised.
         /// </summary>
         async Task<Session> _InitiateSession(string deviceId, List<string> initialScope)
         {
@@ -656,7 +656,7 @@ namespace Ixtarex.Engine
             opened.UserBanned += Session_UserBanned;
             Session = opened;
             OpenSessionState = OpenSessionStates.CheckIBSCreated;
-            OnOpenSessionSucceded(opened);
+            OnOpenSessionSucceeded(opened);
             return opened;
         }
 
@@ -862,9 +862,9 @@ namespace Ixtarex.Engine
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected virtual void OnOpenSessionSucceded(Session session)
+        protected virtual void OnOpenSessionSucceeded(Session session)
         {
-            OpenSessionSucceded?.Invoke(this, session);
+            OpenSessionSucceeded?.Invoke(this, session);
         }
 
         /// <summary>
@@ -956,7 +956,7 @@ namespace Ixtarex.Engine
 
         /// <summary>
         /// The steps of opening a session: the login asked for, then the opened session's player
-        /// checked as created (where OpenSessionSucceded is raised), or the login refused.
+        /// checked as created (where OpenSessionSucceeded is raised), or the login refused.
         /// </summary>
         public enum OpenSessionStates
         {

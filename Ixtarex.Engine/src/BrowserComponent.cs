@@ -318,7 +318,7 @@ namespace Ixtarex.Engine
 		#endregion
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		void Authentication_OpenSessionSucceded(AuthenticationComponent sender, Session session)
+		void Authentication_OpenSessionSucceeded(AuthenticationComponent sender, Session session)
 		{
 			if(XDebug.logAll)
 				sender.Log.Write("BrowserComponent.Authentication.OpenSessionSucceded userId {}, session {}", session.userId, session);

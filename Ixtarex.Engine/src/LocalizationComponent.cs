@@ -113,7 +113,7 @@ namespace Ixtarex.Engine
 
 		#region Profile
 
-		void Authentication_OpenSessionSucceded(AuthenticationComponent sender, Session session) {
+		void Authentication_OpenSessionSucceeded(AuthenticationComponent sender, Session session) {
 		}
 
 		#endregion

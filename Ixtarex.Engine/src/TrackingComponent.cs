@@ -469,7 +469,7 @@ namespace Ixtarex.Engine
 
         private bool isSessionOpened = false;
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected void Authentication_OpenSessionSucceded(AuthenticationComponent sender, Session session)
+        protected void Authentication_OpenSessionSucceeded(AuthenticationComponent sender, Session session)
         { /* disabled functions*/ }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -150,7 +150,7 @@ namespace Ixtarex.Engine
             _ = CheckForRedirectFile("App FocusGained");
         }
 
-        void Authentication_OpenSessionSucceded(AuthenticationComponent sender, Session session)
+        void Authentication_OpenSessionSucceeded(AuthenticationComponent sender, Session session)
         {
             // Only the CheckIBSCreated state triggers a check. Every other open-session state is
             // ignored.

@@ -168,7 +168,7 @@ namespace Ixtarex.Engine
             {
                 if (authentication.Session == null)
                 {
-                    authentication.OpenSessionSucceded += Authentication_OpenSessionSucceded;
+                    authentication.OpenSessionSucceeded += Authentication_OpenSessionSucceeded;
                     return;
                 }
                 Session = authentication.Session;
@@ -189,9 +189,9 @@ namespace Ixtarex.Engine
         /// </summary>
         private AuthenticationComponent Login => World?.Authentication ?? GameApplication.Instance?.World?.Authentication;
 
-        private void Authentication_OpenSessionSucceded(AuthenticationComponent sender, Session session)
+        private void Authentication_OpenSessionSucceeded(AuthenticationComponent sender, Session session)
         {
-            sender.OpenSessionSucceded -= Authentication_OpenSessionSucceded;
+            sender.OpenSessionSucceeded -= Authentication_OpenSessionSucceeded;
             Initialize();
         }
 
@@ -207,7 +207,7 @@ namespace Ixtarex.Engine
         protected override void OnDestroy()
         {
             if (Login != null)
-                Login.OpenSessionSucceded -= Authentication_OpenSessionSucceded;
+                Login.OpenSessionSucceeded -= Authentication_OpenSessionSucceeded;
             if (GameApplication.Instance != null)
                 GameApplication.Instance.WorldAdded -= Application_WorldAdded;
             if (IsInitialized)

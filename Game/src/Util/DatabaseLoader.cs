@@ -121,7 +121,7 @@ namespace Game.Util
 			SetLoadTask(world, () => LoadDatabase(cancellationTokenSource.Token));
 			// The CRM of a session already open changes the tables once they are loaded.
 			if (authentication != null && authentication.Session != null)
-				Authentication_OpenSessionSucceded(authentication, authentication.Session);
+				Authentication_OpenSessionSucceeded(authentication, authentication.Session);
 		}
 
 		/// <summary>
@@ -170,14 +170,14 @@ namespace Game.Util
 			if (authentication == null && world != null && GameApplication.Instance != null)
 				GameApplication.Instance.WorldAdded += Application_WorldAdded;
 			if (authentication != null && authentication.Session == null)
-				authentication.OpenSessionSucceded += Authentication_OpenSessionSucceded;
+				authentication.OpenSessionSucceeded += Authentication_OpenSessionSucceeded;
 		}
 
 		void Application_WorldAdded(object sender, Ixtarex.Util.ItemEventArgs<World> e)
 		{
 			GameApplication.Instance.WorldAdded -= Application_WorldAdded;
 			authentication = e.Item.Authentication;
-			authentication.OpenSessionSucceded += Authentication_OpenSessionSucceded;
+			authentication.OpenSessionSucceeded += Authentication_OpenSessionSucceeded;
 		}
         
 		/// <summary>
@@ -198,9 +198,9 @@ namespace Game.Util
 		/// await surfaces on the synchronization context instead of reaching the caller.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		async void Authentication_OpenSessionSucceded(AuthenticationComponent sender, Session session)
+		async void Authentication_OpenSessionSucceeded(AuthenticationComponent sender, Session session)
 		{
-			sender.OpenSessionSucceded -= Authentication_OpenSessionSucceded;
+			sender.OpenSessionSucceeded -= Authentication_OpenSessionSucceeded;
 			// The tables are loaded first, so the CRM's changes apply to them.
 			if (m_LoadTask != null)
 				await m_LoadTask;
@@ -242,7 +242,7 @@ namespace Game.Util
 		{
 			cancellationTokenSource?.Cancel();
 			if (authentication != null)
-				authentication.OpenSessionSucceded -= Authentication_OpenSessionSucceded;
+				authentication.OpenSessionSucceeded -= Authentication_OpenSessionSucceeded;
 			if (GameApplication.Instance != null)
 				GameApplication.Instance.WorldAdded -= Application_WorldAdded;
 			if (crmComponent != null)
