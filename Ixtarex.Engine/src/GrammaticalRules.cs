@@ -8,16 +8,16 @@ namespace Ixtarex.Engine
     /// One rule of a language's typography, applied to a localized string after its parameters are
     /// substituted.
     /// </summary>
-    public interface IGramticalRule
+    public interface IGrammaticalRule
     {
         string Apply(string text);
     }
 
-    public partial class GrammaticalRules : IEnumerable<IGramticalRule>, IEnumerable
+    public partial class GrammaticalRules : IEnumerable<IGrammaticalRule>, IEnumerable
     {
-        private List<IGramticalRule> rules;
+        private List<IGrammaticalRule> rules;
 
-        public List<IGramticalRule> Rules
+        public List<IGrammaticalRule> Rules
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
@@ -30,7 +30,7 @@ namespace Ixtarex.Engine
         /// fill it: new GrammaticalRules { a, b }.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void Add(IGramticalRule rule)
+        public void Add(IGrammaticalRule rule)
         {
             rules.Add(rule);
         }
@@ -38,7 +38,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public GrammaticalRules()
         {
-            rules = new List<IGramticalRule>();
+            rules = new List<IGrammaticalRule>();
         }
 
         /// <summary>
@@ -47,13 +47,13 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public string Apply(string text)
         {
-            foreach (IGramticalRule rule in rules)
+            foreach (IGrammaticalRule rule in rules)
                 text = rule.Apply(text);
             return text;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public IEnumerator<IGramticalRule> GetEnumerator()
+        public IEnumerator<IGrammaticalRule> GetEnumerator()
         {
             return rules.GetEnumerator();
         }

@@ -2,7 +2,7 @@ using System.Text.RegularExpressions;
 
 namespace Ixtarex.Engine
 {
-	public class FrenchNonBreakingSpaceGrammaticalRule : IGramticalRule
+	public class FrenchNonBreakingSpaceGrammaticalRule : IGrammaticalRule
 	{
 		/// <summary>
 		/// Matches one whitespace character directly followed by a character from the class.
@@ -29,7 +29,7 @@ namespace Ixtarex.Engine
 		}
 	}
 
-	public class ChineseCommaAndExclamationMarkGrammaticalRule : IGramticalRule
+	public class ChineseCommaAndExclamationMarkGrammaticalRule : IGrammaticalRule
 	{
 		/// <summary>
 		/// Full-width forms, not the ASCII ',' and '!'.
@@ -56,7 +56,7 @@ namespace Ixtarex.Engine
 		}
 	}
 
-	public class ThaiNonBreakingSpaceBeforeMaiyamokRule : IGramticalRule
+	public class ThaiNonBreakingSpaceBeforeMaiyamokRule : IGrammaticalRule
 	{
 		/// <summary>
 		/// Matches whitespace directly before the Thai repetition mark ๆ.
@@ -78,7 +78,7 @@ namespace Ixtarex.Engine
 		}
 	}
 
-	public class ThaiForeignWordsGrammaticalRule : IGramticalRule
+	public class ThaiForeignWordsGrammaticalRule : IGrammaticalRule
 	{
 		public ThaiForeignWordsGrammaticalRule() 
 		{
