@@ -10,7 +10,7 @@ namespace Ixtarex.Engine
         /// </summary>
         public IntPtr RigidBody;
         public IntPtr PhysicsObject;
-        public float SeperatingVelocity;
+        public float SeparatingVelocity;
         public int MaterialId;
 
         /// <summary>

@@ -239,7 +239,7 @@ namespace Ixtarex.Engine {
 		/// </summary>
 		public void AddCollisionForThisStep(CollisionResult collision)
 		{
-			RigidBodyComponent.OnPhysicsContactImpl(collision.RigidBody, collision.PhysicsObject, default(Vector3), collision.SeperatingVelocity, default(Vector3), collision.MaterialId);
+			RigidBodyComponent.OnPhysicsContactImpl(collision.RigidBody, collision.PhysicsObject, default(Vector3), collision.SeparatingVelocity, default(Vector3), collision.MaterialId);
 		}
 
 		internal void UpdateSimulation(int count, float dt)

@@ -20,21 +20,21 @@ namespace Ixtarex.Engine
         public class PhysicsContactEventArgs
         {
             public readonly PhysicsObjectComponent PhysicsObject;
-            public readonly float SeperatingVelocity;
+            public readonly float SeparatingVelocity;
             public PhysicsMaterialComponent PhysicsMaterial;
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            public PhysicsContactEventArgs(PhysicsObjectComponent physicsObject, Vector3 contactPoint, float seperatingVelocity, 
+            public PhysicsContactEventArgs(PhysicsObjectComponent physicsObject, Vector3 contactPoint, float separatingVelocity, 
                                            Vector3 contactPointNormal, PhysicsMaterialComponent physicsMaterial)
             {
                 this.PhysicsObject = physicsObject;
-                this.SeperatingVelocity = seperatingVelocity;
+                this.SeparatingVelocity = separatingVelocity;
                 this.PhysicsMaterial = physicsMaterial;
             }
         }
 
         //-------------------------------------------------------
-        public delegate void OnPhysicsContactFunction(IntPtr rigidBodyComponent, IntPtr otherPhysicsObjectComponent, IntPtr contactPoint, float seperatingVelocity, IntPtr contactPointNormal, int material);
+        public delegate void OnPhysicsContactFunction(IntPtr rigidBodyComponent, IntPtr otherPhysicsObjectComponent, IntPtr contactPoint, float separatingVelocity, IntPtr contactPointNormal, int material);
         static OnPhysicsContactFunction OnPhysicsContactDelegate;
 
         public enum RigidBodyQualityType : int
@@ -244,20 +244,20 @@ namespace Ixtarex.Engine
 
         [MonoTouch.MonoPInvokeCallback(typeof(OnPhysicsContactFunction))]
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void OnPhysicsContact(IntPtr rigidBodyPtr, IntPtr physicsObjectPtr, IntPtr contactPointPtr, float seperatingVelocity, IntPtr contactPointNormalPtr, int materialId)
+        private static void OnPhysicsContact(IntPtr rigidBodyPtr, IntPtr physicsObjectPtr, IntPtr contactPointPtr, float separatingVelocity, IntPtr contactPointNormalPtr, int materialId)
         {
-            MainThread.Instance.Invoke(() => OnPhysicsContactImpl(rigidBodyPtr, physicsObjectPtr, default(Vector3), seperatingVelocity, default(Vector3), materialId));
+            MainThread.Instance.Invoke(() => OnPhysicsContactImpl(rigidBodyPtr, physicsObjectPtr, default(Vector3), separatingVelocity, default(Vector3), materialId));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static void OnPhysicsContactImpl(IntPtr rigidBodyPtr, IntPtr physicsObjectPtr, Vector3 contactPoint, float seperatingVelocity, Vector3 contactPointNormal, int materialId)
+        internal static void OnPhysicsContactImpl(IntPtr rigidBodyPtr, IntPtr physicsObjectPtr, Vector3 contactPoint, float separatingVelocity, Vector3 contactPointNormal, int materialId)
         {
             var rigidBody = (RigidBodyComponent) World.GetEntityBySelf(rigidBodyPtr);
             if (rigidBody.PhysicsContactEventInternal == null)
                 return;
 
             var physicsObject = (physicsObjectPtr != IntPtr.Zero) ? (PhysicsObjectComponent)World.GetEntityBySelf(physicsObjectPtr) : null;
-            var eventArgs = new PhysicsContactEventArgs(physicsObject, contactPoint, seperatingVelocity, contactPointNormal,
+            var eventArgs = new PhysicsContactEventArgs(physicsObject, contactPoint, separatingVelocity, contactPointNormal,
                                                         PhysicsMaterialComponent.GetMaterial(materialId));
 
             rigidBody.PhysicsContactEventInternal(rigidBody, eventArgs);
