@@ -286,18 +286,18 @@ namespace UserInterface.Managers
 			// no current target.
 			if ((CurrentStep.touchLockCut == 1 || CurrentStep.touchLockCut == 3) && !IsStepReady)
 			{
-				touchEvent.StopImmediatePropaggation();
-				touchEvent.StopPropaggation();
+				touchEvent.StopImmediatePropagation();
+				touchEvent.StopPropagation();
 			}
 			else if ((CurrentStep.touchLockCut == 2 || CurrentStep.touchLockCut == 3) && IsStepReady)
 			{
-				touchEvent.StopImmediatePropaggation();
-				touchEvent.StopPropaggation();
+				touchEvent.StopImmediatePropagation();
+				touchEvent.StopPropagation();
 			}
 			else if (CurrentTarget == null)
 			{
-				touchEvent.StopImmediatePropaggation();
-				touchEvent.StopPropaggation();
+				touchEvent.StopImmediatePropagation();
+				touchEvent.StopPropagation();
 			}
 		}
 

@@ -68,7 +68,7 @@ namespace Ixtarex.Engine.Tests.UI
             Stage stage = FlashMovies.Movie(fixture, "Switch.swf", typeof(TestRoot).FullName).Stage;
             var control = new Switch { X = 1300, Y = 10 };
             var knob = new Sprite { Width = 20, Height = 20, MouseEnabled = true };
-            knob.TouchEnd += (sender, e) => e.StopPropaggation();
+            knob.TouchEnd += (sender, e) => e.StopPropagation();
             control.AddChild(knob);
             stage.AddChild(control);
 

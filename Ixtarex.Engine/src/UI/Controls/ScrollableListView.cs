@@ -529,7 +529,7 @@ namespace Ixtarex.Engine.UI.Controls
 		{
 			if (this.Contains(e.TouchOver.Displayable) && PreventsTouchEndPropagation)
 			{
-				e.StopPropaggation();
+				e.StopPropagation();
 			}
 		}
 
@@ -546,7 +546,7 @@ namespace Ixtarex.Engine.UI.Controls
 			isCapturing = false;
 			if (isMoving)
 			{
-				e.StopPropaggation();
+				e.StopPropagation();
 				Strategy.StopDrag();
 				StartThrowEffect();
 			}
@@ -571,7 +571,7 @@ namespace Ixtarex.Engine.UI.Controls
 					}
 				}
 				if (PreventsTouchEndPropagation)
-					e.StopPropaggation();
+					e.StopPropagation();
 			}
 		}
 

@@ -99,7 +99,7 @@ namespace UserInterface.Menus.Social
                 return;
             }
 
-            touchEvent.StopPropaggation();
+            touchEvent.StopPropagation();
             SpriteButton SpBtn = (SpriteButton)sender;
             SpBtn.ClickHandler -= ValidateTouchEndHandler;
             Platform.Instance().GetRedeemRequestManager().OnResponse -= OnRedeemRequestResponse;
@@ -148,12 +148,12 @@ namespace UserInterface.Menus.Social
 		private void HitzoneTouchBeginHandler(object sender, TouchEventArgs touchEvent)
 		{
 			// Stops the touch so that it does not reach the clips behind the hitzone.
-			touchEvent.StopPropaggation();
+			touchEvent.StopPropagation();
 		}
 
 		private void HitzoneTouchEndHandler(object sender, TouchEventArgs touchEvent)
 		{
-			touchEvent.StopPropaggation();
+			touchEvent.StopPropagation();
 			// Tapping the hitzone sends a focus event to the input field.
 			tf_input.DispatchFocusIn(new FocusEventArgs());
 		}

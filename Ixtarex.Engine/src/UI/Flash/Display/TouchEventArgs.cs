@@ -86,7 +86,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// </summary>
         public void Defer()
         {
-            StopPropaggation();
+            StopPropagation();
             Capture();
         }
 

@@ -124,18 +124,18 @@ namespace Ixtarex.Engine.UI.Flash.Events
             Type = type;
         }
 
-        public void StopPropaggation()
+        public void StopPropagation()
         {
             Consumed = true;
         }
 
         /// <summary>
-        /// Behaves exactly like StopPropaggation: only Consumed is set, with no separate immediate
+        /// Behaves exactly like StopPropagation: only Consumed is set, with no separate immediate
         /// state.
         /// </summary>
-        public void StopImmediatePropaggation()
+        public void StopImmediatePropagation()
         {
-            StopPropaggation();
+            StopPropagation();
         }
 
         /// <summary>

@@ -158,7 +158,7 @@ namespace UserInterface.Menus.Guild.Controls
         {
             // The touch is marked handled before the checks, so it is consumed even when nothing
             // is called. The other two handlers do the same.
-            touchEvent.StopPropaggation();
+            touchEvent.StopPropagation();
             // Both the callback and the request must be set. Otherwise the tap does nothing.
             if (showProfileMethod != null && _requestObject != null)
             {
@@ -168,7 +168,7 @@ namespace UserInterface.Menus.Guild.Controls
 
         private void DeclineBtnTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
-            touchEvent.StopPropaggation();
+            touchEvent.StopPropagation();
             if (inviteRejectAction != null && _requestObject != null)
             {
                 inviteRejectAction(_requestObject.m_userId, _requestObject.m_name);
@@ -177,7 +177,7 @@ namespace UserInterface.Menus.Guild.Controls
 
         private void AcceptBtnTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
-            touchEvent.StopPropaggation();
+            touchEvent.StopPropagation();
             if (inviteAcceptAction != null && _requestObject != null)
             {
                 inviteAcceptAction(_requestObject.m_userId, _requestObject.m_name);

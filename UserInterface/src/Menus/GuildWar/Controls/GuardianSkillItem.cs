@@ -153,7 +153,7 @@ namespace UserInterface.Menus.GuildWar.Controls
             Action<object, ListViewItemEventArgs> action = this._detailTouchEnd;
             if(action != null)
                 action(this, null);
-            touchEvent.StopImmediatePropaggation();
+            touchEvent.StopImmediatePropagation();
         }
         
         /// <summary>

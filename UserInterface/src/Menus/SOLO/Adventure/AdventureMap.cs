@@ -129,7 +129,7 @@ namespace UserInterface.Menus.SOLO.Adventure
 
         private void ClipboardBtnTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
-            touchEvent.StopImmediatePropaggation();
+            touchEvent.StopImmediatePropagation();
 
             if (_updateMenu == null)
                 return;
@@ -139,7 +139,7 @@ namespace UserInterface.Menus.SOLO.Adventure
 
         private void EditBtnTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
-            touchEvent.StopImmediatePropaggation(); 
+            touchEvent.StopImmediatePropagation(); 
 
             // Reapplies the stored index. This deselects and reselects the same node and refreshes
             // the display.

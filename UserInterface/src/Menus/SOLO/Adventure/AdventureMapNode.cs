@@ -234,27 +234,27 @@ namespace UserInterface.Menus.SOLO.Adventure
 
 		private void TouchOverHandler(object sender, TouchEventArgs touchEvent)
 		{
-			touchEvent.StopImmediatePropaggation();
+			touchEvent.StopImmediatePropagation();
 
 			OverAnimation();
 		}
 
 		private void TouchOutHandler(object sender, TouchEventArgs touchEvent)
 		{
-			touchEvent.StopImmediatePropaggation();
+			touchEvent.StopImmediatePropagation();
 
 			OutAnimation();
 		}
 
 		private 	void TouchBeginHandler(object sender, TouchEventArgs touchEvent)
 		{
-			touchEvent.StopImmediatePropaggation();
+			touchEvent.StopImmediatePropagation();
 			PressAnimation();
 		}
 
 		private void StageTouchMoveHandler(object sender, TouchEventArgs touchEvent)
 		{
-			touchEvent.StopImmediatePropaggation ();
+			touchEvent.StopImmediatePropagation ();
 
 			OutAnimation();
 		}
@@ -270,7 +270,7 @@ namespace UserInterface.Menus.SOLO.Adventure
 
 		private void TouchEndHandler(object sender, TouchEventArgs touchEvent)
 		{
-			touchEvent.StopImmediatePropaggation();
+			touchEvent.StopImmediatePropagation();
 
 			if(IsCurrentMission == false && IsUnlockedMission == false){
 				//This handler needs to be here in order to let StageTouchEnd trigger the dragging of the map

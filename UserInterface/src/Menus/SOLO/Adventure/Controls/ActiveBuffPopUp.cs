@@ -121,7 +121,7 @@ namespace UserInterface.Menus.SOLO.Adventure.Controls
 		/// </summary>
 		private void TouchEndHandler(object sender, Ixtarex.Engine.UI.Flash.Display.TouchEventArgs touchEvent)
 		{
-			touchEvent.StopImmediatePropaggation();
+			touchEvent.StopImmediatePropagation();
 		}
 
 		#endregion

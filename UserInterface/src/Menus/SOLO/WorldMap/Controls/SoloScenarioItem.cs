@@ -172,7 +172,7 @@ namespace UserInterface.Menus.SOLO.WorldMap.Controls
 		/// </summary>
 		private void TouchTapBlocker(object sender, TouchEventArgs touchEvent)
 		{
-			touchEvent.StopImmediatePropaggation();
+			touchEvent.StopImmediatePropagation();
 		}
 
 		/// <summary>

@@ -163,7 +163,7 @@ namespace UserInterface.Menus.SOLO.WorldMap.Controls
 		/// </summary>
 		private void TouchTapBlocker(object sender, TouchEventArgs touchEvent)
 		{
-			touchEvent.StopImmediatePropaggation();
+			touchEvent.StopImmediatePropagation();
 		}
 
 		protected virtual void RefreshBackground()
