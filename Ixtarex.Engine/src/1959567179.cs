@@ -133,7 +133,7 @@ namespace Ixtarex.Engine
         static List<string> loadedPacks;
         
         string currentReverb;
-        bool isReverbOverriden;
+        bool isReverbOverridden;
         
         List<string>  packs;
         string masterGroupName;
@@ -409,7 +409,7 @@ namespace Ixtarex.Engine
             // While an override is active, the preset is recorded but not applied.
             // RemoveReverbOverride applies it later. The preset is written to application data in
             // either case.
-            if (!isReverbOverriden)
+            if (!isReverbOverridden)
             {
                 VoxManager.ChangeReverbPreset(presetName);
             }
@@ -423,19 +423,19 @@ namespace Ixtarex.Engine
         /// </summary>
         public void RemoveReverbOverride()
         {
-            if (!isReverbOverriden)
+            if (!isReverbOverridden)
             {
                 return;
             }
             
             // The flag is cleared before SetReverbPreset is called, so that call applies the
             // stored preset instead of only recording it.
-            isReverbOverriden = false;
+            isReverbOverridden = false;
             if (!string.IsNullOrEmpty(this.currentReverb))
             {
                 SetReverbPreset(this.currentReverb);
             }
-            isReverbOverriden = false;
+            isReverbOverridden = false;
         }
         
         /// <summary>
@@ -446,12 +446,12 @@ namespace Ixtarex.Engine
         {
             // Only the first override takes effect. Further overrides are ignored until
             // RemoveReverbOverride runs. The override preset is never stored in currentReverb.
-            if (isReverbOverriden)
+            if (isReverbOverridden)
             {
                 return;
             }
             
-            isReverbOverriden = true;
+            isReverbOverridden = true;
             VoxManager.ChangeReverbPreset(overrideReverb);
         }
         
