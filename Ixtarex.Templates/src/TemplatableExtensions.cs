@@ -55,7 +55,7 @@ namespace Ixtarex.Templates
 		/// <param name="name"></param>
 		/// <param name="value"></param>
 		[MethodImpl (MethodImplOptions.NoInlining)]
-		public static void SetPropertyOverriden (this ITemplatable instance, String name, Boolean value)
+		public static void SetPropertyOverridden (this ITemplatable instance, String name, Boolean value)
 		{ }
 
 		/// <summary>
