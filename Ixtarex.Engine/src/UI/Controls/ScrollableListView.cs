@@ -964,7 +964,7 @@ namespace Ixtarex.Engine.UI.Controls
 			// becomes an animation to the target. throwCount only increments when the preceding
 			// conditions hold, and it is reset in StartThrowEffect, so this fires once per throw.
 			// Looped lists also require the target to lie within totalThrow indexes.
-			if (Strategy.ThrowCalulatesTo == ThrowCalculatesTo.Index && valueIndex != valueToIndex && ++throwCount == 1 && (!Strategy.Looped || Strategy.GetIndexDistanceToValue(valueToIndex) <= totalThrow))
+			if (Strategy.ThrowCalculatesTo == ThrowCalculatesTo.Index && valueIndex != valueToIndex && ++throwCount == 1 && (!Strategy.Looped || Strategy.GetIndexDistanceToValue(valueToIndex) <= totalThrow))
 			{
 				StopThrowEffect();
 				Stop();
@@ -974,7 +974,7 @@ namespace Ixtarex.Engine.UI.Controls
 			// ItemFromRight mode: away from both ends and within 150 of the target in the
 			// direction of travel, the value snaps to the rounded target. The throw ends when the
 			// next index in the increment direction is out of bounds or is the target itself.
-			if (Strategy.ThrowCalulatesTo == ThrowCalculatesTo.ItemFromRight)
+			if (Strategy.ThrowCalculatesTo == ThrowCalculatesTo.ItemFromRight)
 			{
 				bool reachedEnd = !Strategy.Looped && Strategy.IsValueAtEnd();
 				bool reachedBeginning = !Strategy.Looped && Strategy.IsValueAtBeginning();
@@ -1002,7 +1002,7 @@ namespace Ixtarex.Engine.UI.Controls
 			// In Value mode that is the item the value came to rest on.
 			if (MathUtils.AlmostEqual(Strategy.Value.X, Strategy.SelectedValue))
 			{
-				if (Strategy.ThrowCalulatesTo == ThrowCalculatesTo.Value)
+				if (Strategy.ThrowCalculatesTo == ThrowCalculatesTo.Value)
 					valueToIndex = Strategy.ItemIndexByValue;
 				StopThrowEffect();
 				Stop();
@@ -1021,7 +1021,7 @@ namespace Ixtarex.Engine.UI.Controls
 		{
 			if (Strategy.AnimationName == default)
 			{
-				if (Strategy.ThrowCalulatesTo == ThrowCalculatesTo.ItemFromRight)
+				if (Strategy.ThrowCalculatesTo == ThrowCalculatesTo.ItemFromRight)
 				{
 					if (Math.Sign(Strategy.ValueSpring.Velocity.X) > 0)
 					{

@@ -208,7 +208,7 @@ namespace Ixtarex.Engine.UI.Controls.List
         /// </summary>
         SnapType SnapType { get; set; }
 
-        ThrowCalculatesTo ThrowCalulatesTo { get; set; }
+        ThrowCalculatesTo ThrowCalculatesTo { get; set; }
 
         /// <summary>
         /// One frame of a throw: the value goes on by its velocity, which the throw multiplier

@@ -345,7 +345,7 @@ namespace Ixtarex.Engine.UI.Controls.List
 
         public SnapType SnapType { get; set; }
 
-        public ThrowCalculatesTo ThrowCalulatesTo { get; set; }
+        public ThrowCalculatesTo ThrowCalculatesTo { get; set; }
 
         public void SetNextValue(bool applyElasticDistance, bool toNearest)
         {
