@@ -1303,10 +1303,10 @@ namespace Ixtarex.Engine
 			[Serialize]
 			private string fullPackId;
 			[Serialize]
-			private string additionnalData = "";
+			private string additionalData = "";
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			public PurchaseCompletedArgs(IReadOnlyDictionary<string, int> diff, string packId, bool isInit, bool isRestore, string additionnalData)
+			public PurchaseCompletedArgs(IReadOnlyDictionary<string, int> diff, string packId, bool isInit, bool isRestore, string additionalData)
 			{
 				var id = System.Threading.Interlocked.Increment(ref currentId);
 				transactionId = Session.Instance.Id.value ^ id;
@@ -1318,7 +1318,7 @@ namespace Ixtarex.Engine
 				fullPackId = "PackId:" + packId;
 				this.isInit = isInit;
 				this.isRestore = isRestore;
-				if (!string.IsNullOrEmpty(additionnalData)) this.additionnalData = additionnalData;
+				if (!string.IsNullOrEmpty(additionalData)) this.additionalData = additionalData;
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
