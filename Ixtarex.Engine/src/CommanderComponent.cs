@@ -61,7 +61,7 @@ namespace Ixtarex.Engine
         public StateType State { get; private set;}
 
         private bool isExecutingCommand;
-        private int commandDepht;
+        private int commandDepth;
         private string previousCommandName;
 
         private int temporarySeed;
@@ -185,14 +185,14 @@ namespace Ixtarex.Engine
         public void BeginCommand()
         {
             isExecutingCommand = true;
-            commandDepht++;
+            commandDepth++;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void EndCommand()
         {
-            commandDepht--;
-            isExecutingCommand = commandDepht > 0;
+            commandDepth--;
+            isExecutingCommand = commandDepth > 0;
         }
 
         [MethodImpl( MethodImplOptions.NoInlining )]
