@@ -19,7 +19,7 @@ namespace Ixtarex.Engine
 
 		protected override void OnCreate()
 		{
-			this.UdpateTarget();
+			this.UpdateTarget();
 		}
 		/// <summary>
 		/// Renders after the runtime update and also in the editor, so the output texture stays
@@ -36,7 +36,7 @@ namespace Ixtarex.Engine
 		private void Render()
 		{
 		}
-		private void UdpateTarget()
+		private void UpdateTarget()
 		{
 		}
 
@@ -54,11 +54,11 @@ namespace Ixtarex.Engine
 		/// <summary>
 		/// Target width
 		/// </summary>
-		public int Width { set { this._width = value; this.UdpateTarget(); } }
+		public int Width { set { this._width = value; this.UpdateTarget(); } }
 		/// <summary>
 		/// Target height
 		/// </summary>
-		public int Height { set { this._height = value; this.UdpateTarget(); } }
+		public int Height { set { this._height = value; this.UpdateTarget(); } }
 		/// <summary>
 		/// If is nessesery to render in this texture other effects (bloom, dof, etc)
 		/// </summary>
