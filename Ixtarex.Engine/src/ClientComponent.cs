@@ -300,17 +300,17 @@ namespace Ixtarex.Engine
             }
         }
 
-        public event EventHandler HardReloadTrigged
+        public event EventHandler HardReloadTriggered
         {
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
             add
             {
-                hardReloadTrigged += value;
+                hardReloadTriggered += value;
             }
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
             remove
             {
-                hardReloadTrigged -= value;
+                hardReloadTriggered -= value;
             }
         }
 
@@ -650,7 +650,7 @@ namespace Ixtarex.Engine
 
         private EventHandler<Exception> onlineFailed;
 
-        private EventHandler hardReloadTrigged;
+        private EventHandler hardReloadTriggered;
 
         private int updateNetworkDelayDuringLoadingMS;
 
