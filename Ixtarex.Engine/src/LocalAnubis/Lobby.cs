@@ -16,7 +16,7 @@ namespace Ixtarex.Engine.LocalAnubis
     {
         public List<Room> Rooms { set { _rooms = value; } }
         protected override string ServerName { set { } }
-		public Controller Controller { set { _autmatch = value; } }
+		public Controller Controller { set { _controller = value; } }
 
 		List<Room> _rooms;
 
@@ -28,10 +28,10 @@ namespace Ixtarex.Engine.LocalAnubis
 
 		string _teamServerAddress;
 
-		Controller _autmatch;
+		Controller _controller;
 
         protected TimeSpan WaitForTeamLeaderInterval;
-		protected TimeSpan PostLauchUserTimeout;
+		protected TimeSpan PostLaunchUserTimeout;
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
         public override void Start()
@@ -149,15 +149,15 @@ namespace Ixtarex.Engine.LocalAnubis
 
 				connectionContext.RoomUser.Trigger(RoomUser.RoomDestroyedTrigger);
 
-				foreach (var connt in Connections)
+				foreach (var connection in Connections)
 				{
-					if (connt.Control)
+					if (connection.Control)
 					{
 
 						// Each control connection gets a fresh unsignaled Sent event before the
 						// userDisconnected notice is queued for it.
-						connt.Sent = new ManualResetEvent(false);
-						connt.ToSend.Enqueue
+						connection.Sent = new ManualResetEvent(false);
+						connection.ToSend.Enqueue
 						(
 							 new
 							 {
@@ -182,7 +182,7 @@ namespace Ixtarex.Engine.LocalAnubis
 		
 		async void ClearUserSockets(Room room)
 		{
-			await Wait(PostLauchUserTimeout);
+			await Wait(PostLaunchUserTimeout);
 			foreach (var u in room.Users)
 			{
 				u.CapableIncomingTransports.Remove(TransportType.JsonRpc);
@@ -228,7 +228,7 @@ namespace Ixtarex.Engine.LocalAnubis
 					break;
 				}
 
-				var gameConfig = await _autmatch.RetrieveGameConfig(room);
+				var gameConfig = await _controller.RetrieveGameConfig(room);
 				CurrentGameConfig = gameConfig;
 				ActiveRoom = room;
                 // Cleared after the config arrives, so a relaunch of this room does not resend the
@@ -286,7 +286,7 @@ namespace Ixtarex.Engine.LocalAnubis
 						// counts as a failed launch.
 						if (launch.IsFaulted || launch.IsCanceled || launch.Result.Error != null || LobbyMessages.GetLocalStatus(launch.Result.Result) != null)
 						{
-							await _autmatch.OnGameConfigLaunchFail(room);
+							await _controller.OnGameConfigLaunchFail(room);
 						}
 						else
 						{
