@@ -175,7 +175,7 @@ namespace Ixtarex.OnlinePlatform
         };
 
         /// <summary>
-        /// The request is registered before sending so CancellAllRequests and InstanceClosed can
+        /// The request is registered before sending so CancelAllRequests and InstanceClosed can
         /// reach it while it is in flight. The caller-info parameters are filled in by the compiler
         /// and are used only for logging. RequestStarted fires once the URI is set,
         /// just before the RequestHandler sends.
@@ -221,7 +221,7 @@ namespace Ixtarex.OnlinePlatform
         /// The shared source is cancelled and then replaced, so later work gets a fresh,
         /// uncancelled token. Pending requests without their own source are skipped.
         /// </summary>
-        public void CancellAllRequests()
+        public void CancelAllRequests()
         {
             cancellationTokenSource?.Cancel();
             cancellationTokenSource = new CancellationTokenSource();
@@ -237,7 +237,7 @@ namespace Ixtarex.OnlinePlatform
         /// </summary>
         public void Dispose()
         {
-            CancellAllRequests();
+            CancelAllRequests();
         }
 
         #endregion

@@ -91,7 +91,7 @@ namespace Tests.OnlinePlatform
         }
 
         [Fact]
-        public async Task CancellAllRequestsCancelsThePendingOnes()
+        public async Task CancelAllRequestsCancelsThePendingOnes()
         {
             var federation = services.NewFederation();
             var ended = new List<FedRequestMessage>();
@@ -108,7 +108,7 @@ namespace Tests.OnlinePlatform
                     await Task.Delay(5);
                 }
 
-                federation.CancellAllRequests();
+                federation.CancelAllRequests();
 
                 await Assert.ThrowsAnyAsync<OperationCanceledException>(() => sending);
                 Assert.Equal(0, federation.PendingRequestCount);
