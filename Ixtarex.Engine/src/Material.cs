@@ -1366,7 +1366,7 @@ namespace Ixtarex.Engine
                 resourceHandle.Value.Release();
             ResourceHandle handle = new ResourceHandle();
             handle.Description = FileName + " (" + user + ")";
-            handle.InitGlichResource(Handle, autoRelease);
+            handle.InitGlitchResource(Handle, autoRelease);
             resourceHandle = handle;
         }
 

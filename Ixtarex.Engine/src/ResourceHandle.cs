@@ -35,7 +35,7 @@ namespace Ixtarex.Engine
 		/// Registers an engine resource under a new id and gives back the resource to use.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal IntPtr InitGlichResource(IntPtr resource, bool autoRelease)
+		internal IntPtr InitGlitchResource(IntPtr resource, bool autoRelease)
 		{
 			id = ++handleCount;
 			if (logEnabled)

@@ -514,7 +514,7 @@ namespace Ixtarex.Engine
             // self takes whatever the resource handle returns, not glitchTexture itself, while
             // nativeTexture keeps the raw pointer. Handle-based members, GenerateMipMaps
             // included, use the first.
-            self = resourceHandle.InitGlichResource(glitchTexture, autoRelease);
+            self = resourceHandle.InitGlitchResource(glitchTexture, autoRelease);
             nativeTexture = glitchTexture;
         }
 
