@@ -330,15 +330,15 @@ namespace Ixtarex.Engine
     internal RemoteSource Source { [MethodImpl(MethodImplOptions.NoInlining)] set { source = value; } }
 
     bool? reliable;
-    bool? garanteed;
+    bool? guaranteed;
 
     public bool Reliable { [MethodImpl(MethodImplOptions.NoInlining)] set { reliable = value; } }
-    public bool Guaranteed { [MethodImpl(MethodImplOptions.NoInlining)] get { return garanteed.GetValueOrDefault(false); } }
+    public bool Guaranteed { [MethodImpl(MethodImplOptions.NoInlining)] get { return guaranteed.GetValueOrDefault(false); } }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     internal void SetGuaranteed(bool value)
     {
-      garanteed = value;
+      guaranteed = value;
     }
 
     /// <summary>
