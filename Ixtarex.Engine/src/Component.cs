@@ -1348,7 +1348,7 @@ namespace Ixtarex.Engine
         /// destroyed, and releases its native object.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void FinalyzeAndDispose()
+        public void FinalizeAndDispose()
         {
             InvokeStop();
             InvokeDestroy();

@@ -721,7 +721,7 @@ namespace Ixtarex.Engine {
 				child.Destroy();
 			// A component that holds a native object of its own releases it with the object.
 			foreach (var component in components.ToArray())
-				component.FinalyzeAndDispose();
+				component.FinalizeAndDispose();
 			SetStatus(StatusFlags.Destroyed, true);
 			cancellation?.Cancel();
 			world?.EndDestroy();

@@ -348,7 +348,7 @@ namespace Ixtarex.Engine
                     // Native components are finalized and disposed; managed ones go back to their
                     // pool by being disabled through SetPoolableState.
                     if (component.IsNative)
-                        ((TemplateComponent)component).FinalyzeAndDispose();
+                        ((TemplateComponent)component).FinalizeAndDispose();
                     else
                         SetPoolableState(component, false);
                 }
