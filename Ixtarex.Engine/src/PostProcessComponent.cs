@@ -43,16 +43,16 @@ namespace Ixtarex.Engine
 
         protected virtual void UpdateMaterial()
         {
-            var newMatrial = Material.Load(materialFileName);
+            var newMaterial = Material.Load(materialFileName);
             // Same material returned: keep it, so it is not disposed and its handler is not added
             // twice.
-            if (newMatrial == material)
+            if (newMaterial == material)
                 return;
 
             // The old material is unhooked and disposed before it is replaced.
             DisposeMaterial();
 
-            material = newMatrial;
+            material = newMaterial;
 
             if (material != null)
             {
