@@ -3,7 +3,7 @@ using System.Collections;
 using System.Runtime.CompilerServices;
 namespace Ixtarex.Engine
 {
-	internal class MenuInvokationException : Exception
+	internal class MenuInvocationException : Exception
 	{
 		/// <summary>
 		/// Placeholder shown when no function name was supplied.
@@ -11,12 +11,12 @@ namespace Ixtarex.Engine
 		private string m_functionName = "<?>";
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public MenuInvokationException(string menuFuncName, Exception inner)
+		public MenuInvocationException(string menuFuncName, Exception inner)
 		{
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public MenuInvokationException(string menuFuncName, string msg, Exception inner)
+		public MenuInvocationException(string menuFuncName, string msg, Exception inner)
 		{
 		}
 
