@@ -2861,7 +2861,7 @@ namespace Ixtarex.Engine
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void SetParticuleSystemMultiBufferCount(int value)
+        public void SetParticleSystemMultiBufferCount(int value)
         {
             World_SetParticuleSystemMultiBufferCount(self, value);
         }
