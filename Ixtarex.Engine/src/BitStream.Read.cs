@@ -430,7 +430,7 @@ namespace Ixtarex.Engine
             }
         }
 
-        public partial class WorldSeializer
+        public partial class WorldSerializer
         {
             public override object Read(BitStream stream, Type type, int bits) => stream.context?.World;
         }

@@ -813,7 +813,7 @@ namespace Ixtarex.Engine
                 }
                 else if (type == typeof(World))
                 {
-                    objectSerializer = new WorldSeializer();
+                    objectSerializer = new WorldSerializer();
                 }
                 else if (type == typeof(System.Threading.CancellationToken))
                 {
@@ -1987,7 +1987,7 @@ namespace Ixtarex.Engine
             }
         }
 
-        public partial class WorldSeializer : Serializer
+        public partial class WorldSerializer : Serializer
         {
             /// <summary>
             /// Writes zero bits, so a World value takes no space in the stream.
