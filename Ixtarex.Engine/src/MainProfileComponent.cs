@@ -15,7 +15,7 @@ namespace Ixtarex.Engine
     {
         DateTime started;
         string alias;
-        bool isDevelopper;
+        bool isDeveloper;
         string region;
         string firstRegion;
         string gameVersion;
@@ -65,11 +65,11 @@ namespace Ixtarex.Engine
 		[SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.NotifySet)]
         public virtual bool IsDeveloper
         {
-            get { return isDevelopper; }
+            get { return isDeveloper; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                isDevelopper = value;
+                isDeveloper = value;
                 OnPropertChanged();
             }
         }
