@@ -43,7 +43,7 @@ namespace Ixtarex.Engine
       slotInfos = new List<ServerManager.SlotInfo>();
       roomInfos = new Dictionary<string, Ixtarex.OnlinePlatform.Room>();
       OnConnectionClosedDelegate = OnConnectionClosed;
-      OnAnubidMessageReceivedDelegate = OnAnubisMessageReceived;
+      OnAnubisMessageReceivedDelegate = OnAnubisMessageReceived;
     }
 
     public static event System.EventHandler ServerStarted
@@ -113,7 +113,7 @@ namespace Ixtarex.Engine
     /// </summary>
     private static ServerManager.OnConnectionClosedFunction OnConnectionClosedDelegate;
 
-    private static ServerManager.OnAnubisMessageReceivedFunction OnAnubidMessageReceivedDelegate;
+    private static ServerManager.OnAnubisMessageReceivedFunction OnAnubisMessageReceivedDelegate;
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     private static void OnClientConnected(Newtonsoft.Json.Linq.JObject clientData, int socket)
@@ -202,7 +202,7 @@ namespace Ixtarex.Engine
       if (Port > 0)
         return;
       var arguments = GameApplication.Instance?.Args;
-      int port = ServerManager_private_StartServer(arguments?.UnixDomainSocketPath, OnAnubidMessageReceivedDelegate, OnConnectionClosedDelegate,
+      int port = ServerManager_private_StartServer(arguments?.UnixDomainSocketPath, OnAnubisMessageReceivedDelegate, OnConnectionClosedDelegate,
         arguments?.Port ?? DefaultLocalPort, arguments != null && arguments.Tunneling);
       if (port < 0)
         throw new ConnectionException("The server could not listen on port " + (arguments?.Port ?? DefaultLocalPort) + ".");
