@@ -40,9 +40,9 @@ namespace Ixtarex.Engine.Notifications {
 			set { _ReadyToSchedule = value; }
 		}
 
-		private bool LOGGED_EMPTY_PENDING_COMPLETITION_SOURCE;
-		private bool LOGGED_EMPTY_EXISTING_COMPLETITION_SOURCE;
-		private bool LOGGED_NON_EMPTY_EXISTING_COMPLETITION_SOURCE;
+		private bool LOGGED_EMPTY_PENDING_COMPLETION_SOURCE;
+		private bool LOGGED_EMPTY_EXISTING_COMPLETION_SOURCE;
+		private bool LOGGED_NON_EMPTY_EXISTING_COMPLETION_SOURCE;
 
 		private Queue<Action> PendingScheduleRequests = new Queue<Action>();
 
