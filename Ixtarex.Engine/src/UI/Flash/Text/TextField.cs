@@ -604,7 +604,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
                 Marshal.FreeCoTaskMem(textPtr);
                 Marshal.FreeCoTaskMem(fontPtr);
             }
-            innerProperiesChanged = false;
+            innerPropertiesChanged = false;
             UpdateMetrics();
         }
         /// <summary>
@@ -754,14 +754,14 @@ namespace Ixtarex.Engine.UI.Flash.Text
         /// </summary>
         public override void InnerPropertyChanged(Object innerObject)
         {
-            innerProperiesChanged = true;
+            innerPropertiesChanged = true;
             FormatText();
         }
 
         /// <summary>
         /// An inner property (a font size, ...) changed since the text was last laid out.
         /// </summary>
-        private bool innerProperiesChanged;
+        private bool innerPropertiesChanged;
         private void NativeTextfieldContentChanged(Object sender, EventArgs e)
         {
             LateUpdateQueue.EnqueueSafe(delegate
