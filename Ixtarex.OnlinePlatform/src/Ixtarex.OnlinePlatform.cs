@@ -32,17 +32,17 @@ public class ClanMember : ICustomProperties
     [JsonProperty(PropertyName = "fed_id")]
     private string fedID { set { _FedId = new Credential(Credential.FEDERATION_ID, value); } }
 
-    private string _dispalyName;
+    private string _displayName;
     [JsonProperty(PropertyName = "name")]
-    public string Name { get { return _dispalyName; } set { _dispalyName = value; } }
+    public string Name { get { return _displayName; } set { _displayName = value; } }
 
-    private int _secondsSinceLastStatisChange;
+    private int _secondsSinceLastStatusChange;
     /// <summary>
     /// NullValueHandling.Ignore skips a JSON null, so the value stays 0 instead of the conversion
     /// failing.
     /// </summary>
     [JsonProperty(PropertyName = "seconds_since_last_status_change", NullValueHandling = NullValueHandling.Ignore)]
-    public int SecondsSinceLastStatusChange { get { return _secondsSinceLastStatisChange; } private set { _secondsSinceLastStatisChange = value; } }
+    public int SecondsSinceLastStatusChange { get { return _secondsSinceLastStatusChange; } private set { _secondsSinceLastStatusChange = value; } }
 
     private string _statusLine;
     [JsonProperty(PropertyName = "status_line")]
