@@ -24,7 +24,7 @@ namespace Ixtarex.OnlinePlatform
 		[JsonProperty("instant")] public bool? Instant;
 		[JsonProperty("country")] public string Country;
 		[JsonProperty("country_geolocation")] public bool? Country_Geolocation;
-		[JsonProperty("team_room_id")] public string TearmRoomId;
+		[JsonProperty("team_room_id")] public string TeamRoomId;
 		[JsonProperty("max_tags")] public int? MaxTags;
 		[JsonProperty("host_name")] public string HostName;
 		[JsonProperty("port")] public int? Port;

@@ -57,7 +57,7 @@ namespace Ixtarex.OnlinePlatform
             if (instant != null) body.Instant = instant;
             if (country != null) body.Country = country;
             if (country_geolocation != null) body.Country_Geolocation = country_geolocation;
-            if (team_room_id != null) body.TearmRoomId = team_room_id;
+            if (team_room_id != null) body.TeamRoomId = team_room_id;
             if (maxTags != null) body.MaxTags = maxTags;
             if (host != null) body.HostName = host;
             if (port != null) body.Port = port;
@@ -93,7 +93,7 @@ namespace Ixtarex.OnlinePlatform
             if (instant != null) body.Instant = instant;
             if (country != null) body.Country = country;
             if (country_geolocation != null) body.Country_Geolocation = country_geolocation;
-            if (team_room_id != null) body.TearmRoomId = team_room_id;
+            if (team_room_id != null) body.TeamRoomId = team_room_id;
             if (maxTags != null) body.MaxTags = maxTags;
             if (host != null) body.HostName = host;
             if (port != null) body.Port = port;
