@@ -2747,7 +2747,7 @@ namespace Game
         {
             // A ModifyCheckIn post makes a check-in available again before listeners are told of
             // the post.
-            if (wall.ExtraFields != null && wall.ExtraFields.Type == ClanNotifictionType.ModifyCheckIn)
+            if (wall.ExtraFields != null && wall.ExtraFields.Type == ClanNotificationType.ModifyCheckIn)
             {
                 NbCheckIn = 1;
             }

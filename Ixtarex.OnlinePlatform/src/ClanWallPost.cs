@@ -17,15 +17,15 @@ namespace Ixtarex.OnlinePlatform
 		/// Backing fields for the JSON-mapped properties below. Each stays at its default (null, or
 		/// the enum's zero value) when the matching key is absent.
 		/// </summary>
-		private ClanNotifictionType type;
+		private ClanNotificationType type;
 		private ClanMember receiver;
 		private ClanMember triggeredBy;
 
 		/// <summary>
-		/// The type of the Clan notification <see cref="Ixtarex.OnlinePlatform.ClanNotifictionType"/>.
+		/// The type of the Clan notification <see cref="Ixtarex.OnlinePlatform.ClanNotificationType"/>.
 		/// </summary>
 		[JsonProperty("Type")]
-		public ClanNotifictionType Type {
+		public ClanNotificationType Type {
 			get { return this.type; }
 			internal set { this.type = value; }
 		}

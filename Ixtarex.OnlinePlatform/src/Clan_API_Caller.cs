@@ -38,7 +38,7 @@ namespace Ixtarex.OnlinePlatform
     /// <summary>
     /// Values follow declaration order from 0, so inserting a member shifts every later value.
     /// </summary>
-    public enum ClanNotifictionType
+    public enum ClanNotificationType
     {
         JoinedClan,
         LeftClan,
