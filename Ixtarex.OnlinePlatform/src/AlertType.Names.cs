@@ -14,13 +14,13 @@ namespace Ixtarex.OnlinePlatform {
             Invitation = new AlertType("invitation");
             WallPost = new AlertType("wall_post");
             JoinRoom = new AlertType("join_room");
-            LeftRroom = new AlertType("left_room");
+            LeftRoom = new AlertType("left_room");
             OnlineStatus = new AlertType("online_status");
             GroupRequest = new AlertType("group_request");
             SetProfile = new AlertType("set_profile");
             HolosSession = new AlertType("holos_session");
             RelationshipStatus = new AlertType("relationship_status");
-            All = new List<AlertType> { Message, Connection, ConnectionRequest, ConnectionRequestAccepted, Invitation, WallPost, JoinRoom, LeftRroom, OnlineStatus, GroupRequest, SetProfile, HolosSession, RelationshipStatus };
+            All = new List<AlertType> { Message, Connection, ConnectionRequest, ConnectionRequestAccepted, Invitation, WallPost, JoinRoom, LeftRoom, OnlineStatus, GroupRequest, SetProfile, HolosSession, RelationshipStatus };
         }
 
         /// <summary>

@@ -16,7 +16,7 @@ namespace Ixtarex.OnlinePlatform {
         public static readonly AlertType Invitation;
         public static readonly AlertType WallPost;
         public static readonly AlertType JoinRoom;
-        public static readonly AlertType LeftRroom;
+        public static readonly AlertType LeftRoom;
         public static readonly AlertType OnlineStatus;
         public static readonly AlertType GroupRequest;
         public static readonly AlertType SetProfile;
