@@ -51,9 +51,9 @@ namespace Ixtarex.OnlinePlatform
         /// </summary>
         public static readonly Scope Authorize = new Scope("authorize");
         public static readonly Scope AuthorizeAdminReadOnly = new Scope("authorize:admin:readonly");
-        public static readonly Scope AuthrizeChangePassword = new Scope("authorize:changepassword");
-        public static readonly Scope AuthrizeCredential = new Scope("authorize:credential");
-        public static readonly Scope AuthrizeGameAdmin = new Scope("authorize:game:admin");
+        public static readonly Scope AuthorizeChangePassword = new Scope("authorize:changepassword");
+        public static readonly Scope AuthorizeCredential = new Scope("authorize:credential");
+        public static readonly Scope AuthorizeGameAdmin = new Scope("authorize:game:admin");
         public static readonly Scope Alert = new Scope("alert");
         public static readonly Scope Auction = new Scope("auction");
         public static readonly Scope AuctionAdmin = new Scope("auction:admin");
