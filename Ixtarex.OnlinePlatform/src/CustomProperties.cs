@@ -79,7 +79,7 @@ namespace Ixtarex.OnlinePlatform
 
 		#region enumerator
 
-		IEnumerator<KeyValuePair<string, object>> enumator()
+		IEnumerator<KeyValuePair<string, object>> enumerator()
 		{
 			using(var i = _customProperties.GetEnumerator())
 			{
@@ -92,12 +92,12 @@ namespace Ixtarex.OnlinePlatform
 
 		IEnumerator<KeyValuePair<string, object>> IEnumerable<KeyValuePair<string, object>>.GetEnumerator()
 		{
-			return enumator();
+			return enumerator();
 		}
 
 		IEnumerator IEnumerable.GetEnumerator()
 		{
-			return (IEnumerator)enumator();
+			return (IEnumerator)enumerator();
 		}
 
 		#endregion
