@@ -74,9 +74,9 @@ namespace Ixtarex.Engine {
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public GameVersion(string verison) {
+    public GameVersion(string version) {
       // Parsing runs once, in the constructor; every property then reads the fields it fills.
-      this.Parse(verison);
+      this.Parse(version);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
