@@ -709,7 +709,7 @@ namespace Ixtarex.Engine
 		internal static Ixtarex.Util.ThreadPool LoadingThreadPool
 		{ [MethodImpl(MethodImplOptions.NoInlining)] get; }
 
-		private bool templateInitalized;
+		private bool templateInitialized;
 		private List<DataPathInfo> dataPathInfos;
 		public List<DataPathInfo> DataPathInfos
 		{
@@ -848,7 +848,7 @@ namespace Ixtarex.Engine
 			TemplateActivator.AddConverter(new GameObjectConverter());
 			// The Collada scene reader registers itself for its file ending.
 			RuntimeHelpers.RunClassConstructor(typeof(ColladaTemplateReader).TypeHandle);
-			templateInitalized = true;
+			templateInitialized = true;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
