@@ -75,7 +75,7 @@ namespace Ixtarex.Engine
         {
             Session session = await SocialApi.GetHolosSession();
 
-            alertListener = await SocialApi.HolosSessionAlertListeen();
+            alertListener = await SocialApi.HolosSessionAlertListen();
             alertListener.OnStart();
             alertListener.AlertReceived += async (object sender, Alert e) =>
             {

@@ -34,7 +34,7 @@ namespace Ixtarex.OnlinePlatform
         /// A listener of the relationship-status alerts (a shared session changed) of the session opened
         /// last; OnStart starts it.
         /// </summary>
-        public static System.Threading.Tasks.Task<AlertListener> HolosSessionAlertListeen()
+        public static System.Threading.Tasks.Task<AlertListener> HolosSessionAlertListen()
         {
             return System.Threading.Tasks.Task.FromResult(new AlertListener(IxtarexOnline.CurrentSession.Session) { alertType = AlertType.RelationshipStatus });
         }
