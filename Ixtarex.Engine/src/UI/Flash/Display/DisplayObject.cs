@@ -43,7 +43,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
                 Type type = base.GetType();
                 if (!defaultTemplates.ContainsKey(type))
                 {
-                    TObject template = DrawableTemplateLoader.Intance.GetTemplate(type);
+                    TObject template = DrawableTemplateLoader.Instance.GetTemplate(type);
                     if (template != null)
                     {
                         defaultTemplates.Add(type, template);

@@ -11,7 +11,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
     {
         private static readonly DrawableTemplateLoader instance = new DrawableTemplateLoader();
 
-        public static DrawableTemplateLoader Intance
+        public static DrawableTemplateLoader Instance
         {
             get { return instance; }
         }
