@@ -54,8 +54,8 @@ namespace Ixtarex.Engine.LocalAnubis {
                             responseString = user.ToString();
                             break;
                         case "automatch":
-                            var userAutomath = await Automatch(query, context, ct);
-                            responseString = userAutomath.ToString();
+                            var userAutomatch = await Automatch(query, context, ct);
+                            responseString = userAutomatch.ToString();
                             break;
                     }
                     break;
