@@ -8,7 +8,7 @@ namespace Ixtarex.OnlinePlatform
 		/// Runs the operation with the scope as the log's tag ("default" when none), so its lines
 		/// tell which scope they concern.
 		/// </summary>
-		private void PerfomScopedOperation(Action operation, string scope)
+		private void PerformScopedOperation(Action operation, string scope)
 		{
 			Log.PushTag(scope ?? "default");
 			try

@@ -23,7 +23,7 @@ namespace Ixtarex.OnlinePlatform
 				return (T)item;
 			}
 			List<string> scopes = new List<string>();
-			PerfomScopedOperation(delegate
+			PerformScopedOperation(delegate
 			{
 			}, null);
 			scopes = scopes.Distinct().ToList<string>();
