@@ -101,7 +101,7 @@ using Ixtarex.Aspects;namespace Game
 				{
 					// 0.017453292 converts degrees to radians. At 90 degrees per second and 0.02 s
 					// per frame, this adds about 0.0314 rad.
-					this.zone.GameObject.WorldRotation *= new Quaternion { EuleurRad = new Vector3(0f, 0f, 0.017453292f * this.degreesPerSecond * World.DeltaTime) };
+					this.zone.GameObject.WorldRotation *= new Quaternion { EulerRad = new Vector3(0f, 0f, 0.017453292f * this.degreesPerSecond * World.DeltaTime) };
 				}
 				else if (this.targetRotationInDegrees != 0f && this.secondsToReachTargetRotation > 0f)
 				{
@@ -117,11 +117,11 @@ using Ixtarex.Aspects;namespace Game
 					{
 						// The blend factor grows as the remaining time shrinks: 2 * DeltaTime *
 						// 1000 / remaining ms. With 500 ms left at 0.02 s, the factor is 0.08.
-						this.zone.GameObject.WorldRotation = Quaternion.Slerp(this.zone.GameObject.WorldRotation, new Quaternion { EuleurRad = new Vector3(euler.X, euler.Y, euler.Z + num) * Angle.Deg2Rad }, World.DeltaTime * (1000f / (num3 - ((World.TotalTime.Seconds * 1000f) - this.zone.startTime)) * 2f));
+						this.zone.GameObject.WorldRotation = Quaternion.Slerp(this.zone.GameObject.WorldRotation, new Quaternion { EulerRad = new Vector3(euler.X, euler.Y, euler.Z + num) * Angle.Deg2Rad }, World.DeltaTime * (1000f / (num3 - ((World.TotalTime.Seconds * 1000f) - this.zone.startTime)) * 2f));
 					}
 					else
 					{
-						this.zone.GameObject.WorldRotation = new Quaternion { EuleurRad = new Vector3(euler.X, euler.Y, euler.Z + this.targetRotationInDegrees) * Angle.Deg2Rad };
+						this.zone.GameObject.WorldRotation = new Quaternion { EulerRad = new Vector3(euler.X, euler.Y, euler.Z + this.targetRotationInDegrees) * Angle.Deg2Rad };
 					}
 				}
 			}

@@ -6,7 +6,7 @@ namespace Ixtarex.Engine
     {
         /// <summary>
         /// The Euler angles in radians about X, Y and Z, as ToEuler gives them (the reverse of
-        /// EuleurRad).
+        /// EulerRad).
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Vector3 GetEuler()

@@ -103,12 +103,12 @@ namespace Ixtarex.Engine
         }
         #endregion
 
-        #region Range Normal + euleurRad + EulerDeg por setters
+        #region Range Normal + eulerRad + EulerDeg por setters
 
         /// <summary>
         /// Set quaternion from Euler angles specified in radians. 
         /// </summary>
-        public Vector3 EuleurRad
+        public Vector3 EulerRad
         {
             // Angles are in radians about X, Y and Z. Each is halved because a quaternion encodes
             // half the rotation. Zero angles give cosines of 1 and sines of 0, so the result is
@@ -144,7 +144,7 @@ namespace Ixtarex.Engine
         /// </summary>
         public Vector3 EulerDeg
         {
-            // The components take different roles here than in EuleurRad: Y is pitch, Z is yaw and
+            // The components take different roles here than in EulerRad: Y is pitch, Z is yaw and
             // X is roll, all in degrees. Zero on every axis gives (0, 0, 0, 1).
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
