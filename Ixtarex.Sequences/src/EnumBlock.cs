@@ -90,8 +90,8 @@ namespace Ixtarex.Sequences
 				if (enumValue != null)
 				{
 					// Stores the member's name, not its numeric value.
-					String namen = (value.ObjectValue as Enum).ToString();
-					enumValue.Value = namen;
+					String memberName = (value.ObjectValue as Enum).ToString();
+					enumValue.Value = memberName;
 				}
 			}
 			
