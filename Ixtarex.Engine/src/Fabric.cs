@@ -103,7 +103,7 @@ namespace Ixtarex.Engine
 		private static FabricInitializedFunc FabricInitializedManagedFunc;
 		#endregion
 
-		#region COnstructor
+		#region Constructor
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
 		static Fabric()
 		{

@@ -58,7 +58,7 @@ namespace Ixtarex.Sequences
 
 		#endregion
 
-		#region Mathods
+		#region Methods
 
 		public void SetSubSequence(Sequence sequence)
 		{
