@@ -269,7 +269,7 @@ namespace Ixtarex.Engine
             get; private set;
         }
 
-        public float AppliedLumiance
+        public float AppliedLuminance
         {
             get; private set;
         }
