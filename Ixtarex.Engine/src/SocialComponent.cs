@@ -332,7 +332,7 @@ namespace Ixtarex.Engine
     /// nobody has subscribed.
     /// </summary>
     EventHandler<ConflictResolution> conflictResolved = delegate { };
-    public event EventHandler<ConflictResolution> ConflicResolved
+    public event EventHandler<ConflictResolution> ConflictResolved
     {
       [MethodImpl(MethodImplOptions.NoInlining)]
       add { conflictResolved += value; }

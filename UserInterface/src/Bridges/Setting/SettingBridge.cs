@@ -61,7 +61,7 @@ namespace UserInterface.Bridges.Setting
 		{
 			// Unsubscribe first so no conflict event reaches a bridge that is being torn down.
 			_socialComponent.ConflictEvent -= SocialNetworkConflictEventHandler;
-			_socialComponent.ConflicResolved -= SocialNetworkConflictResolvedHandler;
+			_socialComponent.ConflictResolved -= SocialNetworkConflictResolvedHandler;
 
 			// Undo any power-saving change made through ChangePowerSavingMode, so the profile ends
 			// in the same state it started in.
