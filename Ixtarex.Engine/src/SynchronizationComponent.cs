@@ -54,7 +54,7 @@ namespace Ixtarex.Engine
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        void ProcessObjectsCreatedBySynchonization(List<GameObject> recentObjects)
+        void ProcessObjectsCreatedBySynchronization(List<GameObject> recentObjects)
         {
 
         }
