@@ -24,7 +24,7 @@ namespace Ixtarex.Engine
     public object Result { [MethodImpl(MethodImplOptions.NoInlining)] set { result = value; } }
   }
 
-  public static class ComponentExtentions
+  public static class ComponentExtensions
   {
     /// <summary>
     /// When name is omitted, the compiler fills in the calling member's name.
