@@ -21,7 +21,7 @@ namespace Ixtarex.OnlinePlatform {
 
         private BanToolAccountOperationCode() { }
 
-        private BanToolAccountOperationCode(string acccountOperationCode) {
+        private BanToolAccountOperationCode(string accountOperationCode) {
         }
     }
 }
