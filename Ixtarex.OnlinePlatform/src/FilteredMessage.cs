@@ -10,7 +10,7 @@ namespace Ixtarex.OnlinePlatform
 		public string UnfilteredMessage { get; private set; }
 		public string CensoredMessage { get; private set; }
 
-		public FilteredMessage(JObject json, string langage, string message)
+		public FilteredMessage(JObject json, string language, string message)
 		{
 			Parse(json);
 		}
