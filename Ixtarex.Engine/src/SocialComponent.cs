@@ -215,12 +215,12 @@ namespace Ixtarex.Engine
       }
 
       [MethodImpl(MethodImplOptions.NoInlining)]
-      public ConflictAction(bool isNewAccount, ActionToTake actionToTake, AccountConflictInfo playerAcount, AccountConflictInfo snsAcount)
+      public ConflictAction(bool isNewAccount, ActionToTake actionToTake, AccountConflictInfo playerAccount, AccountConflictInfo snsAccount)
       {
         this.isNewAccount = isNewAccount;
         this.actionToTake = actionToTake;
-        this.currentAccount = playerAcount;
-        this.conflictingAccount = snsAcount;        
+        this.currentAccount = playerAccount;
+        this.conflictingAccount = snsAccount;        
       }
     }
 
