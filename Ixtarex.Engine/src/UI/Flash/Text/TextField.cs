@@ -669,17 +669,17 @@ namespace Ixtarex.Engine.UI.Flash.Text
                 // native object is visible.
                 var m = displayParams.Push().Concat(Bounds.Matrix);
 
-                uint thecolor = TextColor;
+                uint color = TextColor;
 
                 // A set TextColor32 overrides TextColor.
                 if (TextColor32 != default)
                 {
-                    thecolor = TextColor32.UIntColor();
+                    color = TextColor32.UIntColor();
                 }
 
                 if (nativeTextfield != null)
                 {
-                    nativeTextfield.color = thecolor;
+                    nativeTextfield.color = color;
                     nativeTextfield.TargetTopLeftX = (int)(m.X * ContentScaleFactor);
                     nativeTextfield.TargetTopLeftY = (int)(m.Y * ContentScaleFactor);
                     // When password masking applies, one '*' is written per character, so "abc"
