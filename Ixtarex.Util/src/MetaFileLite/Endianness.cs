@@ -1,6 +1,6 @@
 namespace Ixtarex.Util.MetaFileLite {
     //Enums used by the MetaFileReaders
-    public enum Endianess {
+    public enum Endianness {
         /// <summary>
         /// Byte order used when reading multi-byte values.
         /// </summary>
