@@ -134,13 +134,13 @@ namespace Ixtarex.Logs
 			// Entries are dropped silently while the client is not active.
 			if (udpClient.IsActive)
 			{
-				string text = LogLogger.EntryToString(entry);
+				string entryText = LogLogger.EntryToString(entry);
 				// The capacity guess is 23 header characters plus the message and exception stack
 				// trace. The builder grows past it when needed.
-				int num = 23;
-				int num2 = entry.Exception?.StackTrace?.Length ?? 0;
-				int length = text.Length;
-				StringBuilder stringBuilder = new StringBuilder(num + length + num2);
+				int headerLength = 23;
+				int stackTraceLength = entry.Exception?.StackTrace?.Length ?? 0;
+				int length = entryText.Length;
+				StringBuilder stringBuilder = new StringBuilder(headerLength + length + stackTraceLength);
 				stringBuilder.Append('<');
 				// Priority is 23 plus the level, e.g. Error (2) gives <25>.
 				stringBuilder.Append(23 + (int)entry.Level);
@@ -155,23 +155,23 @@ namespace Ixtarex.Logs
 				stringBuilder.Append(' ');
 				stringBuilder.Append('-');
 				stringBuilder.Append(' ');
-				string text2 = LogContext.LocalIPAddress.ToStringFix('_', '-');
-				stringBuilder.Append(text2, 0, text2.Length);
+				string ipAddress = LogContext.LocalIPAddress.ToStringFix('_', '-');
+				stringBuilder.Append(ipAddress, 0, ipAddress.Length);
 				if (!string.IsNullOrEmpty(entry.Category.ToString()))
 				{
-					string text3 = entry.Category.ToString().ToStringFix('-', '_');
-					stringBuilder.Append(text3, 0, text3.Length);
+					string category = entry.Category.ToString().ToStringFix('-', '_');
+					stringBuilder.Append(category, 0, category.Length);
 				}
 				stringBuilder.Append(' ');
-				string text4 = entry.File.ToStringFix('_', '-');
-				stringBuilder.Append(text4, 0, text4.Length);
+				string file = entry.File.ToStringFix('_', '-');
+				stringBuilder.Append(file, 0, file.Length);
 				stringBuilder.Append(' ');
 				stringBuilder.Append(entry.Line);
 				stringBuilder.Append(' ');
-				string text5 = entry.Member.ToStringFix('-', '_');
-				stringBuilder.Append(text5, 0, text5.Length);
+				string member = entry.Member.ToStringFix('-', '_');
+				stringBuilder.Append(member, 0, member.Length);
 				stringBuilder.Append(' ');
-				stringBuilder.Append(text, 0, text.Length);
+				stringBuilder.Append(entryText, 0, entryText.Length);
 				if (entry.Exception != null && entry.Exception.StackTrace != null)
 				{
 					stringBuilder.Append(entry.Exception.StackTrace, 0, entry.Exception.StackTrace.Length);
