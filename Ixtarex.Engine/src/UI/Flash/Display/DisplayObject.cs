@@ -875,21 +875,21 @@ namespace Ixtarex.Engine.UI.Flash.Display
             // therefore runs capture from the outermost ancestor inward, and the object itself is
             // never dispatched here.
             Stack<DisplayObject> stack = new Stack<DisplayObject>();
-            for (DisplayObject obj2 = this.Parent; (obj2 != null) && (obj2 != base.Root); obj2 = obj2.Parent)
+            for (DisplayObject ancestor = this.Parent; (ancestor != null) && (ancestor != base.Root); ancestor = ancestor.Parent)
             {
-                stack.Push(obj2);
+                stack.Push(ancestor);
             }
             try
             {
                 while (stack.Count > 0)
                 {
-                    DisplayObject obj3 = stack.Pop();
-                    obj3.DispatchEvent(captureFunc, sender, e);
+                    DisplayObject ancestor = stack.Pop();
+                    ancestor.DispatchEvent(captureFunc, sender, e);
                     // If the target is still unset after an ancestor's handler, it becomes that
                     // ancestor, which on the first pop is the outermost one.
                     if (e.Target == null)
                     {
-                        e.Target = obj3;
+                        e.Target = ancestor;
                     }
                 }
             }
@@ -900,9 +900,9 @@ namespace Ixtarex.Engine.UI.Flash.Display
             // gives capture only.
             if (bubbleFunc != null)
             {
-                for (DisplayObject obj4 = this.Parent; (obj4 != null) && (obj4 != base.Root); obj4 = obj4.Parent)
+                for (DisplayObject ancestor = this.Parent; (ancestor != null) && (ancestor != base.Root); ancestor = ancestor.Parent)
                 {
-                    obj4.DispatchEvent(bubbleFunc, sender, e);
+                    ancestor.DispatchEvent(bubbleFunc, sender, e);
                 }
             }
         }
@@ -1020,10 +1020,10 @@ namespace Ixtarex.Engine.UI.Flash.Display
         {
             // The flag is true while advance is requested or the object is on a stage. The parent
             // is notified on every call, even when the flag did not change.
-            bool flag = (this.needsAdvance != false) || (this.stage != null);
-            if (this.shouldAdvance != flag)
+            bool advancing = (this.needsAdvance != false) || (this.stage != null);
+            if (this.shouldAdvance != advancing)
             {
-                this.shouldAdvance = flag;
+                this.shouldAdvance = advancing;
             }
 
             if (this.parent != null)
