@@ -364,15 +364,15 @@ namespace Ixtarex.Engine
 				var item = this.list[itemIndex];
 				var data = value;
 
-				GameObject item1 = null;
+				GameObject newItem = null;
 				if (data != null)
 				{
-					data.RegisterUnlockedReferenceChange(out item1);
+					data.RegisterUnlockedReferenceChange(out newItem);
 				}
 
 				// This is a reference comparison against the registered value. Assigning the same
 				// reference fires nothing.
-				if (item != item1)
+				if (item != newItem)
 				{
 					if (this.raiseChange)
 					{
@@ -392,7 +392,7 @@ namespace Ixtarex.Engine
 						this.BeforeItemRemovedEvent(item, itemIndex);
 					}
 
-					this.list[itemIndex] = item1;
+					this.list[itemIndex] = newItem;
 
 					if (isSame == false)
 					{
@@ -403,23 +403,23 @@ namespace Ixtarex.Engine
 
 					// Here the before-add hook runs after the new value is already stored, unlike
 					// Add and Insert. A null value skips it.
-					if (item1 != null)
+					if (newItem != null)
 					{
-						item1.UnregisterUnlockedReferenceChange();
+						newItem.UnregisterUnlockedReferenceChange();
 
 						if (isSame == false)
 						{
-							this.OnBeforeItemAdded(item1, itemIndex);
+							this.OnBeforeItemAdded(newItem, itemIndex);
 
-							this.BeforeItemAddedEvent(item1, itemIndex);
+							this.BeforeItemAddedEvent(newItem, itemIndex);
 						}
 					}
 
 					if (isSame == false)
 					{
-						this.OnItemAdded(item1, itemIndex);
+						this.OnItemAdded(newItem, itemIndex);
 
-						this.ItemAddedEvent(item1, itemIndex);
+						this.ItemAddedEvent(newItem, itemIndex);
 					}
 
 					if (this.raiseChange)
