@@ -464,14 +464,14 @@ namespace Ixtarex.Engine
 				// Growth: empty becomes 4, otherwise the length doubles, but never below min.
 				// Example: Length 8, min 9 gives 16. If doubling overflows to a negative number,
 				// the min check falls back to min.
-				var num = (this.list.Length == 0) ? _defaultCapacity : (this.list.Length * 2);
+				var newCapacity = (this.list.Length == 0) ? _defaultCapacity : (this.list.Length * 2);
 
-				if (num < min)
+				if (newCapacity < min)
 				{
-					num = min;
+					newCapacity = min;
 				}
 
-				this.Capacity = num;
+				this.Capacity = newCapacity;
 			}
 		}
 

@@ -512,14 +512,14 @@ namespace Ixtarex.Engine
 				// Growth: empty becomes 4, otherwise the length doubles, but never below min.
 				// Example: Length 4, min 5 gives 8. If doubling overflows to a negative number,
 				// the min check falls back to min.
-				var num = (this.list.Length == 0) ? _defaultCapacity : (this.list.Length * 2);
+				var newCapacity = (this.list.Length == 0) ? _defaultCapacity : (this.list.Length * 2);
 
-				if (num < min)
+				if (newCapacity < min)
 				{
-					num = min;
+					newCapacity = min;
 				}
 
-				this.Capacity = num;
+				this.Capacity = newCapacity;
 			}
 		}
 
