@@ -866,9 +866,9 @@ namespace Ixtarex.Engine.UI.Controls
 			Strategy.ValueSpring.X = Strategy.ToNearestValue;
 			valueIndex = Strategy.ItemIndexByValue;
 			var value = Strategy.ValueSpring.Value;
-			int num = Math.Sign(value.X - Strategy.Value.X);
-			if (MathUtils.AlmostDifferent(num, 0.0f))
-				Strategy.Value.X += Math.Max(Math.Abs(value.X - Strategy.Value.X) * Strategy.DefaultDamping, 0.5f) * num;
+			int direction = Math.Sign(value.X - Strategy.Value.X);
+			if (MathUtils.AlmostDifferent(direction, 0.0f))
+				Strategy.Value.X += Math.Max(Math.Abs(value.X - Strategy.Value.X) * Strategy.DefaultDamping, 0.5f) * direction;
 
 			Strategy.ResistBounds();
 			firstMainItemIndex = Strategy.FirstMainItemIndex;
@@ -980,8 +980,8 @@ namespace Ixtarex.Engine.UI.Controls
 				bool reachedBeginning = !Strategy.Looped && Strategy.IsValueAtBeginning();
 				if (!reachedEnd && !reachedBeginning && valueIndex != valueToIndex)
 				{
-					float num = Strategy.SelectedValue - Strategy.Value.X;
-					if (Math.Sign(Strategy.ValueSpring.Velocity.X) > 0 && num <= 150.0f || Math.Sign(Strategy.ValueSpring.Velocity.X) < 0 && num >= -150.0f)
+					float distanceToSelected = Strategy.SelectedValue - Strategy.Value.X;
+					if (Math.Sign(Strategy.ValueSpring.Velocity.X) > 0 && distanceToSelected <= 150.0f || Math.Sign(Strategy.ValueSpring.Velocity.X) < 0 && distanceToSelected >= -150.0f)
 					{
 						Strategy.Value.X = (float)Math.Round(Strategy.SelectedValue);
 						var indexIncrement = Strategy.IndexIncrement;
@@ -1062,9 +1062,9 @@ namespace Ixtarex.Engine.UI.Controls
 			Strategy.ValueSpring.X = Strategy.GetValueByIndex(valueToIndex);
 			valueIndex = Strategy.ItemIndexByValue;
 			float value = Strategy.ValueSpring.Value.X;
-			int num = Math.Sign(value - Strategy.Value.X);
-			if (MathUtils.AlmostDifferent(num, 0.0f))
-				Strategy.Value.X += (float)(Math.Max(Math.Abs(value - Strategy.Value.X) * Strategy.DefaultDamping, 0.5) * num);
+			int direction = Math.Sign(value - Strategy.Value.X);
+			if (MathUtils.AlmostDifferent(direction, 0.0f))
+				Strategy.Value.X += (float)(Math.Max(Math.Abs(value - Strategy.Value.X) * Strategy.DefaultDamping, 0.5) * direction);
 
 			Strategy.ResistBounds();
 			ChangeListValue();
