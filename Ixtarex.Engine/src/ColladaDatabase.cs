@@ -150,16 +150,16 @@ namespace Ixtarex.Engine
 				if (count == 0) yield break;
 				root = workBuffer[0];
 				int max = workBufferSize;
-				int num = 0;
-				// Chunks are written at offset num and capped by the remaining count. The loop
+				int collected = 0;
+				// Chunks are written at offset collected and capped by the remaining count. The loop
 				// stops when the native call returns 0 or max entries are collected.
 				do
 				{
-					count = ColladaDatabase_GetNodeChildren_private(root.Node, Marshal.UnsafeAddrOfPinnedArrayElement(workBuffer, num), Math.Min(workBufferSize, max - num));
-					num += count;
-				} while (count > 0 && num < max);
+					count = ColladaDatabase_GetNodeChildren_private(root.Node, Marshal.UnsafeAddrOfPinnedArrayElement(workBuffer, collected), Math.Min(workBufferSize, max - collected));
+					collected += count;
+				} while (count > 0 && collected < max);
 
-				for (var i = 0; i < num; ++i)
+				for (var i = 0; i < collected; ++i)
 					yield return workBuffer[i];
 			}
 		}
