@@ -124,8 +124,8 @@ namespace Ixtarex.Engine
             {
                 // The band applies to the squared length, 0.98 to 1.02, so lengths from about
                 // 0.990 to 1.010 pass.
-                var num = this.LengthSq;
-                return num >= (1.0 - 0.01f * 2.0f) && num <= 1.0 + 0.01f * 2.0f;
+                var lengthSq = this.LengthSq;
+                return lengthSq >= (1.0 - 0.01f * 2.0f) && lengthSq <= 1.0 + 0.01f * 2.0f;
             }
         }
 
