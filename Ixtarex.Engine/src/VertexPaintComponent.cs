@@ -306,15 +306,15 @@ namespace Ixtarex.Engine
 				mesh.VertexColors = new Color[vertexCount];
 				for( int i = 0; i < vertexCount; ++i )
 				{
-					float f1, f2, f3, f4;
+					float red, green, blue, alpha;
 					var color = colorArray[i + 1].Substring( 0, colorArray[i + 1].Length - 1 );
 
-					float.TryParse( color.Split( ',' )[0], out f1 );
-					float.TryParse( color.Split( ',' )[1], out f2 );
-					float.TryParse( color.Split( ',' )[2], out f3 );
-					float.TryParse( color.Split( ',' )[3], out f4 );
+					float.TryParse( color.Split( ',' )[0], out red );
+					float.TryParse( color.Split( ',' )[1], out green );
+					float.TryParse( color.Split( ',' )[2], out blue );
+					float.TryParse( color.Split( ',' )[3], out alpha );
 
-					mesh.VertexColors[i] = new Color( f1, f2, f3, f4 );
+					mesh.VertexColors[i] = new Color( red, green, blue, alpha );
 				}
 
 				mesh.GPUResourceDirty = true;
