@@ -581,10 +581,10 @@ namespace Ixtarex.OnlinePlatform
 		/// </summary>
 		public bool Equals(RoomUser x, RoomUser y)
 		{
-			bool b1 = Credential.Equals(x.Credential, y.Credential);
-			if (b1) return b1;
-			bool b2 = Credential.Equals(x.FedId, y.FedId);
-			return b2;
+			bool sameCredential = Credential.Equals(x.Credential, y.Credential);
+			if (sameCredential) return sameCredential;
+			bool sameFedId = Credential.Equals(x.FedId, y.FedId);
+			return sameFedId;
 		}
 
 		public int GetHashCode(RoomUser obj)
