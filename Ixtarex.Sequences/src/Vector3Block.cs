@@ -14,7 +14,7 @@ namespace Ixtarex.Sequences
         private event EventHandler VectorChanged;
         Connection getConnection;
 
-        float value0, value1, value2;
+        float x, y, z;
 
         public Vector3Block()
         {
@@ -44,7 +44,7 @@ namespace Ixtarex.Sequences
         /// </summary>
         void Vector3Block_VectorChanged(object sender, EventArgs e)
         {
-            getConnection.Value = new Vector3(value0, value1, value2);
+            getConnection.Value = new Vector3(x, y, z);
         }
 
         void OnVectorChanged()
@@ -58,12 +58,12 @@ namespace Ixtarex.Sequences
         public override bool CanWrite { get { return false; } }
 
         [BlockProperty]
-        public float X { set { value0 = value; OnVectorChanged(); } }
+        public float X { set { x = value; OnVectorChanged(); } }
 
         [BlockProperty]
-        public float Y { set { value1 = value; OnVectorChanged(); } }
+        public float Y { set { y = value; OnVectorChanged(); } }
 
         [BlockProperty]
-        public float Z { set { value2 = value; OnVectorChanged(); } }
+        public float Z { set { z = value; OnVectorChanged(); } }
     }
 }
