@@ -190,10 +190,10 @@ namespace Ixtarex.Engine
                 // Clamped to at least 128, then rounded down to a multiple of 128: 100 gives 128,
                 // 300 gives 256. Zero, the unset value, makes CreateRoot derive the size from the
                 // stage.
-                const int tmp = 128, delta = 128;
+                const int minSize = 128, delta = 128;
 
-                glyphTextureSize = (value < tmp) ? tmp : value;
-                glyphTextureSize = ((glyphTextureSize - tmp) / delta) * delta + tmp;
+                glyphTextureSize = (value < minSize) ? minSize : value;
+                glyphTextureSize = ((glyphTextureSize - minSize) / delta) * delta + minSize;
             }
         }
 
@@ -203,9 +203,9 @@ namespace Ixtarex.Engine
             {
                 // Same clamp and rounding as GlyphTextureSize: 100 gives 128, 300 gives 256, 512
                 // stays 512.
-                const int tmp = 128, delta = 128;
+                const int minSize = 128, delta = 128;
 
-                bitmapTextureSize = (value < tmp) ? tmp : value;
+                bitmapTextureSize = (value < minSize) ? minSize : value;
                 bitmapTextureSize = (bitmapTextureSize / delta) * delta;
             }
         }
