@@ -94,11 +94,11 @@ namespace Ixtarex.Engine
 				}
 				else
 				{
-					var temp = emitterConnection.Read<SoundEmitter>(input, context);
+					var newEmitter = emitterConnection.Read<SoundEmitter>(input, context);
 
-					if (temp != null)
+					if (newEmitter != null)
 					{
-						var block = temp.SequenceBlock;
+						var block = newEmitter.SequenceBlock;
 
 						// Taking over an emitter held by another block stops that block first; an
 						// emitter with no block is stopped directly.
@@ -110,11 +110,11 @@ namespace Ixtarex.Engine
 							}
 							else
 							{
-								temp.Stop(0);
+								newEmitter.Stop(0);
 							}
 						}
 
-						this.emitter = temp;
+						this.emitter = newEmitter;
 						switchEmitter = true;
 					}
 				}
