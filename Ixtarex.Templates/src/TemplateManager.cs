@@ -78,12 +78,12 @@ namespace Ixtarex.Templates
 		{
 			// Only completed entries are checked. Only the first entry holding this instance
 			// is removed.
-			var t = templates.FirstOrDefault((item) => item.Value.Status == TaskStatus.RanToCompletion && item.Value.Result == template);
+			var entry = templates.FirstOrDefault((item) => item.Value.Status == TaskStatus.RanToCompletion && item.Value.Result == template);
 
 			// A default pair has a null key and value, which marks no match.
-			if (!t.Equals(default(KeyValuePair<string, Task<TObject>>)))
+			if (!entry.Equals(default(KeyValuePair<string, Task<TObject>>)))
 			{
-				templates.TryRemove(t.Key, out var temp);
+				templates.TryRemove(entry.Key, out var removed);
 			}
 		}
 
