@@ -85,10 +85,10 @@ namespace Ixtarex.Util
 				int swapIndex = rng.Next(remainingElements) + i;
 				// A public Swap method on the concrete list type is preferred when present.
 				// GetMethod throws if several Swap overloads exist.
-				var s = source.GetType().GetMethod("Swap");
-				if(s != null)
+				var swap = source.GetType().GetMethod("Swap");
+				if(swap != null)
 				{
-					s.Invoke(source, new object[] {i,swapIndex});
+					swap.Invoke(source, new object[] {i,swapIndex});
 				}
 				else
 				{
