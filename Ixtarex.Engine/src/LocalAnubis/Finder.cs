@@ -154,13 +154,13 @@ namespace Ixtarex.Engine.LocalAnubis {
                 // Port 80 is left off the host. Port 8080 gives the public host followed by
                 // ":8080".
                 user.Room.ServerHost = Global.Data.String("ANUBIS_PUBLIC_HOST") + (context.Request.Url.Port == 80 ? Strings.Empty : (":" + context.Request.Url.Port));
-                var r = user.Room.ToJSON();
-                r["users"] = RoomUsersToJSON(user.Room);
+                var room = user.Room.ToJSON();
+                room["users"] = RoomUsersToJSON(user.Room);
                 var obj = new JObject();
                 // Response shape is {"code":"REQ_OK","res":room}, with the room's users under
                 // "users".
                 obj["code"] = "REQ_OK";
-                obj["res"] = r;
+                obj["res"] = room;
 
                 return obj.ToString();
             } else
