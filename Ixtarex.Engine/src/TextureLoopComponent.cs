@@ -118,23 +118,23 @@ namespace Ixtarex.Engine
         private void Update(Time delta)
         {
             currentFrameIndex = nextFrameIndex;
-            // l caps the null-skipping loops, so a list holding only nulls stops at index 0
+            // slotsLeft caps the null-skipping loops, so a list holding only nulls stops at index 0
             // instead of looping forever.
-            var l = textures != null ? textures.Count : 0;
-            if (currentFrameIndex >= l) currentFrameIndex = 0;
-            while (l > 0 && textures[currentFrameIndex] == null)
+            var slotsLeft = textures != null ? textures.Count : 0;
+            if (currentFrameIndex >= slotsLeft) currentFrameIndex = 0;
+            while (slotsLeft > 0 && textures[currentFrameIndex] == null)
             {
                 if (++currentFrameIndex >= textures.Count) currentFrameIndex = 0;
-                if (--l == 0) currentFrameIndex = 0;
+                if (--slotsLeft == 0) currentFrameIndex = 0;
             }
             nextFrameIndex = currentFrameIndex + 1;
             if (textures != null && nextFrameIndex >= textures.Count) nextFrameIndex = 0;
             // Restarts the count for the second search, so it too checks at most Count slots.
-            l = textures != null ? textures.Count : 0;
-            while (l > 0 && textures[nextFrameIndex] == null)
+            slotsLeft = textures != null ? textures.Count : 0;
+            while (slotsLeft > 0 && textures[nextFrameIndex] == null)
             {
                 if (++nextFrameIndex >= textures.Count) nextFrameIndex = 0;
-                if (--l == 0) nextFrameIndex = 0;
+                if (--slotsLeft == 0) nextFrameIndex = 0;
             }
             UpdateTexture();
         }
