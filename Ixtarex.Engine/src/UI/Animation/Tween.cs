@@ -163,7 +163,7 @@ namespace Ixtarex.Engine.UI.Animation
             return (EaseDelegate)System.Delegate.CreateDelegate(typeof(EaseDelegate), easing.GetMethod("Ease" + name.Substring(at)));
         }
         /// <summary>
-        /// Kept (CanBeReuse): a Stop after its end puts it back at its start for the next Resume.
+        /// Kept (CanBeReused): a Stop after its end puts it back at its start for the next Resume.
         /// </summary>
         private bool reusable;
         /// <summary>
@@ -188,14 +188,14 @@ namespace Ixtarex.Engine.UI.Animation
                 this.ticker.Tick += this.OnTick;
             }
         }
-        public void CanBeReuse()
+        public void CanBeReused()
         {
             this.reusable = true;
         }
         /// <summary>
         /// Done at its end: a Stop no longer takes it back to its start.
         /// </summary>
-        public void CanNotBeReuse()
+        public void CanNotBeReused()
         {
             this.reusable = false;
         }

@@ -567,8 +567,8 @@ namespace UserInterface.Menus.SOLO.Adventure
 			// Only the over tween may resume; out is marked not reusable and release is stopped.
 			tween_release.Stop();
 
-			tween_out.CanNotBeReuse();
-			tween_over.CanBeReuse();
+			tween_out.CanNotBeReused();
+			tween_over.CanBeReused();
 			tween_over.Resume();
 		}
 
@@ -594,8 +594,8 @@ namespace UserInterface.Menus.SOLO.Adventure
 				return ;
 
 			// Out tween takes over, and over is marked not reusable.
-			tween_over.CanNotBeReuse();
-			tween_out.CanBeReuse();
+			tween_over.CanNotBeReused();
+			tween_out.CanBeReused();
 			tween_out.Resume();
 		}
 
@@ -624,10 +624,10 @@ namespace UserInterface.Menus.SOLO.Adventure
 
 
 			// Release is marked not reusable only after press resumes.
-			tween_press.CanBeReuse();
+			tween_press.CanBeReused();
 			tween_press.Resume();
 
-			tween_release.CanNotBeReuse();
+			tween_release.CanNotBeReused();
 		}
 
 		private void ReleaseAnimation()
@@ -654,9 +654,9 @@ namespace UserInterface.Menus.SOLO.Adventure
 			if( _animationEnabled == false )
 				return ;
 
-			tween_press.CanNotBeReuse();
+			tween_press.CanNotBeReused();
 
-			tween_release.CanBeReuse();
+			tween_release.CanBeReused();
 			tween_release.Resume();
 		}
 		#endregion

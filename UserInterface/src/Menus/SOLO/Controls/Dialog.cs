@@ -158,7 +158,7 @@ protected override void OnFocusIn(object sender, EventArgs e)
         {
             descriptionHolder.Visible = true;
             mc_dialogEffectGrp.Visible = true;
-        }).CanNotBeReuse();
+        }).CanNotBeReused();
 
         dialogTrigger.OnPopUpIsActive();
         mc_smallScaleRoot.ValidateTransformNow();
@@ -186,7 +186,7 @@ protected override void OnPop(object sender, EventArgs e)
         mc_dialogEffectGrp.Visible = false;
         new Animation.Tween(mc_smallScaleRoot, 0.2f, new { scaleY = 0.1f, scaleX = 0.1f }, () =>
         {
-        }).CanNotBeReuse();
+        }).CanNotBeReused();
         dialogTrigger.OnPopUpClosed();
 
 

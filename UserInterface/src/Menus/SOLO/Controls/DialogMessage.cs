@@ -125,10 +125,10 @@ public void AnimIn()
                 tf_content.Complete += Tf_content_Complete;
                 tf_content.StartAnimating();
             }));
-            t.CanNotBeReuse();
+            t.CanNotBeReused();
             t.CancelOnDeath = tweenCancelationToken;
         }));
-        t.CanNotBeReuse();
+        t.CanNotBeReused();
         t.CancelOnDeath = tweenCancelationToken;
         break;
 
@@ -142,10 +142,10 @@ public void AnimIn()
                 tf_content.Complete += Tf_content_Complete;
                 tf_content.StartAnimating();
             }));
-            t.CanNotBeReuse();
+            t.CanNotBeReused();
             t.CancelOnDeath = tweenCancelationToken;
         }));
-        t.CanNotBeReuse();
+        t.CanNotBeReused();
         t.CancelOnDeath = tweenCancelationToken;
         break;
     }
