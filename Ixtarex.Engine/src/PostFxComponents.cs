@@ -185,32 +185,32 @@ namespace Ixtarex.Engine
 
         private void ApplyOverride(MeshComponent meshComponent, float mipmapCount, Vector3 normFactor, Matrix4 worldToProxyBox)
         {
-            var maat = meshComponent.Material;
+            var material = meshComponent.Material;
 
             // Each channel's first coefficient is scaled by normFactor, the reciprocal of its
             // second coefficient. For example, Coeffs[0,0] = 2 and Coeffs[0,1] = 4 give x = 0.5. W
             // is always 1.
-            maat.ShVector = new Vector4(probe.Coeffs[0, 0] * normFactor.X,
+            material.ShVector = new Vector4(probe.Coeffs[0, 0] * normFactor.X,
                                     probe.Coeffs[1, 0] * normFactor.Y,
                                     probe.Coeffs[2, 0] * normFactor.Z,
                                     1);
-            maat.ReflectionCubeMap = probe.ReflCubeMap;
-            maat.ReflectionCubeMapMipmapCount = mipmapCount;
+            material.ReflectionCubeMap = probe.ReflCubeMap;
+            material.ReflectionCubeMapMipmapCount = mipmapCount;
 
-            maat.EnableBoxProjection = enableBoxProjection;
+            material.EnableBoxProjection = enableBoxProjection;
             // The box fields are written only while projection is on. Otherwise the material keeps
             // whatever box values it had, with projection disabled.
             if (enableBoxProjection)
             {
-                maat.WorldToProxyBox = worldToProxyBox;
-                maat.ProxyBoxMax = Matrix4.VectorToPoint(proxyBox.Max);
-                maat.ProxyBoxMin = Matrix4.VectorToPoint(proxyBox.Min);
+                material.WorldToProxyBox = worldToProxyBox;
+                material.ProxyBoxMax = Matrix4.VectorToPoint(proxyBox.Max);
+                material.ProxyBoxMin = Matrix4.VectorToPoint(proxyBox.Min);
             }
 
             // Removing before adding keeps exactly one handler per material, however many times
             // the override is reapplied.
-            maat.DataChanged -= Material_DataChanged;
-            maat.DataChanged += Material_DataChanged;
+            material.DataChanged -= Material_DataChanged;
+            material.DataChanged += Material_DataChanged;
         }
 
         private void ApplyOverride(List<GameObject> gos)
