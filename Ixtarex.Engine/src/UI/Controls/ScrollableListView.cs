@@ -646,23 +646,23 @@ namespace Ixtarex.Engine.UI.Controls
 			if (index < 0 || index >= holder.NumChildren)
 				return;
 
-			var obj = holder.RemoveChildAt(index) as ListItem;
-			if (obj != null)
+			var item = holder.RemoveChildAt(index) as ListItem;
+			if (item != null)
 			{
-				int index1 = Strategy.ItemIndexByChildIndex(index);
-				var selIndex = selectedIndexes.IndexOf(index1);
+				int itemIndex = Strategy.ItemIndexByChildIndex(index);
+				var selIndex = selectedIndexes.IndexOf(itemIndex);
 				if (selIndex >= 0)
 				{
 					DeselectItemAt(selIndex);
 				}
 
 				// set to null to allow garbage collection
-				obj.Skin.ItemData = null;
-				obj.ItemData = null;
-				itemDisposed?.Invoke(this, new ItemDisposedEventArgs(index, index1, obj));
+				item.Skin.ItemData = null;
+				item.ItemData = null;
+				itemDisposed?.Invoke(this, new ItemDisposedEventArgs(index, itemIndex, item));
 				try
 				{
-					DisposeAble.Dispose(obj);
+					DisposeAble.Dispose(item);
 				}
 				catch (Exception ex)
 				{ }
