@@ -209,11 +209,11 @@ namespace Ixtarex.Templates
 			CacheAllProperties (instance.GetType ());
 
 			var propertyType = propertyReferences[instance.GetType ()][member.Name.Name].PropertyType;
-			var list = IsCollection (propertyType);
+			var isCollection = IsCollection (propertyType);
 			var found = new List<Object> ();
 
 			foreach (var (root, path) in paths) {
-				var value = TemplateActivator.GetBinder (root.GetType (), context).FindReference (root, path, list ? ElementType (propertyType) : propertyType);
+				var value = TemplateActivator.GetBinder (root.GetType (), context).FindReference (root, path, isCollection ? ElementType (propertyType) : propertyType);
 
 				if (value == null)
 					TemplateActivator.ErrorHandler.OnReferenceNotFound (path);
@@ -221,7 +221,7 @@ namespace Ixtarex.Templates
 				found.Add (value);
 			}
 
-			SetNodeValue (instance, member.Name, list ? found : found[0]);
+			SetNodeValue (instance, member.Name, isCollection ? found : found[0]);
 		}
 
 		/// <summary>
