@@ -260,10 +260,10 @@ namespace Ixtarex.Util
 
             if (typeof(IFastAccess).IsAssignableFrom(type))
             {
-                var index3 = (SerializeAttribute)memberInfo.GetCustomAttribute(typeof(SerializeAttribute));
-                var index4 = (SerializeIgnoreAttribute)memberInfo.GetCustomAttribute(typeof(SerializeIgnoreAttribute));
+                var serialize = (SerializeAttribute)memberInfo.GetCustomAttribute(typeof(SerializeAttribute));
+                var serializeIgnore = (SerializeIgnoreAttribute)memberInfo.GetCustomAttribute(typeof(SerializeIgnoreAttribute));
 
-                if (index3 != null && !index3.Ignore && (index4 == null || index4 is SerializeAttribute))
+                if (serialize != null && !serialize.Ignore && (serializeIgnore == null || serializeIgnore is SerializeAttribute))
                 {
                     this.fastToken = GetFastTokenFor(type, memberInfo.Name);
                 }
