@@ -426,7 +426,7 @@ namespace Ixtarex.Templates
 
 								// Lets the first base with the Base domain set the annotation,
 								// once.
-								var print1 = true;
+								var annotationPending = true;
 
 								// Climbs the base chain until no base remains, or until the type
 								// is empty and a domain is known.
@@ -449,11 +449,11 @@ namespace Ixtarex.Templates
 									{
 										node.RemoveAnnotation(Constants.DomainAnnotation);
 
-										if (currentDomain == null && print1)
+										if (currentDomain == null && annotationPending)
 										{
 											currentDomain = parentDomain;
 											node.SetAnnotation(Constants.DomainAnnotation, currentDomain);
-											print1 = false;
+											annotationPending = false;
 										}
 									}
 
