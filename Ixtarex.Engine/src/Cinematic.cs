@@ -323,10 +323,10 @@ namespace Ixtarex.Engine
             Keyframe keyframeMin = null, keyframeMax = null;
             foreach (Keyframe keyframe in Keyframes)
             {
-                KeyframeInterpolable keyframe1 = keyframe as KeyframeInterpolable;
-                if (keyframe1 != null)
+                KeyframeInterpolable interpolable = keyframe as KeyframeInterpolable;
+                if (interpolable != null)
                 {
-                    if (keyframe1.InterpolationMode == KeyframeInterpolationMode.Bezier_2nd || keyframe1.InterpolationMode == KeyframeInterpolationMode.StepConstant)
+                    if (interpolable.InterpolationMode == KeyframeInterpolationMode.Bezier_2nd || interpolable.InterpolationMode == KeyframeInterpolationMode.StepConstant)
                     {
                         if (keyframe.TimeBegin <= time && (keyframeMin == null || keyframeMin.TimeBegin <= keyframe.TimeBegin))
                             keyframeMin = keyframe;
