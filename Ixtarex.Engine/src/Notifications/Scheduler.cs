@@ -115,14 +115,14 @@ namespace Ixtarex.Engine.Notifications {
 						return true;
 					});
 				
-				var entity2 = World.CreateCustomEntity(new ProcessEntity());
+				var processEntity = World.CreateCustomEntity(new ProcessEntity());
 				ScheduleEntityComponent scheduleSimulator = null;
 
 				if (AssociatedSystem != null)
 				{
 					if (SimulateDelay)
 					{
-						scheduleSimulator = entity2.Components.Get<ScheduleEntityComponent>();
+						scheduleSimulator = processEntity.Components.Get<ScheduleEntityComponent>();
                         scheduleSimulator.Scheduler = this;
                         // The simulator stays disabled until the ScheduleAsync result has been
                         // stored on it.
@@ -144,7 +144,7 @@ namespace Ixtarex.Engine.Notifications {
 				{
 					// With no system attached, the args are kept on the entity so Cancel can still
 					// find them by UniqueId.
-					var rawNotif = entity2.AddComponent<RawNotificationEntityComponent>();
+					var rawNotif = processEntity.AddComponent<RawNotificationEntityComponent>();
 					rawNotif.NotificationArgs = args;
 				}
 
