@@ -1148,8 +1148,8 @@ namespace Ixtarex.Engine
 
                 Logger.Assert(bits <= MaxBitSize);
 
-                var stream2 = new BitStream();
-                stream2.EnableForceAlign = ForceAlign;
+                var scratch = new BitStream();
+                scratch.EnableForceAlign = ForceAlign;
 
                 byte[] bytes = ToByteArray(value);
                 // With no width of its own, the value's whole byte form is copied.
@@ -1162,19 +1162,19 @@ namespace Ixtarex.Engine
                 while (bits > 0)
                 {
                     int bitsToCopy = (int)Math.Min((uint)bits, (uint)(bytes.Length * bitsPerByte - bitIndex));
-                    stream2.WriteBits(bytes, bitsToCopy, byteIndex * bitsPerByte + bitIndex);
+                    scratch.WriteBits(bytes, bitsToCopy, byteIndex * bitsPerByte + bitIndex);
                     bits -= bitsToCopy;
                     bitIndex = 0;
                     byteIndex++;
                 }
 
-                int lengthBit = stream2.Length;
+                int lengthBit = scratch.Length;
 
                 // An object is expected to fill whole bytes unless ForceAlign is set. Otherwise
                 // Verify reports it, but the bits are still appended.
                 Logger.Verify(lengthBit % bitsPerByte == 0 || ForceAlign, "A BitStream should be align before and after an object is written");
 
-                stream.Write(stream2);
+                stream.Write(scratch);
             }
 
             public virtual void WriteDelta(BitStream stream, object value, ISerializationContext serializationContext)
@@ -1223,10 +1223,10 @@ namespace Ixtarex.Engine
             /// </summary>
             protected void WritePrimitive(BitStream stream, byte[] value, int bits)
             {
-                var stream2 = new BitStream();
-                stream2.EnableForceAlign = ForceAlign;
-                stream2.WriteBits(value, bits);
-                stream.Write(stream2);
+                var scratch = new BitStream();
+                scratch.EnableForceAlign = ForceAlign;
+                scratch.WriteBits(value, bits);
+                stream.Write(scratch);
             }
         }
 
