@@ -712,16 +712,16 @@ namespace Ixtarex.Sequences
                                 if (connection.Name.StartsWith("_"))
                                     connection.Name = connection.Name.TrimStart('_');
 
-                                var name2 = name + "_" + connection.Name;
+                                var connectionName = name + "_" + connection.Name;
 
-                                int instances2 = action.ConnectionsList.Where(e => e.Name == name2).Count() + 1;
+                                int sameNameCount = action.ConnectionsList.Where(e => e.Name == connectionName).Count() + 1;
 
-                                if (instances2 != 1)
+                                if (sameNameCount != 1)
                                 {
-                                    name2 = name2 + "_" + instances2.ToString();
+                                    connectionName = connectionName + "_" + sameNameCount.ToString();
                                 }
 
-                                connection.Name = name2;
+                                connection.Name = connectionName;
                             }
 
                             // remove hidden connections
@@ -1049,18 +1049,18 @@ namespace Ixtarex.Sequences
                     });
 
                     // delete escape input/output
-                    foreach (var link2 in escape.ConnectionsList[0].LinksList.ToList().Concat(escape.ConnectionsList[1].LinksList.ToList()))
+                    foreach (var borderLink in escape.ConnectionsList[0].LinksList.ToList().Concat(escape.ConnectionsList[1].LinksList.ToList()))
                     {
                         // The old border links are detached from the state and from both ends
                         // before the border block is removed.
-                        state.LinksList.Remove(link2);
-                        link2.Origin.LinksList.Remove(link2);
-                        link2.Destination.LinksList.Remove(link2);
+                        state.LinksList.Remove(borderLink);
+                        borderLink.Origin.LinksList.Remove(borderLink);
+                        borderLink.Destination.LinksList.Remove(borderLink);
 
-                        link2.OriginConnection = null;
-                        link2.OriginBlockId = null;
-                        link2.DestinationBlockId = null;
-                        link2.DestinationConnection = null;
+                        borderLink.OriginConnection = null;
+                        borderLink.OriginBlockId = null;
+                        borderLink.DestinationBlockId = null;
+                        borderLink.DestinationConnection = null;
                     }
 
                     state.RemoveBlock(escape);
