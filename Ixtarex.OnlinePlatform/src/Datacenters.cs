@@ -30,7 +30,7 @@ namespace Ixtarex.OnlinePlatform
 			}
 		}
 
-		public Datacenter Prefered
+		public Datacenter Preferred
 		{
 			get
 			{

@@ -66,7 +66,7 @@ namespace Ixtarex.OnlinePlatform
             using (var client = new HttpClient())
             {
                 var reply = await client.GetStringAsync(new Uri(switcher.TrimEnd('/') + "/datacenters/" + Uri.EscapeDataString(clientId)), ct);
-                conf.Country = new Datacenters(reply).Prefered.Country;
+                conf.Country = new Datacenters(reply).Preferred.Country;
             }
             return conf;
         }
@@ -138,7 +138,7 @@ namespace Ixtarex.OnlinePlatform
                 OnDatacentersReceived(datacenters);
                 if (datacenterName == null || UseDefaultDatacenter)
                 {
-                    ChangeDatacenter(datacenters.Prefered.Name);
+                    ChangeDatacenter(datacenters.Preferred.Name);
                 }
                 return datacenters;
             }
