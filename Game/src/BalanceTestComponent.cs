@@ -309,7 +309,7 @@ namespace Game
         /// message must contain ':', because IndexOf returns -1 without one and Substring would
         /// throw ArgumentOutOfRangeException instead.
         /// </summary>
-        private void World_ExceptionOccured(object sender, World.ExceptionOccuredArgs e)
+        private void World_ExceptionOccurred(object sender, World.ExceptionOccurredArgs e)
         {
             CleanUpLingeringCallbacks();
 
@@ -349,7 +349,7 @@ namespace Game
 
             new GameObject().AddComponent<Dummy>();
 
-            World.ExceptionOccured += World_ExceptionOccured;
+            World.ExceptionOccurred += World_ExceptionOccurred;
 
             Ixtarex.Log.Info("TEST: UI - " + World.Root.GetComponent<UserInterfaceManager>(true));
             Ixtarex.Log.Info("TEST: STAGE - " + uiCmp?.Stage);

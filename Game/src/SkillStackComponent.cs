@@ -16,14 +16,14 @@ namespace Game
         {
             skillStack = new Stack<SkillComponent>();
 
-            World.ExceptionOccured += this.ExceptionOccured;
+            World.ExceptionOccurred += this.ExceptionOccurred;
             if (World.Synchronization != null) World.Synchronization.SynchronizationException += SynchronizationExceptionOccured;
         }
         public override void OnStop()
         {
             // Removes both handlers added in OnCreate, so the world no longer holds or calls this
             // component once it stops.
-            World.ExceptionOccured -= this.ExceptionOccured;
+            World.ExceptionOccurred -= this.ExceptionOccurred;
             if (World.Synchronization != null) World.Synchronization.SynchronizationException -= SynchronizationExceptionOccured;
         }
 
@@ -64,13 +64,13 @@ namespace Game
         {
         }
 
-        private void ExceptionOccured(object sender, World.ExceptionOccuredArgs e)
+        private void ExceptionOccurred(object sender, World.ExceptionOccurredArgs e)
         {
 
         }
 
         /// <summary>
-        /// This event passes the raw exception rather than an ExceptionOccuredArgs, so it needs its
+        /// This event passes the raw exception rather than an ExceptionOccurredArgs, so it needs its
         /// own handler.
         /// </summary>
         private void SynchronizationExceptionOccured(Exception obj)

@@ -175,7 +175,7 @@ namespace Ixtarex.Engine
         }
 
 
-        private void World_ExceptionOccured(object sender, World.ExceptionOccuredArgs e)
+        private void World_ExceptionOccurred(object sender, World.ExceptionOccurredArgs e)
         {
         }
 

@@ -157,13 +157,13 @@ namespace Ixtarex.Engine
 
 
         #region Exceptions
-        public delegate void ExceptionOccuredEventHandler(object sender, ExceptionOccuredArgs e);
-        public event ExceptionOccuredEventHandler ExceptionOccured;
+        public delegate void ExceptionOccurredEventHandler(object sender, ExceptionOccurredArgs e);
+        public event ExceptionOccurredEventHandler ExceptionOccurred;
 
         /// <summary>
         /// Cancel is used as the "handled" answer read by ShouldHandleException.
         /// </summary>
-        public class ExceptionOccuredArgs : CancelEventArgs
+        public class ExceptionOccurredArgs : CancelEventArgs
         {
             public Exception Exception
             {
@@ -171,7 +171,7 @@ namespace Ixtarex.Engine
                 private set;
             }
 
-            public ExceptionOccuredArgs(Exception e)
+            public ExceptionOccurredArgs(Exception e)
             {
                 Exception = e;
             }
@@ -1614,9 +1614,9 @@ namespace Ixtarex.Engine
                 // is always empty after disposal.
                 while (exceptionQueue.Any())
                 {
-                    World.ExceptionOccuredArgs e = new World.ExceptionOccuredArgs(exceptionQueue.Dequeue());
-                    if (ExceptionOccured != null)
-                        ExceptionOccured(this, e);
+                    World.ExceptionOccurredArgs e = new World.ExceptionOccurredArgs(exceptionQueue.Dequeue());
+                    if (ExceptionOccurred != null)
+                        ExceptionOccurred(this, e);
                 }
 
                 // unrootedObjects is filled only when LOG_UNROOTED_OBJECTS is defined, so in other
@@ -1732,13 +1732,13 @@ namespace Ixtarex.Engine
             get
             {
                 // With no subscribers, an exception is handled only while a debugger is attached.
-                if (ExceptionOccured == null || ExceptionOccured.GetInvocationList().Length == 0)
+                if (ExceptionOccurred == null || ExceptionOccurred.GetInvocationList().Length == 0)
                     return Debugger.IsAttached;
 
-                var args = new World.ExceptionOccuredArgs(null);
+                var args = new World.ExceptionOccurredArgs(null);
                 // Handlers are queried with a null exception; they claim handling by setting
                 // Cancel.
-                ExceptionOccured(null, args);
+                ExceptionOccurred(null, args);
 
                 // All handlers share the same args, so the last one to write Cancel decides the
                 // result.
