@@ -118,7 +118,7 @@ namespace Game
         {
             get
             {
-                var result = ((PlayerPartySpawnerComponent)World.Root.GetComponent<PlayerPartySpawnerComponent>(true));
+                var result = World.Root.GetComponent<PlayerPartySpawnerComponent>(true);
                 return result;
             }
         }
@@ -185,7 +185,7 @@ namespace Game
         private TestFlow TestState { set { GoToState(value); } }
         private void GoToState(TestFlow value)
         {
-            Log.Info("BalanceTest: Going to state " + (TestFlow)value, "TEST");
+            Log.Info("BalanceTest: Going to state " + value, "TEST");
 
             // TimeoutFlag is masked off so a timed-out Final_Cleanup runs the same branch as a
             // normal one. The flag shows only in the log line, because testState stores the plain
@@ -803,10 +803,10 @@ namespace Game
                 CurrentTestResult.Score = (teamAWon ? tests[CurrentTest.Id].ResultStats[0] : tests[CurrentTest.Id].ResultStats[1]);
                 // The multiplier is truncated to int before multiplying. For example, a table
                 // value of 1.5 becomes 1, so a score of 10 stays 10.
-                CurrentTestResult.Score = (int)CurrentTestResult.Score * (int)(float)Data.Entries("ArenaRewardsSettings").First().GetValue<float>(teamAWon ? "arenaRatingMultiWin" : "arenaRatingMultiLoose");
+                CurrentTestResult.Score = CurrentTestResult.Score * (int)(float)Data.Entries("ArenaRewardsSettings").First().GetValue<float>(teamAWon ? "arenaRatingMultiWin" : "arenaRatingMultiLoose");
 
-                int level = (int)PlayerProfileComponent.Instance.Heroes[0].Level;
-                int bpoints = (int)PlayerProfileComponent.Instance.Get<int>("BonusPoints");
+                int level = PlayerProfileComponent.Instance.Heroes[0].Level;
+                int bpoints = PlayerProfileComponent.Instance.Get<int>("BonusPoints");
 
                 if (level < bpoints)
                     Ixtarex.Log.Error("~~~~~ FIRE FIRE FIRE FIRE FIRE FIRE FIRE FIRE FIRE FIRE FIRE FIRE FIRE FIRE FIRE FIRE FIRE FIRE FIRE FIRE FIRE FIRE FIRE FIRE");
@@ -865,13 +865,13 @@ namespace Game
 
         void RegisterMember(TestDefinition.DataAndInstance member)
         {
-            var owner = member.Instance.GetComponent<CharacterComponent>(true) as CharacterComponent;
+            var owner = member.Instance.GetComponent<CharacterComponent>(true);
 
             owner.DamageDealtEvent += Character_DamageDealtEvent;
             // Damage events use the first CharacterComponent found recursively, while reporting
             // uses the one on the member's object or among its immediate children; these can be
             // different objects.
-            AddReportForCharacter((CharacterComponent)member.Instance.Children.Prepend(member.Instance).Select(child => child.GetComponent<CharacterComponent>()).FirstOrDefault(c => c != null));
+            AddReportForCharacter(member.Instance.Children.Prepend(member.Instance).Select(child => child.GetComponent<CharacterComponent>()).FirstOrDefault(c => c != null));
         }
 
         void UnregisterSkill(SkillComponent skill)

@@ -24,7 +24,7 @@ namespace Game
                 {
                     // Table row i is looked up under key i + 1, so Index values must run 1, 2, 3
                     // with no gaps.
-                    ClanHierarchySpecs specs = data[i + 1] as ClanHierarchySpecs;
+                    ClanHierarchySpecs specs = data[i + 1];
                     string dataRight = table.Get(i + 1, right);
 
                     // The indexer sets instead of adding, so a right named twice does not throw.

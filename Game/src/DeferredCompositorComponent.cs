@@ -169,7 +169,7 @@ namespace Game
                 {
                     // Encoded is sized from the device size, while the SSAO targets below use the
                     // viewport pixel size.
-                    encodedRT = new RenderTarget((int)(w), (int)(h), 0, "Encoded");
+                    encodedRT = new RenderTarget(w, h, 0, "Encoded");
                     encodedRT.HasDepth = false;
                 }
 
@@ -178,7 +178,7 @@ namespace Game
                 {
                     if (gbufferRT == null)
                     {
-                        gbufferRT = new RenderTarget((int)(w), (int)(h), 0, "GBuffer");
+                        gbufferRT = new RenderTarget(w, h, 0, "GBuffer");
                     }
                 }
 

@@ -295,10 +295,10 @@ namespace Game
 									geometryData[1].Position = new Vector3(vector2.X, vector2.Y, vector2.Z);
 									geometryData[2].Position = new Vector3(vector2.X, vector.Y, vector2.Z);
 									geometryData[3].Position = new Vector3(vector.X, vector.Y, vector.Z);
-									geometryData[0].Coordinates = new Vector2((float)fogOfWarItem.Value.XZ.X, (float)fogOfWarItem.Value.XZ.Y);
-									geometryData[1].Coordinates = new Vector2((float)(fogOfWarItem.Value.XZ.X + 1), (float)fogOfWarItem.Value.XZ.Y);
+									geometryData[0].Coordinates = new Vector2(fogOfWarItem.Value.XZ.X, fogOfWarItem.Value.XZ.Y);
+									geometryData[1].Coordinates = new Vector2((float)(fogOfWarItem.Value.XZ.X + 1), fogOfWarItem.Value.XZ.Y);
 									geometryData[2].Coordinates = new Vector2((float)(fogOfWarItem.Value.XZ.X + 1), (float)(fogOfWarItem.Value.XZ.Y + 1));
-									geometryData[3].Coordinates = new Vector2((float)fogOfWarItem.Value.XZ.X, (float)(fogOfWarItem.Value.XZ.Y + 1));
+									geometryData[3].Coordinates = new Vector2(fogOfWarItem.Value.XZ.X, (float)(fogOfWarItem.Value.XZ.Y + 1));
 									geometryIndices[num4] = 0;
 									num4 += 1;
 									geometryIndices[num4] = 1;

@@ -614,8 +614,8 @@ namespace Game
                 // Highest score first. A null ClanScore counts as 0.
                 result.Sort((a, b) =>
                 {
-                    var scoreA = (a.Score != null) ? (int)a.Score.GetValueOrDefault() : 0;
-                    var scoreB = (b.Score != null) ? (int)b.Score.GetValueOrDefault() : 0;
+                    var scoreA = (a.Score != null) ? a.Score.GetValueOrDefault() : 0;
+                    var scoreB = (b.Score != null) ? b.Score.GetValueOrDefault() : 0;
                     return Comparer<int>.Default.Compare(scoreB, scoreA);
                 });
             }
@@ -648,11 +648,11 @@ namespace Game
                                     {
                                         if (item.CustomProperties.ContainsKey(jprop.Key))
                                         {
-                                            item.CustomProperties.SetValue(jprop.Key, (string)jprop.Value);
+                                            item.CustomProperties.SetValue(jprop.Key, jprop.Value);
                                         }
                                         else
                                         {
-                                            item.CustomProperties.Add(jprop.Key, (string)jprop.Value);
+                                            item.CustomProperties.Add(jprop.Key, jprop.Value);
                                         }
                                     }
                                 }
@@ -2463,7 +2463,7 @@ namespace Game
                     // The requested amount is capped by the clan specs value. Example: 1000
                     // requested against a cap of 500 adds 500. This runs only when the player
                     // holds a friend-group rank in the current clan.
-                    int amount = (int)System.Math.Min(value, comp.ClanSpecsData.GuildBankMonetValue);
+                    int amount = System.Math.Min(value, comp.ClanSpecsData.GuildBankMonetValue);
 
                     comp.ModifyGuildBankMoney(amount, callback);
                 }
@@ -2655,10 +2655,10 @@ namespace Game
                                                 if (long.TryParse(annotation.Value as string, out lastLogin))
                                                 {
                                                     i.CustomProperties.SetValue(keyLastLogin + "_received", dateRecordReceived.AddTicks(lastLogin).Ticks.ToString());
-                                                    if (i.Profile != null && ((PlayerProfileComponent)i.Profile).ClanCommunityData != null)
+                                                    if (i.Profile != null && i.Profile.ClanCommunityData != null)
                                                     {
-                                                        ((PlayerProfileComponent)i.Profile).ClanCommunityData.LastCommunityLogin = lastLogin;
-                                                        ((PlayerProfileComponent)i.Profile).ClanCommunityData.LastCommunityLoginReceived = dateRecordReceived;
+                                                        i.Profile.ClanCommunityData.LastCommunityLogin = lastLogin;
+                                                        i.Profile.ClanCommunityData.LastCommunityLoginReceived = dateRecordReceived;
                                                     }
                                                 }
                                             }

@@ -224,7 +224,7 @@ namespace Game
 					}
 
 					// Falls back to Key when LocKey is null or empty.
-					string key = string.IsNullOrEmpty(data.LocKey) ? (string)data.Key : data.LocKey;
+					string key = string.IsNullOrEmpty(data.LocKey) ? data.Key : data.LocKey;
 					// Date precedence, where default(DateTime) means unset: DebugScheduleDateTime,
 					// then DebugRescheduleDateTime (only when RescheduleDateTime is set), then
 					// RescheduleDateTime, then ScheduleDateTime.
@@ -278,7 +278,7 @@ namespace Game
 				TempNotificationData data = notification as TempNotificationData;
 				if (data != null)
 				{
-					string key = string.IsNullOrEmpty(data.LocKey) ? (string)data.Key : data.LocKey;
+					string key = string.IsNullOrEmpty(data.LocKey) ? data.Key : data.LocKey;
 					DateTime dateTime = data.ScheduleDateTime;
 					if (data.DebugScheduleDateTime != new DateTime())
 					{

@@ -236,7 +236,7 @@ namespace Game
         {
             // The lookup uses the platform credential, and the result is cast with "as", so a
             // client of another type yields null rather than an exception at the cast.
-            var client = GetClientFromFederationId(fedId) as GameServerClient;
+            var client = GetClientFromFederationId(fedId);
             client.HomeWorld.StartDataReceivedInterval();
         }
 
@@ -247,7 +247,7 @@ namespace Game
             // Clients are looked up by their connection here, while
             // StartDataReceivedIntervalForClient looks them up by federation credential for
             // callers that hold only the credential.
-            var client = GetClientFromConnection(connection) as GameServerClient;
+            var client = GetClientFromConnection(connection);
             // The connection must belong to a known GameServerClient before the world's
             // data-received interval can be started.
             Log.Assert(client != null, "Trying to start the world data received warning system on a player who does not exist");
@@ -259,7 +259,7 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         void StopDataReceivedIntervalForConnection(Connection connection)
         {
-            var client = GetClientFromConnection(connection) as GameServerClient;
+            var client = GetClientFromConnection(connection);
             client.HomeWorld.StopDataReceivedInterval();
         }
 
@@ -273,7 +273,7 @@ namespace Game
         {
             // Connections without a GameServerClient behind them are ignored here, so a close for
             // an unregistered connection releases nothing.
-            var client = GetClientFromConnection(connection) as GameServerClient;
+            var client = GetClientFromConnection(connection);
             if (client != null)
             {
                 // The room and home world are read before the client is disposed and removed, so

@@ -1088,7 +1088,7 @@ namespace Game
             // This result is not checked, and the caller receives the gift response instead.
             var recruitingResponse = await CallAddFriendAsync(ct, new Credential(CredentialType.fed_id, recruiterCredential), "recruiting");
 
-            return response as UserInterfaceRequestResponse;
+            return response;
 
         }
         #endregion // Recruitment

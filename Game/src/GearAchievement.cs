@@ -48,8 +48,8 @@ namespace Game
                 targetLevel = (data.GearTargetLevel==0) ? null : (int?)data.GearTargetLevel;
                 completeGearSet = (data.GearCompleteSet==GearSetData.Type.None)? null : (GearSetData.Type?)data.GearCompleteSet;
                 minStar = (data.GearStarMin==0) ? null : (int?)data.GearStarMin;
-                heroID = (data.GearHeroId==null)?null : (string)data.GearHeroId;
-                statType = (data.StatType == null) ? null : (Stats.Type?)data.StatType;
+                heroID = (data.GearHeroId==null)?null : data.GearHeroId;
+                statType = (data.StatType == null) ? null : data.StatType;
                 statValue = (data.StatValueRequired == 0f) ? null : (float?)data.StatValueRequired;
                 // Only powerup, equip and own are mapped. Any other action type leaves action as
                 // it was.

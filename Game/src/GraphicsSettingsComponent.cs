@@ -141,9 +141,9 @@ namespace Game
 
                 foreach (var key2 in hashSet)
                 {
-                    if ((((string)key2.Value == strDevice) && ((string)key2.Value == strManufacturer)) && ((string)key2.Value == strModel))
+                    if (((key2.Value == strDevice) && (key2.Value == strManufacturer)) && (key2.Value == strModel))
                     {
-                        foreach (var kvp in this.EPMDefaults.Value[(string)key2.Value].Value)
+                        foreach (var kvp in this.EPMDefaults.Value[key2.Value].Value)
                         {
                             object[] value2 = { kvp.Value.Member1, kvp.Value.Member2 };
                             if (kvp.Value.Value != null)
@@ -215,9 +215,9 @@ namespace Game
 
                 foreach (var key2 in hashSet)
                 {
-                    if ((((string)key2.Value == strDevice) && ((string)key2.Value == strManufacturer)) && ((string)key2.Value == strModel))
+                    if (((key2.Value == strDevice) && (key2.Value == strManufacturer)) && (key2.Value == strModel))
                     {
-                        foreach (var kvp in new Dictionary<string, ObjectRValue<object>>(this.EPMDefaults.Value[(string)key2.Value].Value))
+                        foreach (var kvp in new Dictionary<string, ObjectRValue<object>>(this.EPMDefaults.Value[key2.Value].Value))
                         {
                             value[key2.Member2 + "." + kvp.Key].Value = kvp.Value.Value;
                         }
@@ -262,13 +262,13 @@ namespace Game
                     foreach (object obj in hashSet)
                     {
                         var keyValuePair = (ObjectRValue<string>)obj;
-                        if ((((string)keyValuePair.Value == strDevice) && ((string)keyValuePair.Value == strManufacturer)) && ((string)keyValuePair.Value == strModel))
+                        if (((keyValuePair.Value == strDevice) && (keyValuePair.Value == strManufacturer)) && (keyValuePair.Value == strModel))
                         {
-                            foreach (KeyValuePair<string, ObjectRValue<object>> keyValuePair4 in new Dictionary<string, ObjectRValue<object>>(this.EPMDefaults.Value[(string)keyValuePair.Value].Value))
+                            foreach (KeyValuePair<string, ObjectRValue<object>> keyValuePair4 in new Dictionary<string, ObjectRValue<object>>(this.EPMDefaults.Value[keyValuePair.Value].Value))
                             {
                                 if (keyValuePair4.Value.Value != null)
                                 {
-                                    value[keyValuePair.Member2 + "." + keyValuePair4.Key].Value = ((string)this.UserGraphicSettings[keyValuePair.Member2 + "PerformanceProfile"]).Equals(((string)keyValuePair4.Value.Value.ToString().Split(',')[0])) ? keyValuePair4.Value.Value.ToString().Split(',')[1] : keyValuePair.Member1 != null ? keyValuePair.Member1 : keyValuePair.Value;
+                                    value[keyValuePair.Member2 + "." + keyValuePair4.Key].Value = ((string)this.UserGraphicSettings[keyValuePair.Member2 + "PerformanceProfile"]).Equals(keyValuePair4.Value.Value.ToString().Split(',')[0]) ? keyValuePair4.Value.Value.ToString().Split(',')[1] : keyValuePair.Member1 != null ? keyValuePair.Member1 : keyValuePair.Value;
                                 }
                                 else
                                 {

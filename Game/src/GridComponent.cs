@@ -688,7 +688,7 @@ namespace Game
 
                 // Zangoos enemies get "0" for slot 0 and "1" for slot 1. Other enemies and all
                 // non-enemies get "1" for slot 0 and "0" for slot 1.
-                tower.NearbyCharacters.Add(character.Faction.Type == FactionType.Enemy ? "" + (int)((range + i) % 2) : "" + ((i + 2 - startRange) % 2));
+                tower.NearbyCharacters.Add(character.Faction.Type == FactionType.Enemy ? "" + ((range + i) % 2) : "" + ((i + 2 - startRange) % 2));
             }
 
             // The character's own list is emptied only after every listed tower has had its slot

@@ -280,7 +280,7 @@ namespace Game
                     {
                         if (j.Key != IntPtr.Zero)
                         {
-                            Material.Release((IntPtr)j.Key);
+                            Material.Release(j.Key);
                         }
                     }
                 }
@@ -692,10 +692,10 @@ namespace Game
                 List<LightRigGameComponent> currenLightrigs = lightRigs.Where(lr => lr.Enabled).ToList();
                 for (int lrNr = 0; lrNr < currenLightrigs.Count; ++lrNr)
                 {
-                    List<LightGameComponent> l = (currenLightrigs[lrNr] as LightRigGameComponent).getLights();
+                    List<LightGameComponent> l = currenLightrigs[lrNr].getLights();
                     // Parallel to the light list: entry i belongs to light i, so both lists must
                     // have the same length.
-                    List<Boolean> a = (currenLightrigs[lrNr] as LightRigGameComponent).getAffects();
+                    List<Boolean> a = currenLightrigs[lrNr].getAffects();
                     for (int lNr = 0; lNr < l.Count; ++lNr)
                     {
                         switch (l[lNr].type)

@@ -130,9 +130,9 @@ using Ixtarex.Engine;
             CharacterComponent deadCharacter = e.Character;
             
             // Only deaths whose sender is not itself a character are credited here.
-            if (!((Ixtarex.Engine.GameObject)e.Killer is CharacterComponent))
+            if (!(e.Killer is CharacterComponent))
             {
-                DetermineKiller(deadCharacter, (Ixtarex.Engine.GameObject)e.Killer, out CharacterComponent killer, out List<CharacterComponent> assistants);
+                DetermineKiller(deadCharacter, e.Killer, out CharacterComponent killer, out List<CharacterComponent> assistants);
                 BroadcastKillNotification(deadCharacter, killer, assistants);
             }
         }
@@ -307,7 +307,7 @@ using Ixtarex.Engine;
         
             // Rewards stop here for a victim not controlled by a player, after the values above
             // are already computed.
-            PlayerComponent deadPlayer = victim.Controller as PlayerComponent;
+            PlayerComponent deadPlayer = victim.Controller;
             if (deadPlayer == null)
             {
                 return;
@@ -395,7 +395,7 @@ using Ixtarex.Engine;
             // gold need a player killer.
             int xpToGiveToEnemyChampions = currentUnitXPAndGoldGain.GlobalXP;
             
-            PlayerComponent pc = killer.Controller as PlayerComponent;
+            PlayerComponent pc = killer.Controller;
             if (pc != null)
             {
                 xpToGiveToAlliedChampions = currentUnitXPAndGoldGain.PassiveXP;

@@ -84,7 +84,7 @@ namespace Game
         public PlayerBoost(PlayerBoostItem item)
         {
             // Expiration uses local time, as do all the DateTime.Now checks against it.
-            Expiration = DateTime.Now + (System.TimeSpan)item.Duration;
+            Expiration = DateTime.Now + item.Duration;
         }
 
         public virtual void LoginCheck(PlayerProfileComponent profile)

@@ -27,7 +27,7 @@ namespace Game
             {
                 count = ((count) % 3) + 1;
 
-                object param = (object)count;
+                object param = count;
                 SendTrigger("12", "menu_upg", "possession", 0F, ref param);
 
             }

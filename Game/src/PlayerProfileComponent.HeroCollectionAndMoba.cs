@@ -20,7 +20,7 @@ namespace Game{
 	public partial class PlayerProfileComponent : MainProfileComponent, ISynchronizable, ICrmStandardDataProvider, IRequestResponseHandler, IFastAccess {	
 		[Remote(RemoteAttribute.Permission.Self, RemoteAttribute.Permission.Server)]
 		public void SetSpendingEventDisplayedServer (string id, int index, bool isRecurring) {
-			ClaimableEvent ev = SpendingEventInfo.GetClaimableEvent(id) as ClaimableEvent;
+			ClaimableEvent ev = SpendingEventInfo.GetClaimableEvent(id);
 			System.DateTime now = GameApplication.Instance.ServerTime;
 
 			if (ev == null) {

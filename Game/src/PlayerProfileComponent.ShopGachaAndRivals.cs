@@ -152,7 +152,7 @@ namespace Game
             {
                 task.ExecutionFunction = () =>
                 {
-                    UpdateMessageBox(GetStrRes((int)StringResourcesHashes.Claiming_reward));
+                    UpdateMessageBox(GetStrRes(StringResourcesHashes.Claiming_reward));
                     RemoveMessageBox();
                     return new UserInterfaceRequestResponse(null);
                 };
@@ -466,13 +466,13 @@ namespace Game
                                     iirrr.BundleInfo.EquipableId.EquipableName, 
                                     iirrr.BundleInfo.EquipableId.Rarity, 
                                     iirrr.BundleInfo.EquipableId.Level));
-                                iirrr.BundleInfo.Item = (Equipable)itemData.Clone(null);
+                                iirrr.BundleInfo.Item = itemData.Clone(null);
 
                                 Log.Info(string.Format("[PP CALLBACK] Got item reward name={0} hero={1} eq={2} rarity={3} " +
                                     "gId={4} gearId={5} level={6}", 
-                                    (string)GetStrRes(iirrr.BundleInfo.Item.NameResourceID), 
+                                    GetStrRes(iirrr.BundleInfo.Item.NameResourceID), 
                                     iirrr.BundleInfo.Item.HeroId, 
-                                    (string)iirrr.BundleInfo.Item.EquipableID, 
+                                    iirrr.BundleInfo.Item.EquipableID, 
                                     iirrr.BundleInfo.Item.RarityKey, 
                                     iirrr.BundleInfo.Item.GlobalID, 
                                     iirrr.BundleInfo.Item.ItemID, 
@@ -794,7 +794,7 @@ namespace Game
                         {
                             UserInterfaceRequestResponse ret = new UserInterfaceRequestResponse();
                             ret.ServerOutdated = false;
-                            callback((UserInterfaceRequestResponse)ret);
+                            callback(ret);
                         }
                     }
                 }, parameters, gamecmd.levelSymbolInvalidId);
@@ -822,7 +822,7 @@ namespace Game
                     if (callback != null)
                     {
                         UserInterfaceRequestResponse ret = new UserInterfaceRequestResponse();   
-                        callback((UserInterfaceRequestResponse)ret);
+                        callback(ret);
                     }
                 });
         }
@@ -1315,7 +1315,7 @@ namespace Game
                 if (result == null || result.containerBase64 == null)
                 {
                     if (callback != null)
-                        callback((LoadLevelTransactionResult)(new LoadLevelTransactionResult { ServerError = true, ErrorMessage = "Invalid load level handshake" }));
+                        callback(new LoadLevelTransactionResult { ServerError = true, ErrorMessage = "Invalid load level handshake" });
                     return;
                 }
 
@@ -1349,7 +1349,7 @@ namespace Game
                             Array.Reverse(powerupBytes);
                         for (int j = 0; j < powerups.Length; ++j)
                         {
-                            if (j == (int)(BitConverter.ToInt32(powerupBytes, 0)))
+                            if (j == BitConverter.ToInt32(powerupBytes, 0))
                             {
                                 powerups[j].Quantity = 1;
                             }
@@ -1381,7 +1381,7 @@ namespace Game
                 PlayerLevelComponent.initItemListFirstTime = true;
                 playerLevelComponent.ItemList.Sync();
                 if (callback != null)
-                    callback((LoadLevelTransactionResult)result);
+                    callback(result);
             });
         }
 
@@ -1425,7 +1425,7 @@ namespace Game
             gamecmd.CallReliable("gameCmdLocalCheats", null, str.ToString(), gamecmd.levelSymbolInvalidId);
 
             if (callback != null)
-                callback((UserInterfaceRequestResponse)new UserInterfaceRequestResponse { Status = UserInterfaceRequestResponse.RequestStatus.Failure, ErrorMessage = "CheatCmd: no response" });
+                callback(new UserInterfaceRequestResponse { Status = UserInterfaceRequestResponse.RequestStatus.Failure, ErrorMessage = "CheatCmd: no response" });
         }
 
         #endregion
@@ -1523,7 +1523,7 @@ namespace Game
 
 
                 if (callback != null)
-                    callback((ReviveRequestResponse)responseData);
+                    callback(responseData);
 
             }, gamecmd.strGameCmdResponseInvalidId, gamecmd.levelSymbolInvalidId);
         }
@@ -1797,7 +1797,7 @@ namespace Game
                 foreach (var scenarioCategory in value)
                 {
                     Scenarios[scenarioCategory.Key] = scenarioCategory.Value;
-                    ((AllScenarios)Scenarios[scenarioCategory.Key]).currentAdventuresUnlocked = ((AllScenarios)Scenarios[scenarioCategory.Key]).TotalUnlockedAdventureScenarios;
+                    Scenarios[scenarioCategory.Key].currentAdventuresUnlocked = Scenarios[scenarioCategory.Key].TotalUnlockedAdventureScenarios;
                 }
                 OnPropertyChanged(nameof(Scenarios));
             }
@@ -1836,7 +1836,7 @@ namespace Game
             {
                 // Find if the scenario is in the unlocked list
                 // If it is, we can proceed with the next
-                bool isUnlocked = (pair.Value as ScenariosToUnlock).UnlockedScenarios.Contains((object) pair.Key);
+                bool isUnlocked = (pair.Value as ScenariosToUnlock).UnlockedScenarios.Contains(pair.Key);
                 bool isPlayed = CheckMissionPlayed(int.Parse(pair.Key));
                 bool isRivalReady = CheckRivalReady(int.Parse(pair.Key));
 
@@ -2015,7 +2015,7 @@ namespace Game
 
         private void UnlockScenario(LevelType levelType, int scenarioIdx, Difficulty diff = Difficulty.Normal)
         {
-            AllScenarios all = (AllScenarios)Scenarios[levelType.ToString()];
+            AllScenarios all = Scenarios[levelType.ToString()];
 
             if (scenarioIdx < 0 || scenarioIdx >= all.Scenarios.Count)
             {
@@ -2065,7 +2065,7 @@ namespace Game
         {
             UnlockScenario(levelType, scenarioIdx, difficulty);
             if (callback != null)
-                callback((UserInterfaceRequestResponse)new UserInterfaceRequestResponse
+                callback(new UserInterfaceRequestResponse
                     {Status = UserInterfaceRequestResponse.RequestStatus.Failure, ErrorMessage = "Unlockscenario" + scenarioIdx + " DEBUG"});
         }
 
@@ -2074,7 +2074,7 @@ namespace Game
         /// </summary>
         public void UnlockMode(LevelType levelType, Action<UserInterfaceRequestResponse> callback)
         {
-            AllScenarios all = (AllScenarios)Scenarios[levelType.ToString()];
+            AllScenarios all = Scenarios[levelType.ToString()];
             for (int i = 0; i < all.Scenarios.Count; i++)
             {
                 AllScenarios.Scenario ssd = all.Scenarios[i];
@@ -2088,7 +2088,7 @@ namespace Game
             }
 
             if (callback != null)
-                callback((UserInterfaceRequestResponse)new UserInterfaceRequestResponse { Status = UserInterfaceRequestResponse.RequestStatus.Failure, ErrorMessage = "Unlockmode " + levelType.ToString() + " Debug" });
+                callback(new UserInterfaceRequestResponse { Status = UserInterfaceRequestResponse.RequestStatus.Failure, ErrorMessage = "Unlockmode " + levelType.ToString() + " Debug" });
         }
 
         /// <summary>
@@ -2139,7 +2139,7 @@ namespace Game
 
             DebugProgressionUnlocked = !DebugProgressionUnlocked;
             SynchronizeInternal();
-            callback((UserInterfaceRequestResponse)new UserInterfaceRequestResponse { Status = UserInterfaceRequestResponse.RequestStatus.Failure, ErrorMessage = "[DEBUG OPTION] SUCCESS Progression debug state " + DebugProgressionUnlocked });
+            callback(new UserInterfaceRequestResponse { Status = UserInterfaceRequestResponse.RequestStatus.Failure, ErrorMessage = "[DEBUG OPTION] SUCCESS Progression debug state " + DebugProgressionUnlocked });
         }
 
         /// <summary>
@@ -2187,7 +2187,7 @@ namespace Game
                             {
                                 (unlockedScenario.Value as ScenariosToUnlock).UnlockedScenarios.Add(0);
 
-                                lastUnlockedScenarioPlayerLevel = (GenericScenariosToUnlock)unlockedScenario.Value;
+                                lastUnlockedScenarioPlayerLevel = unlockedScenario.Value;
                             }
                             else
                             {
@@ -2197,7 +2197,7 @@ namespace Game
                                     {
                                         (unlockedScenario.Value as ScenariosToUnlock).UnlockedScenarios.Add(0);
 
-                                        lastUnlockedScenarioPlayerLevel = (GenericScenariosToUnlock)unlockedScenario.Value;
+                                        lastUnlockedScenarioPlayerLevel = unlockedScenario.Value;
                                         break;
                                     }
                                 }
@@ -2243,7 +2243,7 @@ namespace Game
                 if (response == null)
                 {
                     if (callback != null)
-                        callback((StartMissionResult)new StartMissionResult { strScenario = scenario, ServerError = true, ErrorMessage = "Null callback" });
+                        callback(new StartMissionResult { strScenario = scenario, ServerError = true, ErrorMessage = "Null callback" });
 
                     return;
                 }

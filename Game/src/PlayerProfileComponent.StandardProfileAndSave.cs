@@ -700,7 +700,7 @@ namespace Game
 		[Verb("Skip Day")]
         public void _SkipDayForDailyReward()
         {
-            var ignoreDateTimeValue = ((DateTime)Get<DateTime>("dailyReward.ignoreDateTime")).AddDays(-1);
+            var ignoreDateTimeValue = Get<DateTime>("dailyReward.ignoreDateTime").AddDays(-1);
             Set("dailyReward.ignoreDateTime", ignoreDateTimeValue);
 
             LocalInboxEventNotification notification = new LocalInboxEventNotification();
@@ -742,7 +742,7 @@ namespace Game
         {
             base.PrepareStandard(profile);
 
-            JObject playerMatchers = profile.JsonProfile as JObject;
+            JObject playerMatchers = profile.JsonProfile;
 
             PreparePlayerMatchers(playerMatchers);
 
@@ -942,7 +942,7 @@ namespace Game
                                     {
                                         if(tempGuildwarDefenseLoadoutHero.skills.ContainsKey(guildwarDefenseLoadoutSection.equippedSkills[i].id))
                                         {
-                                            if (!ctr.Any(t => t.Value<string>() == (string)tempGuildwarDefenseLoadoutHero.skills[guildwarDefenseLoadoutSection.equippedSkills[i].id]))
+                                            if (!ctr.Any(t => t.Value<string>() == tempGuildwarDefenseLoadoutHero.skills[guildwarDefenseLoadoutSection.equippedSkills[i].id]))
                                             {
                                                 changed = true;
                                             }

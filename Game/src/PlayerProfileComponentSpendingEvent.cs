@@ -412,7 +412,7 @@ namespace Game
             {
                 GearSubStatsRerollParameters rerollParameters = new GearSubStatsRerollParameters();
                 rerollParameters.itemUID = gearToRerollSubStatsUID;
-                rerollParameters.subStatsCandidates = response.rewards.objective as GearInstance;
+                rerollParameters.subStatsCandidates = response.rewards.objective;
                 rerollParameters.rerollCost = response.rewards.costs;
                 rerollParameters.costIndex = costIndex;
 
@@ -442,7 +442,7 @@ namespace Game
 
             GearInstance oldVersion = _FindGearByUID(gearToRerollSubStatsUID);
             // The new gear is the reroll reward of the reply.
-            GearInstance newVersion = request == null || request.rewards == null ? null : request.rewards.objective as GearInstance;
+            GearInstance newVersion = request == null || request.rewards == null ? null : request.rewards.objective;
 
             if(oldVersion == null || newVersion == null)
             {

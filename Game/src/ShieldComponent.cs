@@ -423,7 +423,7 @@ namespace Game
                 {
                     // Notify with the remaining value before removal, while the shield is still
                     // reachable by index.
-                    this.shields[i].RemovalNotifier(this.GameObject, ((IShield)this.shields[i]).GetRemaining());
+                    this.shields[i].RemovalNotifier(this.GameObject, this.shields[i].GetRemaining());
                     this.shields.RemoveAt(i);
                 }
             }
@@ -455,7 +455,7 @@ namespace Game
             {
                 if (this.shields[i].Buff == e.Buff)
                 {
-                    this.shields[i].RemovalNotifier(this.GameObject, ((IShield)this.shields[i]).GetRemaining());
+                    this.shields[i].RemovalNotifier(this.GameObject, this.shields[i].GetRemaining());
                     this.shields.RemoveAt(i);
                     removed = true;
                 }
@@ -509,9 +509,9 @@ namespace Game
                     numberOfHitShields++;
                 }
                 // A shield counts as legendary by its buff's rarity.
-                if (((IShield)(this.shields[i])).Buff != null)
+                if (this.shields[i].Buff != null)
                 {
-                    if (((IShield)(this.shields[i])).Buff.Rarity == BuffData.BuffRarity.Legendary)
+                    if (this.shields[i].Buff.Rarity == BuffData.BuffRarity.Legendary)
                     {
                         numberOfLegendaryShields++;
                     }

@@ -759,7 +759,7 @@ namespace Game
 					}
 					else
 					{
-						var attribute = foundAttributes.First() as SkillSoundMethodAttribute;
+						var attribute = foundAttributes.First();
 
 						distancesAnd3D[sound.Value] = new DistanceAnd3D()
 						{

@@ -525,18 +525,18 @@ namespace Game
 									this.TwitchGoods.Clear();
 									for (int i = 0; i < this.twitchGoodsJson.Count; i++)
 									{
-										JToken jtoken = ((JProperty)(from item in this.twitchGoodsJson.Properties()
-																	 orderby ((JProperty)item).Name
+										JToken jtoken = (from item in this.twitchGoodsJson.Properties()
+																	 orderby item.Name
 																	 select item)
-																	.ToArray<JProperty>()[i]).Value;
+																	.ToArray<JProperty>()[i].Value;
 										int remaining = (int)jtoken.SelectToken("remaining");
 										string goodType = (string)jtoken.SelectToken("type");
 										bool isAvailable = (remaining > 0 || remaining <= -1) && goodType == "PRIME_GAMING_LOOT_IXTAREX";
 										if (isAvailable)
 										{
-											string metadata = (((JProperty)(from item in this.twitchGoodsJson.Properties()
-																		 orderby ((JProperty)item).Name
-																		 select item).ToArray<JProperty>()[i]).Value as JObject).SelectToken("metadata").ToString();
+											string metadata = ((from item in this.twitchGoodsJson.Properties()
+																		 orderby item.Name
+																		 select item).ToArray<JProperty>()[i].Value as JObject).SelectToken("metadata").ToString();
 											if (metadata != "")
 											{
 												TwitchGood good = new TwitchGood((string)jtoken.SelectToken("id"), metadata, (string)jtoken.SelectToken("title"), (string)jtoken.SelectToken("description"), remaining, goodType);

@@ -95,7 +95,7 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void SetTimeout(bool timeoutHandled = false)
         {
-            UserInterfaceRequestResponse response = this as UserInterfaceRequestResponse;
+            UserInterfaceRequestResponse response = this;
             if (response != null)
             {
                 response.timeoutHandled = timeoutHandled;

@@ -453,7 +453,7 @@ namespace Game.Data
                 var skillQuery = from s in this.skillUps.Split(',').Select(s => int.Parse(s)).ToArray()
                                  select (SkillComponent.SkillHudPositionId)s;
                 var skillLevelQuery =  this.skillUps.Split(',').Select(s => int.Parse(s)).ToArray();
-                var dictionaryQuery = skillQuery.ToDictionary(d => (SkillComponent.SkillHudPositionId)d,
+                var dictionaryQuery = skillQuery.ToDictionary(d => d,
                                                               d => skillLevelQuery[(int)d]);
 
                 return dictionaryQuery;

@@ -187,7 +187,7 @@ namespace Ixtarex.Sequences
             {
                 foreach (var skill in charComp.SkillManager.AllSkills)
                 {
-                    SkillComponent baseSkill = skill as SkillComponent;
+                    SkillComponent baseSkill = skill;
                     if (baseSkill != null)
                     {
                         baseSkill.OnSkillReady_CallDeferred -= OnSkillReady;
@@ -293,7 +293,7 @@ namespace Ixtarex.Sequences
             {
                 foreach (var skill in charComp.SkillManager.AllSkills)
                 {
-                    SkillComponent baseSkill = skill as SkillComponent;
+                    SkillComponent baseSkill = skill;
                     if (baseSkill != null)
                     {
                         baseSkill.OnSkillReady_CallDeferred += OnSkillReady;
@@ -409,7 +409,7 @@ namespace Ixtarex.Sequences
         {
             if (!tower.HasPriorityTargetingStandard)
             {
-                if (BB.MainTarget as CharacterComponent != champion)
+                if (BB.MainTarget != champion)
                 {
                     BB.MainTarget = champion;
                 }

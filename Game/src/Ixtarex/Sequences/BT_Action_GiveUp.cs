@@ -66,7 +66,7 @@ namespace Ixtarex.Sequences
             // directly.
             character = context.runtime.GetComponent<CharacterComponent>();
             // Null when the character's nav mesh is not a NavMeshComponent.
-            navMesh = character.NavMesh as NavMeshComponent;
+            navMesh = character.NavMesh;
             areaPermission = context.runtime.GetComponent<AreaPermissionComponent>();
             BB = context.runtime.GetComponentRecursive<BlackBoardComponent>();
         }

@@ -46,7 +46,7 @@ namespace Ixtarex.Sequences
             character = context.runtime.GetComponent<CharacterComponent>();
             navQ = context.runtime.GetComponentRecursive<NavQueryComponent>();
             BB = context.runtime.GetComponentRecursive<BlackBoardComponent>();
-            navMesh = character.NavMesh as NavMeshComponent;
+            navMesh = character.NavMesh;
             areaPermission = context.runtime.GetComponent<AreaPermissionComponent>();
 
             // Only logs when the chosen key is empty at the time Init runs. Init carries on and
