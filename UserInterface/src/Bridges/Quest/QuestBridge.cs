@@ -333,7 +333,7 @@ namespace UserInterface.Bridges.Quest
 
 
 
-				param = (object)vo;
+				param = vo;
 				break;
 				
 			// Both summon actions keep string.Empty and a null param.

@@ -346,7 +346,7 @@ namespace UserInterface.Menus.Challenge
             #region List Initialization
 
             // _chapterIndex must be a valid index into ChallengeVOList.
-            var list = (List<ChallengeItemVO>)_challengeBridge.ChallengeVOList[_chapterIndex];
+            var list = _challengeBridge.ChallengeVOList[_chapterIndex];
             items_il.DataProvider = list;
 
             #region JournalHack

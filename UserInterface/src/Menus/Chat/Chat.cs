@@ -109,7 +109,7 @@ namespace UserInterface.Menus.Chat
             base.Init();
             _chatBridge = AttachBridge<ChatBridge>();
             ListBase chatList = GetAS3Member<ListBase>("list_chat");
-            chatList.CreateItemFunction = (index, args) => (DisplayObject)Library.CreateInstance(typeof(ChatItem).FullName, null);
+            chatList.CreateItemFunction = (index, args) => Library.CreateInstance(typeof(ChatItem).FullName, null);
             chatList.ItemData += ChatItemDataHandler;
         }
 

@@ -354,7 +354,7 @@ namespace UserInterface.Menus.Guild
 			if (string.IsNullOrEmpty(clanName) || string.IsNullOrEmpty(clanAlias) || string.IsNullOrEmpty(levelCap)
 			    || profanityAlias.Contains (clanAlias) || clanName.Length < 4 || clanAlias.Length < 3
 			    || int.Parse (levelCap) > maxLevel || (IsEditMode == false && PlayerProfileComponent.Instance.Gold < 50000)) {
-				Button actionButton = (Button)btn_action;
+				Button actionButton = btn_action;
 				actionButton.MouseEnabled = false;
 				
 				#region editmode

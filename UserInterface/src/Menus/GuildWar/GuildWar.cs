@@ -216,7 +216,7 @@ namespace UserInterface.Menus.GuildWar {
 			var vo = ((RankVO)e.Data);
 			var data = new GuildRankingVO();
 			data.rank = vo.Rank;
-			data.guildId = ((RankVO)vo).Id;
+			data.guildId = vo.Id;
 			// Reads positions 1, 3 and 4 of vo.data as score, battles remaining and crown count.
 			// Score and crowns must parse as integers; battles remaining is kept as text.
 			data.score = Int32.Parse(((JValue)vo.data[1]).Value.ToString());

@@ -160,7 +160,7 @@ namespace UserInterface.Menus.Inbox
                     var msgCollect = (List<MessageVO>)messageList.DataProvider;
                     if (msgCollect.Count > 0)
                     {
-                        MessageItemDataHandler(messageList, new ListViewItemEventArgs(0, (MessageVO)msgCollect[0]) { DisplayItem = messageList.GetItemAt(0) });
+                        MessageItemDataHandler(messageList, new ListViewItemEventArgs(0, msgCollect[0]) { DisplayItem = messageList.GetItemAt(0) });
                     }
                  }
             }

@@ -61,7 +61,7 @@ namespace UserInterface.Menus.Inventory
                 tf_title.Text = LocalizationManager.GetString(value.Data.CharacterClass.ToString());
                 // The float cast avoids integer division. Level 15 of MaxLevel 60 gives 0.25. A
                 // MaxLevel of zero gives no finite value.
-                cmp_levelProgression.Percent = (float)value.Level / (int)value.MaxLevel;
+                cmp_levelProgression.Percent = (float)value.Level / value.MaxLevel;
                 // Truncated, not rounded: 0.25 gives "25%" and 0.999 gives "99%".
                 tf_levelPercent.Text = ((int)(cmp_levelProgression.Percent * 100)).ToString() + "%";
 

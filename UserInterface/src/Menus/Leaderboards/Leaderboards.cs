@@ -101,7 +101,7 @@ namespace UserInterface.Menus.Leaderboards
 
             // One row a rank of the selected leaderboard.
             ListBase rankList = GetAS3Member<ListBase>("list_ranks");
-            rankList.CreateItemFunction = (index, args) => (DisplayObject)Library.CreateInstance(typeof(RankItem).FullName, null);
+            rankList.CreateItemFunction = (index, args) => Library.CreateInstance(typeof(RankItem).FullName, null);
             rankList.ItemData += RankItemDataHandler;
         }
 

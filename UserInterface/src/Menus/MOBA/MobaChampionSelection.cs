@@ -465,7 +465,7 @@ namespace UserInterface.Menus.MOBA
             // e.Index is an index into Champions. The lists must be bound to that same list, as
             // RefreshPlayerChampionSelection does.
             (e.ItemRenderer as ChampionPortraitItem).ChampionVO = this.Champions[e.ItemIndex];
-            if (_selectedUniqueID == ((e.ItemRenderer as ChampionPortraitItem).ChampionVO as ChampionVO).UniqueID)
+            if (_selectedUniqueID == (e.ItemRenderer as ChampionPortraitItem).ChampionVO.UniqueID)
             {
                 (e.ItemRenderer as ChampionPortraitItem).IsSelected = true;
             }
@@ -474,7 +474,7 @@ namespace UserInterface.Menus.MOBA
             {
                 // A bot's champion is locked only once per renderer. The ListLocked check stops a
                 // repeat, and SelectedIDs is cleared when it locks.
-                if (_botUniqueIDs.Any((x) => x == ((e.ItemRenderer as ChampionPortraitItem).ChampionVO as ChampionVO).UniqueID) && (e.ItemRenderer as ChampionPortraitItem).IsLocked == false)
+                if (_botUniqueIDs.Any((x) => x == (e.ItemRenderer as ChampionPortraitItem).ChampionVO.UniqueID) && (e.ItemRenderer as ChampionPortraitItem).IsLocked == false)
                 {
                     (e.ItemRenderer as ChampionPortraitItem).IsLocked = true;
                     (e.ItemRenderer as ChampionPortraitItem).SelectedNum = 0;
@@ -1009,7 +1009,7 @@ namespace UserInterface.Menus.MOBA
             {
                 // With no filter, the VO comes from the holder's data source. With a filter, it
                 // comes from the selected row of the hero list.
-                MobaChampionVO dynamicVO = _mobaChampionFilter == ChampionFilter.NONE ? Champions.Find(vo => vo.UniqueID == _selectedUniqueID) : (mc_heroSelectionList.GetItemAt(mc_heroSelectionList.selectedIndexes.FirstOrDefault()) as ChampionPortraitItem)?.ChampionVO as MobaChampionVO;
+                MobaChampionVO dynamicVO = _mobaChampionFilter == ChampionFilter.NONE ? Champions.Find(vo => vo.UniqueID == _selectedUniqueID) : (mc_heroSelectionList.GetItemAt(mc_heroSelectionList.selectedIndexes.FirstOrDefault()) as ChampionPortraitItem)?.ChampionVO;
                 _animationBridge.SpawnCharacterAt(dynamicVO.HeroID, 0);
             }
             catch(Exception spawnEx)
@@ -1040,7 +1040,7 @@ namespace UserInterface.Menus.MOBA
         {
             // The popup gets a new list holding the same VO objects, so it cannot add to or remove
             // from Champions.
-            mc_coopAddBotPopUp.Show(obj.source as PlayerVO, new List<ChampionVO>(this.Champions), ChampionFilter.NONE, true, AddBotCallback, false, true);
+            mc_coopAddBotPopUp.Show(obj.source, new List<ChampionVO>(this.Champions), ChampionFilter.NONE, true, AddBotCallback, false, true);
         }
 
         private void AddBotCallback(string playerId, int selectedChampionId)

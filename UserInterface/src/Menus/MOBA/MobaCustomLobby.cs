@@ -537,7 +537,7 @@ namespace UserInterface.Menus.MOBA
 
             if (touchEvent.CurrentTarget is BitmapBase)
             {
-                MultiplayerPlayerVO playerVO = (MultiplayerPlayerVO)((MobaCustomLobbySubMenu)((BitmapBase)touchEvent.CurrentTarget).Parent.Parent).PlayerVO;
+                MultiplayerPlayerVO playerVO = ((MobaCustomLobbySubMenu)((BitmapBase)touchEvent.CurrentTarget).Parent.Parent).PlayerVO;
                 _multiplayerBridge.KickFriend(playerVO.FedId);
             }
         }

@@ -1086,7 +1086,7 @@ mc_seasonEndTimer.SetEndDateStr(date);
 mc_seasonEndTimer.SecondsElapsedCallback = ((timer) =>
 {
 double endDate;
-((TimerText)timer).GetEndDate(out endDate, "yyyy-MM-dd\\THH:mm:ss\\.fff\\Z");
+timer.GetEndDate(out endDate, "yyyy-MM-dd\\THH:mm:ss\\.fff\\Z");
 if(new DateTime(1970, 1, 1).AddSeconds(endDate).Subtract(DateTime.Now.ToUniversalTime()) <= TimeSpan.Zero)
 {
 if(MobaRank < 10)

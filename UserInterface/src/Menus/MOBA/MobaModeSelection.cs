@@ -40,8 +40,8 @@ namespace UserInterface.Menus.MOBA
         protected override void Init()
         {
             base.Init();
-            _gameplayBridge = (GameplayBridge)AttachBridge<GameplayBridge>();
-            _mobaBridge = (MultiplayerBridge)AttachBridge<MultiplayerBridge>();
+            _gameplayBridge = AttachBridge<GameplayBridge>();
+            _mobaBridge = AttachBridge<MultiplayerBridge>();
         }
         
         protected override void Destroy()

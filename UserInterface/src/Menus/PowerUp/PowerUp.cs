@@ -458,7 +458,7 @@ namespace UserInterface.Menus.PowerUp
 
             if (_activeMode == PowerUpModes.POWERUP)
             {
-                int index = (int)e.ItemIndex;
+                int index = e.ItemIndex;
 
                 item.Type = _materialIndexes[index];
                 item.IsPreview = false;
@@ -469,7 +469,7 @@ namespace UserInterface.Menus.PowerUp
             else
             {
                 // In evolution mode the row view must be an EvolutionChampionItem.
-                EvolutionChampionItem eItem = item as EvolutionChampionItem;
+                EvolutionChampionItem eItem = item;
                 eItem.ClearChampion();
 
                 if (e.ItemIndex == 0 && _selectedChampion != null)
@@ -498,9 +498,9 @@ namespace UserInterface.Menus.PowerUp
                         return;
                     }
 
-                    int fodderId = DefenseLoadout.Fodders[(int)e.ItemIndex - 1];
+                    int fodderId = DefenseLoadout.Fodders[e.ItemIndex - 1];
 
-                    eItem.Type = (int)fodderId;
+                    eItem.Type = fodderId;
                     eItem.IsChampion = false;
                     eItem.HasMaterial = true;
                     eItem.IsFake = false;
@@ -585,7 +585,7 @@ namespace UserInterface.Menus.PowerUp
                 }
 
                 // Row index minus one, because row 0 is the evolving champion.
-                eItem.Champion = PlayerProfileBridge.Instance.GetChampionFromCollectionByID(DefenseLoadout.Fodders[(int)e.ItemIndex - 1]);
+                eItem.Champion = PlayerProfileBridge.Instance.GetChampionFromCollectionByID(DefenseLoadout.Fodders[e.ItemIndex - 1]);
                 eItem.IsChampion = true;
                 eItem.HasMaterial = false;
                 eItem.Progress = 0;
@@ -598,7 +598,7 @@ namespace UserInterface.Menus.PowerUp
                 if (dfContainsChampion == true)
                 {
                     SelectedChampion = PlayerProfileBridge.Instance.GetChampionFromCollectionByID(DefenseLoadout.Fodders[championIndex]);
-                    mc_controls.GetChildByName<ListBase>("Champions_LV").ScrollToItemAt((int)e.ItemIndex - 1);
+                    mc_controls.GetChildByName<ListBase>("Champions_LV").ScrollToItemAt(e.ItemIndex - 1);
                 }
 
                 RefreshTexts();
@@ -614,7 +614,7 @@ namespace UserInterface.Menus.PowerUp
         private void StatsItemDataHandler(object sender, ListViewItemEventArgs e)
         {
             PowerUpStatItem item = e.DisplayItem as PowerUpStatItem;
-            int index = (int)e.ItemIndex;
+            int index = e.ItemIndex;
             PowerUpStat stat = null;
 
             if (_activeMode == PowerUpModes.POWERUP)
@@ -646,7 +646,7 @@ namespace UserInterface.Menus.PowerUp
         private void ChampionsItemDataHandler(object sender, ListViewItemEventArgs e)
         {
             ChampionSelectorItem item = e.DisplayItem as ChampionSelectorItem;
-            ChampionVO champion = Champions[(int)e.ItemIndex];
+            ChampionVO champion = Champions[e.ItemIndex];
 
             // Champion is null for Power Up, so we want to show the matrial mode
             item.Champion = champion;
@@ -714,7 +714,7 @@ namespace UserInterface.Menus.PowerUp
             {
                 if (_activeMode == PowerUpModes.EVOLUTION)
                 {
-                    ChampionVO newChampion = Champions[(int)e.ItemIndex];
+                    ChampionVO newChampion = Champions[e.ItemIndex];
 
                     // A champion already at LevelMax gets no popup and no alert.
                     if (newChampion != null && newChampion.Level < newChampion.LevelMax)
@@ -757,7 +757,7 @@ namespace UserInterface.Menus.PowerUp
                     // Same flow as evolution, but the cost is the first power up entry whose
                     // Amount is not negative. First throws InvalidOperationException if there is
                     // none.
-                    ChampionVO newChampion = Champions[(int)e.ItemIndex];
+                    ChampionVO newChampion = Champions[e.ItemIndex];
 
                     if (newChampion != null && newChampion.Level < newChampion.LevelMax)
                     {
@@ -1070,7 +1070,7 @@ namespace UserInterface.Menus.PowerUp
                         // inserted at the VFX's index, so they draw beneath it.
                         Sprite particleHolder = i == 0
                                ? starBuffer
-                               : starBuffer.Clone() as Sprite;
+                               : starBuffer.Clone();
 
                         particleHolder.X = xMin + i * xOffset;
                         particleHolder.Y = holder.Y + yOffset;

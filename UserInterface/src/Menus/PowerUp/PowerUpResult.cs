@@ -441,7 +441,7 @@ namespace UserInterface.Menus.PowerUp
         {
             PowerUpStatItem item = (PowerUpStatItem)e.DisplayItem;
 
-            if ((int)e.ItemIndex == 0)
+            if (e.ItemIndex == 0)
             {
                 int? addedPower = 0;
                 if (this._additionalStats != null && _additionalStats.Count > 1)
@@ -479,21 +479,21 @@ namespace UserInterface.Menus.PowerUp
                 {
                     if (_additionalStats[0].Stat != null && _additionalStats[0].Stat.type == PowerUpStat.POWER)
                     {
-                        stat_id = (int)e.ItemIndex;
+                        stat_id = e.ItemIndex;
                     }
                     else
                     {
-                        stat_id = (int)e.ItemIndex - 1;
+                        stat_id = e.ItemIndex - 1;
                     }
                 }
                 else
                 {
-                    stat_id = (int)e.ItemIndex;
+                    stat_id = e.ItemIndex;
                 }
             }
             else
             {
-                stat_id = (int)e.ItemIndex;
+                stat_id = e.ItemIndex;
             }
 
 

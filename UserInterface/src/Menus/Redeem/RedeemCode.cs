@@ -39,38 +39,38 @@ namespace UserInterface.Menus.Redeem
                 mc_content.GetChildByName<Sprite>("mc_error").Visible = true;
             }
 
-            (mc_content.GetChildByName<Button>("btn_close") as Button).TouchEnd += this.CloseTouchEndHandler;
+            mc_content.GetChildByName<Button>("btn_close").TouchEnd += this.CloseTouchEndHandler;
 
             tf_title = new TextBase();
-            tf_title.label = mc_content.GetChildByName<Textfield>("tf_title") as Textfield;
+            tf_title.label = mc_content.GetChildByName<Textfield>("tf_title");
             if (tf_title != null)
                 tf_title.Text = "Redeem Code";
 
             tf_description = new TextBase();
-            tf_description.label = mc_content.GetChildByName<Textfield>("tf_description") as Textfield;
+            tf_description.label = mc_content.GetChildByName<Textfield>("tf_description");
             if (tf_description != null)
                 tf_description.Text = "Have a redeemable code ready?";
 
             tf_inputLabel = new TextBase();
-            tf_inputLabel.label = mc_content.GetChildByName<Textfield>("tf_inputLabel") as Textfield;
+            tf_inputLabel.label = mc_content.GetChildByName<Textfield>("tf_inputLabel");
             if (tf_inputLabel != null)
                 tf_inputLabel.Text = "Enter Your Code";
 
             tf_input = new TextBase();
-            tf_input.label = mc_content.GetChildByName<Textfield>("tf_input") as Textfield;
+            tf_input.label = mc_content.GetChildByName<Textfield>("tf_input");
             tf_input.TextChanged += this.TextChangedHandler;
 
-            mc_searchBg = mc_content.GetChildByName<Sprite>("mc_searchBg") as Sprite;
-            mc_searchLabel = mc_content.GetChildByName<Sprite>("mc_searchLabel") as Sprite;
+            mc_searchBg = mc_content.GetChildByName<Sprite>("mc_searchBg");
+            mc_searchLabel = mc_content.GetChildByName<Sprite>("mc_searchLabel");
 
-            (mc_searchLabel.GetChildByName<Button>("btn_touchArea") as Button).TouchEnd += this.BtnSearchTouchEndHandler;
+            mc_searchLabel.GetChildByName<Button>("btn_touchArea").TouchEnd += this.BtnSearchTouchEndHandler;
         }
 
         protected override void Destroy()
         {
-            (mc_content.GetChildByName<Button>("btn_close") as Button).TouchEnd -= this.CloseTouchEndHandler;
+            mc_content.GetChildByName<Button>("btn_close").TouchEnd -= this.CloseTouchEndHandler;
             tf_input.TextChanged -= this.TextChangedHandler;
-            (mc_searchLabel.GetChildByName<Button>("btn_touchArea") as Button).TouchEnd -= this.BtnSearchTouchEndHandler;
+            mc_searchLabel.GetChildByName<Button>("btn_touchArea").TouchEnd -= this.BtnSearchTouchEndHandler;
             base.Destroy();
         }
 

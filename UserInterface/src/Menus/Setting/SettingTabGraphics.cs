@@ -454,7 +454,7 @@ namespace UserInterface.Menus.Setting
 				// the customer-care save prompt, leaves the menu and closes the popup.
 				Menu confirmMenu = new Confirm();
 				confirmMenu.InvokeAwake();
-				TextBase message = confirmMenu.GetElement<TextBase>("title") as TextBase;
+				TextBase message = confirmMenu.GetElement<TextBase>("title");
 				message.AutoSize = TextFieldAutoSize.Center;
 				message.Text = LocalizationManager.GetString("confirm_settings_changes");
 				((Confirm)confirmMenu).OkButtonTouchEventHandler = delegate(DisplayObject displayObject, TouchEventArgs args)
@@ -462,7 +462,7 @@ namespace UserInterface.Menus.Setting
 					ApplySettings();
 					Settings.Save();
 
-					Menu settingMenu = (Menu) ((Confirm)confirmMenu).GetMenu("setting");
+					Menu settingMenu = ((Confirm)confirmMenu).GetMenu("setting");
 
 					// GetMenu can return null; customer care is only looked up once the settings
 					// menu is found.
@@ -556,8 +556,8 @@ namespace UserInterface.Menus.Setting
 			var isGfxchanged = GraphicsSettingsVO.renderTargetMSAA != GraphicsSettingsVO.renderTargetMSAA ||
 			                   GraphicsSettingsVO.BlurType != GraphicsSettingsVO.BlurType ||
 			                   GraphicsSettingsVO.shadowQuality != GraphicsSettingsVO.shadowQuality || 
-			                    (int)GraphicsSettingsVO.windowResolution.Width !=  Drawing.Screen.Width ||
-			                    (int)GraphicsSettingsVO.windowResolution.Height !=  Drawing.Screen.Height;
+			                    GraphicsSettingsVO.windowResolution.Width !=  Drawing.Screen.Width ||
+			                    GraphicsSettingsVO.windowResolution.Height !=  Drawing.Screen.Height;
 			var isModified = Settings.SettingState == SettingState.Save ? false : true;
 
 			// Check when Graphics preset is selected & user changed the preset
@@ -583,8 +583,8 @@ namespace UserInterface.Menus.Setting
 						if (GraphicsSettingsVO.renderTargetMSAA == PresetData.GetPreset((PresetType)preset).AntialiasingQuality
 						    && GraphicsSettingsVO.BlurType == PresetData.GetPreset((PresetType)preset).MotionBlurQuality
 						    && GraphicsSettingsVO.shadowQuality == PresetData.GetPreset((PresetType)preset).ShadowQuality
-							&& (int)GraphicsSettingsVO.windowResolution.Width == Drawing.Screen.Width
-							&& (int)GraphicsSettingsVO.windowResolution.Height == Drawing.Screen.Height)
+							&& GraphicsSettingsVO.windowResolution.Width == Drawing.Screen.Width
+							&& GraphicsSettingsVO.windowResolution.Height == Drawing.Screen.Height)
 						{
 							GraphicsSettingsVO.GraphicsPresetType = (PresetType)preset;
 							Settings.Instance.Graphics.GraphicsPresetType = (PresetType)preset;
@@ -612,8 +612,8 @@ namespace UserInterface.Menus.Setting
 					bool isSame = (GraphicsSettingsVO.renderTargetMSAA == PresetData.GetPreset((PresetType)(Opt_GraphicsPreset.currentOptionIndex)).AntialiasingQuality);
 					isSame &= (GraphicsSettingsVO.BlurType == PresetData.GetPreset((PresetType)(Opt_GraphicsPreset.currentOptionIndex)).MotionBlurQuality);
 					isSame &= (GraphicsSettingsVO.shadowQuality == PresetData.GetPreset((PresetType)(Opt_GraphicsPreset.currentOptionIndex)).ShadowQuality);
-					isSame &= ((int)GraphicsSettingsVO.windowResolution.Width == Drawing.Screen.Width);
-					isSame &= ((int)GraphicsSettingsVO.windowResolution.Height == Drawing.Screen.Height);
+					isSame &= (GraphicsSettingsVO.windowResolution.Width == Drawing.Screen.Width);
+					isSame &= (GraphicsSettingsVO.windowResolution.Height == Drawing.Screen.Height);
 					if(!isSame)
 					{
 						isModified = true;
@@ -642,8 +642,8 @@ namespace UserInterface.Menus.Setting
 			
 			// The screen resolution is reset only when both width and height differ from the
 			// screen; a change in one dimension alone leaves it.
-			if((int)GraphicsSettingsVO.windowResolution.Width != Drawing.Screen.Width
-				&& (int)GraphicsSettingsVO.windowResolution.Height != Drawing.Screen.Height)
+			if(GraphicsSettingsVO.windowResolution.Width != Drawing.Screen.Width
+				&& GraphicsSettingsVO.windowResolution.Height != Drawing.Screen.Height)
 				Settings.Instance.Graphics.SetScreenResolution();
 			
 			GraphicsSettingsVO.showWheatherMode = preset.GetEnumValue<ShowMode>(PresetKey.ShowWheatherMode);
@@ -678,7 +678,7 @@ namespace UserInterface.Menus.Setting
 		
 		private void ShowWarningToRestartPopup()
 		{
-			PopUpMenu confirm = new Confirm () as PopUpMenu;
+			PopUpMenu confirm = new Confirm ();
 			confirm.InvokeAwake ();
 
 			((confirm.GetMenu("confirm")) as Confirm).OkButtonTouchEventHandler = ApplySettingsFromConfirmOk;

@@ -119,7 +119,7 @@ namespace UserInterface.Menus.Social
 			_socialBridge = new SocialBridge ();
 			SocialList = new List<SocialItemVO> ();
 			ListBase socialList = GetAS3Member<ListBase> ("list_social");
-			socialList.CreateItemFunction = (index, args) => (DisplayObject)Library.CreateInstance (typeof(SocialItem).FullName, null);
+			socialList.CreateItemFunction = (index, args) => Library.CreateInstance (typeof(SocialItem).FullName, null);
 			socialList.ItemData += SocialItemDataHandler;
 		}
 		

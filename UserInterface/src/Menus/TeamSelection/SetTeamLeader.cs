@@ -107,7 +107,7 @@ namespace UserInterface.Menus.TeamSelection
 
             // mc_simpleList must be a ListViewV2ChampionTeamLeader. Otherwise listView is null and
             // the subscriptions below throw.
-            var listView = mc_simpleList as ListViewV2ChampionTeamLeader;
+            var listView = mc_simpleList;
 
             listView.ItemSelect += ChampionsItemSelectHandler;
             listView.ItemDeselect += ChampionsItemDeselectHandler;
@@ -119,7 +119,7 @@ namespace UserInterface.Menus.TeamSelection
             btn_close.TouchEnd -= CloseTouchEndHandler;
             btn_confirm.TouchEnd -= ConfirmTouchEndHandler;
 
-            var listView = mc_simpleList as ListViewV2ChampionTeamLeader;
+            var listView = mc_simpleList;
 
             listView.ItemSelect -= ChampionsItemSelectHandler;
             listView.ItemDeselect -= ChampionsItemDeselectHandler;

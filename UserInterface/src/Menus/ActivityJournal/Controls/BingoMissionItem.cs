@@ -328,7 +328,7 @@ namespace UserInterface.Menus.ActivityJournal.Controls
 					{
 						// AddedToStageHandler removes the named debug button, so the hash lookup
 						// is used here and the button is initialized again.
-						completeAchievement = (DebugCompleteAchievementButton)GetChildByName<DebugCompleteAchievementButton>("btn_complete");
+						completeAchievement = GetChildByName<DebugCompleteAchievementButton>("btn_complete");
 						completeAchievement.Init();
 					}
 
@@ -403,12 +403,12 @@ namespace UserInterface.Menus.ActivityJournal.Controls
 
 			mc_rewardHolder = GetChildByName<Sprite>("mc_rewardHolder");
 
-			mc_championShardPortrait = (ChampionShardsPortraitItem)mc_rewardHolder.GetChildByName<ChampionShardsPortraitItem>("mc_championShardPortrait");
+			mc_championShardPortrait = mc_rewardHolder.GetChildByName<ChampionShardsPortraitItem>("mc_championShardPortrait");
 
 			mc_championShardPortrait.Init();
 			mc_championShardPortrait.Show();
 
-			mc_championOutfitPortrait = (ChampionOutfitPortraitItem)mc_rewardHolder.GetChildByName<ChampionOutfitPortraitItem>("mc_championOutfitPortrait");
+			mc_championOutfitPortrait = mc_rewardHolder.GetChildByName<ChampionOutfitPortraitItem>("mc_championOutfitPortrait");
 
 			mc_championOutfitPortrait.Init();
 			mc_championOutfitPortrait.Show();
@@ -740,7 +740,7 @@ namespace UserInterface.Menus.ActivityJournal.Controls
 			{
 				// Shows the given amount plus the mailed amount against the target; for example, 3
 				// given and 2 mailed with Target 10 shows "5/10".
-				tf_progress.Text = $"{claimedGivenRewards[0].Amount + (claimedMailedRewards != null ? (int)claimedMailedRewards[0].Amount : 0)}/{itemVO.Target}";
+				tf_progress.Text = $"{claimedGivenRewards[0].Amount + (claimedMailedRewards != null ? claimedMailedRewards[0].Amount : 0)}/{itemVO.Target}";
 			}
 
 			//set go button
@@ -768,7 +768,7 @@ namespace UserInterface.Menus.ActivityJournal.Controls
 					// shown and wired.
 					if (claimedGivenRewards != null)
 					{
-						tf_complete.Text = InventoryItemsFactory.FormatCurrencyValue((int)(claimedGivenRewards[0].Amount + (claimedMailedRewards != null ? (int)claimedMailedRewards[0].Amount : 0)));
+						tf_complete.Text = InventoryItemsFactory.FormatCurrencyValue(claimedGivenRewards[0].Amount + (claimedMailedRewards != null ? claimedMailedRewards[0].Amount : 0));
 					}
 				}
 				else

@@ -98,8 +98,8 @@ namespace UserInterface.Menus.ActivityJournal.Controls
 				renderer.Root = RootManager.Instance;
 				// With three columns, indices 0 to 2 form the first row, 3 to 5 the second and 6
 				// to 8 the last; for example, index 7 is in the last row.
-				renderer.IsSecondRow = ((int)e.ItemIndex >= 3 && (int)e.ItemIndex <= 5);
-				renderer.IsLastRow = ((int)e.ItemIndex >= 6 && (int)e.ItemIndex <= 8);
+				renderer.IsSecondRow = (e.ItemIndex >= 3 && e.ItemIndex <= 5);
+				renderer.IsLastRow = (e.ItemIndex >= 6 && e.ItemIndex <= 8);
 				renderer.EventId = eventId;
 
 				var dataList = (DataList)sender;

@@ -275,7 +275,7 @@ namespace UserInterface.Menus.Arena.Controls
             {
                 if (id != TeamLeaderIndex)
                 {
-                    championFrames.Add((int)PlayerProfileHelper.GetCharacterIDForChampion(playerChampions, id));
+                    championFrames.Add(PlayerProfileHelper.GetCharacterIDForChampion(playerChampions, id));
                 }
             }
 
@@ -299,10 +299,10 @@ namespace UserInterface.Menus.Arena.Controls
             var itemIndex = e.ItemIndex;
             var championsItem = (ChampionPortraitItem)e.DisplayItem;
             // The tile index is used directly as an index into Champions.
-            var championVO = Champions[(int)itemIndex];
+            var championVO = Champions[itemIndex];
             championsItem.ChampionVO = championVO;
 
-            var selectedIndex = SelectedIndexes.IndexOf((int)itemIndex);
+            var selectedIndex = SelectedIndexes.IndexOf(itemIndex);
 
             if (selectedIndex != -1)
             {
@@ -322,7 +322,7 @@ namespace UserInterface.Menus.Arena.Controls
         {
             var itemIndex = e.ItemIndex;
             var championsItem = (ChampionPortraitItem)e.DisplayItem;
-            var championVO = Champions[(int)itemIndex];
+            var championVO = Champions[itemIndex];
             championsItem.ChampionVO = championVO;
 
             PreChooseItem(championVO, championsItem);
@@ -368,7 +368,7 @@ namespace UserInterface.Menus.Arena.Controls
                 teamItem.ChampionVO = null;
                 // The team list position is taken as the position in SelectedIDs, so the remaining
                 // IDs shift down by one.
-                SelectedIDs.RemoveAt((int)e.ItemIndex);
+                SelectedIDs.RemoveAt(e.ItemIndex);
                 championsItem.IsSelected = false;
                 championsItem.SelectedNum = -1;
 

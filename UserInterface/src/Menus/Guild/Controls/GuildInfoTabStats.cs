@@ -86,10 +86,10 @@ namespace UserInterface.Menus.Guild.Controls
             // The key is built from the Clanstat member name, e.g. a member named Foo looks up
             // GUILD_LEADERBOARD_HINT_Foo. Renaming a member changes the key, and an undefined
             // value turns into digits in the key.
-            tf_guildStatsDesc.Text = LocalizationManager.GetString("GUILD_LEADERBOARD_HINT_" + ((Game.GameClanComponent.Clanstat) guildComponent.CurrentPlayerGuild.m_clanstat).ToString());
+            tf_guildStatsDesc.Text = LocalizationManager.GetString("GUILD_LEADERBOARD_HINT_" + guildComponent.CurrentPlayerGuild.m_clanstat.ToString());
             // This uses the same key scheme but reads NewPlayerGuild. That lets the upgraded panel
             // show a different hint from the current one.
-            tf_guildUpgradedStatsDesc.Text = LocalizationManager.GetString("GUILD_LEADERBOARD_HINT_" + ((Game.GameClanComponent.Clanstat) guildComponent.NewPlayerGuild.m_clanstat).ToString());
+            tf_guildUpgradedStatsDesc.Text = LocalizationManager.GetString("GUILD_LEADERBOARD_HINT_" + guildComponent.NewPlayerGuild.m_clanstat.ToString());
             ApplyUpgradeProperties(guildComponent);
         }
 

@@ -175,7 +175,7 @@ namespace UserInterface.Menus.GuildWar.Controls
                 item.SetPosition(vector2.X, vector2.Y);
                 // Every new item goes to child position 0, so child order is the reverse of
                 // insertion order.
-                this.mc_vfxHolder.AddChildAt((DisplayObject)item, 0);
+                this.mc_vfxHolder.AddChildAt(item, 0);
             }
         }
 

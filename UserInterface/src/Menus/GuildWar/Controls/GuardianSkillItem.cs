@@ -71,7 +71,7 @@ namespace UserInterface.Menus.GuildWar.Controls
                 // Locked gives 16777176. Unlocked gives 16777215 with no data, 6095043 once the
                 // level reaches unlockLevel, else uint.MaxValue. For example, unlockLevel 3 at
                 // level 5 gives 6095043.
-                this.tf_label.TextColor = this._isUnlocked ? (this._skillData == null ? (uint)16777215 : this._skillLevel >= (int)this._skillData.unlockLevel ? (uint)6095043 : uint.MaxValue) : (uint)16777176;
+                this.tf_label.TextColor = this._isUnlocked ? (this._skillData == null ? (uint)16777215 : this._skillLevel >= this._skillData.unlockLevel ? (uint)6095043 : uint.MaxValue) : (uint)16777176;
             }
         }
 
@@ -165,7 +165,7 @@ namespace UserInterface.Menus.GuildWar.Controls
             if(this._skillData == null)
                 return;
             this.tf_label.Text = string.Format(LocalizationManager.GetString("SKILL_LEVEL"), this._skillData.unlockLevel);
-            ((GuardianLevelItem)this.Parent.Parent.Parent).IsCurrentRow = this._skillLevel == (int)this._skillData.unlockLevel;
+            ((GuardianLevelItem)this.Parent.Parent.Parent).IsCurrentRow = this._skillLevel == this._skillData.unlockLevel;
         }
     }
 }

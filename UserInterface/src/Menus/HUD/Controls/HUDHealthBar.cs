@@ -846,7 +846,7 @@ namespace UserInterface.Menus.HUD.Controls
             {
               if (combatText.Type != CombatTextType.KO)
               {
-                CombatTextAnimationData animData = (CombatTextAnimationData)this._combatTextAnimationComponent.GetUpdateCTDataByType(combatText.Type);
+                CombatTextAnimationData animData = this._combatTextAnimationComponent.GetUpdateCTDataByType(combatText.Type);
                 // set message
                 c.CombatText = !string.IsNullOrEmpty(animData.Message) ? animData.Message :
                   combatText.Amount.Max.FormattedForCombatText();
@@ -1196,7 +1196,7 @@ namespace UserInterface.Menus.HUD.Controls
       // entry whenever CC is present.
       if (this.CCDebuffIconPath != null)
       {
-        (this.DebuffList.Last() as HUDHealthBarBuff).UpdateBuffIcon(this.CCDebuffIconPath);
+        this.DebuffList.Last().UpdateBuffIcon(this.CCDebuffIconPath);
       }
 
       foreach (var buffData in buffs)
@@ -1288,7 +1288,7 @@ namespace UserInterface.Menus.HUD.Controls
       if (stackCount > 1)
       {
         this.LegendaryBuffList.LastOrDefault(x => x.BuffData?.Type == BuffType.Withered).Visible = true;
-        (this.LegendaryBuffList.Last() as HUDHealthBarBuff).Text = stackCount.ToString();
+        this.LegendaryBuffList.Last().Text = stackCount.ToString();
         this.LegendaryBuffList.Last().Visible = (stackCount > 1);
       }
     }

@@ -234,7 +234,7 @@ namespace UserInterface.Menus.MOBA.Controls
                         }
                         else if (_dailyProgress < 5)
                         {
-                            progress = (int)_dailyProgress + 1;
+                            progress = _dailyProgress + 1;
                         }
                         else
                         {
@@ -266,7 +266,7 @@ namespace UserInterface.Menus.MOBA.Controls
                 tween_daily = null;
                 
                 InventoryBridge inventoryBridge = InventoryBridge.Instance;
-                inventoryBridge.ConsumableUpdated(_mobaDaily.reward.anchor, (int)_mobaDaily.reward.count);
+                inventoryBridge.ConsumableUpdated(_mobaDaily.reward.anchor, _mobaDaily.reward.count);
                 List<RewardVO>  rewards = inventoryBridge.SelectableConsumableRewards();
 
                 vfx_chest.PlayVFX(VFXStringName.VFX_CAVAN_CHEST_OPEN, posX: 4, posY: 8);
@@ -292,7 +292,7 @@ namespace UserInterface.Menus.MOBA.Controls
 
         private void OnMobaDailyClaimedHandler(UserInterfaceRequestResponse response)
         {
-            Root.UpdateResourceBalance(Newtonsoft.Json.JsonConvert.DeserializeObject<List<RewardData>>(response.message).GetRange(0, (int) _mobaDaily.reward.quantity));
+            Root.UpdateResourceBalance(Newtonsoft.Json.JsonConvert.DeserializeObject<List<RewardData>>(response.message).GetRange(0, _mobaDaily.reward.quantity));
         }
         
         

@@ -165,7 +165,7 @@ namespace UserInterface.Menus.MOBA.Controls
                 tween_progress = null;
                 
                 InventoryBridge inventoryBridge = InventoryBridge.Instance;
-                inventoryBridge.ConsumableUpdated(_achievementData.reward.anchor, (int)_achievementData.reward.count);
+                inventoryBridge.ConsumableUpdated(_achievementData.reward.anchor, _achievementData.reward.count);
                 List<RewardVO> rewards = inventoryBridge.SelectableConsumableRewards();
 
                 vfx_chest.PlayVFX(VFXStringName.VFX_CAVAN_CHEST_OPEN, posX: 4, posY: 8);
@@ -182,7 +182,7 @@ namespace UserInterface.Menus.MOBA.Controls
         {
             // Takes the first reward.quantity entries of the response. List.GetRange throws if the
             // response holds fewer.
-            RootManager.Instance.UpdateResourceBalance(Newtonsoft.Json.JsonConvert.DeserializeObject<List<RewardData>>(response.message).GetRange(0, (int) _achievementData.reward.quantity));
+            RootManager.Instance.UpdateResourceBalance(Newtonsoft.Json.JsonConvert.DeserializeObject<List<RewardData>>(response.message).GetRange(0, _achievementData.reward.quantity));
         }
 
         /// <summary>

@@ -68,7 +68,7 @@ public Flash.Sprite Content
         if (value == null)
             throw new NullReferenceException("DialogContent is null!");
 
-        mc_content = value as Flash.Sprite;
+        mc_content = value;
         mc_content.BlendMode = Flash.BlendMode.Layer;
         AddChild(mc_content);
     }
