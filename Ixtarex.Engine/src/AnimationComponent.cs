@@ -45,7 +45,7 @@ namespace Ixtarex.Engine
         public void Stop()
         {
             started = false;
-            UpdateTracks(new Time((float)time));
+            UpdateTracks(new Time(time));
         }
 
         public override void OnStart()

@@ -966,7 +966,7 @@ namespace Ixtarex.Engine
             {
                 if (Logger.Verify(Length + i <= Capacity * bitsPerByte, "Memory allocation failed"))
                 {
-                    int bit = (buffer[(aligned ? i : length - i) / bitsPerByte] >> ((int)(aligned ? i : length - i) & ((bitsPerByte)-1))) & (0x1);
+                    int bit = (buffer[(aligned ? i : length - i) / bitsPerByte] >> ((aligned ? i : length - i) & ((bitsPerByte)-1))) & (0x1);
                     streamBuffer[(offset + i) / bitsPerByte] |= (byte)(bit << ((offset + i) % bitsPerByte));
                 }
             }

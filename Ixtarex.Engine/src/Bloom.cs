@@ -85,8 +85,8 @@ namespace Ixtarex.Engine
                 KernelSize = size;
                 SampleCount = -1;
                 Sigma = sigma;
-                Offsets = new List<float>(new float[((int)KernelSize / 2) + 1]);
-                Weights = new List<float>(new float[((int)KernelSize / 2) + 1]);
+                Offsets = new List<float>(new float[(KernelSize / 2) + 1]);
+                Weights = new List<float>(new float[(KernelSize / 2) + 1]);
                 Loss = -1.0f;
 
                 Compute();

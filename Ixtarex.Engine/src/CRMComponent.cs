@@ -108,7 +108,7 @@ namespace Ixtarex.Engine
                     // constructor. Otherwise conditionIndex must be a valid index into
                     // Action.Conditions. The "as" cast yields null when that element is not a
                     // PointCutActionConditions.
-                    return (Action != null ? (Action.Conditions[conditionIndex] as PointCutActionConditions) : null);
+                    return (Action != null ? Action.Conditions[conditionIndex] : null);
                 }
             }
             /// <summary>

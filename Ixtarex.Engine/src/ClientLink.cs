@@ -83,10 +83,10 @@ namespace Ixtarex.Engine
             this.SavedSettings = new ClientSettings()
             {
                 Platform = "GPG",
-                Host = (string)appSettingsSection.Values["ANUBIS_HOST"],
-                Port = Int32.Parse((string)appSettingsSection.Values["ANUBIS_PORT"], System.Globalization.CultureInfo.InvariantCulture),
-                TeamHost = (string)appSettingsSection.Values["ANUBIS_TEAMHOST"],
-                TeamPort = Int32.Parse((string)appSettingsSection.Values["ANUBIS_TEAMPORT"], System.Globalization.CultureInfo.InvariantCulture),
+                Host = appSettingsSection.Values["ANUBIS_HOST"],
+                Port = Int32.Parse(appSettingsSection.Values["ANUBIS_PORT"], System.Globalization.CultureInfo.InvariantCulture),
+                TeamHost = appSettingsSection.Values["ANUBIS_TEAMHOST"],
+                TeamPort = Int32.Parse(appSettingsSection.Values["ANUBIS_TEAMPORT"], System.Globalization.CultureInfo.InvariantCulture),
             };
             Debug.WriteLine("ClientLink end");
         }

@@ -471,7 +471,7 @@ namespace Ixtarex.Engine
             }
             self = _self;
             this.autoDestroy = autoDestroy;
-            ((INativeReference)this).AddReferences();
+            this.AddReferences();
         }
 
         /// <summary>
@@ -514,7 +514,7 @@ namespace Ixtarex.Engine
             // live self.
             // The last reference of a socket that destroys itself destroys the native one.
             Disposing?.Invoke();
-            if (((INativeReference)this).RemoveReferences(autoDestroy))
+            if (this.RemoveReferences(autoDestroy))
                 CloseHandle();
         }
         #endregion

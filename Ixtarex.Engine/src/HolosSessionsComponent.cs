@@ -100,7 +100,7 @@ namespace Ixtarex.Engine
                         return;
                     }
 
-                    HolosSessionAlert sessionAlert = await SocialApi.GetHolosSessionAlert(relationshipStatusAlert.source as Session);
+                    HolosSessionAlert sessionAlert = await SocialApi.GetHolosSessionAlert(relationshipStatusAlert.source);
                      
 
                     if (sessionAlert != null && sessionAlert.SessionAction != HolosSessionAlert.HolosSessionAction.Unknown)

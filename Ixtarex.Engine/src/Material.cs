@@ -1672,13 +1672,13 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected static void SetValueVector2_private(IntPtr material, int id, Ixtarex.Engine.Vector2 value)
         {
-            Material_SetValueVector2_private(material, id, (IntPtr)Memory.System.InitStruct(value, (o, t) => Marshal.StructureToPtr(o, t, false)));
+            Material_SetValueVector2_private(material, id, Memory.System.InitStruct(value, (o, t) => Marshal.StructureToPtr(o, t, false)));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected static void SetValueVector3_private(IntPtr material, int id, Ixtarex.Engine.Vector3 value)
         {
-            Material_SetValueVector3_private(material, id, (IntPtr)Memory.System.InitStruct(value, (o, t) => Marshal.StructureToPtr(o, t, false)));
+            Material_SetValueVector3_private(material, id, Memory.System.InitStruct(value, (o, t) => Marshal.StructureToPtr(o, t, false)));
         }
 
         /// <summary>
@@ -1706,13 +1706,13 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected static void SetValueColor_private(IntPtr material, int id, Ixtarex.Engine.Color value)
         {
-            Material_SetValueColor_private(material, id, (IntPtr)Memory.System.InitStruct(value, (o, t) => Marshal.StructureToPtr(o, t, false)));
+            Material_SetValueColor_private(material, id, Memory.System.InitStruct(value, (o, t) => Marshal.StructureToPtr(o, t, false)));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected static void SetValueColor32_private(IntPtr material, int id, Ixtarex.Engine.Color32 value)
         {
-            Material_SetValueColor32_private(material, id, (IntPtr)Memory.System.InitStruct(value, (o, t) => Marshal.StructureToPtr(o, t, false)));
+            Material_SetValueColor32_private(material, id, Memory.System.InitStruct(value, (o, t) => Marshal.StructureToPtr(o, t, false)));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

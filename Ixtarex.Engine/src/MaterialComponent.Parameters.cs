@@ -323,7 +323,7 @@ namespace Ixtarex.Engine
 			// rebind to parent node when material is applied
 			GameObject gameObject;
 			// Relies on GameObject converting to bool; a false result skips rebinding entirely.
-			if (gameObject = GameObject as GameObject)
+			if (gameObject = GameObject)
 			{
 				MeshGeometryComponent meshGeometryComponent;
 				
@@ -389,7 +389,7 @@ namespace Ixtarex.Engine
 		{
 			get
 			{
-				GameObject root = GameObject as GameObject;
+				GameObject root = GameObject;
 				while (root != null && root.GetComponent<MeshGeometryComponent>() == null)
 				{
 					root = root.Parent<GameObject>();

@@ -701,7 +701,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return (int)(NativeNotificationSystem_GetEndpointFormat(self));
+                return NativeNotificationSystem_GetEndpointFormat(self);
             }
         }
         public long LaunchNotificationCount
@@ -709,7 +709,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return (long)(NativeNotificationSystem_GetLaunchNotificationCount(self));
+                return NativeNotificationSystem_GetLaunchNotificationCount(self);
             }
         }
         public bool Paused
@@ -733,7 +733,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return (int)(NativeNotificationSystem_GetKeyFormat(self));
+                return NativeNotificationSystem_GetKeyFormat(self);
             }
         }
         /// <summary>
@@ -745,7 +745,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return (nint)(NativeNotificationSystem_GetInstancePtr());
+                return NativeNotificationSystem_GetInstancePtr();
             }
         }
         public bool HasNotificationsPending
@@ -753,7 +753,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return (bool)(NativeNotificationSystem_GetHasNotificationsPending(self));
+                return NativeNotificationSystem_GetHasNotificationsPending(self);
             }
         }
         public string DeviceToken

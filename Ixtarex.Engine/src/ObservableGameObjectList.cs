@@ -753,7 +753,7 @@ namespace Ixtarex.Engine
 			// The type test is false for null, so OnAdded runs only for an actual object.
 			if (item is GameObject)
 			{
-				var gameObject = item as GameObject;
+				var gameObject = item;
 
 				// A false result is only logged. The item stays in the list and the added event
 				// still fires afterwards.
@@ -779,7 +779,7 @@ namespace Ixtarex.Engine
 
 			if (item is GameObject)
 			{
-				(item as GameObject).OnRemoved();
+				item.OnRemoved();
 
 				return;
 			}

@@ -489,7 +489,7 @@ namespace Ixtarex.Engine
     internal object Execute(Component component, RemoteSource source)
     {
       var method = RPC.methods[methodId];
-      this.source = source as RemoteSource;
+      this.source = source;
 
       // UnresolvedComponent arguments are resolved against the target's local manager; other
       // arguments pass through unchanged.

@@ -428,7 +428,7 @@ namespace Ixtarex.Engine
             {
                 // The vector is copied to a local so its address can be taken. The pointer is
                 // valid only for the duration of the native call.
-                Ixtarex.Engine.Vector3 __native_tmp_absPos = (Ixtarex.Engine.Vector3)absPos;
+                Ixtarex.Engine.Vector3 __native_tmp_absPos = absPos;
 
                 SceneNodeComponent_RegisterForRendering(self, partIdx, material, renderPass, (IntPtr)(&__native_tmp_absPos), layer);
             }

@@ -625,7 +625,7 @@ namespace Ixtarex.Engine
 				// SegmentHandles is passed without its length. The native side takes the count
 				// from the mesh's own binding.
 				fixed ( int* segmentHandles = infos.SegmentHandles ) {
-					SetDriverBindings( (IntPtr)storageMeshComponent.GetMeshWrapper(),
+					SetDriverBindings( storageMeshComponent.GetMeshWrapper(),
 						infos.BatchSceneNodeIdx, (IntPtr)segmentHandles );
 				}
 			}
@@ -682,7 +682,7 @@ namespace Ixtarex.Engine
 						IxtarexEngine.Resolve( meshComponent, gameObject, out storageMeshComponent );
 
 						StaticBatchingComponent_UpdateSegmentsMaterial(
-							unsafePtr, (IntPtr)storageMeshComponent.GetMeshWrapper(),
+							unsafePtr, storageMeshComponent.GetMeshWrapper(),
 							batchSceneNodeIdx, (IntPtr)pSegmentHandles );
 					}
 				}

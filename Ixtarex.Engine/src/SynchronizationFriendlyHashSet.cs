@@ -316,7 +316,7 @@ namespace Ixtarex.Engine
         /// </summary>
         void ICollection<T>.Add(T item)
         {
-            this.Add((T)item);
+            this.Add(item);
         }
 
 

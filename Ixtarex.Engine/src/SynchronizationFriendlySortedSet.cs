@@ -213,7 +213,7 @@ namespace Ixtarex.Engine
 
         void ICollection<T>.Add(T item)
         {
-            this.Add((T)item);
+            this.Add(item);
         }
 
         /// <summary>

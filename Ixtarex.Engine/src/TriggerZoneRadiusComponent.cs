@@ -42,8 +42,8 @@ namespace Ixtarex.Engine
             // Check all defined targets to see if they are inside the zone
             foreach(var t in targets)
             {
-                Vector3 w = (t as Node).WorldPosition;
-                Vector3 worldPosition=(gameObject as Node).WorldPosition;
+                Vector3 w = t.WorldPosition;
+                Vector3 worldPosition=gameObject.WorldPosition;
                 if((w - worldPosition).LengthSq <= radiusSQ)
                     yield return t;                  
             }

@@ -192,7 +192,7 @@ namespace Ixtarex.Engine
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
 #pragma warning disable CS0252 // Possible unintended reference comparison; left hand side needs cast
-            get { return Data != null && !((ResearchData)Data).ContributingData.IsDefaultOrEmpty && ((ResearchData)Data).ContributingData[0] != this ? ((ResearchData)Data).ContributingData[0].FileName : null; }
+            get { return Data != null && !Data.ContributingData.IsDefaultOrEmpty && Data.ContributingData[0] != this ? Data.ContributingData[0].FileName : null; }
 #pragma warning restore CS0252 // Possible unintended reference comparison; left hand side needs cast
         }
 

@@ -348,7 +348,7 @@ namespace Ixtarex.Engine
                     // Native components are finalized and disposed; managed ones go back to their
                     // pool by being disabled through SetPoolableState.
                     if (component.IsNative)
-                        ((TemplateComponent)component).FinalizeAndDispose();
+                        component.FinalizeAndDispose();
                     else
                         SetPoolableState(component, false);
                 }
@@ -3183,7 +3183,7 @@ namespace Ixtarex.Engine
 
                         // Set last, so that an enclosing loop skips this object when it reaches
                         // it.
-                        JustRecycledCache = (TComponent)poolable;
+                        JustRecycledCache = poolable;
                     }
                 }
                 else
@@ -3250,7 +3250,7 @@ namespace Ixtarex.Engine
 
 
 
-                        TComponent poolable1 = (TComponent)poolable;
+                        TComponent poolable1 = poolable;
 
                         // OnEnable runs last, once the whole graph is active, and only for
                         // components that are currently enabled.

@@ -43,7 +43,7 @@ namespace Ixtarex.Engine.LocalAnubis {
             // The leading empty segment is skipped. "/rooms" gives ["rooms"] and "/" gives [""],
             // so path[0] always exists.
             var        path = context.Request.Url.AbsolutePath.Split('/').Skip(1).ToArray();
-            var       query = new Ixtarex.Util.NameValueCollection().Concat(context.Request.QueryString.AllKeys.Select(k => new KeyValuePair<string, string>(k, context.Request.QueryString[k]))) as Ixtarex.Util.NameValueCollection;
+            var       query = new Ixtarex.Util.NameValueCollection().Concat(context.Request.QueryString.AllKeys.Select(k => new KeyValuePair<string, string>(k, context.Request.QueryString[k])));
             // An unknown path or type leaves the response body empty.
             switch(path[0]) {
                 case "rooms":

@@ -196,7 +196,7 @@ namespace Ixtarex.Engine.Notifications {
 			// when it shows.
 			if(eventDate == null && AssociatedSystem != null) {
 				if(cfg.Delay != null) {
-					effectiveDate = DateTime.Now.AddMilliseconds((double)AssociatedSystem.ToRelativeTimespan((long)cfg.Delay));
+					effectiveDate = DateTime.Now.AddMilliseconds((double)AssociatedSystem.ToRelativeTimespan(cfg.Delay));
 				} else {
 					effectiveDate = DateTime.Now;
 				}

@@ -53,7 +53,7 @@ namespace Ixtarex.Engine
             {
                 string layer = ((ITemplatable)gameObject).TemplateLayer;
                 foreach (Component component in gameObject.Components.ToArray())
-                    ((ITemplatable)component).SetTemplateLayer(layer);
+                    component.SetTemplateLayer(layer);
                 foreach (GameObject child in gameObject.Children.ToArray())
                     child.SetTemplateLayer(layer);
                 return;

@@ -69,7 +69,7 @@ namespace Ixtarex.Engine.UI.Controls
         {
             base.AddScriptToFrames();
 
-            ((DisplayObjectContainer)this.GetMovie()).AddEventListener(EventType.ADDED_TO_STAGE, AddedToStageHandler);
+            this.GetMovie().AddEventListener(EventType.ADDED_TO_STAGE, AddedToStageHandler);
         }
 
         /// <summary>
@@ -182,7 +182,7 @@ namespace Ixtarex.Engine.UI.Controls
 			
 			if (playAnim)
 			MainDisplay.GetInstance().capture_area = true;
-            AnimFocusIn(this.GetMovie() as MovieClip);
+            AnimFocusIn(this.GetMovie());
 
             if (this.FocusIn != null)
             {
@@ -198,7 +198,7 @@ namespace Ixtarex.Engine.UI.Controls
 
             if (playAnim)
 			MainDisplay.GetInstance().capture_area = true;
-            AnimFocusOut(this.GetMovie() as MovieClip);
+            AnimFocusOut(this.GetMovie());
 
             if (this.FocusOut != null)
             {

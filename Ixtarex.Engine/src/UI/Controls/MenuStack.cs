@@ -267,7 +267,7 @@ namespace Ixtarex.Engine.UI.Controls
 
                                 if (top.Name == "main_menu")
                                 {
-                                    MainMenu mainMenu = (MainMenu)top;
+                                    MainMenu mainMenu = top;
                                     mainMenu.Focusable = false;
                                 }
 

@@ -247,10 +247,10 @@ namespace Ixtarex.Engine.UI.Controls
             switch(token)
 			{
 				case 162: // .StageTouchMoveHandler
-                    this.StageTouchMoveHandler((object)value.GetArgAt(0), (TouchEventArgs)value.GetArgAt(1));
+                    this.StageTouchMoveHandler(value.GetArgAt(0), (TouchEventArgs)value.GetArgAt(1));
 				return;
 				case 228: // .StageTouchEndHandler
-                    this.StageTouchEndHandler((object)value.GetArgAt(0), (TouchEventArgs)value.GetArgAt(1));
+                    this.StageTouchEndHandler(value.GetArgAt(0), (TouchEventArgs)value.GetArgAt(1));
 				return;
 			}
                     break;

@@ -832,7 +832,7 @@ namespace Ixtarex.Engine.UI.Controls
 		{
 			foreach (var t in holder.Children)
 			{
-				var displayItem = t as DisplayObject;
+				var displayItem = t;
 				if (ItemDistance != null)
 					ItemDistance(displayItem, Strategy.GetDistanceOfItemToValue(displayItem));
 			}
@@ -1162,7 +1162,7 @@ namespace Ixtarex.Engine.UI.Controls
 			DisplayObject updateableObj = null;
 			foreach (var t in holder.Children)
 			{
-				var displayObject = t as DisplayObject;
+				var displayObject = t;
 				displayObject.X += deltaPos.X;
 				displayObject.Y += deltaPos.Y;
 				displayObject.ValidateTransformNow();
@@ -1410,7 +1410,7 @@ namespace Ixtarex.Engine.UI.Controls
 					else
 					{
 						var prevRightMargin = Strategy.GetItemByGridIndex(gridIndex / new Vector2(-1.0f, -1.0f)).Margins.Right;
-						var behind = GetChildAt(GetChildIndex(listItem) + (Strategy.IsHorizontal() ? -(int)Strategy.CurrentColumns : -1));
+						var behind = GetChildAt(GetChildIndex(listItem) + (Strategy.IsHorizontal() ? -Strategy.CurrentColumns : -1));
 						listItem.X = (float)(behind.X + behind.Width + behind.RightMargin + (Strategy.IsHorizontal() ? 0 : Strategy.ScaledSpacing) + listItem.LeftMargin + (Strategy.IsHorizontal() ? (-prevRightMargin - Strategy.ScaledSpacing) : prevRightMargin));
 					}
 
@@ -1431,7 +1431,7 @@ namespace Ixtarex.Engine.UI.Controls
 						{
 							if (gridIndex.Y > 0)
 							{
-								var behind = GetChildAt(GetChildIndex(listItem) + (Strategy.IsHorizontal() ? -1 : -(int)Strategy.CurrentColumns));
+								var behind = GetChildAt(GetChildIndex(listItem) + (Strategy.IsHorizontal() ? -1 : -Strategy.CurrentColumns));
 								var negSpace = behind.Margins.Bottom;
 								var upDelta = Strategy.IsHorizontal() ? 0 : (0.5 * (Strategy.ItemHeight - Strategy.GetItemHeightByIndex(behind.Index)));
 								listItem.Y = (float)(behind.Y + behind.Height * 0.5 * Strategy.HalfSign + behind.BottomMargin + (Strategy.IsHorizontal() ? -Strategy.ScaledSpacing : Strategy.ScaledSpacing) + listItem.TopMargin + (Strategy.IsHorizontal() ? (-negSpace + Strategy.ScaledSpacing) : negSpace) + (upDelta * -1));
@@ -1440,7 +1440,7 @@ namespace Ixtarex.Engine.UI.Controls
 							{
 								var prevTopMargin =
 									Strategy.GetItemByGridIndex(gridIndex / new Vector2(-1.0f, -1.0f)).Margins.Top;
-								var behind = GetChildAt(GetChildIndex(listItem) + (Strategy.IsHorizontal() ? -1 : -(int)Strategy.CurrentColumns));
+								var behind = GetChildAt(GetChildIndex(listItem) + (Strategy.IsHorizontal() ? -1 : -Strategy.CurrentColumns));
 								var negSpace = behind.Margins.Bottom;
 								var upDelta = Strategy.IsHorizontal() ? 0 : (0.5 * (Strategy.ItemHeight - Strategy.GetItemHeightByIndex(behind.Index)));
 								listItem.Y = (float)(behind.Y + behind.Height * 0.5 * Strategy.HalfSign + behind.BottomMargin + (Strategy.IsHorizontal() ? -Strategy.ScaledSpacing : Strategy.ScaledSpacing) + listItem.TopMargin + (Strategy.IsHorizontal() ? (-negSpace + Strategy.ScaledSpacing) : negSpace) + (upDelta * -1));

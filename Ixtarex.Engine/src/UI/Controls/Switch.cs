@@ -180,7 +180,7 @@ namespace Ixtarex.Engine.UI.Controls
             switch(token)
 			{
 				case 323: // .ControllerResetHandler
-                    this.ControllerResetHandler((object)value.GetArgAt(0), (System.EventArgs)value.GetArgAt(1));
+                    this.ControllerResetHandler(value.GetArgAt(0), (System.EventArgs)value.GetArgAt(1));
 				return;
 			}
                     break;

@@ -107,7 +107,7 @@ namespace Ixtarex.Engine.UI.Controls
             switch(token)
 			{
 				case 270: // .LineDataHandler
-                    this.LineDataHandler((object)value.GetArgAt(0), (Ixtarex.Engine.UI.Controls.ListViewItemEventArgs)value.GetArgAt(1));
+                    this.LineDataHandler(value.GetArgAt(0), (Ixtarex.Engine.UI.Controls.ListViewItemEventArgs)value.GetArgAt(1));
 				return;
 			}
                     break;

@@ -81,7 +81,7 @@ namespace Ixtarex.Engine.UI.Controls.Online
         /// </summary>
         public void UpdateLastDataIndex(int newIndex)
         {
-            this.LastDataIndex = (int)System.Math.Max(this.LastDataIndex, newIndex);
+            this.LastDataIndex = System.Math.Max(this.LastDataIndex, newIndex);
         }
 
         /// <summary>

@@ -318,7 +318,7 @@ namespace Ixtarex.Engine.UI.Flash.Display {
         }
 
         protected void MoveDisplayObject(int depth, Matrix? matrix, ColorTransform? cxform, float ratio, int clipDepth) {
-            DisplayObject child = this.children.Find(x => x.ID == ((int) this.Depth));
+            DisplayObject child = this.children.Find(x => x.ID == this.Depth);
             if (child != null) {
                 if (matrix.HasValue) {
                     child.Matrix    = matrix.Value;

@@ -614,7 +614,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
         /// </summary>
         private void UpdateMetrics()
         {
-            var size = nativeTextfield.GetTextSizeForWidth((int)(Width * ContentScaleFactor), (int)FontSize);
+            var size = nativeTextfield.GetTextSizeForWidth((int)(Width * ContentScaleFactor), FontSize);
 
             TextWidth = (int)(size.Width * ContentScaleFactor);
             TextHeight = (int)(size.Height * ContentScaleFactor);
