@@ -70,7 +70,7 @@ namespace Ixtarex.Sequences
             // newParamName must name a public property of ExpressionBlock.
             Definition.Parameters.Add(newParamName, FieldOrPropertyInfo.GetFieldOrPropertyFrom(typeof(ExpressionBlock).GetProperty(newParamName)));
             // Single throws unless exactly one data connection carries the old name.
-            Connection c = Connections.Where(v => (v is Connection) && (v as Connection).DataConnection && (v as Connection).Text == paramName).Single() as Connection;
+            Connection c = Connections.Where(v => (v is Connection) && v.DataConnection && v.Text == paramName).Single();
             c.Text = newParamName;
             parameterConnections.Remove(paramName);
             parameterConnections.Add(newParamName, c);
@@ -134,7 +134,7 @@ namespace Ixtarex.Sequences
                 VariableToken variableToken = e.Symbol as VariableToken;
                 if (ScriptContext != null && ScriptContext.HasVariable(variableToken.Name) && parameterConnections.ContainsKey(variableToken.Name))
                 {
-                    (parameterConnections[variableToken.Name] as Connection).CanBeRemoved = false;
+                    parameterConnections[variableToken.Name].CanBeRemoved = false;
                 }
             }
         }

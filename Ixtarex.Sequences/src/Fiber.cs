@@ -52,7 +52,7 @@ namespace Ixtarex.Sequences
 			
 			// Only the first entry of the parent's stack is used. When the stack is empty this is
 			// null, and proxy port handling is skipped.
-			SubStateMachineBlock subStateMachineBlock = (parentContext.SubStateMachineBlocksStack.FirstOrDefault() as SubStateMachineBlock);
+			SubStateMachineBlock subStateMachineBlock = parentContext.SubStateMachineBlocksStack.FirstOrDefault();
 			
 			while (pendingConnections.Count > 0)
 			{

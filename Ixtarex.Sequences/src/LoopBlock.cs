@@ -36,7 +36,7 @@ namespace Ixtarex.Sequences
 		{
 			// One less than the requested count. With 3 loops, two runs fire the loop event and
 			// the third sets loop to false and the index back to 0.
-			int numberToLoop = (int)numberOfLoops.Evaluate() - 1;
+			int numberToLoop = numberOfLoops.Evaluate() - 1;
 
 			// A null index marks the first run and seeds the loop state.
 			if ( indexConnection.Value == null )

@@ -330,13 +330,13 @@ namespace Ixtarex.Sequences
             // above 128 gives white text, otherwise black.
             var connectionColor = ~(Color)destinationConnection.Color;
 
-            if (((Color)connectionColor).R > 128)
+            if (connectionColor.R > 128)
                 style.TextColor = 0xFFFFFFFF;
             else
                 style.TextColor = 0xFF000000;
 
             // The line itself takes the origin connection's colour.
-            style.Color = (uint)originConnection.Color;
+            style.Color = originConnection.Color;
             style.DirtyDestinationLabel = true;
 
             // An Or destination takes precedence and gets layer 1. A local destination block gets
@@ -395,8 +395,8 @@ namespace Ixtarex.Sequences
                 // Remove not usefull link from the state machine
                 Predicate<Link> limitDefaultPredicate = (Link link) =>
                 {
-                    var originBlock = (link.OriginConnection.Owner as Block);
-                    var destinationBlock = (link.DestinationConnection.Owner as Block);
+                    var originBlock = link.OriginConnection.Owner;
+                    var destinationBlock = link.DestinationConnection.Owner;
 
                     // no exit or entry of the sub-block alone!
                     if (link.OriginConnection.Name.StartsWith("$") && link.DestinationConnection.Name.StartsWith("$")
@@ -814,7 +814,7 @@ namespace Ixtarex.Sequences
                                                 Owner = connection.Owner
                                             };
 
-                                            ((e.PropertyValue as SignaturePropertyStub).EventMethod1.Owner as Block).AddConnection(connection2);
+                                            (e.PropertyValue as SignaturePropertyStub).EventMethod1.Owner.AddConnection(connection2);
 
                                             link.OriginBlockId = connection2.Owner.Id;
                                             link.OriginConnectionId = connection2.Id;
@@ -834,7 +834,7 @@ namespace Ixtarex.Sequences
                                             eventConnection.LinksList.Remove(e2);
                                             // The destination becomes the block property bound to
                                             // the old destination connection.
-                                            e2.DestinationConnection = ((e2.Destination.Owner as Block).PropertiesList.Find(e3 => e3.Connection == e2.Destination));
+                                            e2.DestinationConnection = (e2.Destination.Owner.PropertiesList.Find(e3 => e3.Connection == e2.Destination));
                                             state.AddLink(e2);
                                         }
                                     });

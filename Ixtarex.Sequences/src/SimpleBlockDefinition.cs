@@ -126,12 +126,12 @@ namespace Ixtarex.Sequences
             {
                 if (p.GetCustomAttributes(typeof(BlockResultAttribute), false).Any())
                 {
-                    results.Add(p.Name, FieldOrPropertyInfo.GetFieldOrPropertyFrom((PropertyInfo)p));
+                    results.Add(p.Name, FieldOrPropertyInfo.GetFieldOrPropertyFrom(p));
                 }
 
                 if (p.GetCustomAttributes(typeof(BlockPropertyAttribute), false).Any())
                 {
-                    parameters.Add(p.Name, FieldOrPropertyInfo.GetFieldOrPropertyFrom((PropertyInfo)p));
+                    parameters.Add(p.Name, FieldOrPropertyInfo.GetFieldOrPropertyFrom(p));
                 }
             }
 
@@ -139,12 +139,12 @@ namespace Ixtarex.Sequences
             {
                 if (p.GetCustomAttributes(typeof(BlockResultAttribute), false).Any())
                 {
-                    results.Add(p.Name, FieldOrPropertyInfo.GetFieldOrPropertyFrom((FieldInfo)p));
+                    results.Add(p.Name, FieldOrPropertyInfo.GetFieldOrPropertyFrom(p));
                 }
 
                 if (p.GetCustomAttributes(typeof(BlockPropertyAttribute), false).Any())
                 {
-                    parameters.Add(p.Name, FieldOrPropertyInfo.GetFieldOrPropertyFrom((FieldInfo)p));
+                    parameters.Add(p.Name, FieldOrPropertyInfo.GetFieldOrPropertyFrom(p));
                 }
             }
         }

@@ -15,7 +15,7 @@ namespace Ixtarex.Sequences
         public string Name
         {
             get { return this.value; }
-            set { this.value = value as string; }
+            set { this.value = value; }
         }
     }
 }
