@@ -97,7 +97,7 @@ namespace Ixtarex.OnlinePlatform
 
 		IEnumerator IEnumerable.GetEnumerator()
 		{
-			return (IEnumerator)enumerator();
+			return enumerator();
 		}
 
 		#endregion

@@ -30,7 +30,7 @@ namespace Ixtarex.OnlinePlatform
             var res = await Federation.SendAsync(Session, req, ct);
             // The cast throws InvalidCastException if Federation returns a response that is not a
             // JsonResponse.
-            return ((JsonResponse)res).GetObject<Room>("room");
+            return res.GetObject<Room>("room");
 
         }
 
@@ -67,7 +67,7 @@ namespace Ixtarex.OnlinePlatform
             req.Content = new StringContent(JsonHelper.SerializeJsonObject(body).ToString(), Encoding.UTF8, "application/json");
 
             var res = await Federation.SendAsync(Session, req, ct);
-            return ((JsonResponse)res).GetObject<Room>("room");
+            return res.GetObject<Room>("room");
 
         }
 
@@ -103,7 +103,7 @@ namespace Ixtarex.OnlinePlatform
             req.Content = new StringContent(JsonHelper.SerializeJsonObject(body).ToString(), Encoding.UTF8, "application/json");
 
             var res = await Federation.SendAsync(Session, req, ct);
-            return ((JsonResponse)res).GetObject<Room>("room");
+            return res.GetObject<Room>("room");
 
         }
 
@@ -125,7 +125,7 @@ namespace Ixtarex.OnlinePlatform
 
             var res = await Federation.SendAsync(Session, req, ct);
             // Each element of the "rooms" array is read as a Room.
-            return ((JsonResponse)res).GetObjects<Room>("rooms");
+            return res.GetObjects<Room>("rooms");
 
         }
 
@@ -138,7 +138,7 @@ namespace Ixtarex.OnlinePlatform
             // A GET carries no body, so match_type travels in the query string.
             req.AddQuery("match_type", serverType);
             var res = await Federation.SendAsync(Session, req, ct);
-            return ((JsonResponse)res).GetPayloadAsJson();
+            return res.GetPayloadAsJson();
         }
     }
 }

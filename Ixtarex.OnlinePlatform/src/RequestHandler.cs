@@ -189,7 +189,7 @@ namespace Ixtarex.OnlinePlatform
 
 					await IxtarexOnline.CurrentSession.Logs.InfoAsync("Trying after " + delay + " milliseconds", ct);
 
-					await Task.Delay((int)delay, ct);
+					await Task.Delay(delay, ct);
 				}
 			}
 

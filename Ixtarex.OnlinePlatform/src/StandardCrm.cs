@@ -63,7 +63,7 @@ Dictionary<string,IapStoreProduct>(),Categories=new
 Dictionary<string,IapStorePack>()};foreach(var
 jIapProduct in jIapProducts){var
 results=(JObject)jIapProduct.Value;var
-product=new IapStoreProduct{ProductId=jIapProduct.Key,Price=(string)results["price"]?.ToString(),IsActive=(bool)results["active"],Event=(string)results["event"],UIRank=(int?)results["ui_rank"],Currency=(string)results["currency"],Name=(string)results["title"],Description=(string)results["description"],LocalizedPrice=(string)results["localized_price"],ShowAd=(bool)results["show_ad"],LimitationDay=(int?)results["purchase_limit_day"],LimitationWeek=(int?)results["purchase_limit_week"],LimitationMonth=(int?)results["purchase_limit_month"],LimitationOnce=(bool)results["purchase_limit_once"],Ecommerce=(string)results["e-commerce"]};var
+product=new IapStoreProduct{ProductId=jIapProduct.Key,Price=results["price"]?.ToString(),IsActive=(bool)results["active"],Event=(string)results["event"],UIRank=(int?)results["ui_rank"],Currency=(string)results["currency"],Name=(string)results["title"],Description=(string)results["description"],LocalizedPrice=(string)results["localized_price"],ShowAd=(bool)results["show_ad"],LimitationDay=(int?)results["purchase_limit_day"],LimitationWeek=(int?)results["purchase_limit_week"],LimitationMonth=(int?)results["purchase_limit_month"],LimitationOnce=(bool)results["purchase_limit_once"],Ecommerce=(string)results["e-commerce"]};var
 iapCategoryKeys=((JArray)results["categories"])?.ToStringArray();if(iapCategoryKeys!=null){foreach(var
 categoryKey in iapCategoryKeys){if(!iapStoreData.Categories.TryGetValue(categoryKey,out IapStorePack
 pack)){pack=new
