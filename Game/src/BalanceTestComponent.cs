@@ -118,8 +118,7 @@ namespace Game
         {
             get
             {
-                var result = World.Root.GetComponent<PlayerPartySpawnerComponent>(true);
-                return result;
+                return World.Root.GetComponent<PlayerPartySpawnerComponent>(true);
             }
         }
 

@@ -409,8 +409,7 @@ namespace Game
                 {
                     currentPerformanceProfile[OSDetector.DetectBestMatchProfile(PlatformInfo.DeviceName, this.DeviceManufacturer, PlatformInfo.DeviceModel, "Android", out DeviceGPUName, out _, out _)] = model[cPU];
                 }
-                var d = (bool)this.UserGraphicSettings["HWAcceleration"];
-                if (!d)
+                if (!(bool)this.UserGraphicSettings["HWAcceleration"])
                 {
                     if (this.UserGraphicSettings["DisableGraphicsWriteMask"].ConvertTo<string>().Contains("1"))
                     {
