@@ -129,8 +129,7 @@ namespace Ixtarex.Engine
                 ManagerCreated.Unregister(onCreated, ManagerBase.ManagerCreated);
             }))
             {
-                var result = await tcs.Task;
-                return result;
+                return await tcs.Task;
             }
         }
         #endregion

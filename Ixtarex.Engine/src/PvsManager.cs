@@ -239,8 +239,7 @@ namespace Ixtarex.Engine
                 // The buffer is freed only after PtrToStructure has copied the result into managed
                 // memory; freeing it earlier would mean reading released memory.
                 Marshal.FreeHGlobal(buffer);
-                AxisBox3 retVal = new AxisBox3(viewBox3_ret.pMin, viewBox3_ret.pMax);
-                return retVal;
+                return new AxisBox3(viewBox3_ret.pMin, viewBox3_ret.pMax);
             }
         }
 

@@ -134,9 +134,7 @@ namespace Ixtarex.Engine
             get
             {
                 // Asked from native on each read. It is not cached.
-                IntPtr result = SceneNodeComponent_GetSceneNode_private(self);
-
-                return result;
+                return SceneNodeComponent_GetSceneNode_private(self);
             }
         }
 
@@ -485,8 +483,7 @@ namespace Ixtarex.Engine
         {
             get
             {
-                IntPtr returnValue = SceneNodeComponent_GetUserData_private(self);
-                return returnValue;
+                return SceneNodeComponent_GetUserData_private(self);
             }
         }
 

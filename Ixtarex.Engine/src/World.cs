@@ -2753,8 +2753,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                Profiler.SceneStats ret = World_GetSceneStats(self);
-                return ret;
+                return World_GetSceneStats(self);
             }
         }
 

@@ -544,8 +544,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
             get
             {
                 CheckNative("get Bounds");
-                var res = nativeTextfield.Bounds;
-                return res;
+                return nativeTextfield.Bounds;
             }
         }
 
