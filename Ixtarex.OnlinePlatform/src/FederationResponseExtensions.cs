@@ -54,9 +54,7 @@ namespace Ixtarex.OnlinePlatform
 		{
 			// Decodes with Federation.Encoding, whatever charset the Content-Type header names.
 			var arr = await content.ReadAsByteArrayAsync();
-			var str = Federation.Encoding.GetString(arr, 0, arr.Length);
-
-			return str;
+			return Federation.Encoding.GetString(arr, 0, arr.Length);
 		}
 	}
 }

@@ -583,8 +583,7 @@ namespace Ixtarex.OnlinePlatform
 		{
 			bool sameCredential = Credential.Equals(x.Credential, y.Credential);
 			if (sameCredential) return sameCredential;
-			bool sameFedId = Credential.Equals(x.FedId, y.FedId);
-			return sameFedId;
+			return Credential.Equals(x.FedId, y.FedId);
 		}
 
 		public int GetHashCode(RoomUser obj)
