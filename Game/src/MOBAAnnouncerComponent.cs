@@ -336,11 +336,11 @@ namespace Game
         private void PingEvent(object sender, PingComponent.MOBAPingEventArgs e)
         {
             // Type 1 is attack and 0 is defense. Any other value plays the gather line.
-            if ((int)e.PingType == 1)
+            if (e.PingType == MOBAPingType.ObjectBadPing)
             {
                 AudioManager.Instance.PlaySound(this.PlayerPingAttack);
             }
-            else if( (int)e.PingType == 0)
+            else if( e.PingType == MOBAPingType.ObjectGoodPing)
             {
                 AudioManager.Instance.PlaySound(this.PlayerPingDefense);
             }else

@@ -137,7 +137,7 @@ using Ixtarex.Engine;
             }
         }
         
-        [Remote((RemoteAttribute.Permission)2, (RemoteAttribute.Permission)1, true, false)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
         private void BroadcastKillNotification(CharacterComponent deadCharacter, CharacterComponent killerCharacter, List<CharacterComponent> assistants)
         {
             KillNotificationEvent?.Invoke(deadCharacter, killerCharacter, assistants);

@@ -101,7 +101,7 @@ using Ixtarex.Aspects;namespace Game
 			this.Enabled = false;
 			bool hide = false;
 			// On Desktop the tag rules do not apply; only DisableOnDesktop matters.
-			if ((int)GameLODManager.Instance.DeviceLevel <= 2)
+			if (GameLODManager.Instance.DeviceLevel <= DeviceLevel.HighEnd)
 			{
 				switch (this.behaviour)
 				{
