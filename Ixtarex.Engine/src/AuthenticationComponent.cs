@@ -874,7 +874,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual void OnOpenSessionFailed(Exception e)
         {
-            IsUpgradeRequired = (e as RequestException)?.StatusCode == (HttpStatusCode)426;
+            IsUpgradeRequired = (e as RequestException)?.StatusCode == HttpStatusCode.UpgradeRequired;
             IsMaintenanceBlock = e is MaintenanceBlockException;
             OpenSessionState = OpenSessionStates.Failed;
             OpenSessionFailed?.Invoke(this, e);
