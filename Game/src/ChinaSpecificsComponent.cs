@@ -326,9 +326,9 @@ namespace Game
 						jsonWriter.WriteStartObject();
 						jsonWriter.WritePropertyName("readed");
 						jsonWriter.WriteStartArray();
-						foreach (int item2 in NoticeReadedList)
+						foreach (int noticeId in NoticeReadedList)
 						{
-							jsonWriter.WriteValue(item2);
+							jsonWriter.WriteValue(noticeId);
 						}
 						jsonWriter.WriteEndArray();
 						jsonWriter.WriteEndObject();
@@ -361,7 +361,7 @@ namespace Game
 		{
 			try
 			{
-				string @string = Encoding.UTF8.GetString(data);
+				string json = Encoding.UTF8.GetString(data);
 				try
 				{
 					List<NoticeBoardItem> list = new List<NoticeBoardItem>();
@@ -369,7 +369,7 @@ namespace Game
 					{
 						// If deserialization fails, list stays empty, and NoticeboardList is
 						// replaced by an empty list below.
-						list = JsonConvert.DeserializeObject<List<NoticeBoardItem>>(@string);
+						list = JsonConvert.DeserializeObject<List<NoticeBoardItem>>(json);
 					}
 					catch (Exception ex)
 					{
@@ -384,27 +384,27 @@ namespace Game
 					// 312345678 / 100000000 = 3, matched against Channels[0] only. Start is
 					// inclusive, end exclusive, in local time. A non-numeric channel throws, and
 					// the outer catch leaves NoticeboardList unchanged.
-					List<NoticeBoardItem> list2 = list.FindAll((NoticeBoardItem x) => m_iCurrentCharId / 100000000 == int.Parse(x.Channels[0]) && now >= x.StartDate && now < x.EndDate);
+					List<NoticeBoardItem> currentNotices = list.FindAll((NoticeBoardItem x) => m_iCurrentCharId / 100000000 == int.Parse(x.Channels[0]) && now >= x.StartDate && now < x.EndDate);
 					// List.Sort is not stable, so notices with equal start dates may come out in
 					// any order.
-					list2.Sort((NoticeBoardItem x, NoticeBoardItem y) => x.StartDate.CompareTo(y.StartDate));
+					currentNotices.Sort((NoticeBoardItem x, NoticeBoardItem y) => x.StartDate.CompareTo(y.StartDate));
 					if (isNew)
 					{
-						int num = NoticeboardList.Count;
-						foreach (NoticeBoardItem item2 in list2)
+						int noticeCount = NoticeboardList.Count;
+						foreach (NoticeBoardItem notice in currentNotices)
 						{
-							// The count equals num only when no current notice has this id, so
+							// The count equals noticeCount only when no current notice has this id, so
 							// images are fetched only for newly appeared notices.
-							if (NoticeboardList.FindAll((NoticeBoardItem x) => item2.Id != x.Id).Count == num)
+							if (NoticeboardList.FindAll((NoticeBoardItem x) => notice.Id != x.Id).Count == noticeCount)
 							{
-								GetImagePath(item2.Image, delegate(NoticeBoardRequestResponse rusp)
+								GetImagePath(notice.Image, delegate(NoticeBoardRequestResponse rusp)
 								{
 									Ixtarex.Log.Info("GetImagePath " + rusp.Path);
 								});
 							}
 						}
 					}
-					NoticeboardList = list2;
+					NoticeboardList = currentNotices;
 				}
 				catch (Exception ex2)
 				{
