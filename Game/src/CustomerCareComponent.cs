@@ -112,9 +112,9 @@ namespace Game
 			// decides through "cc_unread_msg_popup", and only a boxed true result fires the event.
 			if (customerCareUnreadEvent != null && World.Root.GetComponent<GameplayComponent>(true)?.LevelStarted != true)
 			{
-				Task<object> t = this.CheckShowMessage("cc_unread_msg_popup");
-				await t;
-				if (t.Result != null && (bool)t.Result)
+				Task<object> showMessageTask = this.CheckShowMessage("cc_unread_msg_popup");
+				await showMessageTask;
+				if (showMessageTask.Result != null && (bool)showMessageTask.Result)
 				{
 					customerCareUnreadEvent(null);
 				}
@@ -188,8 +188,8 @@ namespace Game
 
 		public async void GetCustomerCareMessages()
 		{
-			string t = await PlayerProfileComponent.Instance.GetPlayerFID();
-			CustomerCareResponse t2 = await this.ListTickets(t, new CancellationToken());
+			string fedId = await PlayerProfileComponent.Instance.GetPlayerFID();
+			CustomerCareResponse listResponse = await this.ListTickets(fedId, new CancellationToken());
 			// Listeners are told once the list request returns, before Tickets is replaced, so
 			// they still see the previous list.
 			CustomerCareComponent.CustomerCareUnreadEvent customerCareUnreadEvent = this.customerCareNewUnreadMessages;
@@ -210,7 +210,7 @@ namespace Game
 				};
 			if (callback != null)
 			{
-				callback(t2);
+				callback(listResponse);
 			}
 		}
 
@@ -218,7 +218,7 @@ namespace Game
 		{
 			CancellationToken ct = new CancellationToken();
 			string fedId = await PlayerProfileComponent.Instance.GetPlayerFID();
-			CustomerCareResponse t2 = await this.CreateTicket(fedId, category, problem, comment, ct);
+			CustomerCareResponse creationResponse = await this.CreateTicket(fedId, category, problem, comment, ct);
 			// On success the list is refetched and then the caller's callback runs. On failure
 			// only the callback runs, and a null response calls nothing.
 			Action<CustomerCareResponse> onTicketCreationCallback = delegate(CustomerCareResponse response)
@@ -245,7 +245,7 @@ namespace Game
 				};
 			if (onTicketCreationCallback != null)
 			{
-				onTicketCreationCallback(t2);
+				onTicketCreationCallback(creationResponse);
 			}
 		}
 
@@ -257,8 +257,8 @@ namespace Game
 			{
 				return;
 			}
-			CustomerCareResponse t2 = await this.ReplyTicket(ticketID, userComment, ct);
-			Action<CustomerCareResponse> onTicketCreationCallback = delegate(CustomerCareResponse response)
+			CustomerCareResponse replyResponse = await this.ReplyTicket(ticketID, userComment, ct);
+			Action<CustomerCareResponse> onTicketReplyCallback = delegate(CustomerCareResponse response)
 				{
 					if (response != null)
 					{
@@ -280,9 +280,9 @@ namespace Game
 						}
 					}
 				};
-			if (onTicketCreationCallback != null)
+			if (onTicketReplyCallback != null)
 			{
-				onTicketCreationCallback(t2);
+				onTicketReplyCallback(replyResponse);
 			}
 		}
 
@@ -293,8 +293,8 @@ namespace Game
 			{
 				return;
 			}
-			CustomerCareResponse t2 = await this.CloseTicket(ticketid, ct);
-			Action<CustomerCareResponse> onTicketCreationCallback = delegate(CustomerCareResponse response)
+			CustomerCareResponse closeResponse = await this.CloseTicket(ticketid, ct);
+			Action<CustomerCareResponse> onTicketCloseCallback = delegate(CustomerCareResponse response)
 				{
 					// Unlike create and reply, a failed close never reaches the callback.
 					if (response != null && response.IsSuccessful == true)
@@ -306,9 +306,9 @@ namespace Game
 						}
 					}
 				};
-			if (onTicketCreationCallback != null)
+			if (onTicketCloseCallback != null)
 			{
-				onTicketCreationCallback(t2);
+				onTicketCloseCallback(closeResponse);
 			}
 		}
 
@@ -344,27 +344,27 @@ namespace Game
 				item.star = current["star"];
 				if (current["messages"] != null)
 				{
-					List<CustomerCareMsg> list2 = new List<CustomerCareMsg>();
-					foreach (JToken current2 in current["messages"].Children<JToken>())
+					List<CustomerCareMsg> comments = new List<CustomerCareMsg>();
+					foreach (JToken messageToken in current["messages"].Children<JToken>())
 					{
-						if (current2 != null)
+						if (messageToken != null)
 						{
 							// Message entries without child values are skipped. A ticket without a
 							// "messages" key keeps Comments unset.
-							if (current2.HasValues == true)
+							if (messageToken.HasValues == true)
 							{
-								CustomerCareMsg item2 = new CustomerCareMsg
+								CustomerCareMsg comment = new CustomerCareMsg
 								{
-									createTime = current2["createtime"],
-									message = current2["msg"],
-									date = current2["date"],
-									category = current2["category"]
+									createTime = messageToken["createtime"],
+									message = messageToken["msg"],
+									date = messageToken["date"],
+									category = messageToken["category"]
 								};
-								list2.Add(item2);
+								comments.Add(comment);
 							}
 						}
 					}
-					item.Comments = list2;
+					item.Comments = comments;
 				}
 				list.Add(item);
 			}
