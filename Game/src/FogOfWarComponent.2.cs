@@ -184,15 +184,15 @@ namespace Game
 				// gives (5+15)/20 = 1.0.
 				float x = (position.X - this.camera.GameObject.WorldPosition.X) / (float)this.size;
 				float z = (position.Z - this.camera.GameObject.WorldPosition.Z - 2f) / (float)this.size;
-				float num = (radius + 15f) / (float)this.size;
+				float scaledRadius = (radius + 15f) / (float)this.size;
 				{
 					int segmentsCount = 32;
 					if (!isPlayer)
 					{
 						segmentsCount = 8;
 					}
-					Vector2 position2 = new Vector2(x, z);
-					Vector2 radius2 = new Vector2(num, num);
+					Vector2 projectedPosition = new Vector2(x, z);
+					Vector2 projectedRadius = new Vector2(scaledRadius, scaledRadius);
 					uint pack = Color.White.Pack;
 					float angle = 360f;
 					float rotate = 0f;
@@ -263,71 +263,71 @@ namespace Game
 					int count = this.items.Count;
 					// At most 20 items feed the mesh. Each uses 4 vertices and 6 indices, so 20
 					// items need 80 vertices and 120 indices, well inside ushort.
-					int num = 20;
-					if (num > count)
+					int meshItemCount = 20;
+					if (meshItemCount > count)
 					{
-						num = count;
+						meshItemCount = count;
 					}
 					if (count > 0)
 					{
-						ushort vertexCount = (ushort)(4 * num);
-						ushort num2 = (ushort)(6 * num);
+						ushort vertexCount = (ushort)(4 * meshItemCount);
+						ushort indexArrayLength = (ushort)(6 * meshItemCount);
 						geometryData = new Vertex[vertexCount];
-						geometryIndices = new ushort[num2];
-						ushort indexCount = num2;
-						ushort num3 = (ushort)(4 * (count - 1));
-						ushort num4 = 0;
+						geometryIndices = new ushort[indexArrayLength];
+						ushort indexCount = indexArrayLength;
+						ushort copyIndex = (ushort)(4 * (count - 1));
+						ushort indexPosition = 0;
 						Vector3 position = this.camera.GameObject.WorldPosition;
-						float num5 = (float)this.size;
-						Vector3 v = new Vector3(position.X - num5, position.Z - 2f - num5, 0f) / num5;
-						Vector3 v2 = new Vector3(position.X + num5, position.Z - 2f + num5, 0f) / num5;
+						float viewSize = (float)this.size;
+						Vector3 viewMin = new Vector3(position.X - viewSize, position.Z - 2f - viewSize, 0f) / viewSize;
+						Vector3 viewMax = new Vector3(position.X + viewSize, position.Z - 2f + viewSize, 0f) / viewSize;
 						while (0 < count)
 						{
 							Item? fogOfWarItem = this.items[0];
 							if (null != fogOfWarItem)
 							{
-								float num6 = fogOfWarItem.Value.Radius + 15f;
-								Vector3 vector = new Vector3(fogOfWarItem.Value.Position.X - num6, fogOfWarItem.Value.Position.Z - 2f - num6, 0f) / num5;
-								Vector3 vector2 = new Vector3(fogOfWarItem.Value.Position.X + num6, fogOfWarItem.Value.Position.Z - 2f + num6, 0f) / num5;
-								if (AtLeast(v, v2) && AtLeast(vector, vector2))
+								float itemExtent = fogOfWarItem.Value.Radius + 15f;
+								Vector3 itemMin = new Vector3(fogOfWarItem.Value.Position.X - itemExtent, fogOfWarItem.Value.Position.Z - 2f - itemExtent, 0f) / viewSize;
+								Vector3 itemMax = new Vector3(fogOfWarItem.Value.Position.X + itemExtent, fogOfWarItem.Value.Position.Z - 2f + itemExtent, 0f) / viewSize;
+								if (AtLeast(viewMin, viewMax) && AtLeast(itemMin, itemMax))
 								{
-									geometryData[0].Position = new Vector3(vector.X, vector2.Y, vector.Z);
-									geometryData[1].Position = new Vector3(vector2.X, vector2.Y, vector2.Z);
-									geometryData[2].Position = new Vector3(vector2.X, vector.Y, vector2.Z);
-									geometryData[3].Position = new Vector3(vector.X, vector.Y, vector.Z);
+									geometryData[0].Position = new Vector3(itemMin.X, itemMax.Y, itemMin.Z);
+									geometryData[1].Position = new Vector3(itemMax.X, itemMax.Y, itemMax.Z);
+									geometryData[2].Position = new Vector3(itemMax.X, itemMin.Y, itemMax.Z);
+									geometryData[3].Position = new Vector3(itemMin.X, itemMin.Y, itemMin.Z);
 									geometryData[0].Coordinates = new Vector2((float)fogOfWarItem.Value.XZ.X, (float)fogOfWarItem.Value.XZ.Y);
 									geometryData[1].Coordinates = new Vector2((float)(fogOfWarItem.Value.XZ.X + 1), (float)fogOfWarItem.Value.XZ.Y);
 									geometryData[2].Coordinates = new Vector2((float)(fogOfWarItem.Value.XZ.X + 1), (float)(fogOfWarItem.Value.XZ.Y + 1));
 									geometryData[3].Coordinates = new Vector2((float)fogOfWarItem.Value.XZ.X, (float)(fogOfWarItem.Value.XZ.Y + 1));
-									geometryIndices[num4] = 0;
-									num4 += 1;
-									geometryIndices[num4] = 1;
-									num4 += 1;
-									geometryIndices[num4] = 2;
-									num4 += 1;
-									geometryIndices[num4] = 0;
-									num4 += 1;
-									geometryIndices[num4] = 2;
-									num4 += 1;
-									geometryIndices[num4] = 3;
-									if (num4 == num2 - 1)
+									geometryIndices[indexPosition] = 0;
+									indexPosition += 1;
+									geometryIndices[indexPosition] = 1;
+									indexPosition += 1;
+									geometryIndices[indexPosition] = 2;
+									indexPosition += 1;
+									geometryIndices[indexPosition] = 0;
+									indexPosition += 1;
+									geometryIndices[indexPosition] = 2;
+									indexPosition += 1;
+									geometryIndices[indexPosition] = 3;
+									if (indexPosition == indexArrayLength - 1)
 									{
 										base.RemoveMesh();
 										mesh = base.CreateMeshPart<Vertex>(PrimitiveType.Triangles, vertexCount, indexCount);
 										mesh.SetBoundingBox(new AxisBox3
 										(
-											new Vector3(v.X, v.Y, 0f),
-											new Vector3(v2.X, v2.Y, 0f)
+											new Vector3(viewMin.X, viewMin.Y, 0f),
+											new Vector3(viewMax.X, viewMax.Y, 0f)
 										));
 										break;
 									}
 								}
 								this.indices = new int[geometryIndices.Length];
-								num3 = 0;
-								while (num3 < geometryIndices.Length)
+								copyIndex = 0;
+								while (copyIndex < geometryIndices.Length)
 								{
-									this.indices[num3] = geometryIndices[num3];
-									num3 += 1;
+									this.indices[copyIndex] = geometryIndices[copyIndex];
+									copyIndex += 1;
 								}
 								count--;
 							}
@@ -358,24 +358,24 @@ namespace Game
 							FogOfWarComponent.FogOfWarLayer = 1;
 							this.RenderLayer = default(RenderLayer);
 						}
-						Vertex[] geometryData2 = new Vertex[4];
+						Vertex[] quadVertices = new Vertex[4];
 						// Full-screen quad from -1 to 1, with UVs 0 to 1 matching the corners.
-						geometryData2[0].Position = new Vector3(1f, -1f, 1f);
-						geometryData2[1].Position = new Vector3(1f, 1f, 1f);
-						geometryData2[2].Position = new Vector3(-1f, 1f, 1f);
-						geometryData2[3].Position = new Vector3(-1f, -1f, 1f);
-						geometryData2[0].Coordinates = new Vector2(1f, 0f);
-						geometryData2[1].Coordinates = new Vector2(1f, 1f);
-						geometryData2[2].Coordinates = new Vector2(0f, 1f);
-						geometryData2[3].Coordinates = new Vector2(0f, 0f);
+						quadVertices[0].Position = new Vector3(1f, -1f, 1f);
+						quadVertices[1].Position = new Vector3(1f, 1f, 1f);
+						quadVertices[2].Position = new Vector3(-1f, 1f, 1f);
+						quadVertices[3].Position = new Vector3(-1f, -1f, 1f);
+						quadVertices[0].Coordinates = new Vector2(1f, 0f);
+						quadVertices[1].Coordinates = new Vector2(1f, 1f);
+						quadVertices[2].Coordinates = new Vector2(0f, 1f);
+						quadVertices[3].Coordinates = new Vector2(0f, 0f);
 						this.indices = new int[4];
 						for (int i = 0; i < this.indices.Length; i++)
 						{
 							this.indices[i] = i;
 						}
 						base.RemoveMesh();
-						IMeshPart<Vertex> quad = base.CreateMeshPart<Vertex>(PrimitiveType.Triangles, geometryData2.Length, this.indices.Length);
-						quad.SetVertices(geometryData2);
+						IMeshPart<Vertex> quad = base.CreateMeshPart<Vertex>(PrimitiveType.Triangles, quadVertices.Length, this.indices.Length);
+						quad.SetVertices(quadVertices);
 						quad.SetIndices(this.indices);
 						this.SetMaterialAndLayer();
 					}
