@@ -74,27 +74,27 @@ namespace Game
                 this.AddGearStats(modifiedStats, gi);
             }
             // Groups by set type and counts the pieces of each set. Counts are capped at 6.
-            List<IGrouping<GearSetData.Type, GearInstance>> list1 = gear.GroupBy(g => g.GearSetType).ToList();
-            Dictionary<GearSetData.Type, int> dictionary1 = new Dictionary<GearSetData.Type, int>();
-            foreach (var gearInstances in list1)
+            List<IGrouping<GearSetData.Type, GearInstance>> gearBySet = gear.GroupBy(g => g.GearSetType).ToList();
+            Dictionary<GearSetData.Type, int> setPieceCounts = new Dictionary<GearSetData.Type, int>();
+            foreach (var gearInstances in gearBySet)
             {
                 GearSetData.Type key = gearInstances.Key;
                 if (key == GearSetData.Type.None)
                     continue;
-                if (dictionary1.ContainsKey(key))
+                if (setPieceCounts.ContainsKey(key))
                 {
-                    dictionary1[key] = Math.Min(dictionary1[key] + gearInstances.Count(), 6);
+                    setPieceCounts[key] = Math.Min(setPieceCounts[key] + gearInstances.Count(), 6);
                 }
                 else
                 {
-                    dictionary1[key] = gearInstances.Count();
+                    setPieceCounts[key] = gearInstances.Count();
                 }
             }
-            foreach (var key in dictionary1.Keys)
+            foreach (var key in setPieceCounts.Keys)
             {
                 // The set count is rounded down to even and capped at 6, e.g. 5 gives 4 and 1
                 // gives 0. Effects are asked for 0, 2, 4 or 6 pieces only.
-                int amount = Math.Min((dictionary1[key] / 2) * 2, 6);
+                int amount = Math.Min((setPieceCounts[key] / 2) * 2, 6);
                 this.GearData.GetGearSetEffects(key, amount).ForEach(effect => this.AddGearSetStats(modifiedStats, effect));
             }
             if (forCalculation)
