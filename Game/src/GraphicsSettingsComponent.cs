@@ -72,9 +72,9 @@ namespace Game
 
         protected void LoadPerformanceProfile()
         {
-            HashSet<ObjectRValue<string>> hashSet = new HashSet<ObjectRValue<string>>(this.EPMDefaults.Value.Keys);
-            hashSet.Remove("Global");
-            Dictionary<string, ObjectRValue<object>> value = new Dictionary<string, ObjectRValue<object>>(((IDictionary<string, ObjectRValue<object>>)this.EPMDefaults.Value["Global"].Value));
+            HashSet<ObjectRValue<string>> profileKeys = new HashSet<ObjectRValue<string>>(this.EPMDefaults.Value.Keys);
+            profileKeys.Remove("Global");
+            Dictionary<string, ObjectRValue<object>> profileSettings = new Dictionary<string, ObjectRValue<object>>(((IDictionary<string, ObjectRValue<object>>)this.EPMDefaults.Value["Global"].Value));
             var strDevice = PlatformInfo.DeviceName;
             var strManufacturer = this.DeviceManufacturer.ToLower();
             var strModel = PlatformInfo.DeviceModel.ToLower();
@@ -118,7 +118,7 @@ namespace Game
                 var chipsetId = OSDetector.GetChipsetIdByDeviceInfo(profile);
                 var nDetectedGPUBenchmarkScore = OSDetector.GetGPUBenchmarkByChipsetIdandBrand(chipsetId);
 
-                foreach (var kvp in value)
+                foreach (var kvp in profileSettings)
                 {
                     var valueObject = kvp.Value;
                     if (valueObject.Value != null)
@@ -139,43 +139,43 @@ namespace Game
                     }
                 }
 
-                foreach (var key2 in hashSet)
+                foreach (var profileKey in profileKeys)
                 {
-                    if ((((string)key2.Value == strDevice) && ((string)key2.Value == strManufacturer)) && ((string)key2.Value == strModel))
+                    if ((((string)profileKey.Value == strDevice) && ((string)profileKey.Value == strManufacturer)) && ((string)profileKey.Value == strModel))
                     {
-                        foreach (var kvp in this.EPMDefaults.Value[(string)key2.Value].Value)
+                        foreach (var kvp in this.EPMDefaults.Value[(string)profileKey.Value].Value)
                         {
-                            object[] value2 = { kvp.Value.Member1, kvp.Value.Member2 };
+                            object[] profileValues = { kvp.Value.Member1, kvp.Value.Member2 };
                             if (kvp.Value.Value != null)
                             {
-                                value2 = kvp.Value.Value.ToString().Split(',');
+                                profileValues = kvp.Value.Value.ToString().Split(',');
                             }
-                            switch (key2.Member2)
+                            switch (profileKey.Member2)
                             {
                                 case "CPU":
                                 {
-                                    var str7 = (string)this.UserGraphicSettings["CPUPerformanceProfile"];
-                                    if (str7.Equals(value2[0]))
+                                    var userCpuProfile = (string)this.UserGraphicSettings["CPUPerformanceProfile"];
+                                    if (userCpuProfile.Equals(profileValues[0]))
                                     {
-                                        currentPerformanceProfile[key2.Value + "." + kvp.Key] = value2[1];
-                                        selectedCPU = (string)value2[0];
-                                        if (!str7.Equals("Unknown"))
+                                        currentPerformanceProfile[profileKey.Value + "." + kvp.Key] = profileValues[1];
+                                        selectedCPU = (string)profileValues[0];
+                                        if (!userCpuProfile.Equals("Unknown"))
                                         {
-                                            detectedCPU = (string)value2[0];
+                                            detectedCPU = (string)profileValues[0];
                                         }
                                     }
                                 }
                                 break;
                                 case "GPU":
                                 {
-                                    var str6 = (string)this.UserGraphicSettings["GPUPerformanceProfile"];
-                                    if (str6.Equals(value2[0]))
+                                    var userGpuProfile = (string)this.UserGraphicSettings["GPUPerformanceProfile"];
+                                    if (userGpuProfile.Equals(profileValues[0]))
                                     {
-                                        currentPerformanceProfile[key2.Value + "." + kvp.Key] = value2[1];
-                                        selectedGPU = (string)value2[0];
-                                        if (!str6.Equals("Unknown"))
+                                        currentPerformanceProfile[profileKey.Value + "." + kvp.Key] = profileValues[1];
+                                        selectedGPU = (string)profileValues[0];
+                                        if (!userGpuProfile.Equals("Unknown"))
                                         {
-                                            detectedGPU = (string)value2[0];
+                                            detectedGPU = (string)profileValues[0];
                                         }
                                     }
                                 }
@@ -213,15 +213,15 @@ namespace Game
 
                 DeviceProfile = OSDetector.GetDeviceProfile((int)(PlatformInfo.PhysicalMemory / (1024 * 1024)), Environment.ProcessorCount);
 
-                foreach (var key2 in hashSet)
+                foreach (var profileKey in profileKeys)
                 {
-                    if ((((string)key2.Value == strDevice) && ((string)key2.Value == strManufacturer)) && ((string)key2.Value == strModel))
+                    if ((((string)profileKey.Value == strDevice) && ((string)profileKey.Value == strManufacturer)) && ((string)profileKey.Value == strModel))
                     {
-                        foreach (var kvp in new Dictionary<string, ObjectRValue<object>>(this.EPMDefaults.Value[(string)key2.Value].Value))
+                        foreach (var kvp in new Dictionary<string, ObjectRValue<object>>(this.EPMDefaults.Value[(string)profileKey.Value].Value))
                         {
-                            value[key2.Member2 + "." + kvp.Key].Value = kvp.Value.Value;
+                            profileSettings[profileKey.Member2 + "." + kvp.Key].Value = kvp.Value.Value;
                         }
-                        foreach (KeyValuePair<string, ObjectRValue<object>> kvp in value)
+                        foreach (KeyValuePair<string, ObjectRValue<object>> kvp in profileSettings)
                         {
                             currentPerformanceProfile[kvp.Key] = kvp.Value.Value;
                         }
@@ -236,9 +236,9 @@ namespace Game
                 var fromCpuAndRam = OSDetector.GetPerformanceProfileFromCPUAndRAM(sysInfoCpu, (uint)sysInfoFreq, (int)(PlatformInfo.PhysicalMemory / (1024 * 1024)));
                 foreach (KeyValuePair<string, ObjectRValue<object>> keyValuePair in new Dictionary<string, ObjectRValue<object>>(this.EPMDefaults.Value[fromCpuAndRam].Value))
                 {
-                    value[keyValuePair.Key].Value = keyValuePair.Value.Value;
+                    profileSettings[keyValuePair.Key].Value = keyValuePair.Value.Value;
                 }
-                foreach (KeyValuePair<string, ObjectRValue<object>> keyValuePair in value)
+                foreach (KeyValuePair<string, ObjectRValue<object>> keyValuePair in profileSettings)
                 {
                     currentPerformanceProfile[keyValuePair.Key] = keyValuePair.Value.Value;
                 }
@@ -248,38 +248,38 @@ namespace Game
             {
                 foreach (KeyValuePair<string, ObjectRValue<object>> keyValuePair in new Dictionary<string, ObjectRValue<object>>(this.EPMDefaults.Value["Global"].Value))
                 {
-                    value[keyValuePair.Key].Value = keyValuePair.Value.Value == null ? keyValuePair.Value.Member1 : keyValuePair.Value.Value;
+                    profileSettings[keyValuePair.Key].Value = keyValuePair.Value.Value == null ? keyValuePair.Value.Member1 : keyValuePair.Value.Value;
                 }
                 if ((string)(this.UserGraphicSettings["CPUPerformanceProfile"]) == "Unknown" || (string)this.UserGraphicSettings["GPUPerformanceProfile"] == "Unknown")
                 {
                     foreach (KeyValuePair<string, ObjectRValue<object>> keyValuePair in new Dictionary<string, ObjectRValue<object>>(this.EPMDefaults.Value["Generic"].Value))
                     {
-                        value[keyValuePair.Key].Value = keyValuePair.Value.Value;
+                        profileSettings[keyValuePair.Key].Value = keyValuePair.Value.Value;
                     }
                 }
                 else
                 {
-                    foreach (object obj in hashSet)
+                    foreach (object obj in profileKeys)
                     {
-                        var keyValuePair = (ObjectRValue<string>)obj;
-                        if ((((string)keyValuePair.Value == strDevice) && ((string)keyValuePair.Value == strManufacturer)) && ((string)keyValuePair.Value == strModel))
+                        var profileKey = (ObjectRValue<string>)obj;
+                        if ((((string)profileKey.Value == strDevice) && ((string)profileKey.Value == strManufacturer)) && ((string)profileKey.Value == strModel))
                         {
-                            foreach (KeyValuePair<string, ObjectRValue<object>> keyValuePair4 in new Dictionary<string, ObjectRValue<object>>(this.EPMDefaults.Value[(string)keyValuePair.Value].Value))
+                            foreach (KeyValuePair<string, ObjectRValue<object>> kvp in new Dictionary<string, ObjectRValue<object>>(this.EPMDefaults.Value[(string)profileKey.Value].Value))
                             {
-                                if (keyValuePair4.Value.Value != null)
+                                if (kvp.Value.Value != null)
                                 {
-                                    value[keyValuePair.Member2 + "." + keyValuePair4.Key].Value = ((string)this.UserGraphicSettings[keyValuePair.Member2 + "PerformanceProfile"]).Equals(((string)keyValuePair4.Value.Value.ToString().Split(',')[0])) ? keyValuePair4.Value.Value.ToString().Split(',')[1] : keyValuePair.Member1 != null ? keyValuePair.Member1 : keyValuePair.Value;
+                                    profileSettings[profileKey.Member2 + "." + kvp.Key].Value = ((string)this.UserGraphicSettings[profileKey.Member2 + "PerformanceProfile"]).Equals(((string)kvp.Value.Value.ToString().Split(',')[0])) ? kvp.Value.Value.ToString().Split(',')[1] : profileKey.Member1 != null ? profileKey.Member1 : profileKey.Value;
                                 }
                                 else
                                 {
-                                    value[keyValuePair.Member2 + "." + keyValuePair4.Key].Value = ((string)this.UserGraphicSettings[keyValuePair.Member2 + "PerformanceProfile"]).Equals(((string)keyValuePair4.Value.Member1)) ? keyValuePair4.Value.Member2 : keyValuePair.Member1 != null ? keyValuePair.Member1 : keyValuePair.Value;
+                                    profileSettings[profileKey.Member2 + "." + kvp.Key].Value = ((string)this.UserGraphicSettings[profileKey.Member2 + "PerformanceProfile"]).Equals(((string)kvp.Value.Member1)) ? kvp.Value.Member2 : profileKey.Member1 != null ? profileKey.Member1 : profileKey.Value;
                                 }
                             }
                             break;
                         }
                     }
                 }
-                foreach (KeyValuePair<string, ObjectRValue<object>> keyValuePair in value)
+                foreach (KeyValuePair<string, ObjectRValue<object>> keyValuePair in profileSettings)
                 {
                     currentPerformanceProfile[keyValuePair.Key] = keyValuePair.Value.Value;
                 }
