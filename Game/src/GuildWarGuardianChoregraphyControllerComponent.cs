@@ -119,10 +119,10 @@ namespace Game
 		{
 			// Messages are stored step by step: participant i of step s is at index s *
 			// participants.Count + i. With 3 participants, step 2 uses indices 6 to 8.
-			int num = this.currentStep * this.participants.Count;
+			int stepOffset = this.currentStep * this.participants.Count;
 			for (int i = 0; i < this.participants.Count; i++)
 			{
-				((CharacterAnimatorComponent)this.participants[i].Animator).SendMorphemeMessage(this.morphemeMessages[i + num]);
+				((CharacterAnimatorComponent)this.participants[i].Animator).SendMorphemeMessage(this.morphemeMessages[i + stepOffset]);
 			}
 		}
 
@@ -158,9 +158,9 @@ namespace Game
 				this.choregraphyPlaying = false;
 				return;
 			}
-			int num = this.numberOfStepsPlayed * this.participants.Count;
-			int num2 = this.participants.IndexOf(character);
-			int i = num + num2;
+			int stepOffset = this.numberOfStepsPlayed * this.participants.Count;
+			int participantIndex = this.participants.IndexOf(character);
+			int i = stepOffset + participantIndex;
 			// Scans forward in strides of 3 from this participant's slot. On a match it plays the
 			// message that follows the matched one.
 			while (i < this.morphemeMessages.Count)
