@@ -17,11 +17,11 @@ using Ixtarex.Aspects;namespace Game
 		{
 			set
 			{
-				int num = (int)GameLODManager.Instance.DeviceLevel;
-				int num2 = (int)value;
+				int deviceLevel = (int)GameLODManager.Instance.DeviceLevel;
+				int requestedLevel = (int)value;
 				// Nothing happens when the value equals the device's own level, or when the device
 				// is above HighEnd, which only Desktop is.
-				if (num == num2 || num > 2)
+				if (deviceLevel == requestedLevel || deviceLevel > 2)
 				{
 					return;
 				}
