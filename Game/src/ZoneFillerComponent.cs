@@ -190,11 +190,11 @@ using Ixtarex.Aspects;namespace Game
 			{
 				// A budget of 35 units per second, of which half is removed each frame. At
 				// DeltaTime 0.02 the budget is 0.7 and the size drops by 0.35.
-				float num = 35f * World.DeltaTime;
-				if (this.zone.Size - this.minSize > num)
+				float shrinkBudget = 35f * World.DeltaTime;
+				if (this.zone.Size - this.minSize > shrinkBudget)
 				{
-					float num2 = this.zone.Size - num / 2f;
-					this.setterFunction(num2);
+					float retractedSize = this.zone.Size - shrinkBudget / 2f;
+					this.setterFunction(retractedSize);
 					this.zone.Stretchable = true;
 				}
 				else
@@ -266,12 +266,12 @@ using Ixtarex.Aspects;namespace Game
 			{
 				// Burst steps are evenly spaced up to the largest size. With MinSize 1, MaxSize 4
 				// and 3 bursts, the steps give 1, 2 and 3.
-				float num = (!this.useProgressiveFilling) ? (this.minSize + (this.MaxSize - this.minSize) * ((this.CurrentBurst + 1.0f) / this.burstSizes.Count)) : (this.minSize + (this.MaxSize - this.minSize) * this.fill);
+				float targetSize = (!this.useProgressiveFilling) ? (this.minSize + (this.MaxSize - this.minSize) * ((this.CurrentBurst + 1.0f) / this.burstSizes.Count)) : (this.minSize + (this.MaxSize - this.minSize) * this.fill);
 				// Sizes not above MinSize are skipped, so the first burst step leaves the size
 				// unchanged.
-				if (num > this.minSize)
+				if (targetSize > this.minSize)
 				{
-					this.setterFunction(num);
+					this.setterFunction(targetSize);
 				}
 				if (!this.useProgressiveFilling)
 				{
