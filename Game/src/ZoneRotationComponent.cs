@@ -106,18 +106,18 @@ using Ixtarex.Aspects;namespace Game
 				else if (this.targetRotationInDegrees != 0f && this.secondsToReachTargetRotation > 0f)
 				{
 					Vector3 euler = this.zone.GameObject.WorldRotation.GetEuler();
-					float num = this.targetRotationInDegrees;
-					num = Ixtarex.Engine.Math.ClampAngle(num);
-					float num2 = Ixtarex.Engine.Math.ClampAngle(this.targetRotationInDegrees);
-					num -= num2;
+					float rotationDelta = this.targetRotationInDegrees;
+					rotationDelta = Ixtarex.Engine.Math.ClampAngle(rotationDelta);
+					float clampedTarget = Ixtarex.Engine.Math.ClampAngle(this.targetRotationInDegrees);
+					rotationDelta -= clampedTarget;
 					euler *= 57.29578f;
-					float num3 = this.secondsToReachTargetRotation * 1000f;
+					float durationMs = this.secondsToReachTargetRotation * 1000f;
 					// The time limit is measured from the zone's startTime.
-					if ((World.TotalTime.Seconds * 1000f) - this.zone.startTime < num3)
+					if ((World.TotalTime.Seconds * 1000f) - this.zone.startTime < durationMs)
 					{
 						// The blend factor grows as the remaining time shrinks: 2 * DeltaTime *
 						// 1000 / remaining ms. With 500 ms left at 0.02 s, the factor is 0.08.
-						this.zone.GameObject.WorldRotation = Quaternion.Slerp(this.zone.GameObject.WorldRotation, new Quaternion { EuleurRad = new Vector3(euler.X, euler.Y, euler.Z + num) * Angle.Deg2Rad }, World.DeltaTime * (1000f / (num3 - ((World.TotalTime.Seconds * 1000f) - this.zone.startTime)) * 2f));
+						this.zone.GameObject.WorldRotation = Quaternion.Slerp(this.zone.GameObject.WorldRotation, new Quaternion { EuleurRad = new Vector3(euler.X, euler.Y, euler.Z + rotationDelta) * Angle.Deg2Rad }, World.DeltaTime * (1000f / (durationMs - ((World.TotalTime.Seconds * 1000f) - this.zone.startTime)) * 2f));
 					}
 					else
 					{
