@@ -617,14 +617,14 @@ namespace UserInterface.Bridges.Animation
                         }
                         if ((m_vfxPoolPerRoom != null) && (m_vfxPoolPerRoom.ContainsKey(room) == true))
                         {
-                            Dictionary<string, GameObject> value;
-                            GameObject value2;
-                            if ((m_vfxPoolPerRoom.TryGetValue(room, out value) == true) &&
-                                (value.TryGetValue("VFXForeground", out value2) == true))
+                            Dictionary<string, GameObject> roomPool;
+                            GameObject foreground;
+                            if ((m_vfxPoolPerRoom.TryGetValue(room, out roomPool) == true) &&
+                                (roomPool.TryGetValue("VFXForeground", out foreground) == true))
                             {
-                                if (value2 != null)
+                                if (foreground != null)
                                 {
-                                    value2.Enabled = false;
+                                    foreground.Enabled = false;
                                 }
                             }
                         }
@@ -641,14 +641,14 @@ namespace UserInterface.Bridges.Animation
                         }
                         if ((m_vfxPoolPerRoom != null) && (m_vfxPoolPerRoom.ContainsKey(room) == true))
                         {
-                            Dictionary<string, GameObject> value3;
-                            GameObject value4;
-                            if ((m_vfxPoolPerRoom.TryGetValue(room, out value3) == true) &&
-                                (value3.TryGetValue("VFXForeground", out value4) == true))
+                            Dictionary<string, GameObject> roomPool;
+                            GameObject foreground;
+                            if ((m_vfxPoolPerRoom.TryGetValue(room, out roomPool) == true) &&
+                                (roomPool.TryGetValue("VFXForeground", out foreground) == true))
                             {
-                                if (value4 != null)
+                                if (foreground != null)
                                 {
-                                    value4.Enabled = true;
+                                    foreground.Enabled = true;
                                 }
                             }
                         }
@@ -680,14 +680,14 @@ namespace UserInterface.Bridges.Animation
                     }
                     if ((m_vfxPoolPerRoom != null) && (m_vfxPoolPerRoom.ContainsKey(room) == true))
                     {
-                        Dictionary<string, GameObject> value;
-                        GameObject value2;
-                        if ((m_vfxPoolPerRoom.TryGetValue(room, out value) == true) &&
-                            (value.TryGetValue("VFXForeground", out value2) == true))
+                        Dictionary<string, GameObject> roomPool;
+                        GameObject foreground;
+                        if ((m_vfxPoolPerRoom.TryGetValue(room, out roomPool) == true) &&
+                            (roomPool.TryGetValue("VFXForeground", out foreground) == true))
                         {
-                            if (value2 != null)
+                            if (foreground != null)
                             {
-                                value2.Enabled = false;
+                                foreground.Enabled = false;
                             }
                         }
                     }
