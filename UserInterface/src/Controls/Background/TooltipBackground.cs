@@ -293,24 +293,24 @@ namespace UserInterface.Controls.Background
             Graphics tool = _canvas.Graphics;
 
             const float divideAngle = 10f;
-            float v1 = 0f, v2 = 0f;
+            float xRatio = 0f, yRatio = 0f;
 
             // Each step plots angle i + 10, so 0 to 360 gives 37 points at 10 to 370 degrees. The
             // last point lands on the first and closes the outline.
             for (float i = startAngleDeg; i <= endAngleDeg;)
             {
-                v1 = (float)Math.Sin((i + divideAngle) * Math.PI / 180.0) * 0.5f + 0.5f;
-                v2 = (float)Math.Cos((i + divideAngle) * Math.PI / 180.0) * 0.5f + 0.5f;
+                xRatio = (float)Math.Sin((i + divideAngle) * Math.PI / 180.0) * 0.5f + 0.5f;
+                yRatio = (float)Math.Cos((i + divideAngle) * Math.PI / 180.0) * 0.5f + 0.5f;
 
                 // Only the first point can start a new subpath; every later point connects to the
                 // one before.
                 if (i == startAngleDeg && moveTo)
                 {
-                    tool.MoveTo(x + width * v1, y + height * v2);
+                    tool.MoveTo(x + width * xRatio, y + height * yRatio);
                 }
                 else
                 {
-                    tool.LineTo(x + width * v1, y + height * v2);
+                    tool.LineTo(x + width * xRatio, y + height * yRatio);
                 }
 
                 i += divideAngle;
