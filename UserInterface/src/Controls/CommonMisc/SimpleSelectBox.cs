@@ -131,12 +131,12 @@ namespace UserInterface.Controls.CommonMisc
             AddChild(mc_mask);
             // Fill alpha is 0, so the mask has an area but shows nothing.
             mc_mask.Graphics.BeginFill(0x000000, 0);
-            var p1 = Btn_open.LocalToGlobal(new Ixtarex.Engine.Vector2());
-            var p2 = mc_list.LocalToGlobal(new Ixtarex.Engine.Vector2());
+            var buttonPosition = Btn_open.LocalToGlobal(new Ixtarex.Engine.Vector2());
+            var listPosition = mc_list.LocalToGlobal(new Ixtarex.Engine.Vector2());
             // The rectangle starts at the button's global top-left, is as wide as the button and
             // reaches the bottom of the list. For example, a button at y=100 and a list at y=160
             // that is 300 high give a height of 160-100+300 = 360.
-            mc_mask.Graphics.DrawRect(p1.X, p1.Y, Btn_open.Width, p2.Y - p1.Y + mc_list.Height);
+            mc_mask.Graphics.DrawRect(buttonPosition.X, buttonPosition.Y, Btn_open.Width, listPosition.Y - buttonPosition.Y + mc_list.Height);
             mc_mask.Graphics.EndFill();
         }
     }
