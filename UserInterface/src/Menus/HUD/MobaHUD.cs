@@ -217,7 +217,7 @@ namespace UserInterface.Menus.HUD
         private void OnPlayerActivityStateChangedEvent(object sender, PlayerActivityState e)
         {
             bool visible = false;
-            bool flag = false;
+            bool showDragZone = false;
             ControlModeManager.ControlMode controlType = this._controlModeManager.CurrentControlMode;
             PlayerActivityState playerActivityState = e;
             // Inactive, Sleep and Idle go one way, the rest the other.
@@ -242,7 +242,7 @@ namespace UserInterface.Menus.HUD
                 {
                     this.current = PlayerActivityState.ACTIVE_CHARACTER;
                     visible = true;
-                    flag = true;
+                    showDragZone = true;
                     this.tf_IdleWarning.SetVisible(false);
                 }
             }
@@ -259,7 +259,7 @@ namespace UserInterface.Menus.HUD
             this.mc_quickChat.SetVisible(!this.mc_scoreboard.Visible);
             // Sleep hides the minimap and the drag zone even when the player is active.
             this.mc_miniMap.SetVisible(!this.mc_scoreboard.Visible && e != PlayerActivityState.Sleep);
-            this.mc_hiddenDragZoneHolder.SetVisible(!this.mc_scoreboard.Visible && flag && e != PlayerActivityState.Sleep);
+            this.mc_hiddenDragZoneHolder.SetVisible(!this.mc_scoreboard.Visible && showDragZone && e != PlayerActivityState.Sleep);
             this._controlModeManager.SetControlMode(controlType, false);
         }
         protected override void UnregisterBaseListeners()
@@ -414,31 +414,31 @@ namespace UserInterface.Menus.HUD
             }
             // Touch offset in pixels from the vertical centre of the stage. It is also used below
             // for the vertical camera correction in every orientation.
-            float num = touchEvent.LocationInStage.Y - Root.Stage.StageHeight * 0.5f;
+            float verticalOffset = touchEvent.LocationInStage.Y - Root.Stage.StageHeight * 0.5f;
             // Horizontal offset from the centre, scaled by 1/2400: a touch 240 px right of centre
             // gives 0.1.
-            float num2 = (touchEvent.LocationInStage.X - Root.Stage.StageWidth * 0.5f) * 0.00041666668f;
-            float num3 = -num * 0.00041666668f;
+            float mapY = (touchEvent.LocationInStage.X - Root.Stage.StageWidth * 0.5f) * 0.00041666668f;
+            float mapX = -verticalOffset * 0.00041666668f;
             if (Root.Stage.RotationZ == 90f)
             {
                 // At 90 degrees both axes are normalised to -1..1 instead. A touch at three
                 // quarters of the stage height gives 0.5.
-                num2 = (touchEvent.LocationInStage.Y / Root.Stage.StageHeight - 0.5f) * 2f;
-                num3 = (touchEvent.LocationInStage.X / Root.Stage.StageWidth - 0.5f) * 2f;
+                mapY = (touchEvent.LocationInStage.Y / Root.Stage.StageHeight - 0.5f) * 2f;
+                mapX = (touchEvent.LocationInStage.X / Root.Stage.StageWidth - 0.5f) * 2f;
                 // At 90 degrees, a negative horizontal value flips the sign of the vertical one.
-                if (num2 < 0f)
+                if (mapY < 0f)
                 {
-                    num3 *= -1f;
+                    mapX *= -1f;
                 }
             }
             else if (Root.Stage.RotationZ == 180f)
             {
                 // At 180 degrees the axes swap and both change sign.
-                float num8 = num2;
-                num2 = -num3;
-                num3 = -num8;
+                float previousMapY = mapY;
+                mapY = -mapX;
+                mapX = -previousMapY;
             }
-            this.mc_miniMap.MastCamera.UpdateOriginByMapCoord(num3, num2 - MobaCamera.CAMERA_OFFSET_V * num, -1f);
+            this.mc_miniMap.MastCamera.UpdateOriginByMapCoord(mapX, mapY - MobaCamera.CAMERA_OFFSET_V * verticalOffset, -1f);
         }
         private void MinimapTouchOutHandler(object sender, TouchEventArgs touchEvent)
         {
@@ -481,38 +481,38 @@ namespace UserInterface.Menus.HUD
         private void HiddenDragZoneTouchMoveHandler(object sender, TouchEventArgs touchEvent)
         {
             this._isCameraMoving = false;
-            float num = 15f;
-            float num2 = 16f;
-            bool flag = touchEvent.LocationInStage.X >= this.mc_hiddenDragZone.X + num;
-            bool flag2 = touchEvent.LocationInStage.X <= this.mc_hiddenDragZone.X + this.mc_hiddenDragZone.Width - num;
-            bool flag3 = touchEvent.LocationInStage.Y >= this.mc_hiddenDragZone.Y + num2;
-            if (flag && flag2 && flag3)
+            float horizontalInset = 15f;
+            float topInset = 16f;
+            bool rightOfLeftInset = touchEvent.LocationInStage.X >= this.mc_hiddenDragZone.X + horizontalInset;
+            bool leftOfRightInset = touchEvent.LocationInStage.X <= this.mc_hiddenDragZone.X + this.mc_hiddenDragZone.Width - horizontalInset;
+            bool belowTopInset = touchEvent.LocationInStage.Y >= this.mc_hiddenDragZone.Y + topInset;
+            if (rightOfLeftInset && leftOfRightInset && belowTopInset)
             {
                 this._isCameraMoving = true;
                 // Movement is negated and scaled by 1/2400, so a 24 px drag moves the origin 0.01
                 // the other way.
-                float num3 = -touchEvent.MovementX * 0.00041666668f;
-                float num4 = -touchEvent.MovementY * 0.00041666668f;
+                float dx = -touchEvent.MovementX * 0.00041666668f;
+                float dy = -touchEvent.MovementY * 0.00041666668f;
                 if (Root.Stage.RotationZ == 90f)
                 {
                     // At 90 degrees the axes swap and use a smaller scale of 1/7500. A negative
                     // vertical step flips the horizontal one.
-                    num4 = -touchEvent.MovementX * 0.00013333334f;
-                    num3 = touchEvent.MovementY * 0.00013333334f;
-                    if (num4 < 0f)
+                    dy = -touchEvent.MovementX * 0.00013333334f;
+                    dx = touchEvent.MovementY * 0.00013333334f;
+                    if (dy < 0f)
                     {
-                        num3 *= -1f;
+                        dx *= -1f;
                     }
                 }
                 else if (Root.Stage.RotationZ == 180f)
                 {
                     // At 180 degrees movement is not negated, so the drag direction is reversed.
-                    num3 = touchEvent.MovementX * 0.00041666668f;
-                    num4 = touchEvent.MovementY * 0.00041666668f;
+                    dx = touchEvent.MovementX * 0.00041666668f;
+                    dy = touchEvent.MovementY * 0.00041666668f;
                 }
-                // The vertical step is reduced by its own share of CAMERA_OFFSET_V, that is num4 *
+                // The vertical step is reduced by its own share of CAMERA_OFFSET_V, that is dy *
                 // (1 - CAMERA_OFFSET_V).
-                this.mc_miniMap.MastCamera.UpdateOriginBy(num3, num4 - MobaCamera.CAMERA_OFFSET_V * num4, -1f);
+                this.mc_miniMap.MastCamera.UpdateOriginBy(dx, dy - MobaCamera.CAMERA_OFFSET_V * dy, -1f);
             }
         }
         private void HiddenDragZoneTouchOutHandler(object sender, TouchEventArgs touchEvent)
@@ -813,7 +813,7 @@ namespace UserInterface.Menus.HUD
                 return;
             }
             this.current = currentActivityState;
-            bool flag = !this.mc_scoreboard.Visible;
+            bool scoreboardHidden = !this.mc_scoreboard.Visible;
             PlayerActivityState playerActivityState = currentActivityState;
             if (playerActivityState == PlayerActivityState.None || playerActivityState == PlayerActivityState.Sleep || playerActivityState == PlayerActivityState.AFK_CHARACTER)
             {
@@ -827,12 +827,12 @@ namespace UserInterface.Menus.HUD
                 else
                 {
                     // Inactive hides all these groups whatever the scoreboard state.
-                    this.mc_commands.SetVisible(false && flag);
-                    this.mc_playerScore.SetVisible(false && flag);
-                    this.mc_latency.SetVisible(false && flag);
-                    this.mc_quickChat.SetVisible(false && flag);
-                    this.mc_miniMap.SetVisible(false && flag);
-                    this.mc_hiddenDragZoneHolder.SetVisible(false && flag);
+                    this.mc_commands.SetVisible(false && scoreboardHidden);
+                    this.mc_playerScore.SetVisible(false && scoreboardHidden);
+                    this.mc_latency.SetVisible(false && scoreboardHidden);
+                    this.mc_quickChat.SetVisible(false && scoreboardHidden);
+                    this.mc_miniMap.SetVisible(false && scoreboardHidden);
+                    this.mc_hiddenDragZoneHolder.SetVisible(false && scoreboardHidden);
                     return;
                 }
             }
@@ -843,12 +843,12 @@ namespace UserInterface.Menus.HUD
                     return;
                 }
                 // Active and OutOfBounds show the groups unless the scoreboard is open.
-                this.mc_commands.SetVisible(flag);
-                this.mc_playerScore.SetVisible(flag);
-                this.mc_latency.SetVisible(flag);
-                this.mc_quickChat.SetVisible(flag);
-                this.mc_miniMap.SetVisible(flag);
-                this.mc_hiddenDragZoneHolder.SetVisible(flag);
+                this.mc_commands.SetVisible(scoreboardHidden);
+                this.mc_playerScore.SetVisible(scoreboardHidden);
+                this.mc_latency.SetVisible(scoreboardHidden);
+                this.mc_quickChat.SetVisible(scoreboardHidden);
+                this.mc_miniMap.SetVisible(scoreboardHidden);
+                this.mc_hiddenDragZoneHolder.SetVisible(scoreboardHidden);
             }
         }
         protected override void SetMinimizedChatVisibility()
