@@ -192,26 +192,26 @@ namespace UserInterface.Menus.Inbox
                 refresh_btn.MouseEnabled = false;
 
                 var pr_freeium = this.GetAS3Member<Sprite>("pr_freeium");
-                Tween t = new Tween(0.5f, pr_freeium);
+                Tween barTween = new Tween(0.5f, pr_freeium);
 
-                Point dest = new Point();
-                dest.X = -1000.0f;
-                dest.Y = pr_freeium.Y;
-                t.calcEquationTo("x", dest, Ixtarex.Engine.UI.Animation.Easing.Quadratic.EaseOut);
+                Point barDestination = new Point();
+                barDestination.X = -1000.0f;
+                barDestination.Y = pr_freeium.Y;
+                barTween.calcEquationTo("x", barDestination, Ixtarex.Engine.UI.Animation.Easing.Quadratic.EaseOut);
 
-                Point dest1 = new Point();
+                Point backgroundDestination = new Point();
                 var inbox_bg = this.GetAS3Member<BitmapBase>("inbox");
                 // The background moves left by its own width, so its right edge ends at x = 0.
-                dest1.X = -inbox_bg.Width;
-                dest1.Y = inbox_bg.Y;
+                backgroundDestination.X = -inbox_bg.Width;
+                backgroundDestination.Y = inbox_bg.Y;
                 // Messages are reloaded without a callback while the screen closes.
                 PlayerProfileComponent.Instance.RefreshMessages(null, true);
                 
 
-                Tween t1 = new Tween(0.5f, inbox_bg);
-                t1.calcEquationTo("x", dest1, Ixtarex.Engine.UI.Animation.Easing.Quadratic.EaseOut);
+                Tween backgroundTween = new Tween(0.5f, inbox_bg);
+                backgroundTween.calcEquationTo("x", backgroundDestination, Ixtarex.Engine.UI.Animation.Easing.Quadratic.EaseOut);
 
-                Tween.syncPlay(this.OnTweenComplete, t, t1);
+                Tween.syncPlay(this.OnTweenComplete, barTween, backgroundTween);
 
             }
 
