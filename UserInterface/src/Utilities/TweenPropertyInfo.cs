@@ -24,11 +24,11 @@ namespace UserInterface.Utilities
         public TweenPropertyInfo()
         {
         }
-        public TweenPropertyInfo(FieldOrPropertyInfo pi, object v1, object v2)
+        public TweenPropertyInfo(FieldOrPropertyInfo pi, object originalValue, object factor)
         {
             this.pi = pi;
-            this.originalValue = v1;
-            this.factor = v2;
+            this.originalValue = originalValue;
+            this.factor = factor;
         }
     }
 }
