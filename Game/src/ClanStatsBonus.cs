@@ -120,7 +120,7 @@ namespace Game
 		{
 			for (int i = 0; i < statToAdd.Count; i++)
 			{
-				bool flag = true;
+				bool isNewType = true;
 				// An entry is matched by a linear scan. A type repeated in statToAdd merges into
 				// the entry added earlier in the same call.
 				foreach (KeyValuePair<Stats.Type, StatValue> pStats in m_pStatsList)
@@ -131,11 +131,11 @@ namespace Game
 						// Flat adds unrounded. Percent is rounded to 2 decimals after each add,
 						// e.g. 0.1 + 0.2 gives 0.3.
 						pStats.Value.Percent = (float)Math.Round(pStats.Value.Percent + statToAdd[i].Percent, 2);
-						flag = false;
+						isNewType = false;
 						break;
 					}
 				}
-				if (flag)
+				if (isNewType)
 				{
 					// Added only after the foreach, since changing the dictionary while
 					// enumerating it would throw. A new StatValue is built, so later sums never
@@ -149,18 +149,18 @@ namespace Game
 		{
 			for (int i = 0; i < statToAdd.Count; i++)
 			{
-				bool flag = true;
+				bool isNewType = true;
 				foreach (KeyValuePair<Stats.Type, StatValue> pStats in m_pStatsList)
 				{
 					if (statToAdd[i].Type == pStats.Key)
 					{
 						pStats.Value.Flat += statToAdd[i].Flat;
 						pStats.Value.Percent = (float)Math.Round(pStats.Value.Percent + statToAdd[i].Percent, 2);
-						flag = false;
+						isNewType = false;
 						break;
 					}
 				}
-				if (flag)
+				if (isNewType)
 				{
 					m_pStatsList.Add(statToAdd[i].Type, new StatValue(statToAdd[i].Type, statToAdd[i].Flat, statToAdd[i].Percent));
 				}
@@ -169,18 +169,18 @@ namespace Game
 
 		public void AddStatList(Stats.Type type, float flat, float percent)
 		{
-			bool flag = true;
+			bool isNewType = true;
 			foreach (KeyValuePair<Stats.Type, StatValue> pStats in m_pStatsList)
 			{
 				if (type == pStats.Key)
 				{
 					pStats.Value.Flat += flat;
 					pStats.Value.Percent = (float)Math.Round(pStats.Value.Percent + percent, 2);
-					flag = false;
+					isNewType = false;
 					break;
 				}
 			}
-			if (flag)
+			if (isNewType)
 			{
 				m_pStatsList.Add(type, new StatValue(type, flat, percent));
 			}
