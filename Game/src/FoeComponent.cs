@@ -386,10 +386,10 @@ namespace Game
         /// </summary>
         private void FoeDeath(object sender, DamageReceivedEventArgs e)
         {
-            GameObject gameObject1 = ((HealthComponent)sender).GameObject;
-            GameObject gameObject2 = e.Inflictor;
+            GameObject foe = ((HealthComponent)sender).GameObject;
+            GameObject killer = e.Inflictor;
             List<GameObject> gameObjectList = new List<GameObject>();
-            if (ReferenceEquals(gameObject2, null))
+            if (ReferenceEquals(killer, null))
             {
                 if (this._foeDeathEvent != null)
                 {
@@ -397,51 +397,51 @@ namespace Game
                     // handlers must not keep them.
                     FoeDeathEventArgs foeDeathEventArgs = this.Rent<FoeDeathEventArgs>();
                     foeDeathEventArgs.Character = this.GetComponent<CharacterComponent>(false);
-                    foeDeathEventArgs.Foe = gameObject1;
-                    foeDeathEventArgs.Killer = gameObject2;
+                    foeDeathEventArgs.Foe = foe;
+                    foeDeathEventArgs.Killer = killer;
                     foeDeathEventArgs.Assistants = gameObjectList;
                     this._foeDeathEvent(this, foeDeathEventArgs);
                     foeDeathEventArgs.ReturnToPool();
                 }
                 ProjectileSourceComponent component = this.GetComponent<ProjectileSourceComponent>(false);
                 if (component != null)
-                    component.ForceRemoveIgnoreTarget(gameObject1);
+                    component.ForceRemoveIgnoreTarget(foe);
             }
-            this.RemoveFoe(gameObject1);
+            this.RemoveFoe(foe);
         }
 
         private void UpdateEnabled()
         {
             // The component is enabled exactly while at least one foe is tracked.
             this.Enabled = this.HasFoe;
-            bool flag = false;
+            bool goingTowardFoe = false;
             Vector3 directionVector = new Vector3((float)System.Math.Cos(this.DirectionAngle.Raw), 0f, (float)System.Math.Sin(this.DirectionAngle.Raw));
             // Loops over a copy, because the loop writes values back into foes.
             foreach (CharacterComponent key in new List<CharacterComponent>(this.foes.Keys))
             {
                 if (!key.CharacterType.HasFlag(CharacterType.NeutralBoss))
                 {
-                    Vector3 position2 = key.Position;
-                    float num = Vector3.DistanceSq(this.GameObject.WorldPosition, position2);
+                    Vector3 foePosition = key.Position;
+                    float distanceSq = Vector3.DistanceSq(this.GameObject.WorldPosition, foePosition);
                     // Each value holds the largest squared distance seen, truncated to int. A foe
                     // farther than that record only updates it and is skipped this frame, e.g.
                     // record 100, now 144: store 144 and skip; next 120: check.
-                    if (num > this.foes[key])
+                    if (distanceSq > this.foes[key])
                     {
-                        this.foes[key] = (int)num;
+                        this.foes[key] = (int)distanceSq;
                         continue;
                     }
 
                     if (key.Health.Amount > 0)
                     {
-                        Vector3 vector3 = position2 - this.GameObject.WorldPosition;
-                        float sqrMagnitude = vector3.LengthSq;
-                        Vector3 normalized = vector3.Normalized;
+                        Vector3 toFoe = foePosition - this.GameObject.WorldPosition;
+                        float sqrMagnitude = toFoe.LengthSq;
+                        Vector3 normalized = toFoe.Normalized;
                         // The range is compared with the squared distance, so a 10-unit range is
                         // set as 100. For unit vectors, a squared difference below 1 means an
                         // angle under 60 degrees, since |a-b|² = 2 - 2cos θ.
                         if (sqrMagnitude <= this.MinimumDistanceForMoveSpeedBoost && (directionVector - normalized).LengthSq < 1.0f)
-                            flag = true;
+                            goingTowardFoe = true;
                     }
                 }
             }
@@ -461,7 +461,7 @@ namespace Game
             }
             else
             {
-                this.goingTowardFoe = flag;
+                this.goingTowardFoe = goingTowardFoe;
                 return;
             }
         }
