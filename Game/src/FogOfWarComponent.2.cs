@@ -338,13 +338,13 @@ namespace Game
 						}
 					}
 				}
-				bool flag = false;
+				bool characterHidden = false;
 				if (null != this.mainCharacterManager)
 				{
-					flag = null != this.mainCharacterManager.CharacterFollowed && !this.mainCharacterManager.CharacterFollowed.GameObject.Enabled;
+					characterHidden = null != this.mainCharacterManager.CharacterFollowed && !this.mainCharacterManager.CharacterFollowed.GameObject.Enabled;
 				}
 				// The fog is hidden while the main character is hidden (its object disabled).
-				if (flag)
+				if (characterHidden)
 				{
 					base.RemoveMesh();
 					this.ClearItems();
