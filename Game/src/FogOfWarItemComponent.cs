@@ -62,10 +62,10 @@ namespace Game
 				if (null != component)
 				{
 					FactionType[] allies = component.Allies;
-					int num = 0;
-					while (num < allies.Length)
+					int i = 0;
+					while (i < allies.Length)
 					{
-						FactionType faction = allies[num];
+						FactionType faction = allies[i];
 						FogOfWarComponent fogOfWar = FogOfWarSystem.GetFogOfWarComponentByFaction(faction);
 						if (null != fogOfWar)
 						{
@@ -73,7 +73,7 @@ namespace Game
 							// are lifted one unit above the character position.
 							fogOfWar.AddItem(e.CharacterFollowed.Position + Vector3.Up, this.visionRadius, true);
 						}
-						num++;
+						i++;
 					}
 				}
 				else
@@ -92,17 +92,17 @@ namespace Game
 			{
 				this.factionVisible.IsVisible = false;
 				FactionType[] allies = faction.Allies;
-				int num = 0;
-				while (num < allies.Length)
+				int i = 0;
+				while (i < allies.Length)
 				{
-					FactionType faction2 = allies[num];
-					FogOfWarComponent fogOfWar = FogOfWarSystem.GetFogOfWarComponentByFaction(faction2);
+					FactionType allyFaction = allies[i];
+					FogOfWarComponent fogOfWar = FogOfWarSystem.GetFogOfWarComponentByFaction(allyFaction);
 					if (null != fogOfWar)
 					{
 						this.factionVisible.IsVisible = true;
 						break;
 					}
-					num++;
+					i++;
 				}
 			}
 		}
