@@ -51,10 +51,10 @@ namespace Game
 			{
 				// Rows are keyed 0, 1, 2… under "data count". Loading stops at the first missing
 				// key, so a gap drops every later row.
-				int num = 0;
+				int dataIndex = 0;
 				while (true)
 				{
-					int row = table.FindIndex("data count", num.ToString());
+					int row = table.FindIndex("data count", dataIndex.ToString());
 					if (row < 0)
 					{
 						break;
@@ -65,7 +65,7 @@ namespace Game
 						BuffID = GetRowData<string>(table, row, "buff_id"),
 						NumberOfStacks = GetRowData<int>(table, row, "number_of_stacks")
 					});
-					num++;
+					dataIndex++;
 				}
 			}
 			AIControllerComponent aiController = GameObject.GetComponent<AIControllerComponent>();
