@@ -871,18 +871,18 @@ namespace Game
 			// The angle of (position - old position) is negated, converted from radians to
 			// degrees, shifted by 180 and wrapped into 0..360, then scaled to 0..1. Example: π/2
 			// rad gives -90°, +180 gives 90°, and 0.25 is pushed.
-			float num = -(localPos - position).Sizzle.XY.Angle;
-			num *= 57.29578f;
-			num += 180f;
-			if (num < 0f)
+			float angleDegrees = -(localPos - position).Sizzle.XY.Angle;
+			angleDegrees *= 57.29578f;
+			angleDegrees += 180f;
+			if (angleDegrees < 0f)
 			{
-				num += 360f;
+				angleDegrees += 360f;
 			}
-			if ((double)num > 360.0)
+			if ((double)angleDegrees > 360.0)
 			{
-				num -= 360f;
+				angleDegrees -= 360f;
 			}
-			float value = num / 360f;
+			float value = angleDegrees / 360f;
 			base.PushMorpheme(BossMorphemeID.SkillIndex, value);
 		}
 
