@@ -140,14 +140,14 @@ namespace Game
 			// at most once per update.
 			if (this.potionBalanceChanged)
 			{
-				double num = (double)this.PotionsEarned["HealthPotion"];
+				double healthPotionsBefore = (double)this.PotionsEarned["HealthPotion"];
 				this.playerProfile.Set("PotionManager", new List<Dictionary<string, int>> { this.potionsEarned, this.potionsSpent });
 				this.potionBalanceChanged = false;
 				if (this.potionsChanged != null)
 				{
 					this.potionsChanged(this, EventArgs.Empty);
 				}
-				if (num < (double)this.PotionsEarned["HealthPotion"])
+				if (healthPotionsBefore < (double)this.PotionsEarned["HealthPotion"])
 				{
 					Dictionary<string, object> eventParams = new Dictionary<string, object>();
 					eventParams["adType"] = "Revives";
