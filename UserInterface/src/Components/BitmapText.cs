@@ -94,7 +94,7 @@ namespace UserInterface.Components
 			{
 				mc_holder.RemoveChildAt(i);
 			}
-			var pos1 = 0f;
+			var glyphX = 0f;
 			string start;
 			string text;
 			// With '@', the part before it is the texture checked below and the part after is the
@@ -131,10 +131,10 @@ namespace UserInterface.Components
 					key = "r" + key;
 				}
 				var m = new Sprite();
-				m.X = pos1;
+				m.X = glyphX;
 				// The advance is glyph width plus _fontSize * _rightPadding. A 20-wide glyph at
 				// size 40 with padding 0.1 moves the next glyph 24 along.
-				pos1 += m.Width + _fontSize * _rightPadding;
+				glyphX += m.Width + _fontSize * _rightPadding;
 
 				mc_holder.AddChild(m);
 			}
