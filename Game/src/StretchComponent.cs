@@ -99,67 +99,67 @@ namespace Game
 			{
 				return;
 			}
-			Vector3 vector = new Vector3(this.startObject.WorldPosition.X, this.startObject.WorldPosition.Y, this.startObject.WorldPosition.Z);
-			Vector3 vector2 = new Vector3(this.targetObject.WorldPosition.X, this.targetObject.WorldPosition.Y, this.targetObject.WorldPosition.Z);
-			Vector3 vector3 = vector2 - vector;
+			Vector3 start = new Vector3(this.startObject.WorldPosition.X, this.startObject.WorldPosition.Y, this.startObject.WorldPosition.Z);
+			Vector3 target = new Vector3(this.targetObject.WorldPosition.X, this.targetObject.WorldPosition.Y, this.targetObject.WorldPosition.Z);
+			Vector3 direction = target - start;
 			// Coincident ends are skipped because a zero-length direction gives no usable
 			// rotation.
-			if (Vector3.Dot(vector3, vector3) == 0f)
+			if (Vector3.Dot(direction, direction) == 0f)
 			{
 				return;
 			}
-			float length = vector3.Length;
-			Quaternion quaternion = StretchComponent.FromAxes(Vector3.Up, Vector3.Right);
-			Quaternion quaternion2 = StretchComponent.FromAxes(vector3, quaternion * Vector3.Up);
+			float length = direction.Length;
+			Quaternion referenceRotation = StretchComponent.FromAxes(Vector3.Up, Vector3.Right);
+			Quaternion stretchRotation = StretchComponent.FromAxes(direction, referenceRotation * Vector3.Up);
 			if (this.facingMode == StretchComponent.FacingOption.FaceCamera || this.facingMode == StretchComponent.FacingOption.AlignedWithCamera)
 			{
 				GameObject viewObject = World.Root.GetComponent<CameraComponent>(true).GameObject;
-				Quaternion quaternion3 = viewObject.WorldRotation;
+				Quaternion cameraRotation = viewObject.WorldRotation;
 				Quaternion orientation = base.GameObject.WorldRotation;
-				Matrix4 matrix = Matrix4.ComposeScale(this.BaseScale.X, this.BaseScale.Y, length) * quaternion2.GetMatrix();
+				Matrix4 matrix = Matrix4.ComposeScale(this.BaseScale.X, this.BaseScale.Y, length) * stretchRotation.GetMatrix();
 				// FaceCamera drops to the unfaced orientation below when matrix[2,2] lies outside
 				// ±0.966. AlignedWithCamera always takes this branch.
 				if (this.facingMode != StretchComponent.FacingOption.FaceCamera || (matrix[2, 2] <= 0.966 && matrix[2, 2] >= -0.966))
 				{
-					Quaternion orientation2 = quaternion3 * orientation * matrix.ExtractRotationPart().UnitQuaternion;
+					Quaternion facedRotation = cameraRotation * orientation * matrix.ExtractRotationPart().UnitQuaternion;
 					Vector4 wdelta = new Vector4(0, 0, 0, 1);
 					for (int i = 0; i < this.toStretch.Count; i++)
 					{
 						StretchComponent.StretchData stretchData = this.toStretch[i];
-						Vector2 vector4 = stretchData.BaseParameterValue;
+						Vector2 parameterValue = stretchData.BaseParameterValue;
 						// Only x scales with distance. A base of (1, 0.5) over length 4 gives (4,
 						// 0.5).
-						vector4.X *= length;
-						wdelta[0] = orientation2.X;
-						wdelta[1] = orientation2.Y;
-						wdelta[2] = orientation2.Z;
-						wdelta[3] = orientation2.W;
+						parameterValue.X *= length;
+						wdelta[0] = facedRotation.X;
+						wdelta[1] = facedRotation.Y;
+						wdelta[2] = facedRotation.Z;
+						wdelta[3] = facedRotation.W;
 						stretchData.Material.SetPropertyValue("_Quaternion", wdelta);
 						// The named parameter is written only if the material declares it.
 						// _Quaternion is written either way.
 						if (stretchData.Material.HasProperty(stretchData.ParameterName))
 						{
-							stretchData.Material.SetPropertyValue(stretchData.ParameterName, vector4);
+							stretchData.Material.SetPropertyValue(stretchData.ParameterName, parameterValue);
 						}
 					}
 					return;
 				}
 			}
 			// Used for None, and for FaceCamera outside the limit.
-			Vector4 wdelta2 = new Vector4(0, 0, 0, 1);
+			Vector4 unfacedWdelta = new Vector4(0, 0, 0, 1);
 			for (int j = 0; j < this.toStretch.Count; j++)
 			{
-				StretchComponent.StretchData stretchData2 = this.toStretch[j];
-				Vector2 vector5 = stretchData2.BaseParameterValue;
-				vector5.X *= length;
-				wdelta2[0] = quaternion2.X;
-				wdelta2[1] = quaternion2.Y;
-				wdelta2[2] = quaternion2.Z;
-				wdelta2[3] = quaternion2.W;
-				stretchData2.Material.SetPropertyValue("_Quaternion", wdelta2);
-				if (stretchData2.Material.HasProperty(stretchData2.ParameterName))
+				StretchComponent.StretchData stretchData = this.toStretch[j];
+				Vector2 parameterValue = stretchData.BaseParameterValue;
+				parameterValue.X *= length;
+				unfacedWdelta[0] = stretchRotation.X;
+				unfacedWdelta[1] = stretchRotation.Y;
+				unfacedWdelta[2] = stretchRotation.Z;
+				unfacedWdelta[3] = stretchRotation.W;
+				stretchData.Material.SetPropertyValue("_Quaternion", unfacedWdelta);
+				if (stretchData.Material.HasProperty(stretchData.ParameterName))
 				{
-					stretchData2.Material.SetPropertyValue(stretchData2.ParameterName, vector5);
+					stretchData.Material.SetPropertyValue(stretchData.ParameterName, parameterValue);
 				}
 			}
 		}
