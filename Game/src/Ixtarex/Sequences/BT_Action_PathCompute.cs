@@ -551,16 +551,16 @@ namespace Ixtarex.Sequences
 
                 // This is the squared segment length with a floor of 10, so short segments still
                 // tolerate about 3.16 units of distance.
-                float dist1 = Vector2.DistanceSq(currentTempDest_s1.Sizzle.XZ, currentTempDest_s2.Sizzle.XZ);
-                if (dist1 < 10.0f)
-                    dist1 = 10.0f;
+                float segmentLengthSq = Vector2.DistanceSq(currentTempDest_s1.Sizzle.XZ, currentTempDest_s2.Sizzle.XZ);
+                if (segmentLengthSq < 10.0f)
+                    segmentLengthSq = 10.0f;
 
-                float dist2 = Vector2.DistanceSq(currentTempDest_s1.Sizzle.XZ, charComp.Position.Sizzle.XZ);
-                float dist3 = Vector2.DistanceSq(currentTempDest_s2.Sizzle.XZ, charComp.Position.Sizzle.XZ);
+                float distanceToS1Sq = Vector2.DistanceSq(currentTempDest_s1.Sizzle.XZ, charComp.Position.Sizzle.XZ);
+                float distanceToS2Sq = Vector2.DistanceSq(currentTempDest_s2.Sizzle.XZ, charComp.Position.Sizzle.XZ);
 
                 // If the character is farther from either end than that length, the step is
                 // dropped. Above ten entries a second step is dropped as well.
-                if ((dist2 > dist1) || (dist3 > dist1))
+                if ((distanceToS1Sq > segmentLengthSq) || (distanceToS2Sq > segmentLengthSq))
                 {
                     {
                         path.RemoveAt(path.Count - 1);
