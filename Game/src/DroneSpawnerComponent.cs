@@ -50,7 +50,7 @@ namespace Game
             private set
             {
                 this._droneObject = value;
-                DroneComponent droneComponent1 = this._droneObject != null ? this._droneObject.GetComponent<DroneComponent>() : null;
+                DroneComponent newDrone = this._droneObject != null ? this._droneObject.GetComponent<DroneComponent>() : null;
                 DroneComponent oldDrone = this.droneComponent;
                 if (this.droneComponent != null)
                 {
@@ -58,10 +58,10 @@ namespace Game
                         this.droneComponent.OwnerID = ushort.MaxValue;
                     if (this.droneComponent.TeamID == this.TeamID)
                         this.droneComponent.TeamID = ushort.MaxValue;
-                    if (droneComponent1 != null && droneComponent1.Element == this.droneComponent.Element)
-                        droneComponent1.Element = Element.Count;
+                    if (newDrone != null && newDrone.Element == this.droneComponent.Element)
+                        newDrone.Element = Element.Count;
                 }
-                this.droneComponent = droneComponent1;
+                this.droneComponent = newDrone;
                 if (this.droneComponent != null)
                 {
                     this.droneComponent.OwnerID = this.OwnerID;
