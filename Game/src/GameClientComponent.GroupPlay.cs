@@ -91,13 +91,13 @@ namespace Game
 			{
 				if(ct.IsCancellationRequested)
 					return;
-				JObject messageData2 = new JObject();
+				JObject messageData = new JObject();
 				// One request per recipient, each awaited in list order.
-				messageData2["split"] = false;
-				messageData2["groupPlayInvite"] = true;
-				messageData2["recipient"] = fedId.FriendCredential.Username;
+				messageData["split"] = false;
+				messageData["groupPlayInvite"] = true;
+				messageData["recipient"] = fedId.FriendCredential.Username;
 
-				await MultiplayerComponent.Get().SendRequestAsync(messageData2, null);
+				await MultiplayerComponent.Get().SendRequestAsync(messageData, null);
 			}
 		}
 
