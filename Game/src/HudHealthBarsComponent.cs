@@ -677,22 +677,22 @@ namespace Game
         /// </summary>
         internal void AddCombatText(GameObject attacker, GameObject target, CombatText combatText)
         {
-            HealthBarUpdateInfo update1;
-            if (healthBarDatabase.TryGetValue(attacker, out update1))
+            HealthBarUpdateInfo attackerUpdate;
+            if (healthBarDatabase.TryGetValue(attacker, out attackerUpdate))
             {
-                if (update1.CombatTexts == null)
-                    update1.CombatTexts = new List<CombatText>();
+                if (attackerUpdate.CombatTexts == null)
+                    attackerUpdate.CombatTexts = new List<CombatText>();
 
-                update1.CombatTexts.Add(combatText);
+                attackerUpdate.CombatTexts.Add(combatText);
             }
 
-            HealthBarUpdateInfo update2;
-            if (healthBarDatabase.TryGetValue(target, out update2))
+            HealthBarUpdateInfo targetUpdate;
+            if (healthBarDatabase.TryGetValue(target, out targetUpdate))
             {
-                if (update2.CombatTexts == null)
-                    update2.CombatTexts = new List<CombatText>();
+                if (targetUpdate.CombatTexts == null)
+                    targetUpdate.CombatTexts = new List<CombatText>();
 
-                update2.CombatTexts.Add(combatText);
+                targetUpdate.CombatTexts.Add(combatText);
             }
         }
 
