@@ -615,7 +615,7 @@ namespace Game
 
             var spawnerName = enemyGameObject?.Name;
 
-            var enemyNeutralSpawners1 = new string[]
+            var playerNeutralSpawners = new string[]
             {
                 this.PlayerNeutralSpawner1Name,
                 this.PlayerNeutralSpawner2Name,
@@ -623,7 +623,7 @@ namespace Game
             };
 
             return (x.IsMinion && x.Faction != null && !x.Faction.IsPlayerFaction) ||
-                enemyNeutralSpawners1.Contains(spawnerName);
+                playerNeutralSpawners.Contains(spawnerName);
         }
 
         /// <summary>
