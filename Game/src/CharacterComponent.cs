@@ -1094,14 +1094,14 @@ namespace Game
                                     && (character == deathComponent.DeathAttacker ||
                                     (deathComponent.DeathAttacker != null && deathComponent.DeathAttacker.Attacker == this as ITargetable)))
                                 {
-                                    int closestLaneIndex2 = FindBestLaneIndex(character.Position);
-                                    if (closestLaneIndex2 >= 0)
+                                    int characterLaneIndex = FindBestLaneIndex(character.Position);
+                                    if (characterLaneIndex >= 0)
                                     {
                                         int count;
-                                        if (temporaryCountPerLane.TryGetValue(closestLaneIndex2, out count))
-                                            temporaryCountPerLane[closestLaneIndex2] = count + 1;
+                                        if (temporaryCountPerLane.TryGetValue(characterLaneIndex, out count))
+                                            temporaryCountPerLane[characterLaneIndex] = count + 1;
                                         else
-                                            temporaryCountPerLane.Add(closestLaneIndex2, 1);
+                                            temporaryCountPerLane.Add(characterLaneIndex, 1);
                                     }
                                 }
                             }
