@@ -65,10 +65,10 @@ using Ixtarex.Aspects;namespace Game
 			if (this.needReorientation)
 			{
 				Vector3 from = -(this.GameObject.WorldRotation * Vector3.Up);
-				Vector3 worldProperties = this.endPoint.WorldPosition;
-				Vector3 worldProperties2 = this.GameObject.WorldPosition;
-				Vector3 vector = (worldProperties - worldProperties2).Normalized;
-				Quaternion rotation = Quaternion.RotationAxes(Vector3.Cross(vector, from), Vector3.Right, vector);
+				Vector3 endPosition = this.endPoint.WorldPosition;
+				Vector3 ownPosition = this.GameObject.WorldPosition;
+				Vector3 direction = (endPosition - ownPosition).Normalized;
+				Quaternion rotation = Quaternion.RotationAxes(Vector3.Cross(direction, from), Vector3.Right, direction);
 				this.GameObject.WorldRotation = rotation;
 			}
 		}
