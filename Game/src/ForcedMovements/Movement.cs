@@ -435,21 +435,21 @@ namespace Game.ForcedMovements
 			if (isRequestedPosition && followMovement != null && followMovement.Followed != null)
 			{
 				// Segment of the curve still ahead, from startRatio to its end at 1.
-				Vector3 evaluadedPoint = bezierCurve.Evaluate(startRatio);
-				Vector3 evaluatedPoint2 = bezierCurve.Evaluate(1.0f);
+				Vector3 segmentStart = bezierCurve.Evaluate(startRatio);
+				Vector3 segmentEnd = bezierCurve.Evaluate(1.0f);
 
 				Vector3 directionToFollowed = followMovement.Followed.WorldPosition - GameObject.WorldPosition;
-				Vector3 direction2 = evaluatedPoint2 - evaluadedPoint;
+				Vector3 segment = segmentEnd - segmentStart;
 
 				// The remaining segment is turned from the object's current facing toward the
 				// followed object.
 				Quaternion deltaQuat = GameObject.WorldRotation.RotationTo(directionToFollowed);
-				Vector3 newDirection = deltaQuat * direction2;
+				Vector3 newDirection = deltaQuat * segment;
 
 				// Normalizing and rescaling keeps the turned vector exactly as long as the
 				// untouched curve segment.
 				newDirection = Vector3.Normalize(newDirection);
-				newDirection = newDirection * direction2.Length;
+				newDirection = newDirection * segment.Length;
 
 				newPosition = GameObject.WorldPosition + newDirection + zero;
 			}
