@@ -214,7 +214,7 @@ namespace Game
         private Marker currentLockedTargetMarkerCircle;
 
         private float coneMarkerAnimTime;
-        private GameObject arrowMakerBone;
+        private GameObject arrowMarkerBone;
         private GameObject targetPositionMarker;
 
         private static bool useParenthesisAsLockedVFX;
@@ -540,7 +540,7 @@ namespace Game
                     ResetTransform(marker.GameObject);
                     // The arrow template must contain a bone named "spin". UpdateRotation turns
                     // that bone.
-                    arrowMakerBone = marker.GameObject.SelfAndChildren().First(o => o.Name == "spin");
+                    arrowMarkerBone = marker.GameObject.SelfAndChildren().First(o => o.Name == "spin");
                 }
                 else if (TemplateOf(marker.GameObject) == SkillTargetingConfiguration.SkillTargetingMarkerTemplatesPath[(int)MarkerType.PerpendicularLineMarker])
                 {
@@ -856,22 +856,22 @@ namespace Game
                 currentLockedTargetMarkerParenthesis.GameObject.LocalRotation = r;
 
             //Rotate cone with the user's input
-            Vector2 posToInputAxisDifferende = new Vector2(pos.X, pos.Y) - charInput.ActiveDeviceLastAxis.Sizzle.XZ.Normalized;
+            Vector2 posToInputAxisDifference = new Vector2(pos.X, pos.Y) - charInput.ActiveDeviceLastAxis.Sizzle.XZ.Normalized;
             if (character!= null)
-                character.ConesFloatingConeOrientationFloat = posToInputAxisDifferende.Y * Angle.Rad2Deg / 360.0f * Angle.Pi2;
+                character.ConesFloatingConeOrientationFloat = posToInputAxisDifference.Y * Angle.Rad2Deg / 360.0f * Angle.Pi2;
             if(null != tacticalModeComponent)
-                tacticalModeComponent.ConesFloatingConeOrientationFloat = posToInputAxisDifferende.Y * Angle.Rad2Deg / 360.0f * Angle.Pi2;
+                tacticalModeComponent.ConesFloatingConeOrientationFloat = posToInputAxisDifference.Y * Angle.Rad2Deg / 360.0f * Angle.Pi2;
             
             //Center and rotate the model corresponding to the arrow marker
-            if (arrowMakerBone != null)
+            if (arrowMarkerBone != null)
             {
-                Vector3 direction2 = (position - GameObject.WorldPosition).Normalized;
-                direction2.Y = 0.0f;
+                Vector3 arrowDirection = (position - GameObject.WorldPosition).Normalized;
+                arrowDirection.Y = 0.0f;
 
                 // Skipped for a zero direction. This always happens with a lock, because position
                 // then equals GameObject.WorldPosition.
-                if (direction2.LengthSq > 0.0f)
-                    arrowMakerBone.LocalRotation = Quaternion.LookAt(-direction2);
+                if (arrowDirection.LengthSq > 0.0f)
+                    arrowMarkerBone.LocalRotation = Quaternion.LookAt(-arrowDirection);
             }
 
             //Center and rotate the models corresponding to the perpendicular line marker
@@ -879,10 +879,10 @@ namespace Game
             {
                 // Perpendicular to the last input axis, 0.4 units each side. The right bone is
                 // assumed set whenever the left one is.
-                Vector3 direction2 = Vector3.Cross(charInput.ActiveDeviceLastAxis.Normalized, Vector3.Up) * .4f;
+                Vector3 markerOffset = Vector3.Cross(charInput.ActiveDeviceLastAxis.Normalized, Vector3.Up) * .4f;
 
-                perpendicularLineMarkerLeftBone.LocalPosition = -direction2;
-                perpendicularLineMarkerRightBone.LocalPosition = direction2;
+                perpendicularLineMarkerLeftBone.LocalPosition = -markerOffset;
+                perpendicularLineMarkerRightBone.LocalPosition = markerOffset;
             }
         }
 
