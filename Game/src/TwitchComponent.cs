@@ -141,7 +141,7 @@ namespace Game
 					{
 						code = this.userRefreshAccessToken;
 					}
-					this.ExchagneAccessCode(code, this.twitchLoginEvent).ContinueWith(t => System.Diagnostics.Debug.WriteLine(t.Exception), TaskContinuationOptions.OnlyOnFaulted);
+					this.ExchangeAccessCode(code, this.twitchLoginEvent).ContinueWith(t => System.Diagnostics.Debug.WriteLine(t.Exception), TaskContinuationOptions.OnlyOnFaulted);
 				}
 			}
 		}
@@ -434,7 +434,7 @@ namespace Game
 			return false;
 		}
 
-		private async Task<TwitchUserInfo> ExchagneAccessCode(string accessCode, EventHandler<SnsResult> eventHandler)
+		private async Task<TwitchUserInfo> ExchangeAccessCode(string accessCode, EventHandler<SnsResult> eventHandler)
 		{
 			CancellationToken ct = default(CancellationToken);
 			var postvalue = "";
