@@ -122,9 +122,9 @@ namespace Game
 
         private void UpdateMaterial()
         {
-            Material effectMatertial = Material.Load("Assets/DigitalRune/Effect/colorcorrect");
+            Material effectMaterial = Material.Load("Assets/DigitalRune/Effect/colorcorrect");
 
-            mainMaterial = effectMatertial;
+            mainMaterial = effectMaterial;
 
             // Called after mainMaterial is assigned because it writes parameters into that
             // material.

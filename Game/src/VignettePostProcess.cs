@@ -99,10 +99,10 @@ namespace Game
 
         private void UpdateMaterial()
         {
-            Material effectMatertial = Material.Load("Assets/DigitalRune/Effect/filter2");
+            Material effectMaterial = Material.Load("Assets/DigitalRune/Effect/filter2");
 
             // Each call replaces mainMaterial with a new filter2 material.
-            mainMaterial = effectMatertial;
+            mainMaterial = effectMaterial;
         }
 
         private void DisposeMaterial()
