@@ -14,7 +14,7 @@ namespace UserInterface.Menus.MOBA.Controls
         private Sprite mc_dot2;
         private Sprite mc_dot3;
         
-        public Sprite AsssetBackground
+        public Sprite AssetBackground
         {
             get
             {
