@@ -44,7 +44,7 @@ namespace UserInterface.Menus.ActionResult
         private bool isSomeWhereElseTouched;
         private bool hasChampionLeveledUp;
         private bool isPlayingIncrementalExp;
-        private bool _isBoostAvaiable;
+        private bool _isBoostAvailable;
         private int seek;
         private HeroBadge mc_HeroBadge;
 
@@ -72,9 +72,9 @@ namespace UserInterface.Menus.ActionResult
         /// <summary>
         /// Whether the end boost (the rewards' multiplier) can still be taken.
         /// </summary>
-        private bool isBoostAvaiable
+        private bool isBoostAvailable
         {
-            get { return _isBoostAvaiable; }
+            get { return _isBoostAvailable; }
         }
 
         /// <summary>
@@ -194,8 +194,8 @@ namespace UserInterface.Menus.ActionResult
         /// </summary>
         private void InitIncentivizedMultiplier()
         {
-            _isBoostAvaiable = IncentivizedMultiplier.HasValue;
-            mc_endBoostBtn.Visible = _isBoostAvaiable;
+            _isBoostAvailable = IncentivizedMultiplier.HasValue;
+            mc_endBoostBtn.Visible = _isBoostAvailable;
             tf_xpBoosterAmount.Text = $"x{IncentivizedMultiplier ?? 1}";
             tf_goldBoosterAmount.Text = $"x{IncentivizedMultiplier ?? 1}";
         }
@@ -342,7 +342,7 @@ namespace UserInterface.Menus.ActionResult
         /// </summary>
         private bool EnableIncentivizedAsset()
         {
-            return _isBoostAvaiable && !HasDoubledReward;
+            return _isBoostAvailable && !HasDoubledReward;
         }
 
         /// <summary>

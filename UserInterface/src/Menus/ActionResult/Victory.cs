@@ -226,7 +226,7 @@ namespace UserInterface.Menus.ActionResult
             mc_buttonHolder.GetElement<BitmapBase>("mc_modeBtn").Visible = _missionBridge.CurrentSubMission.IsEvent == false && visible;
             mc_buttonHolder.GetElement<BitmapBase>("mc_nextBtn").Visible = (_missionBridge.CurrentSubMission.IsEvent == false && visible && _missionBridge.HasNextMission);
             // When a boost is available, continue shows only while the end-boost button is hidden.
-            mc_continueBtn.Visible = isBoostAvaiable ? mc_endBoostBtn.Visible == false : true;
+            mc_continueBtn.Visible = isBoostAvailable ? mc_endBoostBtn.Visible == false : true;
 
             if (_playerProfileBridge.EnergyEnabled)
                 _playerProfileBridge.RefreshEnergy();
@@ -987,11 +987,11 @@ namespace UserInterface.Menus.ActionResult
             if (((TweenLite)tween).CurrentTime >= TIMER_DURATION - 1)
             {
                 mc_endBoostBtn.Visible = false;
-                // _isBoostAvaiable is read before it is cleared, so continue shows only if a boost
+                // _isBoostAvailable is read before it is cleared, so continue shows only if a boost
                 // was available.
-                mc_continueBtn.Visible = _isBoostAvaiable;
+                mc_continueBtn.Visible = _isBoostAvailable;
 
-                _isBoostAvaiable = false;
+                _isBoostAvailable = false;
             }
 
             if (((TweenLite)tween).CurrentTime >= TIMER_DURATION)
