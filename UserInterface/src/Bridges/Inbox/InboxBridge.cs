@@ -183,8 +183,8 @@ namespace UserInterface.Bridges.Inbox
 						// item from the category list, collected with ToList first because
 						// removing from a List while enumerating it throws.
 						int i = 0;
-						int inboxCatergoriesCount = 5;
-						while (i < inboxCatergoriesCount)
+						int inboxCategoriesCount = 5;
+						while (i < inboxCategoriesCount)
 						{
 							List<InboxMessage> messageList = InboxComponent.Instance.GetCategory((InboxMessage.Category)i);
 							foreach (MessageVO item in this.messages[i])
