@@ -61,7 +61,7 @@ namespace UserInterface.Bridges.Multiplayer
             OnRoomInfoCallback = room => OnGroupRoomUpdated?.Invoke(room);
             OnMatchCanceled = () => IsLaunchingGame = false;
 
-            _gameClientComponent.ClearCacheReplayInfo += OnClearChacheReplayInfo;
+            _gameClientComponent.ClearCacheReplayInfo += OnClearCacheReplayInfo;
             _gameClientComponent.GroupPlayRoomCreationStarted += _gameClientComponent.GroupPlayCheckTeamReplayId;
             _gameClientComponent.GroupPlayRoomCreationStarted += OnGroupPlayRoomCreationStarted;
             _gameClientComponent.GroupPlayTeamAutomatchStarted += _gameClientComponent.GroupPlayCheckTeamReplayId;

@@ -255,7 +255,7 @@ namespace UserInterface.Bridges.Multiplayer
         public override void Destroy()
         {
             ReleaseListeners();
-            _gameClientComponent.ClearCacheReplayInfo -= OnClearChacheReplayInfo;
+            _gameClientComponent.ClearCacheReplayInfo -= OnClearCacheReplayInfo;
             _gameClientComponent.GroupPlayRoomCreationStarted -= _gameClientComponent.GroupPlayCheckTeamReplayId;
             _gameClientComponent.GroupPlayRoomCreationStarted -= OnGroupPlayRoomCreationStarted;
             _gameClientComponent.GroupPlayTeamAutomatchStarted -= _gameClientComponent.GroupPlayCheckTeamReplayId;
@@ -304,7 +304,7 @@ namespace UserInterface.Bridges.Multiplayer
         /// is cleared before navigating. If the previous lobby was CoopReplay, the player goes back
         /// to the main menu; otherwise they go to lobby type selection.
         /// </summary>
-        private void OnClearChacheReplayInfo(object sender, EventArgs e)
+        private void OnClearCacheReplayInfo(object sender, EventArgs e)
         {
             if (_gameMode == GameMode.MOBATRAINING
                 || _gameMode == GameMode.MOBABOTS)
