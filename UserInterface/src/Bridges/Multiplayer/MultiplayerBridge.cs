@@ -52,7 +52,7 @@ namespace UserInterface.Bridges.Multiplayer
         public Action OnMatchCanceled;
         public Action<PlayerVO> OnPlayerReady;
         public Action OnAllPlayersReady;
-        public Action OnAllChamiponsSelected;
+        public Action OnAllChampionsSelected;
         public Action<MobaRoomVO> OnGroupRoomUpdated;
         public Action<bool> OnWaitingForReadyChanged;
         public Action<MobaRoomVO> OnRoomInfoCallback;
