@@ -1122,7 +1122,7 @@ namespace UserInterface.Menus.ActionResult
                 if (item == null)
                     return;
 
-                if (item.IsSummonedChamption)
+                if (item.IsSummonedChampion)
                 {
                     mc_generalItem.PlayAnimation("mc_xpLeft", AnimationController.Play, "IN");
                     mc_generalItem.mc_xpRight.PlayAnimation("mc_xpRight", AnimationController.Play, "IN");

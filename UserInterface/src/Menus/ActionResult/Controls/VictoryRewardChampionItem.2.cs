@@ -44,7 +44,7 @@ namespace UserInterface.Menus.ActionResult.Controls
         /// <summary>
         /// Whether the champion was summoned from a friend (lent to the team).
         /// </summary>
-        public bool IsSummonedChamption
+        public bool IsSummonedChampion
         {
             get { return ChampionVO != null && ChampionVO.IsFriendLending; }
         }
