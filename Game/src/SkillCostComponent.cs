@@ -172,15 +172,15 @@ namespace Game
                 // Later checks override earlier ones. The default is 0, a skin heroPart containing
                 // "_PTN" gives 1, "player" gives 2 and "player_PTN" gives 3, so skill X on
                 // "player" is named "X 2".
-                int chaneel = 0;
+                int channel = 0;
                 if (skill.CharComponent != null && skill.CharComponent.HeroID != null && skill.CharComponent.HeroID.Contains("_PTN"))
-                    chaneel = 1;
+                    channel = 1;
                 if (GameObject.Name == "player")
-                    chaneel = 2;
+                    channel = 2;
                 if (GameObject.Name == "player_PTN")
-                    chaneel = 3;
+                    channel = 3;
 
-                currentName = skill.SkillID + " " + chaneel;
+                currentName = skill.SkillID + " " + channel;
             }
             else
                 currentName = "Nameless";
