@@ -17,12 +17,12 @@ class LODCinematicBlock : ActionBlock
 {
     IScriptContext eventContext;
 
-    EventHandler<EventArgs> channgedClassNameEvent;
+    EventHandler<EventArgs> changedClassNameEvent;
 
     public event EventHandler<EventArgs> ClassNameChanged
     {
-        add { channgedClassNameEvent += value; }
-        remove { channgedClassNameEvent -= value; }
+        add { changedClassNameEvent += value; }
+        remove { changedClassNameEvent -= value; }
     }
 
     EventHandler<EventArgs> changedInstanceNameEvent;
@@ -171,7 +171,7 @@ class LODCinematicBlock : ActionBlock
 
     protected virtual void OnClassNameChanged()
     {
-        channgedClassNameEvent?.Invoke(this, new EventArgs());
+        changedClassNameEvent?.Invoke(this, new EventArgs());
     }
 
     /// <summary>
