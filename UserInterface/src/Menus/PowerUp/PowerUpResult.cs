@@ -401,7 +401,7 @@ namespace UserInterface.Menus.PowerUp
         }
 
 
-        private void ExpAnimationCompleHandler(ITween tween, object param)
+        private void ExpAnimationCompleteHandler(ITween tween, object param)
         {
             this.mc_statsHolder.Visible = false;
         }
