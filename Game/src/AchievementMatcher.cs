@@ -525,7 +525,7 @@ namespace Game
         /// To be called if a certain goal is completed.
         /// </summary>
         /// <param name="profile">Profile associated to the achievement.</param>
-        protected virtual void GoalCompletitionCheck(PlayerProfileComponent profile)
+        protected virtual void GoalCompletionCheck(PlayerProfileComponent profile)
         {
         }
 

@@ -100,7 +100,7 @@ namespace Game
             return true;
         }
         #region protectedMethods
-        protected override void GoalCompletitionCheck(PlayerProfileComponent profile)
+        protected override void GoalCompletionCheck(PlayerProfileComponent profile)
         {
             EquipGearAchievement sataProgrgessAchievment = AchievementData as EquipGearAchievement;
 

@@ -81,7 +81,7 @@ namespace Game
             AddProgress(profile);
         }
 
-        protected override void GoalCompletitionCheck(PlayerProfileComponent profile)
+        protected override void GoalCompletionCheck(PlayerProfileComponent profile)
         {
             GetAwakenedHeroesCountAchievement gAwakenAchievment = AchievementData as GetAwakenedHeroesCountAchievement;
 

@@ -72,7 +72,7 @@ namespace Game
         /// Only level-targeted matchers refresh their display on a goal check.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected override void GoalCompletitionCheck(PlayerProfileComponent profile)
+        protected override void GoalCompletionCheck(PlayerProfileComponent profile)
         {
             if (mTargetLevel != null)
             {

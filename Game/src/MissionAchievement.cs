@@ -174,7 +174,7 @@ namespace Game
         /// Only recruit-mode matchers refresh their display on a goal check.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected override void GoalCompletitionCheck(PlayerProfileComponent profile)
+        protected override void GoalCompletionCheck(PlayerProfileComponent profile)
         {
             if(IsRecruitment == true)
             {

@@ -43,7 +43,7 @@ namespace Game
             AddProgress(profile);
         }
 
-        protected override void GoalCompletitionCheck(PlayerProfileComponent profile)
+        protected override void GoalCompletionCheck(PlayerProfileComponent profile)
         {
             GetHeroCountAchievement gAchievment = AchievementData as GetHeroCountAchievement;
 
