@@ -897,13 +897,13 @@ namespace UserInterface.Menus.ActionResult
             _gameplayBridge.StopGameplay();
         }
 
-        private void ShowTapToContine(object obj = null)
+        private void ShowTapToContinue(object obj = null)
         {
         }
 
         private void StageTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
-            ShowTapToContine();
+            ShowTapToContinue();
             isSomeWhereElseTouched = false;
             TitleClickedHandler(null, null);
             LevelUpButtonTouchEndHandler(mc_levelUpButton, null);
