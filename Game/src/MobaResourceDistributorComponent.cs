@@ -69,9 +69,9 @@ using Ixtarex.Engine;
                 // Passive gold per update is (xp + xp × percentage / 200) / 72, floored, where the
                 // inner product uses integer division. For xp 720 and percentage 10: 720 × 10 /
                 // 200 = 36, then (720 + 36) / 72 = 10.5, giving 10.
-                int continousIncreasement = (int)System.Math.Floor((float)(xp + (xp * percentage / 200)) / 72);
+                int continuousIncrease = (int)System.Math.Floor((float)(xp + (xp * percentage / 200)) / 72);
 
-                player.MasterOfGuns.SetPlayerSoftCurrency(player.Gold + continousIncreasement);
+                player.MasterOfGuns.SetPlayerSoftCurrency(player.Gold + continuousIncrease);
 
                 if (player.XP != xp)
                 {
