@@ -155,10 +155,10 @@ namespace Game
             if (profile == null || rewardList == null || rewardList.Count == 0)
                 return;
 
-            CurrencyCost rewardCurency;
+            CurrencyCost rewardCurrency;
             // The claim is sent only when LevelDiffApplyCurrency reports a currency for the list.
             // The refresh indicator is the user ID followed by "1".
-            if (UtilCumulativeReward.LevelDiffApplyCurrency(rewardList, out rewardCurency))
+            if (UtilCumulativeReward.LevelDiffApplyCurrency(rewardList, out rewardCurrency))
             {
                 var refreshIndicator = string.Concat(profile.UserID, "1");
                 profile.ClaimReward(new ProfileChangeSet(new ClanCheckInRewardProfileChangeSetComponent(rewardList, AnalyticTransactionContext.TutorialReward), delegate (ProfileChangeSetResult res)
