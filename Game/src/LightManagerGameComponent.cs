@@ -689,13 +689,13 @@ namespace Game
             {
                 // No lights in the scene so get them from the active_light_rigs
                 ClearLightLists();
-                List<LightRigGameComponent> currenLightrigs = lightRigs.Where(lr => lr.Enabled).ToList();
-                for (int lrNr = 0; lrNr < currenLightrigs.Count; ++lrNr)
+                List<LightRigGameComponent> currentLightRigs = lightRigs.Where(lr => lr.Enabled).ToList();
+                for (int lrNr = 0; lrNr < currentLightRigs.Count; ++lrNr)
                 {
-                    List<LightGameComponent> l = (currenLightrigs[lrNr] as LightRigGameComponent).getLights();
+                    List<LightGameComponent> l = (currentLightRigs[lrNr] as LightRigGameComponent).getLights();
                     // Parallel to the light list: entry i belongs to light i, so both lists must
                     // have the same length.
-                    List<Boolean> a = (currenLightrigs[lrNr] as LightRigGameComponent).getAffects();
+                    List<Boolean> a = (currentLightRigs[lrNr] as LightRigGameComponent).getAffects();
                     for (int lNr = 0; lNr < l.Count; ++lNr)
                     {
                         switch (l[lNr].type)
