@@ -136,7 +136,7 @@ namespace UserInterface.Menus.MOBA
 		public int currentRewardLeagueIndex {
 			get; private set;
 		}
-		public int CurrenctRewardRank {
+		public int CurrentRewardRank {
 			get; private set;
 		}
 		public int CurrentRewardsLeagueIndex {
