@@ -1661,18 +1661,18 @@ namespace Game{
 
 		public void CheckForMOBACurrencyLimit (MOBADataComponent mobaData, ref MOBADataComponent.MobaRewardData reward) {
 			if (reward != null) {
-				List<Tuple<String, int>> currntCurrencyList = new List<Tuple<String, int>> ();
-				currntCurrencyList.Add (Tuple.Create ("MOBA_Medal", reward.RewardMedals));
-				currntCurrencyList.Add (Tuple.Create ("MOBA_mobacoin", reward.RewardMobaCoins));
-				List<Tuple<String, int>> maxCurrentCyrList = mobaData.currencyController.CheckCurrencyLimit (currntCurrencyList);
-				if (maxCurrentCyrList != null) {
-					foreach (Tuple<String, int> currncyData in maxCurrentCyrList) {
-						if (currncyData.Item1 == "MOBA_mobacoin") {
-							reward.RewardMobaCoins = currncyData.Item2;
-							Log.Info("moba coin is modified " + currncyData.Item2);
-						} else if (currncyData.Item1 == "MOBA_Medal") {
-							reward.RewardMedals = currncyData.Item2;
-							Log.Info("moba medal is modified " + currncyData.Item2);
+				List<Tuple<String, int>> currentCurrencyList = new List<Tuple<String, int>> ();
+				currentCurrencyList.Add (Tuple.Create ("MOBA_Medal", reward.RewardMedals));
+				currentCurrencyList.Add (Tuple.Create ("MOBA_mobacoin", reward.RewardMobaCoins));
+				List<Tuple<String, int>> maxCurrentCurrencyList = mobaData.currencyController.CheckCurrencyLimit (currentCurrencyList);
+				if (maxCurrentCurrencyList != null) {
+					foreach (Tuple<String, int> currencyData in maxCurrentCurrencyList) {
+						if (currencyData.Item1 == "MOBA_mobacoin") {
+							reward.RewardMobaCoins = currencyData.Item2;
+							Log.Info("moba coin is modified " + currencyData.Item2);
+						} else if (currencyData.Item1 == "MOBA_Medal") {
+							reward.RewardMedals = currencyData.Item2;
+							Log.Info("moba medal is modified " + currencyData.Item2);
 						}
 					}
 				} else {
