@@ -247,7 +247,7 @@ namespace UserInterface.Menus.ActionResult
         /// <summary>
         /// The team's models leave the stage.
         /// </summary>
-        private void DestoryTeam()
+        private void DestroyTeam()
         {
             mc_stageCapture.GetElement<Sprite>("mc_ingameHeroPackage").RemoveAllChildren();
         }

@@ -893,7 +893,7 @@ namespace UserInterface.Menus.ActionResult
 
             LevelUpEndHandler(mc_levelUpButton, null);
             // The team is destroyed and gameplay stopped after the buttons start animating.
-            DestoryTeam();
+            DestroyTeam();
             _gameplayBridge.StopGameplay();
         }
 
