@@ -76,7 +76,7 @@ namespace UserInterface.Menus.GuildWar
 		/// <summary>
 		/// Defaults to 0 until something assigns it.
 		/// </summary>
-		private int SkillDetaillLevel;
+		private int SkillDetailLevel;
 		private UserInterface.Components.TextBase tf_title;
 		private Ixtarex.Engine.UI.Flash.Display.Sprite mc_skillUpsHolder;
 		private UserInterface.Components.TextBase tf_statsLabel;
