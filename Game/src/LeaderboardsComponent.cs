@@ -571,14 +571,14 @@ namespace Game
         }
 
         [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, true, false)]
-        public void RemoveFromCache(string leaderboardId, RequestMethod method, bool isDevelopper)
+        public void RemoveFromCache(string leaderboardId, RequestMethod method, bool isDeveloper)
         {
             // The key is the id, the method's integer value and "1" or "0". For example, AroundMe
             // for a developer gives the parts id, "1", "1".
             var key = StringUtils.CacheString(
                 leaderboardId,
                 ((int) method).ToString(),
-                isDevelopper ? "1" : "0");
+                isDeveloper ? "1" : "0");
             OnlinePlatformManager.Instance.Leaderboard.RemoveCacheEntry(key);
         }
     }
