@@ -15,7 +15,7 @@ namespace UserInterface.Menus.Tower.Controls
         internal static float BG_WIDTH_MAX;
         internal static float BG_WIDTH_MIN;
         private RewardVO att;
-        private string[] _difficullyLocIds;
+        private string[] _difficultyLocIds;
         private static Dictionary<FastTokenKey, int> __FastAccessMap;
         public override float BgWidth
         {

@@ -116,7 +116,7 @@ namespace UserInterface.Menus.SOLO.WorldMap.Controls
 		/// <summary>
 		/// Order is normal, hard, nightmare. An index outside 0–2 throws IndexOutOfRangeException.
 		/// </summary>
-		private string[] _difficullyLocIds = new string[3]
+		private string[] _difficultyLocIds = new string[3]
 		{
 			"TID_COMMON_DIFFICULTY_NORMAL_NAME",
 			"TID_COMMON_DIFFICULTY_HARD_NAME",

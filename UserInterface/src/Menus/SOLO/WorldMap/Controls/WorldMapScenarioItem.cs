@@ -51,7 +51,7 @@ namespace UserInterface.Menus.SOLO.WorldMap.Controls
 		private WorldDisplay mc_vfxHolder;
 		private List<VFX> list_vfxInstances;
 		private Sprite btn_close;
-		private string[] _difficullyLocIds;
+		private string[] _difficultyLocIds;
 
 		public VFXManager VfxManager
 		{
