@@ -332,7 +332,7 @@ namespace UserInterface.Bridges.Gameplay
 			MissionManager instance = MissionManager.Instance;
 		}
 
-		public void SetDifficulyExposed(LevelType levelType, string scenarioID, Difficulty _difficulty)
+		public void SetDifficultyExposed(LevelType levelType, string scenarioID, Difficulty _difficulty)
 		{
 			MissionManager instance = MissionManager.Instance;
 			// Exposure is stored on the level type's info. The scenarioID passed in does not
