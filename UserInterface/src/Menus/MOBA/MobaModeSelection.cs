@@ -117,7 +117,7 @@ namespace UserInterface.Menus.MOBA
                 return;
             }
 
-            RefreshDispay();         
+            RefreshDisplay();         
         }
     
 
@@ -367,12 +367,12 @@ namespace UserInterface.Menus.MOBA
                 case EventStatus.WAITING_FOR_PLAYERS:
                 case EventStatus.IN_MATCH_SELECTION:
                 case EventStatus.IN_MATCH_GAMEPLAY:
-                    RefreshDispay();
+                    RefreshDisplay();
                     break;
                 case EventStatus.ONLY_REWARDS:
                     if (_mobaBridge.ArenaStatus == EventStatus.ONLY_REWARDS)
                     {
-                        RefreshDispay();                        
+                        RefreshDisplay();                        
                     }
                     break;
                 default:
@@ -383,7 +383,7 @@ namespace UserInterface.Menus.MOBA
         /// During gameplay in the win-build-power tutorial stage the mode button is re-enabled. The
         /// shine clip starts only when the local player has a match result.
         /// </summary>
-        private void RefreshDispay()
+        private void RefreshDisplay()
         {
 
             string matchResult = AttachBridge<MultiplayerBridge>().LocalPlayerRewards().Result;

@@ -119,7 +119,7 @@ namespace UserInterface.Menus.MOBA
         private void SkipGuildWarCooldownCallback(UserInterfaceRequestResponse response)
         {
             if (response.IsSuccess)
-                RefreshDispay();
+                RefreshDisplay();
             else
                 RootManager.Instance.routerManager.RouteIAP(pushParams);
         }
