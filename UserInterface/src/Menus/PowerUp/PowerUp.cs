@@ -1248,7 +1248,7 @@ namespace UserInterface.Menus.PowerUp
             else
             {
                 SelectedChampion.Stats.Clear();
-                _inventoryBridge.GetChampionStatsAfterUpgrade(SelectedChampion, _materialIndexes, _additionalStats, FullfilledPowerUpAction);
+                _inventoryBridge.GetChampionStatsAfterUpgrade(SelectedChampion, _materialIndexes, _additionalStats, FulfilledPowerUpAction);
                 mc_controls.GetChildByName<ButtonBase>("Action_Btn").SetEnabled(false);
                 mc_evolution.Visible = false;
                 mc_powerUp.Visible = false;
@@ -1543,7 +1543,7 @@ namespace UserInterface.Menus.PowerUp
         /// The stats the power-up starts from are in: they show as the additional stats, and the
         /// root's alert asks to confirm the power-up (PowerUpAction hears the answer).
         /// </summary>
-        private void FullfilledPowerUpAction(List<PowerUpStat> stats)
+        private void FulfilledPowerUpAction(List<PowerUpStat> stats)
         {
             AdditionalStats = stats;
             GenericAlert.Instance.Alert(new PopUpArgs
