@@ -55,13 +55,13 @@ namespace Game
                             {
                                 defaultPerformanceLevel.Values["mipmapLevel"] = 0;
                             }
-                            if (!Genration5PerformanceLevelValues.ContainsKey("mipmapLevel"))
+                            if (!Generation5PerformanceLevelValues.ContainsKey("mipmapLevel"))
                             {
-                                Genration5PerformanceLevelValues.Add("mipmapLevel", defaultPerformanceLevel.Values["mipmapLevel"]);
+                                Generation5PerformanceLevelValues.Add("mipmapLevel", defaultPerformanceLevel.Values["mipmapLevel"]);
                             }
                             else
                             {
-                                Genration5PerformanceLevelValues["mipmapLevel"] = defaultPerformanceLevel.Values["mipmapLevel"];
+                                Generation5PerformanceLevelValues["mipmapLevel"] = defaultPerformanceLevel.Values["mipmapLevel"];
                             }
                             // Current profile, default profile and render limit all get the same
                             // level, so later comparisons see them in step.
@@ -142,7 +142,7 @@ namespace Game
         /// <summary>
         /// The option values of generation 5 (made empty when the profile has none).
         /// </summary>
-        private Dictionary<string, object> Genration5PerformanceLevelValues
+        private Dictionary<string, object> Generation5PerformanceLevelValues
         {
             get { return ProfileValues(Generation.Generation5); }
         }
