@@ -320,7 +320,7 @@ namespace UserInterface.Menus.ActionResult
         /// <summary>
         /// The level-up button shows highlighted (it takes the focus).
         /// </summary>
-        private void SetHighlighButton()
+        private void SetHighlightButton()
         {
             mc_levelUpButton.Focusable = true;
             mc_levelUpButton.PlayAnimation(AnimationController.Play);

@@ -678,7 +678,7 @@ namespace UserInterface.Menus.ActionResult
                                                // set highlight on levelup button
                                                if (_missionBridge.IsMultiplayerMission(_missionBridge.CurrentSubMission.LevelType))
                                                {
-                                                   SetHighlighButton();
+                                                   SetHighlightButton();
                                                }
                                                else
                                                {
