@@ -143,7 +143,7 @@ namespace UserInterface.Menus.Shop.Controls
             
         }
     
-        private void OnPackPurchasedHanlder(ITween tween, object param)
+        private void OnPackPurchasedHandler(ITween tween, object param)
         {
             
         }
