@@ -59,7 +59,7 @@ namespace UserInterface.Menus.Shop.Controls
 	    /// Has the (ITween, object) tween-complete signature, so it runs when a tween ends, not
 	    /// directly from the purchase response.
 	    /// </summary>
-	    private void OnStarterPackPurchasedHanlder(ITween tween, object param)
+	    private void OnStarterPackPurchasedHandler(ITween tween, object param)
 		{
 		}
 		
