@@ -135,9 +135,9 @@ namespace Game
             if (mElement != null)
             {
                 if (AchievementComponent.heroesInTeam.Exists(((HeroDef x) => {
-                    HeroData playerHeroatla = GameDatabase.Instance.Heroes.FirstOrDefault(h => h.HeroID == x.HeroID);
+                    HeroData playerHeroData = GameDatabase.Instance.Heroes.FirstOrDefault(h => h.HeroID == x.HeroID);
 
-                    return playerHeroatla?.Element != mElement;
+                    return playerHeroData?.Element != mElement;
                 })))
                 {
                     return;
