@@ -22,7 +22,7 @@ namespace Game
 		/// The end of a move that does not depend on another object: the reachable place from the
 		/// followed object toward the destination moved by the offset.
 		/// </summary>
-		public static void CalculateIndependantMove(GameObject affectedObject, Vector3 destination, ref Vector3 movementTarget, Vector3 offset, GameObject followObject, NavMeshComponent navMesh, float wallCollisionBufferDistance)
+		public static void CalculateIndependentMove(GameObject affectedObject, Vector3 destination, ref Vector3 movementTarget, Vector3 offset, GameObject followObject, NavMeshComponent navMesh, float wallCollisionBufferDistance)
 		{
 			movementTarget = ReachablePosition((followObject ?? affectedObject).WorldPosition, destination + offset, navMesh, wallCollisionBufferDistance);
 		}

@@ -335,7 +335,7 @@ namespace Game
             if (canGoThroughWalls)
                 return endPosition;
             Vector3 movementTarget = SetMovementTarget(affectedObject, endPosition);
-            DeltaMovementCalculator.CalculateIndependantMove(affectedObject, endPosition, ref movementTarget, Vector3.Zero, affectedObject, navMesh, wallCollisionBufferDistance);
+            DeltaMovementCalculator.CalculateIndependentMove(affectedObject, endPosition, ref movementTarget, Vector3.Zero, affectedObject, navMesh, wallCollisionBufferDistance);
             return movementTarget;
         }
 
@@ -544,7 +544,7 @@ namespace Game
 
             // movementTarget is adjusted by ref and must be final before MovementObject below uses
             // it.
-            DeltaMovementCalculator.CalculateIndependantMove(affectedObject, calculatedMovementTargetPosition, ref movementTarget, Vector3.Zero, affectedObject, navMesh, wallCollisionBufferDistance);
+            DeltaMovementCalculator.CalculateIndependentMove(affectedObject, calculatedMovementTargetPosition, ref movementTarget, Vector3.Zero, affectedObject, navMesh, wallCollisionBufferDistance);
 
             MovementObject(affectedObject, movementType, movementSpeed, acceleration, maxSpeed, useTime, useTimeBasedMovementCurve, timeBasedMovementCurve, timeToReachPosition, preventStacking, movementTarget);
         }
