@@ -2937,7 +2937,7 @@ namespace Game
         /// True while a cinematic plays on the character's object or on one of its parents (a
         /// cutscene moving it): its skills wait.
         /// </summary>
-        public bool IsInvoledInCutscene
+        public bool IsInvolvedInCutscene
         {
             get
             {

@@ -338,7 +338,7 @@ namespace Game
 				// checks. It still needs an active skill with an input (player or AI) to drive it.
 				// A skill that counts charges needs one left.
 				return (SkillType == Type.Active && character != null && character.GameObject.GetComponent<CharacterInputComponent>() != null && (ChargeCount == 0 || currentChargeCount > 0))
-					&& (forceCanUseSkill || (character.IsInvoledInCutscene == false && skillCondition == SkillState.SkillIdle && !character.IsDead &&
+					&& (forceCanUseSkill || (character.IsInvolvedInCutscene == false && skillCondition == SkillState.SkillIdle && !character.IsDead &&
 						   !IsSkillInUse && !character.Health.GodModeCheat
 						   && !(character.Stats.CalculatedStats[(int)CalculatedStatLevel.Combat].Silence > 0f)
 						   && !IsSkillLocked));
