@@ -65,7 +65,7 @@ namespace UserInterface.Menus.Setting
             (RootManager.Instance.Profile.GameObject.FindComponent(x => x is CustomerCareComponent) as CustomerCareComponent).RateCustomerCareService(ccrp.ticketId, ccrp.rating);
         }
 
-        private void IncreseStarHandler(object sender, TouchEventArgs touchEvent)
+        private void IncreaseStarHandler(object sender, TouchEventArgs touchEvent)
         {
         }
 
