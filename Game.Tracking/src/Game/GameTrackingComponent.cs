@@ -373,7 +373,7 @@ namespace Game
         void FocusFireTargetChanged(object sender, MainCharacterControlsComponent.FocusFireEventArgs e) { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        void CheckForMatchInterupted() { }
+        void CheckForMatchInterrupted() { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         void mk_clientMobaInteraction(object sender, GameMatchmakingComponent.ClientMobaInteractionEventArgs e) { }
