@@ -110,7 +110,7 @@ namespace Game
         private void OnBreakableDestroyed(IRoutedEventNode sender, DestructibleComponent.DestructibleDeathEventArgs e) { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        void OnEnnemyMurder(object sender, CharacterDeathEventArgs e) { }
+        void OnEnemyMurder(object sender, CharacterDeathEventArgs e) { }
      
         [MethodImpl(MethodImplOptions.NoInlining)]
         void InitCrashCheck() { }
