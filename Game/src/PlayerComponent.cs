@@ -116,12 +116,12 @@ namespace Game
         }
 
         // Leaderboard Id
-        private string leaderbordId;
+        private string leaderboardId;
 
         public string LeaderboardId
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { leaderbordId = value; }
+            set { leaderboardId = value; }
         }
 
         // Leaderboard flag
