@@ -788,7 +788,7 @@ namespace Game
 		/// </summary>
 		[TemplateIgnore(true)]
 		[Browsable(false)]
-		public bool manualySelectSkill;
+		public bool manuallySelectSkill;
 
 		/// <summary>
 		/// Set by the manager: the target the skill's aim last picked, re-applied when an auto
@@ -1698,7 +1698,7 @@ namespace Game
 		{
 			if (State == SkillState.SkillIdle && IsUsable)
 			{
-				SelectSkill(true, manualySelectSkill);
+				SelectSkill(true, manuallySelectSkill);
 			}
 			else if (State == SkillState.TargetSelected)
 			{
@@ -1706,7 +1706,7 @@ namespace Game
 				// The input aims at one character (its targeting properties): the nearest the skill may aim at, in range ahead of the aim.
 				targetCharacter = World.Root.GetComponentsInChildren<CharacterComponent>().Where(c => UsedTargetFilters.isValidTarget(c.GameObject, owner) && Vector3.Dot(c.Position - owner.WorldPosition, dir) > 0f
 					&& Vector3.Distance(c.Position, owner.WorldPosition) <= input.TargetingProperties.Range).OrderBy(c => Vector3.Distance(c.Position, owner.WorldPosition)).FirstOrDefault();
-				TriggerSkill(targetCharacter, offset, dir, manualySelectSkill);
+				TriggerSkill(targetCharacter, offset, dir, manuallySelectSkill);
 			}
 			UpdateSkill();
 		}
@@ -1742,7 +1742,7 @@ namespace Game
 		{
 			targetFilters.TargetFilter = filter;
 			skillTargeting?.SetAoEPosition(targetPosition);
-			SelectSkill(!buttonRelease, manualySelectSkill);
+			SelectSkill(!buttonRelease, manuallySelectSkill);
 		}
 
 		public virtual void SelectSkill(bool select, bool isPlayerSelection)

@@ -515,7 +515,7 @@ namespace Game
 
             // MGP-13911 : this new flag is to discriminate if we are dealing with a player specific selection (e.i. thumb pressed on a player only skill or any selection on an auto skill)
             // or a selection made by other means (e.i. thumb pressed on a dynamic skill while the enemy is revived)
-            skill.manualySelectSkill = isPlayerSelection;
+            skill.manuallySelectSkill = isPlayerSelection;
 
             // Restore skill selectability
             // Mainly reset DirtyTarget and reset IsBeingSelected
