@@ -21,7 +21,7 @@ namespace UserInterface.Bridges.Multiplayer
         /// <summary>
         /// The search for a match was cancelled.
         /// </summary>
-        public event Action<object> OnMobaMatchmackingCanceled;
+        public event Action<object> OnMobaMatchmakingCanceled;
 
         /// <summary>
         /// Someone answered an invitation to the player's room.

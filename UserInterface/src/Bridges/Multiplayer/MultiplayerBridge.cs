@@ -949,7 +949,7 @@ namespace UserInterface.Bridges.Multiplayer
         private void OnMatchmakingCancelled(object sender, EventArgs e)
         {
             OnMatchmessageChanged(UIStringResource.KEY_MP_CANCELLED);
-            OnMobaMatchmackingCanceled?.Invoke(e);
+            OnMobaMatchmakingCanceled?.Invoke(e);
         }
 
         public void GetQueueRequest(Action callback = null)

@@ -149,8 +149,8 @@ cmp_btnReady.TouchEnd += ReadyTouchEndHandler;
 // The intro-complete handler is hooked up only when the ready button registered.
 tween_vs.OnComplete = OnIntroCompleteHandler;
 }
-_mobaBridge.OnMobaMatchmackingCanceled -= OnMatchmakingCanceled;
-_mobaBridge.OnMobaMatchmackingCanceled += OnMatchmakingCanceled;
+_mobaBridge.OnMobaMatchmakingCanceled -= OnMatchmakingCanceled;
+_mobaBridge.OnMobaMatchmakingCanceled += OnMatchmakingCanceled;
 mc_background.GetElement<ButtonBase>("mcHeader.mcTopMenu.btnClose").TouchEnd -= CloseTouchEndHandler;
 mc_background.GetElement<ButtonBase>("mcHeader.mcTopMenu.btnClose").TouchEnd += CloseTouchEndHandler;
 // Room info is requested after the handlers are in place.
