@@ -647,7 +647,7 @@ loadout.ShowLoadout(_lobbyData.ListOfBuffs, _lobbyData.ListOfRunes, players);
 		{
 		}
 
-		private void StartMatchmacking()
+		private void StartMatchmaking()
 		{
 _multiplayerBridge.FindArenaBattle(null);
 var cmp_alertHelper = Root.GlobalEventDispatcher;
