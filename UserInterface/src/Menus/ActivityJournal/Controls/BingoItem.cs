@@ -214,12 +214,12 @@ namespace UserInterface.Menus.ActivityJournal.Controls
 						// Task and reward bindings exclude each other. The other one is nulled so
 						// that a recycled renderer carries nothing over from its previous cell.
 						renderer.ItemVO = null;
-						renderer.BingoMissioData = (BingoEventDataState.Task)dataList.Data[e.ItemIndex];
+						renderer.BingoMissionData = (BingoEventDataState.Task)dataList.Data[e.ItemIndex];
 						renderer.Rewards = null;
 					}
 					else
 					{
-						renderer.BingoMissioData = null;
+						renderer.BingoMissionData = null;
 						renderer.ItemVO = null;
 						renderer.Rewards = (BingoEventRewardState)dataList.Data[e.ItemIndex];
 					}
@@ -227,7 +227,7 @@ namespace UserInterface.Menus.ActivityJournal.Controls
 				else
 				{
 					renderer.ItemVO = null;
-					renderer.BingoMissioData = null;
+					renderer.BingoMissionData = null;
 					renderer.Rewards = null;
 				}
 

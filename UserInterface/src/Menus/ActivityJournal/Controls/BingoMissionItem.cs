@@ -142,7 +142,7 @@ namespace UserInterface.Menus.ActivityJournal.Controls
 			}
 		}
 
-		public BingoEventDataState.Task BingoMissioData
+		public BingoEventDataState.Task BingoMissionData
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
