@@ -18,7 +18,7 @@ namespace Game
 
         public string Mission { [MethodImpl(MethodImplOptions.NoInlining)]set
             {
-                mMisssion = value;
+                mMission = value;
             } }
 
         public string Scenario { [MethodImpl(MethodImplOptions.NoInlining)]set
@@ -42,7 +42,7 @@ namespace Game
             } }
 
         LevelType mType;
-        string mMisssion;
+        string mMission;
         string mScenario;
         Difficulty? mDifficulty;
         string mHeroId;
@@ -120,7 +120,7 @@ namespace Game
 
             // Mission and scenario ids compare case-insensitively. A null or empty configured id
             // matches any mission.
-            if (!String.IsNullOrEmpty(mMisssion) && (String.Compare(mMisssion, mission, true) != 0))
+            if (!String.IsNullOrEmpty(mMission) && (String.Compare(mMission, mission, true) != 0))
             {
                 return;
             }

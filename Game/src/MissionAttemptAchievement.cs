@@ -19,7 +19,7 @@ namespace Game
 
         public string Mission { [MethodImpl(MethodImplOptions.NoInlining)]set
             {
-                mMisssion = value;
+                mMission = value;
             } }
 
         public string Scenario { [MethodImpl(MethodImplOptions.NoInlining)]set
@@ -48,7 +48,7 @@ namespace Game
             } }
 
         LevelType mType;
-        string mMisssion;
+        string mMission;
         string mScenario;
         Difficulty? mDifficulty;
         string mClass;
@@ -94,8 +94,8 @@ namespace Game
             // A filter is skipped when the state has no id for it. So a null adventureLevelId
             // passes any mission filter, and a null scenarioLevelId passes any scenario filter.
             if (state.Mission != null &&
-                !String.IsNullOrEmpty(mMisssion) &&
-                (String.Compare(mMisssion, state.Mission, true) != 0))
+                !String.IsNullOrEmpty(mMission) &&
+                (String.Compare(mMission, state.Mission, true) != 0))
             {
                 return;
             }
