@@ -222,7 +222,7 @@ namespace Game
 			try
 			{
 				await LoadAssetFromServer(imageName, session, null, ct);
-				LoadNoticeboadDoneEvent?.Invoke(this, new ChinaSpecificsArgs());
+				LoadNoticeboardDoneEvent?.Invoke(this, new ChinaSpecificsArgs());
 			}
 			catch (Exception ex)
 			{
@@ -250,7 +250,7 @@ namespace Game
 			}
 		}
 
-		public event EventHandler<ChinaSpecificsArgs> LoadNoticeboadDoneEvent;
+		public event EventHandler<ChinaSpecificsArgs> LoadNoticeboardDoneEvent;
 
 		protected override void OnCreate()
 		{
@@ -444,7 +444,7 @@ namespace Game
 				Ixtarex.Log.Info("__LOG__ ERROR when trying to apply LoadText override : " + ex.Message);
 				return;
 			}
-			LoadNoticeboadDoneEvent += delegate
+			LoadNoticeboardDoneEvent += delegate
 			{
 				LoadNoticeBoardMessages();
 				Ixtarex.Log.Info("LoadNoticeBoardMessages");
@@ -463,7 +463,7 @@ namespace Game
 			}
 			else
 			{
-				LoadNoticeboadDoneEvent(this, new ChinaSpecificsArgs());
+				LoadNoticeboardDoneEvent(this, new ChinaSpecificsArgs());
 			}
 		}
 
