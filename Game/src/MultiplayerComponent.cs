@@ -454,11 +454,11 @@ namespace Game
         [System.ComponentModel.Browsable(false)]
         public DateTime EndTime { get; private set; }
 
-        private Ixtarex.Engine.Time offetTime;
+        private Ixtarex.Engine.Time offsetTime;
 
-        private Ixtarex.Engine.Time OffetTime
+        private Ixtarex.Engine.Time OffsetTime
         {
-            set { offetTime = value; }
+            set { offsetTime = value; }
         }
 
         private int delayForReadycheckingMS;
