@@ -187,7 +187,7 @@ namespace UserInterface.Menus.Debug
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    private void AscentionFilterTouchEndHandler(object sender, TouchEventArgs touchEvent)
+    private void AscensionFilterTouchEndHandler(object sender, TouchEventArgs touchEvent)
     {
     }
 
