@@ -76,7 +76,7 @@ namespace UserInterface.Menus.Debug.Cheat
         {
         }
         [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private void OnAscentionFilterTouchEnd(object sender, TouchEventArgs touchEvent)
+        private void OnAscensionFilterTouchEnd(object sender, TouchEventArgs touchEvent)
         {
         }
         [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
