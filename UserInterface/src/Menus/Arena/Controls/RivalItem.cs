@@ -24,14 +24,14 @@ namespace UserInterface.Menus.Arena.Controls
         /// </summary>
         private RivalPushButton _incentivizeMethod;
         private RivalPushButton _adsReplacementMethod;
-        private RivalPushButton _battelMethod;
+        private RivalPushButton _battleMethod;
         bool _isAvailable;
         int itemIndex;
         /// <summary>
         /// These are delegate fields, not events, so each setter replaces the previous handler
         /// instead of adding to it.
         /// </summary>
-        public RivalPushButton BattleMethod { set { _battelMethod = value; } }
+        public RivalPushButton BattleMethod { set { _battleMethod = value; } }
         public RivalPushButton IncentivizeMethod { set { _incentivizeMethod = value; } }
         public RivalPushButton AdsReplacementMethod { set { _adsReplacementMethod = value; } }
         /// <summary>
