@@ -25,7 +25,7 @@ namespace UserInterface.Controls.ChampionPortraitItem
 
         #region Properties
         
-        public FriendChampionRepDelegate ShowChampionPreveiwMethod
+        public FriendChampionRepDelegate ShowChampionPreviewMethod
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
