@@ -27,7 +27,7 @@ namespace UserInterface.Bridges.Chat
 
 		public delegate void ChatWarningEventHandler(ChatBridge sender, string message);
 
-		public delegate void PriviteChatEventHandler(PrivateChat.ChatEvent chatEvent, string room_name, string fed_id);
+		public delegate void PrivateChatEventHandler(PrivateChat.ChatEvent chatEvent, string room_name, string fed_id);
 
 		/// <summary>
 		/// These are the minimized chat view's caps in characters: 16 for a sender name and 28 for
@@ -46,7 +46,7 @@ namespace UserInterface.Bridges.Chat
 		/// This is a public delegate field, not an event. Outside code can invoke it directly, and
 		/// assigning with = instead of += discards every handler already attached.
 		/// </summary>
-		public PriviteChatEventHandler PrivateChatEventReceived;
+		public PrivateChatEventHandler PrivateChatEventReceived;
 
 		public GameGlobalChatComponent GlobalChatComponent;
 
