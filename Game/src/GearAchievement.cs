@@ -102,9 +102,9 @@ namespace Game
         #region protectedMethods
         protected override void GoalCompletionCheck(PlayerProfileComponent profile)
         {
-            EquipGearAchievement sataProgrgessAchievment = AchievementData as EquipGearAchievement;
+            EquipGearAchievement equipGearAchievement = AchievementData as EquipGearAchievement;
 
-            if (sataProgrgessAchievment == null)
+            if (equipGearAchievement == null)
                 return;
 
             // Only heroes owned by the player whose class string equals the matcher's Class are counted.
