@@ -69,7 +69,7 @@ namespace Game
         private const string STRENGTH_KEY = "Strength";
         private const string STRENGTH_TAG_KEY = "tag";
         private const string STRENGTH_QUALITY_KEY = "quality";
-        private const string RECOMMANDED_GEAR_KEY = "RecGear";
+        private const string RECOMMENDED_GEAR_KEY = "RecGear";
 
         private ClanBonus clanBonus;
         private GameClanComponent clanCmp;
@@ -570,7 +570,7 @@ namespace Game
             numberOfStrength = strengths.Count;
             indexesStrength = strengths.ToArray();
 
-            indexesRecGear = Enumerable.Range(0, table.ColumnCount).Where(column => table.Fields[column].StartsWith(RECOMMANDED_GEAR_KEY, StringComparison.Ordinal)).ToList();
+            indexesRecGear = Enumerable.Range(0, table.ColumnCount).Where(column => table.Fields[column].StartsWith(RECOMMENDED_GEAR_KEY, StringComparison.Ordinal)).ToList();
             numberOfRecGear = indexesRecGear.Count;
         }
         /// <summary>
