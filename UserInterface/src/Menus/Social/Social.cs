@@ -409,12 +409,12 @@ namespace UserInterface.Menus.Social
 				popupParam.Message = Managers.LocalizationManager.GetString("IDS_REAL_PROMO_POPUP_MSG01");
 				popupParam.Buttons = new string[1] { Managers.LocalizationManager.GetString("GAME_POPUP_BUTTON_OK") };
 				popupParam.Type = 0;
-				GenericAlert.DisplayAlert(this, popupParam, this.RecruitementGotoInboxConfirm);
+				GenericAlert.DisplayAlert(this, popupParam, this.RecruitmentGotoInboxConfirm);
 			}
 		}
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void RecruitementGotoInboxConfirm(object sender, PopUpAnswer args)
+		private void RecruitmentGotoInboxConfirm(object sender, PopUpAnswer args)
 		{
 		}
 
