@@ -75,8 +75,8 @@ namespace UserInterface.Bridges.Setting
 			}
 
 			// Both unsubscriptions must run before the fields below are set to null.
-			TwitchComponent.OnRefreshCustomerCareProfile -= RefeshCustomerCareData;
-			CustomerCareComponent.OnReceivedRemoteMessage -= RefeshCustomerCareData;
+			TwitchComponent.OnRefreshCustomerCareProfile -= RefreshCustomerCareData;
+			CustomerCareComponent.OnReceivedRemoteMessage -= RefreshCustomerCareData;
 
 			_customerCareComponent = null;
 			_twitchComponent = null;
@@ -296,7 +296,7 @@ namespace UserInterface.Bridges.Setting
 		{
 		}
 
-		private void RefeshCustomerCareData(object sender, CustomerCareArgs e)
+		private void RefreshCustomerCareData(object sender, CustomerCareArgs e)
 		{
 			UpdateCustomerCareMessages();
 		}
