@@ -125,7 +125,7 @@ namespace UserInterface.Menus.GuildWar
 		private System.Collections.Generic.List<string> SelectedIndexes;
 		private bool isCheatOn;
 		private bool isAuto;
-		private bool _isRegisteration;
+		private bool _isRegistration;
 		private bool waitWar;
 		/// <summary>
 		/// Reference field, so it stays null until something assigns a list.
