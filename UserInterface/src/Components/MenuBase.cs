@@ -573,22 +573,22 @@ namespace UserInterface.Components
         protected virtual void UnregisterFocusedListeners() { }
 
         /// <summary>
-        /// With reinstanciate false, the sources stay cancelled and anything that later uses their
+        /// With reinstantiate false, the sources stay cancelled and anything that later uses their
         /// tokens sees cancellation at once. With true, fresh sources replace them for new work.
         /// </summary>
-        protected virtual void InvokeCancellationTokens(bool reinstanciate = false)
+        protected virtual void InvokeCancellationTokens(bool reinstantiate = false)
         {
             if (taskTokenSource != null)
             {
                 taskTokenSource.Cancel();
-                if (reinstanciate)
+                if (reinstantiate)
                     taskTokenSource = new CancellationTokenSource();
             }
 
             if (tweenCancellationToken != null)
             {
                 tweenCancellationToken.Invoke();
-                if (reinstanciate)
+                if (reinstantiate)
                     tweenCancellationToken = new TweenCancellationToken();
             }
         }

@@ -458,18 +458,18 @@ namespace UserInterface.Menus.ActivityJournal
 
 		/// <summary>
 		/// The cycle token is cancelled together with the base tokens. A fresh token is created
-		/// only when reinstanciate is true; otherwise the invoked token stays in the field.
+		/// only when reinstantiate is true; otherwise the invoked token stays in the field.
 		/// </summary>
-		protected override void InvokeCancellationTokens(bool reinstanciate = false)
+		protected override void InvokeCancellationTokens(bool reinstantiate = false)
 		{
-			base.InvokeCancellationTokens(reinstanciate);
+			base.InvokeCancellationTokens(reinstantiate);
 
 			if (CycleCancellationToken != null)
 			{
 				CycleCancellationToken.Invoke();
 			}
 
-			if (reinstanciate)
+			if (reinstantiate)
 			{
 				CycleCancellationToken = new TweenCancellationToken();
 			}
