@@ -309,7 +309,7 @@ namespace UserInterface.Menus.Arena
 		/// <summary>
 		/// Receives the RivalVO with its index. Its answer arrives through
 		/// AdsReplacementRefreshChallengerCallback, and the cooldown result arrives through
-		/// AdsReplacementClearCooldownReponse.
+		/// AdsReplacementClearCooldownResponse.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void AdsReplacementRefreshChallengerTapHandler(RivalVO rivalVO, int index)
@@ -320,7 +320,7 @@ namespace UserInterface.Menus.Arena
 		{
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void AdsReplacementClearCooldownReponse(Game.AdsReplacementResponse response)
+		private void AdsReplacementClearCooldownResponse(Game.AdsReplacementResponse response)
 		{
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
