@@ -554,7 +554,7 @@ namespace UserInterface.Menus.ActionResult
         /// ad pop-up.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void WaitForAdsReplacementDoubleRewardsReponse(AdsReplacementResponse response)
+        private void WaitForAdsReplacementDoubleRewardsResponse(AdsReplacementResponse response)
         {
         }
 
