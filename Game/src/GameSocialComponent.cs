@@ -736,8 +736,8 @@ namespace Game
             switch (op.ToString())
             {
                 case "confirm":
-                    var resopnse = await SocialService.ConnectionOf(Session).ConfirmOrRejectSocialRequest(ct, op.ToString(), requestId);
-                    switch (resopnse.status)
+                    var response = await SocialService.ConnectionOf(Session).ConfirmOrRejectSocialRequest(ct, op.ToString(), requestId);
+                    switch (response.status)
                     {
                         case http_code.OK:
                             break;
@@ -749,8 +749,8 @@ namespace Game
                     }
                     break;
                 default:
-                    var rejectResopnse = await SocialService.ConnectionOf(Session).ConfirmOrRejectSocialRequest(ct, op.ToString(), requestId);
-                    switch (rejectResopnse.status)
+                    var rejectResponse = await SocialService.ConnectionOf(Session).ConfirmOrRejectSocialRequest(ct, op.ToString(), requestId);
+                    switch (rejectResponse.status)
                     {
                         case http_code.OK:
                             break;
