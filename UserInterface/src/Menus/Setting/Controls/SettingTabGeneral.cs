@@ -95,7 +95,7 @@ namespace UserInterface.Menus.Setting.Controls
         /// This is a case-sensitive substring test, so any version string containing "RES" or "SRP"
         /// anywhere counts, in the middle as well as at the end.
         /// </summary>
-        private bool CopaRestriced => (GameApplication.Instance.Version.Contains("RES") || GameApplication.Instance.Version.Contains("SRP"));
+        private bool CopaRestricted => (GameApplication.Instance.Version.Contains("RES") || GameApplication.Instance.Version.Contains("SRP"));
         #endregion
 
         #region Publc Methods
