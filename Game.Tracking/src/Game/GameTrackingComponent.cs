@@ -744,7 +744,7 @@ namespace Game
         /// match the other's case would turn them into overloads.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-		void OnTrackIAPRefund(List<MessageContentForIAPRefundArgs> refundRrackings) { }
+		void OnTrackIAPRefund(List<MessageContentForIAPRefundArgs> refundTrackings) { }
      
         /// <summary>
         /// A call passing a Tracking.InventoryTrigger binds here, not to the override that takes
