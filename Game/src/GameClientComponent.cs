@@ -1224,7 +1224,7 @@ namespace Game
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void StoptGetAutomatchRoomInfo()
+        public void StopGetAutomatchRoomInfo()
         {
         }
 
