@@ -589,7 +589,7 @@ namespace Game
         /// <summary>
         /// The refreshed votes become the player's votes.
         /// </summary>
-        private void _OnRefreshHeroesVoteSuccefully(RefreshHeroesVoteResult result)
+        private void _OnRefreshHeroesVoteSuccessfully(RefreshHeroesVoteResult result)
         {
             HeroVotes = result.HeroVotes;
         }
@@ -628,7 +628,7 @@ namespace Game
             RefreshHeroesVoteResult result = new RefreshHeroesVoteResult();
             result.HeroVotes = webResponse._HeroesVotes;
 
-            _OnRefreshHeroesVoteSuccefully(result); // will get triggerd after fetching new set of heroes
+            _OnRefreshHeroesVoteSuccessfully(result); // will get triggerd after fetching new set of heroes
 
             return result;
         }
