@@ -573,7 +573,7 @@ namespace Game
 
             // Runs only after the polled result has been parsed, never on the first StartRequest
             // alone.
-            _OnVoteCastedSuccefully();
+            _OnVoteCastedSuccessfully();
 
             return result;
         }
@@ -581,7 +581,7 @@ namespace Game
         /// <summary>
         /// A vote the server took counts among the player's cast votes.
         /// </summary>
-        private void _OnVoteCastedSuccefully()
+        private void _OnVoteCastedSuccessfully()
         {
             CastedHeroVote++;
         }
