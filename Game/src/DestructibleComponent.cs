@@ -299,17 +299,17 @@ namespace Game
                 pickup.Parent = World.Root;
             }
 
-            bool soundSuccesfullyPlayed = false;
+            bool soundSuccessfullyPlayed = false;
 
             // A null or empty DestroySFX plays nothing, so it relies on the test-sound fallback if
             // that is enabled.
             if(DestroySFX != null && DestroySFX != "")
             {
                 var soundPath = DestroySFX;
-                soundSuccesfullyPlayed = VoxManager.PlaySound(soundPath, GameObject.WorldPosition);
+                soundSuccessfullyPlayed = VoxManager.PlaySound(soundPath, GameObject.WorldPosition);
             }
 
-            if (!soundSuccesfullyPlayed && FrameworkDefinesComponent.Instance.EnableTestSounds)
+            if (!soundSuccessfullyPlayed && FrameworkDefinesComponent.Instance.EnableTestSounds)
             {
                 var defaultSoundFallbackPrefabPath = "Sounds/Cues/TestSndFireAndForget";
                 VoxManager.PlaySound(defaultSoundFallbackPrefabPath, GameObject.WorldPosition);
