@@ -331,7 +331,7 @@ namespace UserInterface.Menus.Social
 		}
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void JoinSuccessfullPopupCallback(object sender, PopUpAnswer args)
+		private void JoinSuccessfulPopupCallback(object sender, PopUpAnswer args)
 		{
 		}
 		
