@@ -2342,9 +2342,9 @@ namespace Game
             healthBars?.RegisterCharacter(GameObject);
         }
         
-        void Multiplayer_InitialSynchronizationRequested(MultiplayerComponent.InitialSyncronizationType syncType, RemoteSource source)
+        void Multiplayer_InitialSynchronizationRequested(MultiplayerComponent.InitialSynchronizationType syncType, RemoteSource source)
         {
-            if (syncType == MultiplayerComponent.InitialSyncronizationType.All)
+            if (syncType == MultiplayerComponent.InitialSynchronizationType.All)
             {
                 refreshAllProperties = true;
             }

@@ -163,7 +163,7 @@ namespace Game
         /// while there is no drone.
         /// </summary>
         private void InitialSynchronizationRequested(
-          MultiplayerComponent.InitialSyncronizationType arg1,
+          MultiplayerComponent.InitialSynchronizationType arg1,
           RemoteSource arg2)
         {
             GameObject droneObject = this.DroneObject;

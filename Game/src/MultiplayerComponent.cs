@@ -656,7 +656,7 @@ namespace Game
         /// Declared as a plain Action rather than EventHandler. Subscribers get the sync type and
         /// the requesting source, but no sender object.
         /// </summary>
-        public event System.Action<InitialSyncronizationType, RemoteSource> InitialSynchronizationRequested;
+        public event System.Action<InitialSynchronizationType, RemoteSource> InitialSynchronizationRequested;
 
         public event EventHandler OnMultiplayerFirstFrameProcessed;
         public event EventHandler OnMultiplayerServerStartReconnection;
@@ -1120,16 +1120,16 @@ namespace Game
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         [Remote(RemoteAttribute.Permission.CLIENT, RemoteAttribute.Permission.BOTH, true, false)]
-        public void RequestInitialSynchronization(InitialSyncronizationType syncType, bool connectPlayer = false, RemoteSource source = null) { }
+        public void RequestInitialSynchronization(InitialSynchronizationType syncType, bool connectPlayer = false, RemoteSource source = null) { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void RequestClearCache() { }
 
         /// <summary>
-        /// All is the zero member, so an unassigned or default InitialSyncronizationType means All.
+        /// All is the zero member, so an unassigned or default InitialSynchronizationType means All.
         /// Reordering the members changes that default.
         /// </summary>
-        public enum InitialSyncronizationType { All, PropertyOnly, CurrentStateOnly }
+        public enum InitialSynchronizationType { All, PropertyOnly, CurrentStateOnly }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ConnectPlayer(PlayerComponent player)

@@ -250,7 +250,7 @@ namespace Game
             }
         }
 
-        private void InitialSynchronizationRequested(MultiplayerComponent.InitialSyncronizationType syncType, RemoteSource source)
+        private void InitialSynchronizationRequested(MultiplayerComponent.InitialSynchronizationType syncType, RemoteSource source)
         {
             // The local connection already shares this instance's state, so nothing is sent to it.
             if(source.Connection.IsLocal)
