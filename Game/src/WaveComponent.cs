@@ -143,7 +143,7 @@ namespace Game
 		WaveCompletionCondition completionCondition;
 		float waveDelay;
 		int waveOrder;
-		float healthRatioThresold;
+		float healthRatioThreshold;
 		float percentageOfDeadThreshold;
 
 		WaveState currentState;
@@ -152,7 +152,7 @@ namespace Game
 		public WaveCompletionCondition CompletionCondition { set { this.completionCondition = value; } }
 		public float WaveDelay { set { this.waveDelay = value; } }
 		public int WaveOrder { set { this.waveOrder = value; } }
-		public float HealthRatioThresold { set { this.healthRatioThresold = value; } }
+		public float HealthRatioThresold { set { this.healthRatioThreshold = value; } }
 		public float PercentageOfDeadThreshold { set { this.percentageOfDeadThreshold = value; } }
 		public WaveState CurrentState { get { return this.currentState; } private set { this.currentState = value; } }
 
@@ -531,11 +531,11 @@ namespace Game
 				case WaveCompletionCondition.OneTaggedEnemyHealthBelowTreshold:
 					// Both health conditions compare the mean over tracked pawns with the
 					// threshold, not each pawn separately.
-					this.CompletionConditionMet = (this.averageHealthRatio <= this.healthRatioThresold);
+					this.CompletionConditionMet = (this.averageHealthRatio <= this.healthRatioThreshold);
 					break;
 
 				case WaveCompletionCondition.AllTaggedEnemiesHealthBelowTreshold:
-					this.CompletionConditionMet = (this.averageHealthRatio <= this.healthRatioThresold);
+					this.CompletionConditionMet = (this.averageHealthRatio <= this.healthRatioThreshold);
 					break;
 
 				case WaveCompletionCondition.OneEnemyLeftPreSpawn:
