@@ -114,11 +114,11 @@ namespace Game
         private void OnReviveActivationWithTarget(object sender, SkillTriggerWithTargetEventArgs e)
         {
             Ixtarex.Engine.GameObject attackTarget = e.Target;
-            ReviveTombstoneComponent tombastoneTarget = attackTarget == null ? null : attackTarget.GetComponent<ReviveTombstoneComponent>();
+            ReviveTombstoneComponent tombstoneTarget = attackTarget == null ? null : attackTarget.GetComponent<ReviveTombstoneComponent>();
 
             // A trigger on anything other than a tombstone only clears the current tombstone's
             // selection and leaves nearestTombstone as it was.
-            if (tombastoneTarget == null)
+            if (tombstoneTarget == null)
             {
                 if (nearestTombstone != null)
                     nearestTombstone.IsSelected = false;
@@ -130,13 +130,13 @@ namespace Game
             // Without a character owner or a nav mesh the trigger is ignored and no tombstone is
             // recorded.
             if (attacker != null && navMesh != null)
-                attacker.GoTo(tombastoneTarget.Position);
+                attacker.GoTo(tombstoneTarget.Position);
             else 
                 return;
 
             // Recorded before ForceStopSkill, so a finish raised from the stop already sees the
             // target.
-            nearestTombstone = tombastoneTarget;
+            nearestTombstone = tombstoneTarget;
             InterruptSkillAnimation(true);
         }
 
