@@ -637,7 +637,7 @@ namespace Game
         
         private void StartAutoMode()
         {
-            World.Root.GetComponent<PlayerComponent>(true)?.ToogleAutoMode(true);
+            World.Root.GetComponent<PlayerComponent>(true)?.ToggleAutoMode(true);
         }
                 
         public override void OnUpdate()

@@ -778,13 +778,13 @@ namespace Game
         /// Goes through the IsInAutoMode setter, so all of its checks and events apply.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void ToogleAutoMode(bool newValue)
+        public void ToggleAutoMode(bool newValue)
         {
             IsInAutoMode = newValue;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void ToogleAutoMode()
+        public void ToggleAutoMode()
         {
             IsInAutoMode = !IsInAutoMode;
         }
