@@ -2015,7 +2015,7 @@ namespace Game
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void ToogleAutoModeForPlayer(PlayerComponent player)
+        public void ToggleAutoModeForPlayer(PlayerComponent player)
         {
             
         }
