@@ -43,7 +43,7 @@ namespace UserInterface.Bridges.Quest
 		/// <summary>
 		/// The achievements of that MOBA kind, in the order of their demands.
 		/// </summary>
-		public List<AchievementData> AchievementsForTresholdType(string type)
+		public List<AchievementData> AchievementsForThresholdType(string type)
 		{
 			return AllAchievements.Where(a => a.GetAchievementType() == type).OrderBy(a => a.RequiredAmount).ToList();
 		}
@@ -54,7 +54,7 @@ namespace UserInterface.Bridges.Quest
 		/// </summary>
 		public int GetActiveAchievementDataIndex(string type)
 		{
-			return AchievementsForTresholdType(type).FindIndex(a => a.status != AchievementStatus.CLAIMED);
+			return AchievementsForThresholdType(type).FindIndex(a => a.status != AchievementStatus.CLAIMED);
 		}
 
 		/// <summary>

@@ -452,7 +452,7 @@ namespace UserInterface.Menus.MOBA.Controls
             {
                 // The active index is capped at the threshold list's last index, so 5 with three
                 // entries gives 2. It also indexes _weeklyList below.
-                int active_index = System.Math.Min(QuestBridge.Instance.GetActiveAchievementDataIndex(AchievementTypes.MOBA_WEEKLY), QuestBridge.Instance.AchievementsForTresholdType(AchievementTypeName.MOBA_WEEKLY).Count - 1);
+                int active_index = System.Math.Min(QuestBridge.Instance.GetActiveAchievementDataIndex(AchievementTypes.MOBA_WEEKLY), QuestBridge.Instance.AchievementsForThresholdType(AchievementTypeName.MOBA_WEEKLY).Count - 1);
                 int last_progress = 0;
 
                 // When every weekly entry is claimed, the last entry's progress is shown.
