@@ -432,7 +432,7 @@ namespace Game
 		/// Cancel pending reconnection on application quit or game equit
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void GameClientComponent_HardReloadTrigged(object sender, EventArgs e)
+		private void GameClientComponent_HardReloadTriggered(object sender, EventArgs e)
 		{
 		}
 
