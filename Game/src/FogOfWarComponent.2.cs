@@ -95,7 +95,7 @@ namespace Game
 				{
 					this.mask.Enabled = false;
 				}
-				this.UdpateTarget();
+				this.UpdateTarget();
 			}
 		}
 		public RenderTarget Target
@@ -121,7 +121,7 @@ namespace Game
 				}
 			}
 			this.previousCamera = this.camera;
-			this.UdpateTarget();
+			this.UpdateTarget();
 			// Paired with the decrement in OnDeactivate. Keep them balanced.
 			FogOfWarSystem.ResourceCount++;
 			FogOfWarSystem.Register(this);
@@ -213,7 +213,7 @@ namespace Game
 		/// <summary>
 		/// Rebuilds the target. The old one is destroyed first so a resize never leaves two alive.
 		/// </summary>
-		private void UdpateTarget()
+		private void UpdateTarget()
 		{
 			if (null != this.Target)
 			{

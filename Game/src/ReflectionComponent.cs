@@ -71,7 +71,7 @@ namespace Game
             }
         }
 
-        void UdpateTarget()
+        void UpdateTarget()
         {
             // Downscale 1 on the VERYHIGH graphics level, 2 on any other.
             if (GameSettings.PCFXGraphicsLevel == GameSettings.PCFX_LEVEL.VERYHIGH)

@@ -81,7 +81,7 @@ namespace Game
             }
         }
 
-        void UdpateTarget()
+        void UpdateTarget()
         {
             filter = TextureFilter.Linear;
           

@@ -48,7 +48,7 @@ namespace Ixtarex.Engine
         public override void OnBefore3DRender(RenderInfo renderInfo) { }
         public void World_OnBeginRenderLayer(int layer) { }
         public void World_OnEndRenderLayer(int layer) { }
-        void UdpateTarget() { }
+        void UpdateTarget() { }
         public override void OnStart() { }
         override protected void OnDestroy() { }
     }
