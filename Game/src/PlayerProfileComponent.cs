@@ -868,7 +868,7 @@ namespace Game
 		/// This starts at construction time in UTC, while the other DateTime initializers in this
 		/// class use local DateTime.Now. Compare it only with UTC values.
 		/// </summary>
-		private DateTime cantConsumeUntill = DateTime.UtcNow;
+		private DateTime cantConsumeUntil = DateTime.UtcNow;
 
 
 		/// <summary>
