@@ -422,7 +422,7 @@ namespace Game
                 if (visibilityProvider != null)
                     visibilityProvider.NotifyVisibilityChanged();
 
-                UpdateHealthBarVisiblity();
+                UpdateHealthBarVisibility();
             }
         }
 
@@ -434,7 +434,7 @@ namespace Game
                 if (visibilityProvider != null)
                     visibilityProvider.NotifyVisibilityChanged();
 
-                UpdateHealthBarVisiblity();
+                UpdateHealthBarVisibility();
             }
         }
 
@@ -456,7 +456,7 @@ namespace Game
                     IsSkillInvisible = false;
                 }
 
-                UpdateHealthBarVisiblity();
+                UpdateHealthBarVisibility();
             }
         }
 
@@ -469,7 +469,7 @@ namespace Game
                 if (_isSeenByLocalPlayer != value)
                 {
                     _isSeenByLocalPlayer = value;
-                    UpdateHealthBarVisiblity();
+                    UpdateHealthBarVisibility();
                 }
             }
         }
@@ -492,7 +492,7 @@ namespace Game
             get { return simpleCharacter; }
         }
 
-        void UpdateHealthBarVisiblity()
+        void UpdateHealthBarVisibility()
         {
             OnPropertChanged("Visible");
             if (_isSeenByLocalPlayer)
@@ -634,7 +634,7 @@ namespace Game
                     Stats.ForceApplication();
                 }
 
-                UpdateHealthBarVisiblity();
+                UpdateHealthBarVisibility();
             }
         }
 
@@ -1221,7 +1221,7 @@ namespace Game
                     characterFactionChanged(null, value);
                 }
 
-                UpdateHealthBarVisiblity();
+                UpdateHealthBarVisibility();
             }
         }
 

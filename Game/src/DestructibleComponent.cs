@@ -115,7 +115,7 @@ namespace Game
 
 
         #region ITargetable, ISelectable, IDamageable
-        private void UpdateHealthBarVisiblity()
+        private void UpdateHealthBarVisibility()
         {
             if (GameObject.Active)
                 HealthBarManagerComponent.SetHealthBarVisibility(GameObject);
