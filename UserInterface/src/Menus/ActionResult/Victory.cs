@@ -151,7 +151,7 @@ namespace UserInterface.Menus.ActionResult
             // Initialised here without data; OnFocusIn re-initialises it with the PvP result.
             // Untouchable so it does not catch taps.
             mc_arenaScore = (ArenaScore)Library.CreateInstance(typeof(ArenaScore).FullName, null);
-            mc_arenaScore.ShowVitorySFX = true;
+            mc_arenaScore.ShowVictorySFX = true;
             mc_arenaScore.Init();
             mc_pvpHolder.AddChild(mc_arenaScore);
             mc_arenaScore.MouseEnabled = false;

@@ -83,7 +83,7 @@ namespace UserInterface.Menus.ActionResult.Controls
         /// <summary>
         /// Whether a winner's score plays the victory sound as it shows.
         /// </summary>
-        public bool ShowVitorySFX { get; set; }
+        public bool ShowVictorySFX { get; set; }
 
         /// <summary>
         /// The fight's arena score: its change (-1 for none: the score hides), the player's side
@@ -95,7 +95,7 @@ namespace UserInterface.Menus.ActionResult.Controls
             Visible = scoreDelta >= 0;
             if (mc_playerArenaScoreItem != null)
                 mc_playerArenaScoreItem.ScoreDifference = isCheated ? 0 : scoreDelta;
-            if (isWinner && ShowVitorySFX && Visible)
+            if (isWinner && ShowVictorySFX && Visible)
                 (UserInterface.Managers.RootManager.Instance?.BridgesByType.GetValueOrDefault(typeof(Bridges.Sound.SoundBridge)) as Bridges.Sound.SoundBridge)?.PlaySFX(missionType == UserInterface.Controls.Broadcast.ConsumableBroadcastMessage.MissionType.PVP ? "SFX_UI_PVP_ARENA_WIN" : "SFX_UI_RIVAL_WIN");
             callback?.Invoke(this);
         }
