@@ -480,7 +480,7 @@ namespace UserInterface.Menus.Arena
 		/// </summary>
 		int _currentSeason;
 		int incentivizedRequestedIndex;
-		private bool _isWaittingGuildRankingData;
+		private bool _isWaitingGuildRankingData;
 		private bool _ignoreNextRefreshRequest;
 		private ArenaTab _currentTab;
 		private AttackTab _currentAttackTab;
