@@ -1086,7 +1086,7 @@ namespace Game
         public void ResetPlayerOOAActivity(RemoteSource peer) { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void UpdateLastSyncPackeTime()
+        public void UpdateLastSyncPacketTime()
         {
             
         }
