@@ -19,7 +19,7 @@ namespace Game
         [Scriptable] public event EventHandler<TriggerZoneEventArgs> Exited { add { m_ExitEvent += value; } remove { m_ExitEvent -= value; } }
         public bool TriggerOncePerTarget { set { m_TriggerOncePerTarget = value; } }
         public bool RequiresEntireParty { set { m_RequiresEntireParty = value; } }
-        public bool TriggerOncePerParty { set { triggerOncePertyParty = value; } }
+        public bool TriggerOncePerParty { set { triggerOncePerParty = value; } }
         [Scriptable] public event EventHandler AllPlayerCharactersEntered { add { m_AllCharactersEnterEvent += value; } remove { m_AllCharactersEnterEvent -= value; } }
         public bool AlwaysEnabled { set { m_AlwaysEnabled = value; } }
         /// <summary>
@@ -60,11 +60,11 @@ namespace Game
                     continue;
                 enteredTargets.Add(character.GameObject);
                 if (!oldTargets.Remove(character.GameObject) && (!m_TriggerOncePerTarget || !targetsAlreadyTriggeredEntered.Contains(character.GameObject))
-                    && (!triggerOncePertyParty || targetsAlreadyTriggeredEntered.Count == 0))
+                    && (!triggerOncePerParty || targetsAlreadyTriggeredEntered.Count == 0))
                 {
                     var ea = new TriggerZoneEventArgs(character.GameObject);
                     m_EnterEvent?.Invoke(this, ea);
-                    if ((m_TriggerOncePerTarget || triggerOncePertyParty) && !ea.cancelNextCalls)
+                    if ((m_TriggerOncePerTarget || triggerOncePerParty) && !ea.cancelNextCalls)
                         targetsAlreadyTriggeredEntered.Add(character.GameObject);
                 }
             }
@@ -115,7 +115,7 @@ namespace Game
         private List<GameObject> targetsAlreadyTriggeredExited = new List<GameObject>();
         protected HashSet<GameObject> enteredTargets = new HashSet<GameObject>();
         private bool m_TriggerOncePerTarget = false;
-        private bool triggerOncePertyParty = false;
+        private bool triggerOncePerParty = false;
         private bool m_RequiresEntireParty = false;
 
         private EventHandler m_AllCharactersEnterEvent;
