@@ -95,9 +95,9 @@ namespace UserInterface.Menus.Inventory.Controls
 			// The listeners hear the thumb moved, and find the indicator scrolling while they do.
 			if (OnScroll != null)
 			{
-				IsSCrolling = true;
+				IsScrolling = true;
 				OnScroll(this);
-				IsSCrolling = false;
+				IsScrolling = false;
 			}
 		}
 
@@ -109,7 +109,7 @@ namespace UserInterface.Menus.Inventory.Controls
 		/// <summary>
 		/// Whether the thumb is being moved (while OnScroll is raised).
 		/// </summary>
-		public bool IsSCrolling { get; private set; }
+		public bool IsScrolling { get; private set; }
 		
 		public void RefreshThumb()
 		{

@@ -255,7 +255,7 @@ namespace UserInterface.Menus.MOBA.Controls
         private void ChestTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
             // Taps that end a scroll are not treated as chest taps.
-            if (mc_scrollIndicator.IsSCrolling)
+            if (mc_scrollIndicator.IsScrolling)
             {
                 return;
             }
