@@ -39,9 +39,9 @@ namespace Game
             string tempString = input.Replace("(", "");
             tempString = tempString.Replace(")", "");
 
-            char[] delimitator = new char[] { ',' };
+            char[] delimiter = new char[] { ',' };
 
-            string[] components = tempString.Split(delimitator);
+            string[] components = tempString.Split(delimiter);
             // float.Parse uses the current culture, so the decimal separator follows the device
             // locale.
             result = new Vector2(float.Parse(components[0]), float.Parse(components[1]));
@@ -59,9 +59,9 @@ namespace Game
             string tempString = input.Replace("(", "");
             tempString = tempString.Replace(")", "");
 
-            char[] delimitator = new char[] { ',' };
+            char[] delimiter = new char[] { ',' };
 
-            string[] components = tempString.Split(delimitator);
+            string[] components = tempString.Split(delimiter);
             result = new Vector3(float.Parse(components[0]), float.Parse(components[1]), float.Parse(components[2]));
 
             return result;
@@ -77,9 +77,9 @@ namespace Game
             string tempString = input.Replace("(", "");
             tempString = tempString.Replace(")", "");
 
-            char[] delimitator = new char[] { ',' };
+            char[] delimiter = new char[] { ',' };
 
-            string[] components = tempString.Split(delimitator);
+            string[] components = tempString.Split(delimiter);
             result = new Vector4(float.Parse(components[0]), float.Parse(components[1]), float.Parse(components[2]), float.Parse(components[3]));
 
             return result;
