@@ -373,7 +373,7 @@ namespace UserInterface.Menus.HUD.Controls
       {
         this._meterVisible = value;
         this.BarHolder.Visible = !value;
-        if (this.CanInstanciateMeterVfx)
+        if (this.CanInstantiateMeterVfx)
         {
           this.mc_snkMeterHolder.Visible = value;
         }
@@ -496,7 +496,7 @@ namespace UserInterface.Menus.HUD.Controls
 
     public bool IsAnimating { get; }
 
-    public bool CanInstanciateMeterVfx { get; }
+    public bool CanInstantiateMeterVfx { get; }
 
     // When health bar complete animate, callback triggered
     public System.Action<HUDHealthBar> AnimationEndHandler { set { this._animationEndHandler = value; } }
@@ -592,7 +592,7 @@ namespace UserInterface.Menus.HUD.Controls
       this.mc_combatTextsHolder.RemoveAndReturnAll(UserInterface.Utilities.SpriteCollectionExtension.RemoveMethod.ResetTransform);
       this._activeCombatTexts.Clear();
       this.Visible = false;
-      if (this.CanInstanciateMeterVfx)
+      if (this.CanInstantiateMeterVfx)
       {
         this.mc_snkMeterHolder.Visible = false;
       }
@@ -1412,7 +1412,7 @@ namespace UserInterface.Menus.HUD.Controls
         this.SNKMeterFills = meter.CurrentNumberOfFills;
       }
 
-      if ((hasChanged || hasVfxChanged) && this.CanInstanciateMeterVfx)
+      if ((hasChanged || hasVfxChanged) && this.CanInstantiateMeterVfx)
       {
         bool isPlayerController = (this._characterType & HudHealthBarsComponent.HealthBarType.Player) != 0;
 
