@@ -9,13 +9,13 @@ namespace UserInterface.Menus.Moba
     {
         public MobaLobbyPlayerItem()
         {
-            InstanciateChildren();
+            InstantiateChildren();
         }
 
         /// <summary>
         /// Creates the item's children (the symbol's mc_*, tf_* ... parts).
         /// </summary>
-        protected virtual void InstanciateChildren()
+        protected virtual void InstantiateChildren()
         {
             InitSymbols();
         }

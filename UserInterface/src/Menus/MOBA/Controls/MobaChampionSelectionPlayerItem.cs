@@ -35,7 +35,7 @@ namespace UserInterface.Menus.MOBA.Controls
         /// champion selection items.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected override void InstanciateChildren()
+        protected override void InstantiateChildren()
         {
         }
 
