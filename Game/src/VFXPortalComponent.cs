@@ -136,12 +136,12 @@ namespace Game
 			if (this.VFXmatNameList.Contains(mesh.Materials.FirstOrDefault()?.Name))
 			{
 				Material material = mesh.Materials.FirstOrDefault();
-				Material material2 = material.Instantiate(true);
-				if (null != material2)
+				Material materialInstance = material.Instantiate(true);
+				if (null != materialInstance)
 				{
-					material2.SetParameter("_SoftFactor", this.softDistance);
+					materialInstance.SetParameter("_SoftFactor", this.softDistance);
 					// Released once the clone took its place.
-					mesh.SetMaterial(0, material2.Handle, false);
+					mesh.SetMaterial(0, materialInstance.Handle, false);
 					mesh.ClearMaterialCache();
 					material.Dispose();
 				}
