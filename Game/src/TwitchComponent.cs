@@ -344,13 +344,13 @@ namespace Game
 									if (twitchProfile != null)
 									{
 										string id = twitchProfile.UserId;
-										string nickname2 = twitchProfile.DisplayName;
+										string displayName = twitchProfile.DisplayName;
 										string email = "";
 										if (!string.IsNullOrEmpty(twitchProfile.Email))
 										{
 											email = twitchProfile.Email;
 										}
-										TwitchUserInfo twitchUserInfo = new TwitchUserInfo(id, nickname2, photoUrl, email);
+										TwitchUserInfo twitchUserInfo = new TwitchUserInfo(id, displayName, photoUrl, email);
 										twitchLogonInfo = new TwitchLogonInfo(nickname, gmail, photoUrl, twitchUserInfo);
 									}
 									else
