@@ -1067,14 +1067,14 @@ mc_mobaProgression.Init(leagueScore, arenaScore, ref onScoreCallback);
 // 1970-01-02 00:00 UTC. A season that has already ended shows the marker and skips the timer
 // setup.
 var date = cmp_arenaTableCmp.getRewardSeasonDuration().EndDate;
-var date2 = new DateTime(1970, 1, 1);
-if(date2.AddSeconds(date).Subtract(DateTime.Now.ToUniversalTime()) <= TimeSpan.Zero)
+var epoch = new DateTime(1970, 1, 1);
+if(epoch.AddSeconds(date).Subtract(DateTime.Now.ToUniversalTime()) <= TimeSpan.Zero)
 {
 mc_seasonEnd.Visible = true;
 return;
 }
 mc_seasonEnd.Visible = false;
-var timeSpan = date2.AddSeconds(date).Subtract(DateTime.Now.ToUniversalTime());
+var timeSpan = epoch.AddSeconds(date).Subtract(DateTime.Now.ToUniversalTime());
 if(timeSpan > TimeSpan.Zero)
 {
 mc_seasonEndTimer.Textfield.Text = CommonUtils.FormatTimeSimple(timeSpan);
