@@ -172,7 +172,7 @@ namespace UserInterface.Menus.Help
 		/// </summary>
 		private void RefreshDisplay (HelpGroups group, int page = 0)
 		{
-			int page2 = 0;
+			int openingPage = 0;
 			// This is the layout's own title text, kept if the group matches no case. In that case
 			// the previous CurrentHelp also stays.
 			string title = mc_background.GetChildByName<TextBase>("pageTitle_tf").Text;
@@ -180,34 +180,34 @@ namespace UserInterface.Menus.Help
 			{
 			case HelpGroups.Evolution:
 				CurrentHelp = new HelpEvolution();
-				page2 = 0;
+				openingPage = 0;
 				title = LocalizationManager.GetString ("tutorial_title_evolution");
 				break;
 			case HelpGroups.Arena:
 				CurrentHelp = new HelpTeamSelectionArena();
-				page2 = 0;
+				openingPage = 0;
 				title = LocalizationManager.GetString ("tutorial_title_arena");
 				break;
 			case HelpGroups.TeamSelection:
 				CurrentHelp = new HelpTeamSelection();
-				page2 = 0;
+				openingPage = 0;
 				title = LocalizationManager.GetString ("ui_help_team_selection");
 				break;
 			case HelpGroups.AutoReplay:
 				CurrentHelp = new HelpTeamSelectionAutoReplay();
-				page2 = 0;
+				openingPage = 0;
 				title = LocalizationManager.GetString ("ui_team_selection_ah_title");
 				break;
 			case HelpGroups.PowerUp:
 				CurrentHelp = new HelpPowerUp();
-				page2 = page;
+				openingPage = page;
 				title = LocalizationManager.GetString ("tutorial_title_powerups");
 				break;
 			}
 
 			tf_title.Text = title;
 			// ChangePage runs before RefreshNavigation so the counter reads the new Page.
-			CurrentHelp.ChangePage(page2);
+			CurrentHelp.ChangePage(openingPage);
 			RefreshNavigation();
 		}
 		
