@@ -113,8 +113,8 @@ namespace UserInterface.Menus.Help
 			{
 				for (int j = 0; j < 4; j++)
 				{
-					var deal2 = mc_background.GetChildByName<ListViewItem>("deal_" + j);
-					deal2.Visible = false;
+					var deal = mc_background.GetChildByName<ListViewItem>("deal_" + j);
+					deal.Visible = false;
 				}
 			}
 			
