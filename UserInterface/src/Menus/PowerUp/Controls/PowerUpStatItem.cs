@@ -211,24 +211,24 @@ namespace UserInterface.Menus.PowerUp.Controls
 
         /// <summary>
         /// Centres the group around half of _padding. Example: value 40 wide, arrow 30, upgraded
-        /// value 50 gives howMuch = 40 + 2*20 + 30 + 50 = 160, so the value starts at 15 - 80 =
+        /// value 50 gives totalWidth = 40 + 2*20 + 30 + 50 = 160, so the value starts at 15 - 80 =
         /// -65. With no increase, a value 40 wide starts at 15 - 20 = -5.
         /// </summary>
         private void RefreshDisplay()
         {
             tf_statPoweredUp.Visible = _hasIncreased;
             mc_arrow.Visible = _hasIncreased;
-            float dim1, dim2, howMuch;
+            float arrowX, poweredUpX, totalWidth;
             if (tf_statPoweredUp.Visible)
             {
-                dim1 = tf_statValue.X + tf_statValue.Width + _arrowPadding;
-                dim2 = dim1 + mc_arrow.Width + _arrowPadding;
+                arrowX = tf_statValue.X + tf_statValue.Width + _arrowPadding;
+                poweredUpX = arrowX + mc_arrow.Width + _arrowPadding;
 
-                howMuch = tf_statValue.Width + 2 * _arrowPadding + mc_arrow.Width + tf_statPoweredUp.Width;
-                tf_statValue.X = 0.5f * _padding - 0.5f * howMuch;
+                totalWidth = tf_statValue.Width + 2 * _arrowPadding + mc_arrow.Width + tf_statPoweredUp.Width;
+                tf_statValue.X = 0.5f * _padding - 0.5f * totalWidth;
 
-                mc_arrow.X = dim1;
-                tf_statPoweredUp.X = dim2;
+                mc_arrow.X = arrowX;
+                tf_statPoweredUp.X = poweredUpX;
             }
             else
                 tf_statValue.X = 0.5f * _padding - 0.5f * tf_statValue.Width;
