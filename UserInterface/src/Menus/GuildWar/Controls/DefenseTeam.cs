@@ -320,14 +320,14 @@ namespace UserInterface.Menus.GuildWar.Controls
 									var slotItem = (DefenseTeamItem)champsList.GetItem(t);
 									if (slotItem.ChampionData != null)
 									{
-										var championInSlot2 = (ChampionVO) slotItem.ChampionData;
+										var otherChampion = (ChampionVO) slotItem.ChampionData;
 
 										if (
-											championInSlot2.AvatarID == 0 //the champion in slot is the selected one
-											|| (championInSlot2.fusionLevel != championInSlot.fusionLevel &&
-											    championInSlot2.fusionLevel != 0))
+											otherChampion.AvatarID == 0 //the champion in slot is the selected one
+											|| (otherChampion.fusionLevel != championInSlot.fusionLevel &&
+											    otherChampion.fusionLevel != 0))
 											continue;
-										if (championInSlot2.AvatarID == championInSlot.AvatarID)
+										if (otherChampion.AvatarID == championInSlot.AvatarID)
 										{
 											if(otherchamps == 0)
 											{
