@@ -411,10 +411,10 @@ namespace UserInterface.Menus.GuildWar.Controls
             }
             this.tween_press = TweenFactory.CreateTween(TweenType.Back);
             this.tween_press.SetTarget(this);
-            float single = (float)this.pressAnimationDuration;
-            float single1 = this.pressAnimationScale;
-            this.tween_press.Add<float>("scaleX", single1, single, null);
-            this.tween_press.Add<float>("scaleY", single1, single, null);
+            float pressDuration = (float)this.pressAnimationDuration;
+            float pressScale = this.pressAnimationScale;
+            this.tween_press.Add<float>("scaleX", pressScale, pressDuration, null);
+            this.tween_press.Add<float>("scaleY", pressScale, pressDuration, null);
             this.tween_press.Start();
         }
 
