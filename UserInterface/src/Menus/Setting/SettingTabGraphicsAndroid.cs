@@ -52,27 +52,27 @@ namespace UserInterface.Menus.Setting
 
             ListView scrollView = GetChildByName("mc_Container").AsSprite().GetChildByName<ListView>("list_options");
             // Low..Ultra are indexes 0..3, matching ScreenDensity.
-            SelectionMenu sm1 = new SelectionMenu(new string[] { "Low", "Medium", "High", "Ultra" });
-            Opt_ScreenDensityPreset = sm1;
-            sm1.MenuTitle = "";
-            sm1.ReInit();
-            sm1.TouchEnd += ScreenDensityPresetTouchEnd;
+            SelectionMenu screenDensityMenu = new SelectionMenu(new string[] { "Low", "Medium", "High", "Ultra" });
+            Opt_ScreenDensityPreset = screenDensityMenu;
+            screenDensityMenu.MenuTitle = "";
+            screenDensityMenu.ReInit();
+            screenDensityMenu.TouchEnd += ScreenDensityPresetTouchEnd;
             // Used directly as an array index, so it must lie within 0..3.
-            sm1.SetCurrentOptionByIndex(Graphics.screenDensityIndex);
-            scrollView.AddItem(sm1);
+            screenDensityMenu.SetCurrentOptionByIndex(Graphics.screenDensityIndex);
+            scrollView.AddItem(screenDensityMenu);
 
             tf_VisualQualityLabel = new TextBase();
             tf_VisualQualityLabel.label = this.GetChildByName("mc_Container").AsSprite().GetChildByName("tf_VisualQualityLabel").AsTextField();
             tf_VisualQualityLabel.label.Text = "Visual quality";
 
             // Indexes 0..2, matching VisualQuality.
-            SelectionMenu sm2 = new SelectionMenu(new string[] { "Better performance", "Optimal", "Better visual" });
-            Opt_VisualQualityPreset = sm2;
-            sm2.MenuTitle = "";
-            sm2.ReInit();
-            sm2.TouchEnd += VisualQualityTouchEnd;
-            sm2.SetCurrentOptionByIndex(Graphics.visualQualityIndex);
-            scrollView.AddItem(sm2);
+            SelectionMenu visualQualityMenu = new SelectionMenu(new string[] { "Better performance", "Optimal", "Better visual" });
+            Opt_VisualQualityPreset = visualQualityMenu;
+            visualQualityMenu.MenuTitle = "";
+            visualQualityMenu.ReInit();
+            visualQualityMenu.TouchEnd += VisualQualityTouchEnd;
+            visualQualityMenu.SetCurrentOptionByIndex(Graphics.visualQualityIndex);
+            scrollView.AddItem(visualQualityMenu);
 
             // Called after both pickers are added so the list is built with both items.
             scrollView.Initialize();
