@@ -25,17 +25,17 @@ namespace UserInterface.Menus.Setting
         private BitmapBase mc_monthGlow;
         private TextBase tf_invalidMonth;
         /// <summary>
-        /// tween1 pulses the month glow and tween2 the year glow; focusing either input destroys
+        /// monthGlowTween pulses the month glow and yearGlowTween the year glow; focusing either input destroys
         /// its tween to stop the pulse.
         /// </summary>
-        private TweenMax tween1;
+        private TweenMax monthGlowTween;
 
         private Sprite mc_yearHolder;
         private TextBase tf_enterYear;
         private TextBase tf_yearInput;
         private Sprite mc_inputYearBox;
         private BitmapBase mc_yearGlow;
-        private TweenMax tween2;
+        private TweenMax yearGlowTween;
 
         /// <summary>
         /// Builds the month and year inputs. Both inputs share InputTextChangedHandler, so a change
@@ -95,7 +95,7 @@ namespace UserInterface.Menus.Setting
             tf_invalidMonth.SetText("TXT_MONTH_INVALID", false);
             tf_invalidMonth.Visible = false;
 
-            this.tween1 = new TweenMax();
+            this.monthGlowTween = new TweenMax();
 
             // YEAR
 
@@ -119,7 +119,7 @@ namespace UserInterface.Menus.Setting
             mc_yearGlow.Sprite = this.mc_inputYearBox.GetChildByName<Sprite>("mc_yearGlow");
             mc_yearGlow.Sprite.Visible = false;
 
-            this.tween2 = new TweenMax();
+            this.yearGlowTween = new TweenMax();
 
             // These handlers move the popup up by 100 while the device keyboard is shown and back
             // to 0 when it hides.
@@ -161,46 +161,46 @@ namespace UserInterface.Menus.Setting
         /// </summary>
         private void GlowMonthFadeIn(ITween tween, object param)
         {
-            this.tween1.positionInit = 0;
-            this.tween1.positionEnd = 30;
-            this.tween1.Target = this.mc_monthGlow;
-            this.tween1.Duration = 0.5f;
-            this.tween1.OnCompleteParam = null;
-            this.tween1.removeTweenOnComplete = true;
-            this.tween1.OnComplete = GlowMonthFadeOut;
+            this.monthGlowTween.positionInit = 0;
+            this.monthGlowTween.positionEnd = 30;
+            this.monthGlowTween.Target = this.mc_monthGlow;
+            this.monthGlowTween.Duration = 0.5f;
+            this.monthGlowTween.OnCompleteParam = null;
+            this.monthGlowTween.removeTweenOnComplete = true;
+            this.monthGlowTween.OnComplete = GlowMonthFadeOut;
         }
 
         private void GlowMonthFadeOut(ITween tween, object param)
         {
-            this.tween1.positionInit = 30;
-            this.tween1.positionEnd = 0;
-            this.tween1.Target = this.mc_monthGlow;
-            this.tween1.Duration = 0.5f;
-            this.tween1.OnCompleteParam = null;
-            this.tween1.removeTweenOnComplete = true;
-            this.tween1.OnComplete = GlowMonthFadeIn;
+            this.monthGlowTween.positionInit = 30;
+            this.monthGlowTween.positionEnd = 0;
+            this.monthGlowTween.Target = this.mc_monthGlow;
+            this.monthGlowTween.Duration = 0.5f;
+            this.monthGlowTween.OnCompleteParam = null;
+            this.monthGlowTween.removeTweenOnComplete = true;
+            this.monthGlowTween.OnComplete = GlowMonthFadeIn;
         }
 
         private void GlowYearFadeIn(ITween tween, object param)
         {
-            this.tween2.positionInit = 0;
-            this.tween2.positionEnd = 30;
-            this.tween2.Target = this.mc_yearGlow;
-            this.tween2.Duration = 0.5f;
-            this.tween2.OnCompleteParam = null;
-            this.tween2.removeTweenOnComplete = true;
-            this.tween2.OnComplete = GlowYearFadeOut;
+            this.yearGlowTween.positionInit = 0;
+            this.yearGlowTween.positionEnd = 30;
+            this.yearGlowTween.Target = this.mc_yearGlow;
+            this.yearGlowTween.Duration = 0.5f;
+            this.yearGlowTween.OnCompleteParam = null;
+            this.yearGlowTween.removeTweenOnComplete = true;
+            this.yearGlowTween.OnComplete = GlowYearFadeOut;
         }
 
         private void GlowYearFadeOut(ITween tween, object param)
         {
-            this.tween2.positionInit = 30;
-            this.tween2.positionEnd = 0;
-            this.tween2.Target = this.mc_yearGlow;
-            this.tween2.Duration = 0.5f;
-            this.tween2.OnCompleteParam = null;
-            this.tween2.removeTweenOnComplete = true;
-            this.tween2.OnComplete = GlowYearFadeIn;
+            this.yearGlowTween.positionInit = 30;
+            this.yearGlowTween.positionEnd = 0;
+            this.yearGlowTween.Target = this.mc_yearGlow;
+            this.yearGlowTween.Duration = 0.5f;
+            this.yearGlowTween.OnCompleteParam = null;
+            this.yearGlowTween.removeTweenOnComplete = true;
+            this.yearGlowTween.OnComplete = GlowYearFadeIn;
         }
 
         /// <summary>
@@ -269,11 +269,11 @@ namespace UserInterface.Menus.Setting
             {
                 // Stops and hides both glow pulses before the alert covers the popup.
                 mc_inputYearBox.GetChildByName("mc_yearGlow").Visible = false;
-                this.tween2.Kill();
-                this.tween2.removeTweenOnComplete = true;
+                this.yearGlowTween.Kill();
+                this.yearGlowTween.removeTweenOnComplete = true;
                 mc_inputMonthBox.GetChildByName("mc_monthGlow").Visible = false;
-                this.tween1.Kill();
-                this.tween1.removeTweenOnComplete = true;
+                this.monthGlowTween.Kill();
+                this.monthGlowTween.removeTweenOnComplete = true;
 
 
                 // Popup - menu         
@@ -307,7 +307,7 @@ namespace UserInterface.Menus.Setting
         /// </summary>
         private void InputYearFocusInHandler(object sender, FocusEventArgs e)
         {
-            this.tween2.Kill();
+            this.yearGlowTween.Kill();
             this.mc_yearGlow.Visible = false;
         }
 
@@ -321,7 +321,7 @@ namespace UserInterface.Menus.Setting
 
         private void InputMonthFocusInHandler(object sender, FocusEventArgs e)
         {
-            this.tween1.Kill();
+            this.monthGlowTween.Kill();
             this.mc_monthGlow.Visible = false;
         }
 
