@@ -133,7 +133,7 @@ namespace Game
             set { this.currentEventBingoList = value; }
         }
 
-        public class AchivementEventArgs : EventArgs
+        public class AchievementEventArgs : EventArgs
         {
 
         }
@@ -141,9 +141,9 @@ namespace Game
         /// <summary>
         /// Holds subscribers only while the component is not initialized.
         /// </summary>
-        private EventHandler<AchivementEventArgs> achievementInitialized; 
+        private EventHandler<AchievementEventArgs> achievementInitialized; 
 
-        public event EventHandler<AchivementEventArgs> AchievementInitializedEvent
+        public event EventHandler<AchievementEventArgs> AchievementInitializedEvent
         {
             add
             {
@@ -158,7 +158,7 @@ namespace Game
                     // Removes one stored copy of the same handler, if it was added before
                     // initialization.
                     this.achievementInitialized -= value;
-                    value(null, new AchivementEventArgs());
+                    value(null, new AchievementEventArgs());
                 }
             }
             remove
@@ -415,10 +415,10 @@ namespace Game
             this.Register(profile, this.currentDailyList, AchievementType.Daily);
             this.Register(profile, this.currentWeeklyList, AchievementType.Weekly);
             this.IsInit = true;
-            EventHandler<AchivementEventArgs> initialized = this.achievementInitialized;
+            EventHandler<AchievementEventArgs> initialized = this.achievementInitialized;
             this.achievementInitialized = null;
             if (initialized != null)
-                initialized(this, new AchivementEventArgs());
+                initialized(this, new AchievementEventArgs());
         }
 
         private void Register(PlayerProfileComponent profile, List<AchievementData> achievements, AchievementType type)

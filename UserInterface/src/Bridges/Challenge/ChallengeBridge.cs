@@ -42,7 +42,7 @@ namespace UserInterface.Bridges.Challenge
 		{
 		}
 
-		private void ProfileInitializedHandler(object sender, AchievementComponent.AchivementEventArgs e)
+		private void ProfileInitializedHandler(object sender, AchievementComponent.AchievementEventArgs e)
 		{
 		}
 

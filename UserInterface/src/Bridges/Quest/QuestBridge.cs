@@ -127,7 +127,7 @@ namespace UserInterface.Bridges.Quest
 		{
 		}
 
-		void ProfileInitializedHandler (object sender, AchievementComponent.AchivementEventArgs e)
+		void ProfileInitializedHandler (object sender, AchievementComponent.AchievementEventArgs e)
 		{
 
 		}
