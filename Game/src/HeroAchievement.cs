@@ -83,9 +83,9 @@ namespace Game
 
         protected override void GoalCompletionCheck(PlayerProfileComponent profile)
         {
-            GetAwakenedHeroesCountAchievement gAwakenAchievment = AchievementData as GetAwakenedHeroesCountAchievement;
+            GetAwakenedHeroesCountAchievement awakenedHeroesAchievement = AchievementData as GetAwakenedHeroesCountAchievement;
 
-            if (gAwakenAchievment == null)
+            if (awakenedHeroesAchievement == null)
                 return;
 
             bool completed = true;
@@ -93,10 +93,10 @@ namespace Game
             // Met when enough heroes are awakened at MinHeroLevel. When MinHeroStar is above 0,
             // enough must also be awakened at that star. For example, target 3 with 4 at the level
             // but 2 at the star is not met.
-            if(gAwakenAchievment.TargetCount <= profile.GetHeroesCountAwakenedByLevel((int)gAwakenAchievment.MinHeroLevel))
+            if(awakenedHeroesAchievement.TargetCount <= profile.GetHeroesCountAwakenedByLevel((int)awakenedHeroesAchievement.MinHeroLevel))
             {
-                if( gAwakenAchievment.MinHeroStar > 0u )
-                    if(gAwakenAchievment.TargetCount <= profile.GetHeroesCountAwakenedByStar((int)gAwakenAchievment.MinHeroStar))
+                if( awakenedHeroesAchievement.MinHeroStar > 0u )
+                    if(awakenedHeroesAchievement.TargetCount <= profile.GetHeroesCountAwakenedByStar((int)awakenedHeroesAchievement.MinHeroStar))
                         completed = true;
                     else
                         completed = false;
@@ -109,7 +109,7 @@ namespace Game
             // Progress is set to TargetCount only when the goal is met. Otherwise it is left as is
             // and never lowered here.
             if(completed)
-                SetProgress(profile, (uint)gAwakenAchievment.TargetCount);
+                SetProgress(profile, (uint)awakenedHeroesAchievement.TargetCount);
         }
     }
 }
