@@ -45,19 +45,19 @@ namespace Game
 
         protected override void GoalCompletionCheck(PlayerProfileComponent profile)
         {
-            GetHeroCountAchievement gAchievment = AchievementData as GetHeroCountAchievement;
+            GetHeroCountAchievement heroCountAchievement = AchievementData as GetHeroCountAchievement;
 
-            if (gAchievment == null)
+            if (heroCountAchievement == null)
                 return;
 
             bool completed = true;
 
             // Met when enough heroes reach MinHeroLevel. When MinHeroStar is above 0, enough must
             // also reach that star.
-            if (gAchievment.TargetCount <= profile.GetHeroesCountByLevel((int)gAchievment.MinHeroLevel))
+            if (heroCountAchievement.TargetCount <= profile.GetHeroesCountByLevel((int)heroCountAchievement.MinHeroLevel))
             {
-                if (gAchievment.MinHeroStar > 0u)
-                    if (gAchievment.TargetCount <= profile.GetHeroesCountByStar((int)gAchievment.MinHeroStar))
+                if (heroCountAchievement.MinHeroStar > 0u)
+                    if (heroCountAchievement.TargetCount <= profile.GetHeroesCountByStar((int)heroCountAchievement.MinHeroStar))
                         completed = true;
                     else
                         completed = false;
@@ -70,7 +70,7 @@ namespace Game
             // Progress is raised to TargetCount only when the goal is met. Otherwise it is left
             // untouched.
             if (completed)
-                SetProgress(profile, (uint)gAchievment.TargetCount);
+                SetProgress(profile, (uint)heroCountAchievement.TargetCount);
         }
     }
 }
