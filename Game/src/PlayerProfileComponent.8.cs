@@ -860,11 +860,11 @@ namespace Game
         }
         #endregion
 
-        public void AddDeferredRecruitAchievement(string achievment, Dictionary<string, string> extraData)
+        public void AddDeferredRecruitAchievement(string achievement, Dictionary<string, string> extraData)
         {
             if (ConfigurationModifiers.StartupRecTestMode == ConfigurationModifiers.RecruitmentTestMode.DEFERRED)
             {
-                GameManager.SceneManager.StartCoroutine(RecruitAchievementDeferred(achievment, extraData));
+                GameManager.SceneManager.StartCoroutine(RecruitAchievementDeferred(achievement, extraData));
             }
         }
 
