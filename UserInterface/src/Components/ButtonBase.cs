@@ -348,7 +348,7 @@ namespace UserInterface.Components
         /// A button built in code over an image (its path in the library), centred on the button's
         /// origin when isCentered; it is touched on heightBoundRatio of the image's height.
         /// </summary>
-        public ButtonBase(string backgroundImgPath, bool isCentered = false, bool ajustTextfield = false, bool useDefaultShadow = false, float heightBoundRatio = 1f) : this()
+        public ButtonBase(string backgroundImgPath, bool isCentered = false, bool adjustTextfield = false, bool useDefaultShadow = false, float heightBoundRatio = 1f) : this()
         {
             ImageLoader background = AddBackgroundImage("background", backgroundImgPath);
             if (isCentered)

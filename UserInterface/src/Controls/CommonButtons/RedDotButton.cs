@@ -17,8 +17,8 @@ namespace UserInterface.Controls.CommonButtons
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public RedDotButton(string background, bool isCentered, bool ajustTextfield, bool useBasicShadow, float heightBoundRatio)
-            : base(background, isCentered, ajustTextfield, useBasicShadow, heightBoundRatio)
+        public RedDotButton(string background, bool isCentered, bool adjustTextfield, bool useBasicShadow, float heightBoundRatio)
+            : base(background, isCentered, adjustTextfield, useBasicShadow, heightBoundRatio)
         {
         }
 

@@ -21,22 +21,22 @@ namespace UserInterface.Controls.CommonButtons
         [MethodImpl(MethodImplOptions.NoInlining)]
         public SimpleButton() : base(backgroundImgPath: "ui_common_button_long",
                                      isCentered       : false,
-                                     ajustTextfield   : false) { }
+                                     adjustTextfield   : false) { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public SimpleButton(string background) : base(backgroundImgPath: background,
                                                       isCentered       : false,
-                                                      ajustTextfield   : false) { }
+                                                      adjustTextfield   : false) { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public SimpleButton(string background, bool isCentered) : base(backgroundImgPath: background,
                                                                        isCentered       : isCentered,
-                                                                       ajustTextfield   : false) { }
+                                                                       adjustTextfield   : false) { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public SimpleButton(string background, bool isCentered, float heightBoundRatio) : base(backgroundImgPath: background,
                                                                                                 isCentered       : isCentered,
-                                                                                                ajustTextfield   : false,
+                                                                                                adjustTextfield   : false,
                                                                                                 heightBoundRatio : heightBoundRatio) { }
 
         /// <summary>
@@ -44,16 +44,16 @@ namespace UserInterface.Controls.CommonButtons
         /// false.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public SimpleButton(string background, bool isCentered, bool ajustTextfield) : base(backgroundImgPath: background,
+        public SimpleButton(string background, bool isCentered, bool adjustTextfield) : base(backgroundImgPath: background,
                                                                                             isCentered       : isCentered,
-                                                                                            ajustTextfield   : ajustTextfield) { }
+                                                                                            adjustTextfield   : adjustTextfield) { }
         /// <summary>
         /// The only overload that forwards useDefaultShadow.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public SimpleButton(string background, bool isCentered, bool ajustTextfield, bool useDefaultShadow, float heightBoundRatio) : base(backgroundImgPath: background,
+        public SimpleButton(string background, bool isCentered, bool adjustTextfield, bool useDefaultShadow, float heightBoundRatio) : base(backgroundImgPath: background,
                                                                                                                                             isCentered: isCentered,
-                                                                                                                                            ajustTextfield: ajustTextfield,
+                                                                                                                                            adjustTextfield: adjustTextfield,
                                                                                                                                             useDefaultShadow: useDefaultShadow,
                                                                                                                                             heightBoundRatio: heightBoundRatio)
         {
@@ -114,11 +114,11 @@ namespace UserInterface.Controls.CommonButtons
         #region Operations
 
         /// <summary>
-        /// Its default for ajustTextfield is true, while the constructors without that parameter
+        /// Its default for adjustTextfield is true, while the constructors without that parameter
         /// pass false.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void AddBackground(string asset, bool isCentered = false, bool ajustTextfield = true)
+        public void AddBackground(string asset, bool isCentered = false, bool adjustTextfield = true)
         {
         }
 

@@ -10,10 +10,10 @@ namespace UserInterface.Menus.Inventory.Controls
 	{
 		/// <summary>
 		/// All arguments go straight to RedDotButton. The defaults leave it uncentered, with
-		/// ajustTextfield on, basic shadow off and heightBoundRatio at 1.
+		/// adjustTextfield on, basic shadow off and heightBoundRatio at 1.
 		/// </summary>
-		public ChampionInventoryPowerUpButton(string background = "", bool isCentered = false, bool ajustTextfield = true, bool useBasicShadow = false, float heightBoundRatio = 1.0f)
-			: base(background, isCentered, ajustTextfield, useBasicShadow, heightBoundRatio)
+		public ChampionInventoryPowerUpButton(string background = "", bool isCentered = false, bool adjustTextfield = true, bool useBasicShadow = false, float heightBoundRatio = 1.0f)
+			: base(background, isCentered, adjustTextfield, useBasicShadow, heightBoundRatio)
 		{
 
 		}
