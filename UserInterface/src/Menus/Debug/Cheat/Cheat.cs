@@ -194,7 +194,7 @@ namespace UserInterface.Menus.Debug.Cheat
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void RefreshGacahChampionsData()
+		private void RefreshGachaChampionsData()
 		{
 		}
 
