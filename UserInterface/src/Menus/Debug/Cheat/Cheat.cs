@@ -161,7 +161,7 @@ namespace UserInterface.Menus.Debug.Cheat
 		}
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void PlayChampSpwanAnimation()
+		private void PlayChampSpawnAnimation()
 		{
 		}
 
