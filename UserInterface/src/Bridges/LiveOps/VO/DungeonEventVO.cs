@@ -18,7 +18,7 @@ namespace UserInterface.Bridges.LiveOps.VO
 
         private uint _textColor;
 
-        private string scenariId;
+        private string scenarioId;
 
         /// <summary>
         /// Rewards are a plain list of strings.
