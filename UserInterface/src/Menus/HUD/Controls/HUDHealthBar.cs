@@ -926,7 +926,7 @@ namespace UserInterface.Menus.HUD.Controls
       Vector2 sizeOfEndured = new Vector2(this.mc_barEndured.Width, this.mc_barEndured.Height);
       Vector2 sizeOfShield = new Vector2(this.mc_barShield.Width, this.mc_barShield.Height);
       Vector2 sizeOfChippedFill = new Vector2(this.mc_barChippedFill.Width, this.mc_barChippedFill.Height);
-      Vector2 sizeOfChippedFillOveray = new Vector2(this.mc_barChippedFillOveray.Width, this.mc_barChippedFillOveray.Height);
+      Vector2 sizeOfChippedFillOverlay = new Vector2(this.mc_barChippedFillOveray.Width, this.mc_barChippedFillOveray.Height);
 
       // Apply the percents to the battlefield values of height/width
       bool isWithered = this.BuffComponent.HasBuff(BuffType.Withered) || this.BuffComponent.HasBuff(BuffType.NoRegeneration);
@@ -1014,7 +1014,7 @@ namespace UserInterface.Menus.HUD.Controls
         this.mc_barChippedFillOveray.Visible = isWithered;
         // We use the alpha value to fade between max and min alpha
         this.mc_barChippedFillOveray.Graphics.BeginFill(0xFFFFFF);
-        this.mc_barChippedFillOveray.Graphics.DrawRect(0.0f, 0.0f, chippedWidth - mainWidth, sizeOfChippedFillOveray.Y);
+        this.mc_barChippedFillOveray.Graphics.DrawRect(0.0f, 0.0f, chippedWidth - mainWidth, sizeOfChippedFillOverlay.Y);
         this.mc_barChippedFillOveray.Graphics.EndFill();
         // Endured
         this.mc_barEndured.Visible = false;
