@@ -422,7 +422,7 @@ namespace Game
                 if (visibilityProvider != null)
                     visibilityProvider.NotifyVisibilityChanged();
 
-                UpdateHealthBarVisiblity();
+                UpdateHealthBarVisibility();
             }
         }
 
@@ -434,7 +434,7 @@ namespace Game
                 if (visibilityProvider != null)
                     visibilityProvider.NotifyVisibilityChanged();
 
-                UpdateHealthBarVisiblity();
+                UpdateHealthBarVisibility();
             }
         }
 
@@ -456,7 +456,7 @@ namespace Game
                     IsSkillInvisible = false;
                 }
 
-                UpdateHealthBarVisiblity();
+                UpdateHealthBarVisibility();
             }
         }
 
@@ -469,7 +469,7 @@ namespace Game
                 if (_isSeenByLocalPlayer != value)
                 {
                     _isSeenByLocalPlayer = value;
-                    UpdateHealthBarVisiblity();
+                    UpdateHealthBarVisibility();
                 }
             }
         }
@@ -492,7 +492,7 @@ namespace Game
             get { return simpleCharacter; }
         }
 
-        void UpdateHealthBarVisiblity()
+        void UpdateHealthBarVisibility()
         {
             OnPropertChanged("Visible");
             if (_isSeenByLocalPlayer)
@@ -634,7 +634,7 @@ namespace Game
                     Stats.ForceApplication();
                 }
 
-                UpdateHealthBarVisiblity();
+                UpdateHealthBarVisibility();
             }
         }
 
@@ -1094,14 +1094,14 @@ namespace Game
                                     && (character == deathComponent.DeathAttacker ||
                                     (deathComponent.DeathAttacker != null && deathComponent.DeathAttacker.Attacker == this as ITargetable)))
                                 {
-                                    int closestLaneIndex2 = FindBestLaneIndex(character.Position);
-                                    if (closestLaneIndex2 >= 0)
+                                    int characterLaneIndex = FindBestLaneIndex(character.Position);
+                                    if (characterLaneIndex >= 0)
                                     {
                                         int count;
-                                        if (temporaryCountPerLane.TryGetValue(closestLaneIndex2, out count))
-                                            temporaryCountPerLane[closestLaneIndex2] = count + 1;
+                                        if (temporaryCountPerLane.TryGetValue(characterLaneIndex, out count))
+                                            temporaryCountPerLane[characterLaneIndex] = count + 1;
                                         else
-                                            temporaryCountPerLane.Add(closestLaneIndex2, 1);
+                                            temporaryCountPerLane.Add(characterLaneIndex, 1);
                                     }
                                 }
                             }
@@ -1221,7 +1221,7 @@ namespace Game
                     characterFactionChanged(null, value);
                 }
 
-                UpdateHealthBarVisiblity();
+                UpdateHealthBarVisibility();
             }
         }
 
@@ -2342,9 +2342,9 @@ namespace Game
             healthBars?.RegisterCharacter(GameObject);
         }
         
-        void Multiplayer_InitialSynchronizationRequested(MultiplayerComponent.InitialSyncronizationType syncType, RemoteSource source)
+        void Multiplayer_InitialSynchronizationRequested(MultiplayerComponent.InitialSynchronizationType syncType, RemoteSource source)
         {
-            if (syncType == MultiplayerComponent.InitialSyncronizationType.All)
+            if (syncType == MultiplayerComponent.InitialSynchronizationType.All)
             {
                 refreshAllProperties = true;
             }
@@ -2937,7 +2937,7 @@ namespace Game
         /// True while a cinematic plays on the character's object or on one of its parents (a
         /// cutscene moving it): its skills wait.
         /// </summary>
-        public bool IsInvoledInCutscene
+        public bool IsInvolvedInCutscene
         {
             get
             {

@@ -338,7 +338,7 @@ namespace Game
 				// checks. It still needs an active skill with an input (player or AI) to drive it.
 				// A skill that counts charges needs one left.
 				return (SkillType == Type.Active && character != null && character.GameObject.GetComponent<CharacterInputComponent>() != null && (ChargeCount == 0 || currentChargeCount > 0))
-					&& (forceCanUseSkill || (character.IsInvoledInCutscene == false && skillCondition == SkillState.SkillIdle && !character.IsDead &&
+					&& (forceCanUseSkill || (character.IsInvolvedInCutscene == false && skillCondition == SkillState.SkillIdle && !character.IsDead &&
 						   !IsSkillInUse && !character.Health.GodModeCheat
 						   && !(character.Stats.CalculatedStats[(int)CalculatedStatLevel.Combat].Silence > 0f)
 						   && !IsSkillLocked));
@@ -788,7 +788,7 @@ namespace Game
 		/// </summary>
 		[TemplateIgnore(true)]
 		[Browsable(false)]
-		public bool manualySelectSkill;
+		public bool manuallySelectSkill;
 
 		/// <summary>
 		/// Set by the manager: the target the skill's aim last picked, re-applied when an auto
@@ -1698,7 +1698,7 @@ namespace Game
 		{
 			if (State == SkillState.SkillIdle && IsUsable)
 			{
-				SelectSkill(true, manualySelectSkill);
+				SelectSkill(true, manuallySelectSkill);
 			}
 			else if (State == SkillState.TargetSelected)
 			{
@@ -1706,7 +1706,7 @@ namespace Game
 				// The input aims at one character (its targeting properties): the nearest the skill may aim at, in range ahead of the aim.
 				targetCharacter = World.Root.GetComponentsInChildren<CharacterComponent>().Where(c => UsedTargetFilters.isValidTarget(c.GameObject, owner) && Vector3.Dot(c.Position - owner.WorldPosition, dir) > 0f
 					&& Vector3.Distance(c.Position, owner.WorldPosition) <= input.TargetingProperties.Range).OrderBy(c => Vector3.Distance(c.Position, owner.WorldPosition)).FirstOrDefault();
-				TriggerSkill(targetCharacter, offset, dir, manualySelectSkill);
+				TriggerSkill(targetCharacter, offset, dir, manuallySelectSkill);
 			}
 			UpdateSkill();
 		}
@@ -1742,7 +1742,7 @@ namespace Game
 		{
 			targetFilters.TargetFilter = filter;
 			skillTargeting?.SetAoEPosition(targetPosition);
-			SelectSkill(!buttonRelease, manualySelectSkill);
+			SelectSkill(!buttonRelease, manuallySelectSkill);
 		}
 
 		public virtual void SelectSkill(bool select, bool isPlayerSelection)

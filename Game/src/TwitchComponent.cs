@@ -141,7 +141,7 @@ namespace Game
 					{
 						code = this.userRefreshAccessToken;
 					}
-					this.ExchagneAccessCode(code, this.twitchLoginEvent).ContinueWith(t => System.Diagnostics.Debug.WriteLine(t.Exception), TaskContinuationOptions.OnlyOnFaulted);
+					this.ExchangeAccessCode(code, this.twitchLoginEvent).ContinueWith(t => System.Diagnostics.Debug.WriteLine(t.Exception), TaskContinuationOptions.OnlyOnFaulted);
 				}
 			}
 		}
@@ -344,13 +344,13 @@ namespace Game
 									if (twitchProfile != null)
 									{
 										string id = twitchProfile.UserId;
-										string nickname2 = twitchProfile.DisplayName;
+										string displayName = twitchProfile.DisplayName;
 										string email = "";
 										if (!string.IsNullOrEmpty(twitchProfile.Email))
 										{
 											email = twitchProfile.Email;
 										}
-										TwitchUserInfo twitchUserInfo = new TwitchUserInfo(id, nickname2, photoUrl, email);
+										TwitchUserInfo twitchUserInfo = new TwitchUserInfo(id, displayName, photoUrl, email);
 										twitchLogonInfo = new TwitchLogonInfo(nickname, gmail, photoUrl, twitchUserInfo);
 									}
 									else
@@ -434,7 +434,7 @@ namespace Game
 			return false;
 		}
 
-		private async Task<TwitchUserInfo> ExchagneAccessCode(string accessCode, EventHandler<SnsResult> eventHandler)
+		private async Task<TwitchUserInfo> ExchangeAccessCode(string accessCode, EventHandler<SnsResult> eventHandler)
 		{
 			CancellationToken ct = default(CancellationToken);
 			var postvalue = "";

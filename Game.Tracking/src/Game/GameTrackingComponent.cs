@@ -110,7 +110,7 @@ namespace Game
         private void OnBreakableDestroyed(IRoutedEventNode sender, DestructibleComponent.DestructibleDeathEventArgs e) { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        void OnEnnemyMurder(object sender, CharacterDeathEventArgs e) { }
+        void OnEnemyMurder(object sender, CharacterDeathEventArgs e) { }
      
         [MethodImpl(MethodImplOptions.NoInlining)]
         void InitCrashCheck() { }
@@ -373,7 +373,7 @@ namespace Game
         void FocusFireTargetChanged(object sender, MainCharacterControlsComponent.FocusFireEventArgs e) { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        void CheckForMatchInterupted() { }
+        void CheckForMatchInterrupted() { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         void mk_clientMobaInteraction(object sender, GameMatchmakingComponent.ClientMobaInteractionEventArgs e) { }
@@ -744,7 +744,7 @@ namespace Game
         /// match the other's case would turn them into overloads.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-		void OnTrackIAPRefund(List<MessageContentForIAPRefundArgs> refundRrackings) { }
+		void OnTrackIAPRefund(List<MessageContentForIAPRefundArgs> refundTrackings) { }
      
         /// <summary>
         /// A call passing a Tracking.InventoryTrigger binds here, not to the override that takes

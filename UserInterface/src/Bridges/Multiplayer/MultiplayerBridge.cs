@@ -52,7 +52,7 @@ namespace UserInterface.Bridges.Multiplayer
         public Action OnMatchCanceled;
         public Action<PlayerVO> OnPlayerReady;
         public Action OnAllPlayersReady;
-        public Action OnAllChamiponsSelected;
+        public Action OnAllChampionsSelected;
         public Action<MobaRoomVO> OnGroupRoomUpdated;
         public Action<bool> OnWaitingForReadyChanged;
         public Action<MobaRoomVO> OnRoomInfoCallback;
@@ -255,7 +255,7 @@ namespace UserInterface.Bridges.Multiplayer
         public override void Destroy()
         {
             ReleaseListeners();
-            _gameClientComponent.ClearCacheReplayInfo -= OnClearChacheReplayInfo;
+            _gameClientComponent.ClearCacheReplayInfo -= OnClearCacheReplayInfo;
             _gameClientComponent.GroupPlayRoomCreationStarted -= _gameClientComponent.GroupPlayCheckTeamReplayId;
             _gameClientComponent.GroupPlayRoomCreationStarted -= OnGroupPlayRoomCreationStarted;
             _gameClientComponent.GroupPlayTeamAutomatchStarted -= _gameClientComponent.GroupPlayCheckTeamReplayId;
@@ -304,7 +304,7 @@ namespace UserInterface.Bridges.Multiplayer
         /// is cleared before navigating. If the previous lobby was CoopReplay, the player goes back
         /// to the main menu; otherwise they go to lobby type selection.
         /// </summary>
-        private void OnClearChacheReplayInfo(object sender, EventArgs e)
+        private void OnClearCacheReplayInfo(object sender, EventArgs e)
         {
             if (_gameMode == GameMode.MOBATRAINING
                 || _gameMode == GameMode.MOBABOTS)
@@ -949,7 +949,7 @@ namespace UserInterface.Bridges.Multiplayer
         private void OnMatchmakingCancelled(object sender, EventArgs e)
         {
             OnMatchmessageChanged(UIStringResource.KEY_MP_CANCELLED);
-            OnMobaMatchmackingCanceled?.Invoke(e);
+            OnMobaMatchmakingCanceled?.Invoke(e);
         }
 
         public void GetQueueRequest(Action callback = null)

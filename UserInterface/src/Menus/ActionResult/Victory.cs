@@ -151,7 +151,7 @@ namespace UserInterface.Menus.ActionResult
             // Initialised here without data; OnFocusIn re-initialises it with the PvP result.
             // Untouchable so it does not catch taps.
             mc_arenaScore = (ArenaScore)Library.CreateInstance(typeof(ArenaScore).FullName, null);
-            mc_arenaScore.ShowVitorySFX = true;
+            mc_arenaScore.ShowVictorySFX = true;
             mc_arenaScore.Init();
             mc_pvpHolder.AddChild(mc_arenaScore);
             mc_arenaScore.MouseEnabled = false;
@@ -226,7 +226,7 @@ namespace UserInterface.Menus.ActionResult
             mc_buttonHolder.GetElement<BitmapBase>("mc_modeBtn").Visible = _missionBridge.CurrentSubMission.IsEvent == false && visible;
             mc_buttonHolder.GetElement<BitmapBase>("mc_nextBtn").Visible = (_missionBridge.CurrentSubMission.IsEvent == false && visible && _missionBridge.HasNextMission);
             // When a boost is available, continue shows only while the end-boost button is hidden.
-            mc_continueBtn.Visible = isBoostAvaiable ? mc_endBoostBtn.Visible == false : true;
+            mc_continueBtn.Visible = isBoostAvailable ? mc_endBoostBtn.Visible == false : true;
 
             if (_playerProfileBridge.EnergyEnabled)
                 _playerProfileBridge.RefreshEnergy();
@@ -678,7 +678,7 @@ namespace UserInterface.Menus.ActionResult
                                                // set highlight on levelup button
                                                if (_missionBridge.IsMultiplayerMission(_missionBridge.CurrentSubMission.LevelType))
                                                {
-                                                   SetHighlighButton();
+                                                   SetHighlightButton();
                                                }
                                                else
                                                {
@@ -893,17 +893,17 @@ namespace UserInterface.Menus.ActionResult
 
             LevelUpEndHandler(mc_levelUpButton, null);
             // The team is destroyed and gameplay stopped after the buttons start animating.
-            DestoryTeam();
+            DestroyTeam();
             _gameplayBridge.StopGameplay();
         }
 
-        private void ShowTapToContine(object obj = null)
+        private void ShowTapToContinue(object obj = null)
         {
         }
 
         private void StageTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
-            ShowTapToContine();
+            ShowTapToContinue();
             isSomeWhereElseTouched = false;
             TitleClickedHandler(null, null);
             LevelUpButtonTouchEndHandler(mc_levelUpButton, null);
@@ -987,11 +987,11 @@ namespace UserInterface.Menus.ActionResult
             if (((TweenLite)tween).CurrentTime >= TIMER_DURATION - 1)
             {
                 mc_endBoostBtn.Visible = false;
-                // _isBoostAvaiable is read before it is cleared, so continue shows only if a boost
+                // _isBoostAvailable is read before it is cleared, so continue shows only if a boost
                 // was available.
-                mc_continueBtn.Visible = _isBoostAvaiable;
+                mc_continueBtn.Visible = _isBoostAvailable;
 
-                _isBoostAvaiable = false;
+                _isBoostAvailable = false;
             }
 
             if (((TweenLite)tween).CurrentTime >= TIMER_DURATION)
@@ -1122,7 +1122,7 @@ namespace UserInterface.Menus.ActionResult
                 if (item == null)
                     return;
 
-                if (item.IsSummonedChamption)
+                if (item.IsSummonedChampion)
                 {
                     mc_generalItem.PlayAnimation("mc_xpLeft", AnimationController.Play, "IN");
                     mc_generalItem.mc_xpRight.PlayAnimation("mc_xpRight", AnimationController.Play, "IN");
