@@ -237,6 +237,8 @@ namespace Game.Tests
             Online.Run(fixture, localization.SetLanguageAsync("fr"));
             Assert.Equal("fr", localization.Language.LanguageCode);
             var profile = GameJoin.Game(fixture).GetComponent<PlayerProfileComponent>();
+            // Saved first, so that the load reads back what the profile holds and leaves it as it was.
+            Online.Run(fixture, profile.SaveAsync(CancellationToken.None));
             Online.Run(fixture, () => profile.LoadPropertiesAsync(CancellationToken.None));
             Online.Until(fixture, () => localization.Language.LanguageCode == "en");
         }

@@ -47,6 +47,7 @@ namespace Ixtarex.Engine.Tests
                     new JObject { { "old", new JObject { { "title", "Past" }, { "priority", 9 }, { "start_date", "2000-01-01T00:00:00Z" }, { "end_date", "2000-02-01T00:00:00Z" } } } },
                     new JObject { { "now", new JObject { { "title", "Running" }, { "priority", 1 }, { "start_date", "2000-01-01T00:00:00Z" }, { "end_date", "2999-01-01T00:00:00Z" } } } }) } } },
             } } };
+            var gameCrm = CRMComponent.Instance;
             var crm = new CRMComponent();
             var events = new TimeLimitedEventsComponent();
             var started = new List<TimeLimitedEvent>();
@@ -63,7 +64,7 @@ namespace Ixtarex.Engine.Tests
             Assert.Equal("level-gift", triggered.Single().Action.ID);
             Assert.Equal(new[] { "tle-now" }, events.RunningEvents.Select(e => e.Id));
             Assert.Equal(new[] { "tle-now" }, started.Select(e => e.Id));
-            crmObject.Destroy();
+            Online.DestroyCrm(crmObject, gameCrm);
             fixture.Services.CrmSections["standard"] = standard;
         }
 
@@ -92,6 +93,7 @@ namespace Ixtarex.Engine.Tests
         public void ARefreshAskedForWhenTheLastOneIsToldIsMade()
         {
             // As the store's alert handler asks for one while the CRM's refresh ends.
+            var gameCrm = CRMComponent.Instance;
             var crm = new CRMComponent();
             int attempts = 0;
             crm.CrmRefreshAttempted += (sender, data) =>
@@ -101,7 +103,7 @@ namespace Ixtarex.Engine.Tests
             };
             var crmObject = Online.Add(fixture, "CRM", crm);
             Online.Until(fixture, () => attempts == 2);
-            crmObject.Destroy();
+            Online.DestroyCrm(crmObject, gameCrm);
         }
 
         /// <summary>
@@ -120,6 +122,7 @@ namespace Ixtarex.Engine.Tests
                 { "expiry", DateTime.UtcNow.AddHours(1).ToString("o") },
                 { "iap", new JObject { { "offline_store_config", new JObject() } } },
             } } };
+            var gameCrm = CRMComponent.Instance;
             var crm = new CRMComponent();
             var store = new Store();
             var crmObject = Online.Add(fixture, "CRM", crm, new Manager(), store);
@@ -129,7 +132,7 @@ namespace Ixtarex.Engine.Tests
             crmObject.RemoveComponent(store);
 
             Assert.Null(crm.CrmConfig.OfflineStore);
-            crmObject.Destroy();
+            Online.DestroyCrm(crmObject, gameCrm);
             fixture.Services.CrmSections["standard"] = standard;
         }
     }

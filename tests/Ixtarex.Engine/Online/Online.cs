@@ -80,6 +80,17 @@ namespace Ixtarex.Engine.Tests
         }
 
         /// <summary>
+        /// Destroys the object of a test's own CRM. A CRM made takes the running CRM's place
+        /// (CRMComponent.Instance) and leaves it empty when it goes; the game's CRM, which the
+        /// menus read, gets its place back.
+        /// </summary>
+        public static void DestroyCrm(GameObject crmObject, CRMComponent gameCrm)
+        {
+            crmObject.Destroy();
+            typeof(CRMComponent).GetProperty(nameof(CRMComponent.Instance)).SetValue(null, gameCrm);
+        }
+
+        /// <summary>
         /// Another player, logged in on the same services.
         /// </summary>
         public static Session OtherPlayer(EngineFixture fixture, string name)

@@ -44,6 +44,7 @@ namespace Ixtarex.Engine.Tests
             var completed = new List<IapStoreComponent.PurchaseCompletedArgs>();
             store.PurchaseFailed += (sender, e) => failures.Add(e.Result);
             store.PurchaseCompleted += (sender, e) => completed.Add(e);
+            var gameCrm = CRMComponent.Instance;
             var crm = new CRMComponent();
             var storeObject = Online.Add(fixture, "Store", crm, new Provider(), new AlertsComponent(), store);
             // The CRM's data refreshes the store when it comes: it is waited for, then the store lists.
@@ -60,7 +61,7 @@ namespace Ixtarex.Engine.Tests
             Assert.Equal(IapStoreComponent.PurchaseResult.Canceled, failures.Single());
             Assert.True(paid);
             Assert.Equal(100, completed.Single().Diff["gems"]);
-            storeObject.Destroy();
+            Online.DestroyCrm(storeObject, gameCrm);
         }
 
         [Fact]
@@ -69,6 +70,7 @@ namespace Ixtarex.Engine.Tests
             // Not expiring while the test runs, so that only the alert refreshes it.
             JToken standard = fixture.Services.CrmSections["standard"];
             fixture.Services.CrmSections["standard"] = new JObject { { "crm", new JObject { { "expiry", DateTime.UtcNow.AddHours(1).ToString("o") } } } };
+            var gameCrm = CRMComponent.Instance;
             var crm = new CRMComponent();
             int attempts = 0;
             crm.CrmRefreshAttempted += (sender, data) => attempts++;
@@ -81,7 +83,7 @@ namespace Ixtarex.Engine.Tests
             Online.Until(fixture, () => attempts == 2);
 
             storeObject.Destroy();
-            crmObject.Destroy();
+            Online.DestroyCrm(crmObject, gameCrm);
             fixture.Services.CrmSections["standard"] = standard;
         }
 
