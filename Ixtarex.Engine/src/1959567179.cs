@@ -788,8 +788,8 @@ namespace Ixtarex.Engine
                 emitter.VolumeModifier = 1.0f;
             }
             
-            // When the emitter is disposed, the field is cleared, so a finished or reclaimed
-            // emitter does not block the next PlaySound.
+            // When the emitter is disposed while the field still holds it, the field is cleared, so
+            // a finished or reclaimed emitter does not block the next PlaySound.
             emitter.Disposed += new SoundEmitter.DisposedDelegate(Emitter_Disposed);
             
             // The same fixed 2D/3D adaptation, distance and stop settings are applied to every new
@@ -822,7 +822,10 @@ namespace Ixtarex.Engine
         
         void Emitter_Disposed(SoundEmitter localEmitter)
         {
-            emitter = null;
+            if (emitter == localEmitter)
+            {
+                emitter = null;
+            }
         }
         
         /// <summary>

@@ -77,6 +77,38 @@ namespace Ixtarex.Engine.Tests
             }
         }
 
+        /// <summary>
+        /// A 3D sound stopped as the listener leaves and played again as it comes back keeps the
+        /// new emitter when the old one is disposed after its fade-out.
+        /// </summary>
+        [Fact]
+        public void ASoundPlayedAgainKeepsItsNewEmitterWhenTheOldOneIsDisposed()
+        {
+            var world = new World(false, false, false) { PlayMode = PlayMode.Play };
+            try
+            {
+                VoxManager.UpdateListener(Vector3.Zero, Vector3.Front, Vector3.Up);
+                var sound = new SoundComponent { Sound = "Fire_Loop", FadeOut = 1.0f };
+                new GameObject("Fire", sound) { Parent = world.LevelComponents };
+                fixture.RunFrames(2);
+                SoundEmitter old = sound.SoundEmitter;
+                VoxManager.UpdateListener(new Vector3(10, 0, 0), Vector3.Front, Vector3.Up);
+                fixture.RunFrames(1);
+                VoxManager.UpdateListener(Vector3.Zero, Vector3.Front, Vector3.Up);
+                fixture.RunFrames(1);
+                SoundEmitter played = sound.SoundEmitter;
+                Assert.NotSame(old, played);
+
+                old.Dispose();
+                Assert.Same(played, sound.SoundEmitter);
+            }
+            finally
+            {
+                fixture.App.Worlds.Remove(world);
+                world.Dispose();
+            }
+        }
+
         static string[] Played(int first)
         {
             return Enumerable.Range(first, SoundEmitter_GetPlayCount() - first).Select(i => Marshal.PtrToStringAnsi(SoundEmitter_GetPlayedLabel(i))).ToArray();
