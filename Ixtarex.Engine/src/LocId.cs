@@ -209,9 +209,9 @@ namespace Ixtarex.Engine
             }
             else
             {
-                // isNumber depends only on the last character being a digit, ',', '.' or ':'; the
-                // loop stops at the first other character. Example: "100" gives Number 100, while
-                // "11:11" is flagged as a number, fails to parse and keeps Number 0.
+                // An id whose last character is a digit, ',', '.' or ':' is a number when it parses
+                // whole; the loop stops at the first other character. Example: "100" gives Number
+                // 100, while "11:11" or "Menu.Level2" fails to parse and stays a text id.
                 for (int i = fullId.Length - 1; i >= 0; i--)
                 {
                     // assuming the whole thing is a number instead of a localisation (i.e. 100, 123.2, 11:11, 1/2)
@@ -223,9 +223,9 @@ namespace Ixtarex.Engine
                     var lastCharacter = fullId.Length == i + 1;
                     if (lastCharacter)
                     {
-                        isNumber = true;
                         if (float.TryParse(fullId, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out float num))
                         {
+                            isNumber = true;
                             this.number = num;
                             // Table and string ids are cleared only when the parse succeeds.
                             this.tableId = null;

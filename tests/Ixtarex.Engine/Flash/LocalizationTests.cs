@@ -49,6 +49,17 @@ namespace Ixtarex.Engine.Tests.Flash
             }
         }
 
+        /// <summary>
+        /// An id ending in a digit, as one naming a level, is looked up as text; a whole number is
+        /// written as a number.
+        /// </summary>
+        [Fact]
+        public void AnIdEndingInADigitIsTextAndNotTheNumberZero()
+        {
+            Assert.Equal("Menu.Level2", fixture.World.Localization.Get("Menu.Level2"));
+            Assert.Equal("100", fixture.World.Localization.Get("100"));
+        }
+
         [Fact]
         public void ACultureTheSystemDoesNotKnowReadsAsTheInvariantOne()
         {
