@@ -9,7 +9,7 @@ using Ixtarex.Templates;
 namespace Ixtarex.Engine
 {
     /// <summary>
-    /// Holds databases keyed by strings that end in a credential's hash code.
+    /// Holds databases keyed by strings that end in '|' and a credential's hash code.
     /// </summary>
     public static class PerUserDatabase
     {
@@ -36,7 +36,7 @@ namespace Ixtarex.Engine
         /// </summary>
         public static Database LoadDatabase(Credential credential, string databasePath)
         {
-            Database database = databases.GetOrAdd(databasePath + credential.GetHashCode().ToString(), key =>
+            Database database = databases.GetOrAdd(databasePath + "|" + credential.GetHashCode().ToString(), key =>
             {
                 Database db = new Database(databasePath);
                 db.LoadTables();
@@ -48,9 +48,9 @@ namespace Ixtarex.Engine
 
         public static void UnloadDatabases(Credential credential)
         {
-            // A key matches when its text ends with the credential's GetHashCode() as a string.
+            // A key matches when its text ends with '|' and the credential's GetHashCode() as a string.
             // ConcurrentDictionary allows removal while it is being enumerated.
-            foreach(var conn in databases.Where(kvp => kvp.Key.EndsWith(credential.GetHashCode().ToString())))
+            foreach(var conn in databases.Where(kvp => kvp.Key.EndsWith("|" + credential.GetHashCode().ToString())))
             {
                 Database db;
                 databases.TryRemove(conn.Key, out db);
