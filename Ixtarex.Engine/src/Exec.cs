@@ -236,12 +236,13 @@ namespace Ixtarex.Engine
             else if (!enabled)
 			{
 				// While disabled, the item goes to the delayed queue and runs only after
-				// ExecuteItems moves it over.
+				// ExecuteItems moves it over; the caller waits once it is queued.
 				var reset = new ManuelParentSlim();
 				var item = new WorkItem(callback, state, reset);
 				if (WorkItemAdded != null)
 					WorkItemAdded();
 				delayedWorkItems.Enqueue(item);
+				reset.Wait();
 			}
 			else
 			{
@@ -249,6 +250,7 @@ namespace Ixtarex.Engine
 				workItems.Enqueue(new WorkItem(callback, state, resetEvent));
 				if (WorkItemAdded != null)
 					WorkItemAdded();
+				resetEvent.Wait();
 			}
 		}
 

@@ -241,5 +241,24 @@ namespace Ixtarex.Engine.Tests
 
             Assert.Equal(new[] { "parent", "world", "world" }, reached);
         }
+
+        [Fact]
+        public void WorkSentFromAnotherThreadWhileTheContextIsOffHasRunWhenSendReturns()
+        {
+            using (var context = new GameSynchronizationContext())
+            using (var queued = new System.Threading.ManualResetEventSlim())
+            {
+                bool ran = false, ranWhenSendReturned = false;
+                context.WorkItemAdded += queued.Set;
+                var sent = System.Threading.Tasks.Task.Run(() => { context.Send(_ => ran = true, null); ranWhenSendReturned = ran; });
+                queued.Wait();
+
+                context.Enabled = true;
+                for (int frame = 0; frame < 500 && !sent.IsCompleted; frame++, System.Threading.Thread.Sleep(10))
+                    context.ExecuteItems();
+
+                Assert.True(sent.IsCompleted && ranWhenSendReturned);
+            }
+        }
     }
 }
