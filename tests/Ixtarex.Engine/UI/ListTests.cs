@@ -63,6 +63,20 @@ namespace Ixtarex.Engine.Tests.UI
             Assert.Equal(new[] { false, true, true }, items.Select(item => item.Selected));
         }
 
+        [Fact]
+        public void ASingleSelectionListMovesItsSelectionToTheItemSelectedNext()
+        {
+            var list = new ListView(typeof(FdkItemRenderer));
+            var items = new List<FdkItemRenderer>();
+            list.ItemData += (sender, e) => items.Add((FdkItemRenderer)e.DisplayItem);
+
+            list.ItemCount = 3;
+            list.SelectedIndexes = new[] { 0, 2 };
+
+            Assert.Equal(new[] { 2 }, list.selectedIndexes);
+            Assert.Equal(new[] { false, false, true }, items.Select(item => item.Selected));
+        }
+
         /// <summary>
         /// A list of 20 items 20 high, showing three, on a new movie's stage at (1200, 100), and
         /// the items it shows.

@@ -248,11 +248,12 @@ namespace Ixtarex.Engine.UI.Controls
 					selectedIndexes.Add(index);
 				}
 				// We have reached the maximum => replace the user selection if allowed
-				else if (maxSelectableItems > 1)
+				else if (maxSelectableItems >= 1)
 				{
 					// Oldest-first replacement. Max 2 with [3, 5] selected and 7 chosen: 3 is
-					// deselected and reported, and the list becomes [5, 7].
-					if (deselectOldest)
+					// deselected and reported, and the list becomes [5, 7]. A single selection
+					// always moves to the new item.
+					if (deselectOldest || maxSelectableItems == 1)
 					{
 						int oldestIndex = selectedIndexes[0];
 
