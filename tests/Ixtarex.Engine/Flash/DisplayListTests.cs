@@ -83,6 +83,21 @@ namespace Ixtarex.Engine.Tests.Flash
         }
 
         [Fact]
+        public void ChildrenAddedByIndexTakeTheDepthOfTheirPlace()
+        {
+            var panel = new Sprite();
+            var first = new Sprite();
+            var second = new Sprite();
+            var between = new Sprite();
+
+            panel.AddChild(first);
+            panel.AddChild(second);
+            panel.AddChildAt(between, 1);
+
+            Assert.Equal(new[] { -16384, -16383, -16382 }, new[] { first.Depth, between.Depth, second.Depth });
+        }
+
+        [Fact]
         public void MovieClipsGoToFramesAndLabelsAndRunTheirFrameScripts()
         {
             var definition = new MovieClipDefinition(null, 1, new PlaylistData[4][], new[] { new FrameLabel("intro", 1), new FrameLabel("loop", 3) });

@@ -309,7 +309,7 @@ namespace Ixtarex.Engine.UI.Flash.Display {
                 child.Depth    = depth;
                 child.ClipDepth = clipDepth;
                 child.Parent   = this;
-                if ((ADJUST_DEPTH_VALUE <= depth) && (depth <= ADJUST_DEPTH_VALUE)) {
+                if (depth == -ADJUST_DEPTH_VALUE) {
                     this.UpdateIndexes();
                 }
                 child.SetStage(base.Stage);
