@@ -502,11 +502,11 @@ namespace Game
                     break;
             }
 
-            // Type only decides whether to go on. Progress is then added to the achievement
-            // registered under Id, with the type stored at registration.
+            // Progress is added to the matcher's achievement of the requested type, when the
+            // profile holds one.
             if (achi != null)
             {
-                AddProgress(profile, count, isRecruiter);
+                AddProgress(profile, count, this.AchievementData, Type, isRecruiter);
             }
         }
 

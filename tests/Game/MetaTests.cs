@@ -328,6 +328,28 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ProgressAMatcherAddsToAnotherTypeGoesToTheAchievementOfThatType()
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            AchievementData data = game.GetComponent<AchievementComponent>(true).achievementsMap["achievement_arena_wins"];
+            var dailies = ((AchievementProfile)typeof(PlayerProfileComponent).GetProperty("AchievementSection").GetValue(profile)).Dailies;
+            uint main = profile.GetMainAchievement(data).progression;
+            try
+            {
+                profile.OnInitAchievement(AchievementType.Daily, data.Id, 0, data.RequiredAmount);
+                GameJoin.Call(data.Matcher, "AddProgressToType", profile, AchievementType.Daily, 1u, false);
+
+                Assert.Equal(1u, profile.GetDailyAchievement(data).progression);
+                Assert.Equal(main, profile.GetMainAchievement(data).progression);
+            }
+            finally
+            {
+                dailies.Remove(data.Id);
+                profile.ResetAchievements(AchievementType.Achievement);
+            }
+        }
+
+        [Fact]
         public void AMissionWonAndTheLevelItGivesAreCountedByTheMissionAndLevelUpAchievementsMatchers()
         {
             PlayerProfileComponent profile = PlayerProfileComponent.Instance;
