@@ -53,7 +53,7 @@ namespace Ixtarex.Engine
                         normalized = Normalize(ref normalized);
                         var v2 = FastMultiplyByFloat(ref normalized, coneRadius) + baseEnd;
 
-                        normalized = Inversed(Cross(ref direction, normalized));
+                        normalized = Cross(ref direction, normalized);
                         normalized = Normalize(ref normalized);
                         var v3 = FastMultiplyByFloat(ref normalized, coneRadius) + baseEnd;
                         normalized = Cross(direction, normalized);

@@ -48,6 +48,27 @@ namespace Ixtarex.Engine.Tests
         }
 
         [Fact]
+        public void ArrowConeBasePointsGoRoundTheShaftAQuarterTurnApart()
+        {
+            var gameObject = RenderTemplates.Create(fixture.World, @"{ ""Name"": ""ConeArrow"", ""Components"": [
+                { ""$entries"": [ ""MeshComponent|TypeName"" ] } ] }");
+            var mesh = RenderTemplates.Find<MeshComponent>(gameObject);
+
+            mesh.CreateArrow(Vector3.Zero, new Vector3(0f, 0f, 4f), new Color32(255, 0, 0, 255));
+
+            var positions = new float[3 * mesh.VertexCount];
+            MeshComponent_GetVertexPositions_private(((INativeReference)mesh).Self, positions);
+            // The third base point is opposite the first and the fourth opposite the second: a
+            // cone radius of 0.05 either side of the shaft.
+            for (int point = 3; point < 5; point++)
+            {
+                var across = new Vector3(positions[3 * point] - positions[3 * point + 6], positions[3 * point + 1] - positions[3 * point + 7], 0f);
+                Assert.Equal(0.1f, across.Length, 3);
+            }
+            gameObject.Destroy();
+        }
+
+        [Fact]
         public void AnArchiveRootLetsTheMeshesUnderItBatch()
         {
             var root = RenderTemplates.Create(fixture.World, @"{ ""Name"": ""Archive"",
