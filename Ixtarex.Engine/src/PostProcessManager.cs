@@ -84,9 +84,11 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void BeginPostProcess(World world)
 		{
-			// Handlers are added on every call, including the call PrepareTargets makes when the
-			// scale changes.
+			// Handlers are added once: a later call, such as the one PrepareTargets makes when the
+			// scale changes, takes off those it added before.
+			World.OnBeginRenderLayer -= World_OnBeginRenderLayer;
 			World.OnBeginRenderLayer += World_OnBeginRenderLayer;
+			World.OnEndRenderLayer -= World_OnEndRenderLayer;
 			World.OnEndRenderLayer += World_OnEndRenderLayer;
 
 			BuildChain(world);

@@ -191,6 +191,29 @@ namespace Ixtarex.Engine.Tests
             camera.Destroy();
         }
 
+        [Fact]
+        public void AManagerWhoseTargetsWereScaledInAFrameNoLongerFollowsTheLayersOnceEnded()
+        {
+            var camera = RenderTemplates.Create(fixture.World, @"{ ""Name"": ""ScaledCamera"", ""Components"": [
+                { ""$entries"": [ ""CameraComponent|TypeName"" ], ""Enabled"": true },
+                { ""$entries"": [ ""GaussianBlur|TypeName"" ], ""Enabled"": true, ""SigmaHorizontal"": 1.0, ""SigmaVertical"": 1.0 } ] }");
+            PostProcessManager.RenderTargetSizeScale = 1f;
+            var manager = new PostProcessManager();
+            manager.BeginPostProcess(fixture.World);
+            // The targets are scaled down during the frame: its layer begins the post process again.
+            PostProcessManager.RenderTargetSizeScale = 0.5f;
+            World.OnBeginRenderLayer(0);
+            World.OnEndRenderLayer(0);
+            manager.EndPostProcess(fixture.World);
+            manager.Dispose();
+            PostProcessManager.RenderTargetSizeScale = 1f;
+
+            // The next frame draws the blur's two passes through its own manager alone.
+            int first = RunChain(camera);
+            Assert.Equal(first + 2, GraphicsDevice_GetDrawCount());
+            camera.Destroy();
+        }
+
         int RunChain(GameObject camera, bool enabledWhenPaused = false)
         {
             CameraComponent mainCamera = fixture.World.MainCamera;
