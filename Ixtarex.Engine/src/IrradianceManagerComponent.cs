@@ -515,7 +515,7 @@ namespace Ixtarex.Engine
                                             }
 
                                             // skip current parameter
-                                            i += 3;
+                                            i++;
                                             // Skipped parameters keep whatever multiplier they had
                                             // from the previous update.
                                             continue;
