@@ -1689,10 +1689,10 @@ namespace Ixtarex.Engine
         protected static void SetValueVector4_private(IntPtr material, int id, Ixtarex.Engine.Vector4 value)
         {
             // The native matrix setter reads a whole matrix: the buffer is matrix-sized, with the
-            // vector in its first row.
+            // vector in its first row and the other rows zero.
             IntPtr valueP;
             valueP = Memory.System.Malloc((uint)Marshal.SizeOf(typeof(Matrix4)));
-            Marshal.StructureToPtr(value, valueP, false);
+            Marshal.StructureToPtr(new Matrix4 { M11 = value.X, M12 = value.Y, M13 = value.Z, M14 = value.W }, valueP, false);
             Material_SetValueMatrix4_private0(material, id, valueP);
             Memory.System.Free(valueP);
         }
