@@ -37,7 +37,7 @@ namespace Ixtarex.Engine
         private Dictionary<string, object> m_serverHashs;
         private object localAssetsMutex = new object();
         private object serverAssetsMutex = new object();
-        private bool m_downloadableContentEnabled;
+        private bool m_downloadableContentEnabled = GameApplication.Instance.Args.UseDlc;
         private object RefreshServerAddressTaskMutex = new object();
         private Task RefreshServerAddressTask = null;
         private HashSet<string> m_filesOpen;
