@@ -83,7 +83,7 @@ namespace Ixtarex.Engine
 		private static extern void NativeBitmapData_SetDisplaySize(nint self, int width, int height);
 
 		/// <summary>
-		/// Native pointer owned by this instance. It is set by the constructor, ConstructNative or
+		/// Native pointer held by this instance. It is set by the constructor, ConstructNative or
 		/// InitSelf, and is cleared to zero by Dispose.
 		/// </summary>
 		[TemplateIgnore(true)]
@@ -91,7 +91,7 @@ namespace Ixtarex.Engine
 
 		protected event Action Disposing;
 
-		private bool autoDestroy;
+		private bool autoDestroy = true;
 
 		private bool disposed;
 
@@ -131,6 +131,7 @@ namespace Ixtarex.Engine
 			if (this.autoDestroy)
 			{
 				this.autoDestroy = false;
+				NativeBitmapData.NativeBitmapData_Destruct(this.self);
 			}
 		}
 
@@ -151,9 +152,8 @@ namespace Ixtarex.Engine
 			{
 				return;
 			}
-			this.CloseHandle();
 			// This must run before self is cleared, because it needs the pointer.
-			NativeBitmapData.NativeBitmapData_Destruct(this.self);
+			this.CloseHandle();
 			this.self = IntPtr.Zero;
 			GC.SuppressFinalize(this);
 			// The flag is set last, so an exception above leaves the instance counted as not

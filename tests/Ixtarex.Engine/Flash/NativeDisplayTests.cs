@@ -48,6 +48,26 @@ namespace Ixtarex.Engine.Tests.Flash
             Assert.Null(error);
         }
 
+        /// <summary>
+        /// A bitmap over another's native bitmap, which stays the other's.
+        /// </summary>
+        class SharedBitmap : NativeBitmapData
+        {
+            public SharedBitmap(NativeBitmapData owner) { InitSelf(((INativeReference)owner).Self, false); }
+        }
+
+        [Fact]
+        public void ABitmapDisposedLeavesTheNativeBitmapItSharesToItsOwner()
+        {
+            var owner = new NativeBitmapData();
+            owner.Init(64, 32, true);
+
+            new SharedBitmap(owner).Dispose();
+
+            Assert.Equal(64, owner.Width);
+            owner.Dispose();
+        }
+
         [Fact]
         public void AWorldDisplayShowsItsStagesWorld()
         {
