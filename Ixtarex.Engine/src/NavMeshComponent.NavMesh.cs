@@ -558,7 +558,7 @@ namespace Ixtarex.Engine
         /// data cannot be read.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void GetNavMeshTileIdxPolyIdxTriangles(out int[] tileIdx, out int[] polyIdx, out Vector3[] vertices)
+        public unsafe void GetNavMeshTileIdxPolyIdxTriangles(out int[] tileIdx, out int[] polyIdx, out Vector3[] vertices)
         {
             tileIdx = polyIdx = null;
             vertices = null;
@@ -584,6 +584,11 @@ namespace Ixtarex.Engine
             tileIdx = new int[polyCount];
             polyIdx = new int[polyCount];
             vertices = new Vector3[triangleCount * 3];
+            fixed (int* tiles = tileIdx, polys = polyIdx)
+            fixed (Vector3* triangles = vertices)
+            {
+                GetNavMeshTileIdxPolyIdxTriangles((System.IntPtr)tiles, (System.IntPtr)polys, (System.IntPtr)triangles);
+            }
         }
     }
 }

@@ -143,6 +143,30 @@ void NavMeshComponent_GetPrunedTriangles(void *self, Vec3 *triangles)
     memcpy(triangles, m->corners, sizeof(Vec3) * 3 * m->triangleCount);
 }
 
+/* The nav mesh's counts (NavMeshComponent.CountInfo): each triangle is a polygon of its own, and
+ * there are no links. */
+typedef struct { int32_t globalPolyCount, linkPolyCount, triangleCount; } NavCounts;
+
+void NavMeshComponent_GetCounts(void *self, NavCounts *ret)
+{
+    NavMesh *m = self;
+    ret->globalPolyCount = m->triangleCount;
+    ret->linkPolyCount = 0;
+    ret->triangleCount = m->triangleCount;
+}
+
+/* Each polygon's tile (the one tile, 0) and its index there, then the triangles' corners. */
+void NavMeshComponent_GetNavMeshTileIdxPolyIdxTriangles(void *self, int32_t *tileIdx, int32_t *polyIdx, Vec3 *triangles)
+{
+    NavMesh *m = self;
+    for (int t = 0; t < m->triangleCount; t++)
+    {
+        tileIdx[t] = 0;
+        polyIdx[t] = t;
+    }
+    memcpy(triangles, m->corners, sizeof(Vec3) * 3 * m->triangleCount);
+}
+
 static Obstacle *obstacle_new(NavMesh *m, const Vec3 *position, float height)
 {
     m->obstacles = realloc(m->obstacles, sizeof(Obstacle) * (m->obstacleCount + 1));

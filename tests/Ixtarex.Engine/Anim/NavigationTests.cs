@@ -76,5 +76,23 @@ namespace Ixtarex.Engine.Tests
             walker.Destroy();
             floor.Destroy();
         }
+
+        [Fact]
+        public void TheBakedNavMeshGivesBackItsPolygonsAndTheirTriangles()
+        {
+            string baked = NavMeshFiles.WriteFlatSquare("NavFloor");
+            var navMesh = new NavMeshComponent { UseBaseFileName = true };
+            var floor = new GameObject("NavFloor", new BakedData { FileName = "NavFloor.navmesh" }, navMesh) { Parent = fixture.World.LevelComponents };
+            fixture.RunFrames(2);
+
+            navMesh.GetNavMeshTileIdxPolyIdxTriangles(out int[] tiles, out int[] polys, out Vector3[] vertices);
+            File.Delete(baked);
+
+            Assert.Equal(200, polys.Length);
+            Assert.Equal(199, polys[199]);
+            Assert.Equal(new Vector3(1f, 0f, 1f), vertices[1]);
+            Assert.Equal(new Vector3(10f, 0f, 10f), vertices[599]);
+            floor.Destroy();
+        }
     }
 }
