@@ -9,8 +9,9 @@ namespace Ixtarex.Engine
 		static System.Collections.Generic.Dictionary<Ixtarex.Aspects.FastTokenKey, int> __FastAccessMap;
         /// <summary>
         /// Loads the platform config, builds the umbrella federation from it, starts the native
-        /// layer with that federation's datacenter, then listens for datacenter changes. The token
-        /// reaches every awaited load. A failure gives null.
+        /// layer with that federation's datacenter (the component's own when the config lists no
+        /// federation), then listens for datacenter changes. The token reaches every awaited load.
+        /// A failure, or a config with no federation, gives null.
         /// </summary>
         private async System.Threading.Tasks.Task<Federation> InitializeAsync(string clientId, bool retrieveDataCenter, System.Threading.CancellationToken ct) 
         {
@@ -43,10 +44,11 @@ namespace Ixtarex.Engine
                 this.Federation = umbrellaFederation;
             }
 
-            InitializeNativeThreadSafe(umbrellaFederation.DataCenter, datacenterCountry, eveConfig);
+            InitializeNativeThreadSafe(umbrellaFederation?.DataCenter ?? datacenter, datacenterCountry, eveConfig);
             // Subscribed after native init, so changes raised during InitializeDataCenter never
             // reach the handler.
-            umbrellaFederation.DatacenterChanged += this.Federation_DatacenterChanged;
+            if (umbrellaFederation != null)
+                umbrellaFederation.DatacenterChanged += this.Federation_DatacenterChanged;
             return umbrellaFederation;
             }
             catch (System.Exception e)
