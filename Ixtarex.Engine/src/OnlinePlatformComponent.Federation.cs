@@ -29,7 +29,7 @@ namespace Ixtarex.Engine
             // umbrellaFederation is only built when Fheds has at least one entry.
             if (federationsDict != null && federationsDict.Count > 0)
             {
-                umbrellaFederation = new Federation(Federations, federationsDict, null);
+                umbrellaFederation = new Federation(Federations, federationsDict, datacenter);
                 if (retrieveDataCenter)
                 {
                     await umbrellaFederation.InitializeDataCenter(ct);
