@@ -155,7 +155,7 @@ void NavMeshComponent_GetCounts(void *self, NavCounts *ret)
     ret->triangleCount = m->triangleCount;
 }
 
-/* Each polygon's tile (the one tile, 0) and its index there, then the triangles' corners. */
+/* Each polygon's tile (the one tile, 0) and its index there, then the triangles' corners (none pruned). */
 void NavMeshComponent_GetNavMeshTileIdxPolyIdxTriangles(void *self, int32_t *tileIdx, int32_t *polyIdx, Vec3 *triangles)
 {
     NavMesh *m = self;
@@ -164,7 +164,7 @@ void NavMeshComponent_GetNavMeshTileIdxPolyIdxTriangles(void *self, int32_t *til
         tileIdx[t] = 0;
         polyIdx[t] = t;
     }
-    memcpy(triangles, m->corners, sizeof(Vec3) * 3 * m->triangleCount);
+    NavMeshComponent_GetPrunedTriangles(self, triangles);
 }
 
 static Obstacle *obstacle_new(NavMesh *m, const Vec3 *position, float height)
