@@ -52,6 +52,26 @@ namespace Game.Tests
             Assert.Empty(test["Team"].Single()["Gear"]);
         }
 
+        [Fact]
+        public void AMemberWhoseTeamRowNamesAChampionTheGamesTablesHoldNoneOfStillGetsItsReportRow()
+        {
+            GameJoin.Game(fixture);
+            Database.Table team = Database.Load(GameDatabase.Instance.ServerDatabasePath).FindTable("BalanceTeam");
+            var row = new Data.ChampionDefinition(new Data.ElementInfos(team, new object[] { "Squire", "1", "1" }));
+            CharacterComponent knight = GameJoin.SpawnKnight(Vector3.Zero);
+            try
+            {
+                // The row is the spawned knight's, with no hero's stars to read.
+                var member = new Output.TeamMember(row, knight.GameObject);
+                Assert.Equal("Knight", member.Id);
+                Assert.Equal(0, member.Tier);
+            }
+            finally
+            {
+                knight.GameObject.Destroy();
+            }
+        }
+
         static GameObject Make(string component, GameObject parent, EngineFixture fixture)
         {
             string template = @"{ ""format"": ""JsonTemplateWriter"", ""instance"": { ""Name"": """ + component + @""", ""Components"": [ { ""$entries"": [ """ + component + @"|TypeName"" ] } ] } }";

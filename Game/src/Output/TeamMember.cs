@@ -63,7 +63,7 @@ namespace Game.Output
                 Id = character.HeroID;
                 // NaturalTier takes the team position.
                 NaturalTier = character.TeamPosition;
-                Tier = heroData.MinStar;
+                Tier = heroData?.MinStar ?? 0;
                 Level = character.Stats.ZeroBasedLevel + 1;
                 Element = character.Element.ToString();
                 Role = character.Role.ToString();
