@@ -136,7 +136,8 @@ namespace Game
                         }
                     });
                     rewards = ctr.rewards as ClaimedSpendingEventMilestoneRewards;
-                    rewards.eventId = eventId;
+                    if (rewards != null)
+                        rewards.eventId = eventId;
                 }
                 else
                 {
@@ -213,7 +214,8 @@ namespace Game
                     }
                 });
                 rewards = ctr.rewards as ClaimedSpendingEventMilestoneRewards;
-                rewards.eventId = eventId;
+                if (rewards != null)
+                    rewards.eventId = eventId;
             }
 
             return rewards;
