@@ -784,7 +784,7 @@ namespace Game
                     if (CmpClanComp.NumCollectableRewards > 0)
                     {
                         GameApplication.Instance.GameDefinition.GetComponent<ScreenChange>(true).GoToScreen(Screen.CLAN);
-                        CmpClanComp.ListLevelRewards.Add("-3", null);
+                        CmpClanComp.ListLevelRewards.Set("-3", null);
                         AlreadyReceveidGuildCreateJoinReward = true;
 
                         var result = new UserInterfaceRequestResponse();
