@@ -193,11 +193,11 @@ namespace Game
             var teleportDistSq = teleportDist * teleportDist;
 
             // A teleport needs both conditions: the follower is beyond the teleport distance and
-            // the cooldown has run out.
+            // the cooldown has run out. It lands at its preferred distance from the owner.
             if (distSqToOwner > teleportDistSq && teleportIdleTimeCur.Seconds <= 0f)
             {
                 if (state != CharacterFollowerState.Idle || state == CharacterFollowerState.Dying)
-                    Teleport(WorldPosition);
+                    TeleportToPreferredPosition();
             }
 
             // The countdown only runs while it is positive. Teleport sets it back to the full

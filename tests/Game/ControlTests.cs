@@ -274,6 +274,32 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AFollowerBeyondItsTeleportDistanceTeleportsBackToItsOwner()
+        {
+            Online.Until(fixture, () => System.Linq.Enumerable.Any(GameDatabase.Instance.Heroes, h => h.HeroID == "Knight"));
+            CharacterComponent knight = GameJoin.SpawnKnight(Vector3.Zero);
+            var pet = (Component)Activator.CreateInstance(typeof(CharacterComponent).Assembly.GetType("Game.PetComponent"));
+            GameObject follower = new GameObject("Pet", pet) { WorldPosition = new Vector3(20, 0, 0) };
+            new GameObject("PetModel", new MorphemeComponent()) { Parent = follower };
+            follower.Parent = fixture.World.LevelComponents;
+            try
+            {
+                // Within 1 to 3 units of the knight, teleporting from 5 units on, with no delay.
+                foreach (string distance in new[] { "Min", "Max", "Preferred", "Teleport" })
+                    GameJoin.Call(pet, "set_" + distance + "Distance", distance == "Min" ? 1f : distance == "Max" ? 3f : distance == "Preferred" ? 2f : 5f);
+                fixture.RunFrames(1);
+                GameJoin.Call(pet, "SetOwner", knight);
+                fixture.RunFrames(3);
+                Assert.True(Vector3.Distance(follower.WorldPosition, knight.Position) <= 3.01f);
+            }
+            finally
+            {
+                follower.Destroy();
+                knight.GameObject.Destroy();
+            }
+        }
+
+        [Fact]
         public void ASkillsPushPullAndDashMoveTheCharacterOverTheNavMeshAndADashStopsAtItsEdge()
         {
             Online.Until(fixture, () => System.Linq.Enumerable.Any(GameDatabase.Instance.Heroes, h => h.HeroID == "Knight"));
