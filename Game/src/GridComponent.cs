@@ -439,13 +439,16 @@ namespace Game
             int oldX = character.GridX;
             int oldY = character.GridY;
 
-            // Dead characters are taken out through Cell.Remove, which edits only the cell's
-            // visible-object list and returns before any new cell is computed.
+            // Dead characters are taken out of the cell's visible-object and character lists,
+            // and the update returns before any new cell is computed.
             if (character.IsDead == true)
             {
                 // We remove the character
                 if (oldX != -1 && oldY != -1)
+                {
                     cells[oldX, oldY].Remove(character);
+                    cells[oldX, oldY].characters?.Remove(character);
+                }
                 return;
             }
 
