@@ -153,9 +153,10 @@ namespace Game
 			TrackingManager.Instance.RecordGameStateItem(TrackingId, Amount, Source, 0, GameState.Items.Item.StatsType.SessionBoost, boostDurationInMinutes, null, true, false);
 
 			// Pass time is the minutes from now until the finish time of the first boost of this
-			// type whose percent matches.
-			PlayerStatBoostModifier boostToTrack = player.PlayerStats.GetBoostByType(BoostType).Find(x => x.Percent == Percent);
-			TrackingManager.Instance.RecordGameStateItem(TrackingId, Amount, Source, 0, GameState.Items.Item.StatsType.PassBoost, (float)(boostToTrack.Expiration - DateTime.Now).TotalMinutes, null, true, false);
+			// type whose percent matches (a null percent is the 0% boost Apply adds), or 0 when
+			// there is none, as after a 0% boost for no time.
+			PlayerStatBoostModifier boostToTrack = player.PlayerStats.GetBoostByType(BoostType).Find(x => x.Percent == (Percent ?? 0));
+			TrackingManager.Instance.RecordGameStateItem(TrackingId, Amount, Source, 0, GameState.Items.Item.StatsType.PassBoost, boostToTrack != null ? (float)(boostToTrack.Expiration - DateTime.Now).TotalMinutes : 0, null, true, false);
 			TrackingManager.Instance.RecordGainItem(parentEvent as ItemGainedEvent);
 		}
 	}
