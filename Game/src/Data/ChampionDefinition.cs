@@ -441,16 +441,14 @@ namespace Game.Data
         }
 
         /// <summary>
-        /// Each parsed value is used both as the enum key and as the index of its own level. For
-        /// example, "1,2,0,3" maps 1→2, 2→0, 0→1 and 3→3. A repeated value throws
-        /// ArgumentException, and a value not below the entry count throws
-        /// IndexOutOfRangeException.
+        /// Each entry's place in the list is its HUD position key, and the entry its level. For
+        /// example, "1,1,0,3" maps FirstSkill→1, SecondSkill→1, ThirdSkill→0 and FourthSkill→3.
         /// </summary>
         public Dictionary<SkillComponent.SkillHudPositionId, int> SkillUpsDict
         {
             get
             {
-                var skillQuery = from s in this.skillUps.Split(',').Select(s => int.Parse(s)).ToArray()
+                var skillQuery = from s in this.skillUps.Split(',').Select((s, i) => i).ToArray()
                                  select (SkillComponent.SkillHudPositionId)s;
                 var skillLevelQuery =  this.skillUps.Split(',').Select(s => int.Parse(s)).ToArray();
                 var dictionaryQuery = skillQuery.ToDictionary(d => d,
