@@ -113,7 +113,8 @@ namespace Game
 				}
 				catch { }
 
-				// A normal sync allows one retry. If that retry asks for a force sync, one more
+				// A first removal that reports Ok without asking for a sync collects at once. A
+				// normal sync allows one retry. If that retry asks for a force sync, one more
 				// retry follows. That makes at most three removal attempts, and any other outcome
 				// ends in Error.
 				if (uir.ServerOutdated)
@@ -247,6 +248,12 @@ namespace Game
 							callback?.Invoke(new FusionUserInterfaceRequestResponse(FusionUserInterfaceRequestResponse.FusionStatus.Error));
 						}
 					});
+				}
+				else if (uir.Status == UserInterfaceRequestResponse.RequestStatus.Success)
+				{
+					var outcome = playerProfileComponent.CollectFusionRequest(fusionId, uir.ErrorMessage);
+					playerProfileComponent.GuaranteeSave();
+					callback?.Invoke(new FusionUserInterfaceRequestResponse(FusionUserInterfaceRequestResponse.FusionStatus.Ok, materialUniqueIds, outcome));
 				}
 				else
 				{
