@@ -5,6 +5,7 @@ using Ixtarex.Logs;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Linq;
 using System.Threading;
 using System.Timers;
 using Ixtarex.Engine.UI.Diagnostics;
@@ -163,15 +164,16 @@ namespace Game
 		}
 
 		/// <summary>
-		/// Does nothing without a rule table. Otherwise it appends the table's TempNotifications to
-		/// the profile list and schedules every TempNotificationData entry whose condition passes.
+		/// Does nothing without a rule table. Otherwise it appends the table's TempNotifications that
+		/// the profile list does not hold yet and schedules every TempNotificationData entry whose
+		/// condition passes.
 		/// Entries of other types are ignored.
 		/// </summary>
 		public void ScheduleNotifications(PlayerProfileComponent profile)
 		{
 			if (RuleSetController == null) return;
 
-			profile.Notifications.AddRange(RuleSetController.Data.TempNotifications);
+			profile.Notifications.AddRange(RuleSetController.Data.TempNotifications.Except(profile.Notifications));
 			for (int i = profile.Notifications.Count - 1; i >= 0; --i)
 			{
 				TempNotificationData data = profile.Notifications[i] as TempNotificationData;
