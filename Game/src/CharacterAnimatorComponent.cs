@@ -754,10 +754,10 @@ namespace Game
 					SkillAnimationComplete();
 				}
 			}
-			else
+			else if (nextVictoryMessages != null)
 			{
 				// Outside gameplay, or with no active stage, pending victory messages are only
-				// withdrawn from the delayed list.
+				// withdrawn from the delayed list (after OnVictory, which sent them, none are pending).
 				foreach(MorphemeMessage x in nextVictoryMessages)
 				{
 					delayedMorphemeMessages.Remove(x);

@@ -517,6 +517,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ACharactersAnimatorInterruptsItsAnimationOnceItsVictoryMessagesAreSent()
+        {
+            // The mission's player knight, its victory played, interrupted with no skill running.
+            try
+            {
+                GameObject knight = MissionsMainCharacter();
+                var animator = knight.GetComponent<CharacterAnimatorComponent>();
+                GameJoin.Call(animator, "OnVictory");
+
+                Assert.Null(Record.Exception(() => animator.InterruptAnimation()));
+            }
+            finally
+            {
+                fixture.World.LoadLevel(World.FIRST_LEVEL);
+            }
+        }
+
+        [Fact]
         public void OnTheMissionThePlayersSlashShakesTheCameraUntilTheShakeEnds()
         {
             // The mission's fight: the player's knight, and the camera its spawner makes.
