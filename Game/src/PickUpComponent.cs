@@ -146,6 +146,9 @@ namespace Game
                     }
                     break;
                 case State.Cooldown:
+                    // A pick-up that respawns turns Active again once its cooldown has run out.
+                    if (!cooldownDelay.IsCountingDown)
+                        CurrentState = State.Active;
                     break;
                 default:
                     throw new ArgumentOutOfRangeException();
