@@ -78,8 +78,8 @@ namespace Game
 		/// <param name="forceRegistrationUpdate">force the Morpheme system to refresh its registration with the MorphemeEngine object - used when the behaviour definition has been forcibly changed</param>
 		void UpdateMorphemeState(bool forceRegistrationUpdate, bool forceDisable = false)
 		{
-			//there is no need to update the morpheme system when it is still needed, or we have asked for a refresh
-			if (morphemeSystem.IsRegistered != (needMorphemeBoneTransforms || needMorphemeUpdate))
+			//there is no need to update the morpheme system when its registration already matches what is needed
+			if (morphemeSystem.IsRegistered == (needMorphemeBoneTransforms || needMorphemeUpdate))
 				return;
 
 			//change the asked-to-rregister state to the correct value based on the needs of the transform system, and update the MorphemeEngine object

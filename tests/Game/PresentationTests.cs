@@ -535,6 +535,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AMorphemeCullerTakesACharacterThatNeedsNothingOfMorphemeOffIt()
+        {
+            // The mission's player knight, on Morpheme from its start; its culler then registers it as needed.
+            try
+            {
+                GameObject knight = MissionsMainCharacter();
+                var morpheme = knight.GetComponent<MorphemeComponent>();
+                Assert.True(morpheme.IsRegistered);
+                morpheme.ManuallyRegisterMorpheme = true;
+
+                knight.AddComponent(New("MorphemeCullerComponent"));
+                fixture.RunFrames(1);
+                Assert.False(morpheme.IsRegistered);
+            }
+            finally
+            {
+                fixture.World.LoadLevel(World.FIRST_LEVEL);
+            }
+        }
+
+        [Fact]
         public void OnTheMissionThePlayersSlashShakesTheCameraUntilTheShakeEnds()
         {
             // The mission's fight: the player's knight, and the camera its spawner makes.
