@@ -94,6 +94,9 @@ namespace Game
             if ( cameraMoveCooldown > 0.0f)
             {
                 cameraMoveCooldown -= World.DeltaTime;
+                // A cooldown outlasting the cancel time ends the drag when it runs out.
+                if (cameraMoveCooldown <= 0.0f && touchTimer <= 0.0f)
+                    cameraMoveTouched = false;
             }
 
             // The cooldown is reduced first, so this check sees this frame's value.
@@ -102,9 +105,9 @@ namespace Game
                 touchTimer -= World.DeltaTime;
                 if( touchTimer <= 0.0f)
                 {
-                    // Re-evaluated only on the frame touchTimer crosses zero. For example, with a
-                    // cancel time of 0.5 and a cooldown of 2, 1.5 seconds remain at that moment,
-                    // so dragging stays active.
+                    // Evaluated on the frame touchTimer crosses zero. For example, with a cancel
+                    // time of 0.5 and a cooldown of 2, 1.5 seconds remain at that moment, so
+                    // dragging stays active until the cooldown runs out.
                     cameraMoveTouched = cameraMoveCooldown > 0.0f;
                 }
             }
