@@ -590,11 +590,10 @@ namespace Game
                 if (PlayerOOADuration > 0)
                 {
  
-                    // Worked example with PlayerOOADuration 10: elapsed 0 gives 10 < 10, which is
-                    // false; elapsed 0.5 gives 9.5 < 10, which is true. The status is true only
-                    // once some out-of-area time has built up, and the timer only grows while it
-                    // is true.
-                    bOOAStatus = (PlayerOOADuration - OOAInactiveDuration * (1 - float.Epsilon) < PlayerOOADuration);
+                    // Worked example with PlayerOOADuration 10: elapsed 0 gives 10 > 0, which is
+                    // true; elapsed 10 gives 0 > 0, which is false. The status is true while some
+                    // of the duration remains, and the timer only grows while it is true.
+                    bOOAStatus = (PlayerOOADuration - OOAInactiveDuration * (1 - float.Epsilon) > 0);
 
                     if (bOOAStatus) 
                         OOAInactiveDuration += dt; 
