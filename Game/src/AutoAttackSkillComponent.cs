@@ -119,7 +119,7 @@ namespace Game
 
                     if (attackableTarget != null)
                     {
-                        attackableTarget.DamageReceivedEvent -= OnAutoAttackTargetDeath;
+                        attackableTarget.DeathEvent -= OnAutoAttackTargetDeath;
                     }
                 }
                 
@@ -130,9 +130,8 @@ namespace Game
                     HealthComponent attackableTarget = AutoAttackTarget?.Health;
                     if (attackableTarget != null)
                     {
-                        // The handler clears the target on every DamageReceivedEvent the target
-                        // raises.
-                        attackableTarget.DamageReceivedEvent += OnAutoAttackTargetDeath;
+                        // The handler clears the target when the target dies.
+                        attackableTarget.DeathEvent += OnAutoAttackTargetDeath;
                     }
                 }
             }
@@ -292,7 +291,7 @@ namespace Game
 
             reachTarget = null;
 
-            // Clearing AutoAttackTarget also unsubscribes from the target's damage event.
+            // Clearing AutoAttackTarget also unsubscribes from the target's death event.
             if (stopAutoAttack)
                 AutoAttackTarget = null;
         }

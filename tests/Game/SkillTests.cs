@@ -884,6 +884,30 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void AnAutoAttackKeepsItsTargetWhileItTakesDamageAndDropsItAtItsDeath()
+        {
+            GameObject knight = Make(Character("Knight", "Attack", @"{ ""$entries"": [ ""AutoAttackSkillComponent|TypeName"" ], ""SkillID"": ""Knight_Basic"" }"));
+            GameObject archer = Make(Character("Archer", "Volley", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Archer_Basic"" }"));
+            try
+            {
+                var autoAttack = knight.GetComponentsInChildren<Ixtarex.Engine.Component>(true).Single(c => c.GetType().Name == "AutoAttackSkillComponent");
+                GameJoin.Call(autoAttack, "set_AutoAttackTarget", archer.GetComponent<CharacterComponent>());
+                archer.GetComponent<HealthComponent>().ApplyDamage(new Damage { Amount = 10f, Inflictor = knight });
+                fixture.RunFrames(1);
+                Assert.True((bool)GameJoin.Call(autoAttack, "get_HasValidAutoAttackTarget"));
+
+                archer.GetComponent<HealthComponent>().Kill();
+                fixture.RunFrames(1);
+                Assert.False((bool)GameJoin.Call(autoAttack, "get_HasValidAutoAttackTarget"));
+            }
+            finally
+            {
+                knight.Destroy();
+                archer.Destroy();
+            }
+        }
+
         static string Here([System.Runtime.CompilerServices.CallerFilePath] string here = "")
         {
             return here;
