@@ -340,15 +340,15 @@ namespace Game
         /// </summary>
         public void StopSkillTargeting(bool saveTargeting, bool canceled, bool locked)
         {
-            if (!locked)
-            {
-                HideTargeting();
-            }
-
             if (saveTargeting)
                 SaveTargeting();
             else
                 DeleteSavedTargeting();
+
+            if (!locked)
+            {
+                HideTargeting();
+            }
         }
 
         /// <summary>

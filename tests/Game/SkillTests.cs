@@ -147,6 +147,31 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnAimStoppedAndSavedComesBackWhenItsSkillIsReadyAgain()
+        {
+            // The level's character pool, that a hidden aim looks its closest target up in.
+            GameObject pool = Online.Add(fixture, "Pool", (Component)System.Activator.CreateInstance(typeof(CharacterComponent).Assembly.GetType("Game.CharacterPoolComponent")));
+            try
+            {
+                ControlTests.WithMainCharactersSkill(fixture, "", (skill, press) =>
+                {
+                    SkillTargetingComponent targeting = skill.SkillOwner.GetComponent<SkillTargetingComponent>();
+                    press();
+                    Assert.Same(skill, targeting.CurrentSkill);
+                    skill.StopTargeting(true, false, false);
+                    Assert.False(targeting.IsTargeting);
+                    skill.ResetSkillCooldown(false);
+                    Assert.True(targeting.IsTargeting);
+                    Assert.Same(skill, targeting.CurrentSkill);
+                });
+            }
+            finally
+            {
+                pool.Destroy();
+            }
+        }
+
+        [Fact]
         public void ATriggerActivatesTheSkillOnceInAGameOfOneProcess()
         {
             GameObject knight = Make(Character("Knight", "Slash", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Knight_Basic"", ""TargetType"": ""Directional"" }"));
