@@ -57,6 +57,8 @@ namespace Game
                 {
                     currentComboValueChanged(this, null);
                 }
+                modifiedComboValue = CurrentComboValue;
+                previousComboValue = CurrentComboValue;
             }
             if (modifiedComboValue != previousComboValue)
             {

@@ -933,6 +933,28 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void ASkillsComboTellsItsChangeOnceAtTheNextUpdate()
+        {
+            GameObject knight = Make(Character("Knight", "Slash", @"{ ""$entries"": [ ""SkillComponent|TypeName"" ], ""SkillID"": ""Knight_Basic"" },
+                { ""$entries"": [ ""SkillComboComponent|TypeName"" ], ""MaxCombo"": 3 }"));
+            try
+            {
+                var combo = knight.GetComponentsInChildren<Ixtarex.Engine.Component>(true).Single(c => c.GetType().Name == "SkillComboComponent");
+                int changes = 0;
+                // A listener hears the value at once when it is added.
+                Listen(combo, "CurrentComboValueChanged", e => changes++);
+                GameJoin.Call(combo, "IncreaseComboCount");
+                fixture.RunFrames(3);
+                Assert.Equal(1, (int)GameJoin.Call(combo, "get_CurrentComboValue"));
+                Assert.Equal(2, changes);
+            }
+            finally
+            {
+                knight.Destroy();
+            }
+        }
+
         static string Here([System.Runtime.CompilerServices.CallerFilePath] string here = "")
         {
             return here;
