@@ -16,7 +16,7 @@ namespace Game.SequenceBlocks
         /// Each entry holds the monitored game object, its delayed call and the context to trigger
         /// with.
         /// </summary>
-        List<Tuple<GameObject, SkillComponent.SkillDelayedCall, IScriptContext>> callsInProgress;
+        List<Tuple<GameObject, SkillComponent.SkillDelayedCall, IScriptContext>> callsInProgress = new List<Tuple<GameObject, SkillComponent.SkillDelayedCall, IScriptContext>>();
         Connection inConnection;
         Connection delayOutConnection;
         Connection deadOutConnection;
@@ -101,7 +101,7 @@ namespace Game.SequenceBlocks
             }
 
             // Triggers with the context of the last pending entry for the monitored object.
-            Trigger(callsInProgress.LastOrDefault(tuple => tuple.Item1 == monitoredHealth.GameObject).Item3);
+            Trigger(callsInProgress.LastOrDefault(tuple => tuple.Item1 == monitoredHealth?.GameObject)?.Item3);
         }
 
         /// <summary>
