@@ -65,7 +65,8 @@ namespace Game.SequenceBlocks
         {
             if (input == inConnection)
             {
-                result.NextConnection = delayOutConnection;
+                // This run ends here: the delay output fires once the wait is over.
+                result.setTerminate();
                 
                 // One slot per input, in the order of the input ports. An input with no value
                 // stores null, so later slots keep their positions.

@@ -50,7 +50,8 @@ namespace Game.SequenceBlocks
         {
             if (input == inConnection)
             {
-                result.NextConnection = delayOutConnection;
+                // This run ends here: the delay output fires once the wait is over.
+                result.setTerminate();
                 // The health to watch is the object held on the monitor port.
                 // Anything that is not a HealthComponent becomes null.
                 HealthComponent health = monitorHealthInPortConnection.Value as HealthComponent;
