@@ -81,6 +81,33 @@ namespace UserInterface.Tests
         }
 
         /// <summary>
+        /// A bitmap text given its alignment, text and size before its font draws one glyph per
+        /// character of that text once the font is set.
+        /// </summary>
+        [Fact]
+        public void ABitmapTextGivenItsTextBeforeItsFontDrawsThatTextOnceTheFontIsSet()
+        {
+            GameObject level = new UIStartTests(fixture).LoadMenuLevel();
+            try
+            {
+                fixture.RunFrames(2);
+                var text = new BitmapText();
+                RootManager.Instance.AddChild(text);
+                text.Align = Ixtarex.Engine.UI.Flash.Text.TextFormatAlign.RIGHT;
+                text.Text = "125";
+                text.FontSize = 40;
+                text.FontName = UI.FONT_16_BLACK;
+                Assert.Equal("BitmapText_125", text.Name);
+                Assert.Equal(3, Assert.IsType<Sprite>(text.GetChildAt(0)).NumChildren);
+            }
+            finally
+            {
+                level.Destroy();
+                fixture.RunFrames(1);
+            }
+        }
+
+        /// <summary>
         /// A button grows to its press scale while pressed and shrinks back when released; its tap
         /// runs its handler once.
         /// </summary>

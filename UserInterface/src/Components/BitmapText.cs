@@ -40,8 +40,8 @@ namespace UserInterface.Components
 		public TextFormatVAlign VAlign { set { _valign = value; RefreshAlignment(); } }
 
 		/// <summary>
-		/// Each setter acts at once. Font, size and text rebuild every glyph, while the alignment,
-		/// padding and spacing setters only reposition.
+		/// Each setter acts at once. Font, size and text rebuild every glyph (size and text once a
+		/// font is set), while the alignment, padding and spacing setters only reposition.
 		/// </summary>
 		[FastAccess]
 		public string Text { set { _text = value; RefreshText(); } }
@@ -79,6 +79,11 @@ namespace UserInterface.Components
 
 		public void RefreshText()
 		{
+			// Without a font there is nothing to draw yet; setting FontName builds the glyphs.
+			if (_fontName == null)
+			{
+				return;
+			}
 			// Records whether the holder was created in this call. Only such a holder is replaced
 			// while the atlas is still loading.
 			bool newHolder = false;
@@ -161,6 +166,11 @@ namespace UserInterface.Components
 
 		public void RefreshAlignment()
 		{
+			// Before the first glyphs are built there is nothing to place; RefreshText places them.
+			if (mc_holder == null)
+			{
+				return;
+			}
 			// scaleY follows scaleX but never drops below _charWidth. scaleX 0.6 with _charWidth
 			// 0.8 gives 0.8.
 			mc_holder.ScaleY = (mc_holder.ScaleX < _charWidth) ? _charWidth : mc_holder.ScaleX;
