@@ -87,11 +87,13 @@ namespace Ixtarex.Sequences
 			EnumValueField value = sender as EnumValueField;
 			if (value != null)
 			{
-				if (enumValue != null)
+				if (enumValue != null && value.ObjectValue != null)
 				{
-					// Stores the member's name, not its numeric value.
+					// Stores the member's name, not its numeric value. The name already stored
+					// is not set again, as setting it raises Changed once more.
 					String memberName = (value.ObjectValue as Enum).ToString();
-					enumValue.Value = memberName;
+					if (memberName != enumValue.Value)
+						enumValue.Value = memberName;
 				}
 			}
 			
@@ -105,6 +107,7 @@ namespace Ixtarex.Sequences
 			set
 			{
 				this.enumType = value;
+				this.enumType.Changed += PropertyBlock_Changed;
 				OnTypeNameChanged();
 			}
 		}
@@ -115,6 +118,7 @@ namespace Ixtarex.Sequences
 			set
 			{
 				this.enumValue = value;
+				this.enumValue.Changed += PropertyBlock_Changed;
 				OnValueChanged(this, null);
 			}
 		}

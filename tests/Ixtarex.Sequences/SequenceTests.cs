@@ -121,6 +121,21 @@ namespace Tests.Sequences
         }
 
         [Fact]
+        public void AnEnumBlockFollowsEditsOfTheFieldsItIsGiven()
+        {
+            var block = new EnumBlock();
+            new Sequence("enum").AddBlock(block);
+            var value = new EnumValueField("Monday");
+            block.EnumType = new EnumTypeField(typeof(System.DayOfWeek).FullName);
+            block.EnumValue = value;
+            Assert.Equal(System.DayOfWeek.Monday, block.GetConnection.Value);
+
+            value.Value = "Friday";
+
+            Assert.Equal(System.DayOfWeek.Friday, block.GetConnection.Value);
+        }
+
+        [Fact]
         public void LoadingRefusesAnUnknownBlockType()
         {
             var xml = "<Sequence><Block Id=\"1\" Type=\"No such block\" /></Sequence>";
