@@ -158,13 +158,12 @@ namespace Ixtarex.Sequences
 
         public void SortEventBlocks()
         {
-            // The comparison truncates the time difference to int. Times 1.2 and 1.9 give -0.7,
-            // which becomes 0, so they sort as equal. Every entry must be an EventBlock.
+            // Orders by time, earliest first. Every entry must be an EventBlock.
             eventBlocks.Sort
                 (
                  ( block1, block2) =>
                     {
-                        return (int)((block1 as EventBlock).Time - (block2 as EventBlock).Time);
+                        return (block1 as EventBlock).Time.CompareTo((block2 as EventBlock).Time);
                     }
                     ); 
         }
