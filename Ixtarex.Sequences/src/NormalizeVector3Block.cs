@@ -61,6 +61,7 @@ namespace Ixtarex.Sequences
 			}
 			else if (parameter.GetType() == typeof(string))
 			{
+			    vector = PVector3.particular.Change((string)parameter, null, null, null);
 			    resultConnection.Value = vector.Normalize();
 			}
 		}
