@@ -292,7 +292,7 @@ namespace Game
                 bool stacking = false;
                 // Stacking is looked up only when the target already has tracked effects; the
                 // first handler entry whose path matches wins.
-                if(skillVFXHandler != null && spawnedVFXs.ContainsKey(affectedObject))
+                if(skillVFXHandler != null && spawnedVFXs != null && spawnedVFXs.ContainsKey(affectedObject))
                 {
                     foreach (SkillVfxHandlerComponent.VfxEntry vfxEntry in skillVFXHandler.vfxs)
                     {
