@@ -370,7 +370,7 @@ namespace Game
         public void ResetInitialPosition(Action done)
         {
             this.targetObject = targetObjectCamera.GameObject;
-            if (ResetDone != null) ResetDone += done;
+            Done += done;
             resetInProgress = true;
 
             //SET DURATION INIT+RESET

@@ -111,6 +111,28 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ACameraTransitionsResetTellsItsCallerOnceItEnds()
+        {
+            GameObject target = Online.Add(fixture, "CameraTarget");
+            added.Add(target);
+            Component topDown = New("TopDownCameraComponent", ("InitialPositionOffset", new Vector3(0, 10, -10)), ("InitialRotation", Quaternion.Identity));
+            GameJoin.Call(topDown, "SetTargetToFollow", target);
+            added.Add(Online.Add(fixture, "TopDownCamera", New("CameraAnimatorComponent"), new CameraComponent(), topDown));
+            GameObject spot = Online.Add(fixture, "CameraSpot", new CameraComponent());
+            added.Add(spot);
+            spot.WorldPosition = new Vector3(0, 20, 0);
+            object transition = topDown.GetType().GetField("transitionAnimator", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(topDown);
+            GameJoin.Call(topDown, "TransitionToTarget", spot, 1f, null);
+            Frames(() => !(bool)transition.GetType().GetProperty("TransitionInProgress").GetValue(transition));
+
+            // The reset the camera's ResetTransition starts, its completion handed as its sequence's output would be.
+            bool told = false;
+            GameJoin.Call(transition, "ResetInitialPosition", (Action)(() => told = true));
+            Frames(() => told);
+            Assert.True(told);
+        }
+
+        [Fact]
         public void ATemporaryFollowTargetAndTheMobaOverrideHandTheCameraBackToItsCharacter()
         {
             GameObject knight = Knight(new HudHealthBarsComponent(), new HealthComponent { Max = 100, Amount = 100 });
