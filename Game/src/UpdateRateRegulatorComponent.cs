@@ -53,8 +53,8 @@ namespace Game
 			if (this.shouldUpdateThisFrame)
 			{
 				// With 3 frames between updates and a 0.016 s frame, dt becomes 0.048 s. An
-				// interval of 0 makes dt zero.
-				dt = new Time(dt.Seconds * this.numberOfFramesBetweenUpdates);
+				// interval of 0, like 1, keeps the frame's dt.
+				dt = new Time(dt.Seconds * System.Math.Max(1, this.numberOfFramesBetweenUpdates));
 			}
 		}
 

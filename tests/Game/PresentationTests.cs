@@ -133,6 +133,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnUpdateRegulatorLeftAtItsDefaultIntervalKeepsEachFramesTime()
+        {
+            Component regulator = New("UpdateRateRegulatorComponent");
+            added.Add(Online.Add(fixture, "Regulated", regulator));
+
+            var dt = new object[] { new Time(0.1f) };
+            regulator.GetType().GetMethod("AdjustDt").Invoke(regulator, dt);
+            Assert.Equal(0.1f, ((Time)dt[0]).Seconds, 4);
+        }
+
+        [Fact]
         public void ATemporaryFollowTargetAndTheMobaOverrideHandTheCameraBackToItsCharacter()
         {
             GameObject knight = Knight(new HudHealthBarsComponent(), new HealthComponent { Max = 100, Amount = 100 });
