@@ -195,15 +195,16 @@ public class Crm
     public static event EventHandler Initialized;
 
     /// <summary>
-    /// The first call creates and loads the section (then Initialized is raised). Later calls
-    /// return the cached instance and fetch again only when reload is true.
+    /// The first call that loads the section keeps it (then Initialized is raised). Later calls
+    /// return the kept instance and fetch again only when reload is true.
     /// </summary>
     public async Task<StandardCrm> Standard(bool reload, CancellationToken ct)
     {
         if (standardConfiguration == null)
         {
-            standardConfiguration = new StandardCrm(this);
-            await standardConfiguration.LoadAsync(ct);
+            var standard = new StandardCrm(this);
+            await standard.LoadAsync(ct);
+            standardConfiguration = standard;
             Initialized?.Invoke(this, EventArgs.Empty);
         }
         else if (reload)

@@ -86,5 +86,17 @@ namespace Tests.OnlinePlatform
             Assert.False(action.BanServer);
             Assert.Equal(3, crm.FatigueGroups["video"].Single().Max);
         }
+
+        [Fact]
+        public async Task ACrmSectionWhoseFirstLoadIsCancelledIsLoadedByTheNextCall()
+        {
+            services.Server.CrmSections["standard"] = new JObject { { "crm", new JObject { { "tags", new JObject { { "payer", true } } } } } };
+            var crm = services.OpenSession().Crm;
+
+            await Assert.ThrowsAnyAsync<OperationCanceledException>(() => crm.Standard(false, new CancellationToken(true)));
+            var standard = await crm.Standard(false, CancellationToken.None);
+
+            Assert.Equal(new[] { "payer" }, standard.Content.Tags);
+        }
     }
 }
