@@ -67,7 +67,8 @@ namespace Ixtarex.OnlinePlatform
         /// <param name="pageLimit">page limit</param>
         /// <param name="campaignAccountsType">campaigns containing an account of this type</param>
         /// <param name="ct">cancelation token</param>
-        public async Task CampaignSearchAsync(
+        /// <returns>string</returns>
+        public async Task<string> CampaignSearchAsync(
             int page, 
             string id = null, 
             string creatorEmailAddress = null, 
@@ -94,7 +95,8 @@ namespace Ixtarex.OnlinePlatform
             requestMessage.AddQueryParameterString("pageLimit", pageLimit.ToString());
             requestMessage.AddQueryParameterListString("campaignAccountsType", campaignAccountsType);
 
-            await SocialSendAsync(requestMessage, ct);
+            var response = await SocialSendAsync(requestMessage, ct);
+            return response.ContentJson;
         }
 
         /// <summary>

@@ -154,5 +154,16 @@ namespace Tests.OnlinePlatform
             Assert.Contains(services.Server.Requests, r => r.StartsWith("POST /v2.0/0/BanTool/campaign"));
             await Assert.ThrowsAsync<RequestException>(() => banTool.GetCampaignAsync("no-such-campaign"));
         }
+
+        [Fact]
+        public async Task ABanToolCampaignSearchGivesTheCampaignsFound()
+        {
+            var banTool = services.OpenSession().GetService<BanToolService>();
+            var posted = JObject.Parse(await banTool.PostCampaignAsync(new List<string> { "fed_id" }, "spam", null, null));
+
+            var found = JArray.Parse(await banTool.CampaignSearchAsync(1));
+
+            Assert.Contains(found, campaign => (string)campaign["id"] == (string)posted["id"]);
+        }
     }
 }
