@@ -96,8 +96,9 @@ namespace Ixtarex.OnlinePlatform
 			}
 
             /// <summary>
-            /// Stores the JSON object as given, and reads its rank, score and name (the display name,
-            /// else the entry's name). A null argument is accepted and leaves Data null.
+            /// Stores the JSON object as given, and reads its rank, score, name (the display name,
+            /// else the entry's name), index, credential and federation id ("fed_id", as the other
+            /// services' users send it). A null argument is accepted and leaves Data null.
             /// </summary>
             [MethodImpl(MethodImplOptions.NoInlining)]
             public LeaderboardEntry(JObject jsonObject)
@@ -108,6 +109,9 @@ namespace Ixtarex.OnlinePlatform
 					Rank = jsonObject.Value<int>("rank");
 					Score = jsonObject.Value<int>("score");
 					Name = jsonObject.Value<string>("displayName") ?? jsonObject.Value<string>("name");
+					Index = jsonObject.Value<int>("index");
+					Credential = jsonObject["credential"]?.ToObject<Credential>() ?? default(Credential);
+					FedId = jsonObject.Value<string>("fed_id");
 				}
 			}
 
